@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BulletData : BaseData
+{
+    public string bulletname;
+    public int type;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CardEquipIconBK : MonoBehaviour {
+
+    public int bkId = 0;			//位置
+
+}

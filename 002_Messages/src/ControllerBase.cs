@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ControllerBase : MonoBehaviour
+{	
+	virtual public bool Death()
+	{
+		return false;
+	}
+	public SkillInfo NowSkillInfo{get;set;}
+}

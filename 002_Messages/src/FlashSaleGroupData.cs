@@ -1,0 +1,17 @@
+/// <summary>
+/// Flash sale group row: consumegold, exchangecount and four item and count pairs.
+/// </summary>
+public class FlashSaleGroupData : BaseData
+{
+    public int consumegold;
+    public int exchangecount;
+    public int item0;
+    public int num0;
+    public int item1;
+    public int num1;
+    public int item2;
+    public int num2;
+    public int item3;
+    public int num3;
+
+}

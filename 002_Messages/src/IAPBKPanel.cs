@@ -1,0 +1,19 @@
+using UnityEngine;
+using IAP;
+
+public class IAPBKPanel : PanelCommon
+{
+    public static IAPBKPanel Instance;
+    void Awake()
+    {
+        if (Instance == null)
+        {
+            Instance = this;
+        }
+        else
+        {
+            Destroy(this);
+        }
+        Hide();
+    }
+}

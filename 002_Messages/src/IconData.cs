@@ -1,0 +1,14 @@
+/*
+ * Holds string references to an icon's atlas, sprite name and texture, plus a second atlas and
+ * name pair.
+ */
+using MiniJSON;
+
+public class IconData : BaseData
+{
+    public string atlas;
+    public string name;
+    public string texture;
+    public string atlasMiddle;
+    public string nameMiddle;
+}

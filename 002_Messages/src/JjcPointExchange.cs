@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class JjcPointExchange : BaseData
+{
+		public int itemId;
+		public int jjcPoint;
+		public int itemnum;
+		public int exchangeTime;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LuckyDrawPointExchange : BaseData
+{
+		public int luckydrawpoint;
+		public int itemnum;
+}

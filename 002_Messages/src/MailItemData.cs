@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MailItemData : BaseData
+{
+		public int itemId;
+		public string itemName;
+}

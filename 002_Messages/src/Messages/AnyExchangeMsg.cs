@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Messages
+{
+	public class AnyExchangeMsg
+	{
+		public int id;
+		public int exchangenum;
+	}
+}

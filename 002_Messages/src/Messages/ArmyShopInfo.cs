@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Messages
+{
+    public class ArmyShopInfo
+    {
+        public int dataid;
+        public int buynum;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Messages
+{
+	public class BuyArmyDiscountItemMsg
+	{
+        public int dataId;      
+	}
+}

@@ -1,0 +1,12 @@
+/*
+ * Request to compose all of a stone; recipemongoid holds "-1" unless it is assigned.
+ */
+namespace Messages
+{
+	public class ComposeAllStoneMsg
+	{
+		public string stonemongoid;
+
+		public string recipemongoid = "-1";
+	}
+}

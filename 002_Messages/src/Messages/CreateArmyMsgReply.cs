@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Messages
+{
+    public class CreateArmyMsgReply
+    {
+        public string result;
+        public int gold;
+        public ArmyInfo armyinfo;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Messages
+{
+	public class GetActivityAwardMsg
+	{
+        public string activityname;
+        public int condition;
+	}
+}

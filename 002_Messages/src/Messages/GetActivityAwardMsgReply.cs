@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Messages
+{
+    public class GetActivityAwardMsgReply {
+        public string result;
+        public string getitems;
+    }
+}

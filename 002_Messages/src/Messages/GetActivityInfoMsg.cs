@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Messages
+{
+	public class GetActivityInfoMsg
+	{
+	}
+}

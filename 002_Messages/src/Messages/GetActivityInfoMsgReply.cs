@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Messages
+{
+    public class GetActivityInfoMsgReply {
+        public string result;
+		public int isTrebleCharge;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Messages
+{
+	public class GetArmyInfoMsg
+	{
+        public string id;
+        public int page;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Messages
+{
+	public class GetSomeMemberInfo
+	{
+        public int page;
+        public string armyid;
+	}
+}

@@ -1,0 +1,12 @@
+/*
+ * Admin request that sets the army with the given id to level.
+ */
+namespace Messages
+{
+	public class GmSetArmyLevel
+	{
+		public string id;
+
+		public int level;
+	}
+}

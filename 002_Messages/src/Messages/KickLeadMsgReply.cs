@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Messages
+{
+    public class KickLeadMsgReply
+    {
+        public string result;
+        public int gold;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Messages
+{
+	public class KickMember
+	{
+        public string roleid;
+        public string armyid;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Messages
+{
+	public class SetAutoAccept
+	{
+        public int isAuto;
+        public string armyid;
+	}
+}

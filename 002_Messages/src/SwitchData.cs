@@ -1,0 +1,5 @@
+public class SwitchData : BaseData
+{
+    public string name;
+    public bool state;
+}

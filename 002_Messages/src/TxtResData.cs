@@ -1,0 +1,4 @@
+public class TxtResData : BaseData
+{
+    public string text0;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UnLockColliderPK : MonoBehaviour
+{
+	private bool haveUsed;
+
+	// Use this for initialization
+	public PKController pkController;
+    void OnTriggerEnter(Collider cOther)
+    {
+        if (haveUsed)
+        {
+            return;
+        }
+        pkController.UnLockPlayer();
+    }
+}
