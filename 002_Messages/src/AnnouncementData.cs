@@ -15,7 +15,9 @@ public class AnnouncementData : BaseData {
         /// <summary>
         /// 循环. 循环公告只相应play.
         /// </summary>
-        Type_circulate
+        Type_circulate,
+        Type_Normal,
+        Type_condition,
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ public class AnnouncementPanel : PanelCommon
     // Use this for initialization
     void Start()
     {
-        if(LogicManage.Instance.m_eMode == LogicManage.EMode.EMode_Arena)
+        if(LogicManage.Instance.m_eMode == LOGICMODE.PK)
         {
             foreach(KeyValuePair<int, AnnouncementData> RefAnnouncement in DataTableManager.Instance.GetAnnouncementDataTable())
             {
@@ -166,7 +166,7 @@ public class AnnouncementPanel : PanelCommon
             label.width = NGUIText.StripSymbols(tempString).Length * label.fontSize;
             label.transform.localPosition = new Vector3(beginPos, label.transform.localPosition.y, label.transform.localPosition.z);
 
-            if(LogicManage.Instance.m_eMode == LogicManage.EMode.EMode_Arena)
+            if(LogicManage.Instance.m_eMode == LOGICMODE.PK)
             {
                 panelBK.SetActive(false);
             }

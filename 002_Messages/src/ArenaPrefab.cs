@@ -85,7 +85,7 @@ public class ArenaPrefab : MonoBehaviour
                 ShowPanel.Inst.ShowBagFullPanel();
                 return;
             }
-            if (Player.Instance.LimitPKTime())
+            if (Player.Instance.LimitPKTime(5))
             {
                 Messages.BeginJJcBattle bjb = new Messages.BeginJJcBattle();
                 bjb.beAttackIndex = myInfo.index;

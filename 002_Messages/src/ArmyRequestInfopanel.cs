@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Messages;
-using Newbie;
 
 public class ArmyRequestInfopanel : PanelCommon
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Messages;
-using Newbie;
 
 public class ArmyRequestPrefab : MonoBehaviour
 {

@@ -190,7 +190,7 @@ public class AuctionPrefab : MonoBehaviour
 
     public void ConfirmBuy()
     {
-        NetworkManager.Messages.BuyItemMsg msg = new NetworkManager.Messages.BuyItemMsg();
+        Messages.BuyItemMsg msg = new Messages.BuyItemMsg();
         msg.itemmongoid = myInfo.itemmongoid;
         NetworkManager.Instance.buyShelveItem.SendMessage(msg);
     }

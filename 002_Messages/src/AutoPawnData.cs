@@ -1,4 +1,3 @@
-using com.kx.sglm.gamedata;
 /// <summary>
 /// 自动出售信息
 /// 对应表autopawn.bytes

@@ -221,14 +221,14 @@ public class AwardPrefab : MonoBehaviour
 
         if (myType == 1 || myType == 2)
         {
-            NetworkManager.Messages.SurpirseMazeGetAwardMsg msg = new NetworkManager.Messages.SurpirseMazeGetAwardMsg();
+            Messages.SurpirseMazeGetAwardMsg msg = new Messages.SurpirseMazeGetAwardMsg();
             msg.point = myId;
             msg.type = myType;
             NetworkManager.Instance.surpirseMazeGetAwardMsg.SendMessage(msg);
         }
         else if (myType == 3)
         {
-            NetworkManager.Messages.RequsetGetMultiServerJJCHistoryRankingAward msg = new NetworkManager.Messages.RequsetGetMultiServerJJCHistoryRankingAward();
+            Messages.RequsetGetMultiServerJJCHistoryRankingAward msg = new Messages.RequsetGetMultiServerJJCHistoryRankingAward();
             msg.awardIndex = myId;
             NetworkManager.Instance.crossRankHistoryAward.SendMessage(msg);
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
-using NetworkManager;
-using NetworkManager.Messages;
+using Messages;
 
 public class AwardResultPanel : PanelCommon
 {

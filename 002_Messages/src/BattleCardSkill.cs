@@ -377,7 +377,7 @@ public class BattleCardSkill : MonoBehaviour
                 {
                     GuidePanel.Instance.ResetGuideGO();
                     GuidePanel.Instance.SetGuideGO(this.gameObject, new Vector3(-0, 50, 0), DataTableManager.Instance.GetTxtDataByID(1553), new Vector3(-150, 50, 0));
-                    GuidePanel.Instance.ShowGuide();
+                    GuidePanel.Instance.ShowGuide(true);
                 }
             }
 

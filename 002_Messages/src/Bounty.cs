@@ -1,6 +1,5 @@
 using System;
 
-using com.kx.sglm.gamedata;
 
 using UnityEngine;
 

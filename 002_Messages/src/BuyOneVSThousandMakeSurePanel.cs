@@ -1,5 +1,4 @@
 using UnityEngine;
-using AvoEx;
 
 /// <summary>
 /// 可视化类，混战之王购买次数窗口

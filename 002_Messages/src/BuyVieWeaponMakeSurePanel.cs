@@ -1,5 +1,4 @@
 using UnityEngine;
-using AvoEx;
 
 /// <summary>
 /// 精英战场购买次数窗口

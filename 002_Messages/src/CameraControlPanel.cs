@@ -1,5 +1,4 @@
 using UnityEngine;
-using AvoEx;
 
 /// <summary>
 /// 可视化类，镜头控制

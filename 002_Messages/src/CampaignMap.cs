@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PigeonCoopToolkit.Effects.Trails;
-using AvoEx;
 
 public class CampaignMap : MonoBehaviour
 {

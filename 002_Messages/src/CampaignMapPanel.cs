@@ -1,5 +1,4 @@
 using UnityEngine;
-using AvoEx;
 
 public class CampaignMapPanel : PanelCommon 
 {

@@ -33,7 +33,7 @@ public class CampaignTipsPanel : PanelCommon {
 		{
 			return;
 		}
-		if (MainMenuPanel.Instance.panelType == MainMenuPanel.PanelType.MainPanel)
+		if (MainMenuPanel.Instance.panelType == PANELTYPE.MAIN)
 		{
 			MainMenuPanel.Instance.HideMainEffect();
 		}
@@ -93,7 +93,7 @@ public class CampaignTipsPanel : PanelCommon {
 	
 	public override void Hide()
 	{
-        if (MainMenuPanel.Instance && MainMenuPanel.Instance.panelType == MainMenuPanel.PanelType.MainPanel)
+        if (MainMenuPanel.Instance && MainMenuPanel.Instance.panelType == PANELTYPE.MAIN)
         {
             MainMenuPanel.Instance.ShowMainEffect();
         }

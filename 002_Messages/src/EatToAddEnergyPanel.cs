@@ -98,7 +98,7 @@ public class EatToAddEnergyPanel : PanelCommon
 
     public void ShowResult()
     {
-		GameConfigData gameConfig = GameConfigManager.gameConfig;
+		GameConfig gameConfig = GameConfigManager.gameConfig;
 		int addValue = gameConfig.eat_add_energy;
 		getEnergy[0].text = addValue.ToString();
 		getEnergy[1].text = addValue.ToString();

@@ -232,9 +232,9 @@ public class EquipIntensifyPanel : PanelCommon
             GuidePanel.Instance.Hide();
 
             Player.Instance.NewPlayerGuide = GuideStep.Step_IntensifyEnd;
-            Messages.NewPlayerGuideMsg msg = new Messages.NewPlayerGuideMsg();
-            msg.guideID = (int)Player.Instance.NewPlayerGuide;
-            NetworkManager.Instance.newPlayerGuid.SendMessage(msg);
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
         }
 
         if (ShowItem == null)
@@ -340,10 +340,10 @@ public class EquipIntensifyPanel : PanelCommon
 
             Player.Instance.NewPlayerGuide = GuideStep.Step_IntensifyEnd;
 
-            Messages.NewPlayerGuideMsg msg = new Messages.NewPlayerGuideMsg();
-            msg.guideID = (int)Player.Instance.NewPlayerGuide;
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
 
-            NetworkManager.Instance.newPlayerGuid.SendMessage(msg);
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
         }
 
         if (ShowItem == null)

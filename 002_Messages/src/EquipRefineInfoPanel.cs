@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Messages.MessagesTest;
 using Messages;
 
 public class EquipRefineInfoPanel : PanelCommon

@@ -1,6 +1,5 @@
 using Messages;
 using System;
-using UI.Print;
 using UnityEngine;
 
 public class ExchangeMakeSurePanel : PanelCommon
@@ -73,13 +72,13 @@ public class ExchangeMakeSurePanel : PanelCommon
 
     public override void Show()
     {
-        if (MainMenuPanel.Instance.panelType == MainMenuPanel.Type.MAIN)
+        if (MainMenuPanel.Instance.panelType == PANELTYPE.MAIN)
         {
             MainMenuPanel.Instance.HideMainEffect();
         }
         if (GrabGrainPanel.Instance && GrabGrainPanel.Instance.IsShow())
         {
-            GrabGrainPanel.Instance.HideAllVoitureEffect(GrabGrainPanel.EffectType.EffectWander);
+            GrabGrainPanel.Instance.HideAllVoitureEffect(4);
         }
         if (GrabGrainRevengePanel.Instance && GrabGrainRevengePanel.Instance.IsShow())
         {
@@ -873,13 +872,13 @@ public class ExchangeMakeSurePanel : PanelCommon
 
     public override void Hide()
     {
-        if (MainMenuPanel.Instance && MainMenuPanel.Instance.panelType == MainMenuPanel.Type.MAIN)
+        if (MainMenuPanel.Instance && MainMenuPanel.Instance.panelType == PANELTYPE.MAIN)
         {
             MainMenuPanel.Instance.ShowMainEffect();
         }
         if (GrabGrainPanel.Instance && GrabGrainPanel.Instance.IsShow())
         {
-            GrabGrainPanel.Instance.ShowAllVoitureEffect(GrabGrainPanel.EffectType.EffectWander);
+            GrabGrainPanel.Instance.ShowAllVoitureEffect(4);
         }
         if (GrabGrainRevengePanel.Instance && GrabGrainRevengePanel.Instance.IsShow())
         {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using com.kx.sglm.gamedata;
 
 public class GameConfig 
 {

@@ -1,4 +1,3 @@
-using com.kx.sglm.gamedata;
 
 using UnityEngine;
 

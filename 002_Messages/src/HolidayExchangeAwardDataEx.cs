@@ -4,7 +4,6 @@
  * type must also be copied here.
  */
 using System;
-using MiniJSON;
 
 public class HolidayExchangeAwardDataEx : HolidayExchangeAwardData, IComparable<HolidayExchangeAwardDataEx>
 {

@@ -2,7 +2,6 @@
  * Holds string references to an icon's atlas, sprite name and texture, plus a second atlas and
  * name pair.
  */
-using MiniJSON;
 
 public class IconData : BaseData
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using IFacebook;
-using IAP;
 
 
 public class InfoPanel : PanelCommon

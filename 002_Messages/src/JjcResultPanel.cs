@@ -487,7 +487,7 @@ public class JjcResultPanel : PanelCommon {
             {
                 Messages.TempItemInfos temp = new Messages.TempItemInfos();
                 temp = JsonReader.Deserialize<Messages.TempItemInfos>(iteminfo.value);
-                foreach (Messages.ItemSaveInfo info in temp.items)
+                foreach (ItemSaveInfo info in temp.items)
                 {
                     int curNum = Player.Instance.GetItemNumByExcelID(info.id);
                     Player.Instance.AddItem(info);

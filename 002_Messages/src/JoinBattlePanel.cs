@@ -798,7 +798,7 @@ public class JoinBattlePanel : PanelCommon
             }
             Hide();
             Player.Instance.SetEnergy(reply.newEnergy);
-            Player.Instance.SetSceneInfo(mySceneData.id, reply.passNum);
+            Player.Instance.SetSceneInfo(mySceneData.id, reply.passNum, 0);
             Player.Instance.SetMoney(reply.money);
             foreach (Messages.QuickPassSceneReply.PassResult passResult in reply.passResult)
             {

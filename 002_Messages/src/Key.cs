@@ -1,6 +1,5 @@
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using UniExtensions;
 using Ionic.Zlib;
 using GZipStream = Ionic.Zlib.GZipStream;
 

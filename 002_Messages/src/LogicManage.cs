@@ -836,7 +836,7 @@ public class LogicManage : MonoBehaviour
             //请求次数增加
 			long passNum = Player.Instance.GetdailyLimitTimes("passPost");
 			// Adds one to the local passPost daily count for every successful clear.
-			Player.Instance.UpdateLimitInfo("passPost", passNum + 1);
+			Player.Instance.UpdateLimitInfo("passPost", passNum + 1, Player.Instance.GetdailyLimitAward("passPost"));
 
             string step = Player.Instance.PLAYERENTRYINFO.step;
             // The entry step moves from "1" to "2" only when scene 1 is cleared.

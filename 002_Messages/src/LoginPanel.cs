@@ -157,7 +157,7 @@ public class LoginPanel : LoginBase
             bool isCheckInternet = CheckInternet();
             if (!isCheckInternet)
             {
-                LoginMsgPanel.instance.SetErrorCode(100010);
+                LoginMsgPanel.instance.SetErrorCode(100010, null);
                 LoginMsgPanel.instance.Show();
                 return;
             }           

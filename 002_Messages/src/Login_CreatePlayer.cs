@@ -1,4 +1,3 @@
-using DataTable;
 using Messages;
 using UnityEngine;
 using System.Diagnostics;

@@ -39,7 +39,7 @@ public class MaterialPanel : PanelCommon {
 		description.text = DataTableManager.Instance.GetTxtDataByID(myItem.DES);
 
 		if (salebg != null) {
-			if (item != null && item.TYPE >= 50 && item.TYPE <= 59) {
+			if (item != null && (int)item.TYPE >= 50 && (int)item.TYPE <= 59) {
 				salebg.enabled = true;
 				staticFun.UpdateItemSaleBg(salebg, item.STAR);
 			} else {

@@ -298,7 +298,7 @@ public class NewEquipAttr : MonoBehaviour {
             }
 
             int stateStar = item.GetEquipAddStar(item.itemSaveInfo.auenchexp);
-            int[] starAttr = item.GetAllStarAttr(item.itemSaveInfo.auenchexp);
+            item.GetAllStarAttr(item.itemSaveInfo.auenchexp); int[] starAttr = item.allStarAattr;
             
             if (item.STAR == 6)
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Const;
 
 using Messages;
 
@@ -270,10 +269,10 @@ public class NewEquipPanel : PanelCommon
 		if(slot.baseItem == null)
 		{
 			slot.flag.spriteName	= null;
-			slot.background.gameObject.GetComponent<UISprite>().spriteName = GetDefaultSpriteByType(Player.Instance.GetItemTypeByPos((SlotPosition)slot.slot));
+			slot.background.gameObject.GetComponent<UISprite>().spriteName = GetDefaultSpriteByType(Player.Instance.GetItemTypeByPos(slot.slot));
 
 			List<BaseItem> ele_items	= Player.Instance.GetBag(ENUM_BAGTYPE.BAGTYPE_EQUIP);
-			List<BaseItem> tp_list		= ele_items.FindAll(x => x.TYPE == Player.Instance.GetItemTypeByPos((SlotPosition)slot.slot));
+			List<BaseItem> tp_list		= ele_items.FindAll(x => x.TYPE == Player.Instance.GetItemTypeByPos(slot.slot));
 			if(tp_list.Count > 0)
 			{
 				slot.flag.spriteName	= "Main_XiangShang";

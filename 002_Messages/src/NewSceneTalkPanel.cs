@@ -1,7 +1,5 @@
-using DialogFlow;
 using System.Collections;
 using UnityEngine;
-using LitJson;
 
 public class NewSceneTalkPanel : PanelCommon  {
 	public NewTalkSubPanel leftSub;

@@ -1114,7 +1114,7 @@ public partial class Player : SGPerson
     /// </summary>
     /// <param name="tempItem"></param>
     /// <returns></returns>
-    bool Replenish(Item tempItem, List<BaseItem> itemBag, List<ItemSaveInfo> itemSaveBag, int bagMaxNum)
+    bool Replenish(Item tempItem, List<BaseItem> itemBag, List<ItemSaveInfo> itemSaveBag, int bagMaxNum = int.MaxValue)
     {
         // Free room in existing stacks is counted only for stackable items (MAXNUM above 1) and
         // only across stacks with the same ID.

@@ -11,7 +11,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Utils;
 using Messages;
 
 public partial class Player : SGPerson

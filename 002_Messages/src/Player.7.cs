@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using Messages;
 using UnityEngine;
-using UniExtensions;
 using ICSharpCode.SharpZipLib.Zip;
 
 public partial class Player : SGPerson {

@@ -13,7 +13,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Zip;
-using LITJson;
 using Messages;
 using UnityEngine;
 
@@ -332,7 +331,7 @@ public partial class Player : SGPerson
 	{
 		if ((DateTime.Now - rateStartTime).TotalMinutes >= GameConfigManager.gameConfig.ratepanelopentime)
 		{
-			if (MainMenuPanel.Instance && MainMenuPanel.Instance.panelType == MainMenuPanel.PanelType.NORMAL)
+			if (MainMenuPanel.Instance && MainMenuPanel.Instance.panelType == PANELTYPE.MAIN)
 			{
 				SendOpenRatePanelMsg();
 
@@ -492,7 +491,7 @@ public partial class Player : SGPerson
 	{
 		if ((ServersTimeManage.Instance.GetCurServersTime() - startDGPTime).TotalMinutes >= GameConfigManager.gameConfig.downloadSpanTime && PPTL.DGPDownload != 1)
 		{
-			if (MainMenuPanel.Instance && MainMenuPanel.Instance.panelType == MainMenuPanel.PanelType.NORMAL)
+			if (MainMenuPanel.Instance && MainMenuPanel.Instance.panelType == PANELTYPE.MAIN)
 			{
 				OpenDownloadGuidePane();
 			}

@@ -9,11 +9,9 @@
  * enabled state.
  */
 using UnityEngine;
-using AssemblyCSharp;
 
 using System.Security.Cryptography;
 
-using UnityEngine.SocialPlatforms;
 using ProtoBuf;
 
 public partial class Player : SGPerson

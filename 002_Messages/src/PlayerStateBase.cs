@@ -1,5 +1,4 @@
 using UnityEngine;
-using CardType = SkillInfo.CardType;
 
 public class PlayerStateBase : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataTable;
 
 public class QuickPassOneVSThousandResultItemCell : MonoBehaviour
 {

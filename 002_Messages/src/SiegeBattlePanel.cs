@@ -1,10 +1,6 @@
 using UnityEngine;
-using Proto;
-using LuaInterface;
-using Data;
 using System.Collections.Generic;
 using System.Collections;
-using Utility;
 
 
 public class SiegeBattlePanel : PanelCommon

@@ -1,8 +1,7 @@
 using UnityEngine;
 using Messages;
-using GameConfig;
+using static GameConfig;
 using System;
-using DalveRix;
 
 public class SignInItemPrefab : MonoBehaviour
 {

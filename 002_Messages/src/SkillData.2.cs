@@ -1,5 +1,4 @@
 using UnityEngine;
-using Thrift.Protocol;
 
 public class AttrData
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DalveRix;
 using System.Collections.Generic;
 
 public class StarRateAwardPanel : PanelCommon
@@ -64,7 +63,7 @@ public class StarRateAwardPanel : PanelCommon
 
     public override void Show()
     {
-        for (int i = 0; i < GameConfig.GameConfigManager.gameConfig.starRateAward.Count; i++)
+        for (int i = 0; i < GameConfigManager.gameConfig.starRateAward.Count; i++)
         {
             if (i >= itemGoList.Count)
             {
@@ -74,7 +73,7 @@ public class StarRateAwardPanel : PanelCommon
                 itemGoList.Add(go);
             }
 
-            itemGoList[i].GetComponent<ShowItemInfo>().Init(FakeItem.GetTrueItemID(GameConfig.GameConfigManager.gameConfig.starRateAward[i].itemID), GameConfig.GameConfigManager.gameConfig.starRateAward[i].itemNum);
+            itemGoList[i].GetComponent<ShowItemInfo>().Init(FakeItem.GetTrueItemID(GameConfigManager.gameConfig.starRateAward[i].itemID), GameConfigManager.gameConfig.starRateAward[i].itemNum);
         }
 
         UpdateButtonState();
@@ -175,7 +174,7 @@ public class StarRateAwardPanel : PanelCommon
         {
             DateTime now = ServersTimeManage.Instance.GetCurServersTime();
             TimeSpan span = now - rateTick;
-            if (span.TotalSeconds >= GameConfig.GameConfigManager.gameConfig.ratefinishtime)
+            if (span.TotalSeconds >= GameConfigManager.gameConfig.ratefinishtime)
             {
                 Messages.FinishRateMsg msg = new Messages.FinishRateMsg();
                 NetworkManager.Instance.finishRateMsg.SendMessage(msg);

@@ -556,14 +556,14 @@ public class SurpriseOfMazePanel : PanelCommon
 					Player.Instance.TalkerNameL = Player.Instance.Name;
 					Player.Instance.TalkerProL = Player.Instance.PLAYERSAVEINFO.sex;
 					Player.Instance.TalkerFashionL = Player.Instance.GetCurEquipFashionID();
-					StaticInstance.Instance.StartCoroutine(NewSceneTalkPanel.instance.StartTalk(talkID));
-					Player.Instance.GetAward1(items);
+					StaticInstance.Instance.StartCoroutine(NewSceneTalkPanel.instance.StartTalk(talkID, false));
+					Player.Instance.GetAward1(items, true);
 					StartCoroutine(ShowGetAwardPanel());
 				}
 			}
 			else
 			{
-				Player.Instance.GetAward1(items);
+				Player.Instance.GetAward1(items, true);
 				GetAwardPanel.Instance.ShowAwardPanel();
 			}
 		}

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using JsonFx.Json;
 using Messages;
-using ExcelRead;
 using System;
-using Communication;
 
 /// <summary>
 /// 测试面板

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Logic;
 using Messages;
 
 public class TitlePanel : PanelCommon

@@ -1,7 +1,6 @@
 using Messages;
 using System.Collections.Generic;
 using JsonFx.Json;
-using DataTable;
 using UnityEngine;
 public class VIPPanel : PanelCommon 
 {
@@ -641,7 +640,7 @@ public class VIPPanel : PanelCommon
 					{
 						TempItemInfos tempItems = new TempItemInfos();
 						tempItems = JsonReader.Deserialize<TempItemInfos>(cardget.getitems[i].value);
-						Messages.ItemSaveInfo[] items = tempItems.items;
+						ItemSaveInfo[] items = tempItems.items;
 						foreach (var iItem in items)
 						{
 							int hasNum = Player.Instance.GetItemNumByExcelID(iItem.id);

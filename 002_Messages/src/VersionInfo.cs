@@ -12,6 +12,8 @@ public class VersionInfo
     public string versionServer = "http://192.168.0.66/Resources";
     public string updateFileServer = "http://192.168.0.66/Resources";
     public string gameServer = "wss://192.168.0.048:8080/gameTest";
+    public string loginServer;
+    public string chatServer;
     public Version version = new Version() { major = 1 };
 
     public List<RefererDownLoadUrl> downloadurllist;     //当前IP需求的下载地址

@@ -23,4 +23,9 @@ namespace Messages
 		/// </summary>
 		public int battlePpint = -1;
 	}
+
+	public class CardAdvLevelUpMsg
+	{
+		public string mongoID;
+	}
 }

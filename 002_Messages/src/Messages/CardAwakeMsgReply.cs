@@ -20,4 +20,9 @@ namespace Messages
 
 		public int battlePpint = -1;
 	}
+
+	public class CardAwakeMsg
+	{
+		public string mongoID;
+	}
 }

@@ -13,4 +13,9 @@ namespace Messages
 
 		public int battlePpint = -1;
 	}
+
+	public class CardSummonMsg
+	{
+		public int excelID;
+	}
 }

@@ -19,4 +19,25 @@ namespace Messages
 
 		public int battlePpint = -1;
 	}
+
+	public class CardTrainApplyMsg
+	{
+	}
+
+	public class CardTrainMsg
+	{
+		public string mongodbID;
+		public int type;
+	}
+
+	public class CardTrainMsgReply
+	{
+		public string result;
+		public int atk;
+		public int hp;
+		public int mdef;
+		public int pdef;
+		public int stoneNum;
+		public int stuffNum;
+	}
 }

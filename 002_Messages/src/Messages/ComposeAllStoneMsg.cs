@@ -9,4 +9,14 @@ namespace Messages
 
 		public string recipemongoid = "-1";
 	}
+
+	public class ComposeAllStoneMsgReply
+	{
+		public string result;
+		public int composeNum;
+		public string items;
+		public int lkkitousenPoint;
+		public int money;
+		public ItemSaveInfo stone;
+	}
 }

@@ -15,4 +15,8 @@ namespace Messages
 
 		public Dictionary<int, testitem> items = new Dictionary<int, testitem>();
 	}
+
+	public class testitem
+	{
+	}
 }

@@ -16,4 +16,10 @@ namespace Messages
 
 		public int battlePpint = -1;
 	}
+
+	public class DestinyLevelUpMsg
+	{
+		public int destinyId;
+		public int destinyType;
+	}
 }

@@ -13,4 +13,8 @@ namespace Messages
 
 		public int battlePpint = -1;
 	}
+
+	public class DestinyResetMsg
+	{
+	}
 }

@@ -16,4 +16,11 @@ namespace Messages
 
 		public string items = string.Empty;
 	}
+
+	public class EndBossHuntingMsg
+	{
+		public int bosslevel;
+		public int costhp;
+		public int token;
+	}
 }

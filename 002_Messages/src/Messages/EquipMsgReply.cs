@@ -53,4 +53,34 @@ namespace Messages
         public string tackOffEquipMongodbID;
         public int battlePpint = -1;
     }
+
+    public class EpuipIntensifyMsg
+    {
+        public string bagname;
+        public string mongodbID;
+    }
+
+    public class EquipSequenceIntensifyMsg
+    {
+        public string bagname;
+        public string mongodbID;
+    }
+
+    public class EpuipRefineMsg
+    {
+        public string bagname;
+        public string mongodbID;
+    }
+
+    public class PlayerChangeEquipMsg
+    {
+        public string putOnEquipMoneodbID;
+        public int putOnEquippanelPos;
+        public string tackOffEquipMongodbID;
+    }
+
+    public class PlayerTackOffEquipMsg
+    {
+        public string tackOffEquipMongodbID;
+    }
 }

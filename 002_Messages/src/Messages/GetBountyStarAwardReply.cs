@@ -20,4 +20,9 @@ namespace Messages
 
 		public string showItems = string.Empty;
 	}
+
+	public class GetBountyStarAward
+	{
+		public int awardIndex;
+	}
 }

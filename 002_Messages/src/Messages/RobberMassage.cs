@@ -145,4 +145,22 @@ namespace Messages
 		[ProtoMember(5)]
 		public int battlePpint = -1;
 	}
+
+	[ProtoContract]
+	public class RequestMyInfoReply
+	{
+		[ProtoMember(1)]
+		public string result;
+		[ProtoMember(2)]
+		public List<TransportationFoodDate> cacheinfos;
+		[ProtoMember(3)]
+		public int index;
+		[ProtoMember(4)]
+		public TransportationFoodDate info;
+	}
+
+	public class UseSpecialuseitemMsg
+	{
+		public Dictionary<string, string> param;
+	}
 }

@@ -127,7 +127,10 @@ public enum PANELTYPE
     ArmyWarPanel = 1006,     //军团战
     ArmyEnd = 1007,   //军团比赛结束
     //军团到此结束
-    OTHER = 1008
+    OTHER = 1008,
+    Main = MAIN,
+    TeamMain = ArmyBegin,
+    TeamMainEquipment = ArmyEnd,
 }
 
 public enum ObjectType
@@ -285,6 +288,7 @@ public enum GuideStep
 	Step_LKKFreeRefresh = 112,
 	Step_Army = 113,
     Step_End = 114,
+    Step_Defend3 = Step_Campaign,
 }
 
 public enum ITEMTYPE
@@ -336,6 +340,45 @@ public enum ITEMTYPE
     CARDSCRAP = 100,
 	
 	FASHIONEQUIP = 101,	//时装
+	//区间
+	WEAPONHAT = WEAPON,
+	RING = TALISMAN,
+	ITEMBEGIN = SPECIALITEMBEGIN,
+	ITEMEND = SPECIALITEMEND,
+	ITEMEXTENDSTART = CARDSCRAP,
+	ITEMEXTENDEND = CARDSCRAP,
+	CARDEXCLUSIVE = 15,
+	BATTLECHEST = 28,
+	STOREBEGIN = SELECTITEM,
+	STOREEND = SELECTITEM,
+	STUFFSOULBEGIN = STUFFITEMBEGIN,
+	STUFFBASEEND = STUFFITEMEND,
+	EXPSTAGE = NORMALITEM,
+	LUCKYPOINT = USERITEM,
+	ITEMTRADEBEGIN = DEAL_BEGIN,
+	ITEMTRADEEND = DEAL_END,
+	DEAL_CARDBAG = DEAL_BEGIN,
+	DEAL_WOMANDEBRIS = DEAL_END,
+	DEAL_BOOK = DEAL_END,
+	//显示出售底框的材料
+	SCRAPBEGIN = STUFFITEMBEGIN,
+	SCRAPEND = STUFFITEMEND,
+	SALE_SCRAP = STUFFITEMBEGIN,
+	SALE_EQUIP = STUFFITEMEND,
+	STUTS_CONCUBINE = STUFFITEMBEGIN,
+	SALE_AVATAR = STUFFITEMEND,
+	SHARDS_INIT = STUFFITEMBEGIN,
+	SHARDS_RESERVED1 = STUFFITEMEND,
+	MATERIAL_INVALID = STUFFITEMBEGIN,
+	MATERIAL_TOURNAMENT_GODNOTE = STUFFITEMEND,
+	FOODSCRAP = STUFFITEMBEGIN,
+	GODMATERIAL = STUFFITEMEND,
+	EMBLEM = STUFFITEMBEGIN,
+	TREASURE_TREEGAME = STUFFITEMEND,
+	SBOX = STUFFITEMBEGIN,
+	RBOX = STUFFITEMEND,
+	GOD_WEAPON = STUFFITEMBEGIN,
+	INSIDE_DAN = STUFFITEMEND,
 }
 
 
@@ -382,6 +425,7 @@ public enum FIGHTTYPE
     CamScene,
     LLKScene,   //连连看场景
     PVPScene,   //多人场景
+	MainScene = MainScene_Common,
 }
 
 public enum SceneResult
@@ -458,7 +502,8 @@ public enum RANKINGTYPE
 	CrossPKRanking,		//跨服排行榜
 	CrossPKAwardRanking, //跨服排行榜奖励
     
-    PanelNum
+    PanelNum,
+	BountyRanking,
 }
 
 public enum GETWAYTYPE
@@ -511,7 +556,8 @@ public enum TOPSTAT
     Equip,
     Scene,
     Luckydraw,
-    Other
+    Other,
+	World,
 }
 
 
@@ -523,6 +569,7 @@ public enum PKSceneType
 	CrossPK,		//跨服PK
 	CrossRank,		//跨服排行榜
 	VieWeapon,   //论剑
+	PK,
 }
 
 public enum ENUM_SCENE_DROP
@@ -589,6 +636,7 @@ public enum EquipTipsType
 {
     equipAppendTips,
     fashionEquip,
+	equipmentEquip,
 }
 
 public enum ENUM_PROFESSION
@@ -715,6 +763,7 @@ public enum LoginAgentType
 {
     BaiYou,
     Anysdk,
+	FenveMex,
 }
 
 public enum UserItemType
@@ -772,6 +821,7 @@ public enum SiegeType
 	fight,
 	robbery,
 	friendpk,		//友谊切磋
+	siegeboss,
 }
 
 public struct ItemStaticParam

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+
+//好友存档
+public class FriendSaveInfo
+{
+    public string mongoID;
+    public string name;
+    public string pro;
+    public int fashion_id;
+    public int level;
+    public int vipLevel;
+    public long battleScore;
+    public bool onLine;
+    public string armyid;
+    public string armyname;
+}
+
+//好友通知，contentInt 为通知附带的数值
+public class FriendNoticeInfo
+{
+    public int noticeType;
+    public string userName;
+    public long noticeTime;
+    public List<int> contentInt = new List<int>();
+}
+
+public class FriendTalkInfo
+{
+    public string userID;
+    public string roleID;
+    public string talkName;
+    public string talkInfo;
+    public string pro;
+    public int fashion_id;
+}
+
+public class FriendCityNumInfo
+{
+    public string roleID;
+    public string name;
+    public string pro;
+    public int fashion_id;
+    public int level;
+    public int vipLevel;
+    public long battleScore;
+    public int citySiegeProgerss;
+    public int cityNum;
+    public int plundercityNum;
+    public bool onLine;
+    public long lastsavetime;
+}
+
+//运粮被抢记录
+public class PlunderNoticeInfo
+{
+    public int noticeType;
+    public string userName;
+    public int contentInt;
+    public long noticeTime;
+}
+
+//聊天广播
+public class BroadcaseInfo
+{
+    public int type;
+    public string sendid;
+    public string sendname;
+    public string info;
+    public string pro;
+    public int fashion_id;
+    public int viplevel;
+}
+
+//好友切磋列表
+public static class FriendPKList
+{
+    public static List<FriendSaveInfo> list = new List<FriendSaveInfo>();
+
+    public static void Clear()
+    {
+        list.Clear();
+    }
+}

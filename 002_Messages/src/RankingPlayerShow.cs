@@ -1,0 +1,37 @@
+using UnityEngine;
+
+//排行榜前五名的人物展示：名字、头像，随机冒出一句话
+public class RankingPlayerShow : MonoBehaviour
+{
+    public UILabel nameLabel;
+    public UILabel talkLabel;
+    public GameObject talkObj;
+    public PlayerIconSetting icon;
+    public float talkTime = 3f;
+    public float bigScale = 1.2f;
+
+    public void SetBig()
+    {
+        transform.localScale = Vector3.one * bigScale;
+    }
+
+    public void UpdateInfo(int index, PlayerLeaderBoardInfo info)
+    {
+        nameLabel.text = info.rolename;
+        icon.SetNeedShowIcon(info.fashion_id, (ENUM_PROFESSION)int.Parse(info.pro));
+        talkObj.SetActive(false);
+    }
+
+    public void StartTalk()
+    {
+        talkLabel.text = DataTableManager.Instance.GetTxtDataByID(81000 + Random.Range(0, 5));
+        talkObj.SetActive(true);
+        CancelInvoke("StopTalk");
+        Invoke("StopTalk", talkTime);
+    }
+
+    void StopTalk()
+    {
+        talkObj.SetActive(false);
+    }
+}

@@ -1,0 +1,441 @@
+// Stands in for the game's servers: the login server (accounts, server list, notice), the game server
+// (roles, character creation, entering with the saved PlayerSaveInfo, a reply of the right type to
+// every request, the pushes the client handles), the chat server and the HTTP server of the version
+// and update files. Listens on 127.0.0.1 only.
+// URLs: ws://127.0.0.1:<port>/login, /game?userID=<id>, /chat?userID=<id>; http://127.0.0.1:<port>/version/<file>.
+// Frames: one text frame per message, {"type":"<message class name>","data":{<public fields>}}.
+// Accounts, roles and saves are kept as JSON files in the data folder. Purchases are never paid.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static class GameServer
+{
+    class Account
+    {
+        public string userID;
+        public string password;
+        public string roleId = "";
+    }
+
+    class Session
+    {
+        public WebSocket socket;
+        public string path;
+        public string userID;
+        public SemaphoreSlim sendLock = new SemaphoreSlim(1, 1);
+    }
+
+    static readonly string[] unpaid = { "PayMsg", "IABSuccessMsg", "testPaySuccess" };
+    static readonly object gate = new object();
+    static readonly List<Session> sessions = new List<Session>();
+    static Dictionary<string, Type> replyTypes;
+    static Dictionary<string, Account> accounts;
+    static HttpListener listener;
+    static string dataFolder, versionFolder;
+
+    public static void Main(string[] args)
+    {
+        int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
+        Start(port, args.Length > 1 ? args[1] : "server-data", args.Length > 2 ? args[2] : "version");
+        Console.WriteLine("GameServer on 127.0.0.1:" + port + ", Enter stops it");
+        Console.ReadLine();
+        Stop();
+    }
+
+    /// <summary>Starts listening; data (accounts, roles) is kept in dataFolder, /version/ files come from versionFolder.</summary>
+    public static void Start(int port, string dataFolder, string versionFolder = null)
+    {
+        GameServer.dataFolder = dataFolder;
+        GameServer.versionFolder = versionFolder ?? Path.Combine(dataFolder, "version");
+        Directory.CreateDirectory(Path.Combine(dataFolder, "roles"));
+        string accountFile = Path.Combine(dataFolder, "accounts.json");
+        accounts = File.Exists(accountFile) ? JsonConvert.DeserializeObject<Dictionary<string, Account>>(File.ReadAllText(accountFile)) : new Dictionary<string, Account>();
+        replyTypes = ReplyTypes();
+        listener = new HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        Task.Run(Accept);
+    }
+
+    public static void Stop()
+    {
+        listener.Stop();
+        listener.Close();
+        lock (gate)
+        {
+            foreach (Session s in sessions)
+            {
+                s.socket.Abort();
+            }
+            sessions.Clear();
+        }
+    }
+
+    // request class name -> reply class, from the NetworkManager channels (NetChannel<request, reply>)
+    static Dictionary<string, Type> ReplyTypes()
+    {
+        Dictionary<string, Type> map = new Dictionary<string, Type>();
+        IEnumerable<Type> channels = typeof(NetworkManager).GetFields().Select(f => f.FieldType)
+            .Concat(new[] { typeof(LoginNetwork).BaseType, typeof(RegisterNetwork).BaseType });
+        foreach (Type t in channels.Where(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(NetChannel<,>)))
+        {
+            map[t.GetGenericArguments()[0].Name] = t.GetGenericArguments()[1];
+        }
+        foreach (Type t in typeof(NetworkManager).Assembly.GetTypes().Where(t => t.Name.EndsWith("Reply") && !t.IsNested))
+        {
+            string request = t.Name.Substring(0, t.Name.Length - 5);
+            if (!map.ContainsKey(request))
+            {
+                map[request] = t;
+            }
+        }
+        return map;
+    }
+
+    static async Task Accept()
+    {
+        while (listener.IsListening)
+        {
+            HttpListenerContext ctx;
+            try
+            {
+                ctx = await listener.GetContextAsync();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            _ = Task.Run(() => Handle(ctx));
+        }
+    }
+
+    static async Task Handle(HttpListenerContext ctx)
+    {
+        string path = ctx.Request.Url.AbsolutePath;
+        if (ctx.Request.IsWebSocketRequest && (path == "/login" || path == "/game" || path == "/chat"))
+        {
+            Session s = new Session { path = path, userID = ctx.Request.QueryString["userID"] };
+            s.socket = (await ctx.AcceptWebSocketAsync(null)).WebSocket;
+            lock (gate)
+            {
+                sessions.Add(s);
+            }
+            await Serve(s);
+            return;
+        }
+        string file = path.StartsWith("/version/") ? Path.Combine(versionFolder, Uri.UnescapeDataString(path.Substring(9))) : null;
+        if (file != null && !file.Contains("..") && File.Exists(file))
+        {
+            byte[] bytes = File.ReadAllBytes(file);
+            ctx.Response.ContentLength64 = bytes.Length;
+            await ctx.Response.OutputStream.WriteAsync(bytes, 0, bytes.Length);
+        }
+        else
+        {
+            ctx.Response.StatusCode = 404;
+        }
+        ctx.Response.Close();
+    }
+
+    static async Task Serve(Session s)
+    {
+        byte[] buffer = new byte[8192];
+        MemoryStream frame = new MemoryStream();
+        try
+        {
+            while (s.socket.State == WebSocketState.Open)
+            {
+                WebSocketReceiveResult r = await s.socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                if (r.MessageType == WebSocketMessageType.Close)
+                {
+                    break;
+                }
+                frame.Write(buffer, 0, r.Count);
+                if (r.EndOfMessage)
+                {
+                    JObject msg = JObject.Parse(Encoding.UTF8.GetString(frame.ToArray()));
+                    frame.SetLength(0);
+                    await OnMessage(s, (string)msg["type"], msg["data"] as JObject ?? new JObject());
+                }
+            }
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("GameServer " + s.path + ": " + e.Message);
+        }
+        lock (gate)
+        {
+            sessions.Remove(s);
+        }
+    }
+
+    static async Task Send(Session s, string type, JObject data)
+    {
+        byte[] bytes = Encoding.UTF8.GetBytes(new JObject { ["type"] = type, ["data"] = data }.ToString(Formatting.None));
+        await s.sendLock.WaitAsync();
+        try
+        {
+            await s.socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None);
+        }
+        catch (Exception)
+        {
+        }
+        finally
+        {
+            s.sendLock.Release();
+        }
+    }
+
+    static Task Push(Session s, string kind, string data)
+    {
+        return Send(s, "ReponseServerInfoMsg", new JObject { ["msg"] = kind, ["data"] = data });
+    }
+
+    static async Task OnMessage(Session s, string type, JObject data)
+    {
+        if (s.path == "/chat")
+        {
+            if (type == "BroadcastMsg")
+            {
+                await Broadcast(s, data);
+            }
+            return;
+        }
+        Type replyType;
+        replyTypes.TryGetValue(type, out replyType);
+        JObject reply = DefaultReply(replyType);
+        JObject info = data["info"] as JObject ?? new JObject();
+        List<Session> kicked = new List<Session>();
+        lock (gate)
+        {
+            if (type == "LoginGameServerInfo" && s.userID == null)
+            {
+                s.userID = (string)info["userID"];
+            }
+            Account account = s.userID != null ? accounts.Values.FirstOrDefault(a => a.userID == s.userID) : null;
+            switch (type)
+            {
+                case "RegUserMsg":
+                    if (accounts.ContainsKey((string)info["username"] ?? ""))
+                    {
+                        reply["result"] = "exist";
+                        break;
+                    }
+                    account = NewAccount((string)info["username"], (string)info["password"]);
+                    reply["userID"] = account.userID;
+                    break;
+                case "LoginMsg":
+                    accounts.TryGetValue((string)info["username"] ?? "", out account);
+                    if ((string)data["type"] == "Platform" && account == null)
+                    {
+                        account = NewAccount((string)info["username"], "");
+                    }
+                    if (account == null)
+                    {
+                        reply["result"] = "notexist";
+                    }
+                    else if ((string)data["type"] != "Platform" && !PasswordMatches(account, (string)info["password"]))
+                    {
+                        reply["result"] = "passworderror";
+                    }
+                    else
+                    {
+                        reply["userID"] = account.userID;
+                        reply["roleName"] = account.roleId != "" ? (string)LoadRole(account.roleId)["name"] : "";
+                    }
+                    break;
+                case "VisitorsLoginMsg":
+                    string guest = "guest_" + (string)info["mac"];
+                    if (!accounts.TryGetValue(guest, out account))
+                    {
+                        account = NewAccount(guest, "");
+                    }
+                    reply["userID"] = account.userID;
+                    break;
+                case "ChangePassword":
+                    accounts.TryGetValue((string)info["username"] ?? "", out account);
+                    if (account == null)
+                    {
+                        reply["result"] = "notexist";
+                    }
+                    else if (!PasswordMatches(account, (string)info["oldpassword"]))
+                    {
+                        reply["result"] = "passworderror";
+                    }
+                    else
+                    {
+                        account.password = Hash((string)info["newpassword"]);
+                        SaveAccounts();
+                    }
+                    break;
+                case "RequestServerList":
+                    reply["serverlist"] = new JArray(new JObject { ["serverID"] = 1, ["serverName"] = "1服", ["runState"] = 1, ["maintenanceInstructions"] = "" });
+                    break;
+                case "RequestServerNotice":
+                    reply["info"] = "欢迎来到测试服务器。";
+                    break;
+                case "RequestTonken":
+                    reply["token"] = new Random().Next(100000, 1000000);
+                    break;
+                case "LoginGameServerInfo":
+                    if (account == null)
+                    {
+                        reply["result"] = "notexist";
+                        break;
+                    }
+                    kicked = sessions.Where(o => o != s && o.path == "/game" && o.userID == s.userID).ToList();
+                    reply["info"] = account.roleId;
+                    break;
+                case "SelectRoleEnterGameMsg":
+                case "RequestPlayerServerInfo":
+                    if (account == null || account.roleId == "")
+                    {
+                        reply["result"] = "nodata";
+                        break;
+                    }
+                    reply["info"] = LoadRole(account.roleId).ToString(Formatting.None);
+                    break;
+                case "CreatePlayer":
+                    string name = (string)info["rolename"];
+                    if (account == null || account.roleId != "")
+                    {
+                        reply["result"] = "roleexist";
+                        break;
+                    }
+                    if (accounts.Values.Any(a => a.roleId != "" && (string)LoadRole(a.roleId)["name"] == name))
+                    {
+                        reply["result"] = "exist";
+                        break;
+                    }
+                    JObject save = JObject.Parse((string)info["data"] ?? "{}");
+                    save["name"] = name;
+                    save["sex"] = int.Parse((string)info["sex"] ?? "0");
+                    save["mongodbID"] = NewId();
+                    account.roleId = (string)save["mongodbID"];
+                    File.WriteAllText(RoleFile(account.roleId), save.ToString());
+                    SaveAccounts();
+                    reply["info"] = save.ToString(Formatting.None);
+                    break;
+                default:
+                    if (unpaid.Contains(type))
+                    {
+                        reply["result"] = "unpaid";
+                    }
+                    break;
+            }
+        }
+        foreach (Session old in kicked)
+        {
+            await Push(old, "otherdevicelogin", "");
+        }
+        await Send(s, replyType != null ? replyType.Name : type + "Reply", reply);
+        if (type == "LoginGameServerInfo" && (string)reply["result"] == "ok")
+        {
+            await Push(s, "servertime", new JObject { ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["openServerDay"] = 1 }.ToString(Formatting.None));
+        }
+    }
+
+    // a chat message goes to every connected chat client, with the sender's role
+    static async Task Broadcast(Session s, JObject data)
+    {
+        JObject role;
+        List<Session> targets;
+        lock (gate)
+        {
+            Account account = accounts.Values.FirstOrDefault(a => a.userID == s.userID);
+            role = account != null && account.roleId != "" ? LoadRole(account.roleId) : new JObject();
+            targets = sessions.Where(o => o.path == "/chat").ToList();
+        }
+        JObject info = new JObject
+        {
+            ["type"] = data["type"],
+            ["info"] = data["info"],
+            ["sendid"] = role["mongodbID"],
+            ["sendname"] = role["name"],
+            ["pro"] = role["sex"],
+            ["viplevel"] = role["viplevel"] ?? 0,
+        };
+        foreach (Session o in targets)
+        {
+            await Send(o, "BroadcaseInfo", info);
+        }
+    }
+
+    // a reply object of the reply class with result "ok" and empty lists
+    static JObject DefaultReply(Type type)
+    {
+        JObject reply = new JObject();
+        if (type != null)
+        {
+            try
+            {
+                object obj = Activator.CreateInstance(type);
+                foreach (FieldInfo f in type.GetFields())
+                {
+                    if (f.GetValue(obj) == null && f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        f.SetValue(obj, Activator.CreateInstance(f.FieldType));
+                    }
+                }
+                reply = JObject.FromObject(obj);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("GameServer reply " + type.Name + ": " + e.Message);
+            }
+        }
+        reply["result"] = "ok";
+        return reply;
+    }
+
+    static Account NewAccount(string username, string password)
+    {
+        Account account = new Account { userID = NewId(), password = Hash(password) };
+        accounts[username] = account;
+        SaveAccounts();
+        return account;
+    }
+
+    // the client sends MD5(password) (+ MD5(token) at login); a plain password is hashed the same way
+    static string Hash(string password)
+    {
+        password = password ?? "";
+        return password.Length == 32 && password.All(Uri.IsHexDigit) ? password.ToUpperInvariant() : FileToMD5.GetMd5FromString(password);
+    }
+
+    static bool PasswordMatches(Account account, string password)
+    {
+        password = password ?? "";
+        return Hash(password.Length == 64 ? password.Substring(0, 32) : password) == account.password;
+    }
+
+    static string NewId()
+    {
+        return Guid.NewGuid().ToString("N").Substring(0, 24);
+    }
+
+    static string RoleFile(string roleId)
+    {
+        return Path.Combine(dataFolder, "roles", roleId + ".json");
+    }
+
+    static JObject LoadRole(string roleId)
+    {
+        return JObject.Parse(File.ReadAllText(RoleFile(roleId)));
+    }
+
+    static void SaveAccounts()
+    {
+        File.WriteAllText(Path.Combine(dataFolder, "accounts.json"), JsonConvert.SerializeObject(accounts, Formatting.Indented));
+    }
+}

@@ -1,0 +1,6 @@
+// Stand-in for the NGUI UI plugin: UIRoot, the top object of a UI hierarchy.
+using UnityEngine;
+
+public class UIRoot : MonoBehaviour
+{
+}
