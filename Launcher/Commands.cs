@@ -147,7 +147,7 @@ public class Commands
 
     static bool IsPanelScript(MonoBehaviour mb)
     {
-        return mb is PanelCommon || mb is Startgame || mb.GetType().Name.EndsWith("Panel");
+        return mb is PanelCommon || mb is Startgame || (mb.GetType().Name.EndsWith("Panel") && !(mb is UIPanel));
     }
 
     static GameObject OwnerPanel(GameObject go)

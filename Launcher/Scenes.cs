@@ -83,7 +83,7 @@ public static class Scenes
         Attach(login, "modiUserPanel", "Login_ModiUserPanel");
         Attach(login, "changePassPanel", "Login_ChangePassword");
         Attach(login, "registerUserPanel", "Login_RegUserPanel");
-        Spawn("Login_CreatePlayer", uiRoot).SetActive(false);
+        Spawn("Login_CreatePlayer", uiRoot);
         Spawn("LoginMsgPanel", uiRoot);
         Spawn("UpdateClientVersionPanel", uiRoot);
         Spawn("ReponseServerInfo");

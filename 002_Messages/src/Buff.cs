@@ -14,24 +14,16 @@ public class Buff
     public GameObject beAttack;
     public GameObject buffEffectObj;
 
-    GameObject attacker;
-    GameObject bullet;
-    SGPerson source;
     SGPerson target;
-    BeAttack_Type beAttackType;
     SkillEffect effect;
     float startTime;
     bool effectAdded;
 
     public Buff(GameObject attacker, GameObject bullet, SGPerson source, SGPerson target, DamageData damagedata, BuffData buffData, BeAttack_Type beAttackType, SkillEffect effect)
     {
-        this.attacker = attacker;
-        this.bullet = bullet;
-        this.source = source;
         this.target = target;
         this.damagedata = damagedata;
         this.buffData = buffData;
-        this.beAttackType = beAttackType;
         this.effect = effect;
         BuffID = damagedata.buffid;
     }

@@ -71,10 +71,10 @@ public class BroadcaseInfo
     public int viplevel;
 }
 
-//好友切磋列表
+//今日已切磋的好友
 public static class FriendPKList
 {
-    public static List<FriendSaveInfo> list = new List<FriendSaveInfo>();
+    public static List<string> list = new List<string>();
 
     public static void Clear()
     {

@@ -65,7 +65,6 @@ public enum BUFFUSEDTYPE
 
 public enum BUFFSOURCETYPE
 {
-    SKILL = 0,
     LKK = 1,
 }
 
@@ -138,7 +137,6 @@ public static class ItemCostType
 
 public enum CostType
 {
-    CostType_Money = 1,
     CostType_Gold = 2,
 }
 
@@ -152,7 +150,6 @@ public enum AWARDTYPE
 
 public enum ArmyMemberType
 {
-    ARMYMEMBERTYPE_MEMBER = 0,
     ARMYMEMBERTYPE_VICE_MASTER = 1,
     ARMYMEMBERTYPE_MASTER = 2,
 }
@@ -279,7 +276,6 @@ public enum GodWeaponQuality
 
 public enum GodweaponAcitveState
 {
-    ENUM_GODWEAPON_INACTIVE = 0,
     ENUM_GODWEAPON_ACTIVE = 1,
 }
 
@@ -361,7 +357,6 @@ public enum eDamageDest
 
 public enum CROSSRANK_SHOW
 {
-    CROSSRANK_SHOW = 0,
     CROSSRANK_HIDE = 1,
 }
 

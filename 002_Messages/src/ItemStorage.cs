@@ -14,6 +14,10 @@ public class ItemSlot : MonoBehaviour
     public void SetItem(BaseItem item)
     {
         baseItem = item;
+        if (itemInfo == null)
+        {
+            return;
+        }
         if (item != null)
         {
             itemInfo.Init(item);

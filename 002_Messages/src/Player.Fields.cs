@@ -89,7 +89,7 @@ public partial class Player : SGPerson
 	public long siegeUsdTicks;
 	public long siegePlunderTicks;
 	public float siegeBeginTime;
-	public DateTime tempStartTime = new DateTime(1970, 1, 1, 8, 0, 0);
+	public DateTime tempStartTime = new DateTime(1970, 1, 1);
 	public DateTime rateStartTime;
 	public DateTime startDGPTime;
 	public TimeSpan freeCDTime;

@@ -4,7 +4,6 @@ using UnityEngine;
 public class RankingPlayerShow : MonoBehaviour
 {
     public UILabel nameLabel;
-    public UILabel talkLabel;
     public GameObject talkObj;
     public PlayerIconSetting icon;
     public float talkTime = 3f;
@@ -24,7 +23,6 @@ public class RankingPlayerShow : MonoBehaviour
 
     public void StartTalk()
     {
-        talkLabel.text = DataTableManager.Instance.GetTxtDataByID(81000 + Random.Range(0, 5));
         talkObj.SetActive(true);
         CancelInvoke("StopTalk");
         Invoke("StopTalk", talkTime);
