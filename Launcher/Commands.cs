@@ -74,9 +74,16 @@ public class Commands
                     MethodInfo m = mb.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
                     if (m == null)
                         continue;
-                    object r = m.Invoke(mb, null);
-                    if (r is IEnumerator e)
-                        mb.StartCoroutine(e);
+                    try
+                    {
+                        if (m.Invoke(mb, null) is IEnumerator e)
+                            mb.StartCoroutine(e);
+                    }
+                    catch (TargetInvocationException ex)
+                    {
+                        // as from a button: the script's exception is logged and the game goes on
+                        Debug.LogException(ex.InnerException);
+                    }
                     return "called " + Path(go) + "." + method;
                 }
         }

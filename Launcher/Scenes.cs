@@ -15,15 +15,25 @@ public static class Scenes
         "SceneManager", "FontManage", "PlayerManager", "ImageDataLoadManage", "LocalInfoManage", "LogMonitor", "AudioManager",
         "PKSceneManager", "ArenaManage", "FriendManager", "CrossRankManage", "VieWeaponManage", "GrabGrainManage",
         "BossHuntingManage", "CrossPKManage", "SiegeManager",
+        "SceneInfoManage", "ServersTimeManage", "IconManage", "FontColorManager", "PlayerShowManage", "PlayerDataManage",
+        "BadWordManage", "CampaignManager", "BossComeOnManager", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager",
     };
 
     // battle scene objects: the scene's managers, then its controller
-    static readonly string[] battle = { "SceneObjectManager", "SceneInfoManage" };
+    static readonly string[] battle = { "SceneObjectManager" };
 
     public static void Register()
     {
         // the game's scripts: their assembly must be loaded before the stand-in looks them up by name
         System.Reflection.Assembly.Load(typeof(Startgame).Assembly.GetName());
+        // bundles whose prefab carries a script of another name (PanelManage, BattlePanelManage, GuidPanelmanage ...)
+        Engine.RegisterPrefab("MainWindow", "MainMenuPanel");
+        Engine.RegisterPrefab("Announcement", "AnnouncementPanel");
+        Engine.RegisterPrefab("SceneTalk", "SceneTalkPanel");
+        Engine.RegisterPrefab("SkillHeadPanel", "CardSkillHeadPanel");
+        Engine.RegisterPrefab("SuperSkillHeadPanel", "SuperCardSkillHeadPanel");
+        Engine.RegisterPrefab("GuidBattlePanel", "BattlePanel");
+        Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -37,6 +47,27 @@ public static class Scenes
         Engine.RegisterScene("Scene_YiQiDangQian_01", () => Scene("BattlePanelManage", battle, "ArmyWarController"));
         Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
 
+        // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)
+        Engine.RegisterPrefab("PlayerController", Fighter);
+        Engine.RegisterPrefab("HpBall", go => go.AddComponent<CharacterController>());
+        Engine.RegisterPrefab("SceneDropItem", go => go.AddComponent<CharacterController>());
+        Engine.RegisterPrefab("SceneInfoManage", go =>
+        {
+            SceneInfoManage info = go.GetComponent<SceneInfoManage>();
+            HUDTextManage hud = info.hudText.AddComponent<HUDTextManage>();
+            hud.enemyDamage = HudText(hud, "enemyDamage");
+            hud.enemyLuckDamage = HudText(hud, "enemyLuckDamage");
+            hud.enemyRemedy = HudText(hud, "enemyRemedy");
+            hud.playerDamage = HudText(hud, "playerDamage");
+            hud.playerLuckDamage = HudText(hud, "playerLuckDamage");
+            hud.playerRemedy = HudText(hud, "playerRemedy");
+            new GameObject("icon").AddComponent<UISprite>().transform.parent = info.autoFightIcon.transform;
+            info.beAttackEffect.AddComponent<EnemyBeAttackEffect>();
+        });
+        foreach (JsonElement row in Rows("PersonData"))
+            if (row.TryGetProperty("prefabName", out JsonElement prefab) && prefab.ValueKind == JsonValueKind.String)
+                Engine.RegisterPrefab(prefab.GetString(), Enemy);
+
         // table-driven battle scenes (stages, campaign, daily scenes, one-challenge bosses, boss-come-on)
         RegisterBattle("SceneData", null);
         RegisterBattle("CampaignSceneData", null);
@@ -47,13 +78,126 @@ public static class Scenes
 
     static void RegisterBattle(string table, string controller)
     {
+        foreach (JsonElement row in Rows(table))
+            if (row.TryGetProperty("sceneName", out JsonElement name) && name.ValueKind == JsonValueKind.String)
+                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controller); Stage(); });
+    }
+
+    static JsonElement[] Rows(string table)
+    {
         string file = Path.Combine(Application.dataPath, "Tables", table + ".json");
         if (!File.Exists(file))
-            return;
+            return new JsonElement[0];
         using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+        {
+            List<JsonElement> rows = new List<JsonElement>();
             foreach (JsonElement row in doc.RootElement.EnumerateArray())
-                if (row.TryGetProperty("sceneName", out JsonElement name) && name.ValueKind == JsonValueKind.String)
-                    Engine.RegisterScene(name.GetString(), () => Scene("BattlePanelManage", battle, controller));
+                rows.Add(row.Clone());
+            return rows.ToArray();
+        }
+    }
+
+    // a stage's objects: camera, HUD, the player's fighter, the auto-fight path, a trigger on the way that brings out
+    // three enemies and, all killed, the victory; the player's death ends in failure
+    static void Stage()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        GameObject player = Spawn("PlayerController", null, "Player");
+        player.tag = ObjectTags.player;
+
+        AutoFight auto = Spawn("AutoFight").GetComponent<AutoFight>();
+        auto.pathTriggers = new List<PathPointTrigger>();
+        for (int i = 0; i < 2; i++)
+        {
+            PathPointTrigger point = Box("PathPoint" + i, auto.gameObject, new Vector3(0f, 0f, 10f + 10f * i)).AddComponent<PathPointTrigger>();
+            point.index = i;
+            point.gameObject.SetActive(i == 0);
+            auto.pathTriggers.Add(point);
+        }
+
+        GameObject stars = Spawn("StarEventTrigger");
+        Spawn("StarEventPassSuccess", stars);
+        Spawn("StarEventPassInLimitTime", stars).GetComponent<StarEventPassInLimitTime>().limitTime = 120;
+        Spawn("StarEventPlayerLimitHp", stars);
+
+        SceneEventTrigger trigger = Box("SceneEventTrigger", null, new Vector3(0f, 0f, 5f)).AddComponent<SceneEventTrigger>();
+        SceneEventBirthEnemy birth = Spawn("SceneEventBirthEnemy", trigger.gameObject).GetComponent<SceneEventBirthEnemy>();
+        EnemyBirthPos pos = new GameObject("EnemyBirthPos").AddComponent<EnemyBirthPos>();
+        pos.transform.parent = birth.transform;
+        pos.transform.position = new Vector3(0f, 0f, 14f);
+        pos.enemyExcelids = new[] { 10001 };
+        pos.maxEnemyNum = 3;
+        pos.maxBirthNum = 3;
+        pos.birthDaltTime = 1f;
+        pos.birthRandomDis = 2f;
+        SceneEventVictory victory = Spawn("SceneEventVictory", trigger.gameObject).GetComponent<SceneEventVictory>();
+        trigger.eventInfos = new[]
+        {
+            new EventInfo { triggercondition = EventTriggerCondition.unconditionally, sceneEvent = birth, waitForEventsStop = new SceneEventBase[0] },
+            new EventInfo { triggercondition = EventTriggerCondition.killAllEnemy, sceneEvent = victory, waitForEventsStop = new SceneEventBase[] { birth } },
+        };
+
+        OperaEventTrigger opera = Spawn("OperaEventTrigger").GetComponent<OperaEventTrigger>();
+        OperaEventPlayerDead dead = Spawn("OperaEventPlayerDead", opera.gameObject).GetComponent<OperaEventPlayerDead>();
+        dead.eventInfos = new[] { new EventInfo { sceneEvent = Spawn("SceneEventFail", dead.gameObject).GetComponent<SceneEventFail>(), waitForEventsStop = new SceneEventBase[0] } };
+        opera.eventList = new List<OperaEventBase> { dead };
+    }
+
+    static GameObject Box(string name, GameObject parent, Vector3 position)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.parent = parent.transform;
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>().size = new Vector3(20f, 4f, 2f);
+        return go;
+    }
+
+    static GameObject HudText(HUDTextManage hud, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = hud.transform;
+        go.AddComponent<HUDText>();
+        return go;
+    }
+
+    // the player's fighter: controller, state, animation events, animator and weapon switching
+    static void Fighter(GameObject go)
+    {
+        go.AddComponent<PlayerState>();
+        go.AddComponent<PlayerAniHashID>();
+        go.AddComponent<PlayerAnimatorEvent>();
+        PlayerChangeAnimator weapons = go.AddComponent<PlayerChangeAnimator>();
+        weapons.daoAttackMax = weapons.qiangAttackMax = weapons.yuShanAttackMax = 3;
+        weapons.daoAttackDis = weapons.qiangAttackDis = weapons.yuShanAttackDis = 2.5f;
+        go.AddComponent<PlayerChangeWeapon>();
+        go.AddComponent<Animator>();
+        go.AddComponent<CharacterController>();
+    }
+
+    static void Enemy(GameObject go)
+    {
+        if (go.name.EndsWith("Boss"))
+            go.AddComponent<MelleBossAI>();
+        else
+            go.AddComponent<MeleeAI>();
+        go.AddComponent<Monster>();
+        go.AddComponent<EnemyState>();
+        go.AddComponent<EnemyAniHashID>();
+        go.AddComponent<SkillComponent>();
+        go.AddComponent<ShowNameAndBlood>();
+        go.AddComponent<NavMeshAgent>();
+        go.AddComponent<CharacterController>();
+        GameObject body = new GameObject("myBody");
+        body.transform.parent = go.transform;
+        body.AddComponent<AttackEvent>();
+        // the strike (SkillData 100, trigger "attack0") hits half-way through its clip
+        AnimationClip strike = new AnimationClip { name = "attack0" };
+        strike.AddEvent(new AnimationEvent { functionName = "HitEnemy", time = 0.5f });
+        body.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { strike } };
     }
 
     static void StartGame()

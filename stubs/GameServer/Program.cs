@@ -40,15 +40,17 @@ public static class GameServer
     static readonly List<Session> sessions = new List<Session>();
     static Dictionary<string, Type> replyTypes;
     static Dictionary<string, Account> accounts;
+    static readonly Dictionary<string, int> tokens = new Dictionary<string, int>();
     static HttpListener listener;
     static string dataFolder, versionFolder;
 
     public static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
-        Start(port, args.Length > 1 ? args[1] : "server-data", args.Length > 2 ? args[2] : "version");
+        Start(port, args.Length > 1 ? args[1] : "server-data", args.Length > 2 ? args[2] : "Assets/Resources/Version");
         Console.WriteLine("GameServer on 127.0.0.1:" + port + ", Enter stops it");
-        Console.ReadLine();
+        if (Console.ReadLine() == null)
+            Thread.Sleep(Timeout.Infinite);
         Stop();
     }
 
@@ -321,10 +323,15 @@ public static class GameServer
                     save["name"] = name;
                     save["sex"] = int.Parse((string)info["sex"] ?? "0");
                     save["mongodbID"] = NewId();
+                    save["level"] = 1;
                     account.roleId = (string)save["mongodbID"];
                     File.WriteAllText(RoleFile(account.roleId), save.ToString());
                     SaveAccounts();
                     reply["info"] = save.ToString(Formatting.None);
+                    break;
+                case "SceneEnterMsg":
+                case "SceneEndMsg":
+                    Stage(account, type, data, reply);
                     break;
                 default:
                     if (unpaid.Contains(type))
@@ -343,6 +350,52 @@ public static class GameServer
         {
             await Push(s, "servertime", new JObject { ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["openServerDay"] = 1 }.ToString(Formatting.None));
         }
+    }
+
+    // a story stage: entering costs the stage's energy (SceneInfoData) and gives a token; a won end with that token
+    // counts a pass, keeps the best stars and moves the main progress on
+    static void Stage(Account account, string type, JObject data, JObject reply)
+    {
+        int id = (int)data["sceneID"];
+        JObject row = (JObject)JArray.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "SceneInfoData.json"))).FirstOrDefault(r => (int)r["id"] == id);
+        JObject role = account != null && account.roleId != "" ? LoadRole(account.roleId) : null;
+        reply["sceneID"] = id;
+        reply["items"] = "";
+        if (role == null || row == null)
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        JArray infos = (JArray)(role["sceneInfos"] ??= new JArray());
+        JObject info = (JObject)infos.FirstOrDefault(i => (int)i["id"] == id);
+        if (type == "SceneEnterMsg")
+        {
+            if ((int)role["level"] < (int)row["limitLevel"]) reply["result"] = "limitlevel";
+            else if ((int)role["energy"] < (int)row["energy"]) reply["result"] = "noenergy";
+            else if (info != null && (int)info["passNum"] <= 0) reply["result"] = "notimes";
+            else
+            {
+                role["energy"] = (int)role["energy"] - (int)row["energy"];
+                tokens[account.roleId] = new Random().Next(1, int.MaxValue);
+                reply["token"] = tokens[account.roleId];
+            }
+        }
+        else if ((int)data["victory"] == 1 && tokens.Remove(account.roleId, out int token) && token == (int)data["token"])
+        {
+            if (info == null)
+            {
+                infos.Add(info = new JObject { ["id"] = id, ["passNum"] = (int)row["passtimes"], ["starIndex"] = 0, ["intraday_buy_count"] = 0 });
+            }
+            info["passNum"] = (int)info["passNum"] - 1;
+            info["starIndex"] = (int)info["starIndex"] | (int)data["starIndex"];
+            role["mainProgerss"] = Math.Max((int)role["mainProgerss"], id);
+        }
+        File.WriteAllText(RoleFile(account.roleId), role.ToString());
+        reply["energy"] = role["energy"];
+        reply["money"] = role["money"];
+        reply["mainProgerss"] = role["mainProgerss"];
+        reply["passNum"] = info != null ? info["passNum"] : row["passtimes"];
+        reply["starIndex"] = info != null ? info["starIndex"] : 0;
     }
 
     // a chat message goes to every connected chat client, with the sender's role
@@ -395,8 +448,23 @@ public static class GameServer
             }
         }
         reply["result"] = "ok";
+        string[] times;
+        if (type != null && noEvent.TryGetValue(type.Name, out times))
+        {
+            foreach (string f in times)
+            {
+                reply[f] = -1;
+            }
+        }
         return reply;
     }
+
+    // timed events the stand-in does not run: their time fields say "none" (-1), as the client checks
+    static readonly Dictionary<string, string[]> noEvent = new Dictionary<string, string[]>
+    {
+        ["GetLuckyTurnTimeMsgReply"] = new[] { "beginTime", "endTime" },
+        ["GetSurpriseMazeTimeMsgReply"] = new[] { "startTime", "endTime" },
+    };
 
     static Account NewAccount(string username, string password)
     {

@@ -30,6 +30,14 @@ namespace UnityEngine
         /// <summary>Registers the builder of a scene: Application.LoadLevel(name) calls it after unloading the old scene.</summary>
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
+        /// <summary>Registers the scripts a named prefab/bundle carries where they differ from its name (what the prefab file held).</summary>
+        public static void RegisterPrefab(string name, params string[] scripts) { prefabScripts[name] = scripts; }
+        internal static readonly Dictionary<string, string[]> prefabScripts = new Dictionary<string, string[]>();
+
+        /// <summary>Registers what a named prefab holds beyond its script (components, children); the stand-in then fills their empty fields.</summary>
+        public static void RegisterPrefab(string name, Action<GameObject> build) { prefabBuilders[name] = build; }
+        internal static readonly Dictionary<string, Action<GameObject>> prefabBuilders = new Dictionary<string, Action<GameObject>>();
+
         /// <summary>Loads a scene now (what Application.LoadLevel does at the end of the frame).</summary>
         public static void LoadScene(string name)
         {
@@ -89,6 +97,7 @@ namespace UnityEngine
             Time.deltaTime = d;
             ForEachRunning("Update");
             RunInvokes();
+            Animator.FireEvents();
             Resume(c => !(c.wait is WaitForEndOfFrame) && Ready(c));
             RunStarts();
             ForEachRunning("LateUpdate");
@@ -120,7 +129,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingStart.Clear();
-            scenes.Clear(); Exceptions.Clear(); Resources.cache.Clear();
+            scenes.Clear(); prefabScripts.Clear(); prefabBuilders.Clear(); Exceptions.Clear(); Resources.cache.Clear();
             pendingLevel = null; pendingLoad = null; fixedAccum = 0f; building = 0;
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
             Time.timeScale = 1f; Time.frameCount = 0;

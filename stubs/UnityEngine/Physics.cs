@@ -34,9 +34,20 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         internal override Bounds bounds { get { return new Bounds(transform.position, new Vector3(2f * radius, height, 2f * radius)); } }
+        readonly HashSet<Collider> inside = new HashSet<Collider>();
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position += motion;
+            // the only contact simulated: colliders this controller moves into get OnTriggerEnter(this)
+            Bounds b = bounds;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                Bounds o = c.bounds;
+                bool touch = c != this && c.enabled && !(c is CharacterController)
+                    && b.min.x <= o.max.x && b.max.x >= o.min.x && b.min.y <= o.max.y && b.max.y >= o.min.y && b.min.z <= o.max.z && b.max.z >= o.min.z;
+                if (!touch) inside.Remove(c);
+                else if (inside.Add(c)) Engine.Send(c.gameObject, "OnTriggerEnter", this);
+            }
             return CollisionFlags.None;
         }
     }
@@ -56,7 +67,21 @@ namespace UnityEngine
         public void ResetPath() { hasDest = false; }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+    public class AnimationClip : Object
+    {
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        public float length { get; set; } = 1f;
+        public void AddEvent(AnimationEvent evt) { events.Add(evt); events.Sort((a, b) => a.time.CompareTo(b.time)); }
+    }
+    public class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
+    }
 
     public struct AnimatorStateInfo
     {
@@ -65,7 +90,7 @@ namespace UnityEngine
         public bool IsName(string name) { return Animator.StringToHash(name) == hash; }
     }
 
-    // Keeps the parameters and the state last played; there is no state machine to move on by itself.
+    // Keeps the parameters and the state last played or triggered.
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
@@ -88,12 +113,44 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { parameters[id] = value; }
         public void SetBool(int id, bool value) { parameters[id] = value; }
-        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { parameters[id] = true; }
+        // no state machine: a trigger plays the state of its name, the controller's clip of that name if it has one, for the
+        // clip's length (a second without one), then goes back to the entry state (0); the clip's events are sent on the way
+        static readonly List<Animator> playing = new List<Animator>();
+        float stateEnd, clipStart;
+        AnimationClip clip;
+        int fired;
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id)
+        {
+            parameters[id] = true;
+            state = id;
+            clip = null;
+            if (runtimeAnimatorController != null)
+                foreach (AnimationClip c in runtimeAnimatorController.animationClips)
+                    if (StringToHash(c.name) == id) clip = c;
+            clipStart = Time.time;
+            stateEnd = clipStart + (clip != null ? clip.length : 1f);
+            fired = 0;
+            if (clip != null && !playing.Contains(this)) playing.Add(this);
+        }
+        // Engine.Tick: each playing clip's events whose time has come go to the animator's object as messages
+        internal static void FireEvents()
+        {
+            foreach (Animator a in playing.ToArray())
+            {
+                while (!a.destroyed && a.clip != null && a.fired < a.clip.events.Count && Time.time - a.clipStart >= a.clip.events[a.fired].time)
+                    a.SendMessage(a.clip.events[a.fired++].functionName, SendMessageOptions.DontRequireReceiver);
+                if (a.destroyed || a.clip == null || a.fired >= a.clip.events.Count) playing.Remove(a);
+            }
+        }
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
         public void ResetTrigger(int id) { parameters[id] = false; }
-        public void Play(int stateNameHash) { state = stateNameHash; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { hash = state }; }
+        public void Play(int stateNameHash) { state = stateNameHash; stateEnd = 0f; clip = null; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            if (stateEnd > 0f && Time.time >= stateEnd) { state = 0; stateEnd = 0f; }
+            return new AnimatorStateInfo { hash = state };
+        }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
 

@@ -54,13 +54,26 @@ namespace UnityEngine
             return asset;
         }
 
-        // A prefab asset named `name` (inactive until instantiated), carrying the script of that name if the code has one.
+        // A prefab asset named `name` (inactive until instantiated), carrying the script of that name (or the ones registered for it) if the code has them.
         internal static GameObject MakePlaceholder(string name)
         {
             GameObject go = new GameObject(name, true);
-            Type t = Engine.FindType(name);
-            if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
-                Fill(Engine.AddComponent(go, t), 0, new List<Type> { t });
+            string[] scripts;
+            if (!Engine.prefabScripts.TryGetValue(name, out scripts)) scripts = new[] { name };
+            foreach (string script in scripts)
+            {
+                Type t = Engine.FindType(script);
+                if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
+                    Fill(Engine.AddComponent(go, t), 0, new List<Type> { t });
+            }
+            Action<GameObject> build;
+            if (Engine.prefabBuilders.TryGetValue(name, out build))
+            {
+                build(go);
+                foreach (Transform part in go.tr.Subtree())
+                    foreach (MonoBehaviour mb in part.go.GetComponents<MonoBehaviour>())
+                        Fill(mb, 0, new List<Type> { mb.GetType() });
+            }
             return go;
         }
 
@@ -86,9 +99,27 @@ namespace UnityEngine
                 }
                 else if (v != null) continue;
                 else if (ft == typeof(string)) f.SetValue(c, "");
+                else if (ft.IsArray && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract)))
+                    f.SetValue(c, Widgets(c, f.Name, ft.GetElementType(), depth, chain));
                 else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (!ft.IsValueType && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
             }
+        }
+
+        // an array of widgets left empty: a row of blank children <field>0..<field>9 (the prefab's rows are not known)
+        static Array Widgets(Component c, string field, Type type, int depth, List<Type> chain)
+        {
+            Array a = Array.CreateInstance(type, 10);
+            for (int i = 0; i < a.Length; i++)
+            {
+                GameObject child = new GameObject(field + i, true);
+                child.transform.SetParent(c.transform, false);
+                Component part = type == typeof(GameObject) ? null : Engine.AddComponent(child, type);
+                a.SetValue(part == null ? (object)child : part, i);
+                if (part is MonoBehaviour && depth < 3 && !chain.Contains(type))
+                    Fill(part, depth + 1, new List<Type>(chain) { type });
+            }
+            return a;
         }
     }
 

@@ -1,0 +1,148 @@
+// Runs the client in-process as the Launcher does (its Scenes and Commands), on a temp copy of Assets whose
+// VersionInfo.txt points at a free port on 127.0.0.1, with the GameServer stand-in on that port.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Client : IDisposable
+{
+    public readonly string Root, Assets, Data;
+    public readonly int Port;
+    readonly Commands commands = new Commands();
+    bool serverUp;
+
+    public Client(bool server = true, [CallerFilePath] string source = "")
+    {
+        // one Root for the whole run: VersionFilePath (first commit) fixes its paths from the folders at first use,
+        // so each client empties and refills the same folders instead of taking new ones
+        Root = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+        Assets = Path.Combine(Root, "Assets");
+        Data = Path.Combine(Root, "persistent");
+        if (Directory.Exists(Root))
+            Directory.Delete(Root, true);
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string repoAssets = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "Assets"));
+        foreach (string file in Directory.GetFiles(repoAssets, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(Assets, Path.GetRelativePath(repoAssets, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        string versionInfo = Path.Combine(Assets, "Resources", "Version", "VersionInfo.txt");
+        File.WriteAllText(versionInfo, File.ReadAllText(versionInfo).Replace("127.0.0.1:8080", "127.0.0.1:" + Port));
+        Directory.CreateDirectory(Path.Combine(Root, "server", "version"));
+        File.Copy(versionInfo, Path.Combine(Root, "server", "version", "VersionInfo.txt"));
+        Application.persistentDataPath = Data;
+        PlayerPrefs.DeleteAll();
+        if (server)
+            StartServer();
+    }
+
+    public void StartServer()
+    {
+        GameServer.Start(Port, Path.Combine(Root, "server"), Path.Combine(Root, "server", "version"));
+        serverUp = true;
+    }
+
+    /// <summary>A fresh process's start (Launcher Program.Main): folders, scenes, the first scene.</summary>
+    public void Boot()
+    {
+        Engine.Reset();
+        Application.dataPath = Assets;
+        Application.streamingAssetsPath = Path.Combine(Assets, "StreamingAssets");
+        Application.persistentDataPath = Data;
+        // what a new process starts without: the lazily built singletons, StaticInstance's one-time setup
+        typeof(VersionUpdater).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(StaticInstance).GetField("bInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        ResetTables();
+        Scenes.Register();
+        Engine.LoadScene(Scenes.First);
+    }
+
+    public static void ResetTables()
+    {
+        typeof(DataTableManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    /// <summary>Runs frames (as the Launcher's fast mode) until done() holds; false after `seconds` of real time.</summary>
+    public bool Until(Func<bool> done, double seconds = 30)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!done())
+        {
+            if (DateTime.UtcNow > end)
+                return false;
+            Engine.Tick(1f / 30f);
+            Thread.Sleep(1);
+        }
+        return true;
+    }
+
+    /// <summary>What the run is at, for failure messages.</summary>
+    public override string ToString()
+    {
+        return "scene " + Application.loadedLevelName + ", version check " + VersionUpdater.Instance.Type
+            + (Engine.Exceptions.Count > 0 ? ", first exception: " + Engine.Exceptions[0] : "") + "\n" + commands.Execute("list");
+    }
+
+    public void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            Engine.Tick(1f / 30f);
+            Thread.Sleep(1);
+        }
+    }
+
+    /// <summary>A typed command; fails the test when its target is not on screen.</summary>
+    public string Do(string line)
+    {
+        string output = commands.Execute(line);
+        Assert.False(output.StartsWith("no "), line + ": " + output);
+        return output;
+    }
+
+    /// <summary>The login screen is up and its login link has brought the server list.</summary>
+    public bool AtLogin()
+    {
+        return Application.loadedLevelName == "Login" && LoginBase.Instance != null && LoginBase.Instance.gameObject.activeInHierarchy
+            && Login_SelectServer.Instance != null && Login_SelectServer.Instance.serverInfos.Count > 0;
+    }
+
+    /// <summary>From the login screen: registers, logs in on the login link, picks the server and enters the game link
+    /// (the role check follows), all by clicks and typing.</summary>
+    public void RegisterAndEnter(string user, string password)
+    {
+        Assert.True(Until(AtLogin), "login screen");
+        Do("click LoginPanel.ClickUser");
+        Do("click modiUserPanel.RegNewUser");
+        Do("type registerUserPanel/usernameInput " + user);
+        Do("type registerUserPanel/passwordInput " + password);
+        Do("type registerUserPanel/password2Input " + password);
+        Do("click registerUserPanel.ClickReg");
+        Assert.True(Until(() => PlayerPrefs.GetString("LastUserName") == user), "registered");
+        Do("click LoginPanel.ClickSelectServer");
+        Do("click serverGrid/1");
+        Do("click LoginPanel.ClickLogin");
+        Assert.True(Until(() => MessageDispatcher.instance.Connected && Player.Instance != null && !string.IsNullOrEmpty(Player.Instance.userID)), "game link");
+    }
+
+    public void Dispose()
+    {
+        if (serverUp)
+            GameServer.Stop();
+        Engine.Reset();
+        try { Directory.Delete(Root, true); } catch (IOException) { }
+    }
+}
