@@ -27,13 +27,51 @@ public static class Scenes
         // the game's scripts: their assembly must be loaded before the stand-in looks them up by name
         System.Reflection.Assembly.Load(typeof(Startgame).Assembly.GetName());
         // bundles whose prefab carries a script of another name (PanelManage, BattlePanelManage, GuidPanelmanage ...)
-        Engine.RegisterPrefab("MainWindow", "MainMenuPanel");
+        Engine.RegisterPrefab("MainWindow", "MainMenuPanel", "menuList/TweenPosition", "menuList2/TweenPosition", "Menu/UISprite", "Menu/UIButton");
         Engine.RegisterPrefab("Announcement", "AnnouncementPanel");
         Engine.RegisterPrefab("SceneTalk", "SceneTalkPanel");
         Engine.RegisterPrefab("SkillHeadPanel", "CardSkillHeadPanel");
         Engine.RegisterPrefab("SuperSkillHeadPanel", "SuperCardSkillHeadPanel");
         Engine.RegisterPrefab("GuidBattlePanel", "BattlePanel");
         Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
+        Engine.RegisterPrefab("chatCell", "ChatCell/UISprite", "ChatCell/ChatCellPrefab", "ChatCell/myInfo/UILabel", "ChatCell/otherInfo/UILabel", "ChatCell/systemLabel/UILabel");
+        // panels' children that the code finds by path or expects on its widget fields (the prefabs held them)
+        Engine.RegisterPrefab("FakeLoadingPanel", "FakeLoadingPanel", "Loading/UITexture");
+        Engine.RegisterPrefab("rankingBnPrefab", "RankingListBNCell/RankingListBNPrefab");
+        Engine.RegisterPrefab("CardInfoPanel", go =>
+        {
+            CardInfoPanel p = go.GetComponent<CardInfoPanel>();
+            foreach (GameObject b in new[] { p.attrButton, p.giftButton, p.patrnerButton })
+                b.AddComponent<UIButton>();
+        });
+        Engine.RegisterPrefab("BountyTaskPanel", go =>
+        {
+            GameObject[] stars = go.GetComponent<BountyTaskPanel>().goUsStar;
+            for (int i = 0; i < stars.Length; i++)
+            {
+                stars[i] = Child(go, "goUsStar" + i);
+                stars[i].AddComponent<UISprite>();
+                stars[i].AddComponent<TweenScale>();
+            }
+        });
+        // the bag's item windows (PanelManage preloads them as one window)
+        Engine.RegisterPrefab("ItemInfoPanel", "NormalPanel/NormalPanel", "ConsumePanel/ConsumePanel", "MaterialPanel/MaterialPanel", "ScrapPanel/ScrapPanel");
+        Engine.RegisterPrefab("chatCell", go => go.GetComponentInChildren<ChatCellPrefab>().otherIcon.gameObject.AddComponent<PlayerIconSetting>());
+        Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
+        Engine.RegisterPrefab("OneVSThousandPanel", go =>
+        {
+            GameObject cell = go.GetComponent<OneVSThousandPanel>().cellPrefab;
+            cell.AddComponent<UIPanel>();
+            cell.AddComponent<OneVSThousandPrefab>();
+        });
+        Engine.RegisterPrefab("SiegePanel", go => FourCities(ref go.GetComponent<SiegePanel>().cities));
+        Engine.RegisterPrefab("OtherSiegePanel", go => FourCities(ref go.GetComponent<OtherSiegePanel>().cities));
+        Engine.RegisterPrefab("EquipComposePanel", go =>
+        {
+            EquipComposePanel p = go.GetComponent<EquipComposePanel>();
+            for (int i = 0; i < 8; i++)
+                p.ComposeEffectElement.Add(Child(go, "ComposeEffectElement" + i).AddComponent<AddUIEffect>());
+        });
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -156,6 +194,21 @@ public static class Scenes
         return go;
     }
 
+    // the siege map holds four cities
+    static void FourCities(ref SiegeCityInfo[] cities)
+    {
+        for (int i = 4; i < cities.Length; i++)
+            Object.DestroyImmediate(cities[i].gameObject);
+        System.Array.Resize(ref cities, 4);
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
     static GameObject HudText(HUDTextManage hud, string name)
     {
         GameObject go = new GameObject(name);
@@ -180,10 +233,10 @@ public static class Scenes
 
     static void Enemy(GameObject go)
     {
-        if (go.name.EndsWith("Boss"))
-            go.AddComponent<MelleBossAI>();
-        else
-            go.AddComponent<MeleeAI>();
+        EnemyAIBase ai = go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<MelleBossAI>() : go.AddComponent<MeleeAI>();
+        ai.searchDistance = 15f;
+        ai.stopDistance = ai.startMoveDistance = 1.5f;
+        ai.navAgentSpeed = 3f;
         go.AddComponent<Monster>();
         go.AddComponent<EnemyState>();
         go.AddComponent<EnemyAniHashID>();

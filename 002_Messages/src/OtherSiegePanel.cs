@@ -16,7 +16,7 @@ public class OtherSiegePanel : PanelCommon
 	void Awake()
 	{
 		Instance = this;
-		Hide();
+		base.Hide(); // PPTL 里已是这次打开的参数, 不清
 	}
 
 	void Start()

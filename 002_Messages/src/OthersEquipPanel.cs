@@ -18,7 +18,7 @@ public class OthersEquipPanel : PanelCommon
 	void Awake()
 	{
 		instance = this;
-		Hide();
+		base.Hide(); // PPTL 里已是这次打开的参数, 不清
 	}
 
 	public override void Show()

@@ -96,6 +96,7 @@ public class PanelManage : PanelLoadManage {
 		StaticInstance.Instance.StartCoroutine(MyCreateWindow("RankingListMainPanel"));
 		StaticInstance.Instance.StartCoroutine(MyCreateWindow("RankingListPanel"));
 		StaticInstance.Instance.StartCoroutine(MyCreateWindow("RuleTextPanel"));
+		StaticInstance.Instance.StartCoroutine(MyCreateWindow("ScenePanel"));
 		StaticInstance.Instance.StartCoroutine(MyCreateWindow("TaskPanel"));
 		StaticInstance.Instance.StartCoroutine(MyCreateWindow("IAPBKPanel"));
 		StaticInstance.Instance.StartCoroutine(MyCreateWindow("TipsPanel"));

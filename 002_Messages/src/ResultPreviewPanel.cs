@@ -19,7 +19,7 @@ public class ResultPreviewPanel : PanelCommon
 	void Awake()
 	{
 		Instance = this;
-		Hide();
+		base.Hide(); // PPTL 里已是这次打开的参数, 不清
 	}
 
 	public override void Show()

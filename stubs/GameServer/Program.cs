@@ -218,6 +218,7 @@ public static class GameServer
         JObject reply = DefaultReply(replyType);
         JObject info = data["info"] as JObject ?? new JObject();
         List<Session> kicked = new List<Session>();
+        List<(Session to, string kind, string data)> pushes = new List<(Session, string, string)>();
         lock (gate)
         {
             if (type == "LoginGameServerInfo" && s.userID == null)
@@ -329,9 +330,66 @@ public static class GameServer
                     SaveAccounts();
                     reply["info"] = save.ToString(Formatting.None);
                     break;
+                case "RequestFriendToOtherMsg":
+                    // the request (by role id or by name) goes to that player while online
+                    Account asked = accounts.Values.FirstOrDefault(a => a.roleId != "" && (a.roleId == (string)data["mongoID"] || (string)LoadRole(a.roleId)["name"] == (string)data["otherName"]));
+                    Session askedSession = asked == null ? null : sessions.FirstOrDefault(o => o.path == "/game" && o.userID == asked.userID);
+                    if (account == null || asked == null || askedSession == null)
+                    {
+                        reply["result"] = asked == null ? "unfind" : "noinfo";
+                        break;
+                    }
+                    pushes.Add((askedSession, "request_friend", new JObject { ["userID"] = account.userID, ["mongoID"] = account.roleId, ["userName"] = (string)LoadRole(account.roleId)["name"] }.ToString(Formatting.None)));
+                    break;
+                case "RespondFriendRequestMsg":
+                    // agreed (1): each side gets the other as a friend
+                    Account asker = accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId == (string)data["roleID"]);
+                    if (account == null || asker == null)
+                    {
+                        reply["result"] = "norequest";
+                        break;
+                    }
+                    if ((int)data["respond"] == 1)
+                    {
+                        reply["friendInfo"] = FriendInfo(asker);
+                        Session askerSession = sessions.FirstOrDefault(o => o.path == "/game" && o.userID == asker.userID);
+                        if (askerSession != null)
+                        {
+                            pushes.Add((askerSession, "respond_friend", FriendInfo(account).ToString(Formatting.None)));
+                        }
+                    }
+                    break;
+                case "RequestOtherInfoMsg":
+                    // another player's save, looked up by its role id
+                    Account other = accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId == (string)data["otherMongoID"]);
+                    if (other == null)
+                    {
+                        reply["result"] = "nodata";
+                        break;
+                    }
+                    reply["otherplayer"] = LoadRole(other.roleId);
+                    break;
                 case "SceneEnterMsg":
                 case "SceneEndMsg":
                     Stage(account, type, data, reply);
+                    break;
+                case "NewPlayerGuideMsg":
+                case "AddGuideInfoMsg":
+                    if (account == null || account.roleId == "")
+                    {
+                        break;
+                    }
+                    // the tutorial step and the finished guides are kept in the role's save
+                    JObject role = LoadRole(account.roleId);
+                    if (type == "NewPlayerGuideMsg")
+                    {
+                        role["newPlayerGuide"] = data["guideID"];
+                    }
+                    else
+                    {
+                        ((JArray)(role["guideinfo"] ?? (role["guideinfo"] = new JArray()))).Add(data["guideID"]);
+                    }
+                    File.WriteAllText(RoleFile(account.roleId), role.ToString());
                     break;
                 default:
                     if (unpaid.Contains(type))
@@ -340,6 +398,10 @@ public static class GameServer
                     }
                     break;
             }
+        }
+        foreach ((Session to, string kind, string text) in pushes)
+        {
+            await Push(to, kind, text);
         }
         foreach (Session old in kicked)
         {
@@ -424,6 +486,14 @@ public static class GameServer
         }
     }
 
+    // a role as a friend list entry (FriendSaveInfo)
+    static JObject FriendInfo(Account account)
+    {
+        JObject role = LoadRole(account.roleId);
+        bool online = sessions.Any(o => o.path == "/game" && o.userID == account.userID);
+        return new JObject { ["mongoID"] = account.roleId, ["name"] = role["name"], ["pro"] = role["sex"]?.ToString(), ["level"] = role["level"], ["vipLevel"] = role["viplevel"] ?? 0, ["onLine"] = online };
+    }
+
     // a reply object of the reply class with result "ok" and empty lists
     static JObject DefaultReply(Type type)
     {
@@ -448,22 +518,22 @@ public static class GameServer
             }
         }
         reply["result"] = "ok";
-        string[] times;
-        if (type != null && noEvent.TryGetValue(type.Name, out times))
+        JObject values;
+        if (type != null && replyValues.TryGetValue(type.Name, out values))
         {
-            foreach (string f in times)
-            {
-                reply[f] = -1;
-            }
+            reply.Merge(values);
         }
         return reply;
     }
 
-    // timed events the stand-in does not run: their time fields say "none" (-1), as the client checks
-    static readonly Dictionary<string, string[]> noEvent = new Dictionary<string, string[]>
+    // where an empty reply would not read: timed events the stand-in does not run say "none" (-1),
+    // lists sent as JSON text are empty
+    static readonly Dictionary<string, JObject> replyValues = new Dictionary<string, JObject>
     {
-        ["GetLuckyTurnTimeMsgReply"] = new[] { "beginTime", "endTime" },
-        ["GetSurpriseMazeTimeMsgReply"] = new[] { "startTime", "endTime" },
+        ["GetLuckyTurnTimeMsgReply"] = new JObject { ["beginTime"] = -1, ["endTime"] = -1 },
+        ["GetSurpriseMazeTimeMsgReply"] = new JObject { ["startTime"] = -1, ["endTime"] = -1 },
+        ["RefreshDailyLimitListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
+        ["RefreshAchievementListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
     };
 
     static Account NewAccount(string username, string password)

@@ -98,6 +98,7 @@ namespace UnityEngine
             ForEachRunning("Update");
             RunInvokes();
             Animator.FireEvents();
+            NavMeshAgent.MoveAll(Time.deltaTime);
             Resume(c => !(c.wait is WaitForEndOfFrame) && Ready(c));
             RunStarts();
             ForEachRunning("LateUpdate");

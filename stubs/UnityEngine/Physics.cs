@@ -52,19 +52,41 @@ namespace UnityEngine
         }
     }
 
+    // Walks straight to its destination at its speed (no mesh, no obstacles), facing where it goes.
     public class NavMeshAgent : Behaviour
     {
+        static readonly List<NavMeshAgent> moving = new List<NavMeshAgent>();
         Vector3 dest;
-        bool hasDest;
-        public Vector3 destination { get { return hasDest ? dest : transform.position; } set { dest = value; hasDest = true; } }
+        bool hasDest, stopped;
+        public Vector3 destination
+        {
+            get { return hasDest ? dest : transform.position; }
+            set { dest = value; hasDest = true; stopped = false; if (!moving.Contains(this)) moving.Add(this); }
+        }
         public float speed { get; set; } = 3.5f;
         public float stoppingDistance { get; set; }
         public bool pathPending { get { return false; } }
         public float remainingDistance { get { return hasDest ? Vector3.Distance(transform.position, dest) : 0f; } }
-        public void Stop() { }
-        public void Stop(bool stopUpdates) { }
-        public void Resume() { }
+        public void Stop() { stopped = true; }
+        public void Stop(bool stopUpdates) { stopped = true; }
+        public void Resume() { stopped = false; }
         public void ResetPath() { hasDest = false; }
+
+        // Engine.Tick: each enabled, unstopped agent takes its step
+        internal static void MoveAll(float dt)
+        {
+            foreach (NavMeshAgent a in moving.ToArray())
+            {
+                if (a.destroyed || !a.hasDest) { moving.Remove(a); continue; }
+                if (a.stopped || !a.isActiveAndEnabled) continue;
+                Vector3 to = a.dest - a.transform.position;
+                to.y = 0f;
+                float left = to.magnitude - a.stoppingDistance;
+                if (left <= 0f) continue;
+                a.transform.position += to.normalized * Mathf.Min(left, a.speed * dt);
+                a.transform.LookAt(a.transform.position + to, Vector3.up);
+            }
+        }
     }
 
     public class RuntimeAnimatorController : Object

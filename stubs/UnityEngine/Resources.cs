@@ -62,9 +62,17 @@ namespace UnityEngine
             if (!Engine.prefabScripts.TryGetValue(name, out scripts)) scripts = new[] { name };
             foreach (string script in scripts)
             {
-                Type t = Engine.FindType(script);
+                // "<child>/<Script>": the script sits on a child of that name
+                int slash = script.LastIndexOf('/');
+                Transform host = slash < 0 ? go.transform : go.transform.Find(script.Substring(0, slash));
+                if (host == null)
+                {
+                    host = new GameObject(script.Substring(0, slash), true).transform;
+                    host.SetParent(go.transform, false);
+                }
+                Type t = Engine.FindType(script.Substring(slash + 1));
                 if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
-                    Fill(Engine.AddComponent(go, t), 0, new List<Type> { t });
+                    Fill(Engine.AddComponent(host.gameObject, t), 0, new List<Type> { t });
             }
             Action<GameObject> build;
             if (Engine.prefabBuilders.TryGetValue(name, out build))
@@ -89,7 +97,7 @@ namespace UnityEngine
                 {
                     if (Object.Alive(v as Object) || f.IsDefined(typeof(HideInInspector), true)) continue;
                     if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(Component))) continue;
-                    GameObject child = new GameObject(f.Name, true);
+                    GameObject child = ft == typeof(GameObject) && Engine.prefabScripts.ContainsKey(f.Name) ? MakePlaceholder(f.Name) : new GameObject(f.Name, true);
                     child.transform.SetParent(c.transform, false);
                     if (ft == typeof(GameObject)) { f.SetValue(c, child); continue; }
                     Component part = Engine.AddComponent(child, ft);

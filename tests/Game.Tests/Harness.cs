@@ -14,7 +14,7 @@ using Xunit;
 
 public sealed class Client : IDisposable
 {
-    public readonly string Root, Assets, Data;
+    public readonly string Root, Assets, Data, VersionFolder;
     public readonly int Port;
     readonly Commands commands = new Commands();
     bool serverUp;
@@ -26,6 +26,7 @@ public sealed class Client : IDisposable
         Root = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
         Assets = Path.Combine(Root, "Assets");
         Data = Path.Combine(Root, "persistent");
+        VersionFolder = Path.Combine(Root, "server", "version");
         if (Directory.Exists(Root))
             Directory.Delete(Root, true);
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -41,8 +42,8 @@ public sealed class Client : IDisposable
         }
         string versionInfo = Path.Combine(Assets, "Resources", "Version", "VersionInfo.txt");
         File.WriteAllText(versionInfo, File.ReadAllText(versionInfo).Replace("127.0.0.1:8080", "127.0.0.1:" + Port));
-        Directory.CreateDirectory(Path.Combine(Root, "server", "version"));
-        File.Copy(versionInfo, Path.Combine(Root, "server", "version", "VersionInfo.txt"));
+        Directory.CreateDirectory(VersionFolder);
+        File.Copy(versionInfo, Path.Combine(VersionFolder, "VersionInfo.txt"));
         Application.persistentDataPath = Data;
         PlayerPrefs.DeleteAll();
         if (server)
@@ -51,8 +52,14 @@ public sealed class Client : IDisposable
 
     public void StartServer()
     {
-        GameServer.Start(Port, Path.Combine(Root, "server"), Path.Combine(Root, "server", "version"));
+        GameServer.Start(Port, Path.Combine(Root, "server"), VersionFolder);
         serverUp = true;
+    }
+
+    public void StopServer()
+    {
+        GameServer.Stop();
+        serverUp = false;
     }
 
     /// <summary>A fresh process's start (Launcher Program.Main): folders, scenes, the first scene.</summary>
@@ -120,22 +127,27 @@ public sealed class Client : IDisposable
             && Login_SelectServer.Instance != null && Login_SelectServer.Instance.serverInfos.Count > 0;
     }
 
-    /// <summary>From the login screen: registers, logs in on the login link, picks the server and enters the game link
-    /// (the role check follows), all by clicks and typing.</summary>
-    public void RegisterAndEnter(string user, string password)
+    /// <summary>On the login screen: opens the account panel, the register panel, and registers by typing.</summary>
+    public void Register(string user, string password)
     {
-        Assert.True(Until(AtLogin), "login screen");
+        Assert.True(Until(AtLogin), "login screen\n" + this);
         Do("click LoginPanel.ClickUser");
         Do("click modiUserPanel.RegNewUser");
         Do("type registerUserPanel/usernameInput " + user);
         Do("type registerUserPanel/passwordInput " + password);
         Do("type registerUserPanel/password2Input " + password);
         Do("click registerUserPanel.ClickReg");
-        Assert.True(Until(() => PlayerPrefs.GetString("LastUserName") == user), "registered");
+    }
+
+    /// <summary>Registers, picks the server and presses login: the login link logs in, the game link opens.</summary>
+    public void RegisterAndEnter(string user, string password)
+    {
+        Register(user, password);
+        Assert.True(Until(() => ((LoginPanel)LoginBase.Instance).usernameLabel.text == user), "registered\n" + this);
         Do("click LoginPanel.ClickSelectServer");
         Do("click serverGrid/1");
         Do("click LoginPanel.ClickLogin");
-        Assert.True(Until(() => MessageDispatcher.instance.Connected && Player.Instance != null && !string.IsNullOrEmpty(Player.Instance.userID)), "game link");
+        Assert.True(Until(() => MessageDispatcher.instance.Connected && ChatNetwork.Instance.Connected), "game link\n" + this);
     }
 
     public void Dispose()

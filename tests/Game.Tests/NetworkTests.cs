@@ -7,24 +7,20 @@ using Xunit;
 public class NetworkTests
 {
     [Fact]
-    public void Register_WrongPasswordRefused_LogIn_ChatLineComesBack()
+    public void Register_LogIn_ChatLineComesBack_AndRefusals()
     {
         using (Client client = new Client())
         {
             client.Boot();
-            Assert.True(client.Until(client.AtLogin), client.ToString());
-            client.Do("click LoginPanel.ClickUser");
-            client.Do("click modiUserPanel.RegNewUser");
-            client.Do("type registerUserPanel/usernameInput tester1");
-            client.Do("type registerUserPanel/passwordInput secret1");
-            client.Do("type registerUserPanel/password2Input secret1");
-            client.Do("click registerUserPanel.ClickReg");
+            client.Register("tester1", "secret1");
             Assert.True(client.Until(() => PlayerPrefs.GetString("LastUserName") == "tester1"), client.ToString());
+            client.Register("tester1", "secret1");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "此用户名已存在，请重新输入用户名！"), client.ToString());
 
             client.Do("click LoginPanel.ClickUser");
             client.Do("type modiUserPanel/passwordInput secret2");
             client.Do("click modiUserPanel.ClickLogin");
-            Assert.True(client.Until(() => NoticePanel.Instance != null && NoticePanel.Instance.label.text == "密码错误:"), client.ToString());
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "密码错误:"), client.ToString());
             Assert.False(LoginBase.Instance.IsLogin);
 
             client.Do("type modiUserPanel/passwordInput secret1");
@@ -38,6 +34,29 @@ public class NetworkTests
             Assert.True(client.Until(() => MessageDispatcher.instance.Connected && ChatNetwork.Instance.Connected), client.ToString());
             ChatNetwork.Instance.SendMessage(new BroadcastMsg { type = (int)ENUM_CHANNEL_TYPE.word, info = "大家好" });
             Assert.True(client.Until(() => ChatNetwork.Instance.talkList.Any(b => b.info == "大家好")), client.ToString());
+        }
+    }
+
+    [Fact]
+    public void LoginServerGone_RequestTimesOut_AndRetryReconnectsAndSendsIt()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.Register("tester2", "secret2");
+            Assert.True(client.Until(() => PlayerPrefs.GetString("LastUserName") == "tester2"), client.ToString());
+            client.StopServer();
+            Assert.True(client.Until(() => !LoginMessageDispatcher.instance.Connected), client.ToString());
+
+            client.Do("click LoginPanel.ClickUser");
+            client.Do("click modiUserPanel.ClickLogin");
+            Assert.True(client.Until(() => WaitMsgPanel.instance.onError), client.ToString());
+            Assert.Equal("無法連接登錄伺服器，請喝杯茶休息片刻再試！", WaitMsgPanel.instance.label.text);
+            Assert.False(LoginBase.Instance.IsLogin);
+
+            client.StartServer();
+            client.Do("click WaitMsgPanel.Click");
+            Assert.True(client.Until(() => LoginBase.Instance.IsLogin), client.ToString());
         }
     }
 }

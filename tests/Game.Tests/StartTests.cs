@@ -1,4 +1,6 @@
 using System.IO;
+using System.Text.Json.Nodes;
+using JsonFx.Json;
 using UnityEngine;
 using Xunit;
 
@@ -50,5 +52,60 @@ public class StartTests
             client.Do("click LoginMsgPanel.Click");
             Assert.True(client.Until(client.AtLogin), client.ToString());
         }
+    }
+
+    [Fact]
+    public void Start_NewerTablesOnServer_AreDownloadedBeforeLogin()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            Assert.True(client.Until(client.AtLogin), client.ToString());
+            int id = ExportChangedText(client, "更新後的文字");
+
+            bool fromServer = false;
+            client.Boot();
+            Assert.True(client.Until(() => (fromServer |= VersionUpdater.Instance.Type == VersionUpdater.UpdateType.NeedUpdateFromServer) && client.AtLogin()), client.ToString());
+            Assert.Equal("更新後的文字", DataTableManager.Instance.GetTxtDataByID(id));
+        }
+    }
+
+    [Fact(Skip = "VersionUpdater.DownLoadUpdateFromServer ends on a download error without showing it; Startgame.DownLoadFile then restarts the check, which downloads again: an endless silent loop")]
+    public void Start_DamagedDownload_IsNotInstalled_AndAsksToRetry()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            Assert.True(client.Until(client.AtLogin), client.ToString());
+            ExportChangedText(client, "更新後的文字");
+            string md5 = JsonReader.Deserialize<FileMap>(File.ReadAllText(Path.Combine(client.VersionFolder, "FileMap.txt"))).Tables["TxtResData"];
+            string served = Path.Combine(client.VersionFolder, md5 + ".bytes");
+            byte[] good = File.ReadAllBytes(served);
+            File.WriteAllBytes(served, new byte[] { 1, 2, 3 });
+
+            client.Boot();
+            Assert.True(client.Until(() => LoginMsgPanel.instance != null && LoginMsgPanel.instance.IsShow()), client.ToString());
+            Assert.Equal(VersionUpdater.UpdateType.Error, VersionUpdater.Instance.Type);
+            Assert.False(File.Exists(Path.Combine(client.Data, md5 + ".bytes")));
+
+            File.WriteAllBytes(served, good);
+            client.Do("click LoginMsgPanel.Click");
+            Assert.True(client.Until(client.AtLogin), client.ToString());
+            Assert.Equal(md5, VersionUpdater.Instance.FileMap.Tables["TxtResData"]);
+        }
+    }
+
+    // changes the first text row, exports the version as the editor tools do (CardSkillHeadEdit, SceneTalkTool)
+    // and puts it on the version server; returns the row's id
+    static int ExportChangedText(Client client, string text)
+    {
+        string txtFile = Path.Combine(client.Assets, "Tables", "TxtResData.json");
+        JsonNode rows = JsonNode.Parse(File.ReadAllText(txtFile));
+        rows[0]["text0"] = text;
+        File.WriteAllText(txtFile, rows.ToJsonString());
+        VersionUpdater.ExportVersion(false);
+        foreach (string file in Directory.GetFiles(Path.Combine(client.Assets, "StreamingAssets", "Tables")))
+            File.Copy(file, Path.Combine(client.VersionFolder, Path.GetFileName(file)), true);
+        return (int)rows[0]["id"];
     }
 }
