@@ -57,6 +57,7 @@ public static class Scenes
         // the bag's item windows (PanelManage preloads them as one window)
         Engine.RegisterPrefab("ItemInfoPanel", "NormalPanel/NormalPanel", "ConsumePanel/ConsumePanel", "MaterialPanel/MaterialPanel", "ScrapPanel/ScrapPanel");
         Engine.RegisterPrefab("chatCell", go => go.GetComponentInChildren<ChatCellPrefab>().otherIcon.gameObject.AddComponent<PlayerIconSetting>());
+        Engine.RegisterPrefab("friendInfoPrefab", "FriendInfoPrefab");
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {

@@ -47,6 +47,8 @@ public class VersionUpdater
 
     private FileMap serverFileMap;
     private List<string> needDownFiles = new List<string>();
+    //下载失败后，Startgame 重新检测版本时报出错误
+    private int downloadError;
     private Dictionary<string, UpdateFileInfo> serverFileInfos;
 
     public static string GetVersionInfoPath()
@@ -74,6 +76,12 @@ public class VersionUpdater
     public IEnumerator CheckVersion(Startgame startgame, UILabel info)
     {
         info.text = "正在檢測版本";
+        if (downloadError != 0)
+        {
+            Error(downloadError);
+            downloadError = 0;
+            yield break;
+        }
         ReadLocalVersion();
         VersionInfo packVersion = JsonReader.Deserialize<VersionInfo>(PackText("VersionInfo"));
         if (LocalVersionInfo == null || Compare(packVersion.version, LocalVersionInfo.version) > 0)
@@ -163,13 +171,13 @@ public class VersionUpdater
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("DownLoad " + file + ": " + www.error);
-                Error((int)NetError.UPDATE_FILE_ERROR);
+                downloadError = (int)NetError.UPDATE_FILE_ERROR;
                 yield break;
             }
             byte[] bytes = www.bytes;
             if (Md5(bytes) != serverFileInfos[file].md5)
             {
-                Error((int)NetError.DOWNLOAD_MD5_ERROR);
+                downloadError = (int)NetError.DOWNLOAD_MD5_ERROR;
                 yield break;
             }
             FileOperation.CreateFile(GetFileSavePath(file), bytes);

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// From the start to the city: register, log in, create a character; the next start's login enters the city with the
-// role the server keeps.
+// From the start to the city: register, log in, create a character (a new character goes to the guide stage); the
+// next start's login enters the city with the role the server keeps.
 public class CityTests
 {
     [Fact]
@@ -15,7 +15,7 @@ public class CityTests
             Assert.True(client.Until(() => Login_CreatePlayer.Instance != null && Login_CreatePlayer.Instance.IsShow()), client.ToString());
             client.Do("type Login_CreatePlayer/nameInput 关云长");
             client.Do("click Login_CreatePlayer.OnClickCreate");
-            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.name == "关云长" && Application.loadedLevelName != "Login"), client.ToString());
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.name == "关云长" && Application.loadedLevelName == "GuanQia_Guide"), client.ToString());
 
             client.Boot();
             Assert.True(client.Until(client.AtLogin), client.ToString());
@@ -23,8 +23,8 @@ public class CityTests
             client.Do("click serverGrid/1");
             client.Do("click LoginPanel.ClickLogin");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow()), client.ToString());
-            Assert.Equal("关云长", Player.Instance.PLAYERSAVEINFO.name);
             Assert.Contains("[UI Root/PanelManage/MainWindow] MainMenuPanel:", client.Do("list"));
+            Assert.True(client.Until(() => client.Do("list").Contains("label UI Root/PanelManage/TopPanel/nameLabel = 关云长"), 5), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

@@ -70,7 +70,7 @@ public class StartTests
         }
     }
 
-    [Fact(Skip = "VersionUpdater.DownLoadUpdateFromServer ends on a download error without showing it; Startgame.DownLoadFile then restarts the check, which downloads again: an endless silent loop")]
+    [Fact]
     public void Start_DamagedDownload_IsNotInstalled_AndAsksToRetry()
     {
         using (Client client = new Client())
