@@ -58,6 +58,17 @@ public static class Scenes
         Engine.RegisterPrefab("ItemInfoPanel", "NormalPanel/NormalPanel", "ConsumePanel/ConsumePanel", "MaterialPanel/MaterialPanel", "ScrapPanel/ScrapPanel");
         Engine.RegisterPrefab("chatCell", go => go.GetComponentInChildren<ChatCellPrefab>().otherIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("friendInfoPrefab", "FriendInfoPrefab");
+        Engine.RegisterPrefab("SignInPanel", go => go.GetComponent<SignInPanel>().signinPrefab.AddComponent<SignInItemPrefab>());
+        Engine.RegisterPrefab("ScenePanel", go =>
+        {
+            UICurveList list = go.GetComponent<ScenePanel>().uiCL;
+            list.gameObject.AddComponent<BoxCollider>();
+            // the chapter arc: five stops, the middle one on the crest
+            list.animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0.7f), new Keyframe(0.5f, 1f), new Keyframe(0.75f, 0.7f), new Keyframe(1f, 0f));
+            GameObject node = list.nodeTemple;
+            node.AddComponent<UISprite>();
+            node.AddComponent<SceneNodeEvent>();
+        });
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {

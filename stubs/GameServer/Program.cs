@@ -325,6 +325,8 @@ public static class GameServer
                     save["sex"] = int.Parse((string)info["sex"] ?? "0");
                     save["mongodbID"] = NewId();
                     save["level"] = 1;
+                    save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
+                    save["signingroupid"] = 1;
                     account.roleId = (string)save["mongodbID"];
                     File.WriteAllText(RoleFile(account.roleId), save.ToString());
                     SaveAccounts();
@@ -390,6 +392,56 @@ public static class GameServer
                         ((JArray)(role["guideinfo"] ?? (role["guideinfo"] = new JArray()))).Add(data["guideID"]);
                     }
                     File.WriteAllText(RoleFile(account.roleId), role.ToString());
+                    break;
+                case "GetSigninMsg":
+                    // once a day: the next day's award of the role's sign-in group (SigninData; award 1 money, 2 gold)
+                    JObject signer = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+                    JObject group = signer == null ? null : (JObject)JArray.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "SigninData.json"))).FirstOrDefault(r => (int)r["id"] == (int)signer["signingroupid"]);
+                    long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                    int day = signer == null ? 0 : (int)signer["signinid"] % 30 + 1;
+                    string kind = group == null ? null : (int)group["award" + day] == 1 ? "money" : (int)group["award" + day] == 2 ? "gold" : null;
+                    if (kind == null || (long)signer["lastsignintime"] / 86400 >= today / 86400)
+                    {
+                        reply["result"] = "nodata";
+                        break;
+                    }
+                    signer[kind] = (int)signer[kind] + (int)group["num" + day];
+                    signer["signinid"] = (int)signer["signinid"] + 1;
+                    signer["lastsignintime"] = today;
+                    File.WriteAllText(RoleFile(account.roleId), signer.ToString());
+                    reply["signinid"] = signer["signinid"];
+                    reply["signingroupid"] = signer["signingroupid"];
+                    reply["lasttime"] = today;
+                    reply["getitems"] = new JObject { ["getitems"] = new JArray(new JObject { ["type"] = kind, ["value"] = signer[kind].ToString() }) }.ToString(Formatting.None);
+                    break;
+                case "GetChapterAwardMsg":
+                    // a chapter's star box (ChapterAwardData row of that chapter and star count), once the chapter's stars reach it
+                    JObject winner = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+                    string tables = Path.Combine(versionFolder, "..", "..", "Tables");
+                    JObject box = (JObject)JArray.Parse(File.ReadAllText(Path.Combine(tables, "ChapterAwardData.json"))).FirstOrDefault(r => (int)r["chapter"] == (int)data["chapterid"] && (int)r["star"] == (int)data["star"]);
+                    List<int> chapterScenes = JArray.Parse(File.ReadAllText(Path.Combine(tables, "SceneData.json"))).Where(r => (int)r["chapterType"] == (int)data["chapterid"]).Select(r => (int)r["id"]).ToList();
+                    int stars = winner == null ? 0 : ((JArray)(winner["sceneInfos"] ?? new JArray())).Where(i => chapterScenes.Contains((int)i["id"])).Sum(i => System.Numerics.BitOperations.PopCount((uint)(int)i["starIndex"] & 7));
+                    JArray boxes = winner == null ? null : (JArray)(winner["chapterAwards"] ??= new JArray());
+                    if (box == null || stars < (int)box["star"] || boxes.Any(b => (int)b == (int)box["id"]))
+                    {
+                        reply["result"] = "nodata";
+                        break;
+                    }
+                    boxes.Add(box["id"]);
+                    winner["money"] = (int)winner["money"] + (int)box["money"];
+                    winner["gold"] = (int)winner["gold"] + (int)box["gold"];
+                    JArray got = new JArray(new JObject { ["type"] = "money", ["value"] = winner["money"].ToString() }, new JObject { ["type"] = "gold", ["value"] = winner["gold"].ToString() });
+                    JArray bag = (JArray)(winner["items"] ??= new JArray());
+                    for (int i = 0; i < 5; i++)
+                    {
+                        if ((int)box["item" + i] == 0) continue;
+                        JObject item = (JObject)bag.FirstOrDefault(b => (int)b["id"] == (int)box["item" + i]);
+                        if (item == null) bag.Add(item = new JObject { ["id"] = box["item" + i], ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+                        item["curNum"] = (int)item["curNum"] + (int)box["num" + i];
+                        got.Add(new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(item) }.ToString(Formatting.None) });
+                    }
+                    File.WriteAllText(RoleFile(account.roleId), winner.ToString());
+                    reply["getitems"] = new JObject { ["getitems"] = got }.ToString(Formatting.None);
                     break;
                 default:
                     if (unpaid.Contains(type))

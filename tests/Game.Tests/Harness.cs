@@ -26,7 +26,8 @@ public sealed class Client : IDisposable
         Root = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
         Assets = Path.Combine(Root, "Assets");
         Data = Path.Combine(Root, "persistent");
-        VersionFolder = Path.Combine(Root, "server", "version");
+        // beside the client's Resources/Version as in the real start: the server reads its tables from <version>/../../Tables
+        VersionFolder = Path.Combine(Root, "Assets", "Resources", "ServerVersion");
         if (Directory.Exists(Root))
             Directory.Delete(Root, true);
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -72,6 +73,11 @@ public sealed class Client : IDisposable
         // what a new process starts without: the lazily built singletons, StaticInstance's one-time setup
         typeof(VersionUpdater).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(StaticInstance).GetField("bInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        PanelManage.goList.Clear();
+        PanelManage.goAsynList.Clear();
+        PanelManage.releaseList.Clear();
+        PanelManage.nowPanelNum = 0;
+        typeof(PanelManage).GetField("initAwake", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         ResetTables();
         Scenes.Register();
         Engine.LoadScene(Scenes.First);
@@ -148,6 +154,29 @@ public sealed class Client : IDisposable
         Do("click serverGrid/1");
         Do("click LoginPanel.ClickLogin");
         Assert.True(Until(() => MessageDispatcher.instance.Connected && ChatNetwork.Instance.Connected), "game link\n" + this);
+    }
+
+    /// <summary>A new account's way to the city (as CityTests): register, log in, create the character (its first stage,
+    /// the guide), then start again and log in.</summary>
+    public void EnterCity(string user, string name)
+    {
+        RegisterAndEnter(user, "secret1");
+        Assert.True(Until(() => Login_CreatePlayer.Instance != null && Login_CreatePlayer.Instance.IsShow()), ToString());
+        Do("type Login_CreatePlayer/nameInput " + name);
+        Do("click Login_CreatePlayer.OnClickCreate");
+        Assert.True(Until(() => Player.Instance.PLAYERSAVEINFO.name == name && Application.loadedLevelName == "GuanQia_Guide"), ToString());
+        LoginToCity();
+    }
+
+    /// <summary>A new start whose login enters the city with the role the server keeps.</summary>
+    public void LoginToCity()
+    {
+        Boot();
+        Assert.True(Until(AtLogin), ToString());
+        Do("click LoginPanel.ClickSelectServer");
+        Do("click serverGrid/1");
+        Do("click LoginPanel.ClickLogin");
+        Assert.True(Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow()), ToString());
     }
 
     public void Dispose()
