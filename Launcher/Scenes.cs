@@ -33,6 +33,8 @@ public static class Scenes
         Engine.RegisterPrefab("SkillHeadPanel", "CardSkillHeadPanel");
         Engine.RegisterPrefab("SuperSkillHeadPanel", "SuperCardSkillHeadPanel");
         Engine.RegisterPrefab("GuidBattlePanel", "BattlePanel");
+        // the escort's health bar shows only where the stage has one
+        Engine.RegisterPrefab("BattlePanel", go => go.GetComponent<BattlePanel>().playerBlood.friendStat.SetActive(false));
         Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
         Engine.RegisterPrefab("chatCell", "ChatCell/UISprite", "ChatCell/ChatCellPrefab", "ChatCell/myInfo/UILabel", "ChatCell/otherInfo/UILabel", "ChatCell/systemLabel/UILabel");
         // panels' children that the code finds by path or expects on its widget fields (the prefabs held them)

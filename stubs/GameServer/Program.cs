@@ -325,6 +325,7 @@ public static class GameServer
                     save["sex"] = int.Parse((string)info["sex"] ?? "0");
                     save["mongodbID"] = NewId();
                     save["level"] = 1;
+                    save["energy"] = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["max_energy"];
                     save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
                     save["signingroupid"] = 1;
                     account.roleId = (string)save["mongodbID"];
