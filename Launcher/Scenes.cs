@@ -16,7 +16,7 @@ public static class Scenes
         "PKSceneManager", "ArenaManage", "FriendManager", "CrossRankManage", "VieWeaponManage", "GrabGrainManage",
         "BossHuntingManage", "CrossPKManage", "SiegeManager",
         "SceneInfoManage", "ServersTimeManage", "IconManage", "FontColorManager", "PlayerShowManage", "PlayerDataManage",
-        "BadWordManage", "CampaignManager", "BossComeOnManager", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager",
+        "BadWordManage", "CampaignManager", "BossComeOnManager", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
     };
 
     // battle scene objects: the scene's managers, then its controller
@@ -33,6 +33,12 @@ public static class Scenes
         Engine.RegisterPrefab("SkillHeadPanel", "CardSkillHeadPanel");
         Engine.RegisterPrefab("SuperSkillHeadPanel", "SuperCardSkillHeadPanel");
         Engine.RegisterPrefab("GuidBattlePanel", "BattlePanel");
+        Engine.RegisterPrefab("SkillHeadPanel", go =>
+        {
+            CardSkillHeadPanel head = go.GetComponent<CardSkillHeadPanel>();
+            foreach (GameObject part in new[] { head.bkObj, head.nameObj, head.headObj })
+                part.AddComponent<TweenPosition>();
+        });
         // the escort's health bar shows only where the stage has one
         Engine.RegisterPrefab("BattlePanel", go => go.GetComponent<BattlePanel>().playerBlood.friendStat.SetActive(false));
         Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
@@ -70,6 +76,7 @@ public static class Scenes
             GameObject node = list.nodeTemple;
             node.AddComponent<UISprite>();
             node.AddComponent<SceneNodeEvent>();
+            go.GetComponent<ScenePanel>().postPrefab = (GameObject)Resources.Load("ScenePostInfo");
         });
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>

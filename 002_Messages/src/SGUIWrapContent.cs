@@ -13,6 +13,7 @@ public class SGUIWrapContent : MonoBehaviour {
     public Action<GameObject, int, int> onInitializeItem;   //(子物体, 子物体序号, 数据序号)
     public Action<List<Transform>, int> onInitPrefabs;      //(子物体, 起始数据序号)
     public Action<List<Transform>> onInitTopPrefabs;
+    bool topDirty;
 
     private Transform myTrans;
     private float windowMin;
@@ -69,18 +70,24 @@ public class SGUIWrapContent : MonoBehaviour {
         }
     }
 
+    //回到顶部: 子物体现在排好, 数据在本帧 LateUpdate 按当时的回调刷新
     public void UpdateTopChildren()
     {
         SetChildrenPosition(0);
-        if (onInitTopPrefabs != null)
-        {
-            onInitTopPrefabs(GetChildren());
-        }
+        topDirty = true;
     }
 
     void LateUpdate()
     {
         List<Transform> children = GetChildren();
+        if (topDirty)
+        {
+            topDirty = false;
+            if (onInitTopPrefabs != null)
+            {
+                onInitTopPrefabs(children);
+            }
+        }
         if (children.Count == 0 || itemSize == 0 || myTrans.parent == null)
         {
             return;
