@@ -40,7 +40,21 @@ public static class Scenes
                 part.AddComponent<TweenPosition>();
         });
         // the escort's health bar shows only where the stage has one
-        Engine.RegisterPrefab("BattlePanel", go => go.GetComponent<BattlePanel>().playerBlood.friendStat.SetActive(false));
+        Engine.RegisterPrefab("BattlePanel", go =>
+        {
+            BattlePanel p = go.GetComponent<BattlePanel>();
+            p.playerBlood.friendStat.SetActive(false);
+            // the weapon buttons slide, their two icons fade and scale
+            foreach (ChangeWeaponState b in new[] { p.daoButton, p.fuziButton, p.yusanButton })
+            {
+                b.gameObject.AddComponent<TweenPosition>();
+                foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
+                {
+                    icon.gameObject.AddComponent<TweenAlpha>();
+                    icon.gameObject.AddComponent<TweenScale>();
+                }
+            }
+        });
         Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
         Engine.RegisterPrefab("chatCell", "ChatCell/UISprite", "ChatCell/ChatCellPrefab", "ChatCell/myInfo/UILabel", "ChatCell/otherInfo/UILabel", "ChatCell/systemLabel/UILabel");
         // panels' children that the code finds by path or expects on its widget fields (the prefabs held them)
@@ -60,6 +74,20 @@ public static class Scenes
                 stars[i] = Child(go, "goUsStar" + i);
                 stars[i].AddComponent<UISprite>();
                 stars[i].AddComponent<TweenScale>();
+            }
+        });
+        // the victory window's three stars and three achievements, each achievement with its label
+        Engine.RegisterPrefab("VictoryPanel", go =>
+        {
+            VictoryPanel p = go.GetComponent<VictoryPanel>();
+            for (int i = 0; i < 3; i++)
+            {
+                p.goBigStar[i] = Child(go, "goBigStar" + i);
+                p.goBigStar[i].AddComponent<UISprite>();
+                p.goBigStar[i].AddComponent<TweenScale>();
+                p.goAchieve[i] = Child(go, "goAchieve" + i);
+                p.goAchieve[i].AddComponent<UISprite>();
+                Child(p.goAchieve[i], "Label").AddComponent<UILabel>();
             }
         });
         // the bag's item windows (PanelManage preloads them as one window)
