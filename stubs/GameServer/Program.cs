@@ -18,7 +18,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public static class GameServer
+public static partial class GameServer
 {
     class Account
     {
@@ -449,6 +449,11 @@ public static class GameServer
                     {
                         reply["result"] = "unpaid";
                     }
+                    // a mode's requests are handled in its own file: static void On<request class>(Session, Account, JObject data, JObject reply)
+                    else if (typeof(GameServer).GetMethod("On" + type, BindingFlags.NonPublic | BindingFlags.Static) is MethodInfo handler)
+                    {
+                        handler.Invoke(null, new object[] { s, account, data, reply });
+                    }
                     break;
             }
         }
@@ -623,6 +628,16 @@ public static class GameServer
     static JObject LoadRole(string roleId)
     {
         return JObject.Parse(File.ReadAllText(RoleFile(roleId)));
+    }
+
+    static JArray Table(string name)
+    {
+        return JArray.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", name + ".json")));
+    }
+
+    static void SaveRole(Account account, JObject role)
+    {
+        File.WriteAllText(RoleFile(account.roleId), role.ToString());
     }
 
     static void SaveAccounts()
