@@ -121,13 +121,63 @@ public static class Scenes
             for (int i = 0; i < 8; i++)
                 p.ComposeEffectElement.Add(Child(go, "ComposeEffectElement" + i).AddComponent<AddUIEffect>());
         });
+        // the arena's opponent card: it slides and turns on a won place; its flag drops, its head shows the player's icon
+        Engine.RegisterPrefab("arenaPrefab", "TweenPosition", "TweenRotation", "Arena/ArenaPrefab");
+        Engine.RegisterPrefab("arenaPrefab", go =>
+        {
+            ArenaPrefab card = go.GetComponentInChildren<ArenaPrefab>();
+            card.texture.gameObject.AddComponent<PlayerIconSetting>();
+            card.title.gameObject.AddComponent<TweenPosition>();
+        });
+        // the quick challenge's result rows
+        Engine.RegisterPrefab("QuickArenaResultCell", "QuickAreanaCellPrefab/QuickArenaCell");
+        Engine.RegisterPrefab("QuickArenaPanel", go => go.GetComponent<QuickArenaPanel>().quickPassResultCell = (GameObject)Resources.Load("QuickArenaResultCell"));
+        // the duel panel: both sides' card skills; their health bars have no escort bar; the weapon buttons slide, their icons fade and scale
+        Engine.RegisterPrefab("JjcBattlePanel", go =>
+        {
+            JjcBattlePanel p = go.GetComponent<JjcBattlePanel>();
+            p.playerBloodL.friendStat.SetActive(false);
+            p.playerBloodR.friendStat.SetActive(false);
+            p.cardSkillPrefab = (GameObject)Resources.Load("BattleCardSkill");
+            foreach (ChangeWeaponState b in new[] { p.daoButtonL, p.fuziButtonL, p.yusanButtonL, p.daoButtonR, p.fuziButtonR, p.yusanButtonR })
+            {
+                b.gameObject.AddComponent<TweenPosition>();
+                foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
+                {
+                    icon.gameObject.AddComponent<TweenAlpha>();
+                    icon.gameObject.AddComponent<TweenScale>();
+                }
+            }
+        });
+        // the result window's item rows; the beaten player's head shows the player's icon
+        Engine.RegisterPrefab("JjcResultPanel", go =>
+        {
+            JjcResultPanel p = go.GetComponent<JjcResultPanel>();
+            p.itemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+            p.otherIcon.AddComponent<PlayerIconSetting>();
+        });
+        // a duel fighter: the saved player it is built from, its AI, state, looks, animation events, animator and weapons
+        Engine.RegisterPrefab("PlayerPK", go =>
+        {
+            go.AddComponent<PlayerAniHashID>();
+            go.AddComponent<PlayerAnimatorEvent>();
+            PlayerChangeAnimator weapons = go.AddComponent<PlayerChangeAnimator>();
+            weapons.daoAttackMax = weapons.qiangAttackMax = weapons.yuShanAttackMax = 3;
+            weapons.daoAttackDis = weapons.qiangAttackDis = weapons.yuShanAttackDis = 2.5f;
+            go.AddComponent<PlayerChangeWeapon>();
+            go.AddComponent<Animator>();
+            go.AddComponent<CharacterController>();
+            go.AddComponent<PlayerShapSetting>();
+            go.AddComponent<PlayerPKAIState>();
+            go.AddComponent<PlayerPKAI>();
+        });
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
         Engine.RegisterScene("Capital", () => Scene("PanelManage", null));
         Engine.RegisterScene("GuanQia_Guide", () => Scene("GuidPanelmanage", battle, "GuideSceneController"));
-        Engine.RegisterScene("Scene_PK", () => Scene("PKPanelManage", null, "PKController"));
-        Engine.RegisterScene("Scene_FriendPK", () => Scene("PKPanelManage", null, "PKController"));
+        Engine.RegisterScene("Scene_PK", () => { Scene("PKPanelManage", null); PK(); });
+        Engine.RegisterScene("Scene_FriendPK", () => { Scene("PKPanelManage", null); PK(); });
         Engine.RegisterScene("Scene_Siege", () => Scene("SiegePanelManage", battle, "SiegePKController"));
         Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
         Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
@@ -231,6 +281,19 @@ public static class Scenes
         OperaEventPlayerDead dead = Spawn("OperaEventPlayerDead", opera.gameObject).GetComponent<OperaEventPlayerDead>();
         dead.eventInfos = new[] { new EventInfo { sceneEvent = Spawn("SceneEventFail", dead.gameObject).GetComponent<SceneEventFail>(), waitForEventsStop = new SceneEventBase[0] } };
         opera.eventList = new List<OperaEventBase> { dead };
+    }
+
+    // the duel ground: camera, HUD, the two places facing each other a few steps apart, the fighters' prefab
+    static void PK()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        PKController pk = Spawn("PKController").GetComponent<PKController>();
+        pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
+        pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
+        pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("PlayerPK");
     }
 
     static GameObject Box(string name, GameObject parent, Vector3 position)
