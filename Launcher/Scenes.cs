@@ -129,6 +129,19 @@ public static class Scenes
             card.texture.gameObject.AddComponent<PlayerIconSetting>();
             card.title.gameObject.AddComponent<TweenPosition>();
         });
+        // the cross ladder's rows: the row slides and its card scales on a won place; the head shows the player's icon
+        Engine.RegisterPrefab("CrossRankInfoPrefab", "TweenPosition", "CrossRankInfo/CrossRankInfoPrefab", "CrossRankInfo/TweenScale");
+        Engine.RegisterPrefab("CrossRankInfoPrefab", go => go.GetComponentInChildren<CrossRankInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
+        // the fight talk's two speakers belong to the talk panel itself
+        Engine.RegisterPrefab("NewSceneTalkPanel", go =>
+        {
+            NewSceneTalkPanel p = go.GetComponent<NewSceneTalkPanel>();
+            foreach (NewTalkSubPanel sub in new[] { p.leftSub, p.rightSub })
+            {
+                Object.DestroyImmediate(sub.parentPanel.gameObject);
+                sub.parentPanel = p;
+            }
+        });
         // the quick challenge's result rows
         Engine.RegisterPrefab("QuickArenaResultCell", "QuickAreanaCellPrefab/QuickArenaCell");
         Engine.RegisterPrefab("QuickArenaPanel", go => go.GetComponent<QuickArenaPanel>().quickPassResultCell = (GameObject)Resources.Load("QuickArenaResultCell"));

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
-//各类排行榜条目
-public class RankInfo
+//各类排行榜条目; 排序: 段位高的在前, 同段位按名次
+public class RankInfo : System.IComparable<RankInfo>
 {
     public int index;
     public int rankingtype;
@@ -20,6 +20,11 @@ public class RankInfo
     public int jjchistroyindexType;
     public int jjchistroyindex;
     public List<int> jjcRankAwardList = new List<int>();
+
+    public int CompareTo(RankInfo other)
+    {
+        return rankingtype != other.rankingtype ? other.rankingtype.CompareTo(rankingtype) : index.CompareTo(other.index);
+    }
 }
 
 public class ArmybosshuntingInfo

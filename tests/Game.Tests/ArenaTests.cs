@@ -9,27 +9,34 @@ using Xunit;
 // the result and back to the city; a quick challenge of a worse place.
 public class ArenaTests
 {
-    // a new role at the arena's level (GameConfig jjcjoinlevel 2, raised in the server's save), put at that place of the
-    // server's ladder (else it joins at the foot), its ladder open
-    static void OpenArena(Client client, string user, int place = 0)
+    // a new role raised in the server's save to level 10 (the arena opens at GameConfig jjcjoinlevel 2), logged in to the
+    // city; ladder (if given) writes the server's arena ladder of the ten robots with the role at that place
+    static void EnterAtLevel10(Client client, string user, int place = 0)
     {
         client.Boot();
         client.EnterCity(user, "魏文长");
-        foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
+        string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+        JObject role = JObject.Parse(File.ReadAllText(file));
+        role["level"] = 10;
+        File.WriteAllText(file, role.ToString());
+        if (place > 0)
         {
-            JObject role = JObject.Parse(File.ReadAllText(file));
-            role["level"] = 10;
-            File.WriteAllText(file, role.ToString());
-            if (place > 0)
-            {
-                JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
-                ladder.Insert(place - 1, new JObject { ["type"] = 1, ["id"] = Path.GetFileNameWithoutExtension(file) });
-                File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
-            }
+            JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
+            ladder.Insert(place - 1, new JObject { ["type"] = 1, ["id"] = Path.GetFileNameWithoutExtension(file) });
+            File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
         }
         client.LoginToCity();
+    }
+
+    static void OpenArena(Client client)
+    {
         client.Do("click MainWindow.ShowArena");
         Assert.True(client.Until(() => ArenaPanel.Instance != null && ArenaPanel.Instance.IsShow() && ArenaManage.instance.initJjcRankingList, 5), client.ToString());
+    }
+
+    static JObject SavedRole(Client client)
+    {
+        return JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
     }
 
     static ArenaPrefab Card(int index)
@@ -42,7 +49,8 @@ public class ArenaTests
     {
         using (Client client = new Client())
         {
-            OpenArena(client, "arena1");
+            EnterAtLevel10(client, "arena1");
+            OpenArena(client);
             // a new role joins at the foot (11th, below the ten robots) and takes on the 10th
             Assert.Equal(11, Player.Instance.JjcRank);
             Card(10).Challenge();
@@ -68,7 +76,8 @@ public class ArenaTests
         using (Client client = new Client())
         {
             // quick challenges go down the ladder: the role is put 6th on the server's ladder of the ten robots
-            OpenArena(client, "arena2", 6);
+            EnterAtLevel10(client, "arena2", 6);
+            OpenArena(client);
             Assert.Equal(6, Player.Instance.JjcRank);
             Card(8).StartQuickChallenge();
             Assert.True(client.Until(() => QuickArenaPanel.Instance != null && QuickArenaPanel.Instance.IsShow() && QuickArenaPanel.Instance.button.activeSelf, 10), client.ToString());
@@ -77,10 +86,41 @@ public class ArenaTests
             Assert.Equal(50, Player.Instance.JjcPoint);
             Assert.Equal(5000, Player.Instance.MONEY);
             Assert.Equal("0", ArenaPanel.Instance.challengeNum.text);
-            JObject role = JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
+            JObject role = SavedRole(client);
             Assert.Equal(50, (int)role["jjcMoney"]);
             Assert.Equal(5, (int)role["jjcCount"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void City_CrossRank_PromotionFoughtOut_PlaceAndCountKept()
+    {
+        using (Client client = new Client())
+        {
+            EnterAtLevel10(client, "cross1");
+            client.Do("click MainWindow.ShowCrossRankPanel");
+            Assert.True(client.Until(() => CrossRankPanel.Instance != null && CrossRankPanel.Instance.IsShow() && CrossRankManage.instance.initCrossJjcRankingList, 5), client.ToString());
+            // a new role joins at the foot: first of the second tier (3), under the ten robots of the top tier (4)
+            Assert.Equal(3, Player.Instance.PPTL.crossRankType);
+            Assert.Equal(1, Player.Instance.PPTL.crossRank);
+            Assert.Equal(5, Player.Instance.PLAYERSAVEINFO.multiserver_jjc_Count);
+            CrossRankInfoPrefab tenth = Array.Find(UnityEngine.Object.FindObjectsOfType<CrossRankInfoPrefab>(), p => p.gameObject.activeInHierarchy && p.playerName.text == (string)JArray.Parse(File.ReadAllText(Path.Combine(client.Assets, "Tables", "JjcRobotData.json")))[9]["name"]);
+            tenth.GoChallenge();
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_PK" && JjcBattlePanel.instance != null && JjcBattlePanel.instance.IsShow(), 10), client.ToString());
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 30), client.ToString());
+            Assert.True(CrossRankManage.instance.crossRankResult);
+            client.Do("click JjcResultPanel.GoCapital");
+            client.Do("click JjcResultPanel.GoCapital");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            // promoted: the next login has one challenge less and the tenth place of the top tier
+            client.LoginToCity();
+            Assert.Equal(4, Player.Instance.PLAYERSAVEINFO.multiserver_jjc_Count);
+            Assert.Equal(10, Player.Instance.JjcPoint);
+            client.Do("click MainWindow.ShowCrossRankPanel");
+            Assert.True(client.Until(() => CrossRankPanel.Instance.IsShow() && Player.Instance.PPTL.crossRankType == 4 && Player.Instance.PPTL.crossRank == 10, 5), client.ToString());
         }
     }
 }

@@ -1,0 +1,190 @@
+// The cross-server ranking arena (multiserver jjc) of the game-server stand-in: one ladder (crossrank.json in the data
+// folder) of robots (the JjcRobotData rows, entity type 0) and roles (1); a role joins at its foot when it first looks.
+// Places go by tens into the five tiers (rankingtype 4 = places 1-10 ... 0 = from 41 on) with an index in the tier.
+// A season is the current month. Challenges come back one every multiServerJJC_recover_hour hours up to
+// multiServerJJC_Max_Count; a fight that moves the role up swaps the two places and pays as the arena does.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+    static string CrossLadderFile()
+    {
+        return Path.Combine(dataFolder, "crossrank.json");
+    }
+
+    static JArray CrossLadder(Account account)
+    {
+        JArray ladder = File.Exists(CrossLadderFile()) ? JArray.Parse(File.ReadAllText(CrossLadderFile()))
+            : new JArray(Table("JjcRobotData").Select(r => new JObject { ["type"] = 0, ["id"] = r["id"].ToString() }));
+        if (!ladder.Any(e => (string)e["id"] == account.roleId && (int)e["type"] == 1))
+        {
+            ladder.Add(new JObject { ["type"] = 1, ["id"] = account.roleId });
+        }
+        File.WriteAllText(CrossLadderFile(), ladder.ToString());
+        return ladder;
+    }
+
+    static int CrossTier(int place)
+    {
+        return 4 - Math.Min(4, (place - 1) / 10);
+    }
+
+    // a place as the client's RankInfo
+    static JObject CrossRankInfo(JArray ladder, int place)
+    {
+        JObject entry = (JObject)ladder[place - 1];
+        int tier = CrossTier(place);
+        JObject info = new JObject
+        {
+            ["index"] = place - (4 - tier) * 10, ["rankingtype"] = tier, ["entitytype"] = entry["type"], ["rolemongodbid"] = entry["id"],
+            ["cardExcelid0"] = -1, ["cardExcelid1"] = -1, ["cardExcelid2"] = -1, ["cardExcelid3"] = -1, ["fashion_id"] = -1,
+        };
+        if ((int)entry["type"] == 0)
+        {
+            JObject robot = Robot((string)entry["id"]);
+            info["rolename"] = robot["name"];
+            info["sex"] = robot["sex"].ToString();
+            info["roleBattlePoint"] = robot["battlepoint"];
+            info["serverID"] = "-1";
+            return info;
+        }
+        JObject role = LoadRole((string)entry["id"]);
+        info["rolename"] = role["name"];
+        info["sex"] = role["sex"].ToString();
+        info["roleBattlePoint"] = role["battleinfo"]?["battle_point"] ?? 0;
+        info["serverID"] = "1";
+        return info;
+    }
+
+    // the role with its challenges come back since the last one came back (a new role starts full)
+    static JObject CrossRole(Account account)
+    {
+        JObject config = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        int max = (int)config["multiServerJJC_Max_Count"], every = (int)config["multiServerJJC_recover_hour"] * 3600;
+        JObject role = LoadRole(account.roleId);
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), last = (long)(role["last_multiserver_jjc_recoverTime"] ?? 0L);
+        int count = (int)(role["multiserver_jjc_Count"] ?? 0);
+        if (last == 0)
+        {
+            count = max;
+        }
+        long back = every > 0 ? (now - last) / every : 0;
+        if (count >= max || count + back >= max)
+        {
+            role["multiserver_jjc_Count"] = Math.Max(count, max);
+            role["last_multiserver_jjc_recoverTime"] = now;
+        }
+        else
+        {
+            role["multiserver_jjc_Count"] = count + back;
+            role["last_multiserver_jjc_recoverTime"] = last + back * every;
+        }
+        SaveRole(account, role);
+        return role;
+    }
+
+    static int MonthDay(DateTime day)
+    {
+        return day.Year * 10000 + day.Month * 100 + day.Day;
+    }
+
+    static void OnRequstMultiserverJjcStatusMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = CrossRole(account);
+        DateTime today = DateTime.UtcNow.Date, first = new DateTime(today.Year, today.Month, 1);
+        reply["opstatus"] = "True";
+        reply["showState"] = 0;
+        reply["startTime"] = MonthDay(first);
+        reply["endTime"] = MonthDay(first.AddMonths(1).AddDays(-1));
+        reply["multiserver_jjc_Count"] = role["multiserver_jjc_Count"];
+    }
+
+    static void OnRequsetGetMultiServerJJCRecoverTimeAndCount(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = CrossRole(account);
+        reply["multiserver_jjc_Count"] = role["multiserver_jjc_Count"];
+        reply["multiserver_jjc_lastTime"] = role["last_multiserver_jjc_recoverTime"];
+    }
+
+    // the reply, then the ladder (thirteen places about the role's own) as the push replay_jjcranking_list
+    static void OnRequstRankListInfoMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JArray ladder = CrossLadder(account);
+        JObject role = CrossRole(account);
+        int me = ladder.IndexOf(ladder.First(e => (string)e["id"] == account.roleId && (int)e["type"] == 1)) + 1;
+        int from = Math.Max(1, Math.Min(me - 10, ladder.Count - 12));
+        JObject list = new JObject
+        {
+            ["result"] = "ok",
+            ["multiserver_jjc_lastTime"] = role["last_multiserver_jjc_recoverTime"],
+            ["rankings"] = new JArray(Enumerable.Range(from, Math.Min(13, ladder.Count - from + 1)).Select(p => CrossRankInfo(ladder, p))),
+        };
+        reply["multiserver_jjc_lastTime"] = role["last_multiserver_jjc_recoverTime"];
+        // the cross server answers after the request's reply
+        Task.Run(async () =>
+        {
+            await Task.Delay(50);
+            await Push(s, "replay_jjcranking_list", list.ToString(Formatting.None));
+        });
+    }
+
+    static void OnRequstStartMultiserverJjcMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JArray ladder = CrossLadder(account);
+        JObject role = CrossRole(account);
+        int place = (4 - (int)data["beAttackType"]) * 10 + (int)data["beAttackIndex"];
+        JObject config = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        if ((int)role["level"] < (int)config["multiServerJJC_join_level"]) reply["result"] = "errorlevel";
+        else if ((int)role["multiserver_jjc_Count"] <= 0) reply["result"] = "errorMultiserverJjcJoinNum";
+        else if (place < 1 || place > ladder.Count || (string)ladder[place - 1]["id"] == account.roleId) reply["result"] = "errorBeAttacker";
+        if ((string)reply["result"] != "ok")
+        {
+            return;
+        }
+        JObject entry = (JObject)ladder[place - 1];
+        jjcFights["cross" + account.roleId] = place;
+        reply["myroleinfo"] = role.ToString(Formatting.None);
+        reply["beattackEnityType"] = entry["type"];
+        reply["beattackroleinfo"] = ((int)entry["type"] == 0 ? Robot((string)entry["id"]) : LoadRole((string)entry["id"])).ToString(Formatting.None);
+        reply["multiserver_jjc_lastTime"] = role["last_multiserver_jjc_recoverTime"];
+    }
+
+    // battleResult 1: the role won a better place, the two places swap
+    static void OnRequstEndMultiserverJjcMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        int place = (4 - (int)data["beAttackType"]) * 10 + (int)data["beAttackIndex"];
+        if (!jjcFights.Remove("cross" + account.roleId, out int begun) || begun != place)
+        {
+            reply["result"] = "nobattle";
+            return;
+        }
+        JArray ladder = CrossLadder(account);
+        JObject role = CrossRole(account);
+        int me = ladder.IndexOf(ladder.First(e => (string)e["id"] == account.roleId && (int)e["type"] == 1)) + 1;
+        bool won = (int)data["battleResult"] == 1 && place < me;
+        if (won)
+        {
+            JToken mine = ladder[me - 1], theirs = ladder[place - 1];
+            ladder[me - 1] = theirs.DeepClone();
+            ladder[place - 1] = mine.DeepClone();
+            File.WriteAllText(CrossLadderFile(), ladder.ToString());
+        }
+        if ((int)role["multiserver_jjc_Count"] >= (int)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["multiServerJJC_Max_Count"])
+        {
+            role["last_multiserver_jjc_recoverTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+        role["multiserver_jjc_Count"] = (int)role["multiserver_jjc_Count"] - 1;
+        role["jjcMoney"] = (int)(role["jjcMoney"] ?? 0) + (won ? jjcWinPoint : jjcLosePoint);
+        role["money"] = (int)(role["money"] ?? 0) + (won ? jjcWinMoney : jjcLoseMoney);
+        SaveRole(account, role);
+        reply["jjccount"] = role["multiserver_jjc_Count"];
+        reply["multiserver_jjc_lastTime"] = role["last_multiserver_jjc_recoverTime"];
+        reply["jjcMoney"] = role["jjcMoney"];
+        reply["money"] = role["money"];
+    }
+}
