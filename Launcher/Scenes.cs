@@ -142,6 +142,26 @@ public static class Scenes
                 sub.parentPanel = p;
             }
         });
+        // the weapon contest's map: ten opponent cells, the eighteen path lines between them, award rows, the opponent's head
+        Engine.RegisterPrefab("VieWeaponCell", "PlayerIcon/VieWeaponPlayerInfo");
+        Engine.RegisterPrefab("VieWeaponCell", go =>
+        {
+            VieWeaponPlayerInfo cell = go.GetComponentInChildren<VieWeaponPlayerInfo>();
+            cell.playerIcon.gameObject.AddComponent<PlayerIconSetting>();
+            cell.iconCollider.AddComponent<BoxCollider>();
+        });
+        Engine.RegisterPrefab("VieWeaponPanel", go =>
+        {
+            VieWeaponPanel p = go.GetComponent<VieWeaponPanel>();
+            p.cellPrefab = (GameObject)Resources.Load("VieWeaponCell");
+            p.showItem = (GameObject)Resources.Load("ShowItemInfo");
+            p.enemyPic.gameObject.AddComponent<PlayerIconSetting>();
+            foreach (UISprite line in p.lines)
+                Object.DestroyImmediate(line.gameObject);
+            p.lines = new UISprite[18];
+            for (int i = 0; i < 18; i++)
+                p.lines[i] = Child(go, "line" + i).AddComponent<UISprite>();
+        });
         // the quick challenge's result rows
         Engine.RegisterPrefab("QuickArenaResultCell", "QuickAreanaCellPrefab/QuickArenaCell");
         Engine.RegisterPrefab("QuickArenaPanel", go => go.GetComponent<QuickArenaPanel>().quickPassResultCell = (GameObject)Resources.Load("QuickArenaResultCell"));

@@ -178,7 +178,7 @@ public class MultiserverKofPlayerInfo
 }
 
 //跨服夺兵对手
-public class MultiserverVieRewardEnemyInfo
+public class MultiserverVieRewardEnemyInfo : System.IComparable<MultiserverVieRewardEnemyInfo>
 {
     public string mongoid;
     public string name;
@@ -189,6 +189,12 @@ public class MultiserverVieRewardEnemyInfo
     public int hpPrec;
     public int pos;
     public int serverid;
+
+    //按位置(轮次、层、格)排序
+    public int CompareTo(MultiserverVieRewardEnemyInfo other)
+    {
+        return pos.CompareTo(other.pos);
+    }
 }
 
 //转盘记录

@@ -123,4 +123,34 @@ public class ArenaTests
             Assert.True(client.Until(() => CrossRankPanel.Instance.IsShow() && Player.Instance.PPTL.crossRankType == 4 && Player.Instance.PPTL.crossRank == 10, 5), client.ToString());
         }
     }
+
+    [Fact]
+    public void City_VieWeapon_FirstLayerOpponentBeaten_HealthAndPayKept()
+    {
+        using (Client client = new Client())
+        {
+            EnterAtLevel10(client, "vie1");
+            client.Do("click MainWindow.ShowVieWeaponPanel");
+            Assert.True(client.Until(() => VieWeaponPanel.Instance != null && VieWeaponPanel.Instance.IsShow() && VieWeaponManage.instance.initVieWeaponInfoList, 5), client.ToString());
+            // round 1: the first layer's opponent (the weakest robot) is the one open
+            MultiserverVieRewardEnemyInfo first = VieWeaponManage.instance.vieWeaponInfo.enemyList.Find(e => e.pos == 111);
+            VieWeaponPlayerInfo cell = Array.Find(UnityEngine.Object.FindObjectsOfType<VieWeaponPlayerInfo>(), c => c.nameLabel.gameObject.activeSelf && c.nameLabel.text == first.name);
+            cell.ClickChallengeBN();
+            Assert.True(VieWeaponPanel.Instance.playerInfoPanel.activeSelf);
+            client.Do("click VieWeaponPanel.GoOneChallenge");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_PK" && JjcBattlePanel.instance != null && JjcBattlePanel.instance.IsShow(), 10), client.ToString());
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 30), client.ToString());
+            Assert.True(VieWeaponManage.instance.vieWeaponResult);
+            client.Do("click JjcResultPanel.GoCapital");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            // the next login keeps the fight and the pay; the beaten opponent is down to nothing
+            client.LoginToCity();
+            Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.multiserver_vie_pk_count);
+            Assert.Equal(10, Player.Instance.PLAYERSAVEINFO.warcontribution);
+            client.Do("click MainWindow.ShowVieWeaponPanel");
+            Assert.True(client.Until(() => VieWeaponManage.instance.initVieWeaponInfoList && VieWeaponManage.instance.vieWeaponInfo.enemyList.Find(e => e.pos == 111).hpPrec == 0, 5), client.ToString());
+        }
+    }
 }

@@ -1,0 +1,129 @@
+// The weapon contest (vie) of the game-server stand-in: each role's round (vieRound) holds ten opponents on four
+// layers (pos = round*100 + layer*10 + slot; layers of 1, 2, 3, 4 slots), the JjcRobotData robots from the weakest
+// (first layer) to the strongest, kept in the role's save (vieEnemies) with their health left. An opponent can be
+// fought on the first layer, or below a beaten one (slot k of a layer under slot k-1 or k of the layer before).
+// A fight counts against multiServerVieForReward_PvP_Count a day; beating an opponent pays money and war contribution
+// by its layer.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+    const int vieMoney = 1000, viePoint = 10;
+
+    // the role with its round (a first look sets up round 1) and today's fights
+    static JObject VieRole(Account account)
+    {
+        JObject role = LoadRole(account.roleId);
+        if (role["vieEnemies"] == null)
+        {
+            int[] layerOf = { 1, 2, 2, 3, 3, 3, 4, 4, 4, 4 }, slotOf = { 1, 1, 2, 1, 2, 3, 1, 2, 3, 4 };
+            JArray robots = Table("JjcRobotData");
+            role["vieRound"] = 1;
+            role["vieEnemies"] = new JArray(Enumerable.Range(0, 10).Select(i => new JObject
+            {
+                ["robot"] = robots[robots.Count - 1 - i]["id"].ToString(), ["pos"] = 100 + layerOf[i] * 10 + slotOf[i], ["hpPrec"] = 100,
+            }));
+            role["vieAwards"] = new JArray();
+        }
+        long day = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        if ((long?)role["vieDay"] != day)
+        {
+            role["vieDay"] = day;
+            role["multiserver_vie_pk_count"] = 0;
+        }
+        SaveRole(account, role);
+        return role;
+    }
+
+    static JObject VieEnemy(JObject role, string id)
+    {
+        return (JObject)((JArray)role["vieEnemies"]).FirstOrDefault(e => "vie" + (string)e["robot"] == id);
+    }
+
+    // the reply, then the round as the push replay_get_MulVieReawardRoleInfo
+    static void OnRequestGetMultiserverVieReawardRoleData(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = VieRole(account);
+        JObject round = new JObject
+        {
+            ["curRound"] = role["vieRound"],
+            ["getawardList"] = role["vieAwards"],
+            ["enemyList"] = new JArray(((JArray)role["vieEnemies"]).Select(e =>
+            {
+                JObject robot = Robot((string)e["robot"]);
+                return new JObject
+                {
+                    ["mongoid"] = "vie" + e["robot"], ["name"] = robot["name"], ["sex"] = robot["sex"], ["level"] = robot["level"], ["fashionid"] = -1,
+                    ["battlePoint"] = robot["battlepoint"], ["hpPrec"] = e["hpPrec"], ["pos"] = e["pos"], ["serverid"] = 0,
+                };
+            })),
+        };
+        // the cross server answers after the request's reply
+        Task.Run(async () =>
+        {
+            await Task.Delay(50);
+            await Push(s, "replay_get_MulVieReawardRoleInfo", new JObject { ["mulVR_RoleData"] = round }.ToString(Formatting.None));
+        });
+    }
+
+    // what beating the opponent pays
+    static void OnRequestGetRoleShowInfo(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject enemy = VieEnemy(VieRole(account), (string)data["roleid"]);
+        int layer = enemy == null ? 0 : (int)enemy["pos"] / 10 % 10;
+        reply["showItemInfo"] = new JArray(new JObject { ["castID"] = 1, ["castNum"] = vieMoney * layer }, new JObject { ["castID"] = 11, ["castNum"] = viePoint * layer });
+    }
+
+    static void OnRequestGetStartViePVp(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = VieRole(account);
+        JObject enemy = VieEnemy(role, (string)data["roleid"]);
+        JObject config = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        int pos = enemy == null ? 0 : (int)enemy["pos"], layer = pos / 10 % 10, slot = pos % 10;
+        bool open = layer == 1 || ((JArray)role["vieEnemies"]).Any(e => (int)e["hpPrec"] == 0 && (int)e["pos"] / 10 % 10 == layer - 1
+            && ((int)e["pos"] % 10 == slot || (int)e["pos"] % 10 == slot - 1));
+        if ((int)role["multiserver_vie_pk_count"] >= (int)config["multiServerVieForReward_PvP_Count"]) reply["result"] = "errorPvPCount";
+        else if (enemy == null) reply["result"] = "errorEnemyInfo";
+        else if ((int)enemy["hpPrec"] == 0) reply["result"] = "errorEnemyIsDead";
+        else if (!open) reply["result"] = "errorViePVPpos";
+        if ((string)reply["result"] != "ok")
+        {
+            return;
+        }
+        JObject robot = Robot((string)enemy["robot"]);
+        jjcFights["vie" + account.roleId] = pos;
+        reply["beattackroleinfo"] = new JObject
+        {
+            ["mongodbID"] = data["roleid"], ["name"] = robot["name"], ["sex"] = robot["sex"], ["level"] = robot["level"], ["advlevel"] = robot["advlevel"],
+            ["weapontype"] = robot["weapontype"], ["battleinfo"] = new JObject { ["battle_point"] = robot["battlepoint"] },
+        }.ToString(Formatting.None);
+    }
+
+    // the opponent keeps the health it was left with; beaten (0) it pays
+    static void OnRequestEndViePVp(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = VieRole(account);
+        JObject enemy = VieEnemy(role, (string)data["roleid"]);
+        if (enemy == null || !jjcFights.Remove("vie" + account.roleId, out int pos) || pos != (int)enemy["pos"])
+        {
+            reply["result"] = "errorEnemyInfo";
+            return;
+        }
+        int layer = pos / 10 % 10;
+        enemy["hpPrec"] = Math.Max(0, Math.Min((int)enemy["hpPrec"], (int)data["hpprec"]));
+        role["multiserver_vie_pk_count"] = (int)role["multiserver_vie_pk_count"] + 1;
+        if ((int)enemy["hpPrec"] == 0)
+        {
+            role["money"] = (int)(role["money"] ?? 0) + vieMoney * layer;
+            role["warcontribution"] = (int)(role["warcontribution"] ?? 0) + viePoint * layer;
+        }
+        SaveRole(account, role);
+        reply["viepkcount"] = role["multiserver_vie_pk_count"];
+        reply["updateItemInfo"] = new JArray(new JObject { ["castID"] = 1, ["castNum"] = role["money"] ?? 0 }, new JObject { ["castID"] = 11, ["castNum"] = role["warcontribution"] ?? 0 });
+    }
+}
