@@ -165,14 +165,8 @@ public static partial class GameServer
     {
         JObject role = ArenaRole(account);
         JObject vip = (JObject)Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0)) ?? new JObject();
-        JObject costs = (JObject)Table("VIPCostData").FirstOrDefault(r => (int)r["id"] == (int)VIPCOSTTYPE.jjccount);
-        int bought = (int)role["jjcBuyCount"], cost = 0;
-        for (int i = 0; costs != null && i < 20 && (int)(costs["grade" + i] ?? -1) != -1; i++)
-        {
-            cost = (int)costs["cost" + i];
-            if (bought < (int)costs["grade" + i]) break;
-        }
-        if (costs == null || bought >= (int)(vip["dailyJjcbuy"] ?? 0)) reply["result"] = "maxcount";
+        int bought = (int)role["jjcBuyCount"], cost = VipCost(VIPCOSTTYPE.jjccount, bought);
+        if (cost < 0 || bought >= (int)(vip["dailyJjcbuy"] ?? 0)) reply["result"] = "maxcount";
         else if ((int)(role["gold"] ?? 0) < cost) reply["result"] = "nogold";
         else
         {
@@ -182,6 +176,20 @@ public static partial class GameServer
         }
         reply["gold"] = role["gold"] ?? 0;
         reply["buyCount"] = role["jjcBuyCount"];
+    }
+
+    // the gold the next purchase costs: the cost of the first tier (VIPCostData row of the type) whose grade is above
+    // the purchases made; -1 without a row
+    static int VipCost(VIPCOSTTYPE type, int bought)
+    {
+        JObject costs = (JObject)Table("VIPCostData").FirstOrDefault(r => (int)r["id"] == (int)type);
+        int cost = -1;
+        for (int i = 0; costs != null && i < 20 && (int)(costs["grade" + i] ?? -1) != -1; i++)
+        {
+            cost = (int)costs["cost" + i];
+            if (bought < (int)costs["grade" + i]) break;
+        }
+        return cost;
     }
 
     // a worse place beaten without a fight, once for each challenge left today, at most five

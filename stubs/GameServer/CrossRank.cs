@@ -187,4 +187,25 @@ public static partial class GameServer
         reply["jjcMoney"] = role["jjcMoney"];
         reply["money"] = role["money"];
     }
+
+    // bought challenges: VIPAward.buyMultiserverjjc a day, each for the gold of VIPCostData row crossRank (18)
+    static void OnRequestBuyMultiserverJJCPKcount(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = CrossRole(account);
+        JObject vip = (JObject)Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0)) ?? new JObject();
+        long day = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        int bought = (long?)role["crossBuyDay"] == day ? (int)role["crossBuyCount"] : 0, cost = VipCost(VIPCOSTTYPE.crossRank, bought);
+        if (cost < 0 || bought >= (int)(vip["buyMultiserverjjc"] ?? 0)) reply["result"] = "buymax";
+        else if ((int)(role["gold"] ?? 0) < cost) reply["result"] = "nogold";
+        else
+        {
+            role["gold"] = (int)role["gold"] - cost;
+            role["crossBuyDay"] = day;
+            role["crossBuyCount"] = bought + 1;
+            role["multiserver_jjc_Count"] = (int)role["multiserver_jjc_Count"] + 1;
+            SaveRole(account, role);
+        }
+        reply["gold"] = role["gold"] ?? 0;
+        reply["multiserver_jjc_count"] = role["multiserver_jjc_Count"];
+    }
 }

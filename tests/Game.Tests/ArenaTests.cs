@@ -9,8 +9,8 @@ using Xunit;
 // the result and back to the city; a quick challenge of a worse place.
 public class ArenaTests
 {
-    // a new role raised in the server's save to level 10 (the arena opens at GameConfig jjcjoinlevel 2), logged in to the
-    // city; ladder (if given) writes the server's arena ladder of the ten robots with the role at that place
+    // a new role raised in the server's save to level 10 (the arena opens at GameConfig jjcjoinlevel 2) with 100 gold,
+    // logged in to the city; ladder (if given) writes the server's arena ladder of the ten robots with the role at that place
     static void EnterAtLevel10(Client client, string user, int place = 0)
     {
         client.Boot();
@@ -18,6 +18,7 @@ public class ArenaTests
         string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
         JObject role = JObject.Parse(File.ReadAllText(file));
         role["level"] = 10;
+        role["gold"] = 100;
         File.WriteAllText(file, role.ToString());
         if (place > 0)
         {
@@ -71,7 +72,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void Arena_QuickChallengeOfWorsePlace_FiveWinsShownAndPaid()
+    public void Arena_QuickChallengeOfWorsePlace_FiveWinsPaid_ThenOneBought()
     {
         using (Client client = new Client())
         {
@@ -89,6 +90,16 @@ public class ArenaTests
             JObject role = SavedRole(client);
             Assert.Equal(50, (int)role["jjcMoney"]);
             Assert.Equal(5, (int)role["jjcCount"]);
+
+            // none left today: the next one is bought first, for VIPCostData jjccount's first price (20 gold)
+            client.Do("click QuickArenaPanel.Hide");
+            Card(8).StartQuickChallenge();
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.JjcBuyCount == 1, 5), client.ToString());
+            Assert.Equal(80, Player.Instance.GOLD);
+            Assert.Equal("1", ArenaPanel.Instance.challengeNum.text);
+            Assert.Equal(80, (int)SavedRole(client)["gold"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
