@@ -3,7 +3,7 @@
 // (first layer) to the strongest, kept in the role's save (vieEnemies) with their health left. An opponent can be
 // fought on the first layer, or below a beaten one (slot k of a layer under slot k-1 or k of the layer before).
 // A fight counts against multiServerVieForReward_PvP_Count a day; beating an opponent pays money and war contribution
-// by its layer.
+// by its layer. A reset (one free a day, more bought) brings the opponents back and the day's fights again.
 using System;
 using System.IO;
 using System.Linq;
@@ -35,6 +35,8 @@ public static partial class GameServer
         {
             role["vieDay"] = day;
             role["multiserver_vie_pk_count"] = 0;
+            role["vieResets"] = 0;
+            role["vieResetsBought"] = 0;
         }
         SaveRole(account, role);
         return role;
@@ -125,5 +127,43 @@ public static partial class GameServer
         SaveRole(account, role);
         reply["viepkcount"] = role["multiserver_vie_pk_count"];
         reply["updateItemInfo"] = new JArray(new JObject { ["castID"] = 1, ["castNum"] = role["money"] ?? 0 }, new JObject { ["castID"] = 11, ["castNum"] = role["warcontribution"] ?? 0 });
+    }
+
+    // a reset: the round's opponents back to full health and the day's fights again; one a day is free, more are bought
+    static void OnRequestRefreshMVR(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = VieRole(account);
+        if ((int)role["vieResets"] >= 1 + (int)role["vieResetsBought"])
+        {
+            reply["result"] = "errorRefreshCount";
+            return;
+        }
+        role["vieResets"] = (int)role["vieResets"] + 1;
+        role["multiserver_vie_pk_count"] = 0;
+        foreach (JObject enemy in (JArray)role["vieEnemies"])
+        {
+            enemy["hpPrec"] = 100;
+        }
+        SaveRole(account, role);
+        reply["refreshtime"] = role["vieResets"];
+        reply["viepktime"] = 0;
+    }
+
+    // a bought reset: VIPAward.buyrefreshMultiserverVieCount a day, each for the gold of VIPCostData row vieWeapon (19)
+    static void OnRequestBuyRefreshCount(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = VieRole(account);
+        JObject vip = (JObject)Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0)) ?? new JObject();
+        int bought = (int)role["vieResetsBought"], cost = VipCost(VIPCOSTTYPE.vieWeapon, bought);
+        if (cost < 0 || bought >= (int)(vip["buyrefreshMultiserverVieCount"] ?? 0)) reply["result"] = "errorBuyCount";
+        else if ((int)(role["gold"] ?? 0) < cost) reply["result"] = "errorNoGold";
+        else
+        {
+            role["gold"] = (int)role["gold"] - cost;
+            role["vieResetsBought"] = bought + 1;
+            SaveRole(account, role);
+        }
+        reply["buycount"] = role["vieResetsBought"];
+        reply["gold"] = role["gold"] ?? 0;
     }
 }

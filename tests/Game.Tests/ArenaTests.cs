@@ -136,7 +136,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void City_VieWeapon_FirstLayerOpponentBeaten_HealthAndPayKept()
+    public void City_VieWeapon_FirstLayerOpponentBeaten_Kept_ThenReset()
     {
         using (Client client = new Client())
         {
@@ -162,6 +162,13 @@ public class ArenaTests
             Assert.Equal(10, Player.Instance.PLAYERSAVEINFO.warcontribution);
             client.Do("click MainWindow.ShowVieWeaponPanel");
             Assert.True(client.Until(() => VieWeaponManage.instance.initVieWeaponInfoList && VieWeaponManage.instance.vieWeaponInfo.enemyList.Find(e => e.pos == 111).hpPrec == 0, 5), client.ToString());
+
+            // the day's free reset brings the opponents back and the fights again
+            client.Do("click VieWeaponPanel.RequestRefreshMVR");
+            Assert.True(client.Until(() => VieWeaponManage.instance.vieWeaponInfo.enemyList.Find(e => e.pos == 111).hpPrec == 100, 5), client.ToString());
+            Assert.Equal(0, Player.Instance.PLAYERSAVEINFO.multiserver_vie_pk_count);
+            Assert.Equal(0, (int)SavedRole(client)["multiserver_vie_pk_count"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
 }
