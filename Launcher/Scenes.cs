@@ -115,6 +115,49 @@ public static class Scenes
         });
         Engine.RegisterPrefab("SiegePanel", go => FourCities(ref go.GetComponent<SiegePanel>().cities));
         Engine.RegisterPrefab("OtherSiegePanel", go => FourCities(ref go.GetComponent<OtherSiegePanel>().cities));
+        // the duel side (right health bar, skills, fight tips) and the escort bar show only where the fight has them
+        Engine.RegisterPrefab("SiegeBattlePanel", go =>
+        {
+            SiegeBattlePanel p = go.GetComponent<SiegeBattlePanel>();
+            p.playerBloodL.friendStat.SetActive(false);
+            p.playerBloodR.friendStat.SetActive(false);
+            foreach (GameObject part in new[] { p.playerBloodR.gameObject, p.playerSkillR, p.fightTips })
+                part.SetActive(false);
+            // the twelve awake points and their effects
+            for (int i = 0; i < 12; i++)
+            {
+                p.usAwakePoint[i] = Child(go, "usAwakePoint" + i).AddComponent<UISprite>();
+                p.poseEffect[i] = Child(go, "poseEffect" + i).AddComponent<AddUIEffect>();
+            }
+            // the defender's health bars: three bar layers, one per health pot
+            foreach (UIProgressBar bar in p.bossHP)
+                Object.DestroyImmediate(bar.gameObject);
+            foreach (UIProgressBar bar in p.bossHPBk)
+                Object.DestroyImmediate(bar.gameObject);
+            p.bossHP = new UIProgressBar[3];
+            p.bossHPBk = new UIProgressBar[3];
+            for (int i = 0; i < 3; i++)
+            {
+                p.bossHP[i] = Child(p.bossHPGO, "bossHP" + i).AddComponent<UIProgressBar>();
+                p.bossHP[i].gameObject.AddComponent<UISprite>();
+                p.bossHPBk[i] = Child(p.bossHPGO, "bossHPBk" + i).AddComponent<UIProgressBar>();
+                p.bossHPBk[i].gameObject.AddComponent<UISprite>();
+            }
+            foreach (ChangeWeaponState b in new[] { p.daoButtonL, p.fuziButtonL, p.yusanButtonL, p.daoButtonR, p.fuziButtonR, p.yusanButtonR })
+            {
+                b.gameObject.AddComponent<TweenPosition>();
+                foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
+                {
+                    icon.gameObject.AddComponent<TweenAlpha>();
+                    icon.gameObject.AddComponent<TweenScale>();
+                }
+            }
+        });
+        // the friends' city rows and the siege point shop's rows
+        Engine.RegisterPrefab("citySiegeFriendCell", "CitySiegeFriendInfoCellPrefab/CitySiegeFriendInfoPrefab");
+        Engine.RegisterPrefab("citySiegeFriendCell", go => go.GetComponentInChildren<CitySiegeFriendInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
+        Engine.RegisterPrefab("CitySiegeFriendInfoPanel", go => go.GetComponent<CitySiegeFriendInfoPanel>().rankingInfoPrefab = (GameObject)Resources.Load("citySiegeFriendCell"));
+        Engine.RegisterPrefab("siegeExchangePrefab", "SiegeExchange/SiegeExchangePrefab", "SiegeExchange/UIDragScrollView");
         Engine.RegisterPrefab("EquipComposePanel", go =>
         {
             EquipComposePanel p = go.GetComponent<EquipComposePanel>();
@@ -128,7 +171,7 @@ public static class Scenes
         Engine.RegisterScene("GuanQia_Guide", () => Scene("GuidPanelmanage", battle, "GuideSceneController"));
         Engine.RegisterScene("Scene_PK", () => Scene("PKPanelManage", null, "PKController"));
         Engine.RegisterScene("Scene_FriendPK", () => Scene("PKPanelManage", null, "PKController"));
-        Engine.RegisterScene("Scene_Siege", () => Scene("SiegePanelManage", battle, "SiegePKController"));
+        Engine.RegisterScene("Scene_Siege", () => { Scene("SiegePanelManage", battle); Siege(); });
         Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
         Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
         Engine.RegisterScene("Scene_YiQiDangQian_01", () => Scene("BattlePanelManage", battle, "ArmyWarController"));
@@ -231,6 +274,20 @@ public static class Scenes
         OperaEventPlayerDead dead = Spawn("OperaEventPlayerDead", opera.gameObject).GetComponent<OperaEventPlayerDead>();
         dead.eventInfos = new[] { new EventInfo { sceneEvent = Spawn("SceneEventFail", dead.gameObject).GetComponent<SceneEventFail>(), waitForEventsStop = new SceneEventBase[0] } };
         opera.eventList = new List<OperaEventBase> { dead };
+    }
+
+    // the siege ground: camera, HUD, the player's fighter; the defender comes out a few steps ahead
+    static void Siege()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
+        SiegePKController pk = Spawn("SiegePKController").GetComponent<SiegePKController>();
+        pk.playerOnePos = Child(pk.gameObject, "playerOnePos").transform;
+        pk.playerTwoPos = Child(pk.gameObject, "playerTwoPos").transform;
+        pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
     }
 
     static GameObject Box(string name, GameObject parent, Vector3 position)

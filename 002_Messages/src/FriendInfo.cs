@@ -34,7 +34,8 @@ public class FriendTalkInfo
     public int fashion_id;
 }
 
-public class FriendCityNumInfo
+// 列表排序(CitySiegeFriendInfoPanel): 城池被掠夺的好友在前, 其次城池多的
+public class FriendCityNumInfo : System.IComparable<FriendCityNumInfo>
 {
     public string roleID;
     public string name;
@@ -48,6 +49,11 @@ public class FriendCityNumInfo
     public int plundercityNum;
     public bool onLine;
     public long lastsavetime;
+
+    public int CompareTo(FriendCityNumInfo other)
+    {
+        return plundercityNum != other.plundercityNum ? other.plundercityNum.CompareTo(plundercityNum) : other.cityNum.CompareTo(cityNum);
+    }
 }
 
 //运粮被抢记录

@@ -38,6 +38,7 @@ public class SiegePanel : PanelCommon
 	{
 		NetworkManager.Instance.buyTokenNum.OnTRCallBack = OnBuyTokenReply;
 		NetworkManager.Instance.buyPlunderNum.OnTRCallBack = OnBuyPlunderNumReply;
+		MessageDispatcher.instance.RegisterHandler<RequestFriendCityNumInfoReply>(OnFriendCityNumInfoReply);
 	}
 
 	public override void Show()
@@ -242,11 +243,37 @@ public class SiegePanel : PanelCommon
 	#endregion
 
 	#region 援助好友
+	// 好友的城池列表
+	public void ShowFriendCity()
+	{
+		MessageDispatcher.instance.SendMessage(new RequestFriendCityNumInfo());
+	}
+
+	void OnFriendCityNumInfoReply(RequestFriendCityNumInfoReply reply)
+	{
+		if (reply.result == "ok")
+		{
+			Player.Instance.PPTL.friendCityNumInfoList = reply.infolist;
+			ShowPanel.Inst.OpenPanel(() => CitySiegeFriendInfoPanel.Instance);
+		}
+		else
+		{
+			NoticePanel.Instance.ShowNotice(reply.result);
+		}
+	}
+
 	public void StartBuyHelpTimes()
 	{
 		long times = Player.Instance.GetdailyLimitTimes("dailyBuyHelpFriendTimes");
 		long left = DataTableManager.Instance.GetVipDataByLevel(Player.Instance.VipLevel).dailyMaxBuyHelpFriend - times;
 		ShowPanel.Inst.ShowExchangeMakeSurePanel(15, 0, Player.Instance.GetVipBuyTiemsCost(VIPCOSTTYPE.buycityhelp, times), 1, left);
+	}
+	#endregion
+
+	#region 功勋兑换
+	public void ShowExchange()
+	{
+		ShowPanel.Inst.OpenPanel(() => SiegeExchangePanel.Instance);
 	}
 	#endregion
 

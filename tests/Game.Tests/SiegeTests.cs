@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// City siege from the city: the siege map, a city's fight against its defender, the result and back; the friends'
+// cities; the siege point shop.
+public class SiegeTests
+{
+    // the roles the server keeps, changed in its data folder (the siege opens at GameConfig.openSiegeLevel)
+    static void EditRoles(Client client, Action<JObject> edit)
+    {
+        foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
+        {
+            JObject role = JObject.Parse(File.ReadAllText(file));
+            edit(role);
+            File.WriteAllText(file, role.ToString());
+        }
+    }
+
+    // a role at level 20 that has been through every tutorial step (none holds the city's windows)
+    static void Veteran(JObject role)
+    {
+        role["level"] = 20;
+        role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
+    }
+
+    static JObject Role(Client client, string name)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Select(f => JObject.Parse(File.ReadAllText(f))).First(r => (string)r["name"] == name);
+    }
+
+    static void AssertNoExceptions()
+    {
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n====\n", Engine.Exceptions.Select(e => string.Join("\n", e.ToString().Split('\n').Take(4))).Distinct()));
+    }
+
+    static void OpenSiege(Client client)
+    {
+        client.Do("click MainWindow.ShowSiege");
+        Assert.True(client.Until(() => SiegePanel.Instance != null && SiegePanel.Instance.IsShow(), 5), client.ToString());
+    }
+
+    [Fact]
+    public void City_Siege_FirstCityTaken_ResultAndBack_ProgressSaved()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("siege1", "攻城者");
+            EditRoles(client, Veteran);
+            client.LoginToCity();
+            OpenSiege(client);
+            Assert.Equal(SiegeCityInfo.CityState.fight, SiegePanel.Instance.cities[0].cityState);
+            Assert.Equal(SiegeCityInfo.CityState.locking, SiegePanel.Instance.cities[1].cityState);
+            // the attack tokens come back over time
+            Assert.True(client.Until(() => Player.Instance.CitySiegeToken > 0, 5));
+            SiegePanel.Instance.cities[0].OnClickButton();
+            client.Do("click SiegePanel.AttackCity");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_Siege" && SiegeBattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            Assert.True(client.Until(() => SiegeResultPanel.instance != null && SiegeResultPanel.instance.IsShow(), 60), client.ToString());
+            Assert.Equal(1, Player.Instance.CitySiegeProgerss);
+            client.Do("click SiegeResultPanel.Hide");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && SiegePanel.Instance != null && SiegePanel.Instance.IsShow(), 10), client.ToString());
+            Assert.Equal(SiegeCityInfo.CityState.normal, SiegePanel.Instance.cities[0].cityState);
+            Assert.Equal(SiegeCityInfo.CityState.fight, SiegePanel.Instance.cities[1].cityState);
+            AssertNoExceptions();
+
+            JObject role = Role(client, "攻城者");
+            Assert.Equal(1, (int)role["citySiegeProgerss"]);
+            Assert.Equal(1000, (int)role["money"]);
+        }
+    }
+}
