@@ -73,4 +73,34 @@ public class SiegeTests
             Assert.Equal(1000, (int)role["money"]);
         }
     }
+
+    [Fact]
+    public void Siege_PointShop_ItemBought_PointsSaved()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("siege2", "功勋者");
+            EditRoles(client, r => { Veteran(r); r["citySiegeMoney"] = 150; });
+            client.LoginToCity();
+            OpenSiege(client);
+            client.Do("click SiegePanel.ShowExchange");
+            Assert.True(client.Until(() => SiegeExchangePanel.Instance != null && SiegeExchangePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("150", SiegeExchangePanel.Instance.siegePoint.text);
+            SiegeExchangePrefab row = Assert.Single(SiegeExchangePanel.Instance.itemGrid.GetComponentsInChildren<SiegeExchangePrefab>());
+            row.Exchange();
+            Assert.True(client.Until(() => Player.Instance.CITYSIEGGEMONEY == 50, 5), client.ToString());
+            Assert.Equal("50", SiegeExchangePanel.Instance.siegePoint.text);
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30003));
+            // 50 points buy nothing more: the shop sends no request
+            row.Exchange();
+            client.Frames(10);
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30003));
+            AssertNoExceptions();
+
+            JObject role = Role(client, "功勋者");
+            Assert.Equal(50, (int)role["citySiegeMoney"]);
+            Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
+        }
+    }
 }
