@@ -103,4 +103,30 @@ public class SiegeTests
             Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
         }
     }
+
+    [Fact]
+    public void Siege_FriendsCities_OpenFriendsMap()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("siege3", "守城者");
+            client.Boot();
+            client.EnterCity("siege4", "援助者");
+            EditRoles(client, r => { Veteran(r); if ((string)r["name"] == "守城者") r["citySiegeProgerss"] = 2; });
+            client.LoginToCity();
+            OpenSiege(client);
+            client.Do("click SiegePanel.ShowFriendCity");
+            Assert.True(client.Until(() => CitySiegeFriendInfoPanel.Instance != null && CitySiegeFriendInfoPanel.Instance.IsShow(), 5), client.ToString());
+            CitySiegeFriendInfoPrefab row = Assert.Single(CitySiegeFriendInfoPanel.Instance.infoGrid.GetComponentsInChildren<CitySiegeFriendInfoPrefab>());
+            Assert.Equal("守城者", row.playerName.text);
+            Assert.Equal("2", row.cityNum.text);
+            row.GoFriendCityInfoPanel();
+            Assert.True(client.Until(() => OtherSiegePanel.Instance != null && OtherSiegePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.False(CitySiegeFriendInfoPanel.Instance.IsShow());
+            Assert.Equal(new[] { SiegeCityInfo.CityState.normal, SiegeCityInfo.CityState.normal, SiegeCityInfo.CityState.locking, SiegeCityInfo.CityState.locking },
+                OtherSiegePanel.Instance.cities.Select(c => c.cityState));
+            AssertNoExceptions();
+        }
+    }
 }
