@@ -106,6 +106,17 @@ public static class Scenes
             node.AddComponent<SceneNodeEvent>();
             go.GetComponent<ScenePanel>().postPrefab = (GameObject)Resources.Load("ScenePostInfo");
         });
+        // the campaign's chapter arc (its stops carry CamSceneNodeEvent) and its stage frames
+        Engine.RegisterPrefab("CampaignPanel", go =>
+        {
+            CampaignPanel p = go.GetComponent<CampaignPanel>();
+            p.uiCL.gameObject.AddComponent<BoxCollider>();
+            p.uiCL.animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0.7f), new Keyframe(0.5f, 1f), new Keyframe(0.75f, 0.7f), new Keyframe(1f, 0f));
+            p.uiCL.nodeTemple.AddComponent<UISprite>();
+            p.uiCL.nodeTemple.AddComponent<TweenScale>();
+            p.uiCL.nodeTemple.AddComponent<CamSceneNodeEvent>();
+            p.FramePrefab = (GameObject)Resources.Load("CampaignFrame");
+        });
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {

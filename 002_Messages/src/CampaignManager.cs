@@ -27,6 +27,10 @@ public class CampaignManager : MonoBehaviour {
 
     public void ExitCampaign(int win)
     {
+        if (win == 1)
+        {
+            Player.Instance.UpdateLimitInfo("passCampaign", Player.Instance.GetdailyLimitTimes("passCampaign") + 1, Player.Instance.GetdailyLimitAward("passCampaign"));
+        }
         if (win == 1 && sceneNum > Player.Instance.CampaignProgerss)
         {
             isFirstWin = true;

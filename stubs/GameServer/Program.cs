@@ -327,6 +327,7 @@ public static partial class GameServer
                     save["level"] = 1;
                     save["energy"] = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["max_energy"];
                     save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
+                    save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;
                     account.roleId = (string)save["mongodbID"];
                     File.WriteAllText(RoleFile(account.roleId), save.ToString());
@@ -374,6 +375,11 @@ public static partial class GameServer
                     break;
                 case "SceneEnterMsg":
                 case "SceneEndMsg":
+                    if (type == "SceneEndMsg" && (int)(data["sceneType"] ?? 0) == 1)
+                    {
+                        CampaignEnd(account, data, reply);
+                        break;
+                    }
                     Stage(account, type, data, reply);
                     break;
                 case "NewPlayerGuideMsg":

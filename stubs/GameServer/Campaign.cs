@@ -1,0 +1,69 @@
+// Server stand-in: campaign stages (sceneType 1) and boss come-on bosses (sceneType 2) end with the stage end message.
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+    // a won campaign stage costs its energy (SceneInfoData), one of its passes and one of the day's campaign runs
+    // (VIPAward dailycampaigncount + bought runs); the first win moves the campaign progress on and gives the stage's gold
+    static void CampaignEnd(Account account, JObject data, JObject reply)
+    {
+        int id = (int)data["sceneID"];
+        JObject role = account != null && account.roleId != "" ? LoadRole(account.roleId) : null;
+        JObject scene = (JObject)Table("CampaignSceneData").FirstOrDefault(r => (int)r["id"] == id);
+        JObject row = (JObject)Table("SceneInfoData").FirstOrDefault(r => (int)r["id"] == id);
+        reply["sceneID"] = id;
+        reply["items"] = "";
+        if (role == null || scene == null || row == null || id > (int)role["campaignProgerss"] + 1 || (int)scene["needScenePass"] > (int)role["mainProgerss"])
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        JArray infos = (JArray)(role["sceneInfos"] ??= new JArray());
+        JObject info = (JObject)infos.FirstOrDefault(i => (int)i["id"] == id);
+        JObject vip = (JObject)Table("VIPAward").First(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0));
+        if ((int)data["victory"] != 1) reply["result"] = "fail";
+        else if ((int)role["energy"] < (int)row["energy"]) reply["result"] = "noenergy";
+        else if (info != null && (int)info["passNum"] <= 0 || Daily(role, "passCampaign") >= (int)vip["dailycampaigncount"] + Daily(role, "dailyBuyCampaign")) reply["result"] = "notimes";
+        else
+        {
+            if (info == null)
+            {
+                infos.Add(info = new JObject { ["id"] = id, ["passNum"] = (int)row["passtimes"], ["starIndex"] = 0, ["intraday_buy_count"] = 0 });
+            }
+            info["passNum"] = (int)info["passNum"] - 1;
+            role["energy"] = (int)role["energy"] - (int)row["energy"];
+            SetDaily(role, "passCampaign", Daily(role, "passCampaign") + 1);
+            if (id > (int)role["campaignProgerss"])
+            {
+                role["campaignProgerss"] = id;
+                role["gold"] = (int)role["gold"] + (int)scene["gold"];
+            }
+            SaveRole(account, role);
+        }
+        reply["energy"] = role["energy"];
+        reply["money"] = role["money"];
+        reply["mainProgerss"] = role["mainProgerss"];
+        reply["passNum"] = info != null ? info["passNum"] : row["passtimes"];
+        reply["starIndex"] = info != null ? info["starIndex"] : 0;
+    }
+
+    // the role's count of a daily behaviour (PlayerSaveInfo.dailyLimitList)
+    static long Daily(JObject role, string name)
+    {
+        JToken atom = ((JArray)(role["dailyLimitList"] ?? new JArray())).FirstOrDefault(a => (string)a["behaviorName"] == name);
+        return atom == null ? 0 : (long)atom["time"];
+    }
+
+    static void SetDaily(JObject role, string name, long times)
+    {
+        JArray list = (JArray)(role["dailyLimitList"] ??= new JArray());
+        JObject atom = (JObject)list.FirstOrDefault(a => (string)a["behaviorName"] == name);
+        if (atom == null)
+        {
+            list.Add(atom = new JObject { ["behaviorName"] = name, ["award"] = 0 });
+        }
+        atom["time"] = times;
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Campaign stages, the boss come-on bosses, daily dungeons and the one-on-one boss duel: from the city through their
+// panels to the fight's end and the result the server keeps.
+public class CampaignTests
+{
+    // the saved role (the only one on this server), changed before the next login
+    static void EditRole(Client client, Action<JObject> edit)
+    {
+        string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
+        JObject role = JObject.Parse(File.ReadAllText(file));
+        edit(role);
+        File.WriteAllText(file, role.ToString());
+    }
+
+    static JObject Role(Client client)
+    {
+        return JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0]));
+    }
+
+    [Fact]
+    public void City_CampaignStage_FightToVictory_ProgressSaved()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("campaign1", "张文远");
+            EditRole(client, r => r["mainProgerss"] = 1);
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowCampaignPanel");
+            CampaignFrame frame = null;
+            Assert.True(client.Until(() => (frame = Array.Find(UnityEngine.Object.FindObjectsOfType<CampaignFrame>(), f => f.sceneNum == 20000)) != null, 5), client.ToString());
+            frame.ClickMe();
+            Assert.True(client.Until(() => CampaignTipsPanel.instance != null && CampaignTipsPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click CampaignTipsPanel.GoCampaign");
+            string stage = DataTableManager.Instance.GetCampaignSceneData(20000).sceneName;
+            Assert.True(client.Until(() => Application.loadedLevelName == stage && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 60), client.ToString());
+            client.Do("click VictoryPanel.GotoCaptial");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && CampaignPanel.Instance != null && CampaignPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+            JObject role = Role(client);
+            Assert.Equal(20000, (int)role["campaignProgerss"]);
+            Assert.Equal(DataTableManager.Instance.GetCampaignSceneData(20000).gold, (int)role["gold"]);
+            Assert.Equal("2", CampaignPanel.Instance.countNum.text);
+        }
+    }
+}
