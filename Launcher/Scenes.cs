@@ -116,6 +116,7 @@ public static class Scenes
             p.uiCL.nodeTemple.AddComponent<TweenScale>();
             p.uiCL.nodeTemple.AddComponent<CamSceneNodeEvent>();
             p.FramePrefab = (GameObject)Resources.Load("CampaignFrame");
+            p.showItem = (GameObject)Resources.Load("ShowItemInfo");
         });
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>

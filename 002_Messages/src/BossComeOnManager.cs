@@ -7,9 +7,22 @@ public class BossComeOnManager : MonoBehaviour {
 
     private int bossID;
 
+    private bool inCapital;
+
     void Awake()
     {
         Instance = this;
+    }
+
+    //每次回到主城时向服务器要一次BOSS列表
+    void Update()
+    {
+        bool capital = LogicManage.Instance != null && LogicManage.Instance.m_eMode == LOGICMODE.Capital;
+        if (capital && !inCapital)
+        {
+            NetworkManager.Instance.getBossComeonInfo.SendMessage(new Messages.RequestBossComeonInfo());
+        }
+        inCapital = capital;
     }
 
     public void EnterBossComeOn(int id)

@@ -49,6 +49,59 @@ public static partial class GameServer
         reply["starIndex"] = info != null ? info["starIndex"] : 0;
     }
 
+    // the bosses that have come: one for each cleared campaign stage that has a BossComeonData row; the killed ones are kept
+    static void OnRequestBossComeonInfo(Session s, Account account, JObject data, JObject reply)
+    {
+        if (account == null || account.roleId == "")
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        JObject role = LoadRole(account.roleId);
+        reply["bossComeonList"] = new JArray(Table("BossComeonData").Where(r => (int)r["campaignid"] <= (int)role["campaignProgerss"]).Select(r => r["id"]));
+        reply["bossComeonKilledList"] = role["bossComeonKilledList"] ?? new JArray();
+    }
+
+    // a won boss stage (BossComeonSceneData) costs its energy, marks its boss killed and gives its items (itemNum*1 to itemNum*2 each)
+    static void BossComeOnEnd(Account account, JObject data, JObject reply)
+    {
+        int id = (int)data["sceneID"];
+        JObject role = account != null && account.roleId != "" ? LoadRole(account.roleId) : null;
+        JObject scene = (JObject)Table("BossComeonSceneData").FirstOrDefault(r => (int)r["id"] == id);
+        JArray killed = role == null ? null : (JArray)(role["bossComeonKilledList"] ??= new JArray());
+        JObject boss = role == null ? null : (JObject)Table("BossComeonData").FirstOrDefault(r => (int)r["sceneid"] == id && (int)r["campaignid"] <= (int)role["campaignProgerss"] && !killed.Any(k => (int)k == (int)r["id"]));
+        reply["sceneID"] = id;
+        reply["items"] = "";
+        if (boss == null || scene == null)
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        if ((int)data["victory"] != 1) reply["result"] = "fail";
+        else if ((int)role["energy"] < (int)scene["energy"]) reply["result"] = "noenergy";
+        else
+        {
+            role["energy"] = (int)role["energy"] - (int)scene["energy"];
+            killed.Add(boss["id"]);
+            JArray bag = (JArray)(role["items"] ??= new JArray());
+            JArray got = new JArray();
+            for (int i = 0; i < 3; i++)
+            {
+                int itemId = (int)scene["itemID" + i];
+                if (itemId <= 0) continue;
+                JObject item = (JObject)bag.FirstOrDefault(b => (int)b["id"] == itemId);
+                if (item == null) bag.Add(item = new JObject { ["id"] = itemId, ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+                item["curNum"] = (int)item["curNum"] + new System.Random().Next((int)scene["itemNum" + i + "1"], (int)scene["itemNum" + i + "2"] + 1);
+                got.Add(item);
+            }
+            reply["items"] = new JObject { ["items"] = got }.ToString(Formatting.None);
+            SaveRole(account, role);
+        }
+        reply["energy"] = role["energy"];
+        reply["money"] = role["money"];
+        reply["mainProgerss"] = role["mainProgerss"];
+    }
+
     // the role's count of a daily behaviour (PlayerSaveInfo.dailyLimitList)
     static long Daily(JObject role, string name)
     {

@@ -375,9 +375,10 @@ public static partial class GameServer
                     break;
                 case "SceneEnterMsg":
                 case "SceneEndMsg":
-                    if (type == "SceneEndMsg" && (int)(data["sceneType"] ?? 0) == 1)
+                    if (type == "SceneEndMsg" && (int)(data["sceneType"] ?? 0) != 0)
                     {
-                        CampaignEnd(account, data, reply);
+                        if ((int)data["sceneType"] == 1) CampaignEnd(account, data, reply);
+                        else BossComeOnEnd(account, data, reply);
                         break;
                     }
                     Stage(account, type, data, reply);

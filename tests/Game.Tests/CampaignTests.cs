@@ -51,4 +51,35 @@ public class CampaignTests
             Assert.Equal("2", CampaignPanel.Instance.countNum.text);
         }
     }
+    [Fact]
+    public void CampaignPanel_BossComeOn_FightToVictory_BossKilledAndItemsSaved()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("bosscomeon1", "徐公明");
+            EditRole(client, r => { r["mainProgerss"] = 1; r["campaignProgerss"] = 20000; });
+            client.LoginToCity();
+            Assert.True(client.Until(() => Player.Instance.PPTL.bossIDList != null && Player.Instance.PPTL.bossIDList.Contains(1), 5), client.ToString());
+            client.Do("click MainWindow.ShowCampaignPanel");
+            Assert.True(client.Until(() => CampaignPanel.Instance != null && CampaignPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click CampaignPanel.ShowBossComeOnePanel");
+            client.Do("click CampaignPanel.ShowBossInfo0");
+            Assert.True(CampaignPanel.Instance.bossInfoPanel.activeSelf);
+            client.Do("click CampaignPanel.RequestBossComeon");
+            string stage = DataTableManager.Instance.GetBossComeonSceneDataByID(40000).sceneName;
+            Assert.True(client.Until(() => Application.loadedLevelName == stage && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 60), client.ToString());
+            Assert.Contains(1, Player.Instance.PPTL.bossKilledIDList);
+            client.Do("click VictoryPanel.GotoCaptial");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && CampaignPanel.Instance != null && CampaignPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+            JObject role = Role(client);
+            Assert.Equal(new[] { 1 }, role["bossComeonKilledList"].ToObject<int[]>());
+            Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] >= 1);
+            Assert.NotEmpty(Player.Instance.GetItemByExcelID(30003));
+        }
+    }
 }
