@@ -118,6 +118,15 @@ public static class Scenes
             p.FramePrefab = (GameObject)Resources.Load("CampaignFrame");
             p.showItem = (GameObject)Resources.Load("ShowItemInfo");
         });
+        // the daily dungeon's four difficulties, six battle-point digits each
+        Engine.RegisterPrefab("SelectDailyHardPanel", go =>
+        {
+            SelectDailyHardPanel p = go.GetComponent<SelectDailyHardPanel>();
+            p.battlePointNum = new UISprite[24];
+            for (int i = 0; i < 24; i++)
+                p.battlePointNum[i] = Child(go, "battlePointNum" + i).AddComponent<UISprite>();
+        });
+        Engine.RegisterPrefab("JjcResultPanel", go => go.GetComponent<JjcResultPanel>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {
@@ -171,15 +180,15 @@ public static class Scenes
         RegisterBattle("SceneData", null);
         RegisterBattle("CampaignSceneData", null);
         RegisterBattle("BossComeonSceneData", null);
-        RegisterBattle("DailySceneData", "DailySceneController");
+        RegisterBattle("DailySceneData", "DailySceneManage", "DailySceneController");
         RegisterBattle("LkkBossData", "OneChallengeController");
     }
 
-    static void RegisterBattle(string table, string controller)
+    static void RegisterBattle(string table, params string[] controllers)
     {
         foreach (JsonElement row in Rows(table))
             if (row.TryGetProperty("sceneName", out JsonElement name) && name.ValueKind == JsonValueKind.String)
-                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controller); Stage(); });
+                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controllers ?? new string[0]); Stage(); });
     }
 
     static JsonElement[] Rows(string table)

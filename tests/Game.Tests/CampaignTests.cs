@@ -82,4 +82,39 @@ public class CampaignTests
             Assert.NotEmpty(Player.Instance.GetItemByExcelID(30003));
         }
     }
+
+    [Fact]
+    public void City_DailyDungeon_FightToVictory_RewardSavedOncePerDay()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("daily1", "乐文谦");
+            EditRole(client, r => r["level"] = 10);
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowDailyTaskPanel");
+            Assert.True(client.Until(() => DailyTaskPanel.Instance != null && DailyTaskPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click DailyTaskPanel.ExpBook");
+            Assert.True(client.Until(() => SelectDailyHardPanel.Instance != null && SelectDailyHardPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click SelectDailyHardPanel.NormalLevel");
+            client.Do("click SelectDailyHardPanel.SendDailySceneEnterMsg");
+            string stage = DataTableManager.Instance.GetDailySceneDataByID(2).sceneName;
+            Assert.True(client.Until(() => Application.loadedLevelName == stage && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
+            Assert.True(Player.Instance.GetDailyTaskState(2));
+            client.Do("click JjcResultPanel.GoCapital");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+            Assert.Contains(Role(client)["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
+
+            // cleared today: the panel refuses a second run
+            client.Do("click MainWindow.ShowDailyTaskPanel");
+            Assert.True(client.Until(() => DailyTaskPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click DailyTaskPanel.ExpBook");
+            client.Frames(30);
+            Assert.True(SelectDailyHardPanel.Instance == null || !SelectDailyHardPanel.Instance.IsShow());
+        }
+    }
 }
