@@ -16,7 +16,7 @@ public static class Scenes
         "PKSceneManager", "ArenaManage", "FriendManager", "CrossRankManage", "VieWeaponManage", "GrabGrainManage",
         "BossHuntingManage", "CrossPKManage", "SiegeManager",
         "SceneInfoManage", "ServersTimeManage", "IconManage", "FontColorManager", "PlayerShowManage", "PlayerDataManage",
-        "BadWordManage", "CampaignManager", "BossComeOnManager", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
+        "BadWordManage", "CampaignManager", "BossComeOnManager", "OneChallengeController", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
     };
 
     // battle scene objects: the scene's managers, then its controller
@@ -127,6 +127,7 @@ public static class Scenes
                 p.battlePointNum[i] = Child(go, "battlePointNum" + i).AddComponent<UISprite>();
         });
         Engine.RegisterPrefab("JjcResultPanel", go => go.GetComponent<JjcResultPanel>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("OneChallengePanel", go => go.GetComponent<OneChallengePanel>().OneChallengePrefab = (GameObject)Resources.Load("OCInfoPrefab"));
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {
@@ -181,7 +182,7 @@ public static class Scenes
         RegisterBattle("CampaignSceneData", null);
         RegisterBattle("BossComeonSceneData", null);
         RegisterBattle("DailySceneData", "DailySceneManage", "DailySceneController");
-        RegisterBattle("LkkBossData", "OneChallengeController");
+        RegisterBattle("LkkBossData", null);
     }
 
     static void RegisterBattle(string table, params string[] controllers)

@@ -117,4 +117,31 @@ public class CampaignTests
             Assert.True(SelectDailyHardPanel.Instance == null || !SelectDailyHardPanel.Instance.IsShow());
         }
     }
+
+    [Fact]
+    public void City_OneChallenge_DuelToVictory_ProgressAndAwardSaved()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("duel1", "于文则");
+            client.Do("click MainWindow.ShowOneChallengePanel");
+            OCInfoPrefab boss = null;
+            Assert.True(client.Until(() => (boss = Array.Find(UnityEngine.Object.FindObjectsOfType<OCInfoPrefab>(), b => b.sceneNum == 1)) != null, 5), client.ToString());
+            boss.GoOneChallenge();
+            string stage = DataTableManager.Instance.GetLkkBossDataByID(1).sceneName;
+            Assert.True(client.Until(() => Application.loadedLevelName == stage && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
+            Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkBossProgerss);
+            client.Do("click JjcResultPanel.GoCapital");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && OneChallengePanel.Instance != null && OneChallengePanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+            JObject role = Role(client);
+            Assert.Equal(1, (int)role["lkkBossProgerss"]);
+            Assert.Equal(DataTableManager.Instance.GetLkkBossDataByID(1).firstItemNum, (int)role["lkkitousenPoint"]);
+            Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
+        }
+    }
 }
