@@ -102,6 +102,42 @@ public static partial class GameServer
         reply["mainProgerss"] = role["mainProgerss"];
     }
 
+    // one more campaign run today, for gold (VIPCostData row VIPCOSTTYPE.buycampaign), up to the VIP level's dailybuycampaigncount
+    static void OnBuyCampaignTimesMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = account != null && account.roleId != "" ? LoadRole(account.roleId) : null;
+        if (role == null)
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        long bought = Daily(role, "dailyBuyCampaign");
+        int cost = VipCost((int)VIPCOSTTYPE.buycampaign, bought);
+        if (bought >= (int)Table("VIPAward").First(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0))["dailybuycampaigncount"]) reply["result"] = "notimes";
+        else if ((int)role["gold"] < cost) reply["result"] = "nogold";
+        else
+        {
+            role["gold"] = (int)role["gold"] - cost;
+            SetDaily(role, "dailyBuyCampaign", bought + 1);
+            SaveRole(account, role);
+        }
+        reply["gold"] = role["gold"];
+        reply["times"] = Daily(role, "dailyBuyCampaign");
+    }
+
+    // the price of the (index+1)-th purchase: the first tier whose grade is above index, else the last tier
+    static int VipCost(int type, long index)
+    {
+        JObject row = (JObject)Table("VIPCostData").FirstOrDefault(r => (int)r["id"] == type);
+        int cost = 0;
+        for (int i = 0; row != null && row["grade" + i] != null && (int)row["grade" + i] != -1; i++)
+        {
+            cost = (int)row["cost" + i];
+            if (index < (int)row["grade" + i]) break;
+        }
+        return row == null ? 999999 : cost;
+    }
+
     // the role's count of a daily behaviour (PlayerSaveInfo.dailyLimitList)
     static long Daily(JObject role, string name)
     {

@@ -51,6 +51,31 @@ public class CampaignTests
             Assert.Equal("2", CampaignPanel.Instance.countNum.text);
         }
     }
+    // the day's campaign runs used up: one more is bought for gold (VIPCostData buycampaign), kept by the server
+    [Fact]
+    public void CampaignPanel_RunsUsedUp_BuyOneRunForGold()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("campaign2", "李曼成");
+            EditRole(client, r => { r["gold"] = 100; r["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "passCampaign", ["time"] = 3, ["award"] = 0 }); });
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowCampaignPanel");
+            Assert.True(client.Until(() => CampaignPanel.Instance != null && CampaignPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("0", CampaignPanel.Instance.countNum.text);
+            client.Do("click CampaignPanel.StartBuyCampaignTimes");
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => CampaignPanel.Instance.countNum.text == "1", 5), client.ToString());
+            Assert.Equal(90, Player.Instance.GOLD);
+            JObject role = Role(client);
+            Assert.Equal(90, (int)role["gold"]);
+            Assert.Contains(role["dailyLimitList"], a => (string)a["behaviorName"] == "dailyBuyCampaign" && (int)a["time"] == 1);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
     [Fact]
     public void CampaignPanel_BossComeOn_FightToVictory_BossKilledAndItemsSaved()
     {
