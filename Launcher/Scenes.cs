@@ -16,7 +16,7 @@ public static class Scenes
         "PKSceneManager", "ArenaManage", "FriendManager", "CrossRankManage", "VieWeaponManage", "GrabGrainManage",
         "BossHuntingManage", "CrossPKManage", "SiegeManager",
         "SceneInfoManage", "ServersTimeManage", "IconManage", "FontColorManager", "PlayerShowManage", "PlayerDataManage",
-        "BadWordManage", "CampaignManager", "BossComeOnManager", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
+        "BadWordManage", "CampaignManager", "BossComeOnManager", "OneChallengeController", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
     };
 
     // battle scene objects: the scene's managers, then its controller
@@ -106,6 +106,28 @@ public static class Scenes
             node.AddComponent<SceneNodeEvent>();
             go.GetComponent<ScenePanel>().postPrefab = (GameObject)Resources.Load("ScenePostInfo");
         });
+        // the campaign's chapter arc (its stops carry CamSceneNodeEvent) and its stage frames
+        Engine.RegisterPrefab("CampaignPanel", go =>
+        {
+            CampaignPanel p = go.GetComponent<CampaignPanel>();
+            p.uiCL.gameObject.AddComponent<BoxCollider>();
+            p.uiCL.animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0.7f), new Keyframe(0.5f, 1f), new Keyframe(0.75f, 0.7f), new Keyframe(1f, 0f));
+            p.uiCL.nodeTemple.AddComponent<UISprite>();
+            p.uiCL.nodeTemple.AddComponent<TweenScale>();
+            p.uiCL.nodeTemple.AddComponent<CamSceneNodeEvent>();
+            p.FramePrefab = (GameObject)Resources.Load("CampaignFrame");
+            p.showItem = (GameObject)Resources.Load("ShowItemInfo");
+        });
+        // the daily dungeon's four difficulties, six battle-point digits each
+        Engine.RegisterPrefab("SelectDailyHardPanel", go =>
+        {
+            SelectDailyHardPanel p = go.GetComponent<SelectDailyHardPanel>();
+            p.battlePointNum = new UISprite[24];
+            for (int i = 0; i < 24; i++)
+                p.battlePointNum[i] = Child(go, "battlePointNum" + i).AddComponent<UISprite>();
+        });
+        Engine.RegisterPrefab("JjcResultPanel", go => go.GetComponent<JjcResultPanel>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("OneChallengePanel", go => go.GetComponent<OneChallengePanel>().OneChallengePrefab = (GameObject)Resources.Load("OCInfoPrefab"));
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {
@@ -202,15 +224,15 @@ public static class Scenes
         RegisterBattle("SceneData", null);
         RegisterBattle("CampaignSceneData", null);
         RegisterBattle("BossComeonSceneData", null);
-        RegisterBattle("DailySceneData", "DailySceneController");
-        RegisterBattle("LkkBossData", "OneChallengeController");
+        RegisterBattle("DailySceneData", "DailySceneManage", "DailySceneController");
+        RegisterBattle("LkkBossData", null);
     }
 
-    static void RegisterBattle(string table, string controller)
+    static void RegisterBattle(string table, params string[] controllers)
     {
         foreach (JsonElement row in Rows(table))
             if (row.TryGetProperty("sceneName", out JsonElement name) && name.ValueKind == JsonValueKind.String)
-                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controller); Stage(); });
+                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controllers ?? new string[0]); Stage(); });
     }
 
     static JsonElement[] Rows(string table)
