@@ -113,6 +113,14 @@ public static class Scenes
             cell.AddComponent<UIPanel>();
             cell.AddComponent<OneVSThousandPrefab>();
         });
+        // the join window's six reward slots
+        Engine.RegisterPrefab("JoinOneVSThousandPanel", go =>
+        {
+            JoinOneVSThousandPanel p = go.GetComponent<JoinOneVSThousandPanel>();
+            p.showItem = new GameObject[6];
+            for (int i = 0; i < p.showItem.Length; i++)
+                (p.showItem[i] = Child(go, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
         Engine.RegisterPrefab("SiegePanel", go => FourCities(ref go.GetComponent<SiegePanel>().cities));
         Engine.RegisterPrefab("OtherSiegePanel", go => FourCities(ref go.GetComponent<OtherSiegePanel>().cities));
         Engine.RegisterPrefab("EquipComposePanel", go =>
@@ -131,7 +139,8 @@ public static class Scenes
         Engine.RegisterScene("Scene_Siege", () => Scene("SiegePanelManage", battle, "SiegePKController"));
         Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
         Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
-        Engine.RegisterScene("Scene_YiQiDangQian_01", () => Scene("BattlePanelManage", battle, "ArmyWarController"));
+        // one-vs-thousand and army war share this scene
+        Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(); });
         Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
 
         // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)

@@ -27,9 +27,9 @@ public class OneVSThousandResultPanel : PanelCommon
     public override void Show()
     {
         PlayerPanelTempInfo pptl = Player.Instance.PPTL;
-        // ovrpState: 是否失败
-        winTitle.SetActive(!pptl.ovrpState);
-        failTitle.SetActive(pptl.ovrpState);
+        // ovrpState: 是否通关(进度未因失败加100)
+        winTitle.SetActive(pptl.ovrpState);
+        failTitle.SetActive(!pptl.ovrpState);
         killNum.text = pptl.GetCurKillIndex().ToString();
         moneyNum.text = pptl.ovrpMoney.ToString();
         pointNum.text = pptl.ovrpPoint.ToString();

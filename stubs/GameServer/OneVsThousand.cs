@@ -1,0 +1,83 @@
+// "One vs Thousand" (lkkitousen) on the server stand-in: the role's stage progress (lkkitousenProcess: stages passed,
+// +100 once a stage is lost), its best (lkkitousenMaxProcess), the stage rewards of LkkitousenData (a stage has 9 bouts,
+// bout i paying (i + 6) / 90 of the stage's money and points) and the server's best over all roles.
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+    static void OnBeginLkkitousen(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int process = (int?)role["lkkitousenProcess"] ?? 0;
+        if (process >= 100 || (int)data["process"] != process + 1 || Lkk((int)data["process"]) == null)
+        {
+            reply["result"] = "error";
+        }
+    }
+
+    static void OnEndLkkitousen(Session s, Account account, JObject data, JObject reply)
+    {
+        int stage = (int)data["process"];
+        LkkPay(account, stage, (int)data["win"] == 1 ? 9 : Math.Min((int)data["bout"], 9), reply);
+        reply["servermaxpass"] = LkkServerMax();
+    }
+
+    // a passed stage's whole reward without fighting it again
+    static void OnQuickLkkitousen(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int stage = (int)data["process"];
+        int process = (int?)role["lkkitousenProcess"] ?? 0;
+        if (process >= 100 || stage != process + 1 || stage > ((int?)role["lkkitousenMaxProcess"] ?? 0))
+        {
+            reply["result"] = "error";
+            return;
+        }
+        LkkPay(account, stage, 9, reply);
+    }
+
+    static void OnGetLkkServerMaxpassMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["maxpass"] = LkkServerMax();
+    }
+
+    // pays the bouts won of the stage; all 9 pass it, fewer lose it
+    static void LkkPay(Account account, int stage, int bouts, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject row = Lkk(stage);
+        int money = 0, point = 0;
+        for (int i = 0; i < bouts && row != null; i++)
+        {
+            money += (int)row["money"] * (i + 6) / 90;
+            point += (int)row["lkkitousenpoint"] * (i + 6) / 90;
+        }
+        role["money"] = ((int?)role["money"] ?? 0) + money;
+        role["lkkitousenPoint"] = ((int?)role["lkkitousenPoint"] ?? 0) + point;
+        role["lkkitousenProcess"] = bouts == 9 ? stage : 100 + stage;
+        if (bouts == 9)
+        {
+            role["lkkitousenMaxProcess"] = Math.Max((int?)role["lkkitousenMaxProcess"] ?? 0, stage);
+        }
+        SaveRole(account, role);
+        reply["money"] = role["money"];
+        reply["lkkitousenPoint"] = role["lkkitousenPoint"];
+        reply["lkkitousenProcess"] = role["lkkitousenProcess"];
+        reply["maxlkkitousenProcess"] = role["lkkitousenMaxProcess"] ?? 0;
+        reply["items"] = new JObject { ["items"] = new JArray() }.ToString(Formatting.None);
+    }
+
+    static JObject Lkk(int stage)
+    {
+        return (JObject)Table("LkkitousenData").FirstOrDefault(r => (int)r["id"] == stage);
+    }
+
+    static int LkkServerMax()
+    {
+        return Directory.GetFiles(Path.Combine(dataFolder, "roles"), "*.json").Select(f => (int?)JObject.Parse(File.ReadAllText(f))["lkkitousenMaxProcess"] ?? 0).DefaultIfEmpty(0).Max();
+    }
+}
