@@ -121,6 +121,16 @@ public static class Scenes
             for (int i = 0; i < p.showItem.Length; i++)
                 (p.showItem[i] = Child(go, "showItem" + i)).AddComponent<ShowItemInfo>();
         });
+        // the quick-pass window's two row prefabs: a bout's row and a reward row showing items
+        Engine.RegisterPrefab("QuickPassOneVSThousandResultPanel", go =>
+        {
+            QuickPassOneVSThousandResultPanel p = go.GetComponent<QuickPassOneVSThousandResultPanel>();
+            p.quickPassOvsTCell = Child(go, "quickPassOvsTCell");
+            Child(p.quickPassOvsTCell, "QuickPassOneVSThousandResult").AddComponent<QuickPassOneVSThousandResultCell>();
+            p.quickPassOvsTItemCell = Child(go, "quickPassOvsTItemCell");
+            QuickPassOneVSThousandResultItemCell cell = Child(p.quickPassOvsTItemCell, "QuickPassOneVSThousandResult").AddComponent<QuickPassOneVSThousandResultItemCell>();
+            (cell.showItem = Child(cell.gameObject, "showItem")).AddComponent<ShowItemInfo>();
+        });
         Engine.RegisterPrefab("SiegePanel", go => FourCities(ref go.GetComponent<SiegePanel>().cities));
         Engine.RegisterPrefab("OtherSiegePanel", go => FourCities(ref go.GetComponent<OtherSiegePanel>().cities));
         Engine.RegisterPrefab("EquipComposePanel", go =>

@@ -56,6 +56,22 @@ public static partial class GameServer
             money += (int)row["money"] * (i + 6) / 90;
             point += (int)row["lkkitousenpoint"] * (i + 6) / 90;
         }
+        // every 3 bouts drop the stage's next bag (DropAllItemData) into the role's items
+        JArray got = new JArray();
+        JArray bag = (JArray)(role["items"] ??= new JArray());
+        for (int b = 0; b < bouts / 3 && row != null; b++)
+        {
+            JObject drop = (JObject)Table("DropAllItemData").FirstOrDefault(r => (int)r["id"] == (int)row["dropbag" + b]);
+            for (int i = 0; i < 10 && drop != null; i++)
+            {
+                if (((int?)drop["itemid" + i] ?? -1) == -1) continue;
+                JObject item = (JObject)bag.FirstOrDefault(x => (int)x["id"] == (int)drop["itemid" + i]);
+                if (item == null) bag.Add(item = new JObject { ["id"] = drop["itemid" + i], ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+                item["curNum"] = (int)item["curNum"] + (int)drop["num" + i];
+                got.Remove(got.FirstOrDefault(x => (int)x["id"] == (int)item["id"]));
+                got.Add(item.DeepClone());
+            }
+        }
         role["money"] = ((int?)role["money"] ?? 0) + money;
         role["lkkitousenPoint"] = ((int?)role["lkkitousenPoint"] ?? 0) + point;
         role["lkkitousenProcess"] = bouts == 9 ? stage : 100 + stage;
@@ -68,7 +84,7 @@ public static partial class GameServer
         reply["lkkitousenPoint"] = role["lkkitousenPoint"];
         reply["lkkitousenProcess"] = role["lkkitousenProcess"];
         reply["maxlkkitousenProcess"] = role["lkkitousenMaxProcess"] ?? 0;
-        reply["items"] = new JObject { ["items"] = new JArray() }.ToString(Formatting.None);
+        reply["items"] = new JObject { ["items"] = got }.ToString(Formatting.None);
     }
 
     static JObject Lkk(int stage)

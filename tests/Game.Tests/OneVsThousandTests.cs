@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -6,6 +9,14 @@ using Xunit;
 // the result window, back to the city; the server keeps the progress.
 public class OneVsThousandTests
 {
+    // a stage on the open gauntlet panel's map (not the row template)
+    static OneVSThousandPrefab Stage(Predicate<OneVSThousandPrefab> match)
+    {
+        if (OneVSThousandPanel.Instance == null || !OneVSThousandPanel.Instance.IsShow())
+            return null;
+        return Array.Find(OneVSThousandPanel.Instance.infoView.GetComponentsInChildren<OneVSThousandPrefab>(), p => p.transform.parent == OneVSThousandPanel.Instance.infoView.transform && match(p));
+    }
+
     [Fact]
     public void City_FirstStage_FightToWin_ResultShown_ProgressSaved()
     {
@@ -15,8 +26,7 @@ public class OneVsThousandTests
             client.EnterCity("lkk1", "关云长");
             client.Do("click MainWindow.ShowOneVSThousandPanel");
             OneVSThousandPrefab first = null;
-            Assert.True(client.Until(() => OneVSThousandPanel.Instance != null && OneVSThousandPanel.Instance.IsShow()
-                && (first = Array.Find(UnityEngine.Object.FindObjectsOfType<OneVSThousandPrefab>(), p => p.startShow.activeSelf && !p.lockShow.activeSelf)) != null, 5), client.ToString());
+            Assert.True(client.Until(() => (first = Stage(p => p.startShow.activeSelf)) != null, 5), client.ToString());
             first.OpenJoinPanel();
             Assert.True(client.Until(() => JoinOneVSThousandPanel.Instance != null && JoinOneVSThousandPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click JoinOneVSThousandPanel.StartOneVSThousand");
@@ -33,6 +43,38 @@ public class OneVsThousandTests
             Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenProcess);
             Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenMaxProcess);
             Assert.True(Player.Instance.LkkitousenPoint > 0 && Player.Instance.MONEY > 0);
+        }
+    }
+
+    // a stage once passed (the saved best) is passed again without a fight: its bouts' rewards roll in, the server
+    // counts it and pays its drops
+    [Fact]
+    public void City_QuickPassBestStage_RewardsShown_ServerCountsIt()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("lkk2", "张翼德");
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
+            JObject role = JObject.Parse(File.ReadAllText(file));
+            role["lkkitousenMaxProcess"] = 1;
+            File.WriteAllText(file, role.ToString());
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowOneVSThousandPanel");
+            OneVSThousandPrefab first = null;
+            Assert.True(client.Until(() => (first = Stage(p => p.quickpassBN.activeSelf)) != null, 5), client.ToString());
+            first.SendQuickPassMsg();
+            QuickPassOneVSThousandResultPanel panel = null;
+            Assert.True(client.Until(() => (panel = QuickPassOneVSThousandResultPanel.Instance) != null && panel.IsShow() && panel.button.activeSelf, 15), client.ToString());
+            client.Do("click QuickPassOneVSThousandResultPanel.HideAndShowResultPanel");
+            Assert.False(panel.IsShow());
+            Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenProcess);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            role = JObject.Parse(File.ReadAllText(file));
+            Assert.Equal(1, (int)role["lkkitousenProcess"]);
+            Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
+            Assert.Equal(3, (int)((JArray)role["items"]).First(i => (int)i["id"] == 30003)["curNum"]);
         }
     }
 }
