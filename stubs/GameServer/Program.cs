@@ -500,7 +500,13 @@ public static partial class GameServer
                 reply["token"] = tokens[account.roleId];
             }
         }
-        else if ((int)data["victory"] == 1 && tokens.Remove(account.roleId, out int token) && token == (int)data["token"])
+        else if ((int)data["victory"] != 1)
+        {
+            // a lost stage counts nothing; the client reads any result but "ok" as the defeat
+            tokens.Remove(account.roleId);
+            reply["result"] = "fail";
+        }
+        else if (tokens.Remove(account.roleId, out int token) && token == (int)data["token"])
         {
             if (info == null)
             {
