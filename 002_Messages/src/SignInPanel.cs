@@ -358,7 +358,7 @@ public class SignInPanel : PanelCommon
     {
         if (awardReply.result == "ok")
         {
-            Player.Instance.GetAward(awardReply.getitems);
+            Player.Instance.GetAward(awardReply.getitems, true);
             GetAwardPanel.Instance.ShowAwardPanel();
             Player.Instance.PLAYERSAVEINFO.signinid = awardReply.signinid;
             Player.Instance.PLAYERSAVEINFO.signingroupid = awardReply.signingroupid;
