@@ -27,7 +27,7 @@ public partial class Player : SGPerson
 	public List<FriendRequestSaveInfo> FriendRequestList = new List<FriendRequestSaveInfo>();
 	public List<FriendNoticeInfo> FriendNoticeList = new List<FriendNoticeInfo>();
 	public List<BeginningDaysInfo> BeginningAwardInfo = new List<BeginningDaysInfo>();
-	public List<int> ChapterAwardInfo = new List<int>();
+	public List<int> ChapterAwardInfo { get { return PLAYERSAVEINFO.chapterAwards; } }
 	public List<int> SceneAwardInfo = new List<int>();
 	public List<DailyAwardInfo> DailyAwardList = new List<DailyAwardInfo>();
 	public List<BossHuntingData> levelAwardList;

@@ -96,6 +96,7 @@ public class PlayerSaveInfo
     public List<int> titleEquipList = new List<int>();
     public List<int> armyForeverItem = new List<int>();
     public List<int> armyWarAward = new List<int>();
+    public List<int> chapterAwards = new List<int>();   //各章已领取的星级宝箱(下标为章节)
 
     public PlayerSaveInfo Clone()
     {

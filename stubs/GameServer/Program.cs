@@ -422,13 +422,16 @@ public static partial class GameServer
                     JObject box = (JObject)JArray.Parse(File.ReadAllText(Path.Combine(tables, "ChapterAwardData.json"))).FirstOrDefault(r => (int)r["chapter"] == (int)data["chapterid"] && (int)r["star"] == (int)data["star"]);
                     List<int> chapterScenes = JArray.Parse(File.ReadAllText(Path.Combine(tables, "SceneData.json"))).Where(r => (int)r["chapterType"] == (int)data["chapterid"]).Select(r => (int)r["id"]).ToList();
                     int stars = winner == null ? 0 : ((JArray)(winner["sceneInfos"] ?? new JArray())).Where(i => chapterScenes.Contains((int)i["id"])).Sum(i => System.Numerics.BitOperations.PopCount((uint)(int)i["starIndex"] & 7));
+                    // chapterAwards[chapter]: the highest star box taken in that chapter (Player.ChapterAwardInfo)
                     JArray boxes = winner == null ? null : (JArray)(winner["chapterAwards"] ??= new JArray());
-                    if (box == null || stars < (int)box["star"] || boxes.Any(b => (int)b == (int)box["id"]))
+                    int chapter = (int)data["chapterid"];
+                    if (box == null || stars < (int)box["star"] || (boxes.Count > chapter && (int)boxes[chapter] >= (int)box["star"]))
                     {
                         reply["result"] = "nodata";
                         break;
                     }
-                    boxes.Add(box["id"]);
+                    while (boxes.Count <= chapter) boxes.Add(0);
+                    boxes[chapter] = box["star"];
                     winner["money"] = (int)winner["money"] + (int)box["money"];
                     winner["gold"] = (int)winner["gold"] + (int)box["gold"];
                     JArray got = new JArray(new JObject { ["type"] = "money", ["value"] = winner["money"].ToString() }, new JObject { ["type"] = "gold", ["value"] = winner["gold"].ToString() });

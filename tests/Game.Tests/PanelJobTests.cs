@@ -20,6 +20,20 @@ public class PanelJobTests
         return JObject.Parse(File.ReadAllText(RoleFile(client)));
     }
 
+    // what the role has reached (instead of playing the stages again), then a new login brings it
+    static void SetRole(Client client, Action<JObject> change)
+    {
+        JObject role = Role(client);
+        change(role);
+        File.WriteAllText(RoleFile(client), role.ToString());
+        client.LoginToCity();
+    }
+
+    static JArray Stages(params int[] ids)
+    {
+        return new JArray(ids.Select(id => new JObject { ["id"] = id, ["passNum"] = 10, ["starIndex"] = 7, ["intraday_buy_count"] = 0 }));
+    }
+
     [Fact]
     public void SignIn_AwardWindowShowsTheMoneyGot()
     {
@@ -40,6 +54,31 @@ public class PanelJobTests
             Assert.Equal(money + 1000, Player.Instance.MONEY);
             Assert.Equal(money + 1000, (int)Role(client)["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void ScenePanel_ChapterStarBox_Claimed_KeptByTheRole()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("chapter1", "张翼德");
+            SetRole(client, r => { r["mainProgerss"] = 1; r["sceneInfos"] = Stages(1); });
+            client.Do("click MainWindow.ShowScenePanel");
+            Assert.True(client.Until(() => ScenePanel.Instance != null && ScenePanel.Instance.IsShow(), 5), client.ToString());
+            ChapterStarAwardPanel stars = ScenePanel.Instance.awardPanel;
+            Assert.True(client.Until(() => stars.canGetFlags[0].activeSelf && !stars.canGetFlags[1].activeSelf, 5), client.ToString());
+            UICamera.Click(stars.boxes[0]);
+            Assert.True(client.Until(() => ChapterAwardPanel.instance != null && ChapterAwardPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click ChapterAwardPanel.GetAward");
+            Assert.True(client.Until(() => AwardResultPanel.instance != null && AwardResultPanel.instance.IsShow(), 5), client.ToString());
+            Assert.True(stars.haveGetFlags[0].activeSelf);
+            Assert.Equal(3, (int)Role(client)["chapterAwards"][1]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            client.LoginToCity();
+            Assert.Equal(3, Player.Instance.ChapterAwardInfo[1]);
         }
     }
 }
