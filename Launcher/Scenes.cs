@@ -106,6 +106,8 @@ public static class Scenes
             node.AddComponent<SceneNodeEvent>();
             go.GetComponent<ScenePanel>().postPrefab = (GameObject)Resources.Load("ScenePostInfo");
         });
+        // a locked stage's post shows the lock sprite
+        Engine.RegisterPrefab("ScenePostInfo", go => go.GetComponent<ScenePostInfo>().lockScene.AddComponent<UISprite>());
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {
