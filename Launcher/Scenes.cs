@@ -106,6 +106,31 @@ public static class Scenes
             node.AddComponent<SceneNodeEvent>();
             go.GetComponent<ScenePanel>().postPrefab = (GameObject)Resources.Load("ScenePostInfo");
         });
+        // the equipment details' attribute rows: three of each
+        Engine.RegisterPrefab("EquipInfoPanel", go =>
+        {
+            NewEquipAttr attr = go.GetComponent<EquipInfoPanel>().attrShow;
+            foreach (FieldInfo f in typeof(NewEquipAttr).GetFields())
+                if (f.FieldType == typeof(List<UILabel>))
+                {
+                    List<UILabel> labels = new List<UILabel>();
+                    for (int i = 0; i < 3; i++)
+                        labels.Add(Child(attr.gameObject, f.Name + i).AddComponent<UILabel>());
+                    f.SetValue(attr, labels);
+                }
+        });
+        // the bag window: its slot storage "Backpack" shown through the item container's scroll view (the container
+        // wakes first, while the window is still on)
+        Engine.RegisterPrefab("ItemPanel", "ItemContainer", "ItemPanel");
+        Engine.RegisterPrefab("ItemPanel", go =>
+        {
+            go.GetComponent<ItemPanel>().itemStorage.gameObject.name = "Backpack";
+            GameObject view = Child(go, "scrollview");
+            view.AddComponent<UIPanel>();
+            view.AddComponent<UIScrollView>();
+        });
+        // a bag or equipment slot: its background, flag and item icon
+        Engine.RegisterPrefab("slotPrefab", "ItemSlot");
         // a locked stage's post shows the lock sprite
         Engine.RegisterPrefab("ScenePostInfo", go => go.GetComponent<ScenePostInfo>().lockScene.AddComponent<UISprite>());
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");

@@ -10,6 +10,7 @@ public class ItemSlot : MonoBehaviour
     public UISprite background;
     public UISprite flag;
     public ShowItemInfo itemInfo;
+    internal ItemStorage storage;
 
     public void SetItem(BaseItem item)
     {
@@ -23,6 +24,30 @@ public class ItemSlot : MonoBehaviour
             itemInfo.Init(item);
         }
         itemInfo.gameObject.SetActive(item != null);
+    }
+
+    //点击格子: 装备栏里的装备显示详情(可替换/卸下), 背包里的装备和普通道具显示各自的信息窗口
+    void OnClick()
+    {
+        if (baseItem == null || storage == null || !storage.haveClickevent)
+        {
+            return;
+        }
+        if (baseItem.TYPE >= ITEMTYPE.WEAPON && baseItem.TYPE <= ITEMTYPE.TALISMAN)
+        {
+            if (storage.isShowIntensify)
+            {
+                EquipInfoPanel.Instance.Show((Item)baseItem);
+            }
+            else
+            {
+                EquipInfoPanel.Instance.ShowInBagPanel((Item)baseItem);
+            }
+        }
+        else if (baseItem.TYPE == ITEMTYPE.NORMAL && NormalPanel.Instance != null)
+        {
+            NormalPanel.Instance.ShowItem((Item)baseItem);
+        }
     }
 }
 
@@ -68,6 +93,7 @@ public class ItemStorage : MonoBehaviour
             slot = go.AddComponent<ItemSlot>();
         }
         slot.slot = slotList.Count;
+        slot.storage = this;
         slotList.Add(slot);
         ItemGOs.Add(go);
         return slot;

@@ -81,4 +81,47 @@ public class PanelJobTests
             Assert.Equal(3, Player.Instance.ChapterAwardInfo[1]);
         }
     }
+
+    static JObject Item(int id, string mongodbID, int pos, int num = 1)
+    {
+        return new JObject { ["id"] = id, ["mongodbID"] = mongodbID, ["curNum"] = num, ["panelPos"] = pos };
+    }
+
+    [Fact]
+    public void CharacterPanel_ChangeEquip_ThenTakeOff_SavedByTheServer()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("equip1", "刘玄德");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                r["equipItems"] = new JArray(Item(101001, "sword1", 0));
+                r["items"] = new JArray(Item(101002, "spear1", -1));
+            });
+            client.Do("click MainWindow.ShowPlayer");
+            Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
+            ItemSlot weapon = NewEquipPanel.instance.itemStorage.GetSlotList()[0];
+            UICamera.Click(weapon.gameObject);
+            Assert.True(EquipInfoPanel.Instance.IsShow(), client.ToString());
+            client.Do("click EquipInfoPanel.ReplyEquip");
+            Assert.True(client.Until(() => ChangeEquipPanel.Instance != null && ChangeEquipPanel.Instance.IsShow(), 5), client.ToString());
+            ShowItemInfo spear = ChangeEquipPanel.Instance.itemGrid.GetComponentsInChildren<ShowItemInfo>().Single();
+            Assert.Equal(101002, spear.itemID);
+            UICamera.Click(spear.gameObject);
+            Assert.True(client.Until(() => Player.Instance.EquipItems[0] != null && Player.Instance.EquipItems[0].ID == 101002, 5), client.ToString());
+            Assert.Equal(101001, Player.Instance.Items.Single().ID);
+            JObject role = Role(client);
+            Assert.Equal("spear1", (string)role["equipItems"].Single()["mongodbID"]);
+            Assert.Equal("sword1", (string)role["items"].Single()["mongodbID"]);
+
+            UICamera.Click(weapon.gameObject);
+            client.Do("click EquipInfoPanel.TackOffEquip");
+            Assert.True(client.Until(() => Player.Instance.EquipItems[0] == null, 5), client.ToString());
+            Assert.Empty(Role(client)["equipItems"]);
+            Assert.Equal(2, Player.Instance.Items.Count);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
