@@ -129,6 +129,23 @@ public static class Scenes
             view.AddComponent<UIPanel>();
             view.AddComponent<UIScrollView>();
         });
+        // the card list: its scroll bar, and a cell holding the card under "Card"; the card's four partners, named grey
+        // until they join
+        Engine.RegisterPrefab("CardPanel", go =>
+        {
+            CardPanel p = go.GetComponent<CardPanel>();
+            for (int i = 4; i < p.cardPatrner.Length; i++)
+                Object.DestroyImmediate(p.cardPatrner[i].gameObject);
+            System.Array.Resize(ref p.cardPatrner, 4);
+            p.cardPatrnerColor = new[] { new Color(0.5f, 0.5f, 0.5f), Color.green };
+            Child(go, "cardScrollBar").AddComponent<UIScrollBar>();
+            GameObject card = Child(go.GetComponent<CardPanel>().cardPrefab, "Card");
+            card.AddComponent<UIDragScrollView>();
+            card.AddComponent<SGUIPlaySound>();
+            card.AddComponent<CardPrefab>();
+        });
+        // a card's row in the exp-book window
+        Engine.RegisterPrefab("useExpPrefab", "UseExpBookCell/UseExpBookPrefab");
         // a bag or equipment slot: its background, flag and item icon
         Engine.RegisterPrefab("slotPrefab", "ItemSlot");
         // a locked stage's post shows the lock sprite

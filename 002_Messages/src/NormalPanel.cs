@@ -34,6 +34,15 @@ public class NormalPanel : PanelCommon
 		}
 	}
 
+	// 使用: 经验书打开武将列表, 在那里给武将加经验
+	public void UseItem()
+	{
+		if (myItem != null && myItem.ID >= 30008 && myItem.ID <= 30012)
+		{
+			ShowPanel.Inst.OpenPanel(() => UseExpBookPanel.Instance);
+		}
+	}
+
 	public Item GetCurItem()
 	{
 		return myItem;

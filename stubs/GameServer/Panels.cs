@@ -88,4 +88,34 @@ public static partial class GameServer
         reply["money"] = role["money"];
         reply["sellItemMongodbID"] = item["mongodbID"];
     }
+
+    // using bag items (SpecialUseItem): exp books (type 0) give a card their exp, levelled by CardLevel up to the
+    // card's and the role's level
+    static void OnUseSpecialuseitemMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject param = (JObject)data["param"];
+        JObject role = LoadRole(account.roleId);
+        JObject item = FindItem(role, (string)param["itemmongoid"], out JArray bag, "items");
+        JObject row = item == null ? null : (JObject)Table("SpecialUseItem").FirstOrDefault(r => (int)r["id"] == (int)item["id"]);
+        JObject card = FindItem(role, (string)param["cardmongoid"], out JArray cards, "cardBagItems", "equipItems");
+        int use = int.Parse((string)param["usenum"]);
+        if (row == null || (int)item["curNum"] < use || (int)row["type"] != 0 || card == null)
+        {
+            reply["result"] = "notfounditem";
+            return;
+        }
+        item["curNum"] = (int)item["curNum"] - use;
+        if ((int)item["curNum"] == 0)
+            item.Remove();
+        int max = Math.Min((int)Table("CardData").First(r => (int)r["id"] == (int)card["id"])["levelMax"], (int)role["level"]);
+        int level = (int)card["cardLevel"], exp = (int)card["cardExp"] + (int)row["num"] * use;
+        JArray levels = Table("CardLevel");
+        for (JToken need; level < max && (need = levels.FirstOrDefault(r => (int)r["level"] == level)) != null && exp >= (int)need["exp"]; level++)
+            exp -= (int)need["exp"];
+        card["cardLevel"] = level;
+        card["cardExp"] = level >= max ? 0 : exp;
+        SaveRole(account, role);
+        reply["type"] = row["type"];
+        reply["num"] = use;
+    }
 }

@@ -15,9 +15,20 @@ public class PanelJobTests
         return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
     }
 
+    // (read again while the server is writing it)
     static JObject Role(Client client)
     {
-        return JObject.Parse(File.ReadAllText(RoleFile(client)));
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(RoleFile(client)));
+            }
+            catch (Exception) when (i < 50)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+        }
     }
 
     // what the role has reached (instead of playing the stages again), then a new login brings it
@@ -121,6 +132,42 @@ public class PanelJobTests
             Assert.True(client.Until(() => Player.Instance.EquipItems[0] == null, 5), client.ToString());
             Assert.Empty(Role(client)["equipItems"]);
             Assert.Equal(2, Player.Instance.Items.Count);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void CardPanel_AddLevel_ExpBooksFromTheBag_LevelTheCard()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("books1", "孙伯符");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                r["level"] = 10;
+                r["cardBagItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = true });
+                r["items"] = new JArray(Item(30008, "book1", -1, 3));
+            });
+            client.Do("click MainWindow.ShowCardPanel");
+            Assert.True(client.Until(() => CardPanel.Instance != null && CardPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click CardPanel.AddLevel");
+            Assert.True(client.Until(() => NormalPanel.Instance != null && NormalPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(30008, NormalPanel.Instance.GetCurItem().ID);
+            Assert.Equal("3", NormalPanel.Instance.num.text);
+            client.Do("click NormalPanel.UseItem");
+            Assert.True(client.Until(() => UseExpBookPanel.Instance != null && UseExpBookPanel.Instance.IsShow(), 5), client.ToString());
+            UseExpBookPrefab cell = UseExpBookPanel.Instance.uiGrid.GetComponentsInChildren<UseExpBookPrefab>().Single();
+            cell.UseOneExpBook();
+            // three books of 100 exp: level 1 (50) and 2 (see CardLevel) are passed, the server keeps the same level
+            Card card = (Card)Player.Instance.CardBagItems.Single(c => c.MongodbID == "card1");
+            Assert.True(client.Until(() => Role(client)["items"].Count() == 0, 10), client.ToString());
+            JObject saved = (JObject)Role(client)["cardBagItems"].Single(c => (string)c["mongodbID"] == "card1");
+            Assert.True((int)saved["cardLevel"] > 1);
+            Assert.Equal(card.cardLevel, (int)saved["cardLevel"]);
+            Assert.Equal(card.cardExp, (int)saved["cardExp"]);
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30008));
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
