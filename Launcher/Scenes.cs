@@ -128,6 +128,50 @@ public static class Scenes
         });
         Engine.RegisterPrefab("JjcResultPanel", go => go.GetComponent<JjcResultPanel>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
         Engine.RegisterPrefab("OneChallengePanel", go => go.GetComponent<OneChallengePanel>().OneChallengePrefab = (GameObject)Resources.Load("OCInfoPrefab"));
+        // the equipment details' attribute rows: three of each
+        Engine.RegisterPrefab("EquipInfoPanel", go =>
+        {
+            NewEquipAttr attr = go.GetComponent<EquipInfoPanel>().attrShow;
+            foreach (FieldInfo f in typeof(NewEquipAttr).GetFields())
+                if (f.FieldType == typeof(List<UILabel>))
+                {
+                    List<UILabel> labels = new List<UILabel>();
+                    for (int i = 0; i < 3; i++)
+                        labels.Add(Child(attr.gameObject, f.Name + i).AddComponent<UILabel>());
+                    f.SetValue(attr, labels);
+                }
+        });
+        // the bag window: its slot storage "Backpack" shown through the item container's scroll view (the container
+        // wakes first, while the window is still on)
+        Engine.RegisterPrefab("ItemPanel", "ItemContainer", "ItemPanel");
+        Engine.RegisterPrefab("ItemPanel", go =>
+        {
+            go.GetComponent<ItemPanel>().itemStorage.gameObject.name = "Backpack";
+            GameObject view = Child(go, "scrollview");
+            view.AddComponent<UIPanel>();
+            view.AddComponent<UIScrollView>();
+        });
+        // the card list: its scroll bar, and a cell holding the card under "Card"; the card's four partners, named grey
+        // until they join
+        Engine.RegisterPrefab("CardPanel", go =>
+        {
+            CardPanel p = go.GetComponent<CardPanel>();
+            for (int i = 4; i < p.cardPatrner.Length; i++)
+                Object.DestroyImmediate(p.cardPatrner[i].gameObject);
+            System.Array.Resize(ref p.cardPatrner, 4);
+            p.cardPatrnerColor = new[] { new Color(0.5f, 0.5f, 0.5f), Color.green };
+            Child(go, "cardScrollBar").AddComponent<UIScrollBar>();
+            GameObject card = Child(go.GetComponent<CardPanel>().cardPrefab, "Card");
+            card.AddComponent<UIDragScrollView>();
+            card.AddComponent<SGUIPlaySound>();
+            card.AddComponent<CardPrefab>();
+        });
+        // a card's row in the exp-book window
+        Engine.RegisterPrefab("useExpPrefab", "UseExpBookCell/UseExpBookPrefab");
+        // a bag or equipment slot: its background, flag and item icon
+        Engine.RegisterPrefab("slotPrefab", "ItemSlot");
+        // a locked stage's post shows the lock sprite
+        Engine.RegisterPrefab("ScenePostInfo", go => go.GetComponent<ScenePostInfo>().lockScene.AddComponent<UISprite>());
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {
