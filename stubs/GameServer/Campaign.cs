@@ -111,18 +111,22 @@ public static partial class GameServer
             reply["result"] = "nodata";
             return;
         }
-        long bought = Daily(role, "dailyBuyCampaign");
-        int cost = VipCost((int)VIPCOSTTYPE.buycampaign, bought);
-        if (bought >= (int)Table("VIPAward").First(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0))["dailybuycampaigncount"]) reply["result"] = "notimes";
-        else if ((int)role["gold"] < cost) reply["result"] = "nogold";
-        else
-        {
-            role["gold"] = (int)role["gold"] - cost;
-            SetDaily(role, "dailyBuyCampaign", bought + 1);
-            SaveRole(account, role);
-        }
+        reply["result"] = BuyDaily(account, role, "dailyBuyCampaign", VIPCOSTTYPE.buycampaign, "dailybuycampaigncount", "notimes");
         reply["gold"] = role["gold"];
         reply["times"] = Daily(role, "dailyBuyCampaign");
+    }
+
+    // buys one more of a daily behaviour for gold: "ok", the VIP level's limit reached (full), or "nogold"
+    static string BuyDaily(Account account, JObject role, string name, VIPCOSTTYPE costType, string vipLimit, string full)
+    {
+        long bought = Daily(role, name);
+        int cost = VipCost((int)costType, bought);
+        if (bought >= (int)Table("VIPAward").First(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0))[vipLimit]) return full;
+        if ((int)role["gold"] < cost) return "nogold";
+        role["gold"] = (int)role["gold"] - cost;
+        SetDaily(role, name, bought + 1);
+        SaveRole(account, role);
+        return "ok";
     }
 
     // the price of the (index+1)-th purchase: the first tier whose grade is above index, else the last tier

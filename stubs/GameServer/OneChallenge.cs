@@ -67,4 +67,17 @@ public static partial class GameServer
         reply["awardItem"] = new JObject { ["items"] = new JArray(item) }.ToString(Formatting.None);
         SaveRole(account, role);
     }
+
+    // one more duel today, for gold (VIPCostData row VIPCOSTTYPE.lkkBoss), up to the VIP level's buyLkkBossNum
+    static void OnBuyLkkBossNum(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = account != null && account.roleId != "" ? LoadRole(account.roleId) : null;
+        if (role == null)
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        reply["result"] = BuyDaily(account, role, "buyLkkBossNum", VIPCOSTTYPE.lkkBoss, "buyLkkBossNum", "buymax");
+        reply["nowGold"] = role["gold"];
+    }
 }
