@@ -51,6 +51,7 @@ public class CampaignTests
             Assert.Equal("2", CampaignPanel.Instance.countNum.text);
         }
     }
+
     // the day's campaign runs used up: one more is bought for gold (VIPCostData buycampaign), kept by the server
     [Fact]
     public void CampaignPanel_RunsUsedUp_BuyOneRunForGold()
