@@ -306,7 +306,16 @@ public static partial class GameServer
                         reply["result"] = "nodata";
                         break;
                     }
-                    reply["info"] = LoadRole(account.roleId).ToString(Formatting.None);
+                    JObject entering = LoadRole(account.roleId);
+                    // a new day: the daily counts start again
+                    long dayNow = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+                    if ((long?)entering["dailyDay"] != dayNow)
+                    {
+                        entering["dailyLimitList"] = new JArray();
+                        entering["dailyDay"] = dayNow;
+                        SaveRole(account, entering);
+                    }
+                    reply["info"] = entering.ToString(Formatting.None);
                     break;
                 case "CreatePlayer":
                     string name = (string)info["rolename"];
