@@ -39,22 +39,9 @@ public static class Scenes
             foreach (GameObject part in new[] { head.bkObj, head.nameObj, head.headObj })
                 part.AddComponent<TweenPosition>();
         });
-        // the escort's health bar shows only where the stage has one
-        Engine.RegisterPrefab("BattlePanel", go =>
-        {
-            BattlePanel p = go.GetComponent<BattlePanel>();
-            p.playerBlood.friendStat.SetActive(false);
-            // the weapon buttons slide, their two icons fade and scale
-            foreach (ChangeWeaponState b in new[] { p.daoButton, p.fuziButton, p.yusanButton })
-            {
-                b.gameObject.AddComponent<TweenPosition>();
-                foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
-                {
-                    icon.gameObject.AddComponent<TweenAlpha>();
-                    icon.gameObject.AddComponent<TweenScale>();
-                }
-            }
-        });
+        // the escort's health bar shows only where the stage has one (the opening battle's panel is the same)
+        Engine.RegisterPrefab("BattlePanel", BattlePanelParts);
+        Engine.RegisterPrefab("GuidBattlePanel", BattlePanelParts);
         Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
         Engine.RegisterPrefab("chatCell", "ChatCell/UISprite", "ChatCell/ChatCellPrefab", "ChatCell/myInfo/UILabel", "ChatCell/otherInfo/UILabel", "ChatCell/systemLabel/UILabel");
         // panels' children that the code finds by path or expects on its widget fields (the prefabs held them)
@@ -143,7 +130,8 @@ public static class Scenes
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
         Engine.RegisterScene("Capital", () => Scene("PanelManage", null));
-        Engine.RegisterScene("GuanQia_Guide", () => Scene("GuidPanelmanage", battle, "GuideSceneController"));
+        Engine.RegisterScene("GuanQia_Guide", () => { Scene("GuidPanelmanage", battle); Guide(); });
+        Engine.RegisterPrefab("GuideSceneController", GuideScene);
         Engine.RegisterScene("Scene_PK", () => Scene("PKPanelManage", null, "PKController"));
         Engine.RegisterScene("Scene_FriendPK", () => Scene("PKPanelManage", null, "PKController"));
         Engine.RegisterScene("Scene_Siege", () => Scene("SiegePanelManage", battle, "SiegePKController"));
@@ -252,6 +240,93 @@ public static class Scenes
         opera.eventList = new List<OperaEventBase> { dead };
     }
 
+    static void BattlePanelParts(GameObject go)
+    {
+        BattlePanel p = go.GetComponent<BattlePanel>();
+        p.playerBlood.friendStat.SetActive(false);
+        // the weapon buttons slide, their two icons fade and scale
+        foreach (ChangeWeaponState b in new[] { p.daoButton, p.fuziButton, p.yusanButton })
+        {
+            b.gameObject.AddComponent<TweenPosition>();
+            foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
+            {
+                icon.gameObject.AddComponent<TweenAlpha>();
+                icon.gameObject.AddComponent<TweenScale>();
+            }
+        }
+    }
+
+    // the opening battle: camera, HUD, the player standing at the scripted scene's birth point
+    static void Guide()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        GameObject player = Spawn("PlayerController", null, "Player");
+        player.tag = ObjectTags.player;
+        GuideSceneController guide = Spawn("GuideSceneController").GetComponent<GuideSceneController>();
+        player.transform.parent = guide.playerBirthPos.transform;
+        player.transform.localPosition = Vector3.zero;
+        // the birth points hold nothing but the enemies they bring out
+        guide.enemyBirths = new[] { GuideBirth(guide.gameObject, "meleeBirth", 10901, 3), GuideBirth(guide.gameObject, "bossBirth", 10902, 1) };
+    }
+
+    // the scripted scene along +x: four villagers walking on, three raiders and the boss (born idle, JuQing rows of
+    // PersonData), the boss's trigger the villagers walk into, the player's trigger just ahead of the birth point,
+    // the heroes and the horse of the closing scene
+    static void GuideScene(GameObject go)
+    {
+        GuideSceneController c = go.GetComponent<GuideSceneController>();
+        c.playerBirthPos = Child(go, "playerBirthPos");
+        c.populaces = new PopulaceAI[4];
+        for (int i = 0; i < c.populaces.Length; i++)
+        {
+            GameObject p = Child(go, "populace" + i);
+            p.tag = "Friend";
+            p.transform.position = new Vector3(3f + 2f * i, 0f, 2f * (i % 2));
+            c.populaces[i] = p.AddComponent<PopulaceAI>();
+            c.populaces[i].populaceID = i;
+            c.populaces[i].stopDistance = 0.5f;
+            p.AddComponent<EnemyAniHashID>();
+            p.AddComponent<NavMeshAgent>();
+            p.AddComponent<CharacterController>();
+            Child(p, "myBody").AddComponent<Animator>();
+        }
+        c.followPos = Child(go, "followPos").transform;
+        c.trigger1 = Box("trigger1", go, new Vector3(40f, 0f, 0f));
+        c.trigger1.AddComponent<GuideSceneTrigger>().triggerID = 1;
+        c.trigger2 = Box("trigger2", go, new Vector3(1.5f, 0f, 0f));
+        c.trigger2.AddComponent<GuideSceneTrigger>().triggerID = 2;
+        c.trigger1.GetComponent<BoxCollider>().size = c.trigger2.GetComponent<BoxCollider>().size = new Vector3(1f, 4f, 20f);
+        c.endScenePos = Child(go, "endScenePos");
+        c.endScenePos.transform.position = new Vector3(25f, 0f, 0f);
+        c.guideNanZhuJue = GuideActor(go, "guideNanZhuJue").AddComponent<JuQingZhuJueAI>().gameObject;
+        c.guideNvZhuJue = GuideActor(go, "guideNvZhuJue").AddComponent<JuQingZhuJueAI>().gameObject;
+        c.guideNanZhuJue.GetComponent<JuQingZhuJueAI>().runSpeed = c.guideNvZhuJue.GetComponent<JuQingZhuJueAI>().runSpeed = 3f;
+        c.guideMa = GuideActor(go, "guideMa");
+        c.guideMa.AddComponent<JuQingMaAI>().runSpeed = 8f;
+    }
+
+    static EnemyBirthPos GuideBirth(GameObject go, string name, int excelid, int count)
+    {
+        EnemyBirthPos birth = new GameObject(name).AddComponent<EnemyBirthPos>();
+        birth.transform.parent = go.transform;
+        birth.transform.position = new Vector3(-10f, 0f, 0f);
+        birth.enemyExcelids = new[] { excelid };
+        birth.maxEnemyNum = birth.maxBirthNum = count;
+        birth.unActiveAI = true;
+        return birth;
+    }
+
+    static GameObject GuideActor(GameObject go, string name)
+    {
+        GameObject actor = Child(go, name);
+        actor.AddComponent<Animator>();
+        actor.AddComponent<CharacterController>();
+        return actor;
+    }
+
     static GameObject Box(string name, GameObject parent, Vector3 position)
     {
         GameObject go = new GameObject(name);
@@ -301,7 +376,8 @@ public static class Scenes
 
     static void Enemy(GameObject go)
     {
-        EnemyAIBase ai = go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<MelleBossAI>() : go.AddComponent<MeleeAI>();
+        EnemyAIBase ai = go.name.StartsWith("JuQing") ? (go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<JuQingMelleBossAI>() : go.AddComponent<JuQingMeleeAI>())
+            : go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<MelleBossAI>() : go.AddComponent<MeleeAI>();
         ai.searchDistance = 15f;
         ai.stopDistance = ai.startMoveDistance = 1.5f;
         ai.navAgentSpeed = 3f;

@@ -83,7 +83,11 @@ namespace UnityEngine
                 to.y = 0f;
                 float left = to.magnitude - a.stoppingDistance;
                 if (left <= 0f) continue;
-                a.transform.position += to.normalized * Mathf.Min(left, a.speed * dt);
+                // an agent with a character controller moves through it, so the triggers it walks into see it
+                Vector3 step = to.normalized * Mathf.Min(left, a.speed * dt);
+                CharacterController cc = a.GetComponent<CharacterController>();
+                if (cc != null) cc.Move(step);
+                else a.transform.position += step;
                 a.transform.LookAt(a.transform.position + to, Vector3.up);
             }
         }
