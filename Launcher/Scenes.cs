@@ -144,6 +144,8 @@ public static class Scenes
             card.AddComponent<SGUIPlaySound>();
             card.AddComponent<CardPrefab>();
         });
+        // a row of the sweep results
+        Engine.RegisterPrefab("quickPassResultCell", "QuickPassSceneResult/QuickPassSceneResultCell");
         // a card's row in the exp-book window
         Engine.RegisterPrefab("useExpPrefab", "UseExpBookCell/UseExpBookPrefab");
         // a bag or equipment slot: its background, flag and item icon

@@ -118,4 +118,31 @@ public static partial class GameServer
         reply["type"] = row["type"];
         reply["num"] = use;
     }
+
+    // sweeping a cleared stage: each pass costs the stage's energy (SceneInfoData) and one of its passes of the day;
+    // below the config's sweep VIP level the stage needs its three stars. Stages give no money, exp or drops here
+    // (as their fought ends), so each pass's result is empty.
+    static void OnQuickPassScene(Session s, Account account, JObject data, JObject reply)
+    {
+        int id = (int)data["sceneID"];
+        JObject role = LoadRole(account.roleId);
+        JObject row = (JObject)Table("SceneInfoData").FirstOrDefault(r => (int)r["id"] == id);
+        JObject info = (JObject)((JArray)(role["sceneInfos"] ?? new JArray())).FirstOrDefault(i => (int)i["id"] == id);
+        JObject config = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        int count = Math.Min((int)data["count"], info == null ? 0 : (int)info["passNum"]);
+        if (row == null || info == null || (int)role["mainProgerss"] < id) reply["result"] = "needpass";
+        else if ((int)(role["vipLevel"] ?? 0) < (int)(config["saodanglv"] ?? 0) && System.Numerics.BitOperations.PopCount((uint)(int)info["starIndex"] & 7) < 3) reply["result"] = "passstarinsufficient";
+        else if ((int)role["level"] < (int)row["limitLevel"]) reply["result"] = "limitlevel";
+        else if (count < 1) reply["result"] = "notimes";
+        else if ((int)role["energy"] < (int)row["energy"] * count) reply["result"] = "noenergy";
+        if ((string)reply["result"] != "ok")
+            return;
+        role["energy"] = (int)role["energy"] - (int)row["energy"] * count;
+        info["passNum"] = (int)info["passNum"] - count;
+        SaveRole(account, role);
+        reply["newEnergy"] = role["energy"];
+        reply["passNum"] = info["passNum"];
+        reply["money"] = role["money"];
+        reply["passResult"] = new JArray(Enumerable.Range(0, count).Select(i => new JObject { ["items"] = new JArray(), ["drops"] = new JArray(), ["money"] = 0, ["addExp"] = 0 }));
+    }
 }

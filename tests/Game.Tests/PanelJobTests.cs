@@ -171,4 +171,30 @@ public class PanelJobTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
+
+    [Fact]
+    public void JoinBattle_SweepAClearedStage_UntilTheEnergyRunsOut()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("sweep1", "周公瑾");
+            SetRole(client, r => { r["mainProgerss"] = 1; r["sceneInfos"] = Stages(1); r["energy"] = 14; });
+            client.Do("click MainWindow.ShowScenePanel");
+            ScenePostInfo post = null;
+            Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
+            post.OnMyClick();
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinBattlePanel.StartPassSomeTimes");
+            // 14 energy: two passes of 6, then the result panel's button comes back
+            Assert.True(client.Until(() => QuickPassSceneResultPanel.Instance.IsShow() && QuickPassSceneResultPanel.Instance.button.activeSelf, 5), client.ToString());
+            Assert.Equal(2, QuickPassSceneResultPanel.Instance.infoGrid.GetComponentsInChildren<QuickPassSceneResultCell>().Length);
+            Assert.Equal(2, Player.Instance.Energy);
+            Assert.Equal(8, Player.Instance.GetPassNum(1));
+            JObject role = Role(client);
+            Assert.Equal(2, (int)role["energy"]);
+            Assert.Equal(8, (int)role["sceneInfos"][0]["passNum"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
