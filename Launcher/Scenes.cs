@@ -144,6 +144,9 @@ public static class Scenes
             card.AddComponent<SGUIPlaySound>();
             card.AddComponent<CardPrefab>();
         });
+        // an item cell of the compose window's bag
+        Engine.RegisterPrefab("composeItem", "UIDragScrollView", "ComposeItemPrefab");
+        Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>());
         // a row of the sweep results
         Engine.RegisterPrefab("quickPassResultCell", "QuickPassSceneResult/QuickPassSceneResultCell");
         // a card's row in the exp-book window
@@ -166,6 +169,9 @@ public static class Scenes
             EquipComposePanel p = go.GetComponent<EquipComposePanel>();
             for (int i = 0; i < 8; i++)
                 p.ComposeEffectElement.Add(Child(go, "ComposeEffectElement" + i).AddComponent<AddUIEffect>());
+            // its buttons are switched off by their colliders while an effect plays
+            foreach (GameObject b in new[] { p.putBN, p.composeBN, p.recastBN, p.rebirthBN, p.smeltBN, p.decomposeBN })
+                b.AddComponent<BoxCollider>();
         });
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);

@@ -145,4 +145,45 @@ public static partial class GameServer
         reply["money"] = role["money"];
         reply["passResult"] = new JArray(Enumerable.Range(0, count).Select(i => new JObject { ["items"] = new JArray(), ["drops"] = new JArray(), ["money"] = 0, ["addExp"] = 0 }));
     }
+
+    // smelting bag equipment that was never raised: each piece gives its ItemData value in lkkitousen points
+    static void OnSmeltItemMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JArray table = Table("ItemData");
+        List<JObject> pieces = data["itemmongoids"].Select(id => FindItem(role, (string)id, out JArray bag, "items")).ToList();
+        if (pieces.Count == 0 || pieces.Any(i => i == null || (int)(i["baseLevel"] ?? 0) > 0 || (int)(i["advLevel"] ?? 0) > 0 || (int)(i["auenchexp"] ?? 0) > 0))
+        {
+            reply["result"] = "noitem";
+            return;
+        }
+        foreach (JObject piece in pieces)
+        {
+            piece.Remove();
+            role["lkkitousenPoint"] = (int)role["lkkitousenPoint"] + (int)table.First(r => (int)r["id"] == (int)piece["id"])["value"];
+        }
+        SaveRole(account, role);
+        reply["lkkitousenPoint"] = role["lkkitousenPoint"];
+        reply["additems"] = null;
+    }
+
+    // recasting a raised piece: its intensify, refine and star levels go back to 0 and the money spent on it returns
+    static void OnItemRecastMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject piece = FindItem(role, (string)data["itemmongoid"], out JArray bag, "items");
+        if (piece == null)
+        {
+            reply["result"] = "noitem";
+            return;
+        }
+        role["money"] = (int)role["money"] + (int)(piece["intensifyCost"] ?? 0);
+        foreach (string level in new[] { "baseLevel", "advLevel", "auenchexp", "intensifyCost" })
+            piece[level] = 0;
+        piece["auenchcastinfo"] = "";
+        SaveRole(account, role);
+        reply["money"] = role["money"];
+        reply["gold"] = role["gold"];
+        reply["updateItems"] = new JArray(piece);
+    }
 }

@@ -173,27 +173,94 @@ public class PanelJobTests
     }
 
     [Fact]
-    public void JoinBattle_SweepAClearedStage_UntilTheEnergyRunsOut()
+    public void JoinBattle_SweepAClearedStage_UntilItsPassesRunOut()
     {
         using (Client client = new Client())
         {
             client.Boot();
             client.EnterCity("sweep1", "周公瑾");
-            SetRole(client, r => { r["mainProgerss"] = 1; r["sceneInfos"] = Stages(1); r["energy"] = 14; });
+            SetRole(client, r => { r["mainProgerss"] = 1; r["energy"] = 100; r["sceneInfos"] = Stages(1); r["sceneInfos"][0]["passNum"] = 2; });
             client.Do("click MainWindow.ShowScenePanel");
             ScenePostInfo post = null;
             Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
             post.OnMyClick();
             Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click JoinBattlePanel.StartPassSomeTimes");
-            // 14 energy: two passes of 6, then the result panel's button comes back
+            // the two passes left today, 6 of the full 100 energy each, then the result panel's button comes back
             Assert.True(client.Until(() => QuickPassSceneResultPanel.Instance.IsShow() && QuickPassSceneResultPanel.Instance.button.activeSelf, 5), client.ToString());
             Assert.Equal(2, QuickPassSceneResultPanel.Instance.infoGrid.GetComponentsInChildren<QuickPassSceneResultCell>().Length);
-            Assert.Equal(2, Player.Instance.Energy);
-            Assert.Equal(8, Player.Instance.GetPassNum(1));
+            Assert.Equal(88, Player.Instance.Energy);
+            Assert.Equal(0, Player.Instance.GetPassNum(1));
             JObject role = Role(client);
-            Assert.Equal(2, (int)role["energy"]);
-            Assert.Equal(8, (int)role["sceneInfos"][0]["passNum"]);
+            Assert.Equal(88, (int)role["energy"]);
+            Assert.Equal(0, (int)role["sceneInfos"][0]["passNum"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    // the compose window on one of its pages, with the bag's pieces shown there picked
+    static void ComposePick(Client client, Action<EquipComposePanel> page, params string[] mongodbIDs)
+    {
+        client.Do("click MainWindow.ShowEquipComposePanel");
+        Assert.True(client.Until(() => EquipComposePanel.Instance != null && EquipComposePanel.Instance.IsShow(), 5), client.ToString());
+        // the page buttons call SelectEquipSmelt(false) etc.
+        page(EquipComposePanel.Instance);
+        foreach (ComposeItemPrefab cell in EquipComposePanel.Instance.itemGrid.GetComponentsInChildren<ComposeItemPrefab>())
+            if (cell.gameObject.activeInHierarchy && mongodbIDs.Contains(cell.GetItem().MongodbID))
+                cell.ClickMe();
+    }
+
+    [Fact]
+    public void EquipCompose_SmeltTwoPieces_ThroughThePreview()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("smelt1", "陆伯言");
+            SetRole(client, r => { r["mainProgerss"] = 5; r["items"] = new JArray(Item(101001, "sword1", -1), Item(101002, "spear1", -1)); });
+            ComposePick(client, p => p.SelectEquipSmelt(), "sword1", "spear1");
+            client.Do("click EquipComposePanel.SmeltEquip");
+            Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(2, ResultPreviewPanel.Instance.itemGrid.GetComponentsInChildren<ShowItemInfo>().Length);
+            client.Do("click ResultPreviewPanel.MakeSure");
+            // ItemData value 100 each
+            Assert.True(client.Until(() => Player.Instance.LkkitousenPoint == 200 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("200", GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single().num.text);
+            Assert.Empty(Player.Instance.Items);
+            JObject role = Role(client);
+            Assert.Equal(200, (int)role["lkkitousenPoint"]);
+            Assert.Empty(role["items"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void EquipCompose_RecastAFiveStarPiece_ThroughThePreview()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("recast1", "吕子明");
+            int money = 0;
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 5;
+                money = (int)r["money"];
+                JObject spear = Item(101002, "spear1", -1);
+                spear["baseLevel"] = 3;
+                spear["intensifyCost"] = 500;
+                r["items"] = new JArray(spear);
+            });
+            ComposePick(client, p => p.SelectEquipRecast(), "spear1");
+            client.Do("click EquipComposePanel.EquipRecast");
+            Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ResultPreviewPanel.MakeSure");
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 500 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("500", GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single().num.text);
+            Assert.Equal(0, Player.Instance.Items.Single().itemSaveInfo.baseLevel);
+            JObject saved = (JObject)Role(client)["items"].Single();
+            Assert.Equal(0, (int)saved["baseLevel"]);
+            Assert.Equal(money + 500, (int)Role(client)["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
