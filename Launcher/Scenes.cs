@@ -147,6 +147,7 @@ public static class Scenes
         // an item cell of the compose window's bag
         Engine.RegisterPrefab("composeItem", "UIDragScrollView", "ComposeItemPrefab");
         Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>());
+        Engine.RegisterPrefab("cardRebirthItem", "CardRebirthIconPrefab");
         // a row of the sweep results
         Engine.RegisterPrefab("quickPassResultCell", "QuickPassSceneResult/QuickPassSceneResultCell");
         // a card's row in the exp-book window

@@ -186,4 +186,30 @@ public static partial class GameServer
         reply["gold"] = role["gold"];
         reply["updateItems"] = new JArray(piece);
     }
+
+    // a card's rebirth: back to level 1 with no exp, the exp it had taken (CardLevel) returned as the smallest exp
+    // books (SpecialUseItem type 0)
+    static void OnCardRebirthMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject card = FindItem(role, (string)data["cardmongoid"], out JArray cards, "cardBagItems");
+        if (card == null || (int)card["cardLevel"] <= 1)
+        {
+            reply["result"] = "carderror";
+            return;
+        }
+        int exp = (int)card["cardExp"] + Table("CardLevel").Where(r => (int)r["level"] < (int)card["cardLevel"]).Sum(r => (int)r["exp"]);
+        JObject book = (JObject)Table("SpecialUseItem").Where(r => (int)r["type"] == 0).OrderBy(r => (int)r["num"]).First();
+        card["cardLevel"] = 1;
+        card["cardExp"] = 0;
+        JObject books = (JObject)((JArray)(role["items"] ??= new JArray())).FirstOrDefault(i => (int)i["id"] == (int)book["id"]);
+        if (books == null)
+            ((JArray)role["items"]).Add(books = new JObject { ["id"] = book["id"], ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+        books["curNum"] = (int)books["curNum"] + exp / (int)book["num"];
+        SaveRole(account, role);
+        reply["money"] = role["money"];
+        reply["gold"] = role["gold"];
+        reply["newcard"] = card;
+        reply["updateItems"] = new JArray(books);
+    }
 }

@@ -208,6 +208,9 @@ public class PanelJobTests
         foreach (ComposeItemPrefab cell in EquipComposePanel.Instance.itemGrid.GetComponentsInChildren<ComposeItemPrefab>())
             if (cell.gameObject.activeInHierarchy && mongodbIDs.Contains(cell.GetItem().MongodbID))
                 cell.ClickMe();
+        foreach (CardRebirthIconPrefab cell in EquipComposePanel.Instance.cardGrid.GetComponentsInChildren<CardRebirthIconPrefab>())
+            if (cell.gameObject.activeInHierarchy && mongodbIDs.Contains(cell.GetCard().MongodbID))
+                cell.ClickMe();
     }
 
     [Fact]
@@ -261,6 +264,34 @@ public class PanelJobTests
             JObject saved = (JObject)Role(client)["items"].Single();
             Assert.Equal(0, (int)saved["baseLevel"]);
             Assert.Equal(money + 500, (int)Role(client)["money"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void EquipCompose_CardRebirth_ReturnsItsExpAsBooks()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("rebirth1", "甘兴霸");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 5;
+                r["level"] = 10;
+                r["cardBagItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 3, ["cardExp"] = 50, ["haveCard"] = true });
+            });
+            ComposePick(client, p => p.SelectCardRebirth(), "card1");
+            client.Do("click EquipComposePanel.CardRebirth");
+            Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ResultPreviewPanel.MakeSure");
+            // 50 + 200 (CardLevel 1, 2) + 50 exp: three books of 100
+            Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(3, Player.Instance.GetItemNumByExcelID(30008));
+            Assert.Equal(1, ((Card)Player.Instance.CardBagItems.Single(c => c.MongodbID == "card1")).cardLevel);
+            JObject role = Role(client);
+            Assert.Equal(1, (int)role["cardBagItems"].Single()["cardLevel"]);
+            Assert.Equal(3, (int)role["items"].Single()["curNum"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
