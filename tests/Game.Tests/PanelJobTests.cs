@@ -99,7 +99,7 @@ public class PanelJobTests
     }
 
     [Fact]
-    public void CharacterPanel_ChangeEquip_ThenTakeOff_SavedByTheServer()
+    public void CharacterPanel_ChangeEquip_TakeOff_SellFromTheBag_SavedByTheServer()
     {
         using (Client client = new Client())
         {
@@ -132,6 +132,17 @@ public class PanelJobTests
             Assert.True(client.Until(() => Player.Instance.EquipItems[0] == null, 5), client.ToString());
             Assert.Empty(Role(client)["equipItems"]);
             Assert.Equal(2, Player.Instance.Items.Count);
+
+            // selling the spear from the bag's equipment page: its ItemData sell price
+            int money = Player.Instance.MONEY;
+            client.Do("click NewEquipPanel.ReturnMainWindow");
+            client.Do("click MainWindow.ShowBag");
+            Assert.True(client.Until(() => BagPanel.Instance != null && BagPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click BagPanel.OpenEquip");
+            UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == "spear1").gameObject);
+            client.Do("click EquipInfoPanel.Sell");
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 20, 5), client.ToString());
+            Assert.Equal("sword1", (string)Role(client)["items"].Single()["mongodbID"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
