@@ -152,6 +152,12 @@ public static class Scenes
             card.AddComponent<SGUIPlaySound>();
             card.AddComponent<CardPrefab>();
         });
+        // an item cell of the compose window's bag
+        Engine.RegisterPrefab("composeItem", "UIDragScrollView", "ComposeItemPrefab");
+        Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>());
+        Engine.RegisterPrefab("cardRebirthItem", "CardRebirthIconPrefab");
+        // a row of the sweep results
+        Engine.RegisterPrefab("quickPassResultCell", "QuickPassSceneResult/QuickPassSceneResultCell");
         // a card's row in the exp-book window
         Engine.RegisterPrefab("useExpPrefab", "UseExpBookCell/UseExpBookPrefab");
         // a bag or equipment slot: its background, flag and item icon
@@ -233,6 +239,9 @@ public static class Scenes
             EquipComposePanel p = go.GetComponent<EquipComposePanel>();
             for (int i = 0; i < 8; i++)
                 p.ComposeEffectElement.Add(Child(go, "ComposeEffectElement" + i).AddComponent<AddUIEffect>());
+            // its buttons are switched off by their colliders while an effect plays
+            foreach (GameObject b in new[] { p.putBN, p.composeBN, p.recastBN, p.rebirthBN, p.smeltBN, p.decomposeBN })
+                b.AddComponent<BoxCollider>();
         });
         // the arena's opponent card: it slides and turns on a won place; its flag drops, its head shows the player's icon
         Engine.RegisterPrefab("arenaPrefab", "TweenPosition", "TweenRotation", "Arena/ArenaPrefab");

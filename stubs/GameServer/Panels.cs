@@ -118,4 +118,98 @@ public static partial class GameServer
         reply["type"] = row["type"];
         reply["num"] = use;
     }
+
+    // sweeping a cleared stage: each pass costs the stage's energy (SceneInfoData) and one of its passes of the day;
+    // below the config's sweep VIP level the stage needs its three stars. Stages give no money, exp or drops here
+    // (as their fought ends), so each pass's result is empty.
+    static void OnQuickPassScene(Session s, Account account, JObject data, JObject reply)
+    {
+        int id = (int)data["sceneID"];
+        JObject role = LoadRole(account.roleId);
+        JObject row = (JObject)Table("SceneInfoData").FirstOrDefault(r => (int)r["id"] == id);
+        JObject info = (JObject)((JArray)(role["sceneInfos"] ?? new JArray())).FirstOrDefault(i => (int)i["id"] == id);
+        JObject config = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        int count = Math.Min((int)data["count"], info == null ? 0 : (int)info["passNum"]);
+        if (row == null || info == null || (int)role["mainProgerss"] < id) reply["result"] = "needpass";
+        else if ((int)(role["vipLevel"] ?? 0) < (int)(config["saodanglv"] ?? 0) && System.Numerics.BitOperations.PopCount((uint)(int)info["starIndex"] & 7) < 3) reply["result"] = "passstarinsufficient";
+        else if ((int)role["level"] < (int)row["limitLevel"]) reply["result"] = "limitlevel";
+        else if (count < 1) reply["result"] = "notimes";
+        else if ((int)role["energy"] < (int)row["energy"] * count) reply["result"] = "noenergy";
+        if ((string)reply["result"] != "ok")
+            return;
+        role["energy"] = (int)role["energy"] - (int)row["energy"] * count;
+        info["passNum"] = (int)info["passNum"] - count;
+        SaveRole(account, role);
+        reply["newEnergy"] = role["energy"];
+        reply["passNum"] = info["passNum"];
+        reply["money"] = role["money"];
+        reply["passResult"] = new JArray(Enumerable.Range(0, count).Select(i => new JObject { ["items"] = new JArray(), ["drops"] = new JArray(), ["money"] = 0, ["addExp"] = 0 }));
+    }
+
+    // smelting bag equipment that was never raised: each piece gives its ItemData value in lkkitousen points
+    static void OnSmeltItemMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JArray table = Table("ItemData");
+        List<JObject> pieces = data["itemmongoids"].Select(id => FindItem(role, (string)id, out JArray bag, "items")).ToList();
+        if (pieces.Count == 0 || pieces.Any(i => i == null || (int)(i["baseLevel"] ?? 0) > 0 || (int)(i["advLevel"] ?? 0) > 0 || (int)(i["auenchexp"] ?? 0) > 0))
+        {
+            reply["result"] = "noitem";
+            return;
+        }
+        foreach (JObject piece in pieces)
+        {
+            piece.Remove();
+            role["lkkitousenPoint"] = (int)role["lkkitousenPoint"] + (int)table.First(r => (int)r["id"] == (int)piece["id"])["value"];
+        }
+        SaveRole(account, role);
+        reply["lkkitousenPoint"] = role["lkkitousenPoint"];
+        reply["additems"] = null;
+    }
+
+    // recasting a raised piece: its intensify, refine and star levels go back to 0 and the money spent on it returns
+    static void OnItemRecastMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject piece = FindItem(role, (string)data["itemmongoid"], out JArray bag, "items");
+        if (piece == null)
+        {
+            reply["result"] = "noitem";
+            return;
+        }
+        role["money"] = (int)role["money"] + (int)(piece["intensifyCost"] ?? 0);
+        foreach (string level in new[] { "baseLevel", "advLevel", "auenchexp", "intensifyCost" })
+            piece[level] = 0;
+        piece["auenchcastinfo"] = "";
+        SaveRole(account, role);
+        reply["money"] = role["money"];
+        reply["gold"] = role["gold"];
+        reply["updateItems"] = new JArray(piece);
+    }
+
+    // a card's rebirth: back to level 1 with no exp, the exp it had taken (CardLevel) returned as the smallest exp
+    // books (SpecialUseItem type 0)
+    static void OnCardRebirthMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject card = FindItem(role, (string)data["cardmongoid"], out JArray cards, "cardBagItems");
+        if (card == null || (int)card["cardLevel"] <= 1)
+        {
+            reply["result"] = "carderror";
+            return;
+        }
+        int exp = (int)card["cardExp"] + Table("CardLevel").Where(r => (int)r["level"] < (int)card["cardLevel"]).Sum(r => (int)r["exp"]);
+        JObject book = (JObject)Table("SpecialUseItem").Where(r => (int)r["type"] == 0).OrderBy(r => (int)r["num"]).First();
+        card["cardLevel"] = 1;
+        card["cardExp"] = 0;
+        JObject books = (JObject)((JArray)(role["items"] ??= new JArray())).FirstOrDefault(i => (int)i["id"] == (int)book["id"]);
+        if (books == null)
+            ((JArray)role["items"]).Add(books = new JObject { ["id"] = book["id"], ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+        books["curNum"] = (int)books["curNum"] + exp / (int)book["num"];
+        SaveRole(account, role);
+        reply["money"] = role["money"];
+        reply["gold"] = role["gold"];
+        reply["newcard"] = card;
+        reply["updateItems"] = new JArray(books);
+    }
 }
