@@ -36,6 +36,20 @@ public class FriendManager : MonoBehaviour {
     {
         NetworkManager.Instance.requestFriendPK.OnTRCallBack = OnRequestFriendPKReply;
         NetworkManager.Instance.buyFriendPK.OnTRCallBack = OnBuyFriendPKReply;
+        NetworkManager.Instance.updateFriendList.OnTRCallBack = OnUpdateFriendListReply;
+    }
+
+    void OnUpdateFriendListReply(Messages.UpdateFriendListMsgReply reply)
+    {
+        if (reply.result != "ok")
+        {
+            return;
+        }
+        Player.Instance.FriendList = reply.friendList;
+        if (FriendPanel.instance != null && FriendPanel.instance.IsShow())
+        {
+            FriendPanel.instance.UpdateFriendList();
+        }
     }
 
     public void AddFriendTalk(string userID, string roleID, FriendTalkInfo talk)

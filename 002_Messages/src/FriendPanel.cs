@@ -38,6 +38,7 @@ public class FriendPanel : PanelCommon
         }
         base.Show();
         UpdateFriendList();
+        NetworkManager.Instance.updateFriendList.SendMessage(new UpdateFriendListMsg());
     }
 
     public void UpdateFriendList()

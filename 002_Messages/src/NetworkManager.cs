@@ -283,4 +283,6 @@ public class NetworkManager
     public NetChannel<BuyWanderShopItem, BuyWanderShopItemReply> wanderBugMsg = new();
     public NetChannel<ManualRefreshWanderShopList, ManualRefreshWanderShopListReply> wanderRefreshMsg = new();
     public NetChannel<RequestWanderShopList, RequestWanderShopListReply> wanderRequestMsg = new();
+    public NetChannel<UpdateFriendListMsg, UpdateFriendListMsgReply> updateFriendList = new();
+    public NetChannel<SendFriendTalkMsg, SendFriendTalkMsgReply> sendFriendTalk = new();
 }

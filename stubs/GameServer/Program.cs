@@ -333,35 +333,6 @@ public static partial class GameServer
                     SaveAccounts();
                     reply["info"] = save.ToString(Formatting.None);
                     break;
-                case "RequestFriendToOtherMsg":
-                    // the request (by role id or by name) goes to that player while online
-                    Account asked = accounts.Values.FirstOrDefault(a => a.roleId != "" && (a.roleId == (string)data["mongoID"] || (string)LoadRole(a.roleId)["name"] == (string)data["otherName"]));
-                    Session askedSession = asked == null ? null : sessions.FirstOrDefault(o => o.path == "/game" && o.userID == asked.userID);
-                    if (account == null || asked == null || askedSession == null)
-                    {
-                        reply["result"] = asked == null ? "unfind" : "noinfo";
-                        break;
-                    }
-                    pushes.Add((askedSession, "request_friend", new JObject { ["userID"] = account.userID, ["mongoID"] = account.roleId, ["userName"] = (string)LoadRole(account.roleId)["name"] }.ToString(Formatting.None)));
-                    break;
-                case "RespondFriendRequestMsg":
-                    // agreed (1): each side gets the other as a friend
-                    Account asker = accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId == (string)data["roleID"]);
-                    if (account == null || asker == null)
-                    {
-                        reply["result"] = "norequest";
-                        break;
-                    }
-                    if ((int)data["respond"] == 1)
-                    {
-                        reply["friendInfo"] = FriendInfo(asker);
-                        Session askerSession = sessions.FirstOrDefault(o => o.path == "/game" && o.userID == asker.userID);
-                        if (askerSession != null)
-                        {
-                            pushes.Add((askerSession, "respond_friend", FriendInfo(account).ToString(Formatting.None)));
-                        }
-                    }
-                    break;
                 case "RequestOtherInfoMsg":
                     // another player's save, looked up by its role id
                     Account other = accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId == (string)data["otherMongoID"]);
@@ -469,6 +440,7 @@ public static partial class GameServer
         if (type == "LoginGameServerInfo" && (string)reply["result"] == "ok")
         {
             await Push(s, "servertime", new JObject { ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["openServerDay"] = 1 }.ToString(Formatting.None));
+            await FriendPushes(s);
         }
     }
 

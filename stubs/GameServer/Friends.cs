@@ -1,0 +1,163 @@
+// Friends (part of the game-server stand-in): a request waits in the asked role ("friendRequests") until it is answered,
+// friends keep each other's role id ("friends"), private talk to an offline friend waits in its role ("friendTalks").
+// What waits is pushed when its player enters the game; an online player gets it at once.
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+    static Session GameSession(Account account)
+    {
+        return sessions.FirstOrDefault(o => o.path == "/game" && o.userID == account.userID);
+    }
+
+    static Account RoleAccount(string roleId)
+    {
+        return accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId == roleId);
+    }
+
+    static JArray RoleList(JObject role, string key)
+    {
+        return (JArray)(role[key] ??= new JArray());
+    }
+
+    // to that player now, or kept in its role until it enters
+    static void PushOrKeep(Account to, string kind, JObject data, string key)
+    {
+        Session session = GameSession(to);
+        if (session != null)
+        {
+            _ = Push(session, kind, data.ToString(Formatting.None));
+            return;
+        }
+        JObject role = LoadRole(to.roleId);
+        RoleList(role, key).Add(data);
+        SaveRole(to, role);
+    }
+
+    static void OnRequestFriendToOtherMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        Account asked = accounts.Values.FirstOrDefault(a => a.roleId != "" && (a.roleId == (string)data["mongoID"] || (string)LoadRole(a.roleId)["name"] == (string)data["otherName"]));
+        JObject role = asked == null ? null : LoadRole(asked.roleId);
+        if (account == null || asked == null)
+            reply["result"] = "unfind";
+        else if (asked == account)
+            reply["result"] = "samename";
+        else if (RoleList(role, "friends").Any(f => (string)f == account.roleId))
+            reply["result"] = "isfriend";
+        else if (RoleList(role, "friendRequests").Any(r => (string)r["mongoID"] == account.roleId))
+            reply["result"] = "isrequest";
+        else
+        {
+            JObject request = new JObject { ["userID"] = account.userID, ["mongoID"] = account.roleId, ["userName"] = (string)LoadRole(account.roleId)["name"] };
+            if (GameSession(asked) != null)
+                _ = Push(GameSession(asked), "request_friend", request.ToString(Formatting.None));
+            // kept until answered: a later start shows it again
+            RoleList(role, "friendRequests").Add(request);
+            SaveRole(asked, role);
+        }
+    }
+
+    // agreed (1): each side gets the other as a friend; either way the request is gone
+    static void OnRespondFriendRequestMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        Account asker = RoleAccount((string)data["roleID"]);
+        JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+        JToken request = role == null ? null : RoleList(role, "friendRequests").FirstOrDefault(r => (string)r["mongoID"] == (string)data["roleID"]);
+        if (asker == null || request == null)
+        {
+            reply["result"] = "norequest";
+            return;
+        }
+        request.Remove();
+        if ((int)data["respond"] == 1)
+        {
+            JObject other = LoadRole(asker.roleId);
+            int max = (int)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["friendMaxCount"];
+            if (RoleList(role, "friends").Count >= max)
+                reply["result"] = "friendmax";
+            else if (RoleList(other, "friends").Count >= max)
+                reply["result"] = "otherfriendmax";
+            else if (!RoleList(role, "friends").Any(f => (string)f == asker.roleId))
+            {
+                RoleList(role, "friends").Add(asker.roleId);
+                RoleList(other, "friends").Add(account.roleId);
+                SaveRole(asker, other);
+                reply["friendInfo"] = FriendInfo(asker);
+                if (GameSession(asker) != null)
+                    _ = Push(GameSession(asker), "respond_friend", FriendInfo(account).ToString(Formatting.None));
+            }
+            else
+                reply["result"] = "isfriend";
+        }
+        SaveRole(account, role);
+    }
+
+    static void OnUpdateFriendListMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+        reply["friendList"] = new JArray(role == null ? new JObject[0] : RoleList(role, "friends").Select(f => RoleAccount((string)f)).Where(a => a != null).Select(FriendInfo));
+    }
+
+    static void OnFriendDeleteMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        Account other = RoleAccount((string)data["rolemongoid"]);
+        reply["rolemongoid"] = data["rolemongoid"];
+        if (account == null || other == null)
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        foreach ((Account a, Account b) in new[] { (account, other), (other, account) })
+        {
+            JObject role = LoadRole(a.roleId);
+            RoleList(role, "friends").Where(f => (string)f == b.roleId).ToList().ForEach(f => f.Remove());
+            SaveRole(a, role);
+        }
+        if (GameSession(other) != null)
+            _ = Push(GameSession(other), "delete_friend", JsonConvert.SerializeObject(account.roleId));
+    }
+
+    // a private word to a friend, with the sender's name
+    static void OnSendFriendTalkMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        Account friend = RoleAccount((string)data["roleID"]);
+        JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+        if (friend == null || role == null || !RoleList(role, "friends").Any(f => (string)f == friend.roleId))
+        {
+            reply["result"] = "nofriend";
+            return;
+        }
+        JObject talk = (JObject)data["talkInfo"] ?? new JObject();
+        talk["userID"] = account.userID;
+        talk["roleID"] = account.roleId;
+        talk["talkName"] = role["name"];
+        PushOrKeep(friend, "send_friend_talk", talk, "friendTalks");
+    }
+
+    // after entering: the friend requests and talks that waited
+    static async System.Threading.Tasks.Task FriendPushes(Session s)
+    {
+        JObject role;
+        lock (gate)
+        {
+            Account account = accounts.Values.FirstOrDefault(a => a.userID == s.userID);
+            if (account == null || account.roleId == "")
+                return;
+            role = LoadRole(account.roleId);
+            JArray talks = RoleList(role, "friendTalks");
+            if (talks.Count > 0)
+            {
+                role.Remove("friendTalks");
+                SaveRole(account, role);
+            }
+            role["friendTalks"] = talks;
+        }
+        foreach (JToken request in RoleList(role, "friendRequests"))
+            await Push(s, "request_friend", request.ToString(Formatting.None));
+        foreach (JToken talk in RoleList(role, "friendTalks"))
+            await Push(s, "send_friend_talk", talk.ToString(Formatting.None));
+    }
+}
