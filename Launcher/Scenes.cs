@@ -248,6 +248,13 @@ public static class Scenes
             for (int i = 0; i < 8; i++)
                 p.ComposeEffectElement.Add(Child(go, "ComposeEffectElement" + i).AddComponent<AddUIEffect>());
         });
+        // the holiday window's award and discount rows
+        Engine.RegisterPrefab("HolidayWelfarePanel", go =>
+        {
+            HolidayWelfarePanel p = go.GetComponent<HolidayWelfarePanel>();
+            p.welfarePrefab.AddComponent<HolidayWelfarePrefab>();
+            p.discountPrefab.AddComponent<HolidayExchangePrefab>();
+        });
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);

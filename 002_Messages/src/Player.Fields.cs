@@ -35,7 +35,7 @@ public partial class Player : SGPerson
 	public string[] skillPrefabName = new string[4];
 	public Dictionary<int, PlayerShapeInfo> zhuJueShape0 = new Dictionary<int, PlayerShapeInfo>();
 	public Dictionary<int, PlayerShapeInfo> zhuJueShape1 = new Dictionary<int, PlayerShapeInfo>();
-	private string[] behavior = { "singlepay", "totalPay", "jjc", "pvp", "jyFB", "friendpk", "plundercity", "mainFB", "chaotingBounty", "lkkitousenreset", "lkkitousen" };
+	private string[] behavior = { "singlepay", "totalPay", "jjc", "pvp", "jyFB", "friendpk", "plundercity", "mainFB", "chaotingBounty", "lkkitousenreset", "lkkitousen", "login", "YunyouReset", "rollmoneytree" };
 
 	public string userID;
 	public string userName;

@@ -54,4 +54,36 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void HolidayPanel_ShowsTheEvent_ExchangeOne_KeptByTheRole()
+    {
+        using (Client client = new Client())
+        {
+            // the holiday tables the server hands out beside its version files
+            string tables = Path.Combine(client.VersionFolder, "ServerTables");
+            Directory.CreateDirectory(tables);
+            foreach (string file in Directory.GetFiles(Path.Combine(client.Assets, "Resources", "Version", "ServerTables")))
+                File.Copy(file, Path.Combine(tables, Path.GetFileName(file)));
+            client.Boot();
+            client.EnterCity("holiday1", "孙尚香");
+            SetRole(client, "孙尚香", r => r["items"] = new JArray(new JObject { ["id"] = 30200, ["mongodbID"] = "fu1", ["curNum"] = 3, ["panelPos"] = -1 }));
+            Assert.True(client.Until(() => Player.Instance.GetHolidayState() == 1 && DataTableManager.Instance.holidayExchangeAwardData.Count > 0, 5), client.ToString());
+            client.Do("click MainWindow.ShowHolidayPanel");
+            Assert.True(client.Until(() => HolidayWelfarePanel.instance != null && HolidayWelfarePanel.instance.IsShow(), 5), client.ToString());
+            HolidayWelfarePrefab welfare = HolidayWelfarePanel.instance.welfareGrid.GetComponentsInChildren<HolidayWelfarePrefab>().Single();
+            Assert.Equal("节日期间每日登录", welfare.text.text);
+
+            client.Do("click HolidayWelfarePanel.ShowHolidayExchangePanel");
+            Assert.True(client.Until(() => HolidayExchangePanel.instance != null && HolidayExchangePanel.instance.IsShow(), 5), client.ToString());
+            Assert.Equal("3", HolidayExchangePanel.instance.itemNum.text);
+            HolidayExchangePanel.instance.exchangeGrid.GetComponentsInChildren<HolidayExchangePrefab>().Single().Exchange();
+            Assert.True(client.Until(() => HolidayExchangePanel.instance.itemNum.text == "1", 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30007));
+            JObject role = Role(client, "孙尚香");
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
+            Assert.Equal(1, (int)role["holidayinfo"].Single()["getTimes"]);
+            NoExceptions();
+        }
+    }
 }

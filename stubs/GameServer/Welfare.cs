@@ -1,0 +1,67 @@
+// Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its exchanges.
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+    // a server table the client also fetches (/version/ServerTables/<name>.txt); none when not served
+    static JArray ServerTable(string name)
+    {
+        string file = Path.Combine(versionFolder, "ServerTables", name + ".txt");
+        return File.Exists(file) ? JArray.Parse(File.ReadAllText(file)) : new JArray();
+    }
+
+    // the holiday of the server table runs: the stand-in answers its window as open from today
+    static void OnGetNowHolidayIDMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JToken holiday = ServerTable("holidaydate").FirstOrDefault();
+        if (holiday == null)
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        DateTime today = DateTime.Today;
+        reply["actholidayid"] = holiday["id"];
+        reply["startDate"] = int.Parse(today.ToString("yyyyMMdd"));
+        reply["endDate"] = reply["getDate"] = int.Parse(today.AddDays(7).ToString("yyyyMMdd"));
+        reply["openState"] = reply["getState"] = "True";
+    }
+
+    // a holiday exchange: the row's price in bag items for its first award, up to obtainTime times (holidayinfo type 2)
+    static void OnGetHolidayExchangeAwardMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JToken row = ServerTable("holidayexchangeAwardDate").FirstOrDefault(r => (int)r["id"] == (int)data["id"]);
+        JArray infos = (JArray)(role["holidayinfo"] ??= new JArray());
+        JObject info = (JObject)infos.FirstOrDefault(i => (int)i["type"] == 2 && (int)i["id"] == (int)data["id"]);
+        JArray bag = (JArray)(role["items"] ??= new JArray());
+        JObject price = row == null ? null : (JObject)bag.FirstOrDefault(i => (int)i["id"] == (int)row["NeedawardID1"]);
+        if (row == null)
+            reply["result"] = "errorHolidayAwardID";
+        else if (info != null && (int)row["obtainTime"] != -1 && (int)info["getTimes"] >= (int)row["obtainTime"])
+            reply["result"] = "errornotimes";
+        else if (price == null || (int)price["curNum"] < (int)row["NeedawardNum1"])
+            reply["result"] = "errornostuff";
+        if ((string)reply["result"] != "ok")
+            return;
+        price["curNum"] = (int)price["curNum"] - (int)row["NeedawardNum1"];
+        if ((int)price["curNum"] == 0)
+            price.Remove();
+        JObject award = (JObject)bag.FirstOrDefault(i => (int)i["id"] == (int)row["awardID1"]);
+        if (award == null)
+            bag.Add(award = new JObject { ["id"] = row["awardID1"], ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+        award["curNum"] = (int)award["curNum"] + (int)row["awardNum1"];
+        if (info == null)
+            infos.Add(info = new JObject { ["id"] = row["id"], ["type"] = 2, ["getTimes"] = 0 });
+        info["getTimes"] = (int)info["getTimes"] + 1;
+        SaveRole(account, role);
+        reply["items"] = new JObject { ["items"] = new JArray(award) }.ToString(Formatting.None);
+        reply["holidayinfo"] = info;
+        reply["consumeItemType"] = 0;
+        reply["consumeItemID"] = row["NeedawardID1"];
+        reply["consumeItemNum"] = row["NeedawardNum1"];
+    }
+}
