@@ -86,4 +86,20 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void GrowthFund_OpensFromTheWelfareList_ShowsItsPrice()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("fund1", "甘夫人");
+            client.Do("click MainWindow.ShowBoonActivePanel");
+            Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+            Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.BeginningFundPanel).GoMyPanel();
+            Assert.True(client.Until(() => BeginningFoudPanel.Instance != null && BeginningFoudPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("VIP" + GameConfigManager.gameConfig.newserver_fund_need_viplevel, BeginningFoudPanel.Instance.needVipLabel.text);
+            Assert.Equal(GameConfigManager.gameConfig.newserver_fund_cost_num.ToString(), BeginningFoudPanel.Instance.costLabel.text);
+            NoExceptions();
+        }
+    }
 }
