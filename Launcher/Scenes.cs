@@ -255,6 +255,11 @@ public static class Scenes
             p.welfarePrefab.AddComponent<HolidayWelfarePrefab>();
             p.discountPrefab.AddComponent<HolidayExchangePrefab>();
         });
+        // the ranking's five heads and its list rows
+        Engine.RegisterPrefab("rankingPlayerShow", "PlayerIcon/RankingPlayerShow");
+        Engine.RegisterPrefab("rankingListInfoCell", "RankingListInfoCell/RankingListInfoPrefab");
+        Engine.RegisterPrefab("rankingListInfoCell", go => go.GetComponentInChildren<RankingListInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
+        Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);

@@ -1,5 +1,6 @@
 // Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its exchanges.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -63,5 +64,19 @@ public static partial class GameServer
         reply["consumeItemType"] = 0;
         reply["consumeItemID"] = row["NeedawardID1"];
         reply["consumeItemNum"] = row["NeedawardNum1"];
+    }
+    // the players' ranking (type 1 battle points, 2 level), ten a page, with the asker's place
+    static void OnRequestPlayerLeaderBoardMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        Func<JObject, long> score = r => (int)data["type"] == 2 ? (long)r["level"] : (long)(r["battleinfo"]?["battle_point"] ?? 0);
+        List<JObject> roles = accounts.Values.Where(a => a.roleId != "").Select(a => LoadRole(a.roleId)).OrderByDescending(score).ToList();
+        int first = (Math.Max(1, (int)data["pagenum"]) - 1) * 10;
+        reply["firstindex"] = first < roles.Count ? first + 1 : -1;
+        reply["myIndex"] = roles.FindIndex(r => (string)r["mongodbID"] == account.roleId) + 1;
+        reply["leaderboardlist"] = new JArray(roles.Skip(first).Take(10).Select(r => new JObject
+        {
+            ["rolemongoid"] = r["mongodbID"], ["rolename"] = r["name"], ["pro"] = r["sex"].ToString(), ["fashion_id"] = 0,
+            ["level"] = r["level"], ["battlepoint"] = score(r), ["armyid"] = "0", ["armyname"] = "",
+        }));
     }
 }

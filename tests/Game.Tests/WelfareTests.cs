@@ -102,4 +102,33 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void Ranking_InspectAnotherPlayer_ShowsTheRoleTheServerKeeps()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("looked1", "张文远");
+            SetRole(client, "张文远", r =>
+            {
+                r["level"] = 12;
+                r["battleinfo"] = new JObject { ["battle_point"] = 5000 };
+                r["equipItems"] = new JArray(new JObject { ["id"] = 101002, ["mongodbID"] = "spear1", ["curNum"] = 1, ["panelPos"] = 0 });
+            });
+            client.Boot();
+            client.EnterCity("looker1", "许仲康");
+            client.Do("click MainWindow.ShowRankingListMainPanel");
+            Assert.True(client.Until(() => RankingListMainPanel.Instance != null && RankingListMainPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click RankingListMainPanel.ShowRankingListPanel");
+            Assert.True(client.Until(() => RankingListPanel.Instance.infoGrid.GetComponentsInChildren<RankingListInfoPrefab>().Length == 2, 5), client.ToString());
+            RankingListInfoPrefab first = RankingListPanel.Instance.infoGrid.GetComponentsInChildren<RankingListInfoPrefab>()[0];
+            Assert.Equal("张文远", first.playerName.text);
+            first.ShowOtherInfo();
+            Assert.True(client.Until(() => OthersEquipPanel.instance != null && OthersEquipPanel.instance.IsShow(), 5), client.ToString());
+            Assert.Equal("张文远", OthersEquipPanel.instance.nameLabel.text);
+            Assert.Equal("12", OthersEquipPanel.instance.levelLabel.text);
+            Assert.Equal(101002, OthersEquipPanel.instance.equips[0].itemID);
+            NoExceptions();
+        }
+    }
 }
