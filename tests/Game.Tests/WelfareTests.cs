@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -128,6 +131,38 @@ public class WelfareTests
             Assert.Equal("张文远", OthersEquipPanel.instance.nameLabel.text);
             Assert.Equal("12", OthersEquipPanel.instance.levelLabel.text);
             Assert.Equal(101002, OthersEquipPanel.instance.equips[0].itemID);
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void Chat_TapAName_ActionList_InspectsThatPlayer()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("talker1", "关云长");
+            string talker = (string)JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "accounts.json")))["talker1"]["userID"];
+            client.Boot();
+            client.EnterCity("reader1", "张翼德");
+            client.Do("click MainWindow.ShowChatPanel");
+            Assert.True(client.Until(() => ChatPanel.Instance.IsShow(), 5), client.ToString());
+            // the first player, on another device, says a line in the world channel
+            using (ClientWebSocket other = new ClientWebSocket())
+            {
+                other.ConnectAsync(new Uri("ws://127.0.0.1:" + client.Port + "/chat?userID=" + talker), CancellationToken.None).Wait();
+                byte[] line = Encoding.UTF8.GetBytes("{\"type\":\"BroadcastMsg\",\"data\":{\"type\":0,\"info\":\"来战\"}}");
+                other.SendAsync(new ArraySegment<byte>(line), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+                Assert.True(client.Until(() => ChatNetwork.Instance.talkList.Count == 1, 5), client.ToString());
+            }
+            client.Frames(2);
+            ChatCellPrefab cell = ChatPanel.Instance.GetComponentsInChildren<ChatCellPrefab>().Single(c => c.otherName.text == "关云长");
+            cell.ShowBnList();
+            Assert.True(client.Until(() => ChatBnListPanel.Instance != null && ChatBnListPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.True(ChatBnListPanel.Instance.bnMakeFriend.activeSelf);
+            client.Do("click ChatBnListPanel.ShowCards");
+            Assert.True(client.Until(() => OthersEquipPanel.instance != null && OthersEquipPanel.instance.IsShow(), 5), client.ToString());
+            Assert.Equal("关云长", OthersEquipPanel.instance.nameLabel.text);
+            Assert.False(ChatBnListPanel.Instance.IsShow());
             NoExceptions();
         }
     }
