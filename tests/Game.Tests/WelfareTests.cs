@@ -166,4 +166,19 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void RuleText_FromAWindowsRuleButton_ShowsItsText()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("rules1", "黄汉升");
+            client.Do("click MainWindow.ShowOneVSThousandPanel");
+            Assert.True(client.Until(() => OneVSThousandPanel.Instance != null && OneVSThousandPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click OneVSThousandPanel.ShowRule");
+            Assert.True(client.Until(() => RuleTextPanel.Instance != null && RuleTextPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.StartsWith("每天可挑战一骑当千", RuleTextPanel.Instance.textLabel.text);
+            NoExceptions();
+        }
+    }
 }
