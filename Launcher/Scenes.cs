@@ -293,6 +293,18 @@ public static class Scenes
             go.AddComponent<PlayerPKAIState>();
             go.AddComponent<PlayerPKAI>();
         });
+        // the holiday window's award and discount rows
+        Engine.RegisterPrefab("HolidayWelfarePanel", go =>
+        {
+            HolidayWelfarePanel p = go.GetComponent<HolidayWelfarePanel>();
+            p.welfarePrefab.AddComponent<HolidayWelfarePrefab>();
+            p.discountPrefab.AddComponent<HolidayExchangePrefab>();
+        });
+        // the ranking's five heads and its list rows
+        Engine.RegisterPrefab("rankingPlayerShow", "PlayerIcon/RankingPlayerShow");
+        Engine.RegisterPrefab("rankingListInfoCell", "RankingListInfoCell/RankingListInfoPrefab");
+        Engine.RegisterPrefab("rankingListInfoCell", go => go.GetComponentInChildren<RankingListInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
+        Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
