@@ -1,5 +1,6 @@
 // What the scene files held: for each scene the code loads, its root objects and scripts (the engine stand-in builds them on load).
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
@@ -37,13 +38,36 @@ public static class Scenes
         {
             CardSkillHeadPanel head = go.GetComponent<CardSkillHeadPanel>();
             foreach (GameObject part in new[] { head.bkObj, head.nameObj, head.headObj })
+            {
                 part.AddComponent<TweenPosition>();
+                part.AddComponent<TweenAlpha>();
+            }
+            // the name and the portrait fade on their own panels
+            head.nameObj.AddComponent<UIPanel>();
+            head.headObj.AddComponent<UIPanel>();
         });
         // the escort's health bar shows only where the stage has one
         Engine.RegisterPrefab("BattlePanel", go =>
         {
             BattlePanel p = go.GetComponent<BattlePanel>();
             p.playerBlood.friendStat.SetActive(false);
+            // the card skill button the grid holds four of: its five power slots, each with its effect
+            BattleCardSkill skill = p.prefab.AddComponent<BattleCardSkill>();
+            for (int i = 0; i < 5; i++)
+            {
+                skill.skillSlider[i] = Child(p.prefab, "skillSlider" + i);
+                skill.skillSlider[i].AddComponent<UISlider>();
+                skill.sliderEffect[i] = Child(p.prefab, "sliderEffect" + i).AddComponent<UISpriteAnimation>();
+            }
+            // the twelve awake points and their effects
+            for (int i = 0; i < 12; i++)
+            {
+                p.usAwakePoint[i] = Child(go, "usAwakePoint" + i).AddComponent<UISprite>();
+                p.poseEffect[i] = Child(go, "poseEffect" + i).AddComponent<AddUIEffect>();
+            }
+            // the boss's health bar (shown when a boss comes out): three bar layers, one per health pot
+            BossBars(ref p.bossHP, ref p.bossHPBk, p.bossHPGO);
+            p.bossHPGO.SetActive(false);
             // the weapon buttons slide, their two icons fade and scale
             foreach (ChangeWeaponState b in new[] { p.daoButton, p.fuziButton, p.yusanButton })
             {
@@ -199,18 +223,18 @@ public static class Scenes
                 Engine.RegisterPrefab(prefab.GetString(), Enemy);
 
         // table-driven battle scenes (stages, campaign, daily scenes, one-challenge bosses, boss-come-on)
-        RegisterBattle("SceneData", null);
+        RegisterBattle("SceneData", null, true);
         RegisterBattle("CampaignSceneData", null);
         RegisterBattle("BossComeonSceneData", null);
         RegisterBattle("DailySceneData", "DailySceneController");
         RegisterBattle("LkkBossData", "OneChallengeController");
     }
 
-    static void RegisterBattle(string table, string controller)
+    static void RegisterBattle(string table, string controller, bool boss = false)
     {
         foreach (JsonElement row in Rows(table))
             if (row.TryGetProperty("sceneName", out JsonElement name) && name.ValueKind == JsonValueKind.String)
-                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controller); Stage(); });
+                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controller); Stage(boss); });
     }
 
     static JsonElement[] Rows(string table)
@@ -228,8 +252,8 @@ public static class Scenes
     }
 
     // a stage's objects: camera, HUD, the player's fighter, the auto-fight path, a trigger on the way that brings out
-    // three enemies and, all killed, the victory; the player's death ends in failure
-    static void Stage()
+    // three enemies (then, in a story stage, the boss) and, all killed, the victory; the player's death ends in failure
+    static void Stage(bool boss)
     {
         GameObject camera = Spawn("CameraController", null, "Main Camera");
         camera.tag = "MainCamera";
@@ -254,26 +278,39 @@ public static class Scenes
         Spawn("StarEventPlayerLimitHp", stars);
 
         SceneEventTrigger trigger = Box("SceneEventTrigger", null, new Vector3(0f, 0f, 5f)).AddComponent<SceneEventTrigger>();
-        SceneEventBirthEnemy birth = Spawn("SceneEventBirthEnemy", trigger.gameObject).GetComponent<SceneEventBirthEnemy>();
-        EnemyBirthPos pos = new GameObject("EnemyBirthPos").AddComponent<EnemyBirthPos>();
-        pos.transform.parent = birth.transform;
-        pos.transform.position = new Vector3(0f, 0f, 14f);
-        pos.enemyExcelids = new[] { 10001 };
-        pos.maxEnemyNum = 3;
-        pos.maxBirthNum = 3;
-        pos.birthDaltTime = 1f;
-        pos.birthRandomDis = 2f;
-        SceneEventVictory victory = Spawn("SceneEventVictory", trigger.gameObject).GetComponent<SceneEventVictory>();
-        trigger.eventInfos = new[]
+        SceneEventBirthEnemy birth = Birth(trigger, 10001, 3);
+        List<EventInfo> events = new List<EventInfo> { new EventInfo { triggercondition = EventTriggerCondition.unconditionally, sceneEvent = birth, waitForEventsStop = new SceneEventBase[0] } };
+        if (boss)
         {
-            new EventInfo { triggercondition = EventTriggerCondition.unconditionally, sceneEvent = birth, waitForEventsStop = new SceneEventBase[0] },
-            new EventInfo { triggercondition = EventTriggerCondition.killAllEnemy, sceneEvent = victory, waitForEventsStop = new SceneEventBase[] { birth } },
-        };
+            // the boss (PersonData 10003: three health pots on the battle panel's bar) comes when the three are killed
+            SceneEventBirthEnemy bossBirth = Birth(trigger, 10003, 1);
+            bossBirth.GetComponentInChildren<EnemyBirthPos>().isBoss = true;
+            events.Add(new EventInfo { triggercondition = EventTriggerCondition.killAllEnemy, sceneEvent = bossBirth, waitForEventsStop = new SceneEventBase[] { birth } });
+            birth = bossBirth;
+        }
+        SceneEventVictory victory = Spawn("SceneEventVictory", trigger.gameObject).GetComponent<SceneEventVictory>();
+        events.Add(new EventInfo { triggercondition = EventTriggerCondition.killAllEnemy, sceneEvent = victory, waitForEventsStop = new SceneEventBase[] { birth } });
+        trigger.eventInfos = events.ToArray();
 
         OperaEventTrigger opera = Spawn("OperaEventTrigger").GetComponent<OperaEventTrigger>();
         OperaEventPlayerDead dead = Spawn("OperaEventPlayerDead", opera.gameObject).GetComponent<OperaEventPlayerDead>();
         dead.eventInfos = new[] { new EventInfo { sceneEvent = Spawn("SceneEventFail", dead.gameObject).GetComponent<SceneEventFail>(), waitForEventsStop = new SceneEventBase[0] } };
         opera.eventList = new List<OperaEventBase> { dead };
+    }
+
+    // an event bringing out `count` enemies of PersonData `excelid`, a second apart, a few steps ahead
+    static SceneEventBirthEnemy Birth(SceneEventTrigger trigger, int excelid, int count)
+    {
+        SceneEventBirthEnemy birth = Spawn("SceneEventBirthEnemy", trigger.gameObject).GetComponent<SceneEventBirthEnemy>();
+        EnemyBirthPos pos = new GameObject("EnemyBirthPos").AddComponent<EnemyBirthPos>();
+        pos.transform.parent = birth.transform;
+        pos.transform.position = new Vector3(0f, 0f, 14f);
+        pos.enemyExcelids = new[] { excelid };
+        pos.maxEnemyNum = count;
+        pos.maxBirthNum = count;
+        pos.birthDaltTime = 1f;
+        pos.birthRandomDis = 2f;
+        return birth;
     }
 
     // the siege ground: camera, HUD, the player's fighter; the defender comes out a few steps ahead
@@ -298,6 +335,22 @@ public static class Scenes
         go.transform.position = position;
         go.AddComponent<BoxCollider>().size = new Vector3(20f, 4f, 2f);
         return go;
+    }
+
+    // a boss health bar's three layers (and their backs) under its holder, each with its sprite
+    static void BossBars(ref UIProgressBar[] bars, ref UIProgressBar[] backs, GameObject holder)
+    {
+        foreach (UIProgressBar bar in bars.Concat(backs))
+            Object.DestroyImmediate(bar.gameObject);
+        bars = new UIProgressBar[3];
+        backs = new UIProgressBar[3];
+        for (int i = 0; i < 3; i++)
+        {
+            bars[i] = Child(holder, "bossHP" + i).AddComponent<UIProgressBar>();
+            bars[i].gameObject.AddComponent<UISprite>();
+            backs[i] = Child(holder, "bossHPBk" + i).AddComponent<UIProgressBar>();
+            backs[i].gameObject.AddComponent<UISprite>();
+        }
     }
 
     // the siege map holds four cities

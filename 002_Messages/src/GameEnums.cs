@@ -216,7 +216,7 @@ public enum EEquipPOS
 
 public enum ENUM_EQUIPLEVELTYPE
 {
-    MAZHOU01 = 0,
+    MAZHOU01 = 6,
 }
 
 public enum ENUM_NATION_TYPE

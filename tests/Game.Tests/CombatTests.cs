@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The fight of a story stage: the card skill of the card in the first card slot, the boss with its health bar.
+public class CombatTests
+{
+    // the roles the server keeps, changed in its data folder
+    static void EditRoles(Client client, Action<JObject> edit)
+    {
+        foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
+        {
+            JObject role = JObject.Parse(File.ReadAllText(file));
+            edit(role);
+            File.WriteAllText(file, role.ToString());
+        }
+    }
+
+    static void EnterStage1(Client client)
+    {
+        client.Do("click MainWindow.ShowScenePanel");
+        ScenePostInfo post = null;
+        Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
+        post.OnMyClick();
+        Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+        client.Do("click JoinBattlePanel.JoinBattleNormal");
+        Assert.True(client.Until(() => Application.loadedLevelName == "GuanQia_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+    }
+
+    [Fact]
+    public void Stage1_CardSkillCharged_UsedOnBoss_BossTakesSkillDamage()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("combat1", "魏文长");
+            // card 200001 (skill 1001: DamageData 2, 150 attack) in the first card slot
+            EditRoles(client, role => role["equipItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = 6, ["cardLevel"] = 1 }));
+            client.LoginToCity();
+            EnterStage1(client);
+            Assert.True(client.Until(() => BattlePanel.Instance.battleCardSkills != null && BattlePanel.Instance.battleCardSkills.Length == 1, 5), client.ToString());
+            BattleCardSkill skill = BattlePanel.Instance.battleCardSkills[0];
+            Assert.False(skill.CanUse());
+
+            // auto-fight through the three soldiers until the boss comes out with its health bar, then fight on by hand
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => BattlePanel.Instance.bossHPGO.activeSelf, 30), client.ToString());
+            client.Do("click BattlePanel.StopAutoFight");
+            Monster boss = UnityEngine.Object.FindObjectOfType<MelleBossAI>().GetComponent<Monster>();
+            Assert.Equal("3x", BattlePanel.Instance.hpNum.text);
+            // the strikes charge the card; the skill's bullet hits the boss in reach
+            Assert.True(client.Until(() => skill.CanUse() && PlayerController.instance.AttackList.Contains(boss.gameObject), 20), client.ToString());
+            long hp = boss.HP;
+            client.Do("click BattlePanel.UseSkill0");
+            Assert.Equal(Player.Instance.PERSONDATA.atk + 150 - boss.PERSONDATA.pdef / 2, hp - boss.HP);
+            Assert.False(skill.CanUse());
+            Assert.True(CardSkillHeadPanel.instance.IsShow());
+
+            Assert.True(client.Until(() => VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 30), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+}
