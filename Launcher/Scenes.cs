@@ -203,8 +203,9 @@ public static class Scenes
 
         // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)
         Engine.RegisterPrefab("PlayerController", Fighter);
-        Engine.RegisterPrefab("HpBall", go => go.AddComponent<CharacterController>());
-        Engine.RegisterPrefab("SceneDropItem", go => go.AddComponent<CharacterController>());
+        // the drops fly on their controller and are picked up through their trigger
+        Engine.RegisterPrefab("HpBall", go => { go.AddComponent<CharacterController>(); go.AddComponent<BoxCollider>(); });
+        Engine.RegisterPrefab("SceneDropItem", go => { go.AddComponent<CharacterController>(); go.AddComponent<BoxCollider>(); });
         Engine.RegisterPrefab("SceneInfoManage", go =>
         {
             SceneInfoManage info = go.GetComponent<SceneInfoManage>();
@@ -284,7 +285,10 @@ public static class Scenes
         {
             // the boss (PersonData 10003: three health pots on the battle panel's bar) comes when the three are killed
             SceneEventBirthEnemy bossBirth = Birth(trigger, 10003, 1);
-            bossBirth.GetComponentInChildren<EnemyBirthPos>().isBoss = true;
+            EnemyBirthPos bossPos = bossBirth.GetComponentInChildren<EnemyBirthPos>();
+            bossPos.isBoss = true;
+            // its death ends the fight: the rest fall and it drops what the stage still holds
+            bossPos.killAllEnemy = true;
             events.Add(new EventInfo { triggercondition = EventTriggerCondition.killAllEnemy, sceneEvent = bossBirth, waitForEventsStop = new SceneEventBase[] { birth } });
             birth = bossBirth;
         }

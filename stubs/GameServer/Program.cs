@@ -498,6 +498,7 @@ public static partial class GameServer
                 role["energy"] = (int)role["energy"] - (int)row["energy"];
                 tokens[account.roleId] = new Random().Next(1, int.MaxValue);
                 reply["token"] = tokens[account.roleId];
+                reply["items"] = RollStageDrops(account, row);
             }
         }
         else if ((int)data["victory"] == 1 && tokens.Remove(account.roleId, out int token) && token == (int)data["token"])
@@ -509,6 +510,7 @@ public static partial class GameServer
             info["passNum"] = (int)info["passNum"] - 1;
             info["starIndex"] = (int)info["starIndex"] | (int)data["starIndex"];
             role["mainProgerss"] = Math.Max((int)role["mainProgerss"], id);
+            reply["items"] = GiveStageDrops(account, role);
         }
         File.WriteAllText(RoleFile(account.roleId), role.ToString());
         reply["energy"] = role["energy"];

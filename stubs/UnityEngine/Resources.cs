@@ -107,7 +107,8 @@ namespace UnityEngine
                 }
                 else if (v != null) continue;
                 else if (ft == typeof(string)) f.SetValue(c, "");
-                else if (ft.IsArray && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract)))
+                // (a hidden array is one the inspector never set: the prefab held it empty)
+                else if (ft.IsArray && !f.IsDefined(typeof(HideInInspector), true) && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract)))
                     f.SetValue(c, Widgets(c, f.Name, ft.GetElementType(), depth, chain));
                 else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (!ft.IsValueType && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));

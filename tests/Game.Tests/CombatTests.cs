@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The fight of a story stage: the card skill of the card in the first card slot, the boss with its health bar.
+// The fight of a story stage: the card skill of the card in the first card slot, the boss with its health bar, the drops.
 public class CombatTests
 {
     // the roles the server keeps, changed in its data folder
@@ -28,6 +28,7 @@ public class CombatTests
         Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
         client.Do("click JoinBattlePanel.JoinBattleNormal");
         Assert.True(client.Until(() => Application.loadedLevelName == "GuanQia_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+        client.Frames(30);
     }
 
     [Fact]
@@ -41,7 +42,7 @@ public class CombatTests
             EditRoles(client, role => role["equipItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = 6, ["cardLevel"] = 1 }));
             client.LoginToCity();
             EnterStage1(client);
-            Assert.True(client.Until(() => BattlePanel.Instance.battleCardSkills != null && BattlePanel.Instance.battleCardSkills.Length == 1, 5), client.ToString());
+            Assert.True(client.Until(() => BattlePanel.Instance.battleCardSkills.Length == 1, 5), client.ToString());
             BattleCardSkill skill = BattlePanel.Instance.battleCardSkills[0];
             Assert.False(skill.CanUse());
 
@@ -61,6 +62,26 @@ public class CombatTests
 
             Assert.True(client.Until(() => VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 30), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void Stage1_EnemiesDropStageItems_VictoryPutsThemInBag_Saved()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("combat2", "魏文长");
+            EnterStage1(client);
+            // the stage's drop bag (SceneInfoData 1 -> DropBagData 1: two of item 30003) falls from the enemies
+            client.Do("click BattlePanel.StartAutoFight");
+            bool dropped = false;
+            Assert.True(client.Until(() => (dropped |= UnityEngine.Object.FindObjectOfType<SceneDropItem>() != null) && VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 60), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemByExcelID(30003).Sum(i => i.itemSaveInfo.curNum));
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            JObject role = JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
         }
     }
 }
