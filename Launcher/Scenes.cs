@@ -46,6 +46,15 @@ public static class Scenes
             head.nameObj.AddComponent<UIPanel>();
             head.headObj.AddComponent<UIPanel>();
         });
+        Engine.RegisterPrefab("SuperSkillHeadPanel", go =>
+        {
+            SuperCardSkillHeadPanel head = go.GetComponent<SuperCardSkillHeadPanel>();
+            foreach (GameObject part in new[] { head.bkObj, head.partL, head.partR })
+                part.AddComponent<TweenPosition>();
+            // the two halves and the whole fade in
+            foreach (GameObject part in new[] { head.partL, head.partR, go })
+                part.AddComponent<TweenAlpha>();
+        });
         // the escort's health bar shows only where the stage has one
         Engine.RegisterPrefab("BattlePanel", go =>
         {
