@@ -1,7 +1,7 @@
 // What the scene files held: for each scene the code loads, its root objects and scripts (the engine stand-in builds them on load).
 using System.Collections.Generic;
-using System.Linq;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
