@@ -17,7 +17,7 @@ public static class Scenes
         "PKSceneManager", "ArenaManage", "FriendManager", "CrossRankManage", "VieWeaponManage", "GrabGrainManage",
         "BossHuntingManage", "CrossPKManage", "SiegeManager",
         "SceneInfoManage", "ServersTimeManage", "IconManage", "FontColorManager", "PlayerShowManage", "PlayerDataManage",
-        "BadWordManage", "CampaignManager", "BossComeOnManager", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
+        "BadWordManage", "CampaignManager", "BossComeOnManager", "OneChallengeController", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
     };
 
     // battle scene objects: the scene's managers, then its controller
@@ -139,12 +139,96 @@ public static class Scenes
             node.AddComponent<SceneNodeEvent>();
             go.GetComponent<ScenePanel>().postPrefab = (GameObject)Resources.Load("ScenePostInfo");
         });
+        // the campaign's chapter arc (its stops carry CamSceneNodeEvent) and its stage frames
+        Engine.RegisterPrefab("CampaignPanel", go =>
+        {
+            CampaignPanel p = go.GetComponent<CampaignPanel>();
+            p.uiCL.gameObject.AddComponent<BoxCollider>();
+            p.uiCL.animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0.7f), new Keyframe(0.5f, 1f), new Keyframe(0.75f, 0.7f), new Keyframe(1f, 0f));
+            p.uiCL.nodeTemple.AddComponent<UISprite>();
+            p.uiCL.nodeTemple.AddComponent<TweenScale>();
+            p.uiCL.nodeTemple.AddComponent<CamSceneNodeEvent>();
+            p.FramePrefab = (GameObject)Resources.Load("CampaignFrame");
+            p.showItem = (GameObject)Resources.Load("ShowItemInfo");
+        });
+        // the daily dungeon's four difficulties, six battle-point digits each
+        Engine.RegisterPrefab("SelectDailyHardPanel", go =>
+        {
+            SelectDailyHardPanel p = go.GetComponent<SelectDailyHardPanel>();
+            p.battlePointNum = new UISprite[24];
+            for (int i = 0; i < 24; i++)
+                p.battlePointNum[i] = Child(go, "battlePointNum" + i).AddComponent<UISprite>();
+        });
+        Engine.RegisterPrefab("JjcResultPanel", go => go.GetComponent<JjcResultPanel>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("OneChallengePanel", go => go.GetComponent<OneChallengePanel>().OneChallengePrefab = (GameObject)Resources.Load("OCInfoPrefab"));
+        // the equipment details' attribute rows: three of each
+        Engine.RegisterPrefab("EquipInfoPanel", go =>
+        {
+            NewEquipAttr attr = go.GetComponent<EquipInfoPanel>().attrShow;
+            foreach (FieldInfo f in typeof(NewEquipAttr).GetFields())
+                if (f.FieldType == typeof(List<UILabel>))
+                {
+                    List<UILabel> labels = new List<UILabel>();
+                    for (int i = 0; i < 3; i++)
+                        labels.Add(Child(attr.gameObject, f.Name + i).AddComponent<UILabel>());
+                    f.SetValue(attr, labels);
+                }
+        });
+        // the bag window: its slot storage "Backpack" shown through the item container's scroll view (the container
+        // wakes first, while the window is still on)
+        Engine.RegisterPrefab("ItemPanel", "ItemContainer", "ItemPanel");
+        Engine.RegisterPrefab("ItemPanel", go =>
+        {
+            go.GetComponent<ItemPanel>().itemStorage.gameObject.name = "Backpack";
+            GameObject view = Child(go, "scrollview");
+            view.AddComponent<UIPanel>();
+            view.AddComponent<UIScrollView>();
+        });
+        // the card list: its scroll bar, and a cell holding the card under "Card"; the card's four partners, named grey
+        // until they join
+        Engine.RegisterPrefab("CardPanel", go =>
+        {
+            CardPanel p = go.GetComponent<CardPanel>();
+            for (int i = 4; i < p.cardPatrner.Length; i++)
+                Object.DestroyImmediate(p.cardPatrner[i].gameObject);
+            System.Array.Resize(ref p.cardPatrner, 4);
+            p.cardPatrnerColor = new[] { new Color(0.5f, 0.5f, 0.5f), Color.green };
+            Child(go, "cardScrollBar").AddComponent<UIScrollBar>();
+            GameObject card = Child(go.GetComponent<CardPanel>().cardPrefab, "Card");
+            card.AddComponent<UIDragScrollView>();
+            card.AddComponent<SGUIPlaySound>();
+            card.AddComponent<CardPrefab>();
+        });
+        // a card's row in the exp-book window
+        Engine.RegisterPrefab("useExpPrefab", "UseExpBookCell/UseExpBookPrefab");
+        // a bag or equipment slot: its background, flag and item icon
+        Engine.RegisterPrefab("slotPrefab", "ItemSlot");
+        // a locked stage's post shows the lock sprite
+        Engine.RegisterPrefab("ScenePostInfo", go => go.GetComponent<ScenePostInfo>().lockScene.AddComponent<UISprite>());
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {
             GameObject cell = go.GetComponent<OneVSThousandPanel>().cellPrefab;
             cell.AddComponent<UIPanel>();
             cell.AddComponent<OneVSThousandPrefab>();
+        });
+        // the join window's six reward slots
+        Engine.RegisterPrefab("JoinOneVSThousandPanel", go =>
+        {
+            JoinOneVSThousandPanel p = go.GetComponent<JoinOneVSThousandPanel>();
+            p.showItem = new GameObject[6];
+            for (int i = 0; i < p.showItem.Length; i++)
+                (p.showItem[i] = Child(go, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
+        // the quick-pass window's two row prefabs: a bout's row and a reward row showing items
+        Engine.RegisterPrefab("QuickPassOneVSThousandResultPanel", go =>
+        {
+            QuickPassOneVSThousandResultPanel p = go.GetComponent<QuickPassOneVSThousandResultPanel>();
+            p.quickPassOvsTCell = Child(go, "quickPassOvsTCell");
+            Child(p.quickPassOvsTCell, "QuickPassOneVSThousandResult").AddComponent<QuickPassOneVSThousandResultCell>();
+            p.quickPassOvsTItemCell = Child(go, "quickPassOvsTItemCell");
+            QuickPassOneVSThousandResultItemCell cell = Child(p.quickPassOvsTItemCell, "QuickPassOneVSThousandResult").AddComponent<QuickPassOneVSThousandResultItemCell>();
+            (cell.showItem = Child(cell.gameObject, "showItem")).AddComponent<ShowItemInfo>();
         });
         Engine.RegisterPrefab("SiegePanel", go => FourCities(ref go.GetComponent<SiegePanel>().cities));
         Engine.RegisterPrefab("OtherSiegePanel", go => FourCities(ref go.GetComponent<OtherSiegePanel>().cities));
@@ -207,7 +291,8 @@ public static class Scenes
         Engine.RegisterScene("Scene_Siege", () => { Scene("SiegePanelManage", battle); Siege(); });
         Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
         Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
-        Engine.RegisterScene("Scene_YiQiDangQian_01", () => Scene("BattlePanelManage", battle, "ArmyWarController"));
+        // one-vs-thousand and army war share this scene
+        Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(); });
         Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
 
         // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)
@@ -233,18 +318,18 @@ public static class Scenes
                 Engine.RegisterPrefab(prefab.GetString(), Enemy);
 
         // table-driven battle scenes (stages, campaign, daily scenes, one-challenge bosses, boss-come-on)
-        RegisterBattle("SceneData", null, true);
+        RegisterBattle("SceneData", null);
         RegisterBattle("CampaignSceneData", null);
         RegisterBattle("BossComeonSceneData", null);
-        RegisterBattle("DailySceneData", "DailySceneController");
-        RegisterBattle("LkkBossData", "OneChallengeController");
+        RegisterBattle("DailySceneData", "DailySceneManage", "DailySceneController");
+        RegisterBattle("LkkBossData", null);
     }
 
-    static void RegisterBattle(string table, string controller, bool boss = false)
+    static void RegisterBattle(string table, params string[] controllers)
     {
         foreach (JsonElement row in Rows(table))
             if (row.TryGetProperty("sceneName", out JsonElement name) && name.ValueKind == JsonValueKind.String)
-                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controller); Stage(boss); });
+                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controllers ?? new string[0]); Stage(table == "SceneData"); });
     }
 
     static JsonElement[] Rows(string table)
@@ -263,7 +348,7 @@ public static class Scenes
 
     // a stage's objects: camera, HUD, the player's fighter, the auto-fight path, a trigger on the way that brings out
     // three enemies (then, in a story stage, the boss) and, all killed, the victory; the player's death ends in failure
-    static void Stage(bool boss)
+    static void Stage(bool boss = false)
     {
         GameObject camera = Spawn("CameraController", null, "Main Camera");
         camera.tag = "MainCamera";

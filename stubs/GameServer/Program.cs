@@ -306,7 +306,16 @@ public static partial class GameServer
                         reply["result"] = "nodata";
                         break;
                     }
-                    reply["info"] = LoadRole(account.roleId).ToString(Formatting.None);
+                    JObject entering = LoadRole(account.roleId);
+                    // a new day: the daily counts start again
+                    long dayNow = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+                    if ((long?)entering["dailyDay"] != dayNow)
+                    {
+                        entering["dailyLimitList"] = new JArray();
+                        entering["dailyDay"] = dayNow;
+                        SaveRole(account, entering);
+                    }
+                    reply["info"] = entering.ToString(Formatting.None);
                     break;
                 case "CreatePlayer":
                     string name = (string)info["rolename"];
@@ -327,6 +336,7 @@ public static partial class GameServer
                     save["level"] = 1;
                     save["energy"] = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["max_energy"];
                     save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
+                    save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;
                     account.roleId = (string)save["mongodbID"];
                     File.WriteAllText(RoleFile(account.roleId), save.ToString());
@@ -374,6 +384,12 @@ public static partial class GameServer
                     break;
                 case "SceneEnterMsg":
                 case "SceneEndMsg":
+                    if (type == "SceneEndMsg" && (int)(data["sceneType"] ?? 0) != 0)
+                    {
+                        if ((int)data["sceneType"] == 1) CampaignEnd(account, data, reply);
+                        else BossComeOnEnd(account, data, reply);
+                        break;
+                    }
                     Stage(account, type, data, reply);
                     break;
                 case "NewPlayerGuideMsg":
@@ -422,13 +438,16 @@ public static partial class GameServer
                     JObject box = (JObject)JArray.Parse(File.ReadAllText(Path.Combine(tables, "ChapterAwardData.json"))).FirstOrDefault(r => (int)r["chapter"] == (int)data["chapterid"] && (int)r["star"] == (int)data["star"]);
                     List<int> chapterScenes = JArray.Parse(File.ReadAllText(Path.Combine(tables, "SceneData.json"))).Where(r => (int)r["chapterType"] == (int)data["chapterid"]).Select(r => (int)r["id"]).ToList();
                     int stars = winner == null ? 0 : ((JArray)(winner["sceneInfos"] ?? new JArray())).Where(i => chapterScenes.Contains((int)i["id"])).Sum(i => System.Numerics.BitOperations.PopCount((uint)(int)i["starIndex"] & 7));
+                    // chapterAwards[chapter]: the highest star box taken in that chapter (Player.ChapterAwardInfo)
                     JArray boxes = winner == null ? null : (JArray)(winner["chapterAwards"] ??= new JArray());
-                    if (box == null || stars < (int)box["star"] || boxes.Any(b => (int)b == (int)box["id"]))
+                    int chapter = (int)data["chapterid"];
+                    if (box == null || stars < (int)box["star"] || (boxes.Count > chapter && (int)boxes[chapter] >= (int)box["star"]))
                     {
                         reply["result"] = "nodata";
                         break;
                     }
-                    boxes.Add(box["id"]);
+                    while (boxes.Count <= chapter) boxes.Add(0);
+                    boxes[chapter] = box["star"];
                     winner["money"] = (int)winner["money"] + (int)box["money"];
                     winner["gold"] = (int)winner["gold"] + (int)box["gold"];
                     JArray got = new JArray(new JObject { ["type"] = "money", ["value"] = winner["money"].ToString() }, new JObject { ["type"] = "gold", ["value"] = winner["gold"].ToString() });
@@ -501,7 +520,13 @@ public static partial class GameServer
                 reply["items"] = RollStageDrops(account, row);
             }
         }
-        else if ((int)data["victory"] == 1 && tokens.Remove(account.roleId, out int token) && token == (int)data["token"])
+        else if ((int)data["victory"] != 1)
+        {
+            // a lost stage counts nothing; the client reads any result but "ok" as the defeat
+            tokens.Remove(account.roleId);
+            reply["result"] = "fail";
+        }
+        else if (tokens.Remove(account.roleId, out int token) && token == (int)data["token"])
         {
             if (info == null)
             {

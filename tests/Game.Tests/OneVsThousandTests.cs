@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// "One vs Thousand" from the city: the gauntlet panel, the first stage's join panel, the fight to its end,
+// the result window, back to the city; the server keeps the progress.
+public class OneVsThousandTests
+{
+    // a stage on the open gauntlet panel's map (not the row template)
+    static OneVSThousandPrefab Stage(Predicate<OneVSThousandPrefab> match)
+    {
+        if (OneVSThousandPanel.Instance == null || !OneVSThousandPanel.Instance.IsShow())
+            return null;
+        return Array.Find(OneVSThousandPanel.Instance.infoView.GetComponentsInChildren<OneVSThousandPrefab>(), p => p.transform.parent == OneVSThousandPanel.Instance.infoView.transform && match(p));
+    }
+
+    [Fact]
+    public void City_FirstStage_FightToWin_ResultShown_ProgressSaved()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("lkk1", "关云长");
+            client.Do("click MainWindow.ShowOneVSThousandPanel");
+            OneVSThousandPrefab first = null;
+            Assert.True(client.Until(() => (first = Stage(p => p.startShow.activeSelf)) != null, 5), client.ToString());
+            first.OpenJoinPanel();
+            Assert.True(client.Until(() => JoinOneVSThousandPanel.Instance != null && JoinOneVSThousandPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinOneVSThousandPanel.StartOneVSThousand");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_YiQiDangQian_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => OneVSThousandResultPanel.Instance != null && OneVSThousandResultPanel.Instance.IsShow(), 60), client.ToString());
+            Assert.True(OneVSThousandResultPanel.Instance.winTitle.activeSelf && !OneVSThousandResultPanel.Instance.failTitle.activeSelf);
+            client.Do("click OneVSThousandResultPanel.GotoCaptial");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            client.LoginToCity();
+            Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenProcess);
+            Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenMaxProcess);
+            Assert.True(Player.Instance.LkkitousenPoint > 0 && Player.Instance.MONEY > 0);
+        }
+    }
+
+    // a stage once passed (the saved best) is passed again without a fight: its bouts' rewards roll in, the server
+    // counts it and pays its drops
+    [Fact]
+    public void City_QuickPassBestStage_RewardsShown_ServerCountsIt()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("lkk2", "张翼德");
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
+            JObject role = JObject.Parse(File.ReadAllText(file));
+            role["lkkitousenMaxProcess"] = 1;
+            File.WriteAllText(file, role.ToString());
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowOneVSThousandPanel");
+            OneVSThousandPrefab first = null;
+            Assert.True(client.Until(() => (first = Stage(p => p.quickpassBN.activeSelf)) != null, 5), client.ToString());
+            first.SendQuickPassMsg();
+            QuickPassOneVSThousandResultPanel panel = null;
+            Assert.True(client.Until(() => (panel = QuickPassOneVSThousandResultPanel.Instance) != null && panel.IsShow() && panel.button.activeSelf, 15), client.ToString());
+            client.Do("click QuickPassOneVSThousandResultPanel.HideAndShowResultPanel");
+            Assert.False(panel.IsShow());
+            Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenProcess);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            role = JObject.Parse(File.ReadAllText(file));
+            Assert.Equal(1, (int)role["lkkitousenProcess"]);
+            Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
+            Assert.Equal(3, (int)((JArray)role["items"]).First(i => (int)i["id"] == 30003)["curNum"]);
+        }
+    }
+}
