@@ -1,6 +1,7 @@
 // What the scene files held: for each scene the code loads, its root objects and scripts (the engine stand-in builds them on load).
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
@@ -16,7 +17,7 @@ public static class Scenes
         "PKSceneManager", "ArenaManage", "FriendManager", "CrossRankManage", "VieWeaponManage", "GrabGrainManage",
         "BossHuntingManage", "CrossPKManage", "SiegeManager",
         "SceneInfoManage", "ServersTimeManage", "IconManage", "FontColorManager", "PlayerShowManage", "PlayerDataManage",
-        "BadWordManage", "CampaignManager", "BossComeOnManager", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
+        "BadWordManage", "CampaignManager", "BossComeOnManager", "OneChallengeController", "EffectManager", "ArtEffectManage", "ObjectPool", "SceneTalkManager", "UIAssetManage",
     };
 
     // battle scene objects: the scene's managers, then its controller
@@ -37,24 +38,26 @@ public static class Scenes
         {
             CardSkillHeadPanel head = go.GetComponent<CardSkillHeadPanel>();
             foreach (GameObject part in new[] { head.bkObj, head.nameObj, head.headObj })
-                part.AddComponent<TweenPosition>();
-        });
-        // the escort's health bar shows only where the stage has one
-        Engine.RegisterPrefab("BattlePanel", go =>
-        {
-            BattlePanel p = go.GetComponent<BattlePanel>();
-            p.playerBlood.friendStat.SetActive(false);
-            // the weapon buttons slide, their two icons fade and scale
-            foreach (ChangeWeaponState b in new[] { p.daoButton, p.fuziButton, p.yusanButton })
             {
-                b.gameObject.AddComponent<TweenPosition>();
-                foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
-                {
-                    icon.gameObject.AddComponent<TweenAlpha>();
-                    icon.gameObject.AddComponent<TweenScale>();
-                }
+                part.AddComponent<TweenPosition>();
+                part.AddComponent<TweenAlpha>();
             }
+            // the name and the portrait fade on their own panels
+            head.nameObj.AddComponent<UIPanel>();
+            head.headObj.AddComponent<UIPanel>();
         });
+        Engine.RegisterPrefab("SuperSkillHeadPanel", go =>
+        {
+            SuperCardSkillHeadPanel head = go.GetComponent<SuperCardSkillHeadPanel>();
+            foreach (GameObject part in new[] { head.bkObj, head.partL, head.partR })
+                part.AddComponent<TweenPosition>();
+            // the two halves and the whole fade in
+            foreach (GameObject part in new[] { head.partL, head.partR, go })
+                part.AddComponent<TweenAlpha>();
+        });
+        // the escort's health bar shows only where the stage has one (the opening battle's panel is the same)
+        Engine.RegisterPrefab("BattlePanel", BattlePanelParts);
+        Engine.RegisterPrefab("GuidBattlePanel", BattlePanelParts);
         Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
         Engine.RegisterPrefab("chatCell", "ChatCell/UISprite", "ChatCell/ChatCellPrefab", "ChatCell/myInfo/UILabel", "ChatCell/otherInfo/UILabel", "ChatCell/systemLabel/UILabel");
         // panels' children that the code finds by path or expects on its widget fields (the prefabs held them)
@@ -106,6 +109,77 @@ public static class Scenes
             node.AddComponent<SceneNodeEvent>();
             go.GetComponent<ScenePanel>().postPrefab = (GameObject)Resources.Load("ScenePostInfo");
         });
+        // the campaign's chapter arc (its stops carry CamSceneNodeEvent) and its stage frames
+        Engine.RegisterPrefab("CampaignPanel", go =>
+        {
+            CampaignPanel p = go.GetComponent<CampaignPanel>();
+            p.uiCL.gameObject.AddComponent<BoxCollider>();
+            p.uiCL.animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0.7f), new Keyframe(0.5f, 1f), new Keyframe(0.75f, 0.7f), new Keyframe(1f, 0f));
+            p.uiCL.nodeTemple.AddComponent<UISprite>();
+            p.uiCL.nodeTemple.AddComponent<TweenScale>();
+            p.uiCL.nodeTemple.AddComponent<CamSceneNodeEvent>();
+            p.FramePrefab = (GameObject)Resources.Load("CampaignFrame");
+            p.showItem = (GameObject)Resources.Load("ShowItemInfo");
+        });
+        // the daily dungeon's four difficulties, six battle-point digits each
+        Engine.RegisterPrefab("SelectDailyHardPanel", go =>
+        {
+            SelectDailyHardPanel p = go.GetComponent<SelectDailyHardPanel>();
+            p.battlePointNum = new UISprite[24];
+            for (int i = 0; i < 24; i++)
+                p.battlePointNum[i] = Child(go, "battlePointNum" + i).AddComponent<UISprite>();
+        });
+        Engine.RegisterPrefab("OneChallengePanel", go => go.GetComponent<OneChallengePanel>().OneChallengePrefab = (GameObject)Resources.Load("OCInfoPrefab"));
+        // the equipment details' attribute rows: three of each
+        Engine.RegisterPrefab("EquipInfoPanel", go =>
+        {
+            NewEquipAttr attr = go.GetComponent<EquipInfoPanel>().attrShow;
+            foreach (FieldInfo f in typeof(NewEquipAttr).GetFields())
+                if (f.FieldType == typeof(List<UILabel>))
+                {
+                    List<UILabel> labels = new List<UILabel>();
+                    for (int i = 0; i < 3; i++)
+                        labels.Add(Child(attr.gameObject, f.Name + i).AddComponent<UILabel>());
+                    f.SetValue(attr, labels);
+                }
+        });
+        // the bag window: its slot storage "Backpack" shown through the item container's scroll view (the container
+        // wakes first, while the window is still on)
+        Engine.RegisterPrefab("ItemPanel", "ItemContainer", "ItemPanel");
+        Engine.RegisterPrefab("ItemPanel", go =>
+        {
+            go.GetComponent<ItemPanel>().itemStorage.gameObject.name = "Backpack";
+            GameObject view = Child(go, "scrollview");
+            view.AddComponent<UIPanel>();
+            view.AddComponent<UIScrollView>();
+        });
+        // the card list: its scroll bar, and a cell holding the card under "Card"; the card's four partners, named grey
+        // until they join
+        Engine.RegisterPrefab("CardPanel", go =>
+        {
+            CardPanel p = go.GetComponent<CardPanel>();
+            for (int i = 4; i < p.cardPatrner.Length; i++)
+                Object.DestroyImmediate(p.cardPatrner[i].gameObject);
+            System.Array.Resize(ref p.cardPatrner, 4);
+            p.cardPatrnerColor = new[] { new Color(0.5f, 0.5f, 0.5f), Color.green };
+            Child(go, "cardScrollBar").AddComponent<UIScrollBar>();
+            GameObject card = Child(go.GetComponent<CardPanel>().cardPrefab, "Card");
+            card.AddComponent<UIDragScrollView>();
+            card.AddComponent<SGUIPlaySound>();
+            card.AddComponent<CardPrefab>();
+        });
+        // an item cell of the compose window's bag
+        Engine.RegisterPrefab("composeItem", "UIDragScrollView", "ComposeItemPrefab");
+        Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>());
+        Engine.RegisterPrefab("cardRebirthItem", "CardRebirthIconPrefab");
+        // a row of the sweep results
+        Engine.RegisterPrefab("quickPassResultCell", "QuickPassSceneResult/QuickPassSceneResultCell");
+        // a card's row in the exp-book window
+        Engine.RegisterPrefab("useExpPrefab", "UseExpBookCell/UseExpBookPrefab");
+        // a bag or equipment slot: its background, flag and item icon
+        Engine.RegisterPrefab("slotPrefab", "ItemSlot");
+        // a locked stage's post shows the lock sprite
+        Engine.RegisterPrefab("ScenePostInfo", go => go.GetComponent<ScenePostInfo>().lockScene.AddComponent<UISprite>());
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {
@@ -113,13 +187,77 @@ public static class Scenes
             cell.AddComponent<UIPanel>();
             cell.AddComponent<OneVSThousandPrefab>();
         });
+        // the join window's six reward slots
+        Engine.RegisterPrefab("JoinOneVSThousandPanel", go =>
+        {
+            JoinOneVSThousandPanel p = go.GetComponent<JoinOneVSThousandPanel>();
+            p.showItem = new GameObject[6];
+            for (int i = 0; i < p.showItem.Length; i++)
+                (p.showItem[i] = Child(go, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
+        // the quick-pass window's two row prefabs: a bout's row and a reward row showing items
+        Engine.RegisterPrefab("QuickPassOneVSThousandResultPanel", go =>
+        {
+            QuickPassOneVSThousandResultPanel p = go.GetComponent<QuickPassOneVSThousandResultPanel>();
+            p.quickPassOvsTCell = Child(go, "quickPassOvsTCell");
+            Child(p.quickPassOvsTCell, "QuickPassOneVSThousandResult").AddComponent<QuickPassOneVSThousandResultCell>();
+            p.quickPassOvsTItemCell = Child(go, "quickPassOvsTItemCell");
+            QuickPassOneVSThousandResultItemCell cell = Child(p.quickPassOvsTItemCell, "QuickPassOneVSThousandResult").AddComponent<QuickPassOneVSThousandResultItemCell>();
+            (cell.showItem = Child(cell.gameObject, "showItem")).AddComponent<ShowItemInfo>();
+        });
         Engine.RegisterPrefab("SiegePanel", go => FourCities(ref go.GetComponent<SiegePanel>().cities));
         Engine.RegisterPrefab("OtherSiegePanel", go => FourCities(ref go.GetComponent<OtherSiegePanel>().cities));
+        // the duel side (right health bar, skills, fight tips) and the escort bar show only where the fight has them
+        Engine.RegisterPrefab("SiegeBattlePanel", go =>
+        {
+            SiegeBattlePanel p = go.GetComponent<SiegeBattlePanel>();
+            p.playerBloodL.friendStat.SetActive(false);
+            p.playerBloodR.friendStat.SetActive(false);
+            foreach (GameObject part in new[] { p.playerBloodR.gameObject, p.playerSkillR, p.fightTips })
+                part.SetActive(false);
+            // the twelve awake points and their effects
+            for (int i = 0; i < 12; i++)
+            {
+                p.usAwakePoint[i] = Child(go, "usAwakePoint" + i).AddComponent<UISprite>();
+                p.poseEffect[i] = Child(go, "poseEffect" + i).AddComponent<AddUIEffect>();
+            }
+            // the defender's health bars: three bar layers, one per health pot
+            foreach (UIProgressBar bar in p.bossHP)
+                Object.DestroyImmediate(bar.gameObject);
+            foreach (UIProgressBar bar in p.bossHPBk)
+                Object.DestroyImmediate(bar.gameObject);
+            p.bossHP = new UIProgressBar[3];
+            p.bossHPBk = new UIProgressBar[3];
+            for (int i = 0; i < 3; i++)
+            {
+                p.bossHP[i] = Child(p.bossHPGO, "bossHP" + i).AddComponent<UIProgressBar>();
+                p.bossHP[i].gameObject.AddComponent<UISprite>();
+                p.bossHPBk[i] = Child(p.bossHPGO, "bossHPBk" + i).AddComponent<UIProgressBar>();
+                p.bossHPBk[i].gameObject.AddComponent<UISprite>();
+            }
+            foreach (ChangeWeaponState b in new[] { p.daoButtonL, p.fuziButtonL, p.yusanButtonL, p.daoButtonR, p.fuziButtonR, p.yusanButtonR })
+            {
+                b.gameObject.AddComponent<TweenPosition>();
+                foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
+                {
+                    icon.gameObject.AddComponent<TweenAlpha>();
+                    icon.gameObject.AddComponent<TweenScale>();
+                }
+            }
+        });
+        // the friends' city rows and the siege point shop's rows
+        Engine.RegisterPrefab("citySiegeFriendCell", "CitySiegeFriendInfoCellPrefab/CitySiegeFriendInfoPrefab");
+        Engine.RegisterPrefab("citySiegeFriendCell", go => go.GetComponentInChildren<CitySiegeFriendInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
+        Engine.RegisterPrefab("CitySiegeFriendInfoPanel", go => go.GetComponent<CitySiegeFriendInfoPanel>().rankingInfoPrefab = (GameObject)Resources.Load("citySiegeFriendCell"));
+        Engine.RegisterPrefab("siegeExchangePrefab", "SiegeExchange/SiegeExchangePrefab", "SiegeExchange/UIDragScrollView");
         Engine.RegisterPrefab("EquipComposePanel", go =>
         {
             EquipComposePanel p = go.GetComponent<EquipComposePanel>();
             for (int i = 0; i < 8; i++)
                 p.ComposeEffectElement.Add(Child(go, "ComposeEffectElement" + i).AddComponent<AddUIEffect>());
+            // its buttons are switched off by their colliders while an effect plays
+            foreach (GameObject b in new[] { p.putBN, p.composeBN, p.recastBN, p.rebirthBN, p.smeltBN, p.decomposeBN })
+                b.AddComponent<BoxCollider>();
         });
         // the arena's opponent card: it slides and turns on a won place; its flag drops, its head shows the player's icon
         Engine.RegisterPrefab("arenaPrefab", "TweenPosition", "TweenRotation", "Arena/ArenaPrefab");
@@ -204,23 +342,38 @@ public static class Scenes
             go.AddComponent<PlayerPKAIState>();
             go.AddComponent<PlayerPKAI>();
         });
+        // the holiday window's award and discount rows
+        Engine.RegisterPrefab("HolidayWelfarePanel", go =>
+        {
+            HolidayWelfarePanel p = go.GetComponent<HolidayWelfarePanel>();
+            p.welfarePrefab.AddComponent<HolidayWelfarePrefab>();
+            p.discountPrefab.AddComponent<HolidayExchangePrefab>();
+        });
+        // the ranking's five heads and its list rows
+        Engine.RegisterPrefab("rankingPlayerShow", "PlayerIcon/RankingPlayerShow");
+        Engine.RegisterPrefab("rankingListInfoCell", "RankingListInfoCell/RankingListInfoPrefab");
+        Engine.RegisterPrefab("rankingListInfoCell", go => go.GetComponentInChildren<RankingListInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
+        Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
         Engine.RegisterScene("Capital", () => Scene("PanelManage", null));
-        Engine.RegisterScene("GuanQia_Guide", () => Scene("GuidPanelmanage", battle, "GuideSceneController"));
+        Engine.RegisterScene("GuanQia_Guide", () => { Scene("GuidPanelmanage", battle); Guide(); });
+        Engine.RegisterPrefab("GuideSceneController", GuideScene);
         Engine.RegisterScene("Scene_PK", () => { Scene("PKPanelManage", null); PK(); });
         Engine.RegisterScene("Scene_FriendPK", () => { Scene("PKPanelManage", null); PK(); });
-        Engine.RegisterScene("Scene_Siege", () => Scene("SiegePanelManage", battle, "SiegePKController"));
+        Engine.RegisterScene("Scene_Siege", () => { Scene("SiegePanelManage", battle); Siege(); });
         Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
         Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
-        Engine.RegisterScene("Scene_YiQiDangQian_01", () => Scene("BattlePanelManage", battle, "ArmyWarController"));
+        // one-vs-thousand and army war share this scene
+        Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(); });
         Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
 
         // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)
         Engine.RegisterPrefab("PlayerController", Fighter);
-        Engine.RegisterPrefab("HpBall", go => go.AddComponent<CharacterController>());
-        Engine.RegisterPrefab("SceneDropItem", go => go.AddComponent<CharacterController>());
+        // the drops fly on their controller and are picked up through their trigger
+        Engine.RegisterPrefab("HpBall", go => { go.AddComponent<CharacterController>(); go.AddComponent<BoxCollider>(); });
+        Engine.RegisterPrefab("SceneDropItem", go => { go.AddComponent<CharacterController>(); go.AddComponent<BoxCollider>(); });
         Engine.RegisterPrefab("SceneInfoManage", go =>
         {
             SceneInfoManage info = go.GetComponent<SceneInfoManage>();
@@ -242,15 +395,15 @@ public static class Scenes
         RegisterBattle("SceneData", null);
         RegisterBattle("CampaignSceneData", null);
         RegisterBattle("BossComeonSceneData", null);
-        RegisterBattle("DailySceneData", "DailySceneController");
-        RegisterBattle("LkkBossData", "OneChallengeController");
+        RegisterBattle("DailySceneData", "DailySceneManage", "DailySceneController");
+        RegisterBattle("LkkBossData", null);
     }
 
-    static void RegisterBattle(string table, string controller)
+    static void RegisterBattle(string table, params string[] controllers)
     {
         foreach (JsonElement row in Rows(table))
             if (row.TryGetProperty("sceneName", out JsonElement name) && name.ValueKind == JsonValueKind.String)
-                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controller); Stage(); });
+                Engine.RegisterScene(name.GetString(), () => { Scene("BattlePanelManage", battle, controllers ?? new string[0]); Stage(table == "SceneData"); });
     }
 
     static JsonElement[] Rows(string table)
@@ -268,8 +421,8 @@ public static class Scenes
     }
 
     // a stage's objects: camera, HUD, the player's fighter, the auto-fight path, a trigger on the way that brings out
-    // three enemies and, all killed, the victory; the player's death ends in failure
-    static void Stage()
+    // three enemies (then, in a story stage, the boss) and, all killed, the victory; the player's death ends in failure
+    static void Stage(bool boss = false)
     {
         GameObject camera = Spawn("CameraController", null, "Main Camera");
         camera.tag = "MainCamera";
@@ -294,26 +447,56 @@ public static class Scenes
         Spawn("StarEventPlayerLimitHp", stars);
 
         SceneEventTrigger trigger = Box("SceneEventTrigger", null, new Vector3(0f, 0f, 5f)).AddComponent<SceneEventTrigger>();
-        SceneEventBirthEnemy birth = Spawn("SceneEventBirthEnemy", trigger.gameObject).GetComponent<SceneEventBirthEnemy>();
-        EnemyBirthPos pos = new GameObject("EnemyBirthPos").AddComponent<EnemyBirthPos>();
-        pos.transform.parent = birth.transform;
-        pos.transform.position = new Vector3(0f, 0f, 14f);
-        pos.enemyExcelids = new[] { 10001 };
-        pos.maxEnemyNum = 3;
-        pos.maxBirthNum = 3;
-        pos.birthDaltTime = 1f;
-        pos.birthRandomDis = 2f;
-        SceneEventVictory victory = Spawn("SceneEventVictory", trigger.gameObject).GetComponent<SceneEventVictory>();
-        trigger.eventInfos = new[]
+        SceneEventBirthEnemy birth = Birth(trigger, 10001, 3);
+        List<EventInfo> events = new List<EventInfo> { new EventInfo { triggercondition = EventTriggerCondition.unconditionally, sceneEvent = birth, waitForEventsStop = new SceneEventBase[0] } };
+        if (boss)
         {
-            new EventInfo { triggercondition = EventTriggerCondition.unconditionally, sceneEvent = birth, waitForEventsStop = new SceneEventBase[0] },
-            new EventInfo { triggercondition = EventTriggerCondition.killAllEnemy, sceneEvent = victory, waitForEventsStop = new SceneEventBase[] { birth } },
-        };
+            // the boss (PersonData 10003: three health pots on the battle panel's bar) comes when the three are killed
+            SceneEventBirthEnemy bossBirth = Birth(trigger, 10003, 1);
+            EnemyBirthPos bossPos = bossBirth.GetComponentInChildren<EnemyBirthPos>();
+            bossPos.isBoss = true;
+            // its death ends the fight: the rest fall and it drops what the stage still holds
+            bossPos.killAllEnemy = true;
+            events.Add(new EventInfo { triggercondition = EventTriggerCondition.killAllEnemy, sceneEvent = bossBirth, waitForEventsStop = new SceneEventBase[] { birth } });
+            birth = bossBirth;
+        }
+        SceneEventVictory victory = Spawn("SceneEventVictory", trigger.gameObject).GetComponent<SceneEventVictory>();
+        events.Add(new EventInfo { triggercondition = EventTriggerCondition.killAllEnemy, sceneEvent = victory, waitForEventsStop = new SceneEventBase[] { birth } });
+        trigger.eventInfos = events.ToArray();
 
         OperaEventTrigger opera = Spawn("OperaEventTrigger").GetComponent<OperaEventTrigger>();
         OperaEventPlayerDead dead = Spawn("OperaEventPlayerDead", opera.gameObject).GetComponent<OperaEventPlayerDead>();
         dead.eventInfos = new[] { new EventInfo { sceneEvent = Spawn("SceneEventFail", dead.gameObject).GetComponent<SceneEventFail>(), waitForEventsStop = new SceneEventBase[0] } };
         opera.eventList = new List<OperaEventBase> { dead };
+    }
+
+    // an event bringing out `count` enemies of PersonData `excelid`, a second apart, a few steps ahead
+    static SceneEventBirthEnemy Birth(SceneEventTrigger trigger, int excelid, int count)
+    {
+        SceneEventBirthEnemy birth = Spawn("SceneEventBirthEnemy", trigger.gameObject).GetComponent<SceneEventBirthEnemy>();
+        EnemyBirthPos pos = new GameObject("EnemyBirthPos").AddComponent<EnemyBirthPos>();
+        pos.transform.parent = birth.transform;
+        pos.transform.position = new Vector3(0f, 0f, 14f);
+        pos.enemyExcelids = new[] { excelid };
+        pos.maxEnemyNum = count;
+        pos.maxBirthNum = count;
+        pos.birthDaltTime = 1f;
+        pos.birthRandomDis = 2f;
+        return birth;
+    }
+
+    // the siege ground: camera, HUD, the player's fighter; the defender comes out a few steps ahead
+    static void Siege()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
+        SiegePKController pk = Spawn("SiegePKController").GetComponent<SiegePKController>();
+        pk.playerOnePos = Child(pk.gameObject, "playerOnePos").transform;
+        pk.playerTwoPos = Child(pk.gameObject, "playerTwoPos").transform;
+        pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
     }
 
     // the duel ground: camera, HUD, the two places facing each other a few steps apart, the fighters' prefab
@@ -329,6 +512,110 @@ public static class Scenes
         pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("PlayerPK");
     }
 
+    static void BattlePanelParts(GameObject go)
+    {
+        BattlePanel p = go.GetComponent<BattlePanel>();
+        p.playerBlood.friendStat.SetActive(false);
+        // the card skill button the grid holds four of: its five power slots, each with its effect
+        BattleCardSkill skill = p.prefab.AddComponent<BattleCardSkill>();
+        for (int i = 0; i < 5; i++)
+        {
+            skill.skillSlider[i] = Child(p.prefab, "skillSlider" + i);
+            skill.skillSlider[i].AddComponent<UISlider>();
+            skill.sliderEffect[i] = Child(p.prefab, "sliderEffect" + i).AddComponent<UISpriteAnimation>();
+        }
+        // the twelve awake points and their effects
+        for (int i = 0; i < 12; i++)
+        {
+            p.usAwakePoint[i] = Child(go, "usAwakePoint" + i).AddComponent<UISprite>();
+            p.poseEffect[i] = Child(go, "poseEffect" + i).AddComponent<AddUIEffect>();
+        }
+        // the boss's health bar (shown when a boss comes out): three bar layers, one per health pot
+        BossBars(ref p.bossHP, ref p.bossHPBk, p.bossHPGO);
+        p.bossHPGO.SetActive(false);
+        // the weapon buttons slide, their two icons fade and scale
+        foreach (ChangeWeaponState b in new[] { p.daoButton, p.fuziButton, p.yusanButton })
+        {
+            b.gameObject.AddComponent<TweenPosition>();
+            foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
+            {
+                icon.gameObject.AddComponent<TweenAlpha>();
+                icon.gameObject.AddComponent<TweenScale>();
+            }
+        }
+    }
+
+    // the opening battle: camera, HUD, the player standing at the scripted scene's birth point
+    static void Guide()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        GameObject player = Spawn("PlayerController", null, "Player");
+        player.tag = ObjectTags.player;
+        GuideSceneController guide = Spawn("GuideSceneController").GetComponent<GuideSceneController>();
+        player.transform.parent = guide.playerBirthPos.transform;
+        player.transform.localPosition = Vector3.zero;
+        // the birth points hold nothing but the enemies they bring out
+        guide.enemyBirths = new[] { GuideBirth(guide.gameObject, "meleeBirth", 10901, 3), GuideBirth(guide.gameObject, "bossBirth", 10902, 1) };
+    }
+
+    // the scripted scene along +x: four villagers walking on, three raiders and the boss (born idle, JuQing rows of
+    // PersonData), the boss's trigger the villagers walk into, the player's trigger just ahead of the birth point,
+    // the heroes and the horse of the closing scene
+    static void GuideScene(GameObject go)
+    {
+        GuideSceneController c = go.GetComponent<GuideSceneController>();
+        c.playerBirthPos = Child(go, "playerBirthPos");
+        c.populaces = new PopulaceAI[4];
+        for (int i = 0; i < c.populaces.Length; i++)
+        {
+            GameObject p = Child(go, "populace" + i);
+            p.tag = "Friend";
+            p.transform.position = new Vector3(3f + 2f * i, 0f, 2f * (i % 2));
+            c.populaces[i] = p.AddComponent<PopulaceAI>();
+            c.populaces[i].populaceID = i;
+            c.populaces[i].stopDistance = 0.5f;
+            p.AddComponent<EnemyAniHashID>();
+            p.AddComponent<NavMeshAgent>();
+            p.AddComponent<CharacterController>();
+            Child(p, "myBody").AddComponent<Animator>();
+        }
+        c.followPos = Child(go, "followPos").transform;
+        c.trigger1 = Box("trigger1", go, new Vector3(40f, 0f, 0f));
+        c.trigger1.AddComponent<GuideSceneTrigger>().triggerID = 1;
+        c.trigger2 = Box("trigger2", go, new Vector3(1.5f, 0f, 0f));
+        c.trigger2.AddComponent<GuideSceneTrigger>().triggerID = 2;
+        c.trigger1.GetComponent<BoxCollider>().size = c.trigger2.GetComponent<BoxCollider>().size = new Vector3(1f, 4f, 20f);
+        c.endScenePos = Child(go, "endScenePos");
+        c.endScenePos.transform.position = new Vector3(25f, 0f, 0f);
+        c.guideNanZhuJue = GuideActor(go, "guideNanZhuJue").AddComponent<JuQingZhuJueAI>().gameObject;
+        c.guideNvZhuJue = GuideActor(go, "guideNvZhuJue").AddComponent<JuQingZhuJueAI>().gameObject;
+        c.guideNanZhuJue.GetComponent<JuQingZhuJueAI>().runSpeed = c.guideNvZhuJue.GetComponent<JuQingZhuJueAI>().runSpeed = 3f;
+        c.guideMa = GuideActor(go, "guideMa");
+        c.guideMa.AddComponent<JuQingMaAI>().runSpeed = 8f;
+    }
+
+    static EnemyBirthPos GuideBirth(GameObject go, string name, int excelid, int count)
+    {
+        EnemyBirthPos birth = new GameObject(name).AddComponent<EnemyBirthPos>();
+        birth.transform.parent = go.transform;
+        birth.transform.position = new Vector3(-10f, 0f, 0f);
+        birth.enemyExcelids = new[] { excelid };
+        birth.maxEnemyNum = birth.maxBirthNum = count;
+        birth.unActiveAI = true;
+        return birth;
+    }
+
+    static GameObject GuideActor(GameObject go, string name)
+    {
+        GameObject actor = Child(go, name);
+        actor.AddComponent<Animator>();
+        actor.AddComponent<CharacterController>();
+        return actor;
+    }
+
     static GameObject Box(string name, GameObject parent, Vector3 position)
     {
         GameObject go = new GameObject(name);
@@ -337,6 +624,22 @@ public static class Scenes
         go.transform.position = position;
         go.AddComponent<BoxCollider>().size = new Vector3(20f, 4f, 2f);
         return go;
+    }
+
+    // a boss health bar's three layers (and their backs) under its holder, each with its sprite
+    static void BossBars(ref UIProgressBar[] bars, ref UIProgressBar[] backs, GameObject holder)
+    {
+        foreach (UIProgressBar bar in bars.Concat(backs))
+            Object.DestroyImmediate(bar.gameObject);
+        bars = new UIProgressBar[3];
+        backs = new UIProgressBar[3];
+        for (int i = 0; i < 3; i++)
+        {
+            bars[i] = Child(holder, "bossHP" + i).AddComponent<UIProgressBar>();
+            bars[i].gameObject.AddComponent<UISprite>();
+            backs[i] = Child(holder, "bossHPBk" + i).AddComponent<UIProgressBar>();
+            backs[i].gameObject.AddComponent<UISprite>();
+        }
     }
 
     // the siege map holds four cities
@@ -378,7 +681,8 @@ public static class Scenes
 
     static void Enemy(GameObject go)
     {
-        EnemyAIBase ai = go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<MelleBossAI>() : go.AddComponent<MeleeAI>();
+        EnemyAIBase ai = go.name.StartsWith("JuQing") ? (go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<JuQingMelleBossAI>() : go.AddComponent<JuQingMeleeAI>())
+            : go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<MelleBossAI>() : go.AddComponent<MeleeAI>();
         ai.searchDistance = 15f;
         ai.stopDistance = ai.startMoveDistance = 1.5f;
         ai.navAgentSpeed = 3f;

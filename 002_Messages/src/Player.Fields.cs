@@ -27,7 +27,7 @@ public partial class Player : SGPerson
 	public List<FriendRequestSaveInfo> FriendRequestList = new List<FriendRequestSaveInfo>();
 	public List<FriendNoticeInfo> FriendNoticeList = new List<FriendNoticeInfo>();
 	public List<BeginningDaysInfo> BeginningAwardInfo = new List<BeginningDaysInfo>();
-	public List<int> ChapterAwardInfo = new List<int>();
+	public List<int> ChapterAwardInfo { get { return PLAYERSAVEINFO.chapterAwards; } }
 	public List<int> SceneAwardInfo = new List<int>();
 	public List<DailyAwardInfo> DailyAwardList = new List<DailyAwardInfo>();
 	public List<BossHuntingData> levelAwardList;
@@ -35,7 +35,7 @@ public partial class Player : SGPerson
 	public string[] skillPrefabName = new string[4];
 	public Dictionary<int, PlayerShapeInfo> zhuJueShape0 = new Dictionary<int, PlayerShapeInfo>();
 	public Dictionary<int, PlayerShapeInfo> zhuJueShape1 = new Dictionary<int, PlayerShapeInfo>();
-	private string[] behavior = { "singlepay", "totalPay", "jjc", "pvp", "jyFB", "friendpk", "plundercity", "mainFB", "chaotingBounty", "lkkitousenreset", "lkkitousen" };
+	private string[] behavior = { "singlepay", "totalPay", "jjc", "pvp", "jyFB", "friendpk", "plundercity", "mainFB", "chaotingBounty", "lkkitousenreset", "lkkitousen", "login", "YunyouReset", "rollmoneytree" };
 
 	public string userID;
 	public string userName;

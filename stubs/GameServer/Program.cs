@@ -306,7 +306,16 @@ public static partial class GameServer
                         reply["result"] = "nodata";
                         break;
                     }
-                    reply["info"] = LoadRole(account.roleId).ToString(Formatting.None);
+                    JObject entering = LoadRole(account.roleId);
+                    // a new day: the daily counts start again
+                    long dayNow = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+                    if ((long?)entering["dailyDay"] != dayNow)
+                    {
+                        entering["dailyLimitList"] = new JArray();
+                        entering["dailyDay"] = dayNow;
+                        SaveRole(account, entering);
+                    }
+                    reply["info"] = entering.ToString(Formatting.None);
                     break;
                 case "CreatePlayer":
                     string name = (string)info["rolename"];
@@ -327,40 +336,12 @@ public static partial class GameServer
                     save["level"] = 1;
                     save["energy"] = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["max_energy"];
                     save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
+                    save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;
                     account.roleId = (string)save["mongodbID"];
                     File.WriteAllText(RoleFile(account.roleId), save.ToString());
                     SaveAccounts();
                     reply["info"] = save.ToString(Formatting.None);
-                    break;
-                case "RequestFriendToOtherMsg":
-                    // the request (by role id or by name) goes to that player while online
-                    Account asked = accounts.Values.FirstOrDefault(a => a.roleId != "" && (a.roleId == (string)data["mongoID"] || (string)LoadRole(a.roleId)["name"] == (string)data["otherName"]));
-                    Session askedSession = asked == null ? null : sessions.FirstOrDefault(o => o.path == "/game" && o.userID == asked.userID);
-                    if (account == null || asked == null || askedSession == null)
-                    {
-                        reply["result"] = asked == null ? "unfind" : "noinfo";
-                        break;
-                    }
-                    pushes.Add((askedSession, "request_friend", new JObject { ["userID"] = account.userID, ["mongoID"] = account.roleId, ["userName"] = (string)LoadRole(account.roleId)["name"] }.ToString(Formatting.None)));
-                    break;
-                case "RespondFriendRequestMsg":
-                    // agreed (1): each side gets the other as a friend
-                    Account asker = accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId == (string)data["roleID"]);
-                    if (account == null || asker == null)
-                    {
-                        reply["result"] = "norequest";
-                        break;
-                    }
-                    if ((int)data["respond"] == 1)
-                    {
-                        reply["friendInfo"] = FriendInfo(asker);
-                        Session askerSession = sessions.FirstOrDefault(o => o.path == "/game" && o.userID == asker.userID);
-                        if (askerSession != null)
-                        {
-                            pushes.Add((askerSession, "respond_friend", FriendInfo(account).ToString(Formatting.None)));
-                        }
-                    }
                     break;
                 case "RequestOtherInfoMsg":
                     // another player's save, looked up by its role id
@@ -374,6 +355,12 @@ public static partial class GameServer
                     break;
                 case "SceneEnterMsg":
                 case "SceneEndMsg":
+                    if (type == "SceneEndMsg" && (int)(data["sceneType"] ?? 0) != 0)
+                    {
+                        if ((int)data["sceneType"] == 1) CampaignEnd(account, data, reply);
+                        else BossComeOnEnd(account, data, reply);
+                        break;
+                    }
                     Stage(account, type, data, reply);
                     break;
                 case "NewPlayerGuideMsg":
@@ -422,13 +409,16 @@ public static partial class GameServer
                     JObject box = (JObject)JArray.Parse(File.ReadAllText(Path.Combine(tables, "ChapterAwardData.json"))).FirstOrDefault(r => (int)r["chapter"] == (int)data["chapterid"] && (int)r["star"] == (int)data["star"]);
                     List<int> chapterScenes = JArray.Parse(File.ReadAllText(Path.Combine(tables, "SceneData.json"))).Where(r => (int)r["chapterType"] == (int)data["chapterid"]).Select(r => (int)r["id"]).ToList();
                     int stars = winner == null ? 0 : ((JArray)(winner["sceneInfos"] ?? new JArray())).Where(i => chapterScenes.Contains((int)i["id"])).Sum(i => System.Numerics.BitOperations.PopCount((uint)(int)i["starIndex"] & 7));
+                    // chapterAwards[chapter]: the highest star box taken in that chapter (Player.ChapterAwardInfo)
                     JArray boxes = winner == null ? null : (JArray)(winner["chapterAwards"] ??= new JArray());
-                    if (box == null || stars < (int)box["star"] || boxes.Any(b => (int)b == (int)box["id"]))
+                    int chapter = (int)data["chapterid"];
+                    if (box == null || stars < (int)box["star"] || (boxes.Count > chapter && (int)boxes[chapter] >= (int)box["star"]))
                     {
                         reply["result"] = "nodata";
                         break;
                     }
-                    boxes.Add(box["id"]);
+                    while (boxes.Count <= chapter) boxes.Add(0);
+                    boxes[chapter] = box["star"];
                     winner["money"] = (int)winner["money"] + (int)box["money"];
                     winner["gold"] = (int)winner["gold"] + (int)box["gold"];
                     JArray got = new JArray(new JObject { ["type"] = "money", ["value"] = winner["money"].ToString() }, new JObject { ["type"] = "gold", ["value"] = winner["gold"].ToString() });
@@ -469,6 +459,7 @@ public static partial class GameServer
         if (type == "LoginGameServerInfo" && (string)reply["result"] == "ok")
         {
             await Push(s, "servertime", new JObject { ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["openServerDay"] = 1 }.ToString(Formatting.None));
+            await FriendPushes(s);
         }
     }
 
@@ -498,9 +489,16 @@ public static partial class GameServer
                 role["energy"] = (int)role["energy"] - (int)row["energy"];
                 tokens[account.roleId] = new Random().Next(1, int.MaxValue);
                 reply["token"] = tokens[account.roleId];
+                reply["items"] = RollStageDrops(account, row);
             }
         }
-        else if ((int)data["victory"] == 1 && tokens.Remove(account.roleId, out int token) && token == (int)data["token"])
+        else if ((int)data["victory"] != 1)
+        {
+            // a lost stage counts nothing; the client reads any result but "ok" as the defeat
+            tokens.Remove(account.roleId);
+            reply["result"] = "fail";
+        }
+        else if (tokens.Remove(account.roleId, out int token) && token == (int)data["token"])
         {
             if (info == null)
             {
@@ -509,6 +507,7 @@ public static partial class GameServer
             info["passNum"] = (int)info["passNum"] - 1;
             info["starIndex"] = (int)info["starIndex"] | (int)data["starIndex"];
             role["mainProgerss"] = Math.Max((int)role["mainProgerss"], id);
+            reply["items"] = GiveStageDrops(account, role);
         }
         File.WriteAllText(RoleFile(account.roleId), role.ToString());
         reply["energy"] = role["energy"];

@@ -1,0 +1,309 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Panels reached by play: sign-in's award window, equipment change, the bag's item window and exp books, smelt/recast
+// previews, chapter star boxes and sweeping a cleared stage.
+public class PanelJobTests
+{
+    // the saved role of the only account (server stand-in data)
+    static string RoleFile(Client client)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+    }
+
+    // (read again while the server is writing it)
+    static JObject Role(Client client)
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(RoleFile(client)));
+            }
+            catch (Exception) when (i < 50)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+    }
+
+    // what the role has reached (instead of playing the stages again), then a new login brings it
+    static void SetRole(Client client, Action<JObject> change)
+    {
+        JObject role = Role(client);
+        change(role);
+        File.WriteAllText(RoleFile(client), role.ToString());
+        client.LoginToCity();
+    }
+
+    static JArray Stages(params int[] ids)
+    {
+        return new JArray(ids.Select(id => new JObject { ["id"] = id, ["passNum"] = 10, ["starIndex"] = 7, ["intraday_buy_count"] = 0 }));
+    }
+
+    [Fact]
+    public void SignIn_AwardWindowShowsTheMoneyGot()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("signer1", "黄汉升");
+            int money = Player.Instance.MONEY;
+            client.Do("click MainWindow.ShowBoonActivePanel");
+            Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+            Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.SignInPanel).GoMyPanel();
+            Assert.True(client.Until(() => SignInPanel.Instance != null && SignInPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click SignInPanel.GetAward");
+            Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            ShowItemInfo cell = GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single();
+            Assert.Equal(CommonItemID.money, cell.itemID);
+            Assert.Equal("1000", cell.num.text);
+            Assert.Equal(money + 1000, Player.Instance.MONEY);
+            Assert.Equal(money + 1000, (int)Role(client)["money"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void ScenePanel_ChapterStarBox_Claimed_KeptByTheRole()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("chapter1", "张翼德");
+            SetRole(client, r => { r["mainProgerss"] = 1; r["sceneInfos"] = Stages(1); });
+            client.Do("click MainWindow.ShowScenePanel");
+            Assert.True(client.Until(() => ScenePanel.Instance != null && ScenePanel.Instance.IsShow(), 5), client.ToString());
+            ChapterStarAwardPanel stars = ScenePanel.Instance.awardPanel;
+            Assert.True(client.Until(() => stars.canGetFlags[0].activeSelf && !stars.canGetFlags[1].activeSelf, 5), client.ToString());
+            UICamera.Click(stars.boxes[0]);
+            Assert.True(client.Until(() => ChapterAwardPanel.instance != null && ChapterAwardPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click ChapterAwardPanel.GetAward");
+            Assert.True(client.Until(() => AwardResultPanel.instance != null && AwardResultPanel.instance.IsShow(), 5), client.ToString());
+            Assert.True(stars.haveGetFlags[0].activeSelf);
+            Assert.Equal(3, (int)Role(client)["chapterAwards"][1]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            client.LoginToCity();
+            Assert.Equal(3, Player.Instance.ChapterAwardInfo[1]);
+        }
+    }
+
+    static JObject Item(int id, string mongodbID, int pos, int num = 1)
+    {
+        return new JObject { ["id"] = id, ["mongodbID"] = mongodbID, ["curNum"] = num, ["panelPos"] = pos };
+    }
+
+    [Fact]
+    public void CharacterPanel_ChangeEquip_TakeOff_SellFromTheBag_SavedByTheServer()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("equip1", "刘玄德");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                r["equipItems"] = new JArray(Item(101001, "sword1", 0));
+                r["items"] = new JArray(Item(101002, "spear1", -1));
+            });
+            client.Do("click MainWindow.ShowPlayer");
+            Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
+            ItemSlot weapon = NewEquipPanel.instance.itemStorage.GetSlotList()[0];
+            UICamera.Click(weapon.gameObject);
+            Assert.True(EquipInfoPanel.Instance.IsShow(), client.ToString());
+            client.Do("click EquipInfoPanel.ReplyEquip");
+            Assert.True(client.Until(() => ChangeEquipPanel.Instance != null && ChangeEquipPanel.Instance.IsShow(), 5), client.ToString());
+            ShowItemInfo spear = ChangeEquipPanel.Instance.itemGrid.GetComponentsInChildren<ShowItemInfo>().Single();
+            Assert.Equal(101002, spear.itemID);
+            UICamera.Click(spear.gameObject);
+            Assert.True(client.Until(() => Player.Instance.EquipItems[0] != null && Player.Instance.EquipItems[0].ID == 101002, 5), client.ToString());
+            Assert.Equal(101001, Player.Instance.Items.Single().ID);
+            JObject role = Role(client);
+            Assert.Equal("spear1", (string)role["equipItems"].Single()["mongodbID"]);
+            Assert.Equal("sword1", (string)role["items"].Single()["mongodbID"]);
+
+            UICamera.Click(weapon.gameObject);
+            client.Do("click EquipInfoPanel.TackOffEquip");
+            Assert.True(client.Until(() => Player.Instance.EquipItems[0] == null, 5), client.ToString());
+            Assert.Empty(Role(client)["equipItems"]);
+            Assert.Equal(2, Player.Instance.Items.Count);
+
+            // selling the spear from the bag's equipment page: its ItemData sell price
+            int money = Player.Instance.MONEY;
+            client.Do("click NewEquipPanel.ReturnMainWindow");
+            client.Do("click MainWindow.ShowBag");
+            Assert.True(client.Until(() => BagPanel.Instance != null && BagPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click BagPanel.OpenEquip");
+            UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == "spear1").gameObject);
+            client.Do("click EquipInfoPanel.Sell");
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 20, 5), client.ToString());
+            Assert.Equal("sword1", (string)Role(client)["items"].Single()["mongodbID"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void CardPanel_AddLevel_ExpBooksFromTheBag_LevelTheCard()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("books1", "孙伯符");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                r["level"] = 10;
+                r["cardBagItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = true });
+                r["items"] = new JArray(Item(30008, "book1", -1, 3));
+            });
+            client.Do("click MainWindow.ShowCardPanel");
+            Assert.True(client.Until(() => CardPanel.Instance != null && CardPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click CardPanel.AddLevel");
+            Assert.True(client.Until(() => NormalPanel.Instance != null && NormalPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(30008, NormalPanel.Instance.GetCurItem().ID);
+            Assert.Equal("3", NormalPanel.Instance.num.text);
+            client.Do("click NormalPanel.UseItem");
+            Assert.True(client.Until(() => UseExpBookPanel.Instance != null && UseExpBookPanel.Instance.IsShow(), 5), client.ToString());
+            UseExpBookPrefab cell = UseExpBookPanel.Instance.uiGrid.GetComponentsInChildren<UseExpBookPrefab>().Single();
+            cell.UseOneExpBook();
+            // three books of 100 exp: level 1 (50) and 2 (see CardLevel) are passed, the server keeps the same level
+            Card card = (Card)Player.Instance.CardBagItems.Single(c => c.MongodbID == "card1");
+            Assert.True(client.Until(() => Role(client)["items"].Count() == 0, 10), client.ToString());
+            JObject saved = (JObject)Role(client)["cardBagItems"].Single(c => (string)c["mongodbID"] == "card1");
+            Assert.True((int)saved["cardLevel"] > 1);
+            Assert.Equal(card.cardLevel, (int)saved["cardLevel"]);
+            Assert.Equal(card.cardExp, (int)saved["cardExp"]);
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30008));
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void JoinBattle_SweepAClearedStage_UntilItsPassesRunOut()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("sweep1", "周公瑾");
+            SetRole(client, r => { r["mainProgerss"] = 1; r["energy"] = 100; r["sceneInfos"] = Stages(1); r["sceneInfos"][0]["passNum"] = 2; });
+            client.Do("click MainWindow.ShowScenePanel");
+            ScenePostInfo post = null;
+            Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
+            post.OnMyClick();
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinBattlePanel.StartPassSomeTimes");
+            // the two passes left today, 6 of the full 100 energy each, then the result panel's button comes back
+            Assert.True(client.Until(() => QuickPassSceneResultPanel.Instance.IsShow() && QuickPassSceneResultPanel.Instance.button.activeSelf, 5), client.ToString());
+            Assert.Equal(2, QuickPassSceneResultPanel.Instance.infoGrid.GetComponentsInChildren<QuickPassSceneResultCell>().Length);
+            Assert.Equal(88, Player.Instance.Energy);
+            Assert.Equal(0, Player.Instance.GetPassNum(1));
+            JObject role = Role(client);
+            Assert.Equal(88, (int)role["energy"]);
+            Assert.Equal(0, (int)role["sceneInfos"][0]["passNum"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    // the compose window on one of its pages, with the bag's pieces shown there picked
+    static void ComposePick(Client client, Action<EquipComposePanel> page, params string[] mongodbIDs)
+    {
+        client.Do("click MainWindow.ShowEquipComposePanel");
+        Assert.True(client.Until(() => EquipComposePanel.Instance != null && EquipComposePanel.Instance.IsShow(), 5), client.ToString());
+        // the page buttons call SelectEquipSmelt(false) etc.
+        page(EquipComposePanel.Instance);
+        foreach (ComposeItemPrefab cell in EquipComposePanel.Instance.itemGrid.GetComponentsInChildren<ComposeItemPrefab>())
+            if (cell.gameObject.activeInHierarchy && mongodbIDs.Contains(cell.GetItem().MongodbID))
+                cell.ClickMe();
+        foreach (CardRebirthIconPrefab cell in EquipComposePanel.Instance.cardGrid.GetComponentsInChildren<CardRebirthIconPrefab>())
+            if (cell.gameObject.activeInHierarchy && mongodbIDs.Contains(cell.GetCard().MongodbID))
+                cell.ClickMe();
+    }
+
+    [Fact]
+    public void EquipCompose_SmeltTwoPieces_ThroughThePreview()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("smelt1", "陆伯言");
+            SetRole(client, r => { r["mainProgerss"] = 5; r["items"] = new JArray(Item(101001, "sword1", -1), Item(101002, "spear1", -1)); });
+            ComposePick(client, p => p.SelectEquipSmelt(), "sword1", "spear1");
+            client.Do("click EquipComposePanel.SmeltEquip");
+            Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(2, ResultPreviewPanel.Instance.itemGrid.GetComponentsInChildren<ShowItemInfo>().Length);
+            client.Do("click ResultPreviewPanel.MakeSure");
+            // ItemData value 100 each
+            Assert.True(client.Until(() => Player.Instance.LkkitousenPoint == 200 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("200", GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single().num.text);
+            Assert.Empty(Player.Instance.Items);
+            JObject role = Role(client);
+            Assert.Equal(200, (int)role["lkkitousenPoint"]);
+            Assert.Empty(role["items"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void EquipCompose_RecastAFiveStarPiece_ThroughThePreview()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("recast1", "吕子明");
+            int money = 0;
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 5;
+                money = (int)r["money"];
+                JObject spear = Item(101002, "spear1", -1);
+                spear["baseLevel"] = 3;
+                spear["intensifyCost"] = 500;
+                r["items"] = new JArray(spear);
+            });
+            ComposePick(client, p => p.SelectEquipRecast(), "spear1");
+            client.Do("click EquipComposePanel.EquipRecast");
+            Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ResultPreviewPanel.MakeSure");
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 500 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("500", GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single().num.text);
+            Assert.Equal(0, Player.Instance.Items.Single().itemSaveInfo.baseLevel);
+            JObject saved = (JObject)Role(client)["items"].Single();
+            Assert.Equal(0, (int)saved["baseLevel"]);
+            Assert.Equal(money + 500, (int)Role(client)["money"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void EquipCompose_CardRebirth_ReturnsItsExpAsBooks()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("rebirth1", "甘兴霸");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 5;
+                r["level"] = 10;
+                r["cardBagItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 3, ["cardExp"] = 50, ["haveCard"] = true });
+            });
+            ComposePick(client, p => p.SelectCardRebirth(), "card1");
+            client.Do("click EquipComposePanel.CardRebirth");
+            Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ResultPreviewPanel.MakeSure");
+            // 50 + 200 (CardLevel 1, 2) + 50 exp: three books of 100
+            Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(3, Player.Instance.GetItemNumByExcelID(30008));
+            Assert.Equal(1, ((Card)Player.Instance.CardBagItems.Single(c => c.MongodbID == "card1")).cardLevel);
+            JObject role = Role(client);
+            Assert.Equal(1, (int)role["cardBagItems"].Single()["cardLevel"]);
+            Assert.Equal(3, (int)role["items"].Single()["curNum"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+}
