@@ -3,7 +3,8 @@
 // (first layer) to the strongest, kept in the role's save (vieEnemies) with their health left. An opponent can be
 // fought on the first layer, or below a beaten one (slot k of a layer under slot k-1 or k of the layer before).
 // A fight counts against multiServerVieForReward_PvP_Count a day; beating an opponent pays money and war contribution
-// by its layer. A reset (one free a day, more bought) brings the opponents back and the day's fights again.
+// by its layer. A reset (one free a day, more bought) brings the opponents back and the day's fights again. A round
+// won (a last-layer opponent beaten) gives its award (WarVieReaward -> DropBagData) and opens the next of four.
 using System;
 using System.IO;
 using System.Linq;
@@ -165,5 +166,71 @@ public static partial class GameServer
         }
         reply["buycount"] = role["vieResetsBought"];
         reply["gold"] = role["gold"] ?? 0;
+    }
+
+    // the round is won when an opponent of its last layer is beaten
+    static bool VieRoundWon(JObject role)
+    {
+        return ((JArray)role["vieEnemies"]).Any(e => (int)e["pos"] / 10 % 10 == 4 && (int)e["hpPrec"] == 0);
+    }
+
+    // a won round's award: the drop bag of its WarVieReaward row (item 11: war contribution, else items to the bag)
+    static void OnRequestGetViePassReaward(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = VieRole(account);
+        JArray got = (JArray)role["vieAwards"];
+        int round = (int)role["vieRound"];
+        if ((int)data["passNum"] != round || !VieRoundWon(role))
+        {
+            reply["result"] = "errorNoFinish";
+            return;
+        }
+        if (got.Any(a => (int)a == round))
+        {
+            reply["result"] = "errorHaveGet";
+            return;
+        }
+        JObject pass = (JObject)Table("WarVieReaward").FirstOrDefault(r => (int)r["id"] == round);
+        JObject bag = pass == null ? null : (JObject)Table("DropBagData").FirstOrDefault(r => (int)r["id"] == (int)pass["passAwardDropID"]);
+        JArray items = (JArray)(role["items"] ??= new JArray()), update = new JArray();
+        for (int i = 0; bag != null && i < 10; i++)
+        {
+            int id = (int)(bag["itemid" + i] ?? -1), num = new Random().Next((int)(bag["minnum" + i] ?? 0), (int)(bag["maxnum" + i] ?? 0) + 1);
+            if (id <= 0 || num <= 0) continue;
+            if (id == 11)
+            {
+                role["warcontribution"] = (int)(role["warcontribution"] ?? 0) + num;
+                update.Add(new JObject { ["castID"] = 11, ["castNum"] = role["warcontribution"] });
+                continue;
+            }
+            JObject item = (JObject)items.FirstOrDefault(b => (int)b["id"] == id);
+            if (item == null) items.Add(item = new JObject { ["id"] = id, ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+            item["curNum"] = (int)item["curNum"] + num;
+            update.Add(new JObject { ["castID"] = id, ["castNum"] = item["curNum"] });
+        }
+        got.Add(round);
+        SaveRole(account, role);
+        reply["getRewardlist"] = got;
+        reply["updateItemInfo"] = update;
+    }
+
+    // on to the next of the four rounds, once this one is won and its award taken: its opponents at full health
+    static void OnRequestGoNextPass(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = VieRole(account);
+        int round = (int)role["vieRound"];
+        if (!VieRoundWon(role) || round >= 4) reply["result"] = "errorNoFinish";
+        else if (!((JArray)role["vieAwards"]).Any(a => (int)a == round)) reply["result"] = "errorNoGetAward";
+        if ((string)reply["result"] != "ok")
+        {
+            return;
+        }
+        role["vieRound"] = round + 1;
+        foreach (JObject enemy in (JArray)role["vieEnemies"])
+        {
+            enemy["pos"] = (int)enemy["pos"] + 100;
+            enemy["hpPrec"] = 100;
+        }
+        SaveRole(account, role);
     }
 }

@@ -10,8 +10,8 @@ using Xunit;
 public class ArenaTests
 {
     // a new role raised in the server's save to level 10 (the arena opens at GameConfig jjcjoinlevel 2) with 100 gold,
-    // logged in to the city; ladder (if given) writes the server's arena ladder of the ten robots with the role at that place
-    static void EnterAtLevel10(Client client, string user, int place = 0)
+    // logged in to the city; edit (if given) changes the save (and its role id) further before the login
+    static void EnterAtLevel10(Client client, string user, Action<JObject, string> edit = null)
     {
         client.Boot();
         client.EnterCity(user, "魏文长");
@@ -19,13 +19,8 @@ public class ArenaTests
         JObject role = JObject.Parse(File.ReadAllText(file));
         role["level"] = 10;
         role["gold"] = 100;
+        edit?.Invoke(role, Path.GetFileNameWithoutExtension(file));
         File.WriteAllText(file, role.ToString());
-        if (place > 0)
-        {
-            JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
-            ladder.Insert(place - 1, new JObject { ["type"] = 1, ["id"] = Path.GetFileNameWithoutExtension(file) });
-            File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
-        }
         client.LoginToCity();
     }
 
@@ -77,7 +72,12 @@ public class ArenaTests
         using (Client client = new Client())
         {
             // quick challenges go down the ladder: the role is put 6th on the server's ladder of the ten robots
-            EnterAtLevel10(client, "arena2", 6);
+            EnterAtLevel10(client, "arena2", (role, id) =>
+            {
+                JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
+                ladder.Insert(5, new JObject { ["type"] = 1, ["id"] = id });
+                File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
+            });
             OpenArena(client);
             Assert.Equal(6, Player.Instance.JjcRank);
             Card(8).StartQuickChallenge();
@@ -168,6 +168,35 @@ public class ArenaTests
             Assert.True(client.Until(() => VieWeaponManage.instance.vieWeaponInfo.enemyList.Find(e => e.pos == 111).hpPrec == 100, 5), client.ToString());
             Assert.Equal(0, Player.Instance.PLAYERSAVEINFO.multiserver_vie_pk_count);
             Assert.Equal(0, (int)SavedRole(client)["multiserver_vie_pk_count"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    [Fact]
+    public void VieWeapon_RoundWon_AwardTaken_NextRoundOpens()
+    {
+        using (Client client = new Client())
+        {
+            // round 1 won on the server: all ten opponents beaten
+            int[] pos = { 111, 121, 122, 131, 132, 133, 141, 142, 143, 144 };
+            EnterAtLevel10(client, "vie2", (role, id) =>
+            {
+                role["vieRound"] = 1;
+                role["vieAwards"] = new JArray();
+                role["vieEnemies"] = new JArray(pos.Select((p, i) => new JObject { ["robot"] = (10 - i).ToString(), ["pos"] = p, ["hpPrec"] = 0 }));
+            });
+            client.Do("click MainWindow.ShowVieWeaponPanel");
+            Assert.True(client.Until(() => VieWeaponPanel.Instance != null && VieWeaponPanel.Instance.IsShow() && VieWeaponManage.instance.initVieWeaponInfoList, 5), client.ToString());
+            // the next round waits for the award; the award (WarVieReaward 1: 50 war contribution), then the next round
+            client.Do("click VieWeaponPanel.ShowAwardPanel");
+            Assert.True(VieWeaponPanel.Instance.getAward.activeSelf);
+            client.Do("click VieWeaponPanel.RequestGetViePassReaward");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.warcontribution == 50 && VieWeaponPanel.Instance.haveGot.activeSelf, 5), client.ToString());
+            client.Do("click VieWeaponPanel.GoToNextProgress");
+            Assert.True(client.Until(() => VieWeaponManage.instance.vieWeaponInfo.curRound == 2, 5), client.ToString());
+            Assert.True(VieWeaponManage.instance.vieWeaponInfo.enemyList.TrueForAll(e => e.pos / 100 == 2 && e.hpPrec == 100));
+            Assert.Equal(2, (int)SavedRole(client)["vieRound"]);
+            Assert.Equal(50, (int)SavedRole(client)["warcontribution"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
