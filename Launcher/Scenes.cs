@@ -263,11 +263,17 @@ public static class Scenes
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         Spawn("HUDRoot");
+        // the controller's player field points at the scene's player, not at a stand-in of its own
+        GuideSceneController guide = Spawn("GuideSceneController").GetComponent<GuideSceneController>();
+        Object.DestroyImmediate(guide.playerController.gameObject);
         GameObject player = Spawn("PlayerController", null, "Player");
         player.tag = ObjectTags.player;
-        GuideSceneController guide = Spawn("GuideSceneController").GetComponent<GuideSceneController>();
+        guide.playerController = player.GetComponent<PlayerController>();
         player.transform.parent = guide.playerBirthPos.transform;
         player.transform.localPosition = Vector3.zero;
+        // the villagers' stats (PersonData 10900) for the raiders' strikes
+        foreach (PopulaceAI villager in guide.populaces)
+            villager.gameObject.AddComponent<Monster>().PERSONDATA = DataTableManager.Instance.GetPersonDataByExcelID(10900);
         // the birth points hold nothing but the enemies they bring out
         guide.enemyBirths = new[] { GuideBirth(guide.gameObject, "meleeBirth", 10901, 3), GuideBirth(guide.gameObject, "bossBirth", 10902, 1) };
     }
@@ -289,7 +295,7 @@ public static class Scenes
             c.populaces[i].populaceID = i;
             c.populaces[i].stopDistance = 0.5f;
             p.AddComponent<EnemyAniHashID>();
-            p.AddComponent<NavMeshAgent>();
+            p.AddComponent<NavMeshAgent>().speed = 1f;
             p.AddComponent<CharacterController>();
             Child(p, "myBody").AddComponent<Animator>();
         }

@@ -26,6 +26,7 @@ public class GuideTests
                 return NewPlayerGuidePanel.Instance != null && NewPlayerGuidePanel.Instance.IsShow() || Engine.Exceptions.Count > 0;
             }, 30), client.ToString());
             Assert.True(NewPlayerGuidePanel.Instance.battleGuide.activeSelf, client.ToString());
+            Assert.True(GuideSceneController.instance.populaces[0].Death(), "the raiders have struck the first villager down");
             client.Do("click NewPlayerGuidePanel.Click");
             Assert.True(client.Until(() => FirstGuidePanel.Instance != null && FirstGuidePanel.Instance.titleName.activeSelf || Engine.Exceptions.Count > 0, 30), client.ToString());
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow() || Engine.Exceptions.Count > 0, 20), client.ToString());
