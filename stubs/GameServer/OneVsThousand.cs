@@ -40,6 +40,33 @@ public static partial class GameServer
         LkkPay(account, stage, 9, reply);
     }
 
+    // a new run from the first stage, paid in gold by the role's refreshes so far (VIPCostData row ovst = 2)
+    static void OnRefreshlkkitousenMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int count = (int?)role["lkkitousenRefreshCount"] ?? 0;
+        JObject row = (JObject)Table("VIPCostData").FirstOrDefault(r => (int)r["id"] == 2);
+        int cost = 0;
+        for (int i = 0; i < 20 && row != null && ((int?)row["grade" + i] ?? -1) != -1; i++)
+        {
+            cost = (int)row["cost" + i];
+            if (count < (int)row["grade" + i]) break;
+        }
+        int gold = (int?)role["gold"] ?? 0;
+        reply["gold"] = gold;
+        if (gold < cost)
+        {
+            reply["result"] = "nogold";
+            return;
+        }
+        role["gold"] = gold - cost;
+        role["lkkitousenProcess"] = 0;
+        role["lkkitousenRefreshCount"] = count + 1;
+        SaveRole(account, role);
+        reply["gold"] = role["gold"];
+        reply["lkkitousenProcess"] = 0;
+    }
+
     static void OnGetLkkServerMaxpassMsg(Session s, Account account, JObject data, JObject reply)
     {
         reply["maxpass"] = LkkServerMax();

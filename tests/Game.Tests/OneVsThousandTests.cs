@@ -77,4 +77,35 @@ public class OneVsThousandTests
             Assert.Equal(3, (int)((JArray)role["items"]).First(i => (int)i["id"] == 30003)["curNum"]);
         }
     }
+
+    // a lost run (stage 2 failed) starts again from the first stage for gold: the confirm window, the server's charge
+    [Fact]
+    public void City_LostRun_BuyRefresh_BackToFirstStage_GoldCharged()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("lkk3", "黄汉升");
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
+            JObject role = JObject.Parse(File.ReadAllText(file));
+            role["lkkitousenProcess"] = 102;
+            role["lkkitousenMaxProcess"] = 1;
+            role["gold"] = 100;
+            File.WriteAllText(file, role.ToString());
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowOneVSThousandPanel");
+            Assert.True(client.Until(() => Stage(p => p.falseShow.activeSelf) != null, 5), client.ToString());
+            client.Do("click OneVSThousandPanel.ShowBuyPanel");
+            Assert.True(client.Until(() => BuyOneVSThousandMakeSurePanel.Instance != null && BuyOneVSThousandMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click BuyOneVSThousandMakeSurePanel.SendBuyMsg");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.lkkitousenProcess == 0 && Stage(p => p.startShow.activeSelf) != null, 5), client.ToString());
+            Assert.Equal(90, Player.Instance.GOLD);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            role = JObject.Parse(File.ReadAllText(file));
+            Assert.Equal(0, (int)role["lkkitousenProcess"]);
+            Assert.Equal(90, (int)role["gold"]);
+            Assert.Equal(1, (int)role["lkkitousenRefreshCount"]);
+        }
+    }
 }
