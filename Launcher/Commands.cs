@@ -81,7 +81,8 @@ public class Commands
                     }
                     catch (TargetInvocationException ex)
                     {
-                        // as from a button: the script's exception is logged and the game goes on
+                        // as from a button: the script's exception is logged (and counted) and the game goes on
+                        Engine.Exceptions.Add(ex.InnerException);
                         Debug.LogException(ex.InnerException);
                     }
                     return "called " + Path(go) + "." + method;

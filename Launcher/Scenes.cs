@@ -55,6 +55,9 @@ public static class Scenes
             foreach (GameObject part in new[] { head.partL, head.partR, go })
                 part.AddComponent<TweenAlpha>();
         });
+        // a floating battle notice carries its own script
+        Engine.RegisterPrefab("BattleNoticePanel", go => go.GetComponent<BattleNoticePanel>().upNoticePrefab = (GameObject)Resources.Load("BattleNotice2Panel"));
+        Engine.RegisterPrefab("BattleNotice2Panel", "BattleNotice2Panel", "TweenPosition");
         // the escort's health bar shows only where the stage has one (the opening battle's panel is the same)
         Engine.RegisterPrefab("BattlePanel", BattlePanelParts);
         Engine.RegisterPrefab("GuidBattlePanel", BattlePanelParts);
