@@ -1,8 +1,8 @@
-// Server stand-in logic for the panels' requests (see Program.cs): equipment, bag items, smelting, recasting, sweeps.
+// Server stand-in logic for the panels' requests (see Program.cs): equipment, exp books, smelting, recasting, card rebirth,
+// sweeps; no loop sign-in event.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
