@@ -1,5 +1,5 @@
-// Server stand-in logic for the panels' requests (see Program.cs): equipment, exp books, smelting, recasting, card rebirth,
-// sweeps; no loop sign-in event.
+// Server stand-in logic for the panels' requests (see Program.cs): equipment, exp books, smelting, recasting, card rebirth
+// and decomposing, sweeps; no loop sign-in event.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -211,5 +211,26 @@ public static partial class GameServer
         reply["gold"] = role["gold"];
         reply["newcard"] = card;
         reply["updateItems"] = new JArray(books);
+    }
+
+    // decomposing unequipped cards up to level 9: each gives its CardData value in lucky-draw points
+    static void OnCardDecomposeMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JArray table = Table("CardData");
+        List<JObject> cards = data["cardmongoids"].Select(id => FindItem(role, (string)id, out JArray bag, "cardBagItems")).ToList();
+        if (cards.Count == 0 || cards.Any(c => c == null || (int)c["cardLevel"] > 9))
+        {
+            reply["result"] = "carderror";
+            return;
+        }
+        foreach (JObject card in cards)
+        {
+            card.Remove();
+            role["luckydrawPoint"] = (int)role["luckydrawPoint"] + (int)table.First(r => (int)r["id"] == (int)card["id"])["value"];
+        }
+        SaveRole(account, role);
+        reply["luckydrawPoint"] = role["luckydrawPoint"];
+        reply["battlepoint"] = role["battleinfo"]?["battle_point"] ?? 0;
     }
 }

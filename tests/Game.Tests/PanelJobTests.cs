@@ -212,7 +212,8 @@ public class PanelJobTests
     // the compose window on one of its pages, with the bag's pieces shown there picked
     static void ComposePick(Client client, Action<EquipComposePanel> page, params string[] mongodbIDs)
     {
-        client.Do("click MainWindow.ShowEquipComposePanel");
+        if (EquipComposePanel.Instance == null || !EquipComposePanel.Instance.IsShow())
+            client.Do("click MainWindow.ShowEquipComposePanel");
         Assert.True(client.Until(() => EquipComposePanel.Instance != null && EquipComposePanel.Instance.IsShow(), 5), client.ToString());
         // the page buttons call SelectEquipSmelt(false) etc.
         page(EquipComposePanel.Instance);
@@ -280,7 +281,7 @@ public class PanelJobTests
     }
 
     [Fact]
-    public void EquipCompose_CardRebirth_ReturnsItsExpAsBooks()
+    public void EquipCompose_CardRebirthAndDecompose_ThroughThePreview()
     {
         using (Client client = new Client())
         {
@@ -290,7 +291,9 @@ public class PanelJobTests
             {
                 r["mainProgerss"] = 5;
                 r["level"] = 10;
-                r["cardBagItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 3, ["cardExp"] = 50, ["haveCard"] = true });
+                r["cardBagItems"] = new JArray(
+                    new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 3, ["cardExp"] = 50, ["haveCard"] = true },
+                    new JObject { ["id"] = 200002, ["mongodbID"] = "card2", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = true });
             });
             ComposePick(client, p => p.SelectCardRebirth(), "card1");
             client.Do("click EquipComposePanel.CardRebirth");
@@ -301,8 +304,20 @@ public class PanelJobTests
             Assert.Equal(3, Player.Instance.GetItemNumByExcelID(30008));
             Assert.Equal(1, ((Card)Player.Instance.CardBagItems.Single(c => c.MongodbID == "card1")).cardLevel);
             JObject role = Role(client);
-            Assert.Equal(1, (int)role["cardBagItems"].Single()["cardLevel"]);
+            Assert.Equal(1, (int)role["cardBagItems"].First(c => (string)c["mongodbID"] == "card1")["cardLevel"]);
             Assert.Equal(3, (int)role["items"].Single()["curNum"]);
+
+            // decomposing a level-1 card: its CardData value in lucky-draw points
+            client.Do("click GetAwardPanel.Hide");
+            ComposePick(client, p => p.SelectCardDecompose(), "card2");
+            client.Do("click EquipComposePanel.DecomposeCard");
+            Assert.True(client.Until(() => ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ResultPreviewPanel.MakeSure");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 100 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.DoesNotContain(Player.Instance.CardBagItems, c => c.ID == 200002 && ((Card)c).haveCard);
+            role = Role(client);
+            Assert.Equal(100, (int)role["luckydrawPoint"]);
+            Assert.Equal("card1", (string)role["cardBagItems"].Single()["mongodbID"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
