@@ -139,7 +139,7 @@ public static class Scenes
             System.Array.Resize(ref p.cardPatrner, 4);
             p.cardPatrnerColor = new[] { new Color(0.5f, 0.5f, 0.5f), Color.green };
             Child(go, "cardScrollBar").AddComponent<UIScrollBar>();
-            GameObject card = Child(go.GetComponent<CardPanel>().cardPrefab, "Card");
+            GameObject card = Child(p.cardPrefab, "Card");
             card.AddComponent<UIDragScrollView>();
             card.AddComponent<SGUIPlaySound>();
             card.AddComponent<CardPrefab>();
@@ -147,6 +147,7 @@ public static class Scenes
         // an item cell of the compose window's bag
         Engine.RegisterPrefab("composeItem", "UIDragScrollView", "ComposeItemPrefab");
         Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>());
+        // a card cell of its rebirth and decompose pages
         Engine.RegisterPrefab("cardRebirthItem", "CardRebirthIconPrefab");
         // a row of the sweep results
         Engine.RegisterPrefab("quickPassResultCell", "QuickPassSceneResult/QuickPassSceneResultCell");
