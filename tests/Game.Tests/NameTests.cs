@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Names and codes: the random name on character creation and renaming, the bad-word rule, redeeming a gift code.
+public class NameTests
+{
+    static JObject Role(Client client)
+    {
+        return JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
+    }
+
+    static void NoExceptions()
+    {
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+    }
+
+    [Fact]
+    public void CreatePlayer_RandomName_FromTheNameList_CreatesTheRole()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.RegisterAndEnter("random1", "secret1");
+            Assert.True(client.Until(() => Login_CreatePlayer.Instance != null && Login_CreatePlayer.Instance.IsShow()), client.ToString());
+            client.Do("click Login_CreatePlayer.OnClickNv");
+            client.Do("click Login_CreatePlayer.RandomName");
+            string name = Login_CreatePlayer.Instance.nameInput.value;
+            string[] lines = File.ReadAllLines(Path.Combine(client.Assets, "Resources", "Config", "RandomName.txt"));
+            Assert.Contains(lines[0].Split(','), f => name.StartsWith(f) && lines[2].Split(',').Contains(name.Substring(f.Length)));
+            client.Do("click Login_CreatePlayer.OnClickCreate");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.name == name && Application.loadedLevelName == "GuanQia_Guide"), client.ToString());
+            Assert.Equal(name, (string)Role(client)["name"]);
+            Assert.Equal(1, (int)Role(client)["sex"]);
+            NoExceptions();
+        }
+    }
+}
