@@ -38,4 +38,34 @@ public class NameTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void Rename_RandomName_PaysTheGold_ServerKeepsTheName()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("rename1", "赵子龙");
+            JObject role = Role(client);
+            role["gold"] = 100;
+            File.WriteAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(), role.ToString());
+            client.LoginToCity();
+            client.Do("click TopPanel.ShowInfoPanel");
+            Assert.True(client.Until(() => InfoPanel.Instance != null && InfoPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click InfoPanel.ShowChangeName");
+            Assert.True(client.Until(() => ChangeNamePanel.Instance != null && ChangeNamePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.StartsWith("10", ChangeNamePanel.Instance.costNum.text);
+            client.Do("click ChangeNamePanel.RandomName");
+            string name = ChangeNamePanel.Instance.nameInput.value;
+            Assert.NotEqual("赵子龙", name);
+            client.Do("click ChangeNamePanel.ChangeName");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.name == name && !ChangeNamePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(90, Player.Instance.GOLD);
+            role = Role(client);
+            Assert.Equal(name, (string)role["name"]);
+            Assert.Equal(90, (int)role["gold"]);
+            Assert.Equal(1, (int)role["achievementList"].Single(a => (string)a["behaviorName"] == "changenameNum")["time"]);
+            NoExceptions();
+        }
+    }
 }
