@@ -68,4 +68,30 @@ public class NameTests
             NoExceptions();
         }
     }
+
+    // the bad-word list (Resources/Config/BadWord): a chat line's bad words become *, a name holding one is refused
+    [Fact]
+    public void BadWords_ChatLineFiltered_NameRefused()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("badword1", "孙伯符");
+            client.Do("click MainWindow.ShowChatPanel");
+            Assert.True(client.Until(() => ChatPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("type ChatPanel/inputInfo 你个傻逼");
+            client.Do("click ChatPanel.OnInputChage");
+            client.Do("click ChatPanel.SendTalk");
+            Assert.True(client.Until(() => ChatNetwork.Instance.talkList.Any(t => t.info == "你个**"), 5), client.ToString());
+
+            client.Do("click TopPanel.ShowInfoPanel");
+            Assert.True(client.Until(() => InfoPanel.Instance != null && InfoPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click InfoPanel.ShowChangeName");
+            Assert.True(client.Until(() => ChangeNamePanel.Instance != null && ChangeNamePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("type ChangeNamePanel/nameInput 傻逼将军");
+            client.Do("click ChangeNamePanel.ChangeName");
+            Assert.Equal("名字有非法字符，请重新输入！", NoticePanel.Instance.label.text);
+            NoExceptions();
+        }
+    }
 }
