@@ -36,4 +36,38 @@ public static partial class GameServer
         reply["money"] = role["gold"];
         reply["changetimes"] = times["time"];
     }
+
+    static JObject GiftBoxes()
+    {
+        return JObject.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "GiftBox.json")));
+    }
+
+    static void OnGetGiftBoxMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject boxes = GiftBoxes();
+        reply["tipText"] = boxes["tipText"];
+        reply["wechatText"] = boxes["wechatText"];
+    }
+
+    // a kept code gives its money once per role (the role's giftboxes); others are refused
+    static void OnAcquireGiftBoxMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JToken box = GiftBoxes()["codes"].FirstOrDefault(c => (string)c["code"] == (string)data["giftboxid"]);
+        JArray used = (JArray)(role["giftboxes"] ??= new JArray());
+        if (box == null)
+        {
+            reply["result"] = "errorid";
+            return;
+        }
+        if (used.Any(c => (string)c == (string)box["code"]))
+        {
+            reply["result"] = "acquireed";
+            return;
+        }
+        used.Add(box["code"]);
+        role["money"] = (int)role["money"] + (int)box["money"];
+        SaveRole(account, role);
+        reply["getitems"] = new JObject { ["getitems"] = new JArray(new JObject { ["type"] = "money", ["value"] = role["money"].ToString() }) }.ToString(Newtonsoft.Json.Formatting.None);
+    }
 }

@@ -94,4 +94,30 @@ public class NameTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void GiftCode_RedeemedOncePerRole_OthersRefused_WechatCopied()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("gift1", "孙仲谋");
+            int money = (int)Role(client)["money"];
+            client.Do("click MainWindow.ShowBoonActivePanel");
+            Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+            Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.ExchangeAwardPanel).GoMyPanel();
+            Assert.True(client.Until(() => ExchangeAwardPanel.Instance != null && ExchangeAwardPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeAwardPanel.ClipWechat");
+            Assert.Equal("gift_wechat", GUIUtility.systemCopyBuffer);
+            foreach ((string code, string notice) in new[] { ("WELCOME1", "兑换成功"), ("WELCOME1", "该礼包已领取"), ("NOSUCH", "兑换码错误") })
+            {
+                client.Do("type ExchangeAwardPanel/idInput " + code);
+                client.Do("click ExchangeAwardPanel.ExchangeButton");
+                Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
+                NoticePanel.Instance.ClickOK();
+            }
+            Assert.Equal(money + 1000, (int)Role(client)["money"]);
+            NoExceptions();
+        }
+    }
 }
