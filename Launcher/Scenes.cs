@@ -55,6 +55,9 @@ public static class Scenes
             foreach (GameObject part in new[] { head.partL, head.partR, go })
                 part.AddComponent<TweenAlpha>();
         });
+        // a floating battle notice carries its own script
+        Engine.RegisterPrefab("BattleNoticePanel", go => go.GetComponent<BattleNoticePanel>().upNoticePrefab = (GameObject)Resources.Load("BattleNotice2Panel"));
+        Engine.RegisterPrefab("BattleNotice2Panel", "BattleNotice2Panel", "TweenPosition");
         // the escort's health bar shows only where the stage has one (the opening battle's panel is the same)
         Engine.RegisterPrefab("BattlePanel", BattlePanelParts);
         Engine.RegisterPrefab("GuidBattlePanel", BattlePanelParts);
@@ -163,7 +166,7 @@ public static class Scenes
             System.Array.Resize(ref p.cardPatrner, 4);
             p.cardPatrnerColor = new[] { new Color(0.5f, 0.5f, 0.5f), Color.green };
             Child(go, "cardScrollBar").AddComponent<UIScrollBar>();
-            GameObject card = Child(go.GetComponent<CardPanel>().cardPrefab, "Card");
+            GameObject card = Child(p.cardPrefab, "Card");
             card.AddComponent<UIDragScrollView>();
             card.AddComponent<SGUIPlaySound>();
             card.AddComponent<CardPrefab>();
@@ -171,6 +174,7 @@ public static class Scenes
         // an item cell of the compose window's bag
         Engine.RegisterPrefab("composeItem", "UIDragScrollView", "ComposeItemPrefab");
         Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>());
+        // a card cell of its rebirth and decompose pages
         Engine.RegisterPrefab("cardRebirthItem", "CardRebirthIconPrefab");
         // a row of the sweep results
         Engine.RegisterPrefab("quickPassResultCell", "QuickPassSceneResult/QuickPassSceneResultCell");
@@ -552,11 +556,17 @@ public static class Scenes
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         Spawn("HUDRoot");
+        // the controller's player field points at the scene's player, not at a stand-in of its own
+        GuideSceneController guide = Spawn("GuideSceneController").GetComponent<GuideSceneController>();
+        Object.DestroyImmediate(guide.playerController.gameObject);
         GameObject player = Spawn("PlayerController", null, "Player");
         player.tag = ObjectTags.player;
-        GuideSceneController guide = Spawn("GuideSceneController").GetComponent<GuideSceneController>();
+        guide.playerController = player.GetComponent<PlayerController>();
         player.transform.parent = guide.playerBirthPos.transform;
         player.transform.localPosition = Vector3.zero;
+        // the villagers' stats (PersonData 10900) for the raiders' strikes
+        foreach (PopulaceAI villager in guide.populaces)
+            villager.gameObject.AddComponent<Monster>().PERSONDATA = DataTableManager.Instance.GetPersonDataByExcelID(10900);
         // the birth points hold nothing but the enemies they bring out
         guide.enemyBirths = new[] { GuideBirth(guide.gameObject, "meleeBirth", 10901, 3), GuideBirth(guide.gameObject, "bossBirth", 10902, 1) };
     }
@@ -578,7 +588,7 @@ public static class Scenes
             c.populaces[i].populaceID = i;
             c.populaces[i].stopDistance = 0.5f;
             p.AddComponent<EnemyAniHashID>();
-            p.AddComponent<NavMeshAgent>();
+            p.AddComponent<NavMeshAgent>().speed = 1f;
             p.AddComponent<CharacterController>();
             Child(p, "myBody").AddComponent<Animator>();
         }
