@@ -5,8 +5,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The arena from the city: the ladder of robots and roles the server keeps, a challenge fought out in the PK scene,
-// the result and back to the city; a quick challenge of a worse place.
+// The arenas from the city: the arena's ladder of robots and roles the server keeps, a challenge fought out in the PK
+// scene, the result and back to the city; a quick challenge of a worse place and a bought challenge; the cross-server
+// ladder's promotion fight; the weapon contest's opponent fight, reset, round award and next round.
 public class ArenaTests
 {
     // a new role raised in the server's save to level 10 (the arena opens at GameConfig jjcjoinlevel 2) with 100 gold,
