@@ -172,7 +172,7 @@ public static class Scenes
         Engine.RegisterScene("Scene_PK", () => Scene("PKPanelManage", null, "PKController"));
         Engine.RegisterScene("Scene_FriendPK", () => Scene("PKPanelManage", null, "PKController"));
         Engine.RegisterScene("Scene_Siege", () => { Scene("SiegePanelManage", battle); Siege(); });
-        Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
+        Engine.RegisterScene("Scene_GrabGrain", () => { Scene("GrabGrainPanelManage", battle); GrabGrain(); });
         Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
         Engine.RegisterScene("Scene_YiQiDangQian_01", () => Scene("BattlePanelManage", battle, "ArmyWarController"));
         Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
@@ -204,6 +204,38 @@ public static class Scenes
         RegisterBattle("BossComeonSceneData", null);
         RegisterBattle("DailySceneData", "DailySceneController");
         RegisterBattle("LkkBossData", "OneChallengeController");
+
+        // the grain map's transports (and the revenge map's plunderers): a cell under the map carrying GrabGrainCellPrefab
+        Engine.RegisterPrefab("GrabGrainPanel", go => GrainCell(go.GetComponent<GrabGrainPanel>().cellPrefab));
+        Engine.RegisterPrefab("GrabGrainRevengePanel", go => GrainCell(go.GetComponent<GrabGrainRevengePanel>().cellPrefab));
+        // the talk panel's two speakers point back at it (not at panels of their own)
+        Engine.RegisterPrefab("NewSceneTalkPanel", go =>
+        {
+            NewSceneTalkPanel p = go.GetComponent<NewSceneTalkPanel>();
+            foreach (NewTalkSubPanel sub in new[] { p.leftSub, p.rightSub })
+            {
+                Object.DestroyImmediate(sub.parentPanel.gameObject);
+                sub.parentPanel = p;
+            }
+        });
+        // the fight result's award row shows items
+        Engine.RegisterPrefab("SiegeResultPanel", go => go.GetComponent<SiegeResultPanel>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        // the grain fight's opponent: a duel fighter built from the target's save
+        Engine.RegisterPrefab("GrainPK", go =>
+        {
+            go.AddComponent<PlayerPK>();
+            go.AddComponent<PlayerAniHashID>();
+            go.AddComponent<PlayerAnimatorEvent>();
+            PlayerChangeAnimator weapons = go.AddComponent<PlayerChangeAnimator>();
+            weapons.daoAttackMax = weapons.qiangAttackMax = weapons.yuShanAttackMax = 3;
+            weapons.daoAttackDis = weapons.qiangAttackDis = weapons.yuShanAttackDis = 2.5f;
+            go.AddComponent<PlayerChangeWeapon>();
+            go.AddComponent<Animator>();
+            go.AddComponent<CharacterController>();
+            go.AddComponent<PlayerShapSetting>();
+            go.AddComponent<PlayerPKAIState>();
+            go.AddComponent<PlayerPKAI>();
+        });
     }
 
     static void RegisterBattle(string table, string controller)
@@ -288,6 +320,27 @@ public static class Scenes
         pk.playerOnePos = Child(pk.gameObject, "playerOnePos").transform;
         pk.playerTwoPos = Child(pk.gameObject, "playerTwoPos").transform;
         pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
+    }
+
+    // the grain fight's ground: camera, HUD, the player's fighter; the transport's owner a few steps ahead, facing the player
+    static void GrabGrain()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
+        GrabGrainPKController pk = Spawn("GrabGrainPKController").GetComponent<GrabGrainPKController>();
+        pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
+        pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
+        pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("GrainPK");
+    }
+
+    static void GrainCell(GameObject cell)
+    {
+        GrabGrainCellPrefab c = Child(cell, "GrabGrainCell").AddComponent<GrabGrainCellPrefab>();
+        c.playerIcon = Child(c.gameObject, "playerIcon");
+        c.playerIcon.AddComponent<PlayerIconSetting>();
     }
 
     static GameObject Box(string name, GameObject parent, Vector3 position)

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The city's timed fights: plundering grain (and revenge on a plunderer) in the grain event, hunting the wealth-god boss.
+public class GrainTests
+{
+    // the event windows of GameConfig (whole hours of the server's day) put around the hour of the run
+    static void OpenWindows(Client client)
+    {
+        string file = Path.Combine(client.Assets, "Tables", "GameConfig.json");
+        JObject config = JObject.Parse(File.ReadAllText(file));
+        int hour = DateTime.UtcNow.Hour;
+        config["transportationfood_day"] = 127;
+        config["transportationfood_begintime"] = Math.Min(hour, 22);
+        config["transportationfood_time"] = 1;
+        config["bosshunting_day"] = 127;
+        config["bosshunting_begintime"] = hour;
+        config["bosshunting_time"] = 1;
+        File.WriteAllText(file, config.ToString());
+    }
+
+    // a file the server keeps (read again while the server is writing it)
+    static JObject Saved(Client client, string file)
+    {
+        JObject o = null;
+        client.Until(() => { try { o = JObject.Parse(File.ReadAllText(file)); return true; } catch (Exception) { return false; } }, 2);
+        return o;
+    }
+
+    static JObject Role(Client client, string name)
+    {
+        foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles")))
+        {
+            JObject role = Saved(client, file);
+            if ((string)role["name"] == name)
+                return role;
+        }
+        return null;
+    }
+
+    [Fact]
+    public void City_GrabGrain_FightTransportOwner_GrainTaken()
+    {
+        using (Client client = new Client())
+        {
+            OpenWindows(client);
+            client.Boot();
+            client.EnterCity("carter1", "运粮人");
+            client.Boot();
+            client.EnterCity("raider1", "劫粮人");
+            client.Do("click MainWindow.ShowGrabGrainPanel");
+            GrabGrainCellPrefab cell = null;
+            Assert.True(client.Until(() => GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow()
+                && (cell = GrabGrainPanel.Instance.infoView.GetComponentInChildren<GrabGrainCellPrefab>()) != null, 5), client.ToString());
+            cell.StartGrabGrain();
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_GrabGrain" && SiegeBattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            Assert.True(client.Until(() => SiegeResultPanel.instance != null && SiegeResultPanel.instance.IsShow(), 30), client.ToString());
+            Assert.True(SiegeResultPanel.instance.winObj.activeSelf);
+            client.Do("click SiegeResultPanel.Hide");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            // the server moved the grain: the carter's save names the raider and the grain taken, the raider's day counts a plunder
+            JObject carter = Role(client, "运粮人"), raider = Role(client, "劫粮人");
+            JObject grain = Saved(client, Path.Combine(client.Root, "server", "transportationfood.json"));
+            JObject notice = (JObject)carter["plunderNoticeList"][0];
+            Assert.Equal("劫粮人", (string)notice["userName"]);
+            Assert.True((int)notice["contentInt"] > 0);
+            // safe grain comes only from plunder: half of what was taken
+            Assert.Equal((int)((int)notice["contentInt"] * 0.5f), (int)grain[(string)raider["mongodbID"]]["constfoodnum"]);
+            Assert.Equal(Player.Instance.PPTL.myGrainInfo.constfoodnum, (int)grain[(string)raider["mongodbID"]]["constfoodnum"]);
+            Assert.Equal(1, (int)((JArray)raider["dailyLimitList"]).First(l => (string)l["behaviorName"] == "transportationfoodplunder")["time"]);
+        }
+    }
+}
