@@ -1,6 +1,7 @@
 // What the scene files held: for each scene the code loads, its root objects and scripts (the engine stand-in builds them on load).
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
@@ -54,6 +55,9 @@ public static class Scenes
                     icon.gameObject.AddComponent<TweenScale>();
                 }
             }
+            // a boss's health bars are sprites whose depth orders them
+            foreach (UIProgressBar bar in p.bossHPBk.Concat(p.bossHP))
+                bar.gameObject.AddComponent<UISprite>();
         });
         Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
         Engine.RegisterPrefab("chatCell", "ChatCell/UISprite", "ChatCell/ChatCellPrefab", "ChatCell/myInfo/UILabel", "ChatCell/otherInfo/UILabel", "ChatCell/systemLabel/UILabel");
@@ -173,7 +177,7 @@ public static class Scenes
         Engine.RegisterScene("Scene_FriendPK", () => Scene("PKPanelManage", null, "PKController"));
         Engine.RegisterScene("Scene_Siege", () => { Scene("SiegePanelManage", battle); Siege(); });
         Engine.RegisterScene("Scene_GrabGrain", () => { Scene("GrabGrainPanelManage", battle); GrabGrain(); });
-        Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
+        Engine.RegisterScene("Scene_WorldBoss_01", () => { Scene("BossHuntingPanelManage", battle); BossHunting(); });
         Engine.RegisterScene("Scene_YiQiDangQian_01", () => Scene("BattlePanelManage", battle, "ArmyWarController"));
         Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
 
@@ -220,6 +224,23 @@ public static class Scenes
         });
         // the fight result's award row shows items
         Engine.RegisterPrefab("SiegeResultPanel", go => go.GetComponent<SiegeResultPanel>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        // the hunt's result window (as the arena's): its award row shows items, the other side's icon
+        Engine.RegisterPrefab("JjcResultPanel", go =>
+        {
+            JjcResultPanel p = go.GetComponent<JjcResultPanel>();
+            p.itemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+            p.otherIcon.AddComponent<PlayerIconSetting>();
+        });
+        // the hunted wealth god: an enemy whose AI climbs the boss levels as it is hurt
+        Engine.RegisterPrefab("HuntedBoss", go =>
+        {
+            Enemy(go);
+            Object.DestroyImmediate(go.GetComponent<EnemyAIBase>());
+            HuntedBossAI ai = go.AddComponent<HuntedBossAI>();
+            ai.searchDistance = 15f;
+            ai.stopDistance = ai.startMoveDistance = 1.5f;
+            ai.navAgentSpeed = 3f;
+        });
         // the grain fight's opponent: a duel fighter built from the target's save
         Engine.RegisterPrefab("GrainPK", go =>
         {
@@ -334,6 +355,22 @@ public static class Scenes
         pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
         pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
         pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("GrainPK");
+    }
+
+    // the hunting ground: camera, HUD, the player's fighter; the boss (PersonData 10003) a few steps ahead
+    static void BossHunting()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
+        Spawn("AutoFight").GetComponent<AutoFight>().pathTriggers = new List<PathPointTrigger>();
+        BossHuntingPKController hunt = Spawn("BossHuntingPKController").GetComponent<BossHuntingPKController>();
+        hunt.bossPos.position = new Vector3(0f, 0f, 6f);
+        hunt.bossPos.rotation = Quaternion.Euler(0f, 180f, 0f);
+        hunt.enemyExcelid = 10003;
+        hunt.bossPrefab = (GameObject)Resources.Load("HuntedBoss");
     }
 
     static void GrainCell(GameObject cell)

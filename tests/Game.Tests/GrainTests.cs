@@ -76,4 +76,41 @@ public class GrainTests
             Assert.Equal(1, (int)((JArray)raider["dailyLimitList"]).First(l => (string)l["behaviorName"] == "transportationfoodplunder")["time"]);
         }
     }
+
+    [Fact]
+    public void City_BossHunting_FightToTimeOver_DamageAndRenownSaved()
+    {
+        using (Client client = new Client())
+        {
+            OpenWindows(client);
+            client.Boot();
+            client.EnterCity("hunter1", "猎财神");
+            client.Do("click MainWindow.ShowBossHuntingPanel");
+            Assert.True(client.Until(() => BossHuntingPanel.Instance != null && BossHuntingPanel.Instance.IsShow() && Player.Instance.PPTL.BHPReply != null
+                && BossHuntingPanel.Instance.HuntingTimes() > 0, 5), client.ToString());
+            client.Frames(2);
+            client.Do("click BossHuntingPanel.StartBossHunting");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_WorldBoss_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
+            // the boss stood at the level after the ones cleared; renown is all damage / bosshunting_pointfix, added as bounty money
+            int cleared = Player.Instance.PPTL.BHPReply.levelmax;
+            long damage = BossHuntingManage.instance.costhp;
+            for (int level = 1; level <= cleared; level++)
+                damage += DataTableManager.Instance.GetBossHuntedDataByID(level).bossHP;
+            Assert.True(damage > 0, client.ToString());
+            Assert.Equal(damage / GameConfigManager.gameConfig.bosshunting_pointfix, Player.Instance.BountyMoney);
+            client.Do("click JjcResultPanel.GoCapital");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && BossHuntingPanel.Instance != null && BossHuntingPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            JObject role = Role(client, "猎财神");
+            JObject hunt = (JObject)Saved(client, Path.Combine(client.Root, "server", "bosshunting.json"))[(string)role["mongodbID"]];
+            Assert.Equal(cleared, (int)hunt["levelmax"]);
+            Assert.Equal(BossHuntingManage.instance.costhp, (long)hunt["costhp"]);
+            Assert.Equal(Player.Instance.BountyMoney, (int)role["bountyMoney"]);
+            Assert.Equal(1, (int)((JArray)role["dailyLimitList"]).First(l => (string)l["behaviorName"] == "dailyBossHunting")["time"]);
+        }
+    }
 }

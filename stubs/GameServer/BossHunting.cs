@@ -1,0 +1,132 @@
+// Server stand-in: the wealth-god hunt (全民乱斗). On the weekdays of GameConfig's bosshunting_day, from bosshunting_begintime for
+// bosshunting_time hours, a role of bosshunting_level may hunt bosshunting_huntnum times a day (dailyBossHunting, plus bought
+// dailyBuyBossHunting). Each role fights its own boss line: BossHuntingData rows by level, its bossHP carried over between hunts.
+// A hunt's end (with the hunt's token) keeps the levels cleared, the damage into the current level and the best renown
+// (all damage / bosshunting_pointfix), which also adds to the role's bountyMoney. Kept in <data>/bosshunting.json.
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+    static string HuntFile()
+    {
+        return Path.Combine(dataFolder, "bosshunting.json");
+    }
+
+    static JObject LoadHunts()
+    {
+        return File.Exists(HuntFile()) ? JObject.Parse(File.ReadAllText(HuntFile())) : new JObject();
+    }
+
+    static JObject Hunt(JObject all, string roleId)
+    {
+        return (JObject)(all[roleId] ??= new JObject { ["levelmax"] = 0, ["costhp"] = 0, ["pointmax"] = 0, ["token"] = 0 });
+    }
+
+    // "ok" in the hunt's hours, "errortime" outside them (or on another weekday), "errorlevel" below the level
+    static string HuntCheck(JObject role, JObject config, bool hoursOnly)
+    {
+        DateTime now = DateTime.UtcNow;
+        if ((int)role["level"] < (int)config["bosshunting_level"])
+        {
+            return "errorlevel";
+        }
+        if (((int)config["bosshunting_day"] & 1 << (int)now.DayOfWeek) == 0)
+        {
+            return "errortime";
+        }
+        int begin = (int)config["bosshunting_begintime"];
+        return !hoursOnly || (now.Hour >= begin && now.Hour < begin + (int)config["bosshunting_time"]) ? "ok" : "errortime";
+    }
+
+    static int HuntRank(JObject all, string roleId, string field)
+    {
+        int mine = (int)Hunt(all, roleId)[field];
+        return mine <= 0 ? 0 : 1 + all.Properties().Count(p => (int)p.Value[field] > mine);
+    }
+
+    static void HuntReply(JObject all, string roleId, JObject reply)
+    {
+        reply["pointrank"] = HuntRank(all, roleId, "pointmax");
+        reply["levelrank"] = HuntRank(all, roleId, "levelmax");
+    }
+
+    static long DailyCount(JObject role, string name)
+    {
+        JToken count = ((JArray)(role["dailyLimitList"] ?? new JArray())).FirstOrDefault(l => (string)l["behaviorName"] == name);
+        return count == null ? 0 : (long)count["time"];
+    }
+
+    static void OnGetBossHuntingInfoMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId), config = GameConfig(), all = LoadHunts();
+        reply["result"] = HuntCheck(role, config, false);
+        JObject hunt = Hunt(all, account.roleId);
+        reply["levelmax"] = hunt["levelmax"];
+        reply["costhp"] = hunt["costhp"];
+        reply["pointmax"] = hunt["pointmax"];
+        reply["serverlevelmax"] = all.Properties().Max(p => (int)p.Value["levelmax"]);
+        reply["armyBossRank"] = -1;
+        HuntReply(all, account.roleId, reply);
+    }
+
+    static void OnRequestBossHuntingMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId), config = GameConfig(), all = LoadHunts();
+        JObject hunt = Hunt(all, account.roleId);
+        reply["result"] = HuntCheck(role, config, true);
+        if ((string)reply["result"] != "ok")
+        {
+            return;
+        }
+        if ((int)hunt["levelmax"] >= (int)config["bosshunting_bosslevel_max"])
+        {
+            reply["result"] = "maxlevel";
+            return;
+        }
+        if (DailyCount(role, "dailyBossHunting") >= (int)config["bosshunting_huntnum"] + DailyCount(role, "dailyBuyBossHunting"))
+        {
+            reply["result"] = "errornum";
+            return;
+        }
+        JArray limits = (JArray)(role["dailyLimitList"] ??= new JArray());
+        JObject count = (JObject)limits.FirstOrDefault(l => (string)l["behaviorName"] == "dailyBossHunting");
+        if (count == null)
+        {
+            limits.Add(count = new JObject { ["behaviorName"] = "dailyBossHunting", ["time"] = 0, ["award"] = 0 });
+        }
+        count["time"] = (long)count["time"] + 1;
+        SaveRole(account, role);
+        hunt["token"] = new Random().Next(1, int.MaxValue);
+        reply["token"] = hunt["token"];
+        reply["award"] = null;
+        File.WriteAllText(HuntFile(), all.ToString());
+    }
+
+    // the hunt's end: bosslevel is the level the boss stood at, costhp the damage into it
+    static void OnEndBossHuntingMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId), config = GameConfig(), all = LoadHunts();
+        JObject hunt = Hunt(all, account.roleId);
+        if ((int)hunt["token"] == 0 || (int)hunt["token"] != (int)data["token"])
+        {
+            reply["result"] = "errortoken";
+            return;
+        }
+        hunt["token"] = 0;
+        hunt["levelmax"] = Math.Max((int)hunt["levelmax"], (int)data["bosslevel"] - 1);
+        hunt["costhp"] = data["costhp"];
+        JArray levels = Table("BossHuntingData");
+        long damage = (int)hunt["costhp"] + levels.Where(r => (int)r["id"] <= (int)hunt["levelmax"]).Sum(r => (long)r["bossHP"]);
+        int point = (int)(damage / (int)config["bosshunting_pointfix"]);
+        role["bountyMoney"] = (int)(role["bountyMoney"] ?? 0) + Math.Max(0, point - (int)hunt["pointmax"]);
+        hunt["pointmax"] = Math.Max((int)hunt["pointmax"], point);
+        SaveRole(account, role);
+        File.WriteAllText(HuntFile(), all.ToString());
+        reply["bountymoney"] = role["bountyMoney"];
+        reply["items"] = "";
+        HuntReply(all, account.roleId, reply);
+    }
+}
