@@ -367,8 +367,8 @@ public static class Scenes
         Engine.RegisterScene("Scene_PK", () => { Scene("PKPanelManage", null); PK(); });
         Engine.RegisterScene("Scene_FriendPK", () => { Scene("PKPanelManage", null); PK(); });
         Engine.RegisterScene("Scene_Siege", () => { Scene("SiegePanelManage", battle); Siege(); });
-        Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
-        Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
+        Engine.RegisterScene("Scene_GrabGrain", () => { Scene("GrabGrainPanelManage", battle); GrabGrain(); });
+        Engine.RegisterScene("Scene_WorldBoss_01", () => { Scene("BossHuntingPanelManage", battle); BossHunting(); });
         // one-vs-thousand and army war share this scene
         Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(); });
         Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
@@ -401,6 +401,38 @@ public static class Scenes
         RegisterBattle("BossComeonSceneData", null);
         RegisterBattle("DailySceneData", "DailySceneManage", "DailySceneController");
         RegisterBattle("LkkBossData", null);
+
+        // the grain map's transports (and the revenge map's plunderers): a cell under the map carrying GrabGrainCellPrefab
+        Engine.RegisterPrefab("GrabGrainPanel", go => GrainCell(go.GetComponent<GrabGrainPanel>().cellPrefab));
+        Engine.RegisterPrefab("GrabGrainRevengePanel", go => GrainCell(go.GetComponent<GrabGrainRevengePanel>().cellPrefab));
+        // the fight result's award row shows items
+        Engine.RegisterPrefab("SiegeResultPanel", go => go.GetComponent<SiegeResultPanel>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        // the hunted wealth god: an enemy whose AI climbs the boss levels as it is hurt
+        Engine.RegisterPrefab("HuntedBoss", go =>
+        {
+            Enemy(go);
+            Object.DestroyImmediate(go.GetComponent<EnemyAIBase>());
+            HuntedBossAI ai = go.AddComponent<HuntedBossAI>();
+            ai.searchDistance = 15f;
+            ai.stopDistance = ai.startMoveDistance = 1.5f;
+            ai.navAgentSpeed = 3f;
+        });
+        // the grain fight's opponent: a duel fighter built from the target's save
+        Engine.RegisterPrefab("GrainPK", go =>
+        {
+            go.AddComponent<PlayerPK>();
+            go.AddComponent<PlayerAniHashID>();
+            go.AddComponent<PlayerAnimatorEvent>();
+            PlayerChangeAnimator weapons = go.AddComponent<PlayerChangeAnimator>();
+            weapons.daoAttackMax = weapons.qiangAttackMax = weapons.yuShanAttackMax = 3;
+            weapons.daoAttackDis = weapons.qiangAttackDis = weapons.yuShanAttackDis = 2.5f;
+            go.AddComponent<PlayerChangeWeapon>();
+            go.AddComponent<Animator>();
+            go.AddComponent<CharacterController>();
+            go.AddComponent<PlayerShapSetting>();
+            go.AddComponent<PlayerPKAIState>();
+            go.AddComponent<PlayerPKAI>();
+        });
     }
 
     static void RegisterBattle(string table, params string[] controllers)
@@ -624,6 +656,43 @@ public static class Scenes
         actor.AddComponent<Animator>();
         actor.AddComponent<CharacterController>();
         return actor;
+    }
+
+    // the grain fight's ground: camera, HUD, the player's fighter; the transport's owner a few steps ahead, facing the player
+    static void GrabGrain()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
+        GrabGrainPKController pk = Spawn("GrabGrainPKController").GetComponent<GrabGrainPKController>();
+        pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
+        pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
+        pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("GrainPK");
+    }
+
+    // the hunting ground: camera, HUD, the player's fighter; the boss (PersonData 10003) a few steps ahead
+    static void BossHunting()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
+        Spawn("AutoFight").GetComponent<AutoFight>().pathTriggers = new List<PathPointTrigger>();
+        BossHuntingPKController hunt = Spawn("BossHuntingPKController").GetComponent<BossHuntingPKController>();
+        hunt.bossPos.position = new Vector3(0f, 0f, 6f);
+        hunt.bossPos.rotation = Quaternion.Euler(0f, 180f, 0f);
+        hunt.enemyExcelid = 10003;
+        hunt.bossPrefab = (GameObject)Resources.Load("HuntedBoss");
+    }
+
+    static void GrainCell(GameObject cell)
+    {
+        GrabGrainCellPrefab c = Child(cell, "GrabGrainCell").AddComponent<GrabGrainCellPrefab>();
+        c.playerIcon = Child(c.gameObject, "playerIcon");
+        c.playerIcon.AddComponent<PlayerIconSetting>();
     }
 
     static GameObject Box(string name, GameObject parent, Vector3 position)
