@@ -94,6 +94,22 @@ public static class Scenes
         Engine.RegisterPrefab("ItemInfoPanel", "NormalPanel/NormalPanel", "ConsumePanel/ConsumePanel", "MaterialPanel/MaterialPanel", "ScrapPanel/ScrapPanel");
         Engine.RegisterPrefab("chatCell", go => go.GetComponentInChildren<ChatCellPrefab>().otherIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("friendInfoPrefab", "FriendInfoPrefab");
+        Engine.RegisterPrefab("armyIcons", "ArmyIcon");
+        // the result window's award cell
+        Engine.RegisterPrefab("JjcResultPanel", go => go.GetComponent<JjcResultPanel>().itemPrefab.AddComponent<ShowItemInfo>());
+        // the army war's five enemy camps (front, left, right, main, back)
+        Engine.RegisterPrefab("ArmyWarPanel", go =>
+        {
+            ArmyWarPanel p = go.GetComponent<ArmyWarPanel>();
+            System.Array.Resize(ref p.attackEffect, 5);
+            System.Array.Resize(ref p.brokenState, 5);
+            System.Array.Resize(ref p.enemyLevel, 5);
+            System.Array.Resize(ref p.leftEnemyNum, 5);
+            System.Array.Resize(ref p.progressBar, 5);
+            System.Array.Resize(ref p.grayGroup, 5);
+            System.Array.Resize(ref p.whiteGroup, 5);
+            System.Array.Resize(ref p.awardBN, 5);
+        });
         Engine.RegisterPrefab("SignInPanel", go => go.GetComponent<SignInPanel>().signinPrefab.AddComponent<SignInItemPrefab>());
         Engine.RegisterPrefab("ScenePanel", go =>
         {
@@ -131,7 +147,7 @@ public static class Scenes
         Engine.RegisterScene("Scene_Siege", () => Scene("SiegePanelManage", battle, "SiegePKController"));
         Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
         Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));
-        Engine.RegisterScene("Scene_YiQiDangQian_01", () => Scene("BattlePanelManage", battle, "ArmyWarController"));
+        Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(); });
         Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
 
         // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)

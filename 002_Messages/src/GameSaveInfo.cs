@@ -27,7 +27,7 @@ public class CastInfo_Adv
 
 public class ArmyInfo
 {
-    public string armyId;
+    public string armyId = "0";   //"0": 没有军团
     public string armname;
     public long armyexittime;
     public List<string> applist = new List<string>();

@@ -65,4 +65,52 @@ public class SocialTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
+
+    static bool Shown(PanelCommon panel)
+    {
+        return panel != null && panel.IsShow();
+    }
+
+    // a new role has no army: the army button opens the army list, where it creates one and enters its hall
+    static void CreateArmy(Client client, string name)
+    {
+        client.Do("click MainWindow.ShowTeam");
+        Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
+        client.Do("click JoinArmyPanel.ShowCreatTeam");
+        Assert.True(client.Until(() => Shown(CreateArmyPanel.instance), 5), client.ToString());
+        client.Do("type CreateArmyPanel/inputTeamName " + name);
+        client.Do("click CreateArmyPanel.CreateTeam");
+        Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyinfo.armyId != "0" && Shown(ArmyMainPanel.Instance) && ArmyMainPanel.Instance.armyNameLabel.text == name, 5), client.ToString());
+    }
+
+    [Fact]
+    public void Army_Create_ThenWar_FightToEnd_ArmyPointsSaved()
+    {
+        using (Client client = new Client())
+        {
+            // the war is open all day (it opens from army_war_begin_time to army_war_end_time o'clock)
+            string config = Path.Combine(client.Assets, "Tables", "GameConfig.json");
+            JObject gameConfig = JObject.Parse(File.ReadAllText(config));
+            gameConfig["army_war_begin_time"] = 0;
+            gameConfig["army_war_end_time"] = 24;
+            File.WriteAllText(config, gameConfig.ToString());
+            client.Boot();
+            client.EnterCity("armyman", "军士甲");
+            CreateArmy(client, "虎豹营");
+            Assert.Equal("虎豹营", (string)Role(client, "军士甲")["armyinfo"]["armname"]);
+
+            client.Do("click ArmyMainPanel.ShowArmyZhanshiPanel");
+            Assert.True(client.Until(() => Shown(ArmyWarPanel.instance) && Player.Instance.PPTL.requestLevel == 1, 5), client.ToString());
+            client.Do("click ArmyWarPanel.ForwardEnemy");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_YiQiDangQian_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyPoint == 20 && Shown(JjcResultPanel.instance), 60), client.ToString());
+            Assert.Equal(20, (int)Role(client, "军士甲")["armyPoint"]);
+            // back in the city the army war window opens again
+            client.Do("click JjcResultPanel.GoCapital");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && Shown(ArmyWarPanel.instance), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
