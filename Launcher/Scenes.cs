@@ -100,6 +100,20 @@ public static class Scenes
         Engine.RegisterPrefab("ItemInfoPanel", "NormalPanel/NormalPanel", "ConsumePanel/ConsumePanel", "MaterialPanel/MaterialPanel", "ScrapPanel/ScrapPanel");
         Engine.RegisterPrefab("chatCell", go => go.GetComponentInChildren<ChatCellPrefab>().otherIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("friendInfoPrefab", "FriendInfoPrefab");
+        Engine.RegisterPrefab("armyIcons", "ArmyIcon");
+        // the army war's five enemy camps (front, left, right, main, back)
+        Engine.RegisterPrefab("ArmyWarPanel", go =>
+        {
+            ArmyWarPanel p = go.GetComponent<ArmyWarPanel>();
+            System.Array.Resize(ref p.attackEffect, 5);
+            System.Array.Resize(ref p.brokenState, 5);
+            System.Array.Resize(ref p.enemyLevel, 5);
+            System.Array.Resize(ref p.leftEnemyNum, 5);
+            System.Array.Resize(ref p.progressBar, 5);
+            System.Array.Resize(ref p.grayGroup, 5);
+            System.Array.Resize(ref p.whiteGroup, 5);
+            System.Array.Resize(ref p.awardBN, 5);
+        });
         Engine.RegisterPrefab("SignInPanel", go => go.GetComponent<SignInPanel>().signinPrefab.AddComponent<SignInItemPrefab>());
         Engine.RegisterPrefab("ScenePanel", go =>
         {
