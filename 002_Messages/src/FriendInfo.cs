@@ -56,13 +56,18 @@ public class FriendCityNumInfo : System.IComparable<FriendCityNumInfo>
     }
 }
 
-//运粮被抢记录
-public class PlunderNoticeInfo
+//运粮被抢记录 (按时间排序)
+public class PlunderNoticeInfo : System.IComparable<PlunderNoticeInfo>
 {
     public int noticeType;
     public string userName;
     public int contentInt;
     public long noticeTime;
+
+    public int CompareTo(PlunderNoticeInfo other)
+    {
+        return noticeTime.CompareTo(other.noticeTime);
+    }
 }
 
 //聊天广播

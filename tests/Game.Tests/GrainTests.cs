@@ -42,6 +42,20 @@ public class GrainTests
         return null;
     }
 
+    // the first transport on a grain map (the plunder map or the revenge map): its fight, won, and back to the map in the city
+    static void FightFirstCell(Client client, Func<UIScrollView> map)
+    {
+        GrabGrainCellPrefab cell = null;
+        Assert.True(client.Until(() => map() != null && (cell = map().GetComponentInChildren<GrabGrainCellPrefab>()) != null, 5), client.ToString());
+        cell.StartGrabGrain();
+        Assert.True(client.Until(() => Application.loadedLevelName == "Scene_GrabGrain" && SiegeBattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+        Assert.True(client.Until(() => SiegeResultPanel.instance != null && SiegeResultPanel.instance.IsShow(), 30), client.ToString());
+        Assert.True(SiegeResultPanel.instance.winObj.activeSelf);
+        client.Do("click SiegeResultPanel.Hide");
+        Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow(), 10), client.ToString());
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+    }
+
     [Fact]
     public void City_GrabGrain_FightTransportOwner_GrainTaken()
     {
@@ -53,16 +67,7 @@ public class GrainTests
             client.Boot();
             client.EnterCity("raider1", "劫粮人");
             client.Do("click MainWindow.ShowGrabGrainPanel");
-            GrabGrainCellPrefab cell = null;
-            Assert.True(client.Until(() => GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow()
-                && (cell = GrabGrainPanel.Instance.infoView.GetComponentInChildren<GrabGrainCellPrefab>()) != null, 5), client.ToString());
-            cell.StartGrabGrain();
-            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_GrabGrain" && SiegeBattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
-            Assert.True(client.Until(() => SiegeResultPanel.instance != null && SiegeResultPanel.instance.IsShow(), 30), client.ToString());
-            Assert.True(SiegeResultPanel.instance.winObj.activeSelf);
-            client.Do("click SiegeResultPanel.Hide");
-            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow(), 10), client.ToString());
-            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+            FightFirstCell(client, () => GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow() ? GrabGrainPanel.Instance.infoView : null);
 
             // the server moved the grain: the carter's save names the raider and the grain taken, the raider's day counts a plunder
             JObject carter = Role(client, "运粮人"), raider = Role(client, "劫粮人");
@@ -74,6 +79,40 @@ public class GrainTests
             Assert.Equal((int)((int)notice["contentInt"] * 0.5f), (int)grain[(string)raider["mongodbID"]]["constfoodnum"]);
             Assert.Equal(Player.Instance.PPTL.myGrainInfo.constfoodnum, (int)grain[(string)raider["mongodbID"]]["constfoodnum"]);
             Assert.Equal(1, (int)((JArray)raider["dailyLimitList"]).First(l => (string)l["behaviorName"] == "transportationfoodplunder")["time"]);
+        }
+    }
+
+    [Fact]
+    public void City_GrabGrainRevenge_FightPlunderer_RecordCleared()
+    {
+        using (Client client = new Client())
+        {
+            OpenWindows(client);
+            client.Boot();
+            client.EnterCity("carter2", "复仇人");
+            client.Boot();
+            client.EnterCity("raider2", "抢粮贼");
+            client.Do("click MainWindow.ShowGrabGrainPanel");
+            FightFirstCell(client, () => GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow() ? GrabGrainPanel.Instance.infoView : null);
+
+            // the carter logs in (the login screen remembers the last account), sees who robbed it and fights back
+            PlayerPrefs.SetString("LastUserName", "carter2");
+            client.LoginToCity();
+            Assert.Equal("复仇人", Player.Instance.PLAYERSAVEINFO.name);
+            Assert.Single(Player.Instance.PLAYERSAVEINFO.plunderNoticeList);
+            client.Do("click MainWindow.ShowGrabGrainPanel");
+            Assert.True(client.Until(() => GrabGrainPanel.Instance.IsShow() && Player.Instance.PPTL.myGrainInfo != null, 5), client.ToString());
+            client.Do("click GrabGrainPanel.ShowRevengePanel");
+            FightFirstCell(client, () => GrabGrainRevengePanel.Instance != null && GrabGrainRevengePanel.Instance.IsShow() && Player.Instance.PPTL.enemyList != null && Player.Instance.PPTL.enemyList.Count > 0
+                ? GrabGrainRevengePanel.Instance.infoView : null);
+
+            // taken back: the carter has safe grain, the plunderer is off its list, its day counts a revenge
+            JObject carter = Role(client, "复仇人");
+            JObject grain = (JObject)Saved(client, Path.Combine(client.Root, "server", "transportationfood.json"))[(string)carter["mongodbID"]];
+            Assert.True((int)grain["constfoodnum"] > 0);
+            Assert.Empty((JArray)grain["enemies"]);
+            Assert.Equal(1, (int)((JArray)carter["dailyLimitList"]).First(l => (string)l["behaviorName"] == "transportationfoodrevenge")["time"]);
+            Assert.Equal(1, Player.Instance.GetdailyLimitTimes("transportationfoodrevenge"));
         }
     }
 
