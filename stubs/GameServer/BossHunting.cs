@@ -129,4 +129,59 @@ public static partial class GameServer
         reply["items"] = "";
         HuntReply(all, account.roleId, reply);
     }
+
+    // buying one more of a day's tries for gold: at most the VIP level's VIPAward column, priced by the VIPCostData row of the
+    // client's VIPCOSTTYPE (tiers gradeN/costN by how many were bought today); counted in the role's daily limits
+    static string BuyTimes(Account account, string limit, string vipColumn, int costRow, string[] results)
+    {
+        JObject role = LoadRole(account.roleId);
+        long bought = DailyCount(role, limit);
+        JToken vip = Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["viplevel"] ?? 0));
+        if (bought >= (int)(vip?[vipColumn] ?? 0))
+        {
+            return results[0];
+        }
+        JToken row = Table("VIPCostData").FirstOrDefault(r => (int)r["id"] == costRow);
+        int cost = 999999;
+        for (int i = 0; row != null && i < 20 && (int)(row["grade" + i] ?? -1) != -1; i++)
+        {
+            cost = (int)row["cost" + i];
+            if (bought < (int)row["grade" + i])
+            {
+                break;
+            }
+        }
+        if ((int)role["gold"] < cost)
+        {
+            return results[1];
+        }
+        role["gold"] = (int)role["gold"] - cost;
+        JArray limits = (JArray)(role["dailyLimitList"] ??= new JArray());
+        JObject count = (JObject)limits.FirstOrDefault(l => (string)l["behaviorName"] == limit);
+        if (count == null)
+        {
+            limits.Add(count = new JObject { ["behaviorName"] = limit, ["time"] = 0, ["award"] = 0 });
+        }
+        count["time"] = (long)count["time"] + 1;
+        SaveRole(account, role);
+        return "ok";
+    }
+
+    static void OnBuyHuntingNum(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["result"] = BuyTimes(account, "dailyBuyBossHunting", "buybosshunting", (int)VIPCOSTTYPE.boss, new[] { "buymax", "nogold" });
+        reply["gold"] = LoadRole(account.roleId)["gold"];
+    }
+
+    static void OnBuytransportationfoodplundernumMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["result"] = BuyTimes(account, "buytransportationfoodplunder", "buytransportationfoodplunder", (int)VIPCOSTTYPE.grabgrain, new[] { "maxnum", "insuffcientgold" });
+        reply["gold"] = LoadRole(account.roleId)["gold"];
+    }
+
+    static void OnBuytransportationfoodrevengenumMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["result"] = BuyTimes(account, "buytransportationfoodrevenge", "buytransportationfoodrevenge", (int)VIPCOSTTYPE.grabgrainrevenge, new[] { "maxnum", "insuffcientgold" });
+        reply["gold"] = LoadRole(account.roleId)["gold"];
+    }
 }

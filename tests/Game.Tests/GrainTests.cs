@@ -152,4 +152,32 @@ public class GrainTests
             Assert.Equal(1, (int)((JArray)role["dailyLimitList"]).First(l => (string)l["behaviorName"] == "dailyBossHunting")["time"]);
         }
     }
+
+    // one more hunt for gold: the first costs the boss row's first tier (VIPCostData 10), VIP 0 may buy one a day
+    [Fact]
+    public void BossHunting_BuyHunt_GoldTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            OpenWindows(client);
+            client.Boot();
+            client.EnterCity("hunter2", "买猎人");
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"))[0];
+            JObject role = Saved(client, file);
+            role["gold"] = 100;
+            File.WriteAllText(file, role.ToString());
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowBossHuntingPanel");
+            Assert.True(client.Until(() => BossHuntingPanel.Instance != null && BossHuntingPanel.Instance.IsShow() && Player.Instance.PPTL.BHPReply != null, 5), client.ToString());
+            client.Do("click BossHuntingPanel.BuyHuntingTimes");
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 90, 5), client.ToString());
+            client.Do("click BossHuntingPanel.BuyHuntingTimes");
+            client.Frames(10);
+            Assert.Equal(90, Player.Instance.GOLD);
+            Assert.Equal(1, (int)((JArray)Saved(client, file)["dailyLimitList"]).First(l => (string)l["behaviorName"] == "dailyBuyBossHunting")["time"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
