@@ -182,8 +182,12 @@ public static class Scenes
         Engine.RegisterPrefab("useExpPrefab", "UseExpBookCell/UseExpBookPrefab");
         // a bag or equipment slot: its background, flag and item icon
         Engine.RegisterPrefab("slotPrefab", "ItemSlot");
-        // a locked stage's post shows the lock sprite
-        Engine.RegisterPrefab("ScenePostInfo", go => go.GetComponent<ScenePostInfo>().lockScene.AddComponent<UISprite>());
+        // a locked stage's post shows the lock sprite; a stage box's post its chest sprite
+        Engine.RegisterPrefab("ScenePostInfo", go =>
+        {
+            go.GetComponent<ScenePostInfo>().lockScene.AddComponent<UISprite>();
+            go.GetComponent<ScenePostInfo>().baoXiang.AddComponent<UISprite>();
+        });
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {

@@ -28,7 +28,7 @@ public partial class Player : SGPerson
 	public List<FriendNoticeInfo> FriendNoticeList = new List<FriendNoticeInfo>();
 	public List<BeginningDaysInfo> BeginningAwardInfo = new List<BeginningDaysInfo>();
 	public List<int> ChapterAwardInfo { get { return PLAYERSAVEINFO.chapterAwards; } }
-	public List<int> SceneAwardInfo = new List<int>();
+	public List<int> SceneAwardInfo { get { return PLAYERSAVEINFO.sceneAwards; } }
 	public List<DailyAwardInfo> DailyAwardList = new List<DailyAwardInfo>();
 	public List<BossHuntingData> levelAwardList;
 	public List<BossHuntingData> pointAwardList;

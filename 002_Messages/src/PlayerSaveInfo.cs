@@ -97,6 +97,7 @@ public class PlayerSaveInfo
     public List<int> armyForeverItem = new List<int>();
     public List<int> armyWarAward = new List<int>();
     public List<int> chapterAwards = new List<int>();   //各章已领取的星级宝箱(下标为章节)
+    public List<int> sceneAwards = new List<int>();   //已领取的关卡宝箱(关卡id)
 
     public PlayerSaveInfo Clone()
     {

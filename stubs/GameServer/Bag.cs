@@ -1,0 +1,29 @@
+// Server stand-in logic for the bag's items and the stages' first-clear boxes.
+using System;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+    // a cleared stage's box (SceneAwardData: money and gold), once; sceneAwards = the stages whose box is taken
+    // (Player.SceneAwardInfo)
+    static void OnGetSceneAwardMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        int id = (int)data["sceneid"];
+        JObject role = LoadRole(account.roleId);
+        JObject box = (JObject)Table("SceneAwardData").FirstOrDefault(r => (int)r["id"] == id);
+        JArray taken = (JArray)(role["sceneAwards"] ??= new JArray());
+        if (box == null || (int)role["mainProgerss"] < id || taken.Any(t => (int)t == id))
+        {
+            reply["result"] = "notpass";
+            return;
+        }
+        taken.Add(id);
+        role["money"] = (int)role["money"] + (int)(box["money"] ?? 0);
+        role["gold"] = (int)role["gold"] + (int)(box["gold"] ?? 0);
+        SaveRole(account, role);
+        JArray got = new JArray(new JObject { ["type"] = "money", ["value"] = role["money"].ToString() }, new JObject { ["type"] = "gold", ["value"] = role["gold"].ToString() });
+        reply["getitems"] = new JObject { ["getitems"] = got }.ToString(Formatting.None);
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The bag's consumable, material and scrap windows, and the stages' first-clear boxes.
+public class BagTests
+{
+    static string RoleFile(Client client)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+    }
+
+    // (read again while the server is writing it)
+    static JObject Role(Client client)
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(RoleFile(client)));
+            }
+            catch (Exception) when (i < 50)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+    }
+
+    // what the role has reached, then a new login brings it
+    static void SetRole(Client client, Action<JObject> change)
+    {
+        JObject role = Role(client);
+        change(role);
+        File.WriteAllText(RoleFile(client), role.ToString());
+        client.LoginToCity();
+    }
+
+    [Fact]
+    public void ScenePanel_StageBox_TakenOnce_KeptByTheRole()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("box1", "赵子龙");
+            int money = 0, gold = 0;
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 1;
+                r["sceneInfos"] = new JArray(new JObject { ["id"] = 1, ["passNum"] = 10, ["starIndex"] = 7, ["intraday_buy_count"] = 0 });
+                money = (int)r["money"];
+                gold = (int)r["gold"];
+            });
+            client.Do("click MainWindow.ShowScenePanel");
+            ScenePostInfo box = null;
+            // the box post follows stage 1's post (SceneAwardData row 1)
+            Assert.True(client.Until(() => (box = UnityEngine.Object.FindObjectsOfType<ScenePostInfo>().LastOrDefault(p => p.sceneNum == 1 && p.awardFalg.activeSelf)) != null, 5), client.ToString());
+            box.OnMyClick();
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow() && JoinBattlePanel.Instance.getButton.activeSelf, 5), client.ToString());
+            client.Do("click JoinBattlePanel.GetAward");
+            Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(money + 500, Player.Instance.MONEY);
+            Assert.Equal(gold + 10, Player.Instance.GOLD);
+            Assert.Contains(1, Player.Instance.SceneAwardInfo);
+            JObject role = Role(client);
+            Assert.Equal(1, (int)role["sceneAwards"].Single());
+            Assert.Equal(money + 500, (int)role["money"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            client.LoginToCity();
+            Assert.Contains(1, Player.Instance.SceneAwardInfo);
+        }
+    }
+}
