@@ -26,7 +26,7 @@ public class ItemSlot : MonoBehaviour
         itemInfo.gameObject.SetActive(item != null);
     }
 
-    //点击格子: 装备栏里的装备显示详情(可替换/卸下), 背包里的装备和普通道具显示各自的信息窗口
+    //点击格子: 装备栏里的装备显示详情(可替换/卸下), 背包里的物品按类型显示各自的信息窗口
     void OnClick()
     {
         if (baseItem == null || storage == null || !storage.haveClickevent)
@@ -44,9 +44,22 @@ public class ItemSlot : MonoBehaviour
                 EquipInfoPanel.Instance.ShowInBagPanel((Item)baseItem);
             }
         }
-        else if (baseItem.TYPE == ITEMTYPE.NORMAL && NormalPanel.Instance != null)
+        else if (baseItem.TYPE == ITEMTYPE.EQUIPSCRAP || baseItem.TYPE == ITEMTYPE.CARDSCRAP)
+        {
+            ScrapPanel.Instance.ShowItem((Item)baseItem);
+        }
+        else if (baseItem.TYPE >= ITEMTYPE.STUFFITEMBEGIN && baseItem.TYPE <= ITEMTYPE.STUFFITEMEND)
+        {
+            MaterialPanel.Instance.ShowItem((Item)baseItem);
+        }
+        //经验书(SpecialUseItem 类型 0)在普通道具窗口里使用, 其余可用道具和交易道具在消耗窗口里
+        else if (baseItem.TYPE == ITEMTYPE.NORMAL && (DataTableManager.Instance.GetSpecialUseItemByID(baseItem.ID) == null || DataTableManager.Instance.GetSpecialUseItemByID(baseItem.ID).type == 0))
         {
             NormalPanel.Instance.ShowItem((Item)baseItem);
+        }
+        else if ((baseItem.TYPE >= ITEMTYPE.SPECIALITEMBEGIN && baseItem.TYPE <= ITEMTYPE.SPECIALITEMEND) || (baseItem.TYPE >= ITEMTYPE.DEAL_BEGIN && baseItem.TYPE <= ITEMTYPE.DEAL_END))
+        {
+            ConsumePanel.Instance.ShowItem((Item)baseItem);
         }
     }
 }

@@ -26,4 +26,17 @@ public static partial class GameServer
         JArray got = new JArray(new JObject { ["type"] = "money", ["value"] = role["money"].ToString() }, new JObject { ["type"] = "gold", ["value"] = role["gold"].ToString() });
         reply["getitems"] = new JObject { ["getitems"] = got }.ToString(Formatting.None);
     }
+
+    // an energy item (SpecialUseItem type 5): its num of energy per piece; the reply's newValue is the new energy
+    static void UseEnergyItem(Account account, JObject role, JObject item, JObject row, int use, JObject reply)
+    {
+        item["curNum"] = (int)item["curNum"] - use;
+        if ((int)item["curNum"] == 0)
+            item.Remove();
+        role["energy"] = (int)role["energy"] + (int)row["num"] * use;
+        SaveRole(account, role);
+        reply["type"] = 5;
+        reply["num"] = use;
+        reply["newValue"] = role["energy"].ToString();
+    }
 }

@@ -99,6 +99,11 @@ public static partial class GameServer
         JObject row = item == null ? null : (JObject)Table("SpecialUseItem").FirstOrDefault(r => (int)r["id"] == (int)item["id"]);
         JObject card = FindItem(role, (string)param["cardmongoid"], out JArray cards, "cardBagItems", "equipItems");
         int use = int.Parse((string)param["usenum"]);
+        if (row != null && (int)row["type"] == 5 && (int)item["curNum"] >= use)
+        {
+            UseEnergyItem(account, role, item, row, use, reply);
+            return;
+        }
         if (row == null || (int)item["curNum"] < use || (int)row["type"] != 0 || card == null)
         {
             reply["result"] = "notfounditem";

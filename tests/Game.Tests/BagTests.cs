@@ -73,4 +73,53 @@ public class BagTests
             Assert.Contains(1, Player.Instance.SceneAwardInfo);
         }
     }
+
+    static JObject Item(int id, string mongodbID, int num)
+    {
+        return new JObject { ["id"] = id, ["mongodbID"] = mongodbID, ["curNum"] = num, ["panelPos"] = -1 };
+    }
+
+    static void ClickSlot(string mongodbID)
+    {
+        UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == mongodbID).gameObject);
+    }
+
+    [Fact]
+    public void BagPanel_SlotsOpenTheirWindows_AnEnergyItemIsUsed()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("bag1", "马孟起");
+            int energy = 0;
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                energy = (int)r["energy"];
+                r["items"] = new JArray(Item(30020, "energy1", 3), Item(30003, "stuff1", 5), Item(30008, "book1", 1));
+            });
+            client.Do("click MainWindow.ShowBag");
+            Assert.True(client.Until(() => BagPanel.Instance != null && BagPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click BagPanel.OpenStuff");
+            ClickSlot("stuff1");
+            Assert.True(MaterialPanel.Instance.IsShow());
+            Assert.Equal("5", MaterialPanel.Instance.num.text);
+            client.Do("click BagPanel.OpenItems");
+            ClickSlot("book1");
+            Assert.True(NormalPanel.Instance.IsShow() && !ConsumePanel.Instance.IsShow());
+            ClickSlot("energy1");
+            Assert.True(ConsumePanel.Instance.IsShow());
+            Assert.Equal("3", ConsumePanel.Instance.num.text);
+            // one piece (the window's count), SpecialUseItem type 5: 20 energy
+            client.Do("click ConsumePanel.Consume");
+            Assert.True(client.Until(() => Player.Instance.Energy == energy + 20, 5), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30020));
+            Assert.True(ConsumePanel.Instance.IsShow());
+            Assert.Equal("2", ConsumePanel.Instance.num.text);
+            JObject role = Role(client);
+            Assert.Equal(energy + 20, (int)role["energy"]);
+            Assert.Equal(2, (int)role["items"].First(i => (string)i["mongodbID"] == "energy1")["curNum"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
