@@ -39,4 +39,31 @@ public static partial class GameServer
         reply["num"] = use;
         reply["newValue"] = role["energy"].ToString();
     }
+
+    // a card summoned from its scraps (ItemData type 100 whose icon is the card): CardData stoneNeed pieces
+    static void OnCardSummonMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        int id = (int)data["excelID"];
+        JObject role = LoadRole(account.roleId);
+        JObject cardRow = (JObject)Table("CardData").FirstOrDefault(r => (int)r["id"] == id);
+        JObject scrapRow = (JObject)Table("ItemData").FirstOrDefault(r => (int)r["itemType"] == 100 && (int)r["icon"] == id);
+        JArray cards = (JArray)(role["cardBagItems"] ??= new JArray());
+        JObject card = (JObject)cards.FirstOrDefault(c => (int)c["id"] == id);
+        JObject scraps = scrapRow == null ? null : (JObject)((JArray)(role["items"] ??= new JArray())).FirstOrDefault(i => (int)i["id"] == (int)scrapRow["id"]);
+        if (card != null && (bool)(card["haveCard"] ?? false))
+            reply["result"] = "havecard";
+        else if (cardRow == null || scraps == null || (int)scraps["curNum"] < (int)cardRow["stoneNeed"])
+            reply["result"] = "notenoughcardstone";
+        if ((string)reply["result"] != "ok")
+            return;
+        scraps["curNum"] = (int)scraps["curNum"] - (int)cardRow["stoneNeed"];
+        if ((int)scraps["curNum"] == 0)
+            scraps.Remove();
+        if (card == null)
+            cards.Add(card = new JObject { ["id"] = id, ["mongodbID"] = NewId(), ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0 });
+        card["haveCard"] = true;
+        SaveRole(account, role);
+        reply["cards"] = new JObject { ["items"] = new JArray(card) }.ToString(Formatting.None);
+        reply["stoneNum"] = cardRow["stoneNeed"];
+    }
 }
