@@ -39,7 +39,7 @@ public class BagTests
     }
 
     [Fact]
-    public void ScenePanel_StageBox_TakenOnce_KeptByTheRole()
+    public void ScenePanel_StageBox_Taken_KeptByTheRole()
     {
         using (Client client = new Client())
         {
