@@ -97,6 +97,29 @@ public static class Scenes
         Engine.RegisterPrefab("armyIcons", "ArmyIcon");
         // the result window's award cell
         Engine.RegisterPrefab("JjcResultPanel", go => go.GetComponent<JjcResultPanel>().itemPrefab.AddComponent<ShowItemInfo>());
+        // the duel's opponent (a player's copy run by the PK AI)
+        Engine.RegisterPrefab("playerPrefab", "PlayerPK", "PlayerPKAIState", "PlayerShapSetting", "PlayerPKAI", "PlayerAniHashID", "PlayerAnimatorEvent");
+        Engine.RegisterPrefab("playerPrefab", go =>
+        {
+            go.AddComponent<Animator>();
+            go.AddComponent<CharacterController>();
+            go.AddComponent<NavMeshAgent>();
+        });
+        Engine.RegisterPrefab("SiegeBattlePanel", go =>
+        {
+            SiegeBattlePanel p = go.GetComponent<SiegeBattlePanel>();
+            p.playerBloodL.friendStat.SetActive(false);
+            p.playerBloodR.friendStat.SetActive(false);
+            foreach (ChangeWeaponState b in new[] { p.daoButtonL, p.fuziButtonL, p.yusanButtonL, p.daoButtonR, p.fuziButtonR, p.yusanButtonR })
+            {
+                b.gameObject.AddComponent<TweenPosition>();
+                foreach (ChangeTween icon in new[] { b.ctLiang, b.ctAn })
+                {
+                    icon.gameObject.AddComponent<TweenAlpha>();
+                    icon.gameObject.AddComponent<TweenScale>();
+                }
+            }
+        });
         // the army war's five enemy camps (front, left, right, main, back)
         Engine.RegisterPrefab("ArmyWarPanel", go =>
         {
@@ -143,7 +166,15 @@ public static class Scenes
         Engine.RegisterScene("Capital", () => Scene("PanelManage", null));
         Engine.RegisterScene("GuanQia_Guide", () => Scene("GuidPanelmanage", battle, "GuideSceneController"));
         Engine.RegisterScene("Scene_PK", () => Scene("PKPanelManage", null, "PKController"));
-        Engine.RegisterScene("Scene_FriendPK", () => Scene("PKPanelManage", null, "PKController"));
+        // a spar with a friend runs as the siege's duel (LogicManage.DoFriendPKMode: ChangeToSiege, SiegeManager): the player's fighter
+        // against the friend's copy
+        Engine.RegisterScene("Scene_FriendPK", () =>
+        {
+            Scene("SiegePanelManage", battle, "SiegePKController");
+            Spawn("CameraController", null, "Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
+            Spawn("HUDRoot");
+            Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
+        });
         Engine.RegisterScene("Scene_Siege", () => Scene("SiegePanelManage", battle, "SiegePKController"));
         Engine.RegisterScene("Scene_GrabGrain", () => Scene("GrabGrainPanelManage", battle, "GrabGrainPKController"));
         Engine.RegisterScene("Scene_WorldBoss_01", () => Scene("BossHuntingPanelManage", battle, "BossHuntingPKController"));

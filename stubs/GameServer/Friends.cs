@@ -1,6 +1,7 @@
 // Friends (part of the game-server stand-in): a request waits in the asked role ("friendRequests") until it is answered,
 // friends keep each other's role id ("friends"), private talk to an offline friend waits in its role ("friendTalks").
 // What waits is pushed when its player enters the game; an online player gets it at once.
+using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -135,6 +136,41 @@ public static partial class GameServer
         talk["roleID"] = account.roleId;
         talk["talkName"] = role["name"];
         PushOrKeep(friend, "send_friend_talk", talk, "friendTalks");
+    }
+
+    // a spar with a friend: the friend's save to fight, a few spars a day (friendPKCount)
+    static void OnRequestFriendPKMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        Account friend = RoleAccount((string)data["rolemongoid"]);
+        JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+        int today = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400);
+        int done = role != null && (int?)role["friendPKDay"] == today ? (int)role["friendPKNum"] : 0;
+        if (friend == null || role == null || !RoleList(role, "friends").Any(f => (string)f == friend.roleId))
+            reply["result"] = "nofriend";
+        else if (done >= (int)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["friendPKCount"])
+            reply["result"] = "notimes";
+        else
+        {
+            role["friendPKDay"] = today;
+            role["friendPKNum"] = done + 1;
+            SaveRole(account, role);
+            reply["friendroleinfo"] = LoadRole(friend.roleId).ToString(Formatting.None);
+            reply["friendpknum"] = done + 1;
+        }
+    }
+
+    // the spar's end: won "ok", lost "notvictory"; it changes nothing but the count
+    static void OnEndFriendPKMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+        if (role == null || RoleAccount((string)data["roleID"]) == null)
+        {
+            reply["result"] = "nofriend";
+            return;
+        }
+        reply["result"] = (bool)data["pkResult"] ? "ok" : "notvictory";
+        reply["newpoint"] = role["jjcMoney"];
+        reply["newgold"] = role["gold"];
     }
 
     // after entering: the friend requests and talks that waited

@@ -113,4 +113,43 @@ public class SocialTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
+
+    // two friends (A asks, B accepts, as above, by the server's calls), then A spars with B's copy
+    [Fact]
+    public void FriendPK_SelectFriend_Spar_DuelWithFriendsCopy()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("sparb", "切磋乙");
+            client.Boot();
+            client.EnterCity("spara", "切磋甲");
+            OpenFriendPanel(client);
+            client.Do("click FriendPanel.ShowFriendRequestPanel");
+            Assert.True(client.Until(() => Shown(FriendRequestPanel.instance), 5), client.ToString());
+            client.Do("type FriendRequestPanel/nameInput 切磋乙");
+            client.Do("click FriendRequestPanel.SendRequest");
+            Assert.True(client.Until(() => !FriendRequestPanel.instance.IsShow(), 5), client.ToString());
+            LoginAs(client, "sparb");
+            Assert.True(client.Until(() => Player.Instance.FriendRequestList.Count == 1, 5), client.ToString());
+            Messages.RespondFriendRequestMsg yes = new Messages.RespondFriendRequestMsg { roleID = Player.Instance.FriendRequestList[0].mongoID, respond = 1 };
+            NetworkManager.Instance.respondFriend.SendMessage(yes);
+            Assert.True(client.Until(() => Player.Instance.FriendList.Count == 1, 5), client.ToString());
+
+            LoginAs(client, "spara");
+            OpenFriendPanel(client);
+            FriendCellPrefab cell = null;
+            Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<FriendCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.nameLabel.text == "切磋乙")) != null, 5), client.ToString());
+            FriendPanel.instance.SelectFriend(cell);
+            client.Do("click FriendPanel.FriendPK");
+            Assert.True(client.Until(() => Shown(FriendPKRequestPanel.instance), 5), client.ToString());
+            client.Do("click FriendPKRequestPanel.RequestOK");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_FriendPK" && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            Assert.Equal(1, Player.Instance.FriendPKCount);
+            // the duel's right side is the friend's copy (the fight itself stops at the pre-duel talk 240, which has no data: see report)
+            Assert.True(client.Until(() => GameObject.FindGameObjectWithTag("PlayerPKTwo") != null, 5), client.ToString());
+            Assert.Equal("切磋乙", GameObject.FindGameObjectWithTag("PlayerPKTwo").GetComponent<PlayerPK>().playerSaveInfo.name);
+            Assert.Equal(1, (int)Role(client, "切磋甲")["friendPKNum"]);
+        }
+    }
 }
