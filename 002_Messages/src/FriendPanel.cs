@@ -13,6 +13,7 @@ public class FriendPanel : PanelCommon
     public FriendCellPrefab cellPrefab;
     public GameObject friendTalk;
     public UILabel talkName;
+    public UIInput talkInput;
 
     [HideInInspector]
     public FriendCellPrefab selectFriendPrefab;
@@ -76,6 +77,23 @@ public class FriendPanel : PanelCommon
         FriendPKRequestPanel.instance.SetFriendSaveInfo(cell.friendInfo);
         talkName.text = cell.friendInfo.name;
         friendTalk.SetActive(true);
+    }
+
+    // 私聊: 发给选中的好友
+    public void SendTalk()
+    {
+        string text = talkInput.value.Trim();
+        if (selectFriendPrefab == null || text == string.Empty)
+        {
+            return;
+        }
+        SendFriendTalkMsg msg = new SendFriendTalkMsg();
+        msg.roleID = selectFriendPrefab.RoleID;
+        msg.talkInfo = new FriendTalkInfo();
+        msg.talkInfo.talkInfo = text;
+        msg.talkInfo.pro = Player.Instance.PLAYERSAVEINFO.sex.ToString();
+        NetworkManager.Instance.sendFriendTalk.SendMessage(msg);
+        talkInput.value = string.Empty;
     }
 
     public void HideFriendTalk()

@@ -1,6 +1,6 @@
 // Friends (part of the game-server stand-in): a request waits in the asked role ("friendRequests") until it is answered,
-// friends keep each other's role id ("friends"), private talk to an offline friend waits in its role ("friendTalks").
-// What waits is pushed when its player enters the game; an online player gets it at once.
+// friends keep each other's role id ("friends"), private talk waits in the friend's role ("friendTalks") until its next start.
+// An online player gets both at once too.
 using System;
 using System.IO;
 using System.Linq;
@@ -24,15 +24,11 @@ public static partial class GameServer
         return (JArray)(role[key] ??= new JArray());
     }
 
-    // to that player now, or kept in its role until it enters
-    static void PushOrKeep(Account to, string kind, JObject data, string key)
+    // to that player now if online, and kept in its role for its next start (a session left by a closed client looks online)
+    static void PushAndKeep(Account to, string kind, JObject data, string key)
     {
-        Session session = GameSession(to);
-        if (session != null)
-        {
-            _ = Push(session, kind, data.ToString(Formatting.None));
-            return;
-        }
+        if (GameSession(to) != null)
+            _ = Push(GameSession(to), kind, data.ToString(Formatting.None));
         JObject role = LoadRole(to.roleId);
         RoleList(role, key).Add(data);
         SaveRole(to, role);
@@ -52,12 +48,8 @@ public static partial class GameServer
             reply["result"] = "isrequest";
         else
         {
-            JObject request = new JObject { ["userID"] = account.userID, ["mongoID"] = account.roleId, ["userName"] = (string)LoadRole(account.roleId)["name"] };
-            if (GameSession(asked) != null)
-                _ = Push(GameSession(asked), "request_friend", request.ToString(Formatting.None));
             // kept until answered: a later start shows it again
-            RoleList(role, "friendRequests").Add(request);
-            SaveRole(asked, role);
+            PushAndKeep(asked, "request_friend", new JObject { ["userID"] = account.userID, ["mongoID"] = account.roleId, ["userName"] = (string)LoadRole(account.roleId)["name"] }, "friendRequests");
         }
     }
 
@@ -135,7 +127,7 @@ public static partial class GameServer
         talk["userID"] = account.userID;
         talk["roleID"] = account.roleId;
         talk["talkName"] = role["name"];
-        PushOrKeep(friend, "send_friend_talk", talk, "friendTalks");
+        PushAndKeep(friend, "send_friend_talk", talk, "friendTalks");
     }
 
     // a spar with a friend: the friend's save to fight, a few spars a day (friendPKCount)

@@ -115,27 +115,33 @@ public class SocialTests
     }
 
     // two friends (A asks, B accepts, as above, by the server's calls), then A spars with B's copy
-    [Fact]
-    public void FriendPK_SelectFriend_Spar_DuelWithFriendsCopy()
+    // A (a) asks B (b) by name, B accepts (by the server's call), each logged in in turn; ends logged in as B
+    static void MakeFriends(Client client, string a, string aName, string b, string bName)
     {
-        using (Client client = new Client())
-        {
             client.Boot();
-            client.EnterCity("sparb", "切磋乙");
+            client.EnterCity(b, bName);
             client.Boot();
-            client.EnterCity("spara", "切磋甲");
+            client.EnterCity(a, aName);
             OpenFriendPanel(client);
             client.Do("click FriendPanel.ShowFriendRequestPanel");
             Assert.True(client.Until(() => Shown(FriendRequestPanel.instance), 5), client.ToString());
-            client.Do("type FriendRequestPanel/nameInput 切磋乙");
+            client.Do("type FriendRequestPanel/nameInput " + bName);
             client.Do("click FriendRequestPanel.SendRequest");
             Assert.True(client.Until(() => !FriendRequestPanel.instance.IsShow(), 5), client.ToString());
-            LoginAs(client, "sparb");
+            LoginAs(client, b);
             Assert.True(client.Until(() => Player.Instance.FriendRequestList.Count == 1, 5), client.ToString());
             Messages.RespondFriendRequestMsg yes = new Messages.RespondFriendRequestMsg { roleID = Player.Instance.FriendRequestList[0].mongoID, respond = 1 };
             NetworkManager.Instance.respondFriend.SendMessage(yes);
             Assert.True(client.Until(() => Player.Instance.FriendList.Count == 1, 5), client.ToString());
 
+    }
+
+    [Fact]
+    public void FriendPK_SelectFriend_Spar_DuelWithFriendsCopy()
+    {
+        using (Client client = new Client())
+        {
+            MakeFriends(client, "spara", "切磋甲", "sparb", "切磋乙");
             LoginAs(client, "spara");
             OpenFriendPanel(client);
             FriendCellPrefab cell = null;
@@ -150,6 +156,26 @@ public class SocialTests
             Assert.True(client.Until(() => GameObject.FindGameObjectWithTag("PlayerPKTwo") != null, 5), client.ToString());
             Assert.Equal("切磋乙", GameObject.FindGameObjectWithTag("PlayerPKTwo").GetComponent<PlayerPK>().playerSaveInfo.name);
             Assert.Equal(1, (int)Role(client, "切磋甲")["friendPKNum"]);
+        }
+    }
+
+    // a private word to an offline friend waits on the server and comes with the friend's next start
+    [Fact]
+    public void FriendTalk_ToOfflineFriend_ArrivesAtItsLogin()
+    {
+        using (Client client = new Client())
+        {
+            MakeFriends(client, "talkb", "私聊乙", "talka", "私聊甲");
+            OpenFriendPanel(client);
+            FriendCellPrefab cell = null;
+            Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<FriendCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.nameLabel.text == "私聊乙")) != null, 5), client.ToString());
+            FriendPanel.instance.SelectFriend(cell);
+            client.Do("type FriendPanel/talkInput 明日同去打猎");
+            client.Do("click FriendPanel.SendTalk");
+            client.Frames(10);
+            LoginAs(client, "talkb");
+            Assert.True(client.Until(() => FriendManager.instance != null && FriendManager.instance.HaveNewFriendTalk(), 5), client.ToString());
+            Assert.Null(Role(client, "私聊乙")["friendTalks"]);
         }
     }
 }
