@@ -101,6 +101,14 @@ public static class Scenes
         Engine.RegisterPrefab("chatCell", go => go.GetComponentInChildren<ChatCellPrefab>().otherIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("friendInfoPrefab", "FriendInfoPrefab");
         Engine.RegisterPrefab("armyIcons", "ArmyIcon");
+        // the duel's opponent (a player's copy run by the PK AI)
+        Engine.RegisterPrefab("playerPrefab", "PlayerPK", "PlayerPKAIState", "PlayerShapSetting", "PlayerPKAI", "PlayerAniHashID", "PlayerAnimatorEvent");
+        Engine.RegisterPrefab("playerPrefab", go =>
+        {
+            go.AddComponent<Animator>();
+            go.AddComponent<CharacterController>();
+            go.AddComponent<NavMeshAgent>();
+        });
         // the army war's five enemy camps (front, left, right, main, back)
         Engine.RegisterPrefab("ArmyWarPanel", go =>
         {
@@ -383,7 +391,9 @@ public static class Scenes
         Engine.RegisterScene("GuanQia_Guide", () => { Scene("GuidPanelmanage", battle); Guide(); });
         Engine.RegisterPrefab("GuideSceneController", GuideScene);
         Engine.RegisterScene("Scene_PK", () => { Scene("PKPanelManage", null); PK(); });
-        Engine.RegisterScene("Scene_FriendPK", () => { Scene("PKPanelManage", null); PK(); });
+        // a spar with a friend runs as the siege's duel (LogicManage.DoFriendPKMode: ChangeToSiege, SiegeManager): the player's fighter
+        // against the friend's copy
+        Engine.RegisterScene("Scene_FriendPK", () => { Scene("SiegePanelManage", battle); Siege(); });
         Engine.RegisterScene("Scene_Siege", () => { Scene("SiegePanelManage", battle); Siege(); });
         Engine.RegisterScene("Scene_GrabGrain", () => { Scene("GrabGrainPanelManage", battle); GrabGrain(); });
         Engine.RegisterScene("Scene_WorldBoss_01", () => { Scene("BossHuntingPanelManage", battle); BossHunting(); });
