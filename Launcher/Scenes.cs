@@ -101,6 +101,11 @@ public static class Scenes
         Engine.RegisterPrefab("chatCell", go => go.GetComponentInChildren<ChatCellPrefab>().otherIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("friendInfoPrefab", "FriendInfoPrefab");
         Engine.RegisterPrefab("armyIcons", "ArmyIcon");
+        // the award window's rows: the cell under "ActiveGetAwardCell", its awards shown as items
+        Engine.RegisterPrefab("activeGetAwardCell", "ActiveGetAwardCell/ActiveGetAwardCellPrefab");
+        Engine.RegisterPrefab("activeGetAwardCell", go => go.GetComponentInChildren<ActiveGetAwardCellPrefab>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("lkkAwardCell", "ActiveGetAwardCell/ActiveLkkGetAwardCellPrefab");
+        Engine.RegisterPrefab("lkkAwardCell", go => go.GetComponentInChildren<ActiveLkkGetAwardCellPrefab>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
         // the duel's opponent (a player's copy run by the PK AI)
         Engine.RegisterPrefab("playerPrefab", "PlayerPK", "PlayerPKAIState", "PlayerShapSetting", "PlayerPKAI", "PlayerAniHashID", "PlayerAnimatorEvent");
         Engine.RegisterPrefab("playerPrefab", go =>

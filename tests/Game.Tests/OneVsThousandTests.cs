@@ -46,6 +46,25 @@ public class OneVsThousandTests
         }
     }
 
+    // the gauntlet's award preview: the current stage's three boss bouts with the points and drops each pays
+    [Fact]
+    public void City_AwardPreview_ShowsTheStagesBoutsAndDrops()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("lkk4", "黄汉升");
+            client.Do("click MainWindow.ShowOneVSThousandPanel");
+            Assert.True(client.Until(() => OneVSThousandPanel.Instance != null && OneVSThousandPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click OneVSThousandPanel.ShowAward");
+            Assert.True(client.Until(() => ActiveGetAwardPanel.Instance != null && ActiveGetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            string list = client.Do("list");
+            Assert.Contains("lkkAwardTitle = 汜水关奖励预览", list);
+            Assert.Equal(3, list.Split("lkkInfoGrid/lkkAwardCell/ActiveGetAwardCell/bossName = 击败").Length - 1);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
     // a stage once passed (the saved best) is passed again without a fight: its bouts' rewards roll in, the server
     // counts it and pays its drops
     [Fact]
