@@ -152,10 +152,16 @@ public class SocialTests
             client.Do("click FriendPKRequestPanel.RequestOK");
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_FriendPK" && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
             Assert.Equal(1, Player.Instance.FriendPKCount);
-            // the duel's right side is the friend's copy (the fight itself stops at the pre-duel talk 240, which has no data: see report)
+            // the duel's right side is the friend's copy; the duel is fought out, its result shown, then back to the city
             Assert.True(client.Until(() => GameObject.FindGameObjectWithTag("PlayerPKTwo") != null, 5), client.ToString());
             Assert.Equal("切磋乙", GameObject.FindGameObjectWithTag("PlayerPKTwo").GetComponent<PlayerPK>().playerSaveInfo.name);
             Assert.Equal(1, (int)Role(client, "切磋甲")["friendPKNum"]);
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 30), client.ToString());
+            Assert.True(JjcResultPanel.instance.friendInfo.activeSelf && JjcResultPanel.instance.friendWinTitle.activeSelf);
+            client.Do("click JjcResultPanel.GoCapital");
+            client.Do("click JjcResultPanel.GoCapital");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
 
