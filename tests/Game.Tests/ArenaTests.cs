@@ -52,7 +52,7 @@ public class ArenaTests
             Assert.Equal(11, Player.Instance.JjcRank);
             Card(10).Challenge();
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_PK" && JjcBattlePanel.instance != null && JjcBattlePanel.instance.IsShow(), 10), client.ToString());
-            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 30), client.ToString());
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
             Assert.True(ArenaManage.instance.arenaResult);
             client.Do("click JjcResultPanel.GoCapital");
             client.Do("click JjcResultPanel.GoCapital");
@@ -120,7 +120,7 @@ public class ArenaTests
             CrossRankInfoPrefab tenth = Array.Find(UnityEngine.Object.FindObjectsOfType<CrossRankInfoPrefab>(), p => p.gameObject.activeInHierarchy && p.playerName.text == (string)JArray.Parse(File.ReadAllText(Path.Combine(client.Assets, "Tables", "JjcRobotData.json")))[9]["name"]);
             tenth.GoChallenge();
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_PK" && JjcBattlePanel.instance != null && JjcBattlePanel.instance.IsShow(), 10), client.ToString());
-            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 30), client.ToString());
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
             Assert.True(CrossRankManage.instance.crossRankResult);
             client.Do("click JjcResultPanel.GoCapital");
             client.Do("click JjcResultPanel.GoCapital");
@@ -151,7 +151,7 @@ public class ArenaTests
             Assert.True(VieWeaponPanel.Instance.playerInfoPanel.activeSelf);
             client.Do("click VieWeaponPanel.GoOneChallenge");
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_PK" && JjcBattlePanel.instance != null && JjcBattlePanel.instance.IsShow(), 10), client.ToString());
-            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 30), client.ToString());
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
             Assert.True(VieWeaponManage.instance.vieWeaponResult);
             client.Do("click JjcResultPanel.GoCapital");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());

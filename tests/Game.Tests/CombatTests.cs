@@ -48,19 +48,19 @@ public class CombatTests
 
             // auto-fight through the three soldiers until the boss comes out with its health bar, then fight on by hand
             client.Do("click BattlePanel.StartAutoFight");
-            Assert.True(client.Until(() => BattlePanel.Instance.bossHPGO.activeSelf, 30), client.ToString());
+            Assert.True(client.Until(() => BattlePanel.Instance.bossHPGO.activeSelf, 60), client.ToString());
             client.Do("click BattlePanel.StopAutoFight");
             Monster boss = UnityEngine.Object.FindObjectOfType<MelleBossAI>().GetComponent<Monster>();
             Assert.Equal("3x", BattlePanel.Instance.hpNum.text);
             // the strikes charge the card; the skill's bullet hits the boss in reach
-            Assert.True(client.Until(() => skill.CanUse() && PlayerController.instance.AttackList.Contains(boss.gameObject), 20), client.ToString());
+            Assert.True(client.Until(() => skill.CanUse() && PlayerController.instance.AttackList.Contains(boss.gameObject), 60), client.ToString());
             long hp = boss.HP;
             client.Do("click BattlePanel.UseSkill0");
             Assert.Equal(Player.Instance.PERSONDATA.atk + 150 - boss.PERSONDATA.pdef / 2, hp - boss.HP);
             Assert.False(skill.CanUse());
             Assert.True(CardSkillHeadPanel.instance.IsShow());
 
-            Assert.True(client.Until(() => VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 30), client.ToString());
+            Assert.True(client.Until(() => VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 60), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

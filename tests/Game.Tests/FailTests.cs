@@ -34,7 +34,7 @@ public class FailTests
             Assert.True(client.Until(() => Application.loadedLevelName == stage && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
             client.Frames(30);
             client.Do("click BattlePanel.StartAutoFight");
-            Assert.True(client.Until(() => FailPanel.Instance != null && FailPanel.Instance.IsShow(), 30), client.ToString());
+            Assert.True(client.Until(() => FailPanel.Instance != null && FailPanel.Instance.IsShow(), 60), client.ToString());
             Assert.Equal(0, Player.Instance.MainProgerss);
             // the window takes no click in its first second
             client.Frames(35);

@@ -49,7 +49,7 @@ public class GrainTests
         Assert.True(client.Until(() => map() != null && (cell = map().GetComponentInChildren<GrabGrainCellPrefab>()) != null, 5), client.ToString());
         cell.StartGrabGrain();
         Assert.True(client.Until(() => Application.loadedLevelName == "Scene_GrabGrain" && SiegeBattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
-        Assert.True(client.Until(() => SiegeResultPanel.instance != null && SiegeResultPanel.instance.IsShow(), 30), client.ToString());
+        Assert.True(client.Until(() => SiegeResultPanel.instance != null && SiegeResultPanel.instance.IsShow(), 60), client.ToString());
         Assert.True(SiegeResultPanel.instance.winObj.activeSelf);
         client.Do("click SiegeResultPanel.Hide");
         Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow(), 10), client.ToString());

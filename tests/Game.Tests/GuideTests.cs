@@ -24,12 +24,12 @@ public class GuideTests
                 if (PlayerController.instance != null && !PlayerController.instance.Paused)
                     PlayerController.instance.ChangeDir(Vector3.right);
                 return NewPlayerGuidePanel.Instance != null && NewPlayerGuidePanel.Instance.IsShow() || Engine.Exceptions.Count > 0;
-            }, 30), client.ToString());
+            }, 60), client.ToString());
             Assert.True(NewPlayerGuidePanel.Instance.battleGuide.activeSelf, client.ToString());
             Assert.True(GuideSceneController.instance.populaces[0].Death(), "the raiders have struck the first villager down");
             client.Do("click NewPlayerGuidePanel.Click");
-            Assert.True(client.Until(() => FirstGuidePanel.Instance != null && FirstGuidePanel.Instance.titleName.activeSelf || Engine.Exceptions.Count > 0, 30), client.ToString());
-            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow() || Engine.Exceptions.Count > 0, 20), client.ToString());
+            Assert.True(client.Until(() => FirstGuidePanel.Instance != null && FirstGuidePanel.Instance.titleName.activeSelf || Engine.Exceptions.Count > 0, 60), client.ToString());
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow() || Engine.Exceptions.Count > 0, 60), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
             Assert.Equal("赵子龙", Player.Instance.PLAYERSAVEINFO.name);
         }

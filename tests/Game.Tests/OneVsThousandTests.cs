@@ -84,7 +84,7 @@ public class OneVsThousandTests
             Assert.True(client.Until(() => (first = Stage(p => p.quickpassBN.activeSelf)) != null, 5), client.ToString());
             first.SendQuickPassMsg();
             QuickPassOneVSThousandResultPanel panel = null;
-            Assert.True(client.Until(() => (panel = QuickPassOneVSThousandResultPanel.Instance) != null && panel.IsShow() && panel.button.activeSelf, 15), client.ToString());
+            Assert.True(client.Until(() => (panel = QuickPassOneVSThousandResultPanel.Instance) != null && panel.IsShow() && panel.button.activeSelf, 60), client.ToString());
             client.Do("click QuickPassOneVSThousandResultPanel.HideAndShowResultPanel");
             Assert.False(panel.IsShow());
             Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenProcess);

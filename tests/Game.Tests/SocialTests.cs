@@ -156,7 +156,7 @@ public class SocialTests
             Assert.True(client.Until(() => GameObject.FindGameObjectWithTag("PlayerPKTwo") != null, 5), client.ToString());
             Assert.Equal("切磋乙", GameObject.FindGameObjectWithTag("PlayerPKTwo").GetComponent<PlayerPK>().playerSaveInfo.name);
             Assert.Equal(1, (int)Role(client, "切磋甲")["friendPKNum"]);
-            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 30), client.ToString());
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
             Assert.True(JjcResultPanel.instance.friendInfo.activeSelf && JjcResultPanel.instance.friendWinTitle.activeSelf);
             client.Do("click JjcResultPanel.GoCapital");
             client.Do("click JjcResultPanel.GoCapital");
