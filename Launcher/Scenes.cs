@@ -340,6 +340,19 @@ public static class Scenes
             p.playerBloodL.friendStat.SetActive(false);
             p.playerBloodR.friendStat.SetActive(false);
             p.cardSkillPrefab = (GameObject)Resources.Load("BattleCardSkill");
+            // the 3v3's two teams of three: head, icon, name, killed mark
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject l = Child(p.crossPKTeamL, "head" + i), r = Child(p.crossPKTeamR, "head" + i);
+                p.teamHeadL.Add(l.AddComponent<PlayerIconSetting>());
+                p.teamHeadR.Add(r.AddComponent<PlayerIconSetting>());
+                p.teamHeadIconL.Add(l.AddComponent<UITexture>());
+                p.teamHeadIconR.Add(r.AddComponent<UITexture>());
+                p.teamNameL.Add(Child(l, "name").AddComponent<UILabel>());
+                p.teamNameR.Add(Child(r, "name").AddComponent<UILabel>());
+                p.teamKilledL.Add(Child(l, "killed"));
+                p.teamKilledR.Add(Child(r, "killed"));
+            }
             foreach (ChangeWeaponState b in new[] { p.daoButtonL, p.fuziButtonL, p.yusanButtonL, p.daoButtonR, p.fuziButtonR, p.yusanButtonR })
             {
                 b.gameObject.AddComponent<TweenPosition>();
@@ -356,6 +369,14 @@ public static class Scenes
             JjcResultPanel p = go.GetComponent<JjcResultPanel>();
             p.itemPrefab = (GameObject)Resources.Load("ShowItemInfo");
             p.otherIcon.AddComponent<PlayerIconSetting>();
+            // the 3v3's three rows of the player's team: name, kills
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject row = Child(p.crossPKInfo, "member" + i);
+                p.crossName.Add(Child(row, "name").AddComponent<UILabel>());
+                p.crossKillTip.Add(Child(row, "killTip").AddComponent<UILabel>());
+                p.crossKillNum.Add(Child(row, "killNum").AddComponent<UILabel>());
+            }
         });
         // a duel fighter: the saved player it is built from, its AI, state, looks, animation events, animator and weapons
         Engine.RegisterPrefab("PlayerPK", go =>
@@ -371,6 +392,14 @@ public static class Scenes
             go.AddComponent<PlayerShapSetting>();
             go.AddComponent<PlayerPKAIState>();
             go.AddComponent<PlayerPKAI>();
+        });
+        // a 3v3 match's player card: title frame, head icon
+        Engine.RegisterPrefab("crossPKPlayerInfoPrefab", "CrossPKPlayerInfoPrefab");
+        Engine.RegisterPrefab("crossPKPlayerInfoPrefab", go =>
+        {
+            CrossPKPlayerInfoPrefab p = go.GetComponent<CrossPKPlayerInfoPrefab>();
+            p.title.AddComponent<UIWidget>();
+            p.playerIcon.AddComponent<PlayerIconSetting>();
         });
         // the holiday window's award and discount rows
         Engine.RegisterPrefab("HolidayWelfarePanel", go =>
@@ -399,7 +428,7 @@ public static class Scenes
         Engine.RegisterScene("Scene_WorldBoss_01", () => { Scene("BossHuntingPanelManage", battle); BossHunting(); });
         // one-vs-thousand and army war share this scene
         Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(); });
-        Engine.RegisterScene("Scene_3V3", () => Scene("CrossPKPanelManage", null, "CrossPKController"));
+        Engine.RegisterScene("Scene_3V3", () => { Scene("CrossPKPanelManage", null); CrossPK(); });
 
         // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)
         Engine.RegisterPrefab("PlayerController", Fighter);
@@ -571,6 +600,19 @@ public static class Scenes
         camera.AddComponent<Camera>();
         Spawn("HUDRoot");
         PKController pk = Spawn("PKController").GetComponent<PKController>();
+        pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
+        pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
+        pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("PlayerPK");
+    }
+
+    // the 3v3 ground: as the duel's, the teams' fighters coming out one by one at the two places
+    static void CrossPK()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
+        CrossPKController pk = Spawn("CrossPKController").GetComponent<CrossPKController>();
         pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
         pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
         pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("PlayerPK");

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The cross-server 3v3 (KOF) from the city: the match the server makes, the three duels fought out in Scene_3V3, the
+// result and back to the city, the fight and the points kept.
+public class CrossPKTests
+{
+    // a new role (none: the one there) raised to level 10 with 100 gold, in the city on a contest day (GameConfig multiserver_kof_begin_day 1
+    // to end_day 7: Monday to Saturday): the client's clock is put at the next Wednesday noon
+    static void EnterOnContestDay(Client client, string user)
+    {
+        if (user != null)
+        {
+            client.Boot();
+            client.EnterCity(user, "魏文长");
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+            JObject role = JObject.Parse(File.ReadAllText(file));
+            role["level"] = 10;
+            role["gold"] = 100;
+            File.WriteAllText(file, role.ToString());
+        }
+        client.LoginToCity();
+        DateTime today = DateTime.UtcNow.Date;
+        DateTime wednesday = today.AddDays(((int)DayOfWeek.Wednesday - (int)today.DayOfWeek + 7) % 7).AddHours(12);
+        ServersTimeManage.Instance.UpdateServersTime(new DateTimeOffset(wednesday).ToUnixTimeSeconds(), 1);
+    }
+
+    static JObject SavedRole(Client client)
+    {
+        return JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
+    }
+
+    [Fact]
+    public void City_CrossPK_MatchFoughtOut_FightAndPointsKept()
+    {
+        using (Client client = new Client())
+        {
+            EnterOnContestDay(client, "kof1");
+            client.Do("click MainWindow.ShowCrossPKPanel");
+            Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKPanel && CrossPkPanel.instance.leftTimes.text == "5", 5), client.ToString());
+            // the match: the player and two robots against three robots; the enter button comes when all six are shown
+            client.Do("click CrossPkPanel.StartPK");
+            Assert.True(client.Until(() => CrossPkPanel.instance.enterBattleSceneBN.activeSelf, 10), client.ToString());
+            Assert.Equal(3, CrossPKManage.instance.myTeam.Count);
+            Assert.Equal(3, CrossPKManage.instance.otherTeam.Count);
+            client.Do("click CrossPkPanel.EnterScene");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_3V3" && JjcBattlePanel.instance != null && JjcBattlePanel.instance.IsShow(), 10), client.ToString());
+            Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
+            int won = CrossPKController.instance.isVictory;
+            // the team's kills first, then what was won, then the city
+            client.Do("click JjcResultPanel.GoCapital");
+            client.Do("click JjcResultPanel.GoCapital");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            // the server kept the fight (one of the day's five) and paid the points: the next login shows them
+            JObject role = SavedRole(client);
+            Assert.True((int)role["kofPoint"] >= (won == 1 ? 30 : 10));
+            EnterOnContestDay(client, null);
+            Assert.Equal((int)role["kofPoint"], Player.Instance.KofPoint);
+            client.Do("click MainWindow.ShowCrossPKPanel");
+            Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKPanel && CrossPkPanel.instance.leftTimes.text == "4", 5), client.ToString());
+            Assert.Equal((int)role["kofScore"], Player.Instance.MyJiFen);
+            Assert.Equal(1, Player.Instance.MyRank);
+        }
+    }
+}
