@@ -401,6 +401,8 @@ public static class Scenes
             p.title.AddComponent<UIWidget>();
             p.playerIcon.AddComponent<PlayerIconSetting>();
         });
+        // a KOF shop row
+        Engine.RegisterPrefab("crossPKExchangePrefab", "CrossPKExchange/CrossPKExchangePrefab", "CrossPKExchange/UIDragScrollView");
         // the holiday window's award and discount rows
         Engine.RegisterPrefab("HolidayWelfarePanel", go =>
         {

@@ -113,4 +113,41 @@ public static partial class GameServer
         reply["isVictory"] = won;
         reply["point"] = role["kofPoint"];
     }
+
+    // the KOF shop (MultiserverKofShopData): buyNum times the row's items for its points (and material), at most the
+    // row's buyNum a day (0: no limit; PlayerSaveInfo.dailyLimitList "multiserverKofBuyItem" [dataId, bought])
+    static void OnBuyMultiserverKofItemMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject row = (JObject)Table("MultiserverKofShopData").FirstOrDefault(r => (int)r["id"] == (int)data["dataId"]);
+        int n = (int)data["buyNum"];
+        reply["newPoint"] = role["kofPoint"] ?? 0;
+        if (row == null) { reply["result"] = "noiteminfo"; return; }
+        JArray list = (JArray)(role["dailyLimitList"] ??= new JArray());
+        JObject atom = (JObject)list.FirstOrDefault(a => (string)a["behaviorName"] == "multiserverKofBuyItem");
+        if (atom == null)
+            list.Add(atom = new JObject { ["behaviorName"] = "multiserverKofBuyItem", ["time"] = 1, ["award"] = 0, ["content2"] = new JArray() });
+        JArray bought = (JArray)atom["content2"].FirstOrDefault(c => (int)c[0] == (int)row["id"]);
+        int done = bought == null ? 0 : (int)bought[1], cost = (int)row["costPoint"] * n, stuff = (int)row["costStuff"], stuffNum = (int)row["costNum"] * n;
+        JObject stack = stuff > 0 ? (JObject)((JArray)(role["items"] ?? new JArray())).FirstOrDefault(i => (int)i["id"] == stuff) : null;
+        if (n < 1) reply["result"] = "errornum";
+        else if ((int)row["buyNum"] > 0 && done + n > (int)row["buyNum"]) reply["result"] = "maxnum";
+        else if ((int)(role["kofPoint"] ?? 0) < cost) reply["result"] = "nomoney";
+        else if (stuff > 0 && (stack == null || (int)stack["curNum"] < stuffNum)) reply["result"] = "nostuff";
+        if ((string)reply["result"] != "ok")
+            return;
+        role["kofPoint"] = (int)role["kofPoint"] - cost;
+        if (stack != null)
+            stack["curNum"] = (int)stack["curNum"] - stuffNum;
+        if (bought == null)
+            ((JArray)atom["content2"]).Add(bought = new JArray(row["id"], 0));
+        bought[1] = done + n;
+        reply["items"] = new JObject { ["items"] = new JArray(AddItem(role, (int)row["itemId"], (int)row["itemNum"] * n)) }.ToString(Newtonsoft.Json.Formatting.None);
+        SaveRole(account, role);
+        reply["buyNum"] = n;
+        reply["costNum"] = stuffNum;
+        reply["costStuff"] = stuff;
+        reply["dataId"] = row["id"];
+        reply["newPoint"] = role["kofPoint"];
+    }
 }

@@ -68,4 +68,33 @@ public class CrossPKTests
             Assert.Equal(1, Player.Instance.MyRank);
         }
     }
+
+    [Fact]
+    public void CrossPK_KofPointsSpentInTheShop_ItemKept()
+    {
+        using (Client client = new Client())
+        {
+            EnterOnContestDay(client, "kof2");
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+            JObject saved = SavedRole(client);
+            saved["kofPoint"] = 100;
+            File.WriteAllText(file, saved.ToString());
+            EnterOnContestDay(client, null);
+            client.Do("click MainWindow.ShowCrossPKPanel");
+            Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKPanel && CrossPkPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click CrossPkPanel.ShowExchanegPanel");
+            Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKExchangePanel && CrossPKExchangePanel.instance.pointNum.text == "100", 5), client.ToString());
+            // the shop's row (MultiserverKofShopData 1: item 30142 for 20 points, five a day), one bought
+            UnityEngine.Object.FindObjectsOfType<CrossPKExchangePrefab>().Single(p => p.transform.parent.parent == CrossPKExchangePanel.instance.itemGrid.transform).Exchange();
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.KofPoint == 80, 5), client.ToString());
+            Assert.Equal("80", CrossPKExchangePanel.instance.pointNum.text);
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30142));
+            JObject role = SavedRole(client);
+            Assert.Equal(80, (int)role["kofPoint"]);
+            Assert.Equal(1, (int)((JArray)role["items"]).Single(i => (int)i["id"] == 30142)["curNum"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
