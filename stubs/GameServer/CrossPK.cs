@@ -150,4 +150,21 @@ public static partial class GameServer
         reply["dataId"] = row["id"];
         reply["newPoint"] = role["kofPoint"];
     }
+
+    // a bought fight: VIPAward.buyMultiserverKof a day, each for the gold of VIPCostData row crossPK (16)
+    static void OnBuyMultiserverKofNumMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject vip = (JObject)Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0)) ?? new JObject();
+        int bought = (int)Daily(role, "multiserverKofBuyNum"), cost = VipCost(VIPCOSTTYPE.crossPK, bought);
+        if (cost < 0 || bought >= (int)(vip["buyMultiserverKof"] ?? 0)) reply["result"] = "buymax";
+        else if ((int)(role["gold"] ?? 0) < cost) reply["result"] = "nogold";
+        else
+        {
+            role["gold"] = (int)role["gold"] - cost;
+            SetDaily(role, "multiserverKofBuyNum", bought + 1);
+            SaveRole(account, role);
+        }
+        reply["newGold"] = role["gold"] ?? 0;
+    }
 }

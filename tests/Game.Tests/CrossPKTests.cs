@@ -97,4 +97,31 @@ public class CrossPKTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
+
+    [Fact]
+    public void CrossPK_NoFightLeft_OneBought()
+    {
+        using (Client client = new Client())
+        {
+            // the day's five fights done
+            EnterOnContestDay(client, "kof3");
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+            JObject saved = SavedRole(client);
+            saved["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "multiserverKofNum", ["time"] = 5, ["award"] = 0 });
+            File.WriteAllText(file, saved.ToString());
+            EnterOnContestDay(client, null);
+            client.Do("click MainWindow.ShowCrossPKPanel");
+            Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKPanel && CrossPkPanel.instance.leftTimes.text == "0", 5), client.ToString());
+            // a match asks to buy a fight first: VIPCostData crossPK's first price (10 gold)
+            client.Do("click CrossPkPanel.StartPK");
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => CrossPkPanel.instance.leftTimes.text == "1", 5), client.ToString());
+            Assert.Equal(90, Player.Instance.GOLD);
+            JObject role = SavedRole(client);
+            Assert.Equal(90, (int)role["gold"]);
+            Assert.Equal(1, (int)((JArray)role["dailyLimitList"]).Single(l => (string)l["behaviorName"] == "multiserverKofBuyNum")["time"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
