@@ -2,7 +2,8 @@
 // point (other roles, then the JjcRobotData robots) against the next three; the match's token is begun (one of the
 // day's fights: GameConfig multiserver_kof_join_num + the ones bought) and ended with the client's result, which pays
 // KOF points (kofPoint, spent in the KOF shop) and adds to the contest's score (kofScore, ranked among the roles) and to
-// the opponents the role's teams have beaten (kofTeamKill, the award tiers' killNum).
+// the opponents the role's teams have beaten (kofTeamKill, the award tiers' killNum). Fights are bought with gold, KOF
+// points spent in the KOF shop.
 using System;
 using System.Collections.Generic;
 using System.IO;
