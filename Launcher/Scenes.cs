@@ -386,14 +386,7 @@ public static class Scenes
         // a duel fighter: the saved player it is built from, its AI, state, looks, animation events, animator and weapons
         Engine.RegisterPrefab("PlayerPK", go =>
         {
-            go.AddComponent<PlayerAniHashID>();
-            go.AddComponent<PlayerAnimatorEvent>();
-            PlayerChangeAnimator weapons = go.AddComponent<PlayerChangeAnimator>();
-            weapons.daoAttackMax = weapons.qiangAttackMax = weapons.yuShanAttackMax = 3;
-            weapons.daoAttackDis = weapons.qiangAttackDis = weapons.yuShanAttackDis = 2.5f;
-            go.AddComponent<PlayerChangeWeapon>();
-            go.AddComponent<Animator>();
-            go.AddComponent<CharacterController>();
+            FighterParts(go);
             go.AddComponent<PlayerShapSetting>();
             go.AddComponent<PlayerPKAIState>();
             go.AddComponent<PlayerPKAI>();
@@ -481,22 +474,6 @@ public static class Scenes
             ai.stopDistance = ai.startMoveDistance = 1.5f;
             ai.navAgentSpeed = 3f;
         });
-        // the grain fight's opponent: a duel fighter built from the target's save
-        Engine.RegisterPrefab("GrainPK", go =>
-        {
-            go.AddComponent<PlayerPK>();
-            go.AddComponent<PlayerAniHashID>();
-            go.AddComponent<PlayerAnimatorEvent>();
-            PlayerChangeAnimator weapons = go.AddComponent<PlayerChangeAnimator>();
-            weapons.daoAttackMax = weapons.qiangAttackMax = weapons.yuShanAttackMax = 3;
-            weapons.daoAttackDis = weapons.qiangAttackDis = weapons.yuShanAttackDis = 2.5f;
-            go.AddComponent<PlayerChangeWeapon>();
-            go.AddComponent<Animator>();
-            go.AddComponent<CharacterController>();
-            go.AddComponent<PlayerShapSetting>();
-            go.AddComponent<PlayerPKAIState>();
-            go.AddComponent<PlayerPKAI>();
-        });
     }
 
     static void RegisterBattle(string table, params string[] controllers)
@@ -524,10 +501,7 @@ public static class Scenes
     // three enemies (then, in a story stage, the boss) and, all killed, the victory; the player's death ends in failure
     static void Stage(bool boss = false)
     {
-        GameObject camera = Spawn("CameraController", null, "Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        Spawn("HUDRoot");
+        Ground();
         GameObject player = Spawn("PlayerController", null, "Player");
         player.tag = ObjectTags.player;
 
@@ -588,10 +562,7 @@ public static class Scenes
     // the siege ground: camera, HUD, the player's fighter; the defender comes out a few steps ahead
     static void Siege()
     {
-        GameObject camera = Spawn("CameraController", null, "Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        Spawn("HUDRoot");
+        Ground();
         Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
         SiegePKController pk = Spawn("SiegePKController").GetComponent<SiegePKController>();
         pk.playerOnePos = Child(pk.gameObject, "playerOnePos").transform;
@@ -602,10 +573,7 @@ public static class Scenes
     // the duel ground: camera, HUD, the two places facing each other a few steps apart, the fighters' prefab
     static void PK()
     {
-        GameObject camera = Spawn("CameraController", null, "Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        Spawn("HUDRoot");
+        Ground();
         PKController pk = Spawn("PKController").GetComponent<PKController>();
         pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
         pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
@@ -615,10 +583,7 @@ public static class Scenes
     // the 3v3 ground: as the duel's, the teams' fighters coming out one by one at the two places
     static void CrossPK()
     {
-        GameObject camera = Spawn("CameraController", null, "Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        Spawn("HUDRoot");
+        Ground();
         CrossPKController pk = Spawn("CrossPKController").GetComponent<CrossPKController>();
         pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
         pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
@@ -661,10 +626,7 @@ public static class Scenes
     // the opening battle: camera, HUD, the player standing at the scripted scene's birth point
     static void Guide()
     {
-        GameObject camera = Spawn("CameraController", null, "Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        Spawn("HUDRoot");
+        Ground();
         // the controller's player field points at the scene's player, not at a stand-in of its own
         GuideSceneController guide = Spawn("GuideSceneController").GetComponent<GuideSceneController>();
         Object.DestroyImmediate(guide.playerController.gameObject);
@@ -738,24 +700,18 @@ public static class Scenes
     // the grain fight's ground: camera, HUD, the player's fighter; the transport's owner a few steps ahead, facing the player
     static void GrabGrain()
     {
-        GameObject camera = Spawn("CameraController", null, "Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        Spawn("HUDRoot");
+        Ground();
         Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
         GrabGrainPKController pk = Spawn("GrabGrainPKController").GetComponent<GrabGrainPKController>();
         pk.playerTwoPos.position = new Vector3(0f, 0f, 6f);
         pk.playerTwoPos.rotation = Quaternion.Euler(0f, 180f, 0f);
-        pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("GrainPK");
+        pk.playerPrefab = pk.playerPrefabNv = (GameObject)Resources.Load("PlayerPK");
     }
 
     // the hunting ground: camera, HUD, the player's fighter; the boss (PersonData 10003) a few steps ahead
     static void BossHunting()
     {
-        GameObject camera = Spawn("CameraController", null, "Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        Spawn("HUDRoot");
+        Ground();
         Spawn("PlayerController", null, "Player").tag = ObjectTags.player;
         Spawn("AutoFight").GetComponent<AutoFight>().pathTriggers = new List<PathPointTrigger>();
         BossHuntingPKController hunt = Spawn("BossHuntingPKController").GetComponent<BossHuntingPKController>();
@@ -825,6 +781,12 @@ public static class Scenes
     static void Fighter(GameObject go)
     {
         go.AddComponent<PlayerState>();
+        FighterParts(go);
+    }
+
+    // what every fighter holds: animation ids and events, animator, weapons and their switching, controller
+    static void FighterParts(GameObject go)
+    {
         go.AddComponent<PlayerAniHashID>();
         go.AddComponent<PlayerAnimatorEvent>();
         PlayerChangeAnimator weapons = go.AddComponent<PlayerChangeAnimator>();
@@ -833,6 +795,15 @@ public static class Scenes
         go.AddComponent<PlayerChangeWeapon>();
         go.AddComponent<Animator>();
         go.AddComponent<CharacterController>();
+    }
+
+    // a battle ground's camera and HUD
+    static void Ground()
+    {
+        GameObject camera = Spawn("CameraController", null, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Spawn("HUDRoot");
     }
 
     static void Enemy(GameObject go)

@@ -53,12 +53,6 @@ public static partial class GameServer
         reply["levelrank"] = HuntRank(all, roleId, "levelmax");
     }
 
-    static long DailyCount(JObject role, string name)
-    {
-        JToken count = ((JArray)(role["dailyLimitList"] ?? new JArray())).FirstOrDefault(l => (string)l["behaviorName"] == name);
-        return count == null ? 0 : (long)count["time"];
-    }
-
     static void OnGetBossHuntingInfoMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = LoadRole(account.roleId), config = GameConfig(), all = LoadHunts();
@@ -86,7 +80,7 @@ public static partial class GameServer
             reply["result"] = "maxlevel";
             return;
         }
-        if (DailyCount(role, "dailyBossHunting") >= (int)config["bosshunting_huntnum"] + DailyCount(role, "dailyBuyBossHunting"))
+        if (Daily(role, "dailyBossHunting") >= (int)config["bosshunting_huntnum"] + Daily(role, "dailyBuyBossHunting"))
         {
             reply["result"] = "errornum";
             return;
@@ -135,22 +129,13 @@ public static partial class GameServer
     static string BuyTimes(Account account, string limit, string vipColumn, int costRow, string[] results)
     {
         JObject role = LoadRole(account.roleId);
-        long bought = DailyCount(role, limit);
+        long bought = Daily(role, limit);
         JToken vip = Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["viplevel"] ?? 0));
         if (bought >= (int)(vip?[vipColumn] ?? 0))
         {
             return results[0];
         }
-        JToken row = Table("VIPCostData").FirstOrDefault(r => (int)r["id"] == costRow);
-        int cost = 999999;
-        for (int i = 0; row != null && i < 20 && (int)(row["grade" + i] ?? -1) != -1; i++)
-        {
-            cost = (int)row["cost" + i];
-            if (bought < (int)row["grade" + i])
-            {
-                break;
-            }
-        }
+        int cost = VipCost(costRow, bought);
         if ((int)role["gold"] < cost)
         {
             return results[1];
