@@ -32,6 +32,12 @@ public class Commands
         {
             case "click": return Click(arg);
             case "type":
+                {
+                    // no text: the input is emptied
+                    GameObject whole = Find(arg);
+                    if (whole != null)
+                        return TypeInto(whole, "");
+                }
                 // the target may hold spaces ("UI Root/..."): the longest prefix that names an object, the rest is the text
                 for (int s = arg.LastIndexOf(' '); s > 0; s = arg.LastIndexOf(' ', s - 1))
                 {
@@ -50,7 +56,7 @@ public class Commands
                     return "";
                 }
             case "quit": Quit = true; return "";
-            default: return "commands: click <name or path>[.Method] | type <name or path> <text> | list | wait <seconds> | quit";
+            default: return "commands: click <name or path>[#n][.Method] | type <name or path>[#n] [text] | list | wait <seconds> | quit";
         }
     }
 
@@ -60,23 +66,25 @@ public class Commands
         if (go != null)
         {
             UICamera.Click(go);
-            return "clicked " + Path(go);
+            return "clicked " + Shown(go, target);
         }
         // "<object>.<Method>" or "<object>/<Method>": a button wired to a method of the object's script
         int dot = Math.Max(target.LastIndexOf('.'), target.LastIndexOf('/'));
         if (dot > 0)
         {
-            go = Find(target.Substring(0, dot));
+            go = Find(target.Substring(0, dot)) ?? Singleton(target.Substring(0, dot));
             string method = target.Substring(dot + 1);
             if (go != null)
                 foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
                 {
-                    MethodInfo m = mb.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                    // a method with no parameters, or whose parameters all have defaults (as a button wired in the inspector)
+                    MethodInfo m = Array.Find(mb.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance),
+                        x => x.Name == method && Array.TrueForAll(x.GetParameters(), p => p.HasDefaultValue));
                     if (m == null)
                         continue;
                     try
                     {
-                        if (m.Invoke(mb, null) is IEnumerator e)
+                        if (m.Invoke(mb, Array.ConvertAll(m.GetParameters(), p => p.DefaultValue)) is IEnumerator e)
                             mb.StartCoroutine(e);
                     }
                     catch (TargetInvocationException ex)
@@ -85,10 +93,28 @@ public class Commands
                         Engine.Exceptions.Add(ex.InnerException);
                         Debug.LogException(ex.InnerException);
                     }
-                    return "called " + Path(go) + "." + method;
+                    return "called " + Shown(go, target) + "." + method;
                 }
         }
         return "no object: " + target;
+    }
+
+    // the object's path, with its "#n" when the target named one of several
+    static string Shown(GameObject go, string target)
+    {
+        return target.Contains("#") ? Named(go, ByPath()) : Path(go);
+    }
+
+    // a script's object that its static Inst/Instance/instance makes on first use (ShowPanel)
+    static GameObject Singleton(string typeName)
+    {
+        Type type = typeof(Startgame).Assembly.GetType(typeName);
+        if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+            return null;
+        foreach (string name in new[] { "Inst", "Instance", "instance" })
+            if (type.GetProperty(name, BindingFlags.Public | BindingFlags.Static) is PropertyInfo p && p.GetValue(null) is MonoBehaviour mb)
+                return mb.gameObject;
+        return null;
     }
 
     static string TypeInto(GameObject go, string text)
@@ -112,9 +138,10 @@ public class Commands
     static string List()
     {
         StringBuilder sb = new StringBuilder("scene " + Application.loadedLevelName + "\n");
+        Dictionary<string, List<GameObject>> byPath = ByPath();
         foreach (GameObject panel in Panels())
         {
-            sb.Append("[" + Path(panel) + "]");
+            sb.Append("[" + Named(panel, byPath) + "]");
             foreach (MonoBehaviour mb in panel.GetComponents<MonoBehaviour>())
                 if (IsPanelScript(mb))
                     sb.Append(" " + mb.GetType().Name + ": " + string.Join(", ", Actions(mb)));
@@ -123,7 +150,7 @@ public class Commands
             {
                 if (OwnerPanel(mb.gameObject) != panel)
                     continue;
-                string path = Path(mb.gameObject);
+                string path = Named(mb.gameObject, byPath);
                 if (mb is UILabel l && !string.IsNullOrEmpty(l.text))
                     sb.Append("  label " + path + " = " + l.text.Replace("\n", "\\n") + "\n");
                 else if (mb is UIInput i)
@@ -171,17 +198,25 @@ public class Commands
         List<string> names = new List<string>();
         for (System.Type t = mb.GetType(); t != null && t.Assembly == typeof(Startgame).Assembly; t = t.BaseType)
             foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-                if (m.GetParameters().Length == 0 && !m.IsSpecialName && !messages.Contains(m.Name) && !names.Contains(m.Name)
+                if (Array.TrueForAll(m.GetParameters(), p => p.HasDefaultValue) && !m.IsSpecialName && !messages.Contains(m.Name) && !names.Contains(m.Name)
                     && (m.ReturnType == typeof(void) || m.ReturnType == typeof(IEnumerator)))
                     names.Add(m.Name);
         return names;
     }
 
-    /// <summary>An active object by path from a root ("UI Root/LoginPanel"), by name, or by the end of its path.</summary>
+    /// <summary>An active object by path from a root ("UI Root/LoginPanel"), by name, or by the end of its path;
+    /// "cell#2" names the second of several such objects, in the order of the hierarchy.</summary>
     public static GameObject Find(string target)
     {
         if (string.IsNullOrEmpty(target))
             return null;
+        int hash = target.LastIndexOf('#');
+        int n;
+        if (hash > 0 && int.TryParse(target.Substring(hash + 1), out n) && n > 0)
+        {
+            List<GameObject> all = FindAll(target.Substring(0, hash));
+            return n <= all.Count ? all[n - 1] : null;
+        }
         GameObject go = GameObject.Find(target);
         if (go != null)
             return go;
@@ -193,6 +228,57 @@ public class Commands
                 best = t.gameObject;
         }
         return best;
+    }
+
+    // the active objects of that path (the whole path, else its end), in the order of the hierarchy
+    static List<GameObject> FindAll(string target)
+    {
+        List<GameObject> exact = new List<GameObject>(), ends = new List<GameObject>();
+        foreach (KeyValuePair<string, List<GameObject>> kv in ByPath())
+            if (kv.Key == target)
+                exact.AddRange(kv.Value);
+            else if (kv.Key.EndsWith("/" + target))
+                ends.AddRange(kv.Value);
+        return exact.Count > 0 ? exact : ends;
+    }
+
+    // every active object by its path; those sharing a path in the order of the hierarchy (roots as made, then sibling indices)
+    static Dictionary<string, List<GameObject>> ByPath()
+    {
+        Dictionary<string, List<GameObject>> map = new Dictionary<string, List<GameObject>>();
+        Dictionary<Transform, int> roots = new Dictionary<Transform, int>();
+        Dictionary<GameObject, string> order = new Dictionary<GameObject, string>();
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            if (!roots.ContainsKey(t.root))
+                roots[t.root] = roots.Count;
+            string key = "";
+            for (Transform c = t; c.parent != null; c = c.parent)
+            {
+                int i = 0;
+                while (c.parent.GetChild(i) != c)
+                    i++;
+                key = i.ToString("D5") + "/" + key;
+            }
+            order[t.gameObject] = roots[t.root].ToString("D6") + "/" + key;
+            string p = Path(t.gameObject);
+            List<GameObject> list;
+            if (!map.TryGetValue(p, out list))
+                map[p] = list = new List<GameObject>();
+            list.Add(t.gameObject);
+        }
+        foreach (List<GameObject> list in map.Values)
+            if (list.Count > 1)
+                list.Sort((a, b) => string.CompareOrdinal(order[a], order[b]));
+        return map;
+    }
+
+    // the path, with "#n" when several active objects share it
+    static string Named(GameObject go, Dictionary<string, List<GameObject>> byPath)
+    {
+        string p = Path(go);
+        List<GameObject> all;
+        return byPath.TryGetValue(p, out all) && all.Count > 1 ? p + "#" + (all.IndexOf(go) + 1) : p;
     }
 
     public static string Path(GameObject go)

@@ -56,17 +56,18 @@ public static class Program
             DateTime frameStart = DateTime.UtcNow;
             Engine.Tick(dt);
             string line;
-            while (Time.time >= waitUntil && input.TryTake(out line))
+            while (Time.realtimeSinceStartup >= waitUntil && input.TryTake(out line))
             {
                 string output = commands.Execute(line);
                 if (output.Length > 0)
                     Console.WriteLine(output);
-                waitUntil = Time.time + commands.Wait;
+                // in unscaled time: a paused game (timeScale 0) still lets the wait run out
+                waitUntil = Time.realtimeSinceStartup + commands.Wait;
                 commands.Wait = 0f;
                 if (commands.Quit)
                     break;
             }
-            if (input.IsCompleted && Time.time >= waitUntil)
+            if (input.IsCompleted && Time.realtimeSinceStartup >= waitUntil)
                 break;
             TimeSpan left = TimeSpan.FromSeconds(dt) - (DateTime.UtcNow - frameStart);
             Thread.Sleep(fast || left < TimeSpan.Zero ? TimeSpan.FromMilliseconds(1) : left);
