@@ -137,6 +137,11 @@ public class ConnectTool : MonoBehaviour
             NoticePanel.Instance.ShowNotice(reply.banstate != 0 ? "账号已被封停！" : "登录游戏服务器失败！", (int)NoticePanel.NOTICETYPE.NOTICE_NORAML);
             return;
         }
+        // 进入成功: 记下这个服务器, 下次启动时自动选中
+        if (Login_SelectServer.Instance != null)
+        {
+            Login_SelectServer.Instance.SaverecentlyServer(serverInfo);
+        }
         if (string.IsNullOrEmpty(reply.info))
         {
             Login_CreatePlayer.Instance.Show();

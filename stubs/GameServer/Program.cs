@@ -59,6 +59,7 @@ public static partial class GameServer
     {
         GameServer.dataFolder = dataFolder;
         GameServer.versionFolder = versionFolder ?? Path.Combine(dataFolder, "version");
+        MakeVersionFolder(port);
         Directory.CreateDirectory(Path.Combine(dataFolder, "roles"));
         string accountFile = Path.Combine(dataFolder, "accounts.json");
         accounts = File.Exists(accountFile) ? JsonConvert.DeserializeObject<Dictionary<string, Account>>(File.ReadAllText(accountFile)) : new Dictionary<string, Account>();
@@ -136,9 +137,10 @@ public static partial class GameServer
             return;
         }
         string file = path.StartsWith("/version/") ? Path.Combine(versionFolder, Uri.UnescapeDataString(path.Substring(9))) : null;
-        if (file != null && !file.Contains("..") && File.Exists(file))
+        byte[] update = file != null && !file.Contains("..") ? UpdateFile(Uri.UnescapeDataString(path.Substring(9))) : null;
+        if (update != null || (file != null && !file.Contains("..") && File.Exists(file)))
         {
-            byte[] bytes = File.ReadAllBytes(file);
+            byte[] bytes = update ?? File.ReadAllBytes(file);
             ctx.Response.ContentLength64 = bytes.Length;
             await ctx.Response.OutputStream.WriteAsync(bytes, 0, bytes.Length);
         }

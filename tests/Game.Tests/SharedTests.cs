@@ -1,0 +1,71 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Parts many jobs share: the level and VIP tables at their caps, the remembered server, the version server's update
+// files, the stand-in's answer to requests it has no handler for, the settings window.
+public class SharedTests
+{
+    static string RoleFile(Client client)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+    }
+
+    [Fact]
+    public void RoleAtTheLevelAndVipCaps_LogsIn()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("capped1", "满级");
+            JObject role = JObject.Parse(File.ReadAllText(RoleFile(client)));
+            role["level"] = GameConfigManager.gameConfig.player_max_level;
+            role["vipLevel"] = 15;
+            File.WriteAllText(RoleFile(client), role.ToString());
+            client.LoginToCity();
+            Assert.Equal(100, Player.Instance.LEVEL);
+            Assert.Equal(DataTableManager.Instance.GetPlayerLevel(100).hp, Player.Instance.PERSONDATA.hpmax - DataTableManager.Instance.GetPlayerAdvLevel(Player.Instance.AdvLevel).hp);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ChosenServer_IsShownOnTheNextStart()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.RegisterAndEnter("server1", "secret1");
+            Assert.True(client.Until(() => Login_CreatePlayer.Instance != null && Login_CreatePlayer.Instance.IsShow()), client.ToString());
+            Assert.Equal(1, PlayerPrefs.GetInt("RecentlyServer", -1));
+            client.Boot();
+            Assert.True(client.Until(client.AtLogin), client.ToString());
+            Assert.True(client.Until(() => LoginBase.Instance.serverinfo != null, 5), client.ToString());
+            Assert.Contains("1服", client.Do("list"));
+            client.Do("click LoginPanel.ClickLogin");
+            Assert.True(client.Until(() => Login_CreatePlayer.Instance != null && Login_CreatePlayer.Instance.IsShow()), client.ToString());
+        }
+    }
+
+    [Fact]
+    public void ChangedServerTable_IsServedAsUpdate_AndReachesTheClient()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            Assert.True(client.Until(client.AtLogin), client.ToString());
+            string txtFile = Path.Combine(client.Assets, "Tables", "TxtResData.json");
+            JArray rows = JArray.Parse(File.ReadAllText(txtFile));
+            rows[0]["text0"] = "服务器改过的文字";
+            File.WriteAllText(txtFile, rows.ToString());
+
+            bool fromServer = false;
+            client.Boot();
+            Assert.True(client.Until(() => (fromServer |= VersionUpdater.Instance.Type == VersionUpdater.UpdateType.NeedUpdateFromServer) && client.AtLogin()), client.ToString());
+            Assert.Equal("服务器改过的文字", DataTableManager.Instance.GetTxtDataByID((int)rows[0]["id"]));
+            Assert.DoesNotContain("UpdateFileInfo", string.Join(" ", Directory.GetFiles(client.VersionFolder)));
+        }
+    }
+}
