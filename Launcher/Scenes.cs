@@ -413,10 +413,11 @@ public static class Scenes
         Engine.RegisterPrefab("rankingListInfoCell", "RankingListInfoCell/RankingListInfoPrefab");
         Engine.RegisterPrefab("rankingListInfoCell", go => go.GetComponentInChildren<RankingListInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
+        Settings();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
-        Engine.RegisterScene("Capital", () => Scene("PanelManage", null));
+        Engine.RegisterScene("Capital", () => Scene("PanelManage", new[] { "BGMController" }));
         Engine.RegisterScene("GuanQia_Guide", () => { Scene("GuidPanelmanage", battle); Guide(); });
         Engine.RegisterPrefab("GuideSceneController", GuideScene);
         Engine.RegisterScene("Scene_PK", () => { Scene("PKPanelManage", null); PK(); });
@@ -760,6 +761,24 @@ public static class Scenes
         for (int i = 4; i < cities.Length; i++)
             Object.DestroyImmediate(cities[i].gameObject);
         System.Array.Resize(ref cities, 4);
+    }
+
+    // the settings window's four on/off pairs (music, sound, talk, power saving), each toggle calling its Click0..7;
+    // the city's background music player with its audio source
+    static void Settings()
+    {
+        Engine.RegisterPrefab("SettingPanel", go =>
+        {
+            SettingPanel p = go.GetComponent<SettingPanel>();
+            for (int i = 0; i < 8; i++)
+            {
+                p.toggle[i].group = i / 2 + 1;
+                p.toggle[i].startsActive = i % 2 == 0;
+                p.toggle[i].gameObject.AddComponent<BoxCollider>();
+                p.toggle[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(p, "Click" + i));
+            }
+        });
+        Engine.RegisterPrefab("BGMController", go => Child(go, "BackGroundMusic").AddComponent<AudioSource>());
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -68,4 +68,32 @@ public class SharedTests
             Assert.DoesNotContain("UpdateFileInfo", string.Join(" ", Directory.GetFiles(client.VersionFolder)));
         }
     }
+
+    [Fact]
+    public void SettingsToggles_TurnMusicOffAndPowerSavingOn_KeptForTheNextStart()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("setting1", "设置");
+            client.Do("click MainWindow.ShowSetting");
+            Assert.True(client.Until(() => SettingPanel.Instance != null && SettingPanel.Instance.IsShow(), 5), client.ToString());
+            AudioSource music = BGMController.Instance.transform.Find("BackGroundMusic").audio;
+            Assert.True(music.isPlaying);
+            client.Do("click SettingPanel/toggle1");
+            client.Do("click SettingPanel/toggle6");
+            Assert.False(music.isPlaying);
+            Assert.True(SettingPanel.Instance.toggle[1].value && !SettingPanel.Instance.toggle[0].value);
+            client.Do("click SettingPanel.ShowMainWindow");
+            Assert.Equal(0, PlayerPrefs.GetInt("SoundBack", 1));
+            Assert.Equal(1, PlayerPrefs.GetInt("PowerSaving", 0));
+
+            client.LoginToCity();
+            Assert.False(BGMController.Instance.transform.Find("BackGroundMusic").audio.isPlaying);
+            client.Do("click MainWindow.ShowSetting");
+            Assert.True(client.Until(() => SettingPanel.Instance != null && SettingPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.True(SettingPanel.Instance.toggle[1].value && SettingPanel.Instance.toggle[6].value);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
 }
