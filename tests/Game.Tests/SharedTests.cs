@@ -78,6 +78,7 @@ public class SharedTests
             client.EnterCity("setting1", "设置");
             client.Do("click MainWindow.ShowSetting");
             Assert.True(client.Until(() => SettingPanel.Instance != null && SettingPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("背景音乐", SettingPanel.Instance.txtLabel1.text);
             AudioSource music = BGMController.Instance.transform.Find("BackGroundMusic").audio;
             Assert.True(music.isPlaying);
             client.Do("click SettingPanel/toggle1");
