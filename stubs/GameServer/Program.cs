@@ -446,6 +446,11 @@ public static partial class GameServer
                     {
                         handler.Invoke(null, new object[] { s, account, data, reply });
                     }
+                    else if (!answeredOk.Contains(type) && !(replyType != null && replyValues.ContainsKey(replyType.Name)))
+                    {
+                        // no handler: nothing was done, so no goods, prices, counts or dates are given (the client's failure)
+                        reply["result"] = "nodata";
+                    }
                     break;
             }
         }
@@ -593,6 +598,14 @@ public static partial class GameServer
         ["GetSurpriseMazeTimeMsgReply"] = new JObject { ["startTime"] = -1, ["endTime"] = -1 },
         ["RefreshDailyLimitListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
         ["RefreshAchievementListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
+    };
+
+    // requests without a handler whose reply carries nothing but its result (leaving the game, device and push
+    // registration, read marks, the rating prompt, the server's version): the stand-in answers them "ok"
+    static readonly HashSet<string> answeredOk = new HashSet<string>
+    {
+        "ExitGameMsg", "ActivationDeviceMsg", "PushRegistrationID", "ReadFriendNoticeMsg", "LastPlayerGuideMsg",
+        "OpenStarRatePanelMsg", "RequestServerVersion",
     };
 
     static Account NewAccount(string username, string password)

@@ -97,4 +97,25 @@ public class SharedTests
             Assert.Empty(Engine.Exceptions);
         }
     }
+
+    // a request the stand-in has no handler for (the meal's energy) is refused: the client shows its failure and keeps
+    // the energy, instead of taking the empty reply's 0 as a success
+    [Fact]
+    public void RequestWithoutHandler_IsRefused_AndShownAsTheClientsFailure()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("meal1", "吃饭");
+            int energy = Player.Instance.Energy;
+            client.Do("click MainWindow.ShowBoonActivePanel");
+            Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+            System.Array.Find(Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.EatFoodPanel).GoMyPanel();
+            Assert.True(client.Until(() => EatToAddEnergyPanel.Instance != null && EatToAddEnergyPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click EatToAddEnergyPanel.SendEatBunsMsg");
+            Assert.True(client.Until(() => client.Do("list").Contains("现在不是吃鸡腿的时间"), 5), client.ToString());
+            Assert.Equal(energy, Player.Instance.Energy);
+            Assert.Equal(energy, (int)JObject.Parse(File.ReadAllText(RoleFile(client)))["energy"]);
+        }
+    }
 }
