@@ -59,6 +59,7 @@ public static partial class GameServer
     {
         GameServer.dataFolder = dataFolder;
         GameServer.versionFolder = versionFolder ?? Path.Combine(dataFolder, "version");
+        MakeVersionFolder(port);
         Directory.CreateDirectory(Path.Combine(dataFolder, "roles"));
         string accountFile = Path.Combine(dataFolder, "accounts.json");
         accounts = File.Exists(accountFile) ? JsonConvert.DeserializeObject<Dictionary<string, Account>>(File.ReadAllText(accountFile)) : new Dictionary<string, Account>();
@@ -136,9 +137,10 @@ public static partial class GameServer
             return;
         }
         string file = path.StartsWith("/version/") ? Path.Combine(versionFolder, Uri.UnescapeDataString(path.Substring(9))) : null;
-        if (file != null && !file.Contains("..") && File.Exists(file))
+        byte[] update = file != null && !file.Contains("..") ? UpdateFile(Uri.UnescapeDataString(path.Substring(9))) : null;
+        if (update != null || (file != null && !file.Contains("..") && File.Exists(file)))
         {
-            byte[] bytes = File.ReadAllBytes(file);
+            byte[] bytes = update ?? File.ReadAllBytes(file);
             ctx.Response.ContentLength64 = bytes.Length;
             await ctx.Response.OutputStream.WriteAsync(bytes, 0, bytes.Length);
         }
@@ -444,6 +446,11 @@ public static partial class GameServer
                     {
                         handler.Invoke(null, new object[] { s, account, data, reply });
                     }
+                    else if (!answeredOk.Contains(type) && !(replyType != null && replyValues.ContainsKey(replyType.Name)))
+                    {
+                        // no handler: nothing was done, so no goods, prices, counts or dates are given (the client's failure)
+                        reply["result"] = "nodata";
+                    }
                     break;
             }
         }
@@ -591,6 +598,14 @@ public static partial class GameServer
         ["GetSurpriseMazeTimeMsgReply"] = new JObject { ["startTime"] = -1, ["endTime"] = -1 },
         ["RefreshDailyLimitListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
         ["RefreshAchievementListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
+    };
+
+    // requests without a handler whose reply carries nothing but its result (leaving the game, device and push
+    // registration, read marks, the rating prompt, the server's version): the stand-in answers them "ok"
+    static readonly HashSet<string> answeredOk = new HashSet<string>
+    {
+        "ExitGameMsg", "ActivationDeviceMsg", "PushRegistrationID", "ReadFriendNoticeMsg", "LastPlayerGuideMsg",
+        "OpenStarRatePanelMsg", "RequestServerVersion",
     };
 
     static Account NewAccount(string username, string password)
