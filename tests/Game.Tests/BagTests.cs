@@ -135,19 +135,19 @@ public class BagTests
             {
                 r["mainProgerss"] = 2;
                 r["items"] = new JArray(Item(100101, "scrap1", 12));
-                r["cardBagItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = false });
+                r["cardBagItems"] = new JArray(new JObject { ["id"] = 20001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = false });
             });
             client.Do("click MainWindow.ShowCardPanel");
             Assert.True(client.Until(() => CardPanel.Instance != null && CardPanel.Instance.IsShow(), 5), client.ToString());
-            CardPanel.Instance.SetSelectCard((Card)Player.Instance.CardBagItems.First(c => c.ID == 200001));
+            CardPanel.Instance.SetSelectCard((Card)Player.Instance.CardBagItems.First(c => c.ID == 20001));
             client.Do("click CardPanel.GetCard");
-            // CardData 200001 needs 10 of its scraps (ItemData 100101)
+            // CardData 20001 needs 10 of its scraps (ItemData 100101)
             Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(100101));
-            Assert.Contains(Player.Instance.CardBagItems, c => c.ID == 200001 && ((Card)c).haveCard);
+            Assert.Contains(Player.Instance.CardBagItems, c => c.ID == 20001 && ((Card)c).haveCard);
             JObject role = Role(client);
             Assert.Equal(2, (int)role["items"].Single()["curNum"]);
-            Assert.True((bool)role["cardBagItems"].Single(c => (int)c["id"] == 200001)["haveCard"]);
+            Assert.True((bool)role["cardBagItems"].Single(c => (int)c["id"] == 20001)["haveCard"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

@@ -38,8 +38,8 @@ public class CombatTests
         {
             client.Boot();
             client.EnterCity("combat1", "魏文长");
-            // card 200001 (skill 1001: DamageData 2, 150 attack) in the first card slot
-            EditRoles(client, role => role["equipItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = 6, ["cardLevel"] = 1 }));
+            // card 20001 (skill 1001: DamageData 2, 150 attack) in the first card slot
+            EditRoles(client, role => role["equipItems"] = new JArray(new JObject { ["id"] = 20001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = 6, ["cardLevel"] = 1 }));
             client.LoginToCity();
             EnterStage1(client);
             Assert.True(client.Until(() => BattlePanel.Instance.battleCardSkills.Length == 1, 5), client.ToString());

@@ -158,7 +158,7 @@ public class PanelJobTests
             {
                 r["mainProgerss"] = 2;
                 r["level"] = 10;
-                r["cardBagItems"] = new JArray(new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = true });
+                r["cardBagItems"] = new JArray(new JObject { ["id"] = 20001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = true });
                 r["items"] = new JArray(Item(30008, "book1", -1, 3));
             });
             client.Do("click MainWindow.ShowCardPanel");
@@ -292,8 +292,8 @@ public class PanelJobTests
                 r["mainProgerss"] = 5;
                 r["level"] = 10;
                 r["cardBagItems"] = new JArray(
-                    new JObject { ["id"] = 200001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 3, ["cardExp"] = 50, ["haveCard"] = true },
-                    new JObject { ["id"] = 200002, ["mongodbID"] = "card2", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = true });
+                    new JObject { ["id"] = 20001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 3, ["cardExp"] = 50, ["haveCard"] = true },
+                    new JObject { ["id"] = 20002, ["mongodbID"] = "card2", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = true });
             });
             ComposePick(client, p => p.SelectCardRebirth(), "card1");
             client.Do("click EquipComposePanel.CardRebirth");
@@ -314,7 +314,7 @@ public class PanelJobTests
             Assert.True(client.Until(() => ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ResultPreviewPanel.MakeSure");
             Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 100 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
-            Assert.DoesNotContain(Player.Instance.CardBagItems, c => c.ID == 200002 && ((Card)c).haveCard);
+            Assert.DoesNotContain(Player.Instance.CardBagItems, c => c.ID == 20002 && ((Card)c).haveCard);
             role = Role(client);
             Assert.Equal(100, (int)role["luckydrawPoint"]);
             Assert.Equal("card1", (string)role["cardBagItems"].Single()["mongodbID"]);
