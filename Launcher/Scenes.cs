@@ -71,6 +71,7 @@ public static class Scenes
             CardInfoPanel p = go.GetComponent<CardInfoPanel>();
             foreach (GameObject b in new[] { p.attrButton, p.giftButton, p.patrnerButton })
                 b.AddComponent<UIButton>();
+            CardAttrLists(p.attrShow);
         });
         Engine.RegisterPrefab("BountyTaskPanel", go =>
         {
@@ -474,6 +475,32 @@ public static class Scenes
             ai.stopDistance = ai.startMoveDistance = 1.5f;
             ai.navAgentSpeed = 3f;
         });
+        CardPrefabs();
+    }
+
+    // the card windows' parts (cards, god weapons, destiny, titles)
+    static void CardPrefabs()
+    {
+    }
+
+    // a card's details: three base attributes, four advanced attributes with their values, the attribute and gift pages'
+    // scroll views; a partner's cell
+    static void CardAttrLists(CardAttrShow show)
+    {
+        show.baseAttrV = Labels(show.gameObject, "baseAttrV", 3);
+        show.advAttr = Labels(show.gameObject, "advAttr", 4);
+        show.advAttrV = Labels(show.gameObject, "advAttrV", 4);
+        show.cardPatrnerPrefab = (GameObject)Resources.Load("CardPatrnerShow");
+        show.attr.AddComponent<UIScrollView>();
+        show.gift.AddComponent<UIScrollView>();
+    }
+
+    static List<UILabel> Labels(GameObject parent, string name, int count)
+    {
+        List<UILabel> labels = new List<UILabel>();
+        for (int i = 0; i < count; i++)
+            labels.Add(Child(parent, name + i).AddComponent<UILabel>());
+        return labels;
     }
 
     static void RegisterBattle(string table, params string[] controllers)
