@@ -481,6 +481,8 @@ public static class Scenes
     // the card windows' parts (cards, god weapons, destiny, titles)
     static void CardPrefabs()
     {
+        // the train button is switched off by its collider while a kept roll shows
+        Engine.RegisterPrefab("CardTrainPanel", go => go.GetComponent<CardTrainPanel>().train.AddComponent<BoxCollider>());
     }
 
     // a card's details: three base attributes, four advanced attributes with their values, the attribute and gift pages'

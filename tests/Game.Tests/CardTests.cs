@@ -56,7 +56,8 @@ public class CardTests
 
     static void OpenCards(Client client, string mongodbID)
     {
-        client.Do("click MainWindow.ShowCardPanel");
+        if (CardPanel.Instance == null || !CardPanel.Instance.IsShow())
+            client.Do("click MainWindow.ShowCardPanel");
         Assert.True(client.Until(() => CardPanel.Instance != null && CardPanel.Instance.IsShow(), 5), client.ToString());
         CardPanel.Instance.SetSelectCard((Card)Player.Instance.GetItemByMongodbID(mongodbID));
         CardPanel.Instance.UpdateCardList();
@@ -90,6 +91,98 @@ public class CardTests
             Assert.Equal("100", CardInfoPanel.Instance.attrShow.baseAttrV[0].text);
             client.Do("click CardInfoPanel.SelectPatrner");
             Assert.Equal(4, CardInfoPanel.Instance.attrShow.patrnerGrid.GetComponentsInChildren<CardPatrnerShow>().Length);
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void CardPanel_AdvanceThenAwakenACard_PaidWithStonesStuffAndMoney()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("adv1", "关云长");
+            int money = 0;
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                r["level"] = 20;
+                r["money"] = money = 5000;
+                r["cardBagItems"] = new JArray(Card(20001, "card1", 10), Card(20002, "card2", 10));
+                r["items"] = new JArray(Item(30003, "stuff1", 6), Item(100101, "stone1", 19), Item(30007, "pill1", 5));
+            });
+            OpenCards(client, "card1");
+            // CardAdvLevel 1: card level 10, 10 stones, 5 strengthening stones, 1000 money
+            client.Do("click CardPanel.OpenAdvLevelUpPanel");
+            Assert.True(client.Until(() => CardAdvLevelUpPanel.Instance != null && CardAdvLevelUpPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click CardAdvLevelUpPanel.AdvLevelUp");
+            Card card = (Card)Player.Instance.GetItemByMongodbID("card1");
+            Assert.True(client.Until(() => card.cardAdvLevel == 1, 5), client.ToString());
+            Assert.Equal(money - 1000, Player.Instance.MONEY);
+            Assert.Equal(9, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30003));
+            JObject saved = SavedCard(client, "card1");
+            Assert.Equal(1, (int)saved["cardAdvLevel"]);
+            Assert.Equal(money - 1000, (int)Role(client)["money"]);
+            // level 2 wants a card of level 20
+            client.Do("click CardAdvLevelUpPanel.AdvLevelUp");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "转职到+2需要武将等级20", 5), client.ToString());
+
+            // CardAwakeData 1: 5 awakening pills, 5 stones, 1000 money; the four stones left are too few for level 2
+            OpenCards(client, "card1");
+            client.Do("click CardPanel.OpenCardAwakePanel");
+            Assert.True(client.Until(() => CardAwakePanel.instance != null && CardAwakePanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click CardAwakePanel.CardAwake");
+            Assert.True(client.Until(() => card.cardSkillLevel == 1, 5), client.ToString());
+            Assert.Equal(money - 2000, Player.Instance.MONEY);
+            Assert.Equal(4, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30007));
+            Assert.Equal(1, (int)SavedCard(client, "card1")["cardSkillLevel"]);
+            Assert.Equal(4, (int)Role(client)["items"].Single(i => (int)i["id"] == 100101)["curNum"]);
+            NoExceptions();
+
+            // a card that cannot awaken is refused by the server
+            OpenCards(client, "card2");
+            client.Do("click CardPanel.OpenCardAwakePanel");
+            client.Do("click CardAwakePanel.CardAwake");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "武将已觉醒到最高" || NoticePanel.Instance.label.text == "觉醒丹不足", 5), client.ToString());
+        }
+    }
+
+    [Fact]
+    public void CardTrainPanel_TrainThenApply_KeptByTheCard()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("train1", "关云长");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                r["level"] = 20;
+                r["cardBagItems"] = new JArray(Card(20001, "card1", 10));
+                r["items"] = new JArray(Item(30003, "stuff1", 3));
+            });
+            OpenCards(client, "card1");
+            client.Do("click CardPanel.ShowCardTrainPanel");
+            Assert.True(client.Until(() => CardTrainPanel.instance != null && CardTrainPanel.instance.IsShow(), 5), client.ToString());
+            // the base training: two of GameConfig's trainStuffID
+            client.Do("click CardTrainPanel.CardTrain");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
+            JObject roll = (JObject)Role(client)["cardTrain"];
+            Assert.Equal("card1", (string)roll["mongodbID"]);
+            client.Do("click CardTrainPanel.CardTrainApply");
+            Card card = (Card)Player.Instance.GetItemByMongodbID("card1");
+            Assert.True(client.Until(() => Role(client)["cardTrain"] == null, 5), client.ToString());
+            JObject saved = SavedCard(client, "card1");
+            // CardLevel 10's ceilings: 400 hp, 80 attack, 40 and 40 defence
+            Assert.Equal(Math.Max(0, (int)roll["hp"]), (int)saved["trainHP"]);
+            Assert.Equal(Math.Max(0, (int)roll["atk"]), (int)saved["trainATK"]);
+            Assert.True(client.Until(() => card.itemSaveInfo.trainHP == (int)saved["trainHP"] && card.itemSaveInfo.trainATK == (int)saved["trainATK"], 5), client.ToString());
+            Assert.Equal(1, (int)Role(client)["items"].Single()["curNum"]);
+            // one piece left: too little for another
+            client.Do("click CardTrainPanel.CardTrain");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "培养材料不足", 5), client.ToString());
             NoExceptions();
         }
     }
