@@ -413,6 +413,7 @@ public static class Scenes
         Engine.RegisterPrefab("rankingListInfoCell", "RankingListInfoCell/RankingListInfoPrefab");
         Engine.RegisterPrefab("rankingListInfoCell", go => go.GetComponentInChildren<RankingListInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
+        TaskMailParts();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -760,6 +761,26 @@ public static class Scenes
         for (int i = 4; i < cities.Length; i++)
             Object.DestroyImmediate(cities[i].gameObject);
         System.Array.Resize(ref cities, 4);
+    }
+
+    // the task list's row, the mail list's row, the VIP window's rows and gift slots, the GM consoles
+    static void TaskMailParts()
+    {
+        Engine.RegisterPrefab("taskCellPrefab", "TaskCell/TaskCellPrefab");
+        Engine.RegisterPrefab("taskCellPrefab", go =>
+        {
+            TaskCellPrefab cell = go.GetComponentInChildren<TaskCellPrefab>();
+            cell.showItem = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+                (cell.showItem[i] = Child(cell.gameObject, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
+        Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
+        {
+            DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();
+            p.showItem = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+                (p.showItem[i] = Child(go, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -144,6 +144,7 @@ public static partial class GameServer
             return;
         role["energy"] = (int)role["energy"] - (int)row["energy"] * count;
         info["passNum"] = (int)info["passNum"] - count;
+        SetDaily(role, "passPost", Daily(role, "passPost") + count);
         SaveRole(account, role);
         reply["newEnergy"] = role["energy"];
         reply["passNum"] = info["passNum"];

@@ -312,6 +312,7 @@ public static partial class GameServer
                     if ((long?)entering["dailyDay"] != dayNow)
                     {
                         entering["dailyLimitList"] = new JArray();
+                        entering["dailyLimitScore"] = 0;
                         entering["dailyDay"] = dayNow;
                         SaveRole(account, entering);
                     }
@@ -507,6 +508,7 @@ public static partial class GameServer
             info["passNum"] = (int)info["passNum"] - 1;
             info["starIndex"] = (int)info["starIndex"] | (int)data["starIndex"];
             role["mainProgerss"] = Math.Max((int)role["mainProgerss"], id);
+            SetDaily(role, "passPost", Daily(role, "passPost") + 1);
             reply["items"] = GiveStageDrops(account, role);
         }
         File.WriteAllText(RoleFile(account.roleId), role.ToString());
@@ -589,8 +591,6 @@ public static partial class GameServer
     {
         ["GetLuckyTurnTimeMsgReply"] = new JObject { ["beginTime"] = -1, ["endTime"] = -1 },
         ["GetSurpriseMazeTimeMsgReply"] = new JObject { ["startTime"] = -1, ["endTime"] = -1 },
-        ["RefreshDailyLimitListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
-        ["RefreshAchievementListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
     };
 
     static Account NewAccount(string username, string password)

@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Tasks and achievements, mail, VIP gifts, rank promotion, the bag's choose-one boxes, the boards and the GM consoles.
+public class TaskTests
+{
+    static string RoleFile(Client client, string name)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
+    }
+
+    // (read again while the server is writing it)
+    static JObject Role(Client client, string name)
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(RoleFile(client, name)));
+            }
+            catch (Exception) when (i < 50)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+    }
+
+    // what the role has reached (instead of playing for it), brought by a new login
+    static void SetRole(Client client, string name, Action<JObject> change)
+    {
+        JObject role = Role(client, name);
+        change(role);
+        File.WriteAllText(RoleFile(client, name), role.ToString());
+        client.LoginToCity();
+    }
+
+    static void NoExceptions()
+    {
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+    }
+
+    static string Notice()
+    {
+        return NoticePanel.Instance.label.text;
+    }
+
+    static JObject Atom(JObject role, string list, string name)
+    {
+        return (JObject)role[list].FirstOrDefault(a => (string)a["behaviorName"] == name);
+    }
+
+    [Fact]
+    public void TaskPanel_DailyTask_ScoreChest_Achievement_EachTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("task1", "张文远");
+            int money = 0;
+            SetRole(client, "张文远", r =>
+            {
+                r["mainProgerss"] = 1;
+                r["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "passPost", ["time"] = 1, ["award"] = 0 });
+                money = (int)r["money"];
+            });
+            client.Do("click MainWindow.ShowTaskPanel");
+            Assert.True(client.Until(() => TaskPanel.Instance.IsShow() && TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.getBN.activeSelf), 5), client.ToString());
+            // the stage task (DailyTaskData row 0): 1000 money, two stones and 30 points
+            TaskCellPrefab row = TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().First();
+            Assert.Equal("关卡挑战", row.taskName.text);
+            row.SendGetAwardMessage();
+            Assert.True(client.Until(() => Player.Instance.DailyLimitScore == 30, 5), client.ToString());
+            Assert.Equal(money + 1000, Player.Instance.MONEY);
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
+            Assert.True(client.Until(() => TaskPanel.Instance.nowCent.text == "30" && TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.finishPic.activeSelf && c.taskName.text == "关卡挑战"), 5), client.ToString());
+            JObject role = Role(client, "张文远");
+            Assert.Equal(30, (int)role["dailyLimitScore"]);
+            Assert.Equal(1, (int)Atom(role, "dailyLimitList", "passPost")["award"]);
+            // a second claim of the same task is refused with the client's message, nothing given
+            TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().Single(c => c.taskName.text == "关卡挑战").SendGetAwardMessage();
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "已领取", 5), client.ToString());
+            Assert.Equal(money + 1000, (int)Role(client, "张文远")["money"]);
+
+            // the 30-point chest (row 12)
+            client.Do("click TaskPanel.GetScoreAward0");
+            client.Do("click DailyTaskScoreAwardPanel.GetAward");
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 6000, 5), client.ToString());
+            Assert.Equal(1, (int)Atom(Role(client, "张文远"), "dailyLimitList", "dailyScore30")["award"]);
+
+            // the first stage's achievement (row 3), then the next tier, not reached yet
+            client.Do("click TaskPanel.GoAchieveTask");
+            Assert.True(client.Until(() => TaskPanel.Instance.achieveGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.getBN.activeSelf), 5), client.ToString());
+            TaskCellPrefab achievement = TaskPanel.Instance.achieveGrid.GetComponentsInChildren<TaskCellPrefab>().First(c => c.getBN.activeSelf);
+            Assert.Equal("初战告捷", achievement.taskName.text);
+            achievement.SendGetAwardMessage();
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 7000, 5), client.ToString());
+            Assert.True(client.Until(() => Player.Instance.GetAchieveAward("mainProgerss") == 1, 5), client.ToString());
+            Assert.Equal(1, (int)Atom(Role(client, "张文远"), "achievementList", "mainProgerss")["award"]);
+            TaskPanel.Instance.GetAchievementAwardMsg(4);
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "成就尚未达成", 5), client.ToString());
+            Assert.Equal(money + 7000, (int)Role(client, "张文远")["money"]);
+            NoExceptions();
+        }
+    }
+}
