@@ -774,6 +774,14 @@ public static class Scenes
             for (int i = 0; i < 3; i++)
                 (cell.showItem[i] = Child(cell.gameObject, "showItem" + i)).AddComponent<ShowItemInfo>();
         });
+        Engine.RegisterPrefab("emailcellPrefab", "EmailCell/EmailCellPrefab");
+        Engine.RegisterPrefab("emailcellPrefab", go =>
+        {
+            EmailCellPrefab cell = go.GetComponentInChildren<EmailCellPrefab>();
+            cell.showItem = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+                (cell.showItem[i] = Child(cell.gameObject, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
         Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
         {
             DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();

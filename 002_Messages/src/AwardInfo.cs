@@ -52,13 +52,19 @@ public class EmailAccessory
     public int num;
 }
 
-public class Email
+// EmailPanel sorts the list: the newest mail first
+public class Email : System.IComparable<Email>
 {
     public string emailid;
     public string type;
     public string content;
     public long createtime;
     public EmailAccessory[] accessorys;
+
+    public int CompareTo(Email other)
+    {
+        return other.createtime.CompareTo(createtime);
+    }
 }
 
 public class TempEmail

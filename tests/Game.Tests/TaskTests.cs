@@ -106,4 +106,40 @@ public class TaskTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void EmailPanel_ArenaRankMail_AttachmentsTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("mail1", "陈公台");
+            SetRole(client, "陈公台", r => r["level"] = 2);
+            // on the arena's ladder (at its foot, after the ten robots)
+            client.Do("click MainWindow.ShowArena");
+            Assert.True(client.Until(() => File.Exists(Path.Combine(client.Root, "server", "arena.json")), 5), client.ToString());
+            int money = 0;
+            // a new day: the day's rank award comes by mail (GameConfig jjcindex_reward_point, place 11: the tier of 100)
+            SetRole(client, "陈公台", r => { r["dailyDay"] = (long)r["dailyDay"] - 1; money = (int)r["money"]; });
+            Assert.True(Player.Instance.PLAYERSAVEINFO.haveNewEmail);
+            client.Do("click MainWindow.ShowEmail");
+            EmailCellPrefab cell = null;
+            Assert.True(client.Until(() => EmailPanel.Instance != null && (cell = EmailPanel.Instance.infoGrid.GetComponentsInChildren<EmailCellPrefab>().FirstOrDefault()) != null, 5), client.ToString());
+            Assert.Equal("竞技场第11名每日奖励", cell.info.text);
+            string id = (string)Role(client, "陈公台")["emails"].Single()["emailid"];
+            cell.OpenlEmail();
+            Assert.True(client.Until(() => Player.Instance.JjcPoint == 40, 5), client.ToString());
+            Assert.Equal(money + 20000, Player.Instance.MONEY);
+            JObject role = Role(client, "陈公台");
+            Assert.Empty(role["emails"]);
+            Assert.Equal(40, (int)role["jjcMoney"]);
+            Assert.Equal(money + 20000, (int)role["money"]);
+            Assert.True(client.Until(() => EmailPanel.Instance.emailNum.text == "0/50", 5), client.ToString());
+            // the same mail again: gone, nothing given twice
+            NetworkManager.Instance.openEmail.SendMessage(new Messages.OpenEmailMsg { emailid = id });
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "邮件不存在", 5), client.ToString());
+            Assert.Equal(40, (int)Role(client, "陈公台")["jjcMoney"]);
+            NoExceptions();
+        }
+    }
 }
