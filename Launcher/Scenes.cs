@@ -782,6 +782,15 @@ public static class Scenes
             for (int i = 0; i < 3; i++)
                 (cell.showItem[i] = Child(cell.gameObject, "showItem" + i)).AddComponent<ShowItemInfo>();
         });
+        // the VIP window: its privilege rows, and its tweens (0-15 the gift slots' glows by star, 16 the head's frame)
+        Engine.RegisterPrefab("rightsPrefab", "VIPRightsPrefab");
+        Engine.RegisterPrefab("VIPPanel", go =>
+        {
+            VIPPanel p = go.GetComponent<VIPPanel>();
+            p.effects = new TweenAlpha[17];
+            for (int i = 0; i < p.effects.Length; i++)
+                p.effects[i] = Child(go, "effect" + i).AddComponent<TweenAlpha>();
+        });
         Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
         {
             DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();

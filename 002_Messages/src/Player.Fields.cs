@@ -64,7 +64,7 @@ public partial class Player : SGPerson
 	public int FriendPKCount;
 	public int BuyFriendPK;
 	public int DailyShakeNum;
-	public int VipGift;
+	public int VipGift { get { return PLAYERSAVEINFO.vipgift; } set { PLAYERSAVEINFO.vipgift = value; } }
 	public bool HaveFriendNotice;
 	public bool gmShowID;
 	public bool gmSkillNoCD;

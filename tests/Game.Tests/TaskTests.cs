@@ -142,4 +142,39 @@ public class TaskTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void VIPPanel_LevelGifts_EachOnce_NotAboveTheRolesLevel()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("vip1", "糜子仲");
+            int money = 0;
+            SetRole(client, "糜子仲", r => { r["vipLevel"] = 2; r["vipExp"] = 250; money = (int)r["money"]; });
+            client.Do("click TopPanel.ShowVipPanel");
+            Assert.True(client.Until(() => VIPPanel.instance != null && VIPPanel.instance.IsShow() && VIPPanel.instance.canGet.activeSelf, 5), client.ToString());
+            // the highest gift not taken first: VIP 2's (VIPAward row 2)
+            Assert.Equal("x10", VIPPanel.instance.itemNum[0].text);
+            client.Do("click VIPPanel.GetGift");
+            Assert.True(client.Until(() => Player.Instance.VipGift == 4 && VIPPanel.instance.haveGet.activeSelf, 5), client.ToString());
+            Assert.Equal(money + 20000, Player.Instance.MONEY);
+            Assert.Equal(10, Player.Instance.GetItemNumByExcelID(30003));
+            client.Do("click VIPPanel.ShowLast");
+            client.Do("click VIPPanel.GetGift");
+            Assert.True(client.Until(() => Player.Instance.VipGift == 6, 5), client.ToString());
+            JObject role = Role(client, "糜子仲");
+            Assert.Equal(6, (int)role["vipgift"]);
+            Assert.Equal(money + 30000, (int)role["money"]);
+            // taken once; none above the role's VIP level
+            NetworkManager.Instance.vipAward.SendMessage(new Messages.GetVIPAwardMsg { vipLevel = 2 });
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "该礼包已领取", 5), client.ToString());
+            NetworkManager.Instance.vipAward.SendMessage(new Messages.GetVIPAwardMsg { vipLevel = 3 });
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "VIP等级不足", 5), client.ToString());
+            role = Role(client, "糜子仲");
+            Assert.Equal(6, (int)role["vipgift"]);
+            Assert.Equal(money + 30000, (int)role["money"]);
+            NoExceptions();
+        }
+    }
 }
