@@ -318,4 +318,39 @@ public partial class Player : SGPerson
 		return VipLevel >= GameConfigManager.gameConfig.newserver_fund_need_viplevel && GOLD >= GameConfigManager.gameConfig.newserver_fund_cost_num;
 	}
 	#endregion
+
+	//人物进阶返回: 扣除进阶石(30003)与金钱, 显示进阶结果; 未满足条件时提示与 PlayerAdvLevel() 相同
+	void OnPlayerAdvLevelReply(PlayerAdvLevelMsgReply reply)
+	{
+		PlayerAdvLevel next = DataTableManager.Instance.GetPlayerAdvLevel(AdvLevel + 1);
+		if (reply.result == "ok")
+		{
+			UsedItemByExcelID(30003, DataTableManager.Instance.GetPlayerAdvLevel(reply.advlevel).stuffNum);
+			SetMoney(reply.money);
+			AdvLevel = reply.advlevel;
+			StartCoroutine(ShowAdvLevelUp());
+		}
+		else if (reply.result == "limitlevel" && next != null)
+		{
+			NoticePanel.Instance.ShowNotice(string.Format(DataTableManager.Instance.GetTxtDataByID(80111), next.levelLimit), 0);
+		}
+		else if (reply.result == "nomoney" && next != null)
+		{
+			NoticePanel.Instance.ShowNotice(string.Format(DataTableManager.Instance.GetTxtDataByID(80112), next.money), 0);
+		}
+		else if (reply.result == "nostuff" && next != null)
+		{
+			NoticePanel.Instance.ShowNotice(string.Format(DataTableManager.Instance.GetTxtDataByID(80113), next.stuffNum), 0);
+		}
+	}
+
+	// 进阶结果窗口: 其 Start 才设置 Instance (并隐藏自己), 故加载后等到它在再显示
+	System.Collections.IEnumerator ShowAdvLevelUp()
+	{
+		if (PlayerShowAdvLevelUpPanel.Instance == null && PanelManage.Instance != null)
+			yield return StartCoroutine(PanelManage.Instance.AysnShowMyCreateWindow("PlayerShowAdvLevelUpPanel"));
+		while (PlayerShowAdvLevelUpPanel.Instance == null)
+			yield return null;
+		PlayerShowAdvLevelUpPanel.Instance.Show();
+	}
 }

@@ -32,6 +32,7 @@ public partial class Player : SGPerson
 		NetworkManager.Instance.exchangeDealItem.OnTRCallBack = OnExchangeDealItemMsgReply;
 		NetworkManager.Instance.requestFriend.OnTRCallBack = OnRequestFriendToOtherReply;
 		NetworkManager.Instance.useItem.OnTRCallBack = OnUseItemMsgReply;
+		NetworkManager.Instance.playerAdvLevel.OnTRCallBack = OnPlayerAdvLevelReply;
 
 		NetworkManager.Instance.requestMyTFInfo.OnTRCallBack = OnRequestMyTFInfoMsgReply;															//天帆信息
 		NetworkManager.Instance.requestOtherInfo.OnTRCallBack = OnRequestOtherInfoMsgReply;															

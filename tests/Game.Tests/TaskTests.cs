@@ -177,4 +177,35 @@ public class TaskTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void PlayerAdvLevel_SpendsStonesAndMoney_ShowsTheResult()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("adv1", "孙公祐");
+            // rank 1 (PlayerAdvLevel row 1): level 10, 2000 money, ten promotion stones
+            SetRole(client, "孙公祐", r =>
+            {
+                r["level"] = 10;
+                r["money"] = 2500;
+                r["items"] = new JArray(new JObject { ["id"] = 30003, ["mongodbID"] = "stone1", ["curNum"] = 12, ["panelPos"] = -1 });
+            });
+            Assert.True(Player.Instance.PlayerAdvLevel());
+            Assert.True(client.Until(() => Player.Instance.AdvLevel == 1 && PlayerShowAdvLevelUpPanel.Instance != null && PlayerShowAdvLevelUpPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("1", PlayerShowAdvLevelUpPanel.Instance.levelNow.text);
+            Assert.Equal(500, Player.Instance.MONEY);
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
+            JObject role = Role(client, "孙公祐");
+            Assert.Equal(1, (int)role["advlevel"]);
+            Assert.Equal(500, (int)role["money"]);
+            Assert.Equal(2, (int)role["items"].Single()["curNum"]);
+            // rank 2 wants level 15: the server refuses as the client would
+            NetworkManager.Instance.playerAdvLevel.SendMessage(new Messages.PlayerAdvLevelMsg());
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "需要等级达到15级", 5), client.ToString());
+            Assert.Equal(1, (int)Role(client, "孙公祐")["advlevel"]);
+            NoExceptions();
+        }
+    }
 }

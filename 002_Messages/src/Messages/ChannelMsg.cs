@@ -30,6 +30,8 @@ namespace Messages
 	public class PlayerAdvLevelMsgReply
 	{
 		public string result;
+		public int advlevel;
+		public int money;
 	}
 
 	public class PushRegistrationID
