@@ -791,6 +791,12 @@ public static class Scenes
             for (int i = 0; i < p.effects.Length; i++)
                 p.effects[i] = Child(go, "effect" + i).AddComponent<TweenAlpha>();
         });
+        // the use window's count row sits in its own group (a box or a card chest hides the group, not the window)
+        Engine.RegisterPrefab("ItemInfoPanel", go =>
+        {
+            ConsumePanel p = go.transform.Find("ConsumePanel").GetComponent<ConsumePanel>();
+            p.inputNum.transform.parent = Child(p.gameObject, "inputGroup").transform;
+        });
         Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
         {
             DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();

@@ -98,6 +98,11 @@ public static partial class GameServer
         JObject item = FindItem(role, (string)param["itemmongoid"], out JArray bag, "items");
         JObject row = item == null ? null : (JObject)Table("SpecialUseItem").FirstOrDefault(r => (int)r["id"] == (int)item["id"]);
         JObject card = FindItem(role, (string)param["cardmongoid"], out JArray cards, "cardBagItems", "equipItems");
+        if (row != null && (int)row["type"] == 6)
+        {
+            UseSelectBox(account, role, item, row, param, reply);
+            return;
+        }
         int use = int.Parse((string)param["usenum"]);
         if (row != null && (int)row["type"] == 5 && (int)item["curNum"] >= use)
         {

@@ -208,4 +208,57 @@ public class TaskTests
             NoExceptions();
         }
     }
+
+    static void ClickSlot(string mongodbID)
+    {
+        UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == mongodbID).gameObject);
+    }
+
+    [Fact]
+    public void BagPanel_ChooseOneBox_DealItemExchanged()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("box2", "庞士元");
+            SetRole(client, "庞士元", r =>
+            {
+                r["mainProgerss"] = 2;
+                r["items"] = new JArray(new JObject { ["id"] = 39601, ["mongodbID"] = "select1", ["curNum"] = 2, ["panelPos"] = -1 },
+                    new JObject { ["id"] = 39602, ["mongodbID"] = "deal1", ["curNum"] = 3, ["panelPos"] = -1 });
+            });
+            client.Do("click MainWindow.ShowBag");
+            Assert.True(client.Until(() => BagPanel.Instance != null && BagPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click BagPanel.OpenItems");
+            // the choose-one box (SpecialUseItem type 6, DropAllItemData row 61): nothing chosen is refused, then the second entry
+            ClickSlot("select1");
+            Assert.True(client.Until(() => ConsumePanel.Instance != null && ConsumePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ConsumePanel.Consume");
+            Assert.True(client.Until(() => SelectGetItemPanel.instance != null && SelectGetItemPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click SelectGetItemPanel.Submit");
+            Assert.Equal("请选择一种物品", Notice());
+            client.Do("click SelectGetItemPanel.Click1");
+            client.Do("click SelectGetItemPanel.Submit");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30008) == 2, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(39601));
+            JObject role = Role(client, "庞士元");
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30008)["curNum"]);
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 39601)["curNum"]);
+            // a deal item (type 57) for its suitID, the window's count
+            client.Do("click BagPanel.OpenGoods");
+            ClickSlot("deal1");
+            Assert.True(client.Until(() => ConsumePanel.Instance != null && ConsumePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ConsumePanel.Consume");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(39602));
+            role = Role(client, "庞士元");
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 39602)["curNum"]);
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            // a choice the box does not hold gives nothing
+            Player.Instance.SendUseSepcialItemMsg(39601, "select1", "", "", "30012");
+            client.Frames(30);
+            Assert.Equal(1, (int)Role(client, "庞士元")["items"].Single(i => (int)i["id"] == 39601)["curNum"]);
+            NoExceptions();
+        }
+    }
 }
