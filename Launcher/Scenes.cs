@@ -415,6 +415,7 @@ public static class Scenes
         Engine.RegisterPrefab("rankingListInfoCell", go => go.GetComponentInChildren<RankingListInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
         Settings();
+        TaskMailParts();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -808,6 +809,49 @@ public static class Scenes
             }
         });
         Engine.RegisterPrefab("BGMController", go => Child(go, "BackGroundMusic").AddComponent<AudioSource>());
+    }
+
+    // the task list's row, the mail list's row, the VIP window's rows and gift slots, the GM consoles
+    static void TaskMailParts()
+    {
+        Engine.RegisterPrefab("taskCellPrefab", "TaskCell/TaskCellPrefab");
+        Engine.RegisterPrefab("taskCellPrefab", go =>
+        {
+            TaskCellPrefab cell = go.GetComponentInChildren<TaskCellPrefab>();
+            cell.showItem = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+                (cell.showItem[i] = Child(cell.gameObject, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
+        Engine.RegisterPrefab("emailcellPrefab", "EmailCell/EmailCellPrefab");
+        Engine.RegisterPrefab("emailcellPrefab", go =>
+        {
+            EmailCellPrefab cell = go.GetComponentInChildren<EmailCellPrefab>();
+            cell.showItem = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+                (cell.showItem[i] = Child(cell.gameObject, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
+        // the VIP window: its privilege rows, and its tweens (0-15 the gift slots' glows by star, 16 the head's frame)
+        Engine.RegisterPrefab("rightsPrefab", "VIPRightsPrefab");
+        Engine.RegisterPrefab("VIPPanel", go =>
+        {
+            VIPPanel p = go.GetComponent<VIPPanel>();
+            p.effects = new TweenAlpha[17];
+            for (int i = 0; i < p.effects.Length; i++)
+                p.effects[i] = Child(go, "effect" + i).AddComponent<TweenAlpha>();
+        });
+        // the use window's count row sits in its own group (a box or a card chest hides the group, not the window)
+        Engine.RegisterPrefab("ItemInfoPanel", go =>
+        {
+            ConsumePanel p = go.transform.Find("ConsumePanel").GetComponent<ConsumePanel>();
+            p.inputNum.transform.parent = Child(p.gameObject, "inputGroup").transform;
+        });
+        Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
+        {
+            DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();
+            p.showItem = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+                (p.showItem[i] = Child(go, "showItem" + i)).AddComponent<ShowItemInfo>();
+        });
     }
 
     static GameObject Child(GameObject parent, string name)

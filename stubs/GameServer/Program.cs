@@ -314,6 +314,8 @@ public static partial class GameServer
                     if ((long?)entering["dailyDay"] != dayNow)
                     {
                         entering["dailyLimitList"] = new JArray();
+                        entering["dailyLimitScore"] = 0;
+                        ArenaRankMail(entering);
                         entering["dailyDay"] = dayNow;
                         SaveRole(account, entering);
                     }
@@ -514,6 +516,7 @@ public static partial class GameServer
             info["passNum"] = (int)info["passNum"] - 1;
             info["starIndex"] = (int)info["starIndex"] | (int)data["starIndex"];
             role["mainProgerss"] = Math.Max((int)role["mainProgerss"], id);
+            SetDaily(role, "passPost", Daily(role, "passPost") + 1);
             reply["items"] = GiveStageDrops(account, role);
         }
         File.WriteAllText(RoleFile(account.roleId), role.ToString());
@@ -596,8 +599,6 @@ public static partial class GameServer
     {
         ["GetLuckyTurnTimeMsgReply"] = new JObject { ["beginTime"] = -1, ["endTime"] = -1 },
         ["GetSurpriseMazeTimeMsgReply"] = new JObject { ["startTime"] = -1, ["endTime"] = -1 },
-        ["RefreshDailyLimitListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
-        ["RefreshAchievementListMsgReply"] = new JObject { ["list"] = "{\"lists\":[]}" },
     };
 
     // requests without a handler whose reply carries nothing but its result (leaving the game, device and push

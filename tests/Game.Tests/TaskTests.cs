@@ -1,0 +1,264 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Tasks and achievements, mail, VIP gifts, rank promotion, the bag's choose-one boxes, the boards and the GM consoles.
+public class TaskTests
+{
+    static string RoleFile(Client client, string name)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
+    }
+
+    // (read again while the server is writing it)
+    static JObject Role(Client client, string name)
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(RoleFile(client, name)));
+            }
+            catch (Exception) when (i < 50)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+    }
+
+    // what the role has reached (instead of playing for it), brought by a new login
+    static void SetRole(Client client, string name, Action<JObject> change)
+    {
+        JObject role = Role(client, name);
+        change(role);
+        File.WriteAllText(RoleFile(client, name), role.ToString());
+        client.LoginToCity();
+    }
+
+    static void NoExceptions()
+    {
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+    }
+
+    static string Notice()
+    {
+        return NoticePanel.Instance.label.text;
+    }
+
+    static JObject Atom(JObject role, string list, string name)
+    {
+        return (JObject)role[list].FirstOrDefault(a => (string)a["behaviorName"] == name);
+    }
+
+    [Fact]
+    public void TaskPanel_DailyTask_ScoreChest_Achievement_EachTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("task1", "张文远");
+            int money = 0;
+            SetRole(client, "张文远", r =>
+            {
+                r["mainProgerss"] = 1;
+                r["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "passPost", ["time"] = 1, ["award"] = 0 });
+                money = (int)r["money"];
+            });
+            client.Do("click MainWindow.ShowTaskPanel");
+            Assert.True(client.Until(() => TaskPanel.Instance.IsShow() && TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.getBN.activeSelf), 5), client.ToString());
+            // the stage task (DailyTaskData row 0): 1000 money, two stones and 30 points
+            TaskCellPrefab row = TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().First();
+            Assert.Equal("关卡挑战", row.taskName.text);
+            row.SendGetAwardMessage();
+            Assert.True(client.Until(() => Player.Instance.DailyLimitScore == 30, 5), client.ToString());
+            Assert.Equal(money + 1000, Player.Instance.MONEY);
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
+            Assert.True(client.Until(() => TaskPanel.Instance.nowCent.text == "30" && TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.finishPic.activeSelf && c.taskName.text == "关卡挑战"), 5), client.ToString());
+            JObject role = Role(client, "张文远");
+            Assert.Equal(30, (int)role["dailyLimitScore"]);
+            Assert.Equal(1, (int)Atom(role, "dailyLimitList", "passPost")["award"]);
+            // a second claim of the same task is refused with the client's message, nothing given
+            TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().Single(c => c.taskName.text == "关卡挑战").SendGetAwardMessage();
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "已领取", 5), client.ToString());
+            Assert.Equal(money + 1000, (int)Role(client, "张文远")["money"]);
+
+            // the 30-point chest (row 12)
+            client.Do("click TaskPanel.GetScoreAward0");
+            client.Do("click DailyTaskScoreAwardPanel.GetAward");
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 6000, 5), client.ToString());
+            Assert.Equal(1, (int)Atom(Role(client, "张文远"), "dailyLimitList", "dailyScore30")["award"]);
+
+            // the first stage's achievement (row 3), then the next tier, not reached yet
+            client.Do("click TaskPanel.GoAchieveTask");
+            Assert.True(client.Until(() => TaskPanel.Instance.achieveGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.getBN.activeSelf), 5), client.ToString());
+            TaskCellPrefab achievement = TaskPanel.Instance.achieveGrid.GetComponentsInChildren<TaskCellPrefab>().First(c => c.getBN.activeSelf);
+            Assert.Equal("初战告捷", achievement.taskName.text);
+            achievement.SendGetAwardMessage();
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 7000, 5), client.ToString());
+            Assert.True(client.Until(() => Player.Instance.GetAchieveAward("mainProgerss") == 1, 5), client.ToString());
+            Assert.Equal(1, (int)Atom(Role(client, "张文远"), "achievementList", "mainProgerss")["award"]);
+            TaskPanel.Instance.GetAchievementAwardMsg(4);
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "成就尚未达成", 5), client.ToString());
+            Assert.Equal(money + 7000, (int)Role(client, "张文远")["money"]);
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void EmailPanel_ArenaRankMail_AttachmentsTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("mail1", "陈公台");
+            SetRole(client, "陈公台", r => r["level"] = 2);
+            // on the arena's ladder (at its foot, after the ten robots)
+            client.Do("click MainWindow.ShowArena");
+            Assert.True(client.Until(() => File.Exists(Path.Combine(client.Root, "server", "arena.json")), 5), client.ToString());
+            int money = 0;
+            // a new day: the day's rank award comes by mail (GameConfig jjcindex_reward_point, place 11: the tier of 100)
+            SetRole(client, "陈公台", r => { r["dailyDay"] = (long)r["dailyDay"] - 1; money = (int)r["money"]; });
+            Assert.True(Player.Instance.PLAYERSAVEINFO.haveNewEmail);
+            client.Do("click MainWindow.ShowEmail");
+            EmailCellPrefab cell = null;
+            Assert.True(client.Until(() => EmailPanel.Instance != null && (cell = EmailPanel.Instance.infoGrid.GetComponentsInChildren<EmailCellPrefab>().FirstOrDefault()) != null, 5), client.ToString());
+            Assert.Equal("竞技场第11名每日奖励", cell.info.text);
+            string id = (string)Role(client, "陈公台")["emails"].Single()["emailid"];
+            cell.OpenlEmail();
+            Assert.True(client.Until(() => Player.Instance.JjcPoint == 40, 5), client.ToString());
+            Assert.Equal(money + 20000, Player.Instance.MONEY);
+            JObject role = Role(client, "陈公台");
+            Assert.Empty(role["emails"]);
+            Assert.Equal(40, (int)role["jjcMoney"]);
+            Assert.Equal(money + 20000, (int)role["money"]);
+            Assert.True(client.Until(() => EmailPanel.Instance.emailNum.text == "0/50", 5), client.ToString());
+            // the same mail again: gone, nothing given twice
+            NetworkManager.Instance.openEmail.SendMessage(new Messages.OpenEmailMsg { emailid = id });
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "邮件不存在", 5), client.ToString());
+            Assert.Equal(40, (int)Role(client, "陈公台")["jjcMoney"]);
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void VIPPanel_LevelGifts_EachOnce_NotAboveTheRolesLevel()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("vip1", "糜子仲");
+            int money = 0;
+            SetRole(client, "糜子仲", r => { r["vipLevel"] = 2; r["vipExp"] = 250; money = (int)r["money"]; });
+            client.Do("click TopPanel.ShowVipPanel");
+            Assert.True(client.Until(() => VIPPanel.instance != null && VIPPanel.instance.IsShow() && VIPPanel.instance.canGet.activeSelf, 5), client.ToString());
+            // the highest gift not taken first: VIP 2's (VIPAward row 2)
+            Assert.Equal("x10", VIPPanel.instance.itemNum[0].text);
+            client.Do("click VIPPanel.GetGift");
+            Assert.True(client.Until(() => Player.Instance.VipGift == 4 && VIPPanel.instance.haveGet.activeSelf, 5), client.ToString());
+            Assert.Equal(money + 20000, Player.Instance.MONEY);
+            Assert.Equal(10, Player.Instance.GetItemNumByExcelID(30003));
+            client.Do("click VIPPanel.ShowLast");
+            client.Do("click VIPPanel.GetGift");
+            Assert.True(client.Until(() => Player.Instance.VipGift == 6, 5), client.ToString());
+            JObject role = Role(client, "糜子仲");
+            Assert.Equal(6, (int)role["vipgift"]);
+            Assert.Equal(money + 30000, (int)role["money"]);
+            // taken once; none above the role's VIP level
+            NetworkManager.Instance.vipAward.SendMessage(new Messages.GetVIPAwardMsg { vipLevel = 2 });
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "该礼包已领取", 5), client.ToString());
+            NetworkManager.Instance.vipAward.SendMessage(new Messages.GetVIPAwardMsg { vipLevel = 3 });
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "VIP等级不足", 5), client.ToString());
+            role = Role(client, "糜子仲");
+            Assert.Equal(6, (int)role["vipgift"]);
+            Assert.Equal(money + 30000, (int)role["money"]);
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void PlayerAdvLevel_SpendsStonesAndMoney_ShowsTheResult()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("adv1", "孙公祐");
+            // rank 1 (PlayerAdvLevel row 1): level 10, 2000 money, ten promotion stones
+            SetRole(client, "孙公祐", r =>
+            {
+                r["level"] = 10;
+                r["money"] = 2500;
+                r["items"] = new JArray(new JObject { ["id"] = 30003, ["mongodbID"] = "stone1", ["curNum"] = 12, ["panelPos"] = -1 });
+            });
+            Assert.True(Player.Instance.PlayerAdvLevel());
+            Assert.True(client.Until(() => Player.Instance.AdvLevel == 1 && PlayerShowAdvLevelUpPanel.Instance != null && PlayerShowAdvLevelUpPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("1", PlayerShowAdvLevelUpPanel.Instance.levelNow.text);
+            Assert.Equal(500, Player.Instance.MONEY);
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
+            JObject role = Role(client, "孙公祐");
+            Assert.Equal(1, (int)role["advlevel"]);
+            Assert.Equal(500, (int)role["money"]);
+            Assert.Equal(2, (int)role["items"].Single()["curNum"]);
+            // rank 2 wants level 15: the server refuses as the client would
+            NetworkManager.Instance.playerAdvLevel.SendMessage(new Messages.PlayerAdvLevelMsg());
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "需要等级达到15级", 5), client.ToString());
+            Assert.Equal(1, (int)Role(client, "孙公祐")["advlevel"]);
+            NoExceptions();
+        }
+    }
+
+    static void ClickSlot(string mongodbID)
+    {
+        UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == mongodbID).gameObject);
+    }
+
+    [Fact]
+    public void BagPanel_ChooseOneBox_DealItemExchanged()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("box2", "庞士元");
+            SetRole(client, "庞士元", r =>
+            {
+                r["mainProgerss"] = 2;
+                r["items"] = new JArray(new JObject { ["id"] = 39601, ["mongodbID"] = "select1", ["curNum"] = 2, ["panelPos"] = -1 },
+                    new JObject { ["id"] = 39602, ["mongodbID"] = "deal1", ["curNum"] = 3, ["panelPos"] = -1 });
+            });
+            client.Do("click MainWindow.ShowBag");
+            Assert.True(client.Until(() => BagPanel.Instance != null && BagPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click BagPanel.OpenItems");
+            // the choose-one box (SpecialUseItem type 6, DropAllItemData row 61): nothing chosen is refused, then the second entry
+            ClickSlot("select1");
+            Assert.True(client.Until(() => ConsumePanel.Instance != null && ConsumePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ConsumePanel.Consume");
+            Assert.True(client.Until(() => SelectGetItemPanel.instance != null && SelectGetItemPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click SelectGetItemPanel.Submit");
+            Assert.Equal("请选择一种物品", Notice());
+            client.Do("click SelectGetItemPanel.Click1");
+            client.Do("click SelectGetItemPanel.Submit");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30008) == 2, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(39601));
+            JObject role = Role(client, "庞士元");
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30008)["curNum"]);
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 39601)["curNum"]);
+            // a deal item (type 57) for its suitID, the window's count
+            client.Do("click BagPanel.OpenGoods");
+            ClickSlot("deal1");
+            Assert.True(client.Until(() => ConsumePanel.Instance != null && ConsumePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ConsumePanel.Consume");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(39602));
+            role = Role(client, "庞士元");
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 39602)["curNum"]);
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            // a choice the box does not hold gives nothing
+            Player.Instance.SendUseSepcialItemMsg(39601, "select1", "", "", "30012");
+            client.Frames(30);
+            Assert.Equal(1, (int)Role(client, "庞士元")["items"].Single(i => (int)i["id"] == 39601)["curNum"]);
+            NoExceptions();
+        }
+    }
+}
