@@ -413,6 +413,7 @@ public static class Scenes
         Engine.RegisterPrefab("rankingListInfoCell", "RankingListInfoCell/RankingListInfoPrefab");
         Engine.RegisterPrefab("rankingListInfoCell", go => go.GetComponentInChildren<RankingListInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
+        ArmyRows();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -474,6 +475,17 @@ public static class Scenes
             ai.stopDistance = ai.startMoveDistance = 1.5f;
             ai.navAgentSpeed = 3f;
         });
+    }
+
+    // the army windows' rows (templates, as prefabs are): the army list's, the members', the join requests'
+    static void ArmyRows()
+    {
+        Engine.RegisterPrefab("ArmyPrefab", go => go.AddComponent<UIDragScrollView>());
+        Engine.RegisterPrefab("JoinArmyPanel", go => go.GetComponent<JoinArmyPanel>().armyPrefab = (GameObject)Resources.Load("ArmyPrefab"));
+        Engine.RegisterPrefab("ArmyMemberInfo", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyMemberInfo>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
+        Engine.RegisterPrefab("ArmyMemberManagePanel", go => go.GetComponent<ArmyMemberManagePanel>().armyMemberInfo = (GameObject)Resources.Load("ArmyMemberInfo"));
+        Engine.RegisterPrefab("ArmyRequestPrefab", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyRequestPrefab>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
+        Engine.RegisterPrefab("ArmyRequestInfopanel", go => go.GetComponent<ArmyRequestInfopanel>().armyRequestPrefab = (GameObject)Resources.Load("ArmyRequestPrefab"));
     }
 
     static void RegisterBattle(string table, params string[] controllers)

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
@@ -35,11 +36,15 @@ public static partial class GameServer
     {
         JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
         JObject armies = Armies();
-        int cost = (int?)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["army_need_create_gold"] ?? 0;
+        int cost = (int?)GameConfig()["army_need_create_gold"] ?? 0;
         if (role == null)
             reply["result"] = "Error";
         else if (ArmyOf(role) != "0")
             reply["result"] = "havearmy";
+        else if ((int)role["level"] < (int)GameConfig()["army_open_level"])
+            reply["result"] = "noLevel";
+        else if (!ArmyCooled(role))
+            reply["result"] = "noCD";
         else if (armies.Properties().Any(p => (string)p.Value["name"] == (string)data["name"]))
             reply["result"] = "haveName";
         else if ((int)role["gold"] < cost)
@@ -47,22 +52,22 @@ public static partial class GameServer
         else
         {
             string id = NewId();
-            JObject army = new JObject { ["id"] = id, ["name"] = data["name"], ["iconid"] = data["iconid"], ["level"] = 1, ["leader"] = account.roleId, ["members"] = new JArray() };
+            JObject army = new JObject { ["id"] = id, ["name"] = data["name"], ["iconid"] = data["iconid"], ["level"] = 1, ["exp"] = 0, ["leader"] = account.roleId, ["members"] = new JArray(), ["isauto"] = 0, ["notice"] = "" };
             armies[id] = army;
-            SaveArmies(armies);
             role["gold"] = (int)role["gold"] - cost;
             JoinArmy(account, role, army);
+            SaveArmies(armies);
             reply["armyinfo"] = role["armyinfo"];
             reply["gold"] = role["gold"];
         }
     }
 
-    // ten armies a page
+    // ten armies a page, the client's pages start at 1; autotype 1 lists the armies that take a request in by themselves
     static void OnShowAllArmyMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject[] all = Armies().Properties().Select(p => (JObject)p.Value).ToArray();
+        JObject[] all = Armies().Properties().Select(p => (JObject)p.Value).Where(a => (int)data["autotype"] != 1 || (int?)a["isauto"] == 1).ToArray();
         reply["armynum"] = all.Length;
-        reply["armyinfo"] = new JArray(all.Skip((int)data["page"] * 10).Take(10).Select(a => new JObject
+        reply["armyinfo"] = new JArray(all.Skip(Math.Max(0, (int)data["page"] - 1) * 10).Take(10).Select(a => new JObject
         {
             ["name"] = a["name"], ["id"] = a["id"], ["level"] = a["level"], ["iconid"] = a["iconid"], ["num"] = ((JArray)a["members"]).Count,
         }));
@@ -70,23 +75,351 @@ public static partial class GameServer
             reply["result"] = "noarmy";
     }
 
-    // isaccept 1 asks to join (taken in at once: every army accepts automatically here), 0 takes the request back
+    // isaccept 1 asks to join: kept in the army's requests for its leaders, unless the army takes requests in by itself;
+    // 0 takes the request back
     static void OnAcceptArmyMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
         JObject armies = Armies();
         JObject army = armies[(string)data["armyid"] ?? ""] as JObject;
         reply["armyinfo"] = new JObject { ["armyId"] = "0", ["applist"] = new JArray() };
-        if (role == null || army == null || ((int)data["isaccept"] == 1 && ArmyOf(role) != "0"))
+        if (role == null || army == null)
         {
             reply["result"] = "erroracceptparamter";
             return;
         }
-        if ((int)data["isaccept"] == 1)
+        JArray applist = RoleList((JObject)(role["armyinfo"] ??= new JObject { ["armyId"] = "0" }), "applist");
+        JArray requests = RoleList(army, "requests");
+        if ((int)data["isaccept"] != 1)
         {
-            JoinArmy(account, role, army);
-            SaveArmies(armies);
+            applist.Where(a => (string)a == (string)army["id"]).ToList().ForEach(a => a.Remove());
+            requests.Where(r => (string)r == account.roleId).ToList().ForEach(r => r.Remove());
+        }
+        else if (ArmyOf(role) != "0")
+            reply["result"] = "errorThisRoleHaveArmy";
+        else if (!ArmyCooled(role))
+            reply["result"] = "nocd";
+        else if (requests.Any(r => (string)r == account.roleId))
+            reply["result"] = "haveaccpet";
+        else if (((JArray)army["members"]).Count >= ArmyMaxMembers(army))
+            reply["result"] = "errorMemberIsFull";
+        else if ((int?)army["isauto"] == 1)
+        {
+            AddMember(armies, army, account, role);
             reply["armyinfo"] = role["armyinfo"];
+        }
+        else
+        {
+            requests.Add(account.roleId);
+            applist.Add(army["id"]);
+        }
+        SaveRole(account, role);
+        SaveArmies(armies);
+    }
+
+    // the leader 1, a vice leader 2, a member 3
+    static int ArmyClass(JObject army, string roleId)
+    {
+        return (string)army["leader"] == roleId ? 1 : RoleList(army, "vices").Any(v => (string)v == roleId) ? 2 : 3;
+    }
+
+    static int ArmyMaxMembers(JObject army)
+    {
+        JObject config = GameConfig();
+        return (int)army["level"] * (int)config["army_add_membernum_by_level"] + (int)config["army_begin_member_num"];
+    }
+
+    // a role that left an army waits army_cd_time seconds before it joins or founds another
+    static bool ArmyCooled(JObject role)
+    {
+        long left = (long?)role["armyinfo"]?["armyexittime"] ?? 0;
+        return left == 0 || DateTimeOffset.UtcNow.ToUnixTimeSeconds() - left >= (int)GameConfig()["army_cd_time"];
+    }
+
+    // the role's army (null if none) with the role and all armies, for a request on it
+    static JObject MyArmy(Account account, out JObject role, out JObject armies)
+    {
+        role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+        armies = Armies();
+        return role == null ? null : armies[ArmyOf(role)] as JObject;
+    }
+
+    // a line of the army's news (GetMemberBehivour): the last 30 are kept
+    static void ArmyNews(JObject army, string eventname, string value1, string value2, int value3 = 0, int value4 = 0)
+    {
+        JArray news = RoleList(army, "news");
+        news.Add(new JObject { ["eventname"] = eventname, ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["value1"] = value1, ["value2"] = value2, ["value3"] = value3, ["value4"] = value4 });
+        while (news.Count > 30)
+            news.RemoveAt(0);
+    }
+
+    // a role's army info changed: saved, and told to it at once if online
+    static void SetArmyInfo(Account to, JObject role, JObject info)
+    {
+        role["armyinfo"] = info;
+        SaveRole(to, role);
+        if (GameSession(to) != null)
+            _ = Push(GameSession(to), "role_armyinfo", info.ToString(Formatting.None));
+    }
+
+    // a role taken in: its other requests end
+    static void AddMember(JObject armies, JObject army, Account to, JObject role)
+    {
+        foreach (JProperty p in armies.Properties())
+            RoleList((JObject)p.Value, "requests").Where(r => (string)r == to.roleId).ToList().ForEach(r => r.Remove());
+        ((JArray)army["members"]).Add(to.roleId);
+        ArmyNews(army, "addmemeber", (string)role["name"], (string)army["name"]);
+        SetArmyInfo(to, role, new JObject { ["armyId"] = army["id"], ["armname"] = army["name"], ["armyexittime"] = 0, ["applist"] = new JArray() });
+    }
+
+    // a member gone (left or sent away): out of the army, its leave time kept for army_cd_time
+    static void RemoveMember(JObject army, Account gone, JObject role)
+    {
+        ((JArray)army["members"]).Where(m => (string)m == gone.roleId).ToList().ForEach(m => m.Remove());
+        RoleList(army, "vices").Where(m => (string)m == gone.roleId).ToList().ForEach(m => m.Remove());
+        ArmyNews(army, "exitmemeber", (string)role["name"], (string)army["name"]);
+        SetArmyInfo(gone, role, new JObject { ["armyId"] = "0", ["armname"] = "", ["armyexittime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["applist"] = new JArray() });
+    }
+
+    static JObject MemberInfo(JObject army, string roleId)
+    {
+        Account a = RoleAccount(roleId);
+        JObject role = LoadRole(roleId);
+        return new JObject
+        {
+            ["name"] = role["name"], ["id"] = roleId, ["vip"] = role["vipLevel"] ?? 0, ["battleSC"] = role["battleinfo"]?["battle_point"] ?? 0,
+            ["gongxian"] = role["armyContribution"] ?? 0, ["onlintState"] = a != null && GameSession(a) != null ? 1 : 0, ["logofftime"] = 0,
+            ["classtype"] = ArmyClass(army, roleId), ["sex"] = role["sex"], ["fasionid"] = 0, ["level"] = role["level"],
+        };
+    }
+
+    // members by rank, ten a page (pages start at 1)
+    static JArray MemberPage(JObject army, int page)
+    {
+        return new JArray(((JArray)army["members"]).Select(m => (string)m).OrderBy(m => ArmyClass(army, m)).Skip(Math.Max(0, page - 1) * 10).Take(10).Select(m => MemberInfo(army, m)));
+    }
+
+    // the hall: the army, its first page of members, the asker's rank
+    static void OnGetArmyInfoMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null || (string)army["id"] != (string)data["id"])
+        {
+            reply["result"] = "noarmy";
+            return;
+        }
+        reply["id"] = army["id"];
+        reply["name"] = army["name"];
+        reply["level"] = army["level"];
+        reply["iconid"] = army["iconid"];
+        reply["exp"] = army["exp"] ?? 0;
+        reply["gonggao"] = army["notice"] ?? "";
+        reply["membernum"] = ((JArray)army["members"]).Count;
+        reply["memberinfo"] = MemberPage(army, 1);
+        reply["classtype"] = ArmyClass(army, account.roleId);
+        reply["isauto"] = army["isauto"] ?? 0;
+    }
+
+    static void OnGetSomeMemberInfo(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null || (string)army["id"] != (string)data["armyid"])
+        {
+            reply["result"] = "errorarmy";
+            return;
+        }
+        reply["memberCount"] = ((JArray)army["members"]).Count;
+        reply["infoList"] = MemberPage(army, (int)data["page"]);
+    }
+
+    static void OnGetMemberBehivour(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null)
+            reply["result"] = "error";
+        else
+            reply["behivour"] = RoleList(army, "news");
+    }
+
+    // upclass 1 hands the lead to the member, 2 makes it a vice leader, 3 takes that back: the leader's alone
+    static void OnSetClass(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        string other = (string)data["roleid"];
+        int up = (int)data["upclass"];
+        if (army == null)
+            reply["result"] = "noarmy";
+        else if (!((JArray)army["members"]).Any(m => (string)m == other))
+            reply["result"] = "errornomember";
+        else if (ArmyClass(army, account.roleId) != 1)
+            reply["result"] = "errorLeaderClass";
+        else if (other == account.roleId)
+            reply["result"] = "errorThisRole";
+        else if (up == 2 && ArmyClass(army, other) == 2)
+            reply["result"] = "errorThisClassIsExist";
+        else if (up == 3 && ArmyClass(army, other) != 2)
+            reply["result"] = "errorClass";
+        else if (up < 1 || up > 3)
+            reply["result"] = "errorUpRole";
+        else
+        {
+            JArray vices = RoleList(army, "vices");
+            vices.Where(v => (string)v == other).ToList().ForEach(v => v.Remove());
+            if (up == 1)
+                army["leader"] = other;
+            else if (up == 2)
+                vices.Add(other);
+            if (up != 3)
+                ArmyNews(army, "upclass", (string)LoadRole(other)["name"], (string)army["name"], up);
+            SaveArmies(armies);
+        }
+    }
+
+    // the leader or a vice leader sends a member of lower rank away
+    static void OnKickMember(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        Account other = RoleAccount((string)data["roleid"]);
+        if (army == null || other == null || !((JArray)army["members"]).Any(m => (string)m == other.roleId))
+            reply["result"] = "errorNoMember";
+        else if (other == account)
+            reply["result"] = "errorRole";
+        else if (ArmyClass(army, account.roleId) > 2 || ArmyClass(army, account.roleId) >= ArmyClass(army, other.roleId))
+            reply["result"] = "errorRoleClass";
+        else
+        {
+            RemoveMember(army, other, LoadRole(other.roleId));
+            SaveArmies(armies);
+        }
+    }
+
+    // a member takes the lead from a leader who is away (not online)
+    static void OnKickLeadMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        Account leader = army == null ? null : RoleAccount((string)army["leader"]);
+        reply["gold"] = role?["gold"] ?? 0;
+        if (army == null || leader == null)
+            reply["result"] = "errorNoMember";
+        else if (leader == account || GameSession(leader) != null)
+            reply["result"] = "errorNoKick";
+        else
+        {
+            RoleList(army, "vices").Where(v => (string)v == account.roleId).ToList().ForEach(v => v.Remove());
+            army["leader"] = account.roleId;
+            ArmyNews(army, "upclass", (string)role["name"], (string)army["name"], 1);
+            SaveArmies(armies);
+        }
+    }
+
+    // a member leaves; the leader leaves only as the last one, and the army ends
+    static void OnExitarmy(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null)
+        {
+            reply["result"] = "errorarmy";
+            return;
+        }
+        if (ArmyClass(army, account.roleId) == 1 && ((JArray)army["members"]).Count > 1)
+        {
+            reply["result"] = "errorarmyhavemember";
+            return;
+        }
+        RemoveMember(army, account, role);
+        if (((JArray)army["members"]).Count == 0)
+            armies.Remove((string)army["id"]);
+        SaveArmies(armies);
+        reply["armyinfo"] = role["armyinfo"];
+    }
+
+    // the requests to the army, ten a page, for its leaders
+    static void OnGetAcceptinfo(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        JArray requests = army == null ? new JArray() : RoleList(army, "requests");
+        reply["accepterCount"] = requests.Count;
+        reply["acceptmemberlist"] = AcceptPage(requests, (int)data["page"]);
+        if (requests.Count == 0)
+            reply["result"] = "noacceptmember";
+    }
+
+    static JArray AcceptPage(JArray requests, int page)
+    {
+        return new JArray(requests.Skip(Math.Max(0, page - 1) * 10).Take(10).Select(r => LoadRole((string)r)).Select(o => new JObject
+        {
+            ["name"] = o["name"], ["id"] = o["mongodbID"], ["vip"] = o["vipLevel"] ?? 0, ["battleSC"] = o["battleinfo"]?["battle_point"] ?? 0, ["sex"] = o["sex"], ["fasionid"] = 0, ["level"] = o["level"],
+        }));
+    }
+
+    // a leader takes a request in (isAccept 1) or turns it away (0)
+    static void OnDealAcceptMember(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        Account asker = RoleAccount((string)data["roleid"]);
+        JArray requests = army == null ? null : RoleList(army, "requests");
+        JToken request = requests?.FirstOrDefault(r => asker != null && (string)r == asker.roleId);
+        JObject other = asker == null ? null : LoadRole(asker.roleId);
+        if (army == null || ArmyClass(army, account.roleId) > 2)
+            reply["result"] = "errorClass";
+        else if (request == null)
+            reply["result"] = "errorNoAcceptmember";
+        else if ((int)data["isAccept"] == 1 && ArmyOf(other) != "0")
+        {
+            request.Remove();
+            reply["result"] = "errorThisRoleHaveArmy";
+        }
+        else if ((int)data["isAccept"] == 1 && ((JArray)army["members"]).Count >= ArmyMaxMembers(army))
+            reply["result"] = "errorMemberIsFull";
+        else
+        {
+            request.Remove();
+            if ((int)data["isAccept"] == 1)
+                AddMember(armies, army, asker, other);
+            else
+            {
+                RoleList((JObject)other["armyinfo"], "applist").Where(a => (string)a == (string)army["id"]).ToList().ForEach(a => a.Remove());
+                SetArmyInfo(asker, other, (JObject)other["armyinfo"]);
+            }
+            reply["acceptmemberlist"] = AcceptPage(requests, (int)data["page"]);
+        }
+        SaveArmies(armies);
+    }
+
+    static void OnSetAutoAccept(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null || ArmyClass(army, account.roleId) > 2)
+        {
+            reply["result"] = "Error";
+            return;
+        }
+        army["isauto"] = (int)data["isAuto"] == 1 ? 1 : 0;
+        SaveArmies(armies);
+    }
+
+    // the leader's notice, for army_Update_notice_gold
+    static void OnUpdateNotice(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        int cost = (int)GameConfig()["army_Update_notice_gold"];
+        string text = ((string)data["content"] ?? "").Trim();
+        reply["gold"] = role?["gold"] ?? 0;
+        if (army == null)
+            reply["result"] = "erroArmy";
+        else if (ArmyClass(army, account.roleId) != 1)
+            reply["result"] = "errorClass";
+        else if (text.Length == 0 || text.Length > 100)
+            reply["result"] = "errorUpdateNotice";
+        else if ((int)role["gold"] < cost)
+            reply["result"] = "nogold";
+        else
+        {
+            role["gold"] = (int)role["gold"] - cost;
+            SaveRole(account, role);
+            army["notice"] = text;
+            SaveArmies(armies);
+            reply["gold"] = role["gold"];
         }
     }
 

@@ -96,8 +96,15 @@ public class SocialTests
             File.WriteAllText(config, gameConfig.ToString());
             client.Boot();
             client.EnterCity("armyman", "军士甲");
+            // an army costs army_need_create_gold
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).Single();
+            JObject saved = JObject.Parse(File.ReadAllText(file));
+            saved["gold"] = 200;
+            File.WriteAllText(file, saved.ToString());
+            LoginAs(client, "armyman");
             CreateArmy(client, "虎豹营");
             Assert.Equal("虎豹营", (string)Role(client, "军士甲")["armyinfo"]["armname"]);
+            Assert.Equal(0, (int)Role(client, "军士甲")["gold"]);
 
             client.Do("click ArmyMainPanel.ShowArmyZhanshiPanel");
             Assert.True(client.Until(() => Shown(ArmyWarPanel.instance) && Player.Instance.PPTL.requestLevel == 1, 5), client.ToString());

@@ -1,0 +1,149 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The army's jobs between two players of one server (one client, logged in as each in turn): join requests, ranks,
+// the notice, leaving; the offering and the shop.
+public class ArmyTests
+{
+    static void LoginAs(Client client, string user)
+    {
+        PlayerPrefs.SetString("LastUserName", user);
+        PlayerPrefs.SetString("LastPassWord", "secret1");
+        client.LoginToCity();
+    }
+
+    static JObject Role(Client client, string name)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).Select(f => JObject.Parse(File.ReadAllText(f))).First(r => (string)r["name"] == name);
+    }
+
+    static JObject Army(Client client)
+    {
+        return (JObject)JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "armies.json"))).Properties().Single().Value;
+    }
+
+    // the role's gold set in the server's save (before its login)
+    static void SetGold(Client client, string name, int gold)
+    {
+        string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
+        JObject role = JObject.Parse(File.ReadAllText(file));
+        role["gold"] = gold;
+        File.WriteAllText(file, role.ToString());
+    }
+
+    static bool Shown(PanelCommon panel)
+    {
+        return panel != null && panel.IsShow();
+    }
+
+    static bool Noticed(Client client, int text)
+    {
+        return client.Until(() => Shown(NoticePanel.Instance) && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(text), 5);
+    }
+
+    static T Row<T>(System.Func<T, bool> which) where T : MonoBehaviour
+    {
+        return Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy && which(r));
+    }
+
+    // the leader's hall: the member window
+    static void OpenMembers(Client client)
+    {
+        client.Do("click MainWindow.ShowTeam");
+        Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance), 5), client.ToString());
+        client.Do("click ArmyMainPanel.ShowArmyManagePanel");
+        Assert.True(client.Until(() => Shown(ArmyMemberManagePanel.instance) && Row<ArmyMemberInfo>(r => true) != null, 5), client.ToString());
+    }
+
+    [Fact]
+    public void Army_RequestToJoin_LeaderAccepts_Promotes_Notice_Kick()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("armya", "甲帅");
+            client.Boot();
+            client.EnterCity("armyb", "乙兵");
+            // the army's price (army_need_create_gold 200) and the notice's (50)
+            SetGold(client, "甲帅", 300);
+            LoginAs(client, "armya");
+            client.Do("click MainWindow.ShowTeam");
+            Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
+            client.Do("click JoinArmyPanel.ShowCreatTeam");
+            Assert.True(client.Until(() => Shown(CreateArmyPanel.instance), 5), client.ToString());
+            client.Do("type CreateArmyPanel/inputTeamName 飞虎营");
+            client.Do("click CreateArmyPanel.CreateTeam");
+            Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance), 5), client.ToString());
+
+            // B asks to join from the army list: a pending request, not a member yet
+            LoginAs(client, "armyb");
+            client.Do("click MainWindow.ShowTeam");
+            ArmyPrefab row = null;
+            Assert.True(client.Until(() => (row = Row<ArmyPrefab>(r => r.armyName.text == "飞虎营")) != null, 5), client.ToString());
+            Assert.Equal("1", row.armyCurNum.text);
+            row.Request();
+            Assert.True(client.Until(() => row.cancelRequestBN.activeSelf, 5), client.ToString());
+            Assert.Equal("0", (string)Role(client, "乙兵")["armyinfo"]["armyId"]);
+            Assert.Equal(new[] { Player.Instance.MongodbID }, Army(client)["requests"].Select(r => (string)r));
+
+            // A sees the request and takes B in
+            LoginAs(client, "armya");
+            OpenMembers(client);
+            client.Do("click ArmyMemberManagePanel.ShowRequestInfo");
+            ArmyRequestPrefab request = null;
+            Assert.True(client.Until(() => (request = Row<ArmyRequestPrefab>(r => r.playerName.text == "乙兵")) != null, 5), client.ToString());
+            request.Accept();
+            Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵") != null, 5), client.ToString());
+            Assert.Equal(Army(client)["id"], Role(client, "乙兵")["armyinfo"]["armyId"]);
+            Assert.Empty(Army(client)["requests"]);
+            client.Do("click ArmyRequestInfopanel.Hide");
+            // the leader can't leave an army that has other members
+            Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Exit();
+            Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
+            client.Do("click ArmyMakeSurePanel.SendMsgByType");
+            Assert.True(Noticed(client, 917), client.ToString());
+            Assert.Equal(2, Army(client)["members"].Count());
+
+            // B made vice leader
+            Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵").Charge();
+            Assert.True(client.Until(() => Shown(ArmyChargePanel.instance), 5), client.ToString());
+            client.Do("click ArmyChargePanel.UpClass");
+            Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
+            client.Do("click ArmyMakeSurePanel.SendMsgByType");
+            Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵" && r.rank.text == DataTableManager.Instance.GetTxtDataByID(80282)) != null, 5), client.ToString());
+            Assert.Equal(new[] { (string)Role(client, "乙兵")["mongodbID"] }, Army(client)["vices"].Select(r => (string)r));
+
+            // the notice, for its gold
+            int gold = Player.Instance.PLAYERSAVEINFO.gold;
+            client.Do("click ArmyMemberManagePanel.ShowChangeNoticePanel");
+            Assert.True(client.Until(() => Shown(ArmyNoticePanel.instance), 5), client.ToString());
+            client.Do("type ArmyNoticePanel/inputNotice 明日辰时校场集合");
+            client.Do("click ArmyNoticePanel.UpdateNotice");
+            Assert.True(client.Until(() => ArmyMemberManagePanel.instance.noticeInfo.text == "明日辰时校场集合", 5), client.ToString());
+            Assert.Equal(gold - 50, Player.Instance.PLAYERSAVEINFO.gold);
+            Assert.Equal(gold - 50, (int)Role(client, "甲帅")["gold"]);
+            Assert.Equal("明日辰时校场集合", (string)Army(client)["notice"]);
+
+            // B sent away: no army, the list shows A alone
+            Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵").Charge();
+            Assert.True(client.Until(() => Shown(ArmyChargePanel.instance), 5), client.ToString());
+            client.Do("click ArmyChargePanel.KickMember");
+            Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
+            client.Do("click ArmyMakeSurePanel.SendMsgByType");
+            Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵") == null, 5), client.ToString());
+            Assert.Equal("0", (string)Role(client, "乙兵")["armyinfo"]["armyId"]);
+            Assert.Single(Army(client)["members"]);
+            // sent away, B waits army_cd_time before asking again
+            LoginAs(client, "armyb");
+            client.Do("click MainWindow.ShowTeam");
+            Assert.True(client.Until(() => (row = Row<ArmyPrefab>(r => r.armyName.text == "飞虎营")) != null, 5), client.ToString());
+            row.Request();
+            Assert.True(Noticed(client, 947), client.ToString());
+            Assert.Empty(Army(client)["requests"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+}
