@@ -477,7 +477,7 @@ public static class Scenes
         });
     }
 
-    // the army windows' rows (templates, as prefabs are): the army list's, the members', the join requests'
+    // the army windows' rows (templates, as prefabs are): the army list's, the members', the join requests', the shop's
     static void ArmyRows()
     {
         Engine.RegisterPrefab("ArmyPrefab", go => go.AddComponent<UIDragScrollView>());
@@ -486,6 +486,17 @@ public static class Scenes
         Engine.RegisterPrefab("ArmyMemberManagePanel", go => go.GetComponent<ArmyMemberManagePanel>().armyMemberInfo = (GameObject)Resources.Load("ArmyMemberInfo"));
         Engine.RegisterPrefab("ArmyRequestPrefab", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyRequestPrefab>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
         Engine.RegisterPrefab("ArmyRequestInfopanel", go => go.GetComponent<ArmyRequestInfopanel>().armyRequestPrefab = (GameObject)Resources.Load("ArmyRequestPrefab"));
+        // the offering award window's three items
+        Engine.RegisterPrefab("ArmyHeavenAwardPanel", go => { foreach (GameObject item in go.GetComponent<ArmyHeavenAwardPanel>().showItem) item.AddComponent<ShowItemInfo>(); });
+        // the army shop's tabs and rows: each script on a child the panel finds by name
+        Engine.RegisterPrefab("ArmyShopBnRow", "ArmyShopBnCell/ArmyShopBNPrefab");
+        Engine.RegisterPrefab("ArmyExchangeRow", "ArmyExchange/ArmyExchangePrefab");
+        Engine.RegisterPrefab("ArmyShopPanel", go =>
+        {
+            ArmyShopPanel p = go.GetComponent<ArmyShopPanel>();
+            p.armyShopBNPrefab = (GameObject)Resources.Load("ArmyShopBnRow");
+            p.armyExchangePrefab = (GameObject)Resources.Load("ArmyExchangeRow");
+        });
     }
 
     static void RegisterBattle(string table, params string[] controllers)

@@ -423,6 +423,248 @@ public static partial class GameServer
         }
     }
 
+    // the day's offering of the army: its progress and who has offered (a new day starts empty)
+    static JObject Sacrifice(JObject army)
+    {
+        long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        if ((long?)army["sacrifice"]?["day"] != today)
+            army["sacrifice"] = new JObject { ["day"] = today, ["process"] = 0, ["members"] = new JArray(), ["awards"] = new JObject() };
+        return (JObject)army["sacrifice"];
+    }
+
+    // the offering's award rows: those of the highest JisiAwardData army level not above the army's
+    static int SacrificeLevel(JObject army)
+    {
+        return Table("JisiAwardData").Select(r => (int)r["armylevel"]).Where(l => l <= (int)army["level"]).DefaultIfEmpty(0).Max();
+    }
+
+    static JArray SacrificeAwards(JObject day, string roleId)
+    {
+        return RoleList((JObject)day["awards"], roleId);
+    }
+
+    static void OnGetSacrificeInfoMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null || (string)army["id"] != (string)data["armyid"])
+        {
+            reply["result"] = "errorArmyID";
+            return;
+        }
+        JObject day = Sacrifice(army);
+        reply["level"] = army["level"];
+        reply["exp"] = army["exp"] ?? 0;
+        reply["process"] = day["process"];
+        reply["getawardlevel"] = SacrificeAwards(day, account.roleId);
+        reply["sacrifcemembernum"] = ((JArray)day["members"]).Count;
+        reply["membernum"] = ((JArray)army["members"]).Count;
+        reply["sacrificeLevel"] = SacrificeLevel(army);
+        SaveArmies(armies);
+    }
+
+    // once a day a member offers by a JisiData row (1 for money, 2 and 3 for gold, jisilevel the VIP level it needs):
+    // the day's progress, the army's exp (its level by ArmyExp) and the member's army points grow by the row's addnum1..3
+    static void OnSacrificeMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        JObject row = (JObject)Table("JisiData").FirstOrDefault(r => (int)r["id"] == (int)data["jisitype"]);
+        JObject day = army == null ? null : Sacrifice(army);
+        string cost = (int?)data["jisitype"] == 1 ? "money" : "gold";
+        if (army == null || row == null || (string)army["id"] != (string)data["armyid"])
+            reply["result"] = "errorArmyID";
+        else if (((JArray)day["members"]).Any(m => (string)m == account.roleId))
+            reply["result"] = "haveSacrifice";
+        else if ((int)(role["vipLevel"] ?? 0) < (int)row["jisilevel"])
+            reply["result"] = "errorVip";
+        else if ((int)(role[cost] ?? 0) < (int)row["castnum"])
+            reply["result"] = "no" + cost;
+        else
+        {
+            role[cost] = (int)role[cost] - (int)row["castnum"];
+            role["armyPoint"] = (int)(role["armyPoint"] ?? 0) + (int)row["addnum3"];
+            role["armyContribution"] = (int)(role["armyContribution"] ?? 0) + (int)row["addnum3"];
+            ((JArray)day["members"]).Add(account.roleId);
+            day["process"] = (int)day["process"] + (int)row["addnum1"];
+            army["exp"] = (int)(army["exp"] ?? 0) + (int)row["addnum2"];
+            army["level"] = Table("ArmyExp").Where(r => (int)r["needexp"] <= (int)army["exp"]).Select(r => (int)r["level"]).DefaultIfEmpty(1).Max();
+            ArmyNews(army, "sacrifice", (string)role["name"], DateTimeOffset.UtcNow.ToString("HH:mm"), (int)row["id"], (int)row["addnum1"]);
+            SaveRole(account, role);
+            SaveArmies(armies);
+            reply["type"] = row["id"];
+            reply["money"] = role["money"];
+            reply["gold"] = role["gold"];
+            reply["armyPoint"] = role["armyPoint"];
+            reply["exp"] = army["exp"];
+            reply["level"] = army["level"];
+            reply["process"] = day["process"];
+            reply["sacrifcemembernum"] = ((JArray)day["members"]).Count;
+            reply["membernum"] = ((JArray)army["members"]).Count;
+            reply["items"] = "";
+        }
+    }
+
+    // a member who offered today takes, once, the award of a progress step (awardlevel: its jisiProcess) the army has reached
+    static void OnGetSacrificeAwardMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        JObject day = army == null ? null : Sacrifice(army);
+        int step = (int)data["awardlevel"];
+        JObject row = army == null ? null : (JObject)Table("JisiAwardData").FirstOrDefault(r => (int)r["armylevel"] == SacrificeLevel(army) && (int)r["jisiProcess"] == step);
+        reply["money"] = role?["money"] ?? 0;
+        reply["gold"] = role?["gold"] ?? 0;
+        reply["myarmypt"] = role?["armyPoint"] ?? 0;
+        if (row == null || (int)day["process"] < step || !((JArray)day["members"]).Any(m => (string)m == account.roleId) || SacrificeAwards(day, account.roleId).Any(a => (int)a == step))
+        {
+            reply["result"] = "errorhavegetaward ";
+            return;
+        }
+        SacrificeAwards(day, account.roleId).Add(step);
+        JArray items = new JArray();
+        for (int i = 1; i <= 3; i++)
+            if ((int)row["itemid" + i] != 0)
+                items.Add(AddItem(role, (int)row["itemid" + i], (int)row["itemnum" + i]));
+        SaveRole(account, role);
+        SaveArmies(armies);
+        reply["awards"] = new JObject { ["items"] = items }.ToString(Formatting.None);
+        reply["getAwardLevelList"] = SacrificeAwards(day, account.roleId);
+    }
+
+    // what a shop row gives: item id 1 is money, 2 (point shop: luckydrawPoint, forever shop: gold), else an item in the bag
+    static string ArmyShopGive(JObject role, int itemId, int num, string second)
+    {
+        string field = itemId == 1 ? "money" : itemId == 2 ? second : null;
+        if (field != null)
+        {
+            role[field] = (int)(role[field] ?? 0) + num;
+            return "";
+        }
+        return new JObject { ["items"] = new JArray(AddItem(role, itemId, num)) }.ToString(Formatting.None);
+    }
+
+    // the point shop (ArmyPointShopData): buyNum times the row for its army points and gold, at most the row's buyNum a day
+    // (PlayerSaveInfo.dailyLimitList "buyArmyPointItem" [dataId, bought]), from the row's army level
+    static void OnBuyArmyPointItemMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        JObject row = (JObject)Table("ArmyPointShopData").FirstOrDefault(r => (int)r["id"] == (int)data["dataId"]);
+        int n = (int)data["buyNum"];
+        reply["newPoint"] = role?["armyPoint"] ?? 0;
+        reply["newGold"] = role?["gold"] ?? 0;
+        if (row == null || n < 1) { reply["result"] = "noiteminfo"; return; }
+        JArray list = (JArray)(role["dailyLimitList"] ??= new JArray());
+        JObject atom = (JObject)list.FirstOrDefault(a => (string)a["behaviorName"] == "buyArmyPointItem");
+        if (atom == null)
+            list.Add(atom = new JObject { ["behaviorName"] = "buyArmyPointItem", ["time"] = 1, ["award"] = 0, ["content2"] = new JArray() });
+        JArray bought = (JArray)((JArray)(atom["content2"] ??= new JArray())).FirstOrDefault(c => (int)c[0] == (int)row["id"]);
+        int done = bought == null ? 0 : (int)bought[1];
+        if (army == null || (int)army["level"] < (int)row["needLevel"]) reply["result"] = "errorarmylevel";
+        else if ((int)row["buyNum"] > 0 && done + n > (int)row["buyNum"]) reply["result"] = "maxnum";
+        else if ((int)(role["armyPoint"] ?? 0) < (int)row["costPoint"] * n || (int)(role["gold"] ?? 0) < (int)row["costGold"] * n) reply["result"] = "nomoney";
+        if ((string)reply["result"] != "ok")
+            return;
+        role["armyPoint"] = (int)role["armyPoint"] - (int)row["costPoint"] * n;
+        role["gold"] = (int)role["gold"] - (int)row["costGold"] * n;
+        if (bought == null)
+            ((JArray)atom["content2"]).Add(bought = new JArray(row["id"], 0));
+        bought[1] = done + n;
+        reply["items"] = ArmyShopGive(role, (int)row["itemId"], (int)row["itemNum"] * n, "luckydrawPoint");
+        SaveRole(account, role);
+        reply["dataId"] = row["id"];
+        reply["buyNum"] = n;
+        reply["newPoint"] = role["armyPoint"];
+        reply["newGold"] = role["gold"];
+        reply["newMoney"] = (int)row["itemId"] == 1 ? role["money"] : 0;
+        reply["newLuckydrawPoint"] = (int)row["itemId"] == 2 ? role["luckydrawPoint"] : 0;
+    }
+
+    // the forever shop (ArmyForeverShopData): each row once (PlayerSaveInfo.armyForeverItem), for army points and gold
+    static void OnBuyArmyForeverItemMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        JObject row = (JObject)Table("ArmyForeverShopData").FirstOrDefault(r => (int)r["id"] == (int)data["dataId"]);
+        JArray owned = role == null ? new JArray() : RoleList(role, "armyForeverItem");
+        reply["newPoint"] = role?["armyPoint"] ?? 0;
+        reply["newGold"] = role?["gold"] ?? 0;
+        if (row == null) reply["result"] = "noiteminfo";
+        else if (army == null || (int)army["level"] < (int)row["needLevel"]) reply["result"] = "errorarmylevel";
+        else if (owned.Any(o => (int)o == (int)row["id"])) reply["result"] = "haveget";
+        else if ((int)(role["armyPoint"] ?? 0) < (int)row["cost"] || (int)(role["gold"] ?? 0) < (int)row["costGold"]) reply["result"] = "nomoney";
+        if ((string)reply["result"] != "ok")
+            return;
+        role["armyPoint"] = (int)role["armyPoint"] - (int)row["cost"];
+        role["gold"] = (int)role["gold"] - (int)row["costGold"];
+        owned.Add(row["id"]);
+        reply["items"] = ArmyShopGive(role, (int)row["itemId"], (int)row["itemNum"], "gold");
+        SaveRole(account, role);
+        reply["dataId"] = row["id"];
+        reply["newPoint"] = role["armyPoint"];
+        reply["newGold"] = role["gold"];
+        reply["newMoney"] = (int)row["itemId"] == 1 ? role["money"] : 0;
+    }
+
+    // the army's discount shop: the ArmyDiscountShopData rows of its level, new at 9, 12, 18 and 24 o'clock; each row
+    // armyNum times for the army and buyNum times for each member in that time
+    static JObject ArmyDiscount(JObject army)
+    {
+        DateTimeOffset now = DateTimeOffset.UtcNow;
+        long period = now.ToUnixTimeSeconds() / 86400 * 4 + (now.Hour < 9 ? 0 : now.Hour < 12 ? 1 : now.Hour < 18 ? 2 : 3);
+        if ((long?)army["discount"]?["period"] != period)
+            army["discount"] = new JObject { ["period"] = period, ["army"] = new JObject(), ["members"] = new JObject() };
+        return (JObject)army["discount"];
+    }
+
+    static void ArmyDiscountLists(JObject army, string roleId, JObject reply)
+    {
+        JObject shop = ArmyDiscount(army);
+        JObject mine = (JObject)(((JObject)shop["members"])[roleId] ??= new JObject());
+        reply["shopItem"] = new JArray(Table("ArmyDiscountShopData").Where(r => (int)r["needLevel"] <= (int)army["level"])
+            .Select(r => new JObject { ["dataid"] = r["id"], ["buynum"] = shop["army"][(string)r["id"]] ?? 0 }));
+        reply["myInfo"] = new JArray(mine.Properties().Select(p => new JObject { ["dataid"] = int.Parse(p.Name), ["buynum"] = p.Value }));
+    }
+
+    static void OnGetArmyDiscountItemMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null || (int)army["level"] < (int)GameConfig()["army_shop_open_level"])
+        {
+            reply["result"] = "errorarmylevel";
+            return;
+        }
+        ArmyDiscountLists(army, account.roleId, reply);
+        SaveArmies(armies);
+    }
+
+    static void OnBuyArmyDiscountItemMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        JObject row = (JObject)Table("ArmyDiscountShopData").FirstOrDefault(r => (int)r["id"] == (int)data["dataId"]);
+        reply["newGold"] = role?["gold"] ?? 0;
+        if (army == null || row == null || (int)army["level"] < (int)row["needLevel"])
+        {
+            reply["result"] = row == null ? "noiteminfo" : "errorarmylevel";
+            return;
+        }
+        JObject shop = ArmyDiscount(army);
+        JObject mine = (JObject)(((JObject)shop["members"])[account.roleId] ??= new JObject());
+        string id = (string)row["id"];
+        if ((int)(mine[id] ?? 0) >= (int)row["buyNum"] || (int)(shop["army"][id] ?? 0) >= (int)row["armyNum"])
+            reply["result"] = "noiteminfo";
+        else if ((int)(role["gold"] ?? 0) < (int)row["cost"])
+            reply["result"] = "nomoney";
+        else
+        {
+            role["gold"] = (int)role["gold"] - (int)row["cost"];
+            mine[id] = (int)(mine[id] ?? 0) + 1;
+            shop["army"][id] = (int)(shop["army"][id] ?? 0) + 1;
+            reply["items"] = new JObject { ["items"] = new JArray(AddItem(role, (int)row["itemId"], (int)row["itemNum"])) }.ToString(Formatting.None);
+            SaveRole(account, role);
+            reply["dataId"] = row["id"];
+            reply["newGold"] = role["gold"];
+        }
+        ArmyDiscountLists(army, account.roleId, reply);
+        SaveArmies(armies);
+    }
+
     static void OnGetArmypartInfo(Session s, Account account, JObject data, JObject reply)
     {
         JObject army = Armies()[(string)data["armyid"] ?? ""] as JObject;

@@ -146,4 +146,82 @@ public class ArmyTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
+
+    // the day's offering raises the army's progress and exp and gives army points; a reached step's award once; the points
+    // buy in the army's point shop
+    [Fact]
+    public void Army_Offering_StepAward_PointShop()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("offera", "祭酒");
+            SetGold(client, "祭酒", 500);
+            LoginAs(client, "offera");
+            client.Do("click MainWindow.ShowTeam");
+            Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
+            client.Do("click JoinArmyPanel.ShowCreatTeam");
+            Assert.True(client.Until(() => Shown(CreateArmyPanel.instance), 5), client.ToString());
+            client.Do("type CreateArmyPanel/inputTeamName 青龙营");
+            client.Do("click CreateArmyPanel.CreateTeam");
+            Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance), 5), client.ToString());
+
+            client.Do("click ArmyMainPanel.ShowArmyHeaven");
+            Assert.True(client.Until(() => Shown(ArmyHeavenPanel.Instance) && ArmyHeavenPanel.Instance.nowHeavenNum.text == "0/1", 5), client.ToString());
+            // the third offering needs VIP 2
+            client.Do("click ArmyHeavenPanel.OnClick3");
+            Assert.True(Noticed(client, 80265), client.ToString());
+            client.Do("click NoticePanel.ClickOK");
+            client.Do("click ArmyHeavenPanel.OnClick2");
+            Assert.True(client.Until(() => ArmyHeavenPanel.Instance.nowHeavenProgress.text == "100" && Player.Instance.PLAYERSAVEINFO.armyPoint == 50, 5), client.ToString());
+            Assert.Equal(250, Player.Instance.PLAYERSAVEINFO.gold);
+            JObject role = Role(client, "祭酒");
+            Assert.Equal(250, (int)role["gold"]);
+            Assert.Equal(50, (int)role["armyPoint"]);
+            Assert.Equal(100, (int)Army(client)["exp"]);
+            Assert.Equal(100, (int)Army(client)["sacrifice"]["process"]);
+            // once a day
+            client.Do("click ArmyHeavenPanel.OnClick2");
+            Assert.True(Noticed(client, 80263), client.ToString());
+            client.Do("click NoticePanel.ClickOK");
+            Assert.Equal(250, (int)Role(client, "祭酒")["gold"]);
+
+            // the first step (100) reached: its award
+            client.Do("click ArmyHeavenPanel.GetScoreAward0");
+            Assert.True(client.Until(() => Shown(ArmyHeavenAwardPanel.Instance), 5), client.ToString());
+            client.Do("click ArmyHeavenAwardPanel.GetAward");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
+            Assert.Equal(new[] { 100 }, Army(client)["sacrifice"]["awards"][Player.Instance.MongodbID].Select(a => (int)a));
+            Assert.Equal(1, (int)Role(client, "祭酒")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+
+            // the point shop: row 1 (one of item 30003 for 20 points)
+            client.Do("click TopPanel.Return");
+            Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance) && ArmyMainPanel.Instance.armyLevelNum == 1, 5), client.ToString());
+            client.Do("click ArmyMainPanel.ShowArmyShopPanel");
+            ArmyExchangePrefab row = null;
+            Assert.True(client.Until(() => Shown(ArmyShopPanel.Instance) && (row = Row<ArmyExchangePrefab>(r => r.myId == 1 && r.myType == ARMYSHOPTYPE.PointShop)) != null, 5), client.ToString());
+            row.Exchange();
+            Assert.True(client.Until(() => Shown(ExchangeMakeSurePanel.Instance), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyPoint == 30 && ArmyShopPanel.Instance.honorNum.text == "30", 5), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
+            role = Role(client, "祭酒");
+            Assert.Equal(30, (int)role["armyPoint"]);
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            // the forever shop's row costs 50 points: refused by the client, as it has 30
+            Row<ArmyShopBNPrefab>(b => b.panelType == ARMYSHOPTYPE.ForeverShop).GoMyPanel();
+            Assert.True(client.Until(() => (row = Row<ArmyExchangePrefab>(r => r.myId == 1 && r.myType == ARMYSHOPTYPE.ForeverShop)) != null, 5), client.ToString());
+            row.Exchange();
+            Assert.True(Noticed(client, 80260), client.ToString());
+            // the discount shop of the army's level
+            client.Do("click NoticePanel.ClickOK");
+            Row<ArmyShopBNPrefab>(b => b.panelType == ARMYSHOPTYPE.DiscountShop).GoMyPanel();
+            Assert.True(client.Until(() => (row = Row<ArmyExchangePrefab>(r => r.myId == 1 && r.myType == ARMYSHOPTYPE.DiscountShop)) != null, 5), client.ToString());
+            row.Exchange();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.gold == 190 && Player.Instance.GetItemNumByExcelID(30003) == 7, 5), client.ToString());
+            Assert.Equal(190, (int)Role(client, "祭酒")["gold"]);
+            Assert.Equal(1, (int)Army(client)["discount"]["army"]["1"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
