@@ -117,6 +117,13 @@ public static partial class GameServer
         SaveArmies(armies);
     }
 
+    // the chat client of a member of the sender's army
+    static bool ArmyMate(Session chat, JObject sender)
+    {
+        Account a = accounts.Values.FirstOrDefault(o => o.userID == chat.userID);
+        return a != null && a.roleId != "" && ArmyOf(sender) != "0" && ArmyOf(LoadRole(a.roleId)) == ArmyOf(sender);
+    }
+
     // the leader 1, a vice leader 2, a member 3
     static int ArmyClass(JObject army, string roleId)
     {

@@ -517,7 +517,7 @@ public static partial class GameServer
         reply["starIndex"] = info != null ? info["starIndex"] : 0;
     }
 
-    // a chat message goes to every connected chat client, with the sender's role
+    // a chat message goes to every connected chat client (an army line: to the sender's army only), with the sender's role
     static async Task Broadcast(Session s, JObject data)
     {
         JObject role;
@@ -526,7 +526,7 @@ public static partial class GameServer
         {
             Account account = accounts.Values.FirstOrDefault(a => a.userID == s.userID);
             role = account != null && account.roleId != "" ? LoadRole(account.roleId) : new JObject();
-            targets = sessions.Where(o => o.path == "/chat").ToList();
+            targets = sessions.Where(o => o.path == "/chat" && ((int?)data["type"] != 2 || ArmyMate(o, role))).ToList();
         }
         JObject info = new JObject
         {

@@ -1,5 +1,9 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -46,7 +50,46 @@ public class ArmyTests
 
     static T Row<T>(System.Func<T, bool> which) where T : MonoBehaviour
     {
-        return Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy && which(r));
+        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(r => r.gameObject.activeInHierarchy && which(r));
+    }
+
+    // a chat link of another account, as its client opens it
+    static ClientWebSocket ChatOf(Client client, string user)
+    {
+        string id = (string)JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "accounts.json")))[user]["userID"];
+        ClientWebSocket chat = new ClientWebSocket();
+        chat.ConnectAsync(new Uri("ws://127.0.0.1:" + client.Port + "/chat?userID=" + id), CancellationToken.None).Wait();
+        return chat;
+    }
+
+    // the next chat line that link gets within a second, or null
+    static string Heard(ClientWebSocket chat)
+    {
+        byte[] buffer = new byte[8192];
+        try
+        {
+            WebSocketReceiveResult r = chat.ReceiveAsync(new ArraySegment<byte>(buffer), new CancellationTokenSource(1000).Token).Result;
+            return (string)JObject.Parse(Encoding.UTF8.GetString(buffer, 0, r.Count))["data"]["info"];
+        }
+        catch (AggregateException)
+        {
+            return null;
+        }
+    }
+
+    // from the city, a line on the army channel, back to the sender too
+    static void ArmyLine(Client client, string line)
+    {
+        while (!Shown(MainMenuPanel.Instance))
+            client.Do("click TopPanel.Return");
+        client.Do("click MainWindow.ShowChatPanel");
+        Assert.True(client.Until(() => Shown(ChatPanel.Instance), 5), client.ToString());
+        client.Do("click ChatPanel.ChangeToArmy");
+        client.Do("type ChatPanel/inputInfo " + line);
+        Player.Instance.PLAYERLOCALINFO.lastChatTime = 0;
+        client.Do("click ChatPanel.SendTalk");
+        Assert.True(client.Until(() => ChatNetwork.Instance.teamTalkList.Any(t => t.info == line), 5), client.ToString());
+        client.Do("click ChatPanel.Hide");
     }
 
     // the leader's hall: the member window
@@ -100,6 +143,11 @@ public class ArmyTests
             Assert.Equal(Army(client)["id"], Role(client, "乙兵")["armyinfo"]["armyId"]);
             Assert.Empty(Army(client)["requests"]);
             client.Do("click ArmyRequestInfopanel.Hide");
+            // an army line reaches the new member's chat
+            ClientWebSocket chatB = ChatOf(client, "armyb");
+            ArmyLine(client, "今晚攻城");
+            Assert.Equal("今晚攻城", Heard(chatB));
+            OpenMembers(client);
             // the leader can't leave an army that has other members
             Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Exit();
             Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
@@ -136,6 +184,9 @@ public class ArmyTests
             Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵") == null, 5), client.ToString());
             Assert.Equal("0", (string)Role(client, "乙兵")["armyinfo"]["armyId"]);
             Assert.Single(Army(client)["members"]);
+            // no longer the army's: its lines don't reach B
+            ArmyLine(client, "明日再战");
+            Assert.Null(Heard(chatB));
             // sent away, B waits army_cd_time before asking again
             LoginAs(client, "armyb");
             client.Do("click MainWindow.ShowTeam");
