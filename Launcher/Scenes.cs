@@ -416,6 +416,7 @@ public static class Scenes
         Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
         Settings();
         TaskMailParts();
+        ArmyRows();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -505,6 +506,28 @@ public static class Scenes
         for (int i = 0; i < count; i++)
             labels.Add(Child(parent, name + i).AddComponent<UILabel>());
         return labels;
+    }
+
+    // the army windows' rows (templates, as prefabs are): the army list's, the members', the join requests', the shop's
+    static void ArmyRows()
+    {
+        Engine.RegisterPrefab("ArmyPrefab", go => go.AddComponent<UIDragScrollView>());
+        Engine.RegisterPrefab("JoinArmyPanel", go => go.GetComponent<JoinArmyPanel>().armyPrefab = (GameObject)Resources.Load("ArmyPrefab"));
+        Engine.RegisterPrefab("ArmyMemberInfo", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyMemberInfo>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
+        Engine.RegisterPrefab("ArmyMemberManagePanel", go => go.GetComponent<ArmyMemberManagePanel>().armyMemberInfo = (GameObject)Resources.Load("ArmyMemberInfo"));
+        Engine.RegisterPrefab("ArmyRequestPrefab", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyRequestPrefab>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
+        Engine.RegisterPrefab("ArmyRequestInfopanel", go => go.GetComponent<ArmyRequestInfopanel>().armyRequestPrefab = (GameObject)Resources.Load("ArmyRequestPrefab"));
+        // the offering award window's three items
+        Engine.RegisterPrefab("ArmyHeavenAwardPanel", go => { foreach (GameObject item in go.GetComponent<ArmyHeavenAwardPanel>().showItem) item.AddComponent<ShowItemInfo>(); });
+        // the army shop's tabs and rows: each script on a child the panel finds by name
+        Engine.RegisterPrefab("ArmyShopBnRow", "ArmyShopBnCell/ArmyShopBNPrefab");
+        Engine.RegisterPrefab("ArmyExchangeRow", "ArmyExchange/ArmyExchangePrefab");
+        Engine.RegisterPrefab("ArmyShopPanel", go =>
+        {
+            ArmyShopPanel p = go.GetComponent<ArmyShopPanel>();
+            p.armyShopBNPrefab = (GameObject)Resources.Load("ArmyShopBnRow");
+            p.armyExchangePrefab = (GameObject)Resources.Load("ArmyExchangeRow");
+        });
     }
 
     static void RegisterBattle(string table, params string[] controllers)
