@@ -483,6 +483,38 @@ public static class Scenes
     {
         // the train button is switched off by its collider while a kept roll shows
         Engine.RegisterPrefab("CardTrainPanel", go => go.GetComponent<CardTrainPanel>().train.AddComponent<BoxCollider>());
+        // the awakening window: six awake stars, two materials (pills, stones), its attribute rows
+        Engine.RegisterPrefab("CardAwakePanel", go =>
+        {
+            CardAwakePanel p = go.GetComponent<CardAwakePanel>();
+            Parts(p, 6, "awakeStar");
+            Parts(p, 2, "material", "materialBK", "materialBg", "materialScrap", "materialIcon", "materialName", "materialNum", "materialNeed");
+            p.attrInfoPrefab = (GameObject)Resources.Load("AttrInfoPrefab");
+        });
+        // an attribute row fades its label in
+        Engine.RegisterPrefab("AttrInfoPrefab", go =>
+        {
+            AttrInfoPrefab row = go.GetComponent<AttrInfoPrefab>();
+            row.attrLabel = Child(go, "attrLabel").AddComponent<UILabel>();
+            row.attrLabel.gameObject.AddComponent<TweenAlpha>();
+        });
+    }
+
+    // array fields of a panel, each of `count` children named after the field carrying the element's component
+    static void Parts(Component panel, int count, params string[] fields)
+    {
+        foreach (string name in fields)
+        {
+            FieldInfo f = panel.GetType().GetField(name);
+            System.Type t = f.FieldType.GetElementType();
+            System.Array parts = System.Array.CreateInstance(t, count);
+            for (int i = 0; i < count; i++)
+            {
+                GameObject child = Child(panel.gameObject, name + i);
+                parts.SetValue(t == typeof(GameObject) ? child : child.AddComponent(t), i);
+            }
+            f.SetValue(panel, parts);
+        }
     }
 
     // a card's details: three base attributes, four advanced attributes with their values, the attribute and gift pages'

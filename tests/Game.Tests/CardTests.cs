@@ -29,10 +29,11 @@ public class CardTests
         }
     }
 
-    // what the role has reached, then a new login brings it
+    // what the role has reached (its guide done), then a new login brings it
     static void SetRole(Client client, Action<JObject> change)
     {
         JObject role = Role(client);
+        role["newPlayerGuide"] = (int)GuideStep.Step_End;
         change(role);
         File.WriteAllText(RoleFile(client), role.ToString());
         client.LoginToCity();
@@ -109,7 +110,7 @@ public class CardTests
                 r["level"] = 20;
                 r["money"] = money = 5000;
                 r["cardBagItems"] = new JArray(Card(20001, "card1", 10), Card(20002, "card2", 10));
-                r["items"] = new JArray(Item(30003, "stuff1", 6), Item(100101, "stone1", 19), Item(30007, "pill1", 5));
+                r["items"] = new JArray(Item(30003, "stuff1", 6), Item(100101, "stone1", 19), Item(30007, "pill1", 10), Item(100102, "stone2", 5));
             });
             OpenCards(client, "card1");
             // CardAdvLevel 1: card level 10, 10 stones, 5 strengthening stones, 1000 money
@@ -136,16 +137,19 @@ public class CardTests
             Assert.True(client.Until(() => card.cardSkillLevel == 1, 5), client.ToString());
             Assert.Equal(money - 2000, Player.Instance.MONEY);
             Assert.Equal(4, Player.Instance.GetItemNumByExcelID(100101));
-            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30007));
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30007));
             Assert.Equal(1, (int)SavedCard(client, "card1")["cardSkillLevel"]);
             Assert.Equal(4, (int)Role(client)["items"].Single(i => (int)i["id"] == 100101)["curNum"]);
             NoExceptions();
 
-            // a card that cannot awaken is refused by the server
+            // a card that cannot awaken (CardData canAwake) is refused by the server, nothing taken
+            client.Do("click CardAwakePanel.Hide");
             OpenCards(client, "card2");
             client.Do("click CardPanel.OpenCardAwakePanel");
             client.Do("click CardAwakePanel.CardAwake");
-            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "武将已觉醒到最高" || NoticePanel.Instance.label.text == "觉醒丹不足", 5), client.ToString());
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "武将已觉醒到最高", 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(100102));
+            Assert.Equal(0, (int)(SavedCard(client, "card2")["cardSkillLevel"] ?? 0));
         }
     }
 
