@@ -491,6 +491,11 @@ public static class Scenes
             Parts(p, 2, "material", "materialBK", "materialBg", "materialScrap", "materialIcon", "materialName", "materialNum", "materialNeed");
             p.attrInfoPrefab = (GameObject)Resources.Load("AttrInfoPrefab");
         });
+        // the gallery: a row of one star's cards under "CardAppreciatePrefab", each card a cell under "Card"
+        Engine.RegisterPrefab("CardAppreciatePanel", go => go.GetComponent<CardAppreciatePanel>().cardPrefab = (GameObject)Resources.Load("CardAppreciateRow"));
+        Engine.RegisterPrefab("CardAppreciateRow", "CardAppreciatePrefab/CardAppreciatePrefab");
+        Engine.RegisterPrefab("CardAppreciateRow", go => go.transform.Find("CardAppreciatePrefab").GetComponent<CardAppreciatePrefab>().cardPrefab = (GameObject)Resources.Load("CardAppreciateCell"));
+        Engine.RegisterPrefab("CardAppreciateCell", "Card/CardAppreciate");
         // an attribute row fades its label in
         Engine.RegisterPrefab("AttrInfoPrefab", go =>
         {

@@ -190,4 +190,30 @@ public class CardTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void CardAppreciatePanel_TheGalleryByNation_ACardsDetails()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("gallery1", "关云长");
+            SetRole(client, r => { r["mainProgerss"] = 2; r["cardBagItems"] = new JArray(Card(20002, "card2", 1)); });
+            client.Do("click MainWindow.ShowCardAppreciatePanel");
+            Assert.True(client.Until(() => CardAppreciatePanel.Instance != null && CardAppreciatePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click CardAppreciatePanel.ShowShuCard");
+            // Shu's three cards (CardData nation 1), the one had in colour
+            CardAppreciate[] cells = CardAppreciatePanel.Instance.uiTable.GetComponentsInChildren<CardAppreciate>();
+            Assert.Equal(new[] { 20001, 20002, 20003 }, cells.Select(c => c.myData.id).OrderBy(id => id));
+            Assert.True(cells.Single(c => c.myData.id == 20002).myData.ishave);
+            client.Do("click CardAppreciatePanel.ShowWeiCard");
+            cells = CardAppreciatePanel.Instance.uiTable.GetComponentsInChildren<CardAppreciate>();
+            Assert.Equal(20004, cells.Single().myData.id);
+            cells.Single().ClickMe();
+            Assert.Equal("曹操", CardAppreciatePanel.Instance.cardName.text);
+            client.Do("click CardAppreciatePanel.ShowCardInfoPanel");
+            Assert.True(client.Until(() => CardInfoPanel.Instance.IsShow(), 5), client.ToString());
+            NoExceptions();
+        }
+    }
 }
