@@ -496,6 +496,24 @@ public static class Scenes
         Engine.RegisterPrefab("CardAppreciateRow", "CardAppreciatePrefab/CardAppreciatePrefab");
         Engine.RegisterPrefab("CardAppreciateRow", go => go.transform.Find("CardAppreciatePrefab").GetComponent<CardAppreciatePrefab>().cardPrefab = (GameObject)Resources.Load("CardAppreciateCell"));
         Engine.RegisterPrefab("CardAppreciateCell", "Card/CardAppreciate");
+        // the ways to get a card: a row with its cell under "GetCardWayInfoCell"
+        Engine.RegisterPrefab("GetCardWayPanel", go => go.GetComponent<GetCardWayPanel>().getCardWayPrefab = (GameObject)Resources.Load("GetCardWayRow"));
+        Engine.RegisterPrefab("GetCardWayRow", "GetCardWayInfoCell/GetCardWayInfoPrefab");
+        // destiny: the three kinds' buttons, links and tabs, four rows of skill cells (DestinyPrefab)
+        Engine.RegisterPrefab("DestinyPanel", go =>
+        {
+            DestinyPanel p = go.GetComponent<DestinyPanel>();
+            Parts(p, 4, "grids");
+            Parts(p, 3, "destinyBn", "DSBn", "BNLink");
+            p.destinyPrefab = (GameObject)Resources.Load("DestinyPrefab");
+        });
+        // a skill cell's study button
+        Engine.RegisterPrefab("DestinyPrefab", go =>
+        {
+            DestinyPrefab cell = go.GetComponent<DestinyPrefab>();
+            cell.studyIcon = Child(go, "studyIcon").AddComponent<UISprite>();
+            cell.studyIcon.gameObject.AddComponent<UIButton>();
+        });
         // an attribute row fades its label in
         Engine.RegisterPrefab("AttrInfoPrefab", go =>
         {

@@ -197,4 +197,66 @@ public static partial class GameServer
         SaveRole(account, role);
         reply["mongodbID"] = card["mongodbID"];
     }
+
+    // learning a destiny skill's next level (DestinyLevelData): the role's level (destiny_open_level), the skill of the
+    // kind shown, below its levelMax, the skill it needs at its level, the level's destiny stuff (destiny_stuff_id)
+    static void OnDestinyLevelUpMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject config = Config();
+        int id = (int)data["destinyId"], type = (int)data["destinyType"];
+        JObject skill = (JObject)Table("DestinyData").FirstOrDefault(r => (int)r["id"] == id);
+        JArray kinds = (JArray)(role["destinyList"] ??= new JArray());
+        Func<int, int> levelOf = d => (int)(kinds.SelectMany(k => k["destinyInfoList"]).FirstOrDefault(i => (int)i["destinyId"] == d)?["destinyLevel"] ?? 0);
+        int level = levelOf(id);
+        JArray levels = Table("DestinyLevelData");
+        JObject next = (JObject)levels.FirstOrDefault(r => (int)r["destinyId"] == id && (int)r["destinyLevel"] == level + 1);
+        JObject first = (JObject)levels.FirstOrDefault(r => (int)r["destinyId"] == id && (int)r["destinyLevel"] == 1);
+        int stuffID = (int)config["destiny_stuff_id"];
+        if ((int)role["level"] < (int)(config["destiny_open_level"] ?? 0)) reply["result"] = "playerlevelerror";
+        else if (skill == null || first == null) reply["result"] = "destinyiderror";
+        else if ((int)skill["destinyType"] != type) reply["result"] = "destinytypeerror";
+        else if (next == null || level >= (int)skill["levelMax"]) reply["result"] = "destinylevelerror";
+        else if ((int)first["needDestiny"] > 0 && levelOf((int)first["needDestiny"]) < (int)first["needDestinyLevel"]) reply["result"] = "needdestinyerror";
+        else if (ItemCount(role, stuffID) < (int)next["stuffNum"]) reply["result"] = "stufferror";
+        if ((string)reply["result"] != "ok")
+            return;
+        TakeItems(role, stuffID, (int)next["stuffNum"]);
+        JObject kind = (JObject)kinds.FirstOrDefault(k => (int)k["destinyType"] == type);
+        if (kind == null)
+            kinds.Add(kind = new JObject { ["destinyType"] = type, ["destinyInfoList"] = new JArray() });
+        JObject info = (JObject)kind["destinyInfoList"].FirstOrDefault(i => (int)i["destinyId"] == id);
+        if (info == null)
+            ((JArray)kind["destinyInfoList"]).Add(info = new JObject { ["destinyId"] = id });
+        info["destinyLevel"] = level + 1;
+        SaveRole(account, role);
+        reply["destinyId"] = id;
+        reply["destinyLevel"] = level + 1;
+        reply["costStuffNum"] = next["stuffNum"];
+    }
+
+    // resetting every destiny skill for destiny_reset_cost gold: the stuff spent on their levels comes back
+    static void OnDestinyResetMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject config = Config();
+        JArray kinds = (JArray)(role["destinyList"] ?? new JArray());
+        JArray levels = Table("DestinyLevelData");
+        if (kinds.Count == 0) reply["result"] = "destinyerror";
+        else if ((int)role["gold"] < (int)config["destiny_reset_cost"]) reply["result"] = "golderror";
+        if ((string)reply["result"] != "ok")
+            return;
+        int back = kinds.SelectMany(k => k["destinyInfoList"]).Sum(i => levels.Where(r => (int)r["destinyId"] == (int)i["destinyId"] && (int)r["destinyLevel"] <= (int)i["destinyLevel"]).Sum(r => (int)r["stuffNum"]));
+        int stuffID = (int)config["destiny_stuff_id"];
+        JArray bag = (JArray)(role["items"] ??= new JArray());
+        JObject stuff = (JObject)bag.FirstOrDefault(i => (int)i["id"] == stuffID);
+        if (stuff == null)
+            bag.Add(stuff = new JObject { ["id"] = stuffID, ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+        stuff["curNum"] = (int)stuff["curNum"] + back;
+        role["gold"] = (int)role["gold"] - (int)config["destiny_reset_cost"];
+        role["destinyList"] = new JArray();
+        SaveRole(account, role);
+        reply["gold"] = role["gold"];
+        reply["items"] = new JObject { ["items"] = new JArray(stuff) }.ToString(Formatting.None);
+    }
 }

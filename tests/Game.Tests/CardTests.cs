@@ -216,4 +216,45 @@ public class CardTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void DestinyPanel_LearnSkillsThenReset_TheStuffComesBack()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("destiny1", "诸葛亮");
+            SetRole(client, r => { r["mainProgerss"] = 2; r["gold"] = 100; r["items"] = new JArray(Item(30082, "stuff1", 5)); });
+            client.Do("click MainWindow.ShowPlayer");
+            Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click NewEquipPanel.OpenDestinyPanel");
+            Assert.True(client.Until(() => DestinyPanel.Instance != null && DestinyPanel.Instance.IsShow(), 5), client.ToString());
+            // the first kind's twenty skills (DestinyData 1-20)
+            DestinyPrefab[] cells = DestinyPanel.Instance.GetComponentsInChildren<DestinyPrefab>();
+            Assert.Equal(20, cells.Length);
+            // skill 1, level 1 (2 stuff), then level 2 (4 stuff): one piece left is too little
+            DestinyPanel.Instance.grids[0].GetComponentsInChildren<DestinyPrefab>()[0].StudySkill();
+            Assert.True(client.Until(() => DestinyLvUpPanel.Instance != null && DestinyLvUpPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click DestinyLvUpPanel.StudyDSkill");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30082) == 3, 5), client.ToString());
+            JObject learned = (JObject)Role(client)["destinyList"].Single()["destinyInfoList"].Single();
+            Assert.Equal(1, (int)learned["destinyId"]);
+            Assert.Equal(1, (int)learned["destinyLevel"]);
+            client.Do("click DestinyLvUpPanel.StudyDSkill");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "天命材料不足", 5), client.ToString());
+
+            // reset for 50 gold: the two pieces come back
+            client.Do("click DestinyPanel.DestinyReset");
+            Assert.True(client.Until(() => DestinyResetTipsPanel.Instance != null && DestinyResetTipsPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click DestinyResetTipsPanel.ResetSkill");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 50, 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30082));
+            Assert.Empty(Player.Instance.PLAYERSAVEINFO.destinyList);
+            JObject role = Role(client);
+            Assert.Empty(role["destinyList"]);
+            Assert.Equal(5, (int)role["items"].Single()["curNum"]);
+            Assert.Equal(50, (int)role["gold"]);
+            NoExceptions();
+        }
+    }
 }
