@@ -514,6 +514,9 @@ public static class Scenes
             cell.studyIcon = Child(go, "studyIcon").AddComponent<UISprite>();
             cell.studyIcon.gameObject.AddComponent<UIButton>();
         });
+        // the titles: a row with its cell under "TitlePrefabCell"
+        Engine.RegisterPrefab("TitlePanel", go => go.GetComponent<TitlePanel>().titleInfoPrefab = (GameObject)Resources.Load("TitleRow"));
+        Engine.RegisterPrefab("TitleRow", "TitlePrefabCell/TitleInfoPrefab");
         // an attribute row fades its label in
         Engine.RegisterPrefab("AttrInfoPrefab", go =>
         {

@@ -149,7 +149,7 @@ public class ShowPanel : MonoBehaviour
 	public void ShowInfoPanel(Action init) { OpenPanel(() => InfoPanel.Instance, init); }
 	public void ShowItemPanel() { OpenPanel(() => ItemPanel.Instance); }
 	public void ShowEmailPanel() { OpenPanel(() => EmailPanel.Instance); }
-	public void ShowTitlePanel() { OpenPanel(() => TitlePanel.Instance); }
+	public void ShowTitlePanel() { Open(() => TitlePanel.Instance, panel => panel.Show()); }
 	public void ShowOthersEquipPanel(Player other) { PPTL.ShowInitOEP(other); OpenPanel(() => OthersEquipPanel.instance); }
 	public void ShowFashionEquipPanel() { OpenPanel(() => FashionEquipPanel.Instance); }
 	public void ShowDestinyPanel(int type) { PPTL.ShowIDP(type); OpenPanel(() => DestinyPanel.Instance); }

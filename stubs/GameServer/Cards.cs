@@ -259,4 +259,19 @@ public static partial class GameServer
         reply["gold"] = role["gold"];
         reply["items"] = new JObject { ["items"] = new JArray(stuff) }.ToString(Formatting.None);
     }
+
+    // wearing an earned title (titlelist, TitleAttrData): it becomes the one worn
+    static void OnUseTitleMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int id = (int)data["id"];
+        if (!((JArray)(role["titlelist"] ?? new JArray())).Any(t => (int)t == id) || !Table("TitleAttrData").Any(r => (int)r["id"] == id))
+        {
+            reply["result"] = "notitle";
+            return;
+        }
+        role["titleEquipList"] = new JArray(id);
+        SaveRole(account, role);
+        reply["equiptitleIDs"] = role["titleEquipList"];
+    }
 }

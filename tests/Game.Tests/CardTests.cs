@@ -257,4 +257,30 @@ public class CardTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void TitlePanel_WearAnEarnedTitle_KeptByTheRole()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("title1", "孙仲谋");
+            SetRole(client, r => { r["mainProgerss"] = 2; r["titlelist"] = new JArray(1, 2); });
+            client.Do("click MainWindow.ShowPlayer");
+            Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click NewEquipPanel.OpenTitlePanel");
+            Assert.True(client.Until(() => TitlePanel.Instance != null && TitlePanel.Instance.IsShow(), 5), client.ToString());
+            // the three titles (TitleAttrData): two earned, one with its way to earn it
+            TitleInfoPrefab[] rows = TitlePanel.Instance.infoGrid.GetComponentsInChildren<TitleInfoPrefab>();
+            Assert.Equal(3, rows.Length);
+            TitleInfoPrefab second = rows.Single(r => r.describe.text == "百战之将");
+            Assert.True(second.useSprite.activeSelf);
+            Assert.True(rows.Single(r => r.describe.text == "一方霸主").getWay.activeSelf);
+            second.UseTitle();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.titleEquipList.SequenceEqual(new[] { 2 }), 5), client.ToString());
+            Assert.Equal(new[] { 2 }, Role(client)["titleEquipList"].Select(t => (int)t));
+            Assert.True(TitlePanel.Instance.infoGrid.GetComponentsInChildren<TitleInfoPrefab>().Single(r => r.describe.text == "百战之将").usingSprite.activeSelf);
+            NoExceptions();
+        }
+    }
 }
