@@ -517,6 +517,15 @@ public static class Scenes
         // the titles: a row with its cell under "TitlePrefabCell"
         Engine.RegisterPrefab("TitlePanel", go => go.GetComponent<TitlePanel>().titleInfoPrefab = (GameObject)Resources.Load("TitleRow"));
         Engine.RegisterPrefab("TitleRow", "TitlePrefabCell/TitleInfoPrefab");
+        // the god weapon window: six stars (and the star page's), four attribute rows of each list, five stone slots
+        Engine.RegisterPrefab("GodWeaponPanel", go =>
+        {
+            GodWeaponPanel p = go.GetComponent<GodWeaponPanel>();
+            Parts(p, 6, "star", "nowStar", "nextStar");
+            Parts(p, 5, "itemIcons", "itemIconBks", "itemIconBgs", "noItems");
+            Parts(p, 4, "baseAttrLable", "baseAttrVLable", "starAttrLable", "starAttrVLable", "advBaseAttrLable", "advBaseAttrVLable", "nextAdvBaseAttrVLable",
+                "advStarAttrLable", "advStarAttrVLable", "starBaseAttrLable", "starBaseAttrVLable", "nextStarBaseAttrVLable");
+        });
         // an attribute row fades its label in
         Engine.RegisterPrefab("AttrInfoPrefab", go =>
         {
@@ -526,20 +535,20 @@ public static class Scenes
         });
     }
 
-    // array fields of a panel, each of `count` children named after the field carrying the element's component
+    // array (or list) fields of a panel, each of `count` children named after the field carrying the element's component
     static void Parts(Component panel, int count, params string[] fields)
     {
         foreach (string name in fields)
         {
             FieldInfo f = panel.GetType().GetField(name);
-            System.Type t = f.FieldType.GetElementType();
+            System.Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
             System.Array parts = System.Array.CreateInstance(t, count);
             for (int i = 0; i < count; i++)
             {
                 GameObject child = Child(panel.gameObject, name + i);
                 parts.SetValue(t == typeof(GameObject) ? child : child.AddComponent(t), i);
             }
-            f.SetValue(panel, parts);
+            f.SetValue(panel, f.FieldType.IsArray ? parts : System.Activator.CreateInstance(f.FieldType, parts));
         }
     }
 

@@ -274,4 +274,83 @@ public static partial class GameServer
         SaveRole(account, role);
         reply["equiptitleIDs"] = role["titleEquipList"];
     }
+
+    // a had card's god weapon (CardData godweaponID, godweaponData) as the role keeps it (godweaponBag), a new one not yet woken
+    static JObject GodWeapon(JObject role, JObject data, out JObject row)
+    {
+        int id = (int)data["godweaponid"], cardID = (int)data["cardid"];
+        JObject cardRow = (JObject)Table("CardData").FirstOrDefault(r => (int)r["id"] == cardID);
+        row = (JObject)Table("godweaponData").FirstOrDefault(r => (int)r["id"] == id);
+        bool had = ((JArray)(role["cardBagItems"] ?? new JArray())).Concat((JArray)(role["equipItems"] ?? new JArray())).Any(c => (int)c["id"] == cardID && (bool)(c["haveCard"] ?? true));
+        if (row == null || cardRow == null || (int)cardRow["godweaponID"] != id || !had)
+            return null;
+        JArray bag = (JArray)(role["godweaponBag"] ??= new JArray());
+        JObject weapon = (JObject)bag.FirstOrDefault(w => (int)w["id"] == id);
+        if (weapon == null)
+            bag.Add(weapon = new JObject { ["id"] = id, ["activeState"] = 0, ["quality"] = row["quality"], ["starLevel"] = 0, ["intensifyExp"] = 0, ["consumeStuffs"] = new JArray() });
+        return weapon;
+    }
+
+    static void OnRequestGetWeaponInfoMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject weapon = GodWeapon(LoadRole(account.roleId), data, out JObject row);
+        if (weapon == null)
+            reply["result"] = "errorNoGodWeapon";
+        else
+            reply["godWeaponinfo"] = weapon;
+    }
+
+    // waking a god weapon: its activeStuffNum of activeStuffID; castinfo tells what is left
+    static void OnRequsetActiveGodWeaponMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject weapon = GodWeapon(role, data, out JObject row);
+        if (weapon == null) reply["result"] = "errorNoGodWeapon";
+        else if ((int)weapon["activeState"] == 1) reply["result"] = "errorIsActive";
+        else if (ItemCount(role, (int)row["activeStuffID"]) < (int)row["activeStuffNum"]) reply["result"] = "errorNoActiveStuff";
+        if ((string)reply["result"] != "ok")
+            return;
+        TakeItems(role, (int)row["activeStuffID"], (int)row["activeStuffNum"]);
+        weapon["activeState"] = 1;
+        SaveRole(account, role);
+        reply["godWeaponinfo"] = weapon;
+        reply["castinfo"] = new JArray(new JObject { ["castID"] = row["activeStuffID"], ["castNum"] = ItemCount(role, (int)row["activeStuffID"]) });
+    }
+
+    // intensifying a woken god weapon with up to five stones (30142-30144, GameConfig's exp each): their exp, paid at
+    // godWeaponInsentifyFactor money an exp point, up to twice the card's level in intensify levels
+    static void OnRequsetIntensifyGodWeaponMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject config = Config();
+        JObject weapon = GodWeapon(role, data, out JObject row);
+        int[] stones = { 30142, 30143, 30144 };
+        int[] nums = { (int)data["stuffLowNum"], (int)data["stuffMidNum"], (int)data["stuffhighNum"] };
+        int[] exps = { (int)config["godWeaponInsentifyExp_Low"], (int)config["godWeaponInsentifyExp_Middle"], (int)config["godWeaponInsentifyExp_High"] };
+        int exp = nums[0] * exps[0] + nums[1] * exps[1] + nums[2] * exps[2];
+        int money = (int)(exp * (double)config["godWeaponInsentifyFactor"]);
+        int cardLevel = weapon == null ? 0 : ((JArray)role["cardBagItems"]).Concat((JArray)(role["equipItems"] ?? new JArray())).Where(c => (int)c["id"] == (int)data["cardid"]).Max(c => (int)c["cardLevel"]);
+        int level = weapon == null ? 0 : Table("godweaponIntensifyData").Count(r => (int)r["quality"] == (int)weapon["quality"] && (int)r["exp"] <= (int)weapon["intensifyExp"]);
+        if (weapon == null) reply["result"] = "errorNoGodWeapon";
+        else if ((int)weapon["activeState"] != 1) reply["result"] = "errorNoActive";
+        else if (level >= cardLevel * 2) reply["result"] = "errorIntensifyLevel";
+        else if (nums.Any(n => n < 0) || nums.Sum() == 0 || nums.Sum() > 5) reply["result"] = "errorMaxStuffNum";
+        else if (Enumerable.Range(0, 3).Any(k => ItemCount(role, stones[k]) < nums[k])) reply["result"] = "errorNoStuff";
+        else if ((int)role["money"] < money) reply["result"] = "errorNoMeony";
+        if ((string)reply["result"] != "ok")
+            return;
+        JArray cast = new JArray();
+        for (int k = 0; k < 3; k++)
+        {
+            TakeItems(role, stones[k], nums[k]);
+            if (nums[k] > 0)
+                cast.Add(new JObject { ["castID"] = stones[k], ["castNum"] = ItemCount(role, stones[k]) });
+        }
+        role["money"] = (int)role["money"] - money;
+        weapon["intensifyExp"] = (int)weapon["intensifyExp"] + exp;
+        SaveRole(account, role);
+        cast.Add(new JObject { ["castID"] = 1, ["castNum"] = role["money"] });
+        reply["godWeaponinfo"] = weapon;
+        reply["castinfo"] = cast;
+    }
 }

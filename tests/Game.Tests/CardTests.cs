@@ -283,4 +283,48 @@ public class CardTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void GodWeaponPanel_WakeThenIntensify_KeptByTheRole()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("weapon1", "关云长");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                r["level"] = 10;
+                r["money"] = 5000;
+                r["cardBagItems"] = new JArray(Card(20001, "card1", 5));
+                r["items"] = new JArray(Item(100101, "stone1", 7), Item(30142, "low1", 3));
+            });
+            OpenCards(client, "card1");
+            client.Do("click CardPanel.ShowGodWeaponPanel");
+            Assert.True(client.Until(() => GodWeaponPanel.Instance != null && GodWeaponPanel.Instance.IsShow() && GodWeaponPanel.Instance.nameLabel.text == "青龙偃月刀", 5), client.ToString());
+            Assert.True(GodWeaponPanel.Instance.activeBT.activeSelf);
+            // woken by five of the card's scraps (godweaponData 1)
+            client.Do("click GodWeaponPanel.ActiveWeapon");
+            Assert.True(client.Until(() => ActiveGodWeaponPanel.Instance != null && ActiveGodWeaponPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ActiveGodWeaponPanel.ActiveWeapon");
+            Assert.True(client.Until(() => GodWeaponPanel.Instance.intensifyBT.activeSelf, 5), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.Equal(1, ((Card)Player.Instance.GetItemByMongodbID("card1")).godWeaponInfo.activeState);
+            JObject weapon = (JObject)Role(client)["godweaponBag"].Single();
+            Assert.Equal(1, (int)weapon["activeState"]);
+            // three low stones: 30 exp (intensify level 1 at 20) for 300 money
+            client.Do("click GodWeaponPanel.PutInStone");
+            client.Do("click GodWeaponPanel.Intensify");
+            Assert.True(client.Until(() => Player.Instance.MONEY == 4700, 5), client.ToString());
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30142));
+            Assert.Equal("1" + DataTableManager.Instance.GetTxtDataByID(80226), GodWeaponPanel.Instance.nowLevel.text);
+            JObject role = Role(client);
+            Assert.Equal(30, (int)role["godweaponBag"].Single()["intensifyExp"]);
+            Assert.Equal(4700, (int)role["money"]);
+            // no stones left to put in
+            client.Do("click GodWeaponPanel.PutInStone");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "没有强化材料", 5), client.ToString());
+            NoExceptions();
+        }
+    }
 }
