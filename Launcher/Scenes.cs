@@ -517,14 +517,16 @@ public static class Scenes
         // the titles: a row with its cell under "TitlePrefabCell"
         Engine.RegisterPrefab("TitlePanel", go => go.GetComponent<TitlePanel>().titleInfoPrefab = (GameObject)Resources.Load("TitleRow"));
         Engine.RegisterPrefab("TitleRow", "TitlePrefabCell/TitleInfoPrefab");
-        // the god weapon window: six stars (and the star page's), four attribute rows of each list, five stone slots
+        // the god weapon window: six stars (and the star page's), four attribute rows of each list (the star page's eight),
+        // five stone slots
         Engine.RegisterPrefab("GodWeaponPanel", go =>
         {
             GodWeaponPanel p = go.GetComponent<GodWeaponPanel>();
             Parts(p, 6, "star", "nowStar", "nextStar");
             Parts(p, 5, "itemIcons", "itemIconBks", "itemIconBgs", "noItems");
             Parts(p, 4, "baseAttrLable", "baseAttrVLable", "starAttrLable", "starAttrVLable", "advBaseAttrLable", "advBaseAttrVLable", "nextAdvBaseAttrVLable",
-                "advStarAttrLable", "advStarAttrVLable", "starBaseAttrLable", "starBaseAttrVLable", "nextStarBaseAttrVLable");
+                "advStarAttrLable", "advStarAttrVLable");
+            Parts(p, 8, "starBaseAttrLable", "starBaseAttrVLable", "nextStarBaseAttrVLable");
         });
         // an attribute row fades its label in
         Engine.RegisterPrefab("AttrInfoPrefab", go =>

@@ -353,4 +353,30 @@ public static partial class GameServer
         reply["godWeaponinfo"] = weapon;
         reply["castinfo"] = cast;
     }
+
+    // a star more for a woken god weapon (godweaponStarData of its quality, next star): its intensify level (needlevel),
+    // castItemNum1 of castItemID1, castItemNum2 of the weapon's activeStuffID and castItemNum3 money
+    static void OnRequsetUpStarGodWeaponMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject weapon = GodWeapon(role, data, out JObject row);
+        JObject next = weapon == null ? null : (JObject)Table("godweaponStarData").FirstOrDefault(r => (int)r["quality"] == (int)weapon["quality"] && (int)r["star"] == (int)weapon["starLevel"] + 1);
+        int level = weapon == null ? 0 : Table("godweaponIntensifyData").Count(r => (int)r["quality"] == (int)weapon["quality"] && (int)r["exp"] <= (int)weapon["intensifyExp"]);
+        if (weapon == null) reply["result"] = "errorNoGodWeapon";
+        else if ((int)weapon["activeState"] != 1) reply["result"] = "errorNoActive";
+        else if (next == null || (int)weapon["starLevel"] >= 5) reply["result"] = "errorMaxStar";
+        else if (level < (int)next["needlevel"]) reply["result"] = "errorLevel";
+        else if (ItemCount(role, (int)next["castItemID1"]) < (int)next["castItemNum1"] || ItemCount(role, (int)row["activeStuffID"]) < (int)next["castItemNum2"]
+            || (int)role["money"] < (int)next["castItemNum3"]) reply["result"] = "errorNoStuff";
+        if ((string)reply["result"] != "ok")
+            return;
+        TakeItems(role, (int)next["castItemID1"], (int)next["castItemNum1"]);
+        TakeItems(role, (int)row["activeStuffID"], (int)next["castItemNum2"]);
+        role["money"] = (int)role["money"] - (int)next["castItemNum3"];
+        weapon["starLevel"] = (int)weapon["starLevel"] + 1;
+        SaveRole(account, role);
+        reply["godWeaponinfo"] = weapon;
+        reply["castinfo"] = new JArray(new JObject { ["castID"] = next["castItemID1"], ["castNum"] = ItemCount(role, (int)next["castItemID1"]) },
+            new JObject { ["castID"] = row["activeStuffID"], ["castNum"] = ItemCount(role, (int)row["activeStuffID"]) }, new JObject { ["castID"] = 1, ["castNum"] = role["money"] });
+    }
 }

@@ -297,7 +297,7 @@ public class CardTests
                 r["level"] = 10;
                 r["money"] = 5000;
                 r["cardBagItems"] = new JArray(Card(20001, "card1", 5));
-                r["items"] = new JArray(Item(100101, "stone1", 7), Item(30142, "low1", 3));
+                r["items"] = new JArray(Item(100101, "stone1", 8), Item(30142, "low1", 3), Item(30003, "stuff1", 2));
             });
             OpenCards(client, "card1");
             client.Do("click CardPanel.ShowGodWeaponPanel");
@@ -308,7 +308,7 @@ public class CardTests
             Assert.True(client.Until(() => ActiveGodWeaponPanel.Instance != null && ActiveGodWeaponPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ActiveGodWeaponPanel.ActiveWeapon");
             Assert.True(client.Until(() => GodWeaponPanel.Instance.intensifyBT.activeSelf, 5), client.ToString());
-            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.Equal(3, Player.Instance.GetItemNumByExcelID(100101));
             Assert.Equal(1, ((Card)Player.Instance.GetItemByMongodbID("card1")).godWeaponInfo.activeState);
             JObject weapon = (JObject)Role(client)["godweaponBag"].Single();
             Assert.Equal(1, (int)weapon["activeState"]);
@@ -324,6 +324,17 @@ public class CardTests
             // no stones left to put in
             client.Do("click GodWeaponPanel.PutInStone");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "没有强化材料", 5), client.ToString());
+
+            // the first star (godweaponStarData): intensify level 1, two strengthening stones, one scrap, 500 money
+            client.Do("click GodWeaponPanel.UpStarGodWeapon");
+            client.Do("click GodWeaponPanel.UpStar");
+            Assert.True(client.Until(() => Player.Instance.MONEY == 4200, 5), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
+            Assert.Equal(1, (int)Role(client)["godweaponBag"].Single()["starLevel"]);
+            // the second wants intensify level 2
+            client.Do("click GodWeaponPanel.UpStar");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "神兵强化等级不足", 5), client.ToString());
             NoExceptions();
         }
     }
