@@ -486,6 +486,75 @@ public static class Scenes
     {
         // the train button is switched off by its collider while a kept roll shows
         Engine.RegisterPrefab("CardTrainPanel", go => go.GetComponent<CardTrainPanel>().train.AddComponent<BoxCollider>());
+        // the awakening window: six awake stars, two materials (pills, stones), its attribute rows
+        Engine.RegisterPrefab("CardAwakePanel", go =>
+        {
+            CardAwakePanel p = go.GetComponent<CardAwakePanel>();
+            Parts(p, 6, "awakeStar");
+            Parts(p, 2, "material", "materialBK", "materialBg", "materialScrap", "materialIcon", "materialName", "materialNum", "materialNeed");
+            p.attrInfoPrefab = (GameObject)Resources.Load("AttrInfoPrefab");
+        });
+        // the gallery: a row of one star's cards under "CardAppreciatePrefab", each card a cell under "Card"
+        Engine.RegisterPrefab("CardAppreciatePanel", go => go.GetComponent<CardAppreciatePanel>().cardPrefab = (GameObject)Resources.Load("CardAppreciateRow"));
+        Engine.RegisterPrefab("CardAppreciateRow", "CardAppreciatePrefab/CardAppreciatePrefab");
+        Engine.RegisterPrefab("CardAppreciateRow", go => go.transform.Find("CardAppreciatePrefab").GetComponent<CardAppreciatePrefab>().cardPrefab = (GameObject)Resources.Load("CardAppreciateCell"));
+        Engine.RegisterPrefab("CardAppreciateCell", "Card/CardAppreciate");
+        // the ways to get a card: a row with its cell under "GetCardWayInfoCell"
+        Engine.RegisterPrefab("GetCardWayPanel", go => go.GetComponent<GetCardWayPanel>().getCardWayPrefab = (GameObject)Resources.Load("GetCardWayRow"));
+        Engine.RegisterPrefab("GetCardWayRow", "GetCardWayInfoCell/GetCardWayInfoPrefab");
+        // destiny: the three kinds' buttons, links and tabs, four rows of skill cells (DestinyPrefab)
+        Engine.RegisterPrefab("DestinyPanel", go =>
+        {
+            DestinyPanel p = go.GetComponent<DestinyPanel>();
+            Parts(p, 4, "grids");
+            Parts(p, 3, "destinyBn", "DSBn", "BNLink");
+            p.destinyPrefab = (GameObject)Resources.Load("DestinyPrefab");
+        });
+        // a skill cell's study button
+        Engine.RegisterPrefab("DestinyPrefab", go =>
+        {
+            DestinyPrefab cell = go.GetComponent<DestinyPrefab>();
+            cell.studyIcon = Child(go, "studyIcon").AddComponent<UISprite>();
+            cell.studyIcon.gameObject.AddComponent<UIButton>();
+        });
+        // the titles: a row with its cell under "TitlePrefabCell"
+        Engine.RegisterPrefab("TitlePanel", go => go.GetComponent<TitlePanel>().titleInfoPrefab = (GameObject)Resources.Load("TitleRow"));
+        Engine.RegisterPrefab("TitleRow", "TitlePrefabCell/TitleInfoPrefab");
+        // the god weapon window: six stars (and the star page's), four attribute rows of each list (the star page's eight),
+        // five stone slots
+        Engine.RegisterPrefab("GodWeaponPanel", go =>
+        {
+            GodWeaponPanel p = go.GetComponent<GodWeaponPanel>();
+            Parts(p, 6, "star", "nowStar", "nextStar");
+            Parts(p, 5, "itemIcons", "itemIconBks", "itemIconBgs", "noItems");
+            Parts(p, 4, "baseAttrLable", "baseAttrVLable", "starAttrLable", "starAttrVLable", "advBaseAttrLable", "advBaseAttrVLable", "nextAdvBaseAttrVLable",
+                "advStarAttrLable", "advStarAttrVLable");
+            Parts(p, 8, "starBaseAttrLable", "starBaseAttrVLable", "nextStarBaseAttrVLable");
+        });
+        // an attribute row fades its label in
+        Engine.RegisterPrefab("AttrInfoPrefab", go =>
+        {
+            AttrInfoPrefab row = go.GetComponent<AttrInfoPrefab>();
+            row.attrLabel = Child(go, "attrLabel").AddComponent<UILabel>();
+            row.attrLabel.gameObject.AddComponent<TweenAlpha>();
+        });
+    }
+
+    // array (or list) fields of a panel, each of `count` children named after the field carrying the element's component
+    static void Parts(Component panel, int count, params string[] fields)
+    {
+        foreach (string name in fields)
+        {
+            FieldInfo f = panel.GetType().GetField(name);
+            System.Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+            System.Array parts = System.Array.CreateInstance(t, count);
+            for (int i = 0; i < count; i++)
+            {
+                GameObject child = Child(panel.gameObject, name + i);
+                parts.SetValue(t == typeof(GameObject) ? child : child.AddComponent(t), i);
+            }
+            f.SetValue(panel, f.FieldType.IsArray ? parts : System.Activator.CreateInstance(f.FieldType, parts));
+        }
     }
 
     // a card's details: three base attributes, four advanced attributes with their values, the attribute and gift pages'

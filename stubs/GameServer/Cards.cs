@@ -197,4 +197,186 @@ public static partial class GameServer
         SaveRole(account, role);
         reply["mongodbID"] = card["mongodbID"];
     }
+
+    // learning a destiny skill's next level (DestinyLevelData): the role's level (destiny_open_level), the skill of the
+    // kind shown, below its levelMax, the skill it needs at its level, the level's destiny stuff (destiny_stuff_id)
+    static void OnDestinyLevelUpMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject config = Config();
+        int id = (int)data["destinyId"], type = (int)data["destinyType"];
+        JObject skill = (JObject)Table("DestinyData").FirstOrDefault(r => (int)r["id"] == id);
+        JArray kinds = (JArray)(role["destinyList"] ??= new JArray());
+        Func<int, int> levelOf = d => (int)(kinds.SelectMany(k => k["destinyInfoList"]).FirstOrDefault(i => (int)i["destinyId"] == d)?["destinyLevel"] ?? 0);
+        int level = levelOf(id);
+        JArray levels = Table("DestinyLevelData");
+        JObject next = (JObject)levels.FirstOrDefault(r => (int)r["destinyId"] == id && (int)r["destinyLevel"] == level + 1);
+        JObject first = (JObject)levels.FirstOrDefault(r => (int)r["destinyId"] == id && (int)r["destinyLevel"] == 1);
+        int stuffID = (int)config["destiny_stuff_id"];
+        if ((int)role["level"] < (int)(config["destiny_open_level"] ?? 0)) reply["result"] = "playerlevelerror";
+        else if (skill == null || first == null) reply["result"] = "destinyiderror";
+        else if ((int)skill["destinyType"] != type) reply["result"] = "destinytypeerror";
+        else if (next == null || level >= (int)skill["levelMax"]) reply["result"] = "destinylevelerror";
+        else if ((int)first["needDestiny"] > 0 && levelOf((int)first["needDestiny"]) < (int)first["needDestinyLevel"]) reply["result"] = "needdestinyerror";
+        else if (ItemCount(role, stuffID) < (int)next["stuffNum"]) reply["result"] = "stufferror";
+        if ((string)reply["result"] != "ok")
+            return;
+        TakeItems(role, stuffID, (int)next["stuffNum"]);
+        JObject kind = (JObject)kinds.FirstOrDefault(k => (int)k["destinyType"] == type);
+        if (kind == null)
+            kinds.Add(kind = new JObject { ["destinyType"] = type, ["destinyInfoList"] = new JArray() });
+        JObject info = (JObject)kind["destinyInfoList"].FirstOrDefault(i => (int)i["destinyId"] == id);
+        if (info == null)
+            ((JArray)kind["destinyInfoList"]).Add(info = new JObject { ["destinyId"] = id });
+        info["destinyLevel"] = level + 1;
+        SaveRole(account, role);
+        reply["destinyId"] = id;
+        reply["destinyLevel"] = level + 1;
+        reply["costStuffNum"] = next["stuffNum"];
+    }
+
+    // resetting every destiny skill for destiny_reset_cost gold: the stuff spent on their levels comes back
+    static void OnDestinyResetMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject config = Config();
+        JArray kinds = (JArray)(role["destinyList"] ?? new JArray());
+        JArray levels = Table("DestinyLevelData");
+        if (kinds.Count == 0) reply["result"] = "destinyerror";
+        else if ((int)role["gold"] < (int)config["destiny_reset_cost"]) reply["result"] = "golderror";
+        if ((string)reply["result"] != "ok")
+            return;
+        int back = kinds.SelectMany(k => k["destinyInfoList"]).Sum(i => levels.Where(r => (int)r["destinyId"] == (int)i["destinyId"] && (int)r["destinyLevel"] <= (int)i["destinyLevel"]).Sum(r => (int)r["stuffNum"]));
+        int stuffID = (int)config["destiny_stuff_id"];
+        JArray bag = (JArray)(role["items"] ??= new JArray());
+        JObject stuff = (JObject)bag.FirstOrDefault(i => (int)i["id"] == stuffID);
+        if (stuff == null)
+            bag.Add(stuff = new JObject { ["id"] = stuffID, ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+        stuff["curNum"] = (int)stuff["curNum"] + back;
+        role["gold"] = (int)role["gold"] - (int)config["destiny_reset_cost"];
+        role["destinyList"] = new JArray();
+        SaveRole(account, role);
+        reply["gold"] = role["gold"];
+        reply["items"] = new JObject { ["items"] = new JArray(stuff) }.ToString(Formatting.None);
+    }
+
+    // wearing an earned title (titlelist, TitleAttrData): it becomes the one worn
+    static void OnUseTitleMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int id = (int)data["id"];
+        if (!((JArray)(role["titlelist"] ?? new JArray())).Any(t => (int)t == id) || !Table("TitleAttrData").Any(r => (int)r["id"] == id))
+        {
+            reply["result"] = "notitle";
+            return;
+        }
+        role["titleEquipList"] = new JArray(id);
+        SaveRole(account, role);
+        reply["equiptitleIDs"] = role["titleEquipList"];
+    }
+
+    // a had card's god weapon (CardData godweaponID, godweaponData) as the role keeps it (godweaponBag), a new one not yet woken
+    static JObject GodWeapon(JObject role, JObject data, out JObject row)
+    {
+        int id = (int)data["godweaponid"], cardID = (int)data["cardid"];
+        JObject cardRow = (JObject)Table("CardData").FirstOrDefault(r => (int)r["id"] == cardID);
+        row = (JObject)Table("godweaponData").FirstOrDefault(r => (int)r["id"] == id);
+        bool had = ((JArray)(role["cardBagItems"] ?? new JArray())).Concat((JArray)(role["equipItems"] ?? new JArray())).Any(c => (int)c["id"] == cardID && (bool)(c["haveCard"] ?? true));
+        if (row == null || cardRow == null || (int)cardRow["godweaponID"] != id || !had)
+            return null;
+        JArray bag = (JArray)(role["godweaponBag"] ??= new JArray());
+        JObject weapon = (JObject)bag.FirstOrDefault(w => (int)w["id"] == id);
+        if (weapon == null)
+            bag.Add(weapon = new JObject { ["id"] = id, ["activeState"] = 0, ["quality"] = row["quality"], ["starLevel"] = 0, ["intensifyExp"] = 0, ["consumeStuffs"] = new JArray() });
+        return weapon;
+    }
+
+    static void OnRequestGetWeaponInfoMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject weapon = GodWeapon(LoadRole(account.roleId), data, out JObject row);
+        if (weapon == null)
+            reply["result"] = "errorNoGodWeapon";
+        else
+            reply["godWeaponinfo"] = weapon;
+    }
+
+    // waking a god weapon: its activeStuffNum of activeStuffID; castinfo tells what is left
+    static void OnRequsetActiveGodWeaponMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject weapon = GodWeapon(role, data, out JObject row);
+        if (weapon == null) reply["result"] = "errorNoGodWeapon";
+        else if ((int)weapon["activeState"] == 1) reply["result"] = "errorIsActive";
+        else if (ItemCount(role, (int)row["activeStuffID"]) < (int)row["activeStuffNum"]) reply["result"] = "errorNoActiveStuff";
+        if ((string)reply["result"] != "ok")
+            return;
+        TakeItems(role, (int)row["activeStuffID"], (int)row["activeStuffNum"]);
+        weapon["activeState"] = 1;
+        SaveRole(account, role);
+        reply["godWeaponinfo"] = weapon;
+        reply["castinfo"] = new JArray(new JObject { ["castID"] = row["activeStuffID"], ["castNum"] = ItemCount(role, (int)row["activeStuffID"]) });
+    }
+
+    // intensifying a woken god weapon with up to five stones (30142-30144, GameConfig's exp each): their exp, paid at
+    // godWeaponInsentifyFactor money an exp point, up to twice the card's level in intensify levels
+    static void OnRequsetIntensifyGodWeaponMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject config = Config();
+        JObject weapon = GodWeapon(role, data, out JObject row);
+        int[] stones = { 30142, 30143, 30144 };
+        int[] nums = { (int)data["stuffLowNum"], (int)data["stuffMidNum"], (int)data["stuffhighNum"] };
+        int[] exps = { (int)config["godWeaponInsentifyExp_Low"], (int)config["godWeaponInsentifyExp_Middle"], (int)config["godWeaponInsentifyExp_High"] };
+        int exp = nums[0] * exps[0] + nums[1] * exps[1] + nums[2] * exps[2];
+        int money = (int)(exp * (double)config["godWeaponInsentifyFactor"]);
+        int cardLevel = weapon == null ? 0 : ((JArray)role["cardBagItems"]).Concat((JArray)(role["equipItems"] ?? new JArray())).Where(c => (int)c["id"] == (int)data["cardid"]).Max(c => (int)c["cardLevel"]);
+        int level = weapon == null ? 0 : Table("godweaponIntensifyData").Count(r => (int)r["quality"] == (int)weapon["quality"] && (int)r["exp"] <= (int)weapon["intensifyExp"]);
+        if (weapon == null) reply["result"] = "errorNoGodWeapon";
+        else if ((int)weapon["activeState"] != 1) reply["result"] = "errorNoActive";
+        else if (level >= cardLevel * 2) reply["result"] = "errorIntensifyLevel";
+        else if (nums.Any(n => n < 0) || nums.Sum() == 0 || nums.Sum() > 5) reply["result"] = "errorMaxStuffNum";
+        else if (Enumerable.Range(0, 3).Any(k => ItemCount(role, stones[k]) < nums[k])) reply["result"] = "errorNoStuff";
+        else if ((int)role["money"] < money) reply["result"] = "errorNoMeony";
+        if ((string)reply["result"] != "ok")
+            return;
+        JArray cast = new JArray();
+        for (int k = 0; k < 3; k++)
+        {
+            TakeItems(role, stones[k], nums[k]);
+            if (nums[k] > 0)
+                cast.Add(new JObject { ["castID"] = stones[k], ["castNum"] = ItemCount(role, stones[k]) });
+        }
+        role["money"] = (int)role["money"] - money;
+        weapon["intensifyExp"] = (int)weapon["intensifyExp"] + exp;
+        SaveRole(account, role);
+        cast.Add(new JObject { ["castID"] = 1, ["castNum"] = role["money"] });
+        reply["godWeaponinfo"] = weapon;
+        reply["castinfo"] = cast;
+    }
+
+    // a star more for a woken god weapon (godweaponStarData of its quality, next star): its intensify level (needlevel),
+    // castItemNum1 of castItemID1, castItemNum2 of the weapon's activeStuffID and castItemNum3 money
+    static void OnRequsetUpStarGodWeaponMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject weapon = GodWeapon(role, data, out JObject row);
+        JObject next = weapon == null ? null : (JObject)Table("godweaponStarData").FirstOrDefault(r => (int)r["quality"] == (int)weapon["quality"] && (int)r["star"] == (int)weapon["starLevel"] + 1);
+        int level = weapon == null ? 0 : Table("godweaponIntensifyData").Count(r => (int)r["quality"] == (int)weapon["quality"] && (int)r["exp"] <= (int)weapon["intensifyExp"]);
+        if (weapon == null) reply["result"] = "errorNoGodWeapon";
+        else if ((int)weapon["activeState"] != 1) reply["result"] = "errorNoActive";
+        else if (next == null || (int)weapon["starLevel"] >= 5) reply["result"] = "errorMaxStar";
+        else if (level < (int)next["needlevel"]) reply["result"] = "errorLevel";
+        else if (ItemCount(role, (int)next["castItemID1"]) < (int)next["castItemNum1"] || ItemCount(role, (int)row["activeStuffID"]) < (int)next["castItemNum2"]
+            || (int)role["money"] < (int)next["castItemNum3"]) reply["result"] = "errorNoStuff";
+        if ((string)reply["result"] != "ok")
+            return;
+        TakeItems(role, (int)next["castItemID1"], (int)next["castItemNum1"]);
+        TakeItems(role, (int)row["activeStuffID"], (int)next["castItemNum2"]);
+        role["money"] = (int)role["money"] - (int)next["castItemNum3"];
+        weapon["starLevel"] = (int)weapon["starLevel"] + 1;
+        SaveRole(account, role);
+        reply["godWeaponinfo"] = weapon;
+        reply["castinfo"] = new JArray(new JObject { ["castID"] = next["castItemID1"], ["castNum"] = ItemCount(role, (int)next["castItemID1"]) },
+            new JObject { ["castID"] = row["activeStuffID"], ["castNum"] = ItemCount(role, (int)row["activeStuffID"]) }, new JObject { ["castID"] = 1, ["castNum"] = role["money"] });
+    }
 }

@@ -29,10 +29,11 @@ public class CardTests
         }
     }
 
-    // what the role has reached, then a new login brings it
+    // what the role has reached (its guide done), then a new login brings it
     static void SetRole(Client client, Action<JObject> change)
     {
         JObject role = Role(client);
+        role["newPlayerGuide"] = (int)GuideStep.Step_End;
         change(role);
         File.WriteAllText(RoleFile(client), role.ToString());
         client.LoginToCity();
@@ -109,7 +110,7 @@ public class CardTests
                 r["level"] = 20;
                 r["money"] = money = 5000;
                 r["cardBagItems"] = new JArray(Card(20001, "card1", 10), Card(20002, "card2", 10));
-                r["items"] = new JArray(Item(30003, "stuff1", 6), Item(100101, "stone1", 19), Item(30007, "pill1", 5));
+                r["items"] = new JArray(Item(30003, "stuff1", 6), Item(100101, "stone1", 19), Item(30007, "pill1", 10), Item(100102, "stone2", 5));
             });
             OpenCards(client, "card1");
             // CardAdvLevel 1: card level 10, 10 stones, 5 strengthening stones, 1000 money
@@ -136,16 +137,19 @@ public class CardTests
             Assert.True(client.Until(() => card.cardSkillLevel == 1, 5), client.ToString());
             Assert.Equal(money - 2000, Player.Instance.MONEY);
             Assert.Equal(4, Player.Instance.GetItemNumByExcelID(100101));
-            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30007));
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30007));
             Assert.Equal(1, (int)SavedCard(client, "card1")["cardSkillLevel"]);
             Assert.Equal(4, (int)Role(client)["items"].Single(i => (int)i["id"] == 100101)["curNum"]);
             NoExceptions();
 
-            // a card that cannot awaken is refused by the server
+            // a card that cannot awaken (CardData canAwake) is refused by the server, nothing taken
+            client.Do("click CardAwakePanel.Hide");
             OpenCards(client, "card2");
             client.Do("click CardPanel.OpenCardAwakePanel");
             client.Do("click CardAwakePanel.CardAwake");
-            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "武将已觉醒到最高" || NoticePanel.Instance.label.text == "觉醒丹不足", 5), client.ToString());
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "武将已觉醒到最高", 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(100102));
+            Assert.Equal(0, (int)(SavedCard(client, "card2")["cardSkillLevel"] ?? 0));
         }
     }
 
@@ -183,6 +187,154 @@ public class CardTests
             // one piece left: too little for another
             client.Do("click CardTrainPanel.CardTrain");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "培养材料不足", 5), client.ToString());
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void CardAppreciatePanel_TheGalleryByNation_ACardsDetails()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("gallery1", "关云长");
+            SetRole(client, r => { r["mainProgerss"] = 2; r["cardBagItems"] = new JArray(Card(20002, "card2", 1)); });
+            client.Do("click MainWindow.ShowCardAppreciatePanel");
+            Assert.True(client.Until(() => CardAppreciatePanel.Instance != null && CardAppreciatePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click CardAppreciatePanel.ShowShuCard");
+            // Shu's three cards (CardData nation 1), the one had in colour
+            CardAppreciate[] cells = CardAppreciatePanel.Instance.uiTable.GetComponentsInChildren<CardAppreciate>();
+            Assert.Equal(new[] { 20001, 20002, 20003 }, cells.Select(c => c.myData.id).OrderBy(id => id));
+            Assert.True(cells.Single(c => c.myData.id == 20002).myData.ishave);
+            client.Do("click CardAppreciatePanel.ShowWeiCard");
+            cells = CardAppreciatePanel.Instance.uiTable.GetComponentsInChildren<CardAppreciate>();
+            Assert.Equal(20004, cells.Single().myData.id);
+            cells.Single().ClickMe();
+            Assert.Equal("曹操", CardAppreciatePanel.Instance.cardName.text);
+            client.Do("click CardAppreciatePanel.ShowCardInfoPanel");
+            Assert.True(client.Until(() => CardInfoPanel.Instance.IsShow(), 5), client.ToString());
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void DestinyPanel_LearnSkillsThenReset_TheStuffComesBack()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("destiny1", "诸葛亮");
+            SetRole(client, r => { r["mainProgerss"] = 2; r["gold"] = 100; r["items"] = new JArray(Item(30082, "stuff1", 5)); });
+            client.Do("click MainWindow.ShowPlayer");
+            Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click NewEquipPanel.OpenDestinyPanel");
+            Assert.True(client.Until(() => DestinyPanel.Instance != null && DestinyPanel.Instance.IsShow(), 5), client.ToString());
+            // the first kind's twenty skills (DestinyData 1-20)
+            DestinyPrefab[] cells = DestinyPanel.Instance.GetComponentsInChildren<DestinyPrefab>();
+            Assert.Equal(20, cells.Length);
+            // skill 1, level 1 (2 stuff), then level 2 (4 stuff): one piece left is too little
+            DestinyPanel.Instance.grids[0].GetComponentsInChildren<DestinyPrefab>()[0].StudySkill();
+            Assert.True(client.Until(() => DestinyLvUpPanel.Instance != null && DestinyLvUpPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click DestinyLvUpPanel.StudyDSkill");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30082) == 3, 5), client.ToString());
+            JObject learned = (JObject)Role(client)["destinyList"].Single()["destinyInfoList"].Single();
+            Assert.Equal(1, (int)learned["destinyId"]);
+            Assert.Equal(1, (int)learned["destinyLevel"]);
+            client.Do("click DestinyLvUpPanel.StudyDSkill");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "天命材料不足", 5), client.ToString());
+
+            // reset for 50 gold: the two pieces come back
+            client.Do("click DestinyPanel.DestinyReset");
+            Assert.True(client.Until(() => DestinyResetTipsPanel.Instance != null && DestinyResetTipsPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click DestinyResetTipsPanel.ResetSkill");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 50, 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30082));
+            Assert.Empty(Player.Instance.PLAYERSAVEINFO.destinyList);
+            JObject role = Role(client);
+            Assert.Empty(role["destinyList"]);
+            Assert.Equal(5, (int)role["items"].Single()["curNum"]);
+            Assert.Equal(50, (int)role["gold"]);
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void TitlePanel_WearAnEarnedTitle_KeptByTheRole()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("title1", "孙仲谋");
+            SetRole(client, r => { r["mainProgerss"] = 2; r["titlelist"] = new JArray(1, 2); });
+            client.Do("click MainWindow.ShowPlayer");
+            Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click NewEquipPanel.OpenTitlePanel");
+            Assert.True(client.Until(() => TitlePanel.Instance != null && TitlePanel.Instance.IsShow(), 5), client.ToString());
+            // the three titles (TitleAttrData): two earned, one with its way to earn it
+            TitleInfoPrefab[] rows = TitlePanel.Instance.infoGrid.GetComponentsInChildren<TitleInfoPrefab>();
+            Assert.Equal(3, rows.Length);
+            TitleInfoPrefab second = rows.Single(r => r.describe.text == "百战之将");
+            Assert.True(second.useSprite.activeSelf);
+            Assert.True(rows.Single(r => r.describe.text == "一方霸主").getWay.activeSelf);
+            second.UseTitle();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.titleEquipList.SequenceEqual(new[] { 2 }), 5), client.ToString());
+            Assert.Equal(new[] { 2 }, Role(client)["titleEquipList"].Select(t => (int)t));
+            Assert.True(TitlePanel.Instance.infoGrid.GetComponentsInChildren<TitleInfoPrefab>().Single(r => r.describe.text == "百战之将").usingSprite.activeSelf);
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void GodWeaponPanel_WakeThenIntensify_KeptByTheRole()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("weapon1", "关云长");
+            SetRole(client, r =>
+            {
+                r["mainProgerss"] = 2;
+                r["level"] = 10;
+                r["money"] = 5000;
+                r["cardBagItems"] = new JArray(Card(20001, "card1", 5));
+                r["items"] = new JArray(Item(100101, "stone1", 8), Item(30142, "low1", 3), Item(30003, "stuff1", 2));
+            });
+            OpenCards(client, "card1");
+            client.Do("click CardPanel.ShowGodWeaponPanel");
+            Assert.True(client.Until(() => GodWeaponPanel.Instance != null && GodWeaponPanel.Instance.IsShow() && GodWeaponPanel.Instance.nameLabel.text == "青龙偃月刀", 5), client.ToString());
+            Assert.True(GodWeaponPanel.Instance.activeBT.activeSelf);
+            // woken by five of the card's scraps (godweaponData 1)
+            client.Do("click GodWeaponPanel.ActiveWeapon");
+            Assert.True(client.Until(() => ActiveGodWeaponPanel.Instance != null && ActiveGodWeaponPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ActiveGodWeaponPanel.ActiveWeapon");
+            Assert.True(client.Until(() => GodWeaponPanel.Instance.intensifyBT.activeSelf, 5), client.ToString());
+            Assert.Equal(3, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.Equal(1, ((Card)Player.Instance.GetItemByMongodbID("card1")).godWeaponInfo.activeState);
+            JObject weapon = (JObject)Role(client)["godweaponBag"].Single();
+            Assert.Equal(1, (int)weapon["activeState"]);
+            // three low stones: 30 exp (intensify level 1 at 20) for 300 money
+            client.Do("click GodWeaponPanel.PutInStone");
+            client.Do("click GodWeaponPanel.Intensify");
+            Assert.True(client.Until(() => Player.Instance.MONEY == 4700, 5), client.ToString());
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30142));
+            Assert.Equal("1" + DataTableManager.Instance.GetTxtDataByID(80226), GodWeaponPanel.Instance.nowLevel.text);
+            JObject role = Role(client);
+            Assert.Equal(30, (int)role["godweaponBag"].Single()["intensifyExp"]);
+            Assert.Equal(4700, (int)role["money"]);
+            // no stones left to put in
+            client.Do("click GodWeaponPanel.PutInStone");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "没有强化材料", 5), client.ToString());
+
+            // the first star (godweaponStarData): intensify level 1, two strengthening stones, one scrap, 500 money
+            client.Do("click GodWeaponPanel.UpStarGodWeapon");
+            client.Do("click GodWeaponPanel.UpStar");
+            Assert.True(client.Until(() => Player.Instance.MONEY == 4200, 5), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
+            Assert.Equal(1, (int)Role(client)["godweaponBag"].Single()["starLevel"]);
+            // the second wants intensify level 2
+            client.Do("click GodWeaponPanel.UpStar");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == "神兵强化等级不足", 5), client.ToString());
             NoExceptions();
         }
     }
