@@ -417,7 +417,7 @@ public static class Scenes
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
-        Engine.RegisterScene("Capital", () => Scene("PanelManage", null));
+        Engine.RegisterScene("Capital", () => { Scene("PanelManage", null); GmConsoles(); });
         Engine.RegisterScene("GuanQia_Guide", () => { Scene("GuidPanelmanage", battle); Guide(); });
         Engine.RegisterPrefab("GuideSceneController", GuideScene);
         Engine.RegisterScene("Scene_PK", () => { Scene("PKPanelManage", null); PK(); });
@@ -804,6 +804,13 @@ public static class Scenes
             for (int i = 0; i < 3; i++)
                 (p.showItem[i] = Child(go, "showItem" + i)).AddComponent<ShowItemInfo>();
         });
+    }
+
+    // the city's GM consoles: TestPanel shows itself (its Start), its commond object is the CommandPanel it opens
+    static void GmConsoles()
+    {
+        Engine.RegisterPrefab("commond", "CommandPanel");
+        Spawn("TestPanel", GameObject.Find("UI Root"));
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -25,6 +25,7 @@ public static partial class GameServer
         public string userID;
         public string password;
         public string roleId = "";
+        public bool gm;     // set by the server's operator: the GM consoles' commands work for this account (Gm.cs)
     }
 
     class Session

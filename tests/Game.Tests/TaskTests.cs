@@ -261,4 +261,57 @@ public class TaskTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void TestPanel_GmCommands_ChangeTheRole_OnlyForAGmAccount()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("gmuser1", "刘子初");
+            JObject before = Role(client, "刘子初");
+            // an ordinary account: gold is bought, so the console gives none
+            client.Do("type TestPanel/jewelNum 300");
+            client.Do("click TestPanel.AddJewel");
+            client.Do("click TestPanel.AddVIP");
+            client.Frames(30);
+            Assert.Equal((int)before["gold"], Player.Instance.GOLD);
+            Assert.Equal(0, Player.Instance.VipLevel);
+            Assert.Equal((int)before["gold"], (int)Role(client, "刘子初")["gold"]);
+
+            // the operator marks the account as a GM (the server reads its accounts when it starts)
+            client.StopServer();
+            string accounts = Path.Combine(client.Root, "server", "accounts.json");
+            JObject all = JObject.Parse(File.ReadAllText(accounts));
+            foreach (JProperty a in all.Properties())
+                a.Value["gm"] = true;
+            File.WriteAllText(accounts, all.ToString());
+            client.StartServer();
+            client.LoginToCity();
+            client.Do("type TestPanel/moneyNum 5000");
+            client.Do("click TestPanel.AddMoney");
+            client.Do("type TestPanel/jewelNum 300");
+            client.Do("click TestPanel.AddJewel");
+            client.Do("type TestPanel/levelupNum 4");
+            client.Do("click TestPanel.OnClickLevelup");
+            client.Do("type TestPanel/createItemID 30003");
+            client.Do("type TestPanel/createItemNum 7");
+            client.Do("click TestPanel.CreateItem");
+            client.Do("click TestPanel.AddVIP");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 7 && Player.Instance.VipLevel == 1, 5), client.ToString());
+            Assert.Equal((int)before["money"] + 5000, Player.Instance.MONEY);
+            Assert.Equal((int)before["gold"] + 300, Player.Instance.GOLD);
+            Assert.Equal((int)before["level"] + 4, Player.Instance.LEVEL);
+            JObject role = Role(client, "刘子初");
+            Assert.Equal((int)before["money"] + 5000, (int)role["money"]);
+            Assert.Equal((int)before["gold"] + 300, (int)role["gold"]);
+            Assert.Equal((int)before["level"] + 4, (int)role["level"]);
+            Assert.Equal(1, (int)role["vipLevel"]);
+            Assert.Equal(7, (int)role["items"].Single()["curNum"]);
+            client.Do("click TestPanel.ClearBag");
+            Assert.True(client.Until(() => !Role(client, "刘子初")["items"].Any(), 5), client.ToString());
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
+            NoExceptions();
+        }
+    }
 }
