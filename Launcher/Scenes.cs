@@ -797,6 +797,15 @@ public static class Scenes
             ConsumePanel p = go.transform.Find("ConsumePanel").GetComponent<ConsumePanel>();
             p.inputNum.transform.parent = Child(p.gameObject, "inputGroup").transform;
         });
+        // the gain's falling/rising item: a shown item under each part's "Info", the middle part's sprite fades
+        Engine.RegisterPrefab("ExchangeItemEffectPanel", go =>
+        {
+            ExchangeItemEffectPanel p = go.GetComponent<ExchangeItemEffectPanel>();
+            p.showItemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+            p.itemPanel.AddComponent<UISprite>();
+            foreach (GameObject part in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
+                Child(part, "Info");
+        });
         Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
         {
             DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();

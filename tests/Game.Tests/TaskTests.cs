@@ -314,4 +314,47 @@ public class TaskTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void RankingBoards_RankTheRoles_PraiseOncePerAllowance()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("rankb1", "黄汉升");
+            client.Boot();
+            client.EnterCity("ranka1", "魏文长");
+            // the other role has cleared more stars and stages
+            foreach (string f in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
+            {
+                JObject r = JObject.Parse(File.ReadAllText(f));
+                bool other = (string)r["name"] == "黄汉升";
+                r["mainProgerss"] = other ? 3 : 1;
+                r["sceneInfos"] = new JArray(Enumerable.Range(1, other ? 3 : 1).Select(i => new JObject { ["id"] = i, ["passNum"] = 5, ["starIndex"] = 7, ["intraday_buy_count"] = 0 }));
+                File.WriteAllText(f, r.ToString());
+            }
+            client.LoginToCity();
+            int money = Player.Instance.MONEY;
+            // the level and power board's top five; praising one of them pays, GameConfig onedaypraisemaxnum (5) a day
+            client.Do("click MainWindow.ShowRankingListMainPanel");
+            RankingPlayerShow top = null;
+            Assert.True(client.Until(() => RankingListMainPanel.Instance != null && (top = RankingListMainPanel.Instance.GetComponentsInChildren<RankingPlayerShow>().FirstOrDefault(c => c.nameLabel.text == "黄汉升")) != null, 5), client.ToString());
+            Assert.Equal("5", RankingListMainPanel.Instance.praiseNum.text);
+            for (int i = 0; i < 6; i++)
+                top.Praise();
+            client.Frames(60);
+            Assert.True(client.Until(() => RankingListMainPanel.Instance.praiseNum.text == "0", 5), client.ToString());
+            Assert.Equal(money + 5000, Player.Instance.MONEY);
+            JObject role = Role(client, "魏文长");
+            Assert.Equal(5, (int)Atom(role, "dailyLimitList", "leaderboardpraise")["time"]);
+            Assert.Equal(money + 5000, (int)role["money"]);
+
+            // the story stages' boards: the stars (type 1) and the progress (type 2), the other role first
+            BountyRankingPanel.Instance.SendSceneInfoMessage(1, 0);
+            Assert.True(client.Until(() => Player.Instance.SceneStartIndex == 2, 5), client.ToString());
+            BountyRankingPanel.Instance.SendSceneInfoMessage(2, 0);
+            Assert.True(client.Until(() => Player.Instance.SceneProgressIndex == 2, 5), client.ToString());
+            NoExceptions();
+        }
+    }
 }
