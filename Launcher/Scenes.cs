@@ -806,6 +806,17 @@ public static class Scenes
             foreach (GameObject part in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
                 Child(part, "Info");
         });
+        // the activity boards' window: its board buttons and its ranking rows (its own cells, not the level board's)
+        Engine.RegisterPrefab("BountyRankingPanel", go =>
+        {
+            BountyRankingPanel p = go.GetComponent<BountyRankingPanel>();
+            p.rankingBnPrefab = Child(go, "bountyRankingBn");
+            Child(p.rankingBnPrefab, "BountyRankingBnCell").AddComponent<BountyRankingBnPrefab>();
+            p.rankingInfoPrefab = Child(go, "bountyRankingInfo");
+            BountyRankingInfoPrefab cell = Child(p.rankingInfoPrefab, "BountyRankingInfoCell").AddComponent<BountyRankingInfoPrefab>();
+            cell.myIcon = Child(cell.gameObject, "myIcon").AddComponent<UISprite>();
+            cell.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+        });
         Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
         {
             DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();

@@ -100,4 +100,73 @@ public static partial class GameServer
             ["level"] = praised["level"], ["battlepoint"] = praised["battleinfo"]?["battle_point"] ?? 0, ["armyid"] = "0", ["armyname"] = "",
         };
     }
+
+    // a role as a bounty board row (BoundTaskLeaderBoardInfo)
+    static JObject BountyRow(JObject role)
+    {
+        return new JObject
+        {
+            ["roleId"] = role["mongodbID"], ["roleName"] = role["name"], ["pro"] = role["sex"].ToString(), ["fashion_id"] = -1, ["viplevel"] = role["vipLevel"] ?? 0,
+            ["battlePoint"] = role["battleinfo"]?["battle_point"] ?? 0, ["tasknum"] = role["daytotalfinishbountynum"] ?? 0, ["starnum"] = role["daytotalfinishbountystarnum"] ?? 0,
+        };
+    }
+
+    static void BountyBoard(Account account, JObject data, JObject reply, string field)
+    {
+        int page = Math.Max(0, (int)data["pagenum"]);
+        var board = Board(r => (int)(r[field] ?? 0));
+        reply["pageStartNum"] = page * 10 + 1;
+        reply["myIndex"] = MyPlace(board, account);
+        reply["leaderboard"] = new JArray(board.Skip(page * 10).Take(10).Select(e => BountyRow(e.role)));
+    }
+
+    // the bounty tasks finished today, and their stars
+    static void OnRequestTaskNumLeaderBoard(Session s, Account account, JObject data, JObject reply)
+    {
+        BountyBoard(account, data, reply, "daytotalfinishbountynum");
+    }
+
+    static void OnRequestTaskStarNumLeaderBoard(Session s, Account account, JObject data, JObject reply)
+    {
+        BountyBoard(account, data, reply, "daytotalfinishbountystarnum");
+    }
+
+    // the grain event's roles, richest first (as its list)
+    static void OnRequestTFRankingListMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        int page = Math.Max(0, (int)data["pagenum"]);
+        JObject config = GameConfig(), all = LoadGrain();
+        List<(string roleId, JObject grain)> roles = GrainRoles(all, config);
+        reply["pageStartNum"] = page * 10 + 1;
+        reply["myIndex"] = roles.FindIndex(r => r.roleId == account.roleId) + 1;
+        reply["rankinglist"] = new JArray(roles.Skip(page * 10).Take(10).Select(r => GrainRow(r.roleId, r.grain)));
+    }
+
+    // the wealth-god hunt's roles by their best points (type 1) or their best level (type 2)
+    static void OnRequestBossRankList(Session s, Account account, JObject data, JObject reply)
+    {
+        int page = Math.Max(0, (int)data["pagenum"]);
+        string field = (int)data["type"] == 2 ? "levelmax" : "pointmax";
+        JObject all = LoadHunts();
+        var board = Board(r => all[(string)r["mongodbID"]] is JObject h ? (int)h[field] : 0);
+        reply["pageStartNum"] = page * 10 + 1;
+        reply["rank"] = MyPlace(board, account);
+        reply["ranklist"] = new JArray(board.Skip(page * 10).Take(10).Select(e => new JObject
+        {
+            ["rolemongoid"] = e.role["mongodbID"], ["rolename"] = e.role["name"], ["pro"] = e.role["sex"].ToString(), ["fashion_id"] = -1,
+            ["viplevel"] = e.role["vipLevel"] ?? 0, ["battlepoint"] = e.role["battleinfo"]?["battle_point"] ?? 0,
+            ["levelmax"] = all[(string)e.role["mongodbID"]]["levelmax"], ["pointmax"] = all[(string)e.role["mongodbID"]]["pointmax"],
+        }));
+    }
+
+    // the armies by their members' best hunt points together
+    static void OnGetArmybosshuntingRank(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject hunts = LoadHunts(), armies = Armies();
+        int Points(JObject army) => ((JArray)(army["members"] ?? new JArray())).Sum(m => hunts[(string)m] is JObject h ? (int)h["pointmax"] : 0);
+        List<JObject> ranked = armies.Properties().Select(p => (JObject)p.Value).OrderByDescending(Points).ToList();
+        string mine = account.roleId == "" ? null : ArmyOf(LoadRole(account.roleId));
+        reply["myarmypoint"] = mine != null && armies[mine] is JObject my ? Points(my) : 0;
+        reply["ranklist"] = new JArray(ranked.Where(a => Points(a) > 0).Take(10).Select(a => new JObject { ["armyname"] = a["name"], ["point"] = Points(a) }));
+    }
 }

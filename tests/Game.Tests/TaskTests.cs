@@ -350,6 +350,12 @@ public class TaskTests
             Assert.Equal(money + 5000, (int)role["money"]);
 
             // the story stages' boards: the stars (type 1) and the progress (type 2), the other role first
+            client.Do("click TopPanel.Return");
+            Assert.True(client.Until(() => MainMenuPanel.Instance.IsShow() && !RankingListMainPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click MainWindow.ShowScenePanel");
+            Assert.True(client.Until(() => ScenePanel.Instance != null && ScenePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ScenePanel.OpenaSceneRankingPanel");
+            Assert.True(client.Until(() => BountyRankingPanel.Instance.IsShow() && BountyRankingPanel.Instance.infoGrid.GetComponentsInChildren<BountyRankingInfoPrefab>().Any(c => c.playerName.text == "黄汉升"), 5), client.ToString());
             BountyRankingPanel.Instance.SendSceneInfoMessage(1, 0);
             Assert.True(client.Until(() => Player.Instance.SceneStartIndex == 2, 5), client.ToString());
             BountyRankingPanel.Instance.SendSceneInfoMessage(2, 0);
