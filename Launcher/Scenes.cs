@@ -421,6 +421,7 @@ public static class Scenes
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
         Engine.RegisterScene("Capital", () => Scene("PanelManage", new[] { "BGMController" }));
+        Engine.RegisterScene("Capital", () => { Scene("PanelManage", null); GmConsoles(); });
         Engine.RegisterScene("GuanQia_Guide", () => { Scene("GuidPanelmanage", battle); Guide(); });
         Engine.RegisterPrefab("GuideSceneController", GuideScene);
         Engine.RegisterScene("Scene_PK", () => { Scene("PKPanelManage", null); PK(); });
@@ -937,6 +938,26 @@ public static class Scenes
             ConsumePanel p = go.transform.Find("ConsumePanel").GetComponent<ConsumePanel>();
             p.inputNum.transform.parent = Child(p.gameObject, "inputGroup").transform;
         });
+        // the gain's falling/rising item: a shown item under each part's "Info", the middle part's sprite fades
+        Engine.RegisterPrefab("ExchangeItemEffectPanel", go =>
+        {
+            ExchangeItemEffectPanel p = go.GetComponent<ExchangeItemEffectPanel>();
+            p.showItemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+            p.itemPanel.AddComponent<UISprite>();
+            foreach (GameObject part in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
+                Child(part, "Info");
+        });
+        // the activity boards' window: its board buttons and its ranking rows (its own cells, not the level board's)
+        Engine.RegisterPrefab("BountyRankingPanel", go =>
+        {
+            BountyRankingPanel p = go.GetComponent<BountyRankingPanel>();
+            p.rankingBnPrefab = Child(go, "bountyRankingBn");
+            Child(p.rankingBnPrefab, "BountyRankingBnCell").AddComponent<BountyRankingBnPrefab>();
+            p.rankingInfoPrefab = Child(go, "bountyRankingInfo");
+            BountyRankingInfoPrefab cell = Child(p.rankingInfoPrefab, "BountyRankingInfoCell").AddComponent<BountyRankingInfoPrefab>();
+            cell.myIcon = Child(cell.gameObject, "myIcon").AddComponent<UISprite>();
+            cell.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+        });
         Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
         {
             DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();
@@ -944,6 +965,13 @@ public static class Scenes
             for (int i = 0; i < 3; i++)
                 (p.showItem[i] = Child(go, "showItem" + i)).AddComponent<ShowItemInfo>();
         });
+    }
+
+    // the city's GM consoles: TestPanel shows itself (its Start), its commond object is the CommandPanel it opens
+    static void GmConsoles()
+    {
+        Engine.RegisterPrefab("commond", "CommandPanel");
+        Spawn("TestPanel", GameObject.Find("UI Root"));
     }
 
     static GameObject Child(GameObject parent, string name)

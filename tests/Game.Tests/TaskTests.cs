@@ -261,4 +261,106 @@ public class TaskTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void TestPanel_GmCommands_ChangeTheRole_OnlyForAGmAccount()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("gmuser1", "刘子初");
+            JObject before = Role(client, "刘子初");
+            // an ordinary account: gold is bought, so the console gives none
+            client.Do("type TestPanel/jewelNum 300");
+            client.Do("click TestPanel.AddJewel");
+            client.Do("click TestPanel.AddVIP");
+            client.Frames(30);
+            Assert.Equal((int)before["gold"], Player.Instance.GOLD);
+            Assert.Equal(0, Player.Instance.VipLevel);
+            Assert.Equal((int)before["gold"], (int)Role(client, "刘子初")["gold"]);
+
+            // the operator marks the account as a GM (the server reads its accounts when it starts)
+            client.StopServer();
+            string accounts = Path.Combine(client.Root, "server", "accounts.json");
+            JObject all = JObject.Parse(File.ReadAllText(accounts));
+            foreach (JProperty a in all.Properties())
+                a.Value["gm"] = true;
+            File.WriteAllText(accounts, all.ToString());
+            client.StartServer();
+            client.LoginToCity();
+            client.Do("type TestPanel/moneyNum 5000");
+            client.Do("click TestPanel.AddMoney");
+            client.Do("type TestPanel/jewelNum 300");
+            client.Do("click TestPanel.AddJewel");
+            client.Do("type TestPanel/levelupNum 4");
+            client.Do("click TestPanel.OnClickLevelup");
+            client.Do("type TestPanel/createItemID 30003");
+            client.Do("type TestPanel/createItemNum 7");
+            client.Do("click TestPanel.CreateItem");
+            client.Do("click TestPanel.AddVIP");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 7 && Player.Instance.VipLevel == 1, 5), client.ToString());
+            Assert.Equal((int)before["money"] + 5000, Player.Instance.MONEY);
+            Assert.Equal((int)before["gold"] + 300, Player.Instance.GOLD);
+            Assert.Equal((int)before["level"] + 4, Player.Instance.LEVEL);
+            JObject role = Role(client, "刘子初");
+            Assert.Equal((int)before["money"] + 5000, (int)role["money"]);
+            Assert.Equal((int)before["gold"] + 300, (int)role["gold"]);
+            Assert.Equal((int)before["level"] + 4, (int)role["level"]);
+            Assert.Equal(1, (int)role["vipLevel"]);
+            Assert.Equal(7, (int)role["items"].Single()["curNum"]);
+            client.Do("click TestPanel.ClearBag");
+            Assert.True(client.Until(() => !Role(client, "刘子初")["items"].Any(), 5), client.ToString());
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void RankingBoards_RankTheRoles_PraiseOncePerAllowance()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("rankb1", "黄汉升");
+            client.Boot();
+            client.EnterCity("ranka1", "魏文长");
+            // the other role has cleared more stars and stages
+            foreach (string f in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
+            {
+                JObject r = JObject.Parse(File.ReadAllText(f));
+                bool other = (string)r["name"] == "黄汉升";
+                r["mainProgerss"] = other ? 3 : 1;
+                r["sceneInfos"] = new JArray(Enumerable.Range(1, other ? 3 : 1).Select(i => new JObject { ["id"] = i, ["passNum"] = 5, ["starIndex"] = 7, ["intraday_buy_count"] = 0 }));
+                File.WriteAllText(f, r.ToString());
+            }
+            client.LoginToCity();
+            int money = Player.Instance.MONEY;
+            // the level and power board's top five; praising one of them pays, GameConfig onedaypraisemaxnum (5) a day
+            client.Do("click MainWindow.ShowRankingListMainPanel");
+            RankingPlayerShow top = null;
+            Assert.True(client.Until(() => RankingListMainPanel.Instance != null && (top = RankingListMainPanel.Instance.GetComponentsInChildren<RankingPlayerShow>().FirstOrDefault(c => c.nameLabel.text == "黄汉升")) != null, 5), client.ToString());
+            Assert.Equal("5", RankingListMainPanel.Instance.praiseNum.text);
+            for (int i = 0; i < 6; i++)
+                top.Praise();
+            client.Frames(60);
+            Assert.True(client.Until(() => RankingListMainPanel.Instance.praiseNum.text == "0", 5), client.ToString());
+            Assert.Equal(money + 5000, Player.Instance.MONEY);
+            JObject role = Role(client, "魏文长");
+            Assert.Equal(5, (int)Atom(role, "dailyLimitList", "leaderboardpraise")["time"]);
+            Assert.Equal(money + 5000, (int)role["money"]);
+
+            // the story stages' boards: the stars (type 1) and the progress (type 2), the other role first
+            client.Do("click TopPanel.Return");
+            Assert.True(client.Until(() => MainMenuPanel.Instance.IsShow() && !RankingListMainPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click MainWindow.ShowScenePanel");
+            Assert.True(client.Until(() => ScenePanel.Instance != null && ScenePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ScenePanel.OpenaSceneRankingPanel");
+            Assert.True(client.Until(() => BountyRankingPanel.Instance.IsShow() && BountyRankingPanel.Instance.infoGrid.GetComponentsInChildren<BountyRankingInfoPrefab>().Any(c => c.playerName.text == "黄汉升"), 5), client.ToString());
+            BountyRankingPanel.Instance.SendSceneInfoMessage(1, 0);
+            Assert.True(client.Until(() => Player.Instance.SceneStartIndex == 2, 5), client.ToString());
+            BountyRankingPanel.Instance.SendSceneInfoMessage(2, 0);
+            Assert.True(client.Until(() => Player.Instance.SceneProgressIndex == 2, 5), client.ToString());
+            NoExceptions();
+        }
+    }
 }
