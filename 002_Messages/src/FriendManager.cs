@@ -62,6 +62,23 @@ public class FriendManager : MonoBehaviour {
         }
         talks.Add(talk);
         newTalkNum++;
+        if (FriendPanel.instance != null && FriendPanel.instance.IsShow())
+        {
+            FriendPanel.instance.UpdateTalk();
+        }
+    }
+
+    // 自己发出的话(不算新消息)
+    public void AddMyTalk(string roleID, FriendTalkInfo talk)
+    {
+        AddFriendTalk(null, roleID, talk);
+        newTalkNum--;
+    }
+
+    public List<FriendTalkInfo> GetFriendTalks(string roleID)
+    {
+        List<FriendTalkInfo> talks;
+        return friendTalks.TryGetValue(roleID, out talks) ? talks : new List<FriendTalkInfo>();
     }
 
     public bool HaveNewFriendTalk()
@@ -71,6 +88,17 @@ public class FriendManager : MonoBehaviour {
 
     void OnRequestFriendPKReply(Messages.RequestFriendPKMsgReply reply)
     {
+        // 当天次数已用完: 记下次数, 好友界面转为购买
+        if (reply.result == "notimes" && FriendPanel.instance != null && FriendPanel.instance.IsShow())
+        {
+            Player.Instance.FriendPKCount = reply.friendpknum;
+            if (FriendPKRequestPanel.instance != null)
+            {
+                FriendPKRequestPanel.instance.Hide();
+            }
+            FriendPanel.instance.FriendPK();
+            return;
+        }
         if (reply.result != "ok")
         {
             NoticePanel.Instance.ShowNotice(reply.result);

@@ -285,4 +285,6 @@ public class NetworkManager
     public NetChannel<RequestWanderShopList, RequestWanderShopListReply> wanderRequestMsg = new();
     public NetChannel<UpdateFriendListMsg, UpdateFriendListMsgReply> updateFriendList = new();
     public NetChannel<SendFriendTalkMsg, SendFriendTalkMsgReply> sendFriendTalk = new();
+    public NetChannel<PresentGiftMsg, PresentGiftMsgReply> presentGift = new();
+    public NetChannel<ReceiveGiftMsg, ReceiveGiftMsgReply> receiveGift = new();
 }

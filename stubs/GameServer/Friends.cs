@@ -130,24 +130,111 @@ public static partial class GameServer
         PushAndKeep(friend, "send_friend_talk", talk, "friendTalks");
     }
 
-    // a spar with a friend: the friend's save to fight, a few spars a day (friendPKCount)
+    // a spar with a friend: the friend's save to fight, a few spars a day (friendPKCount and those bought)
     static void OnRequestFriendPKMsg(Session s, Account account, JObject data, JObject reply)
     {
         Account friend = RoleAccount((string)data["rolemongoid"]);
         JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
         int today = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400);
         int done = role != null && (int?)role["friendPKDay"] == today ? (int)role["friendPKNum"] : 0;
+        int bought = role != null && (int?)role["friendPKDay"] == today ? (int)(role["friendPKBuy"] ?? 0) : 0;
         if (friend == null || role == null || !RoleList(role, "friends").Any(f => (string)f == friend.roleId))
             reply["result"] = "nofriend";
-        else if (done >= (int)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["friendPKCount"])
+        else if (done >= (int)GameConfig()["friendPKCount"] + bought)
+        {
             reply["result"] = "notimes";
+            reply["friendpknum"] = done;
+        }
         else
         {
             role["friendPKDay"] = today;
             role["friendPKNum"] = done + 1;
+            role["friendPKBuy"] = bought;
             SaveRole(account, role);
             reply["friendroleinfo"] = LoadRole(friend.roleId).ToString(Formatting.None);
             reply["friendpknum"] = done + 1;
+        }
+    }
+
+    // one more spar today for buyFriendPKCost gold, buyFriendPKCost_Add more for each one bought before
+    static void OnBuyFriendPKMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject config = GameConfig();
+        int today = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400);
+        if ((int?)role["friendPKDay"] != today)
+        {
+            role["friendPKDay"] = today;
+            role["friendPKNum"] = 0;
+            role["friendPKBuy"] = 0;
+        }
+        int bought = (int)(role["friendPKBuy"] ?? 0), cost = (int)config["buyFriendPKCost"] + (int)config["buyFriendPKCost_Add"] * bought;
+        if ((int)role["gold"] < cost)
+            reply["result"] = "nogold";
+        else
+        {
+            role["gold"] = (int)role["gold"] - cost;
+            role["friendPKBuy"] = bought + 1;
+            SaveRole(account, role);
+        }
+        reply["buyPkCount"] = role["friendPKBuy"];
+        reply["newGold"] = role["gold"];
+    }
+
+    // the role's list of today (gifts given to, gifts received), new each day
+    static JArray Today(JObject role, string key)
+    {
+        long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        if ((long?)role["giftDay"] != today)
+        {
+            role["giftDay"] = today;
+            role["giftsSent"] = new JArray();
+            role["giftsReceived"] = new JArray();
+        }
+        return (JArray)role[key];
+    }
+
+    // a gift to a friend, once a day each: it waits in the friend's role ("friendGifts") until received; an online friend's
+    // entry of the giver is refreshed (present_gift)
+    static void OnPresentGiftMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        Account friend = RoleAccount((string)data["roleID"]);
+        JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+        reply["roleID"] = data["roleID"];
+        if (friend == null || role == null || !RoleList(role, "friends").Any(f => (string)f == friend.roleId))
+            reply["result"] = "nofriend";
+        else if (Today(role, "giftsSent").Any(f => (string)f == friend.roleId))
+            reply["result"] = "havepresent";
+        else
+        {
+            Today(role, "giftsSent").Add(friend.roleId);
+            SaveRole(account, role);
+            JObject other = LoadRole(friend.roleId);
+            RoleList(other, "friendGifts").Add(account.roleId);
+            SaveRole(friend, other);
+            if (GameSession(friend) != null)
+                _ = Push(GameSession(friend), "present_gift", FriendInfo(account).ToString(Formatting.None));
+        }
+    }
+
+    // a friend's gift received: friend_gift_item, at most friend_receiveGift_daliyLimit a day
+    static void OnReceiveGiftMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
+        JToken gift = role == null ? null : RoleList(role, "friendGifts").FirstOrDefault(g => (string)g == (string)data["roleID"]);
+        JObject config = GameConfig();
+        reply["roleID"] = data["roleID"];
+        reply["awards"] = new JArray();
+        if (gift == null)
+            reply["result"] = "nogift";
+        else if (Today(role, "giftsReceived").Count >= (int)config["friend_receiveGift_daliyLimit"])
+            reply["result"] = "receivemax";
+        else
+        {
+            gift.Remove();
+            Today(role, "giftsReceived").Add(data["roleID"]);
+            reply["awards"] = new JArray(AddItem(role, (int)config["friend_gift_item"], 1));
+            SaveRole(account, role);
         }
     }
 

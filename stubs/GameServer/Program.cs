@@ -548,7 +548,7 @@ public static partial class GameServer
     {
         JObject role = LoadRole(account.roleId);
         bool online = sessions.Any(o => o.path == "/game" && o.userID == account.userID);
-        return new JObject { ["mongoID"] = account.roleId, ["name"] = role["name"], ["pro"] = role["sex"]?.ToString(), ["level"] = role["level"], ["vipLevel"] = role["viplevel"] ?? 0, ["onLine"] = online };
+        return new JObject { ["mongoID"] = account.roleId, ["name"] = role["name"], ["pro"] = role["sex"]?.ToString(), ["level"] = role["level"], ["vipLevel"] = role["vipLevel"] ?? 0, ["battleScore"] = role["battleinfo"]?["battle_point"] ?? 0, ["onLine"] = online };
     }
 
     // a reply object of the reply class with result "ok" and empty lists

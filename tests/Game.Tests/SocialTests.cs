@@ -185,10 +185,68 @@ public class SocialTests
             FriendPanel.instance.SelectFriend(cell);
             client.Do("type FriendPanel/talkInput 明日同去打猎");
             client.Do("click FriendPanel.SendTalk");
-            client.Frames(10);
+            Assert.True(client.Until(() => FriendPanel.instance.talkLabel.text == "私聊甲: 明日同去打猎\n", 5), client.ToString());
+            // a gift, once a day to each friend
+            client.Do("click FriendPanel.PresentGift");
+            Assert.True(Noticed(client, 81227), client.ToString());
+            client.Do("click NoticePanel.ClickOK");
+            client.Do("click FriendPanel.PresentGift");
+            Assert.True(Noticed(client, 81228), client.ToString());
+            string giver = Player.Instance.MongodbID;
+
             LoginAs(client, "talkb");
             Assert.True(client.Until(() => FriendManager.instance != null && FriendManager.instance.HaveNewFriendTalk(), 5), client.ToString());
             Assert.Null(Role(client, "私聊乙")["friendTalks"]);
+            Assert.Equal(new[] { giver }, Role(client, "私聊乙")["friendGifts"].Select(g => (string)g));
+            // the friend's talk shows when the friend is chosen; the gift is taken once
+            OpenFriendPanel(client);
+            Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<FriendCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.nameLabel.text == "私聊甲")) != null, 5), client.ToString());
+            FriendPanel.instance.SelectFriend(cell);
+            Assert.Equal("私聊甲: 明日同去打猎\n", FriendPanel.instance.talkLabel.text);
+            client.Do("click FriendPanel.ReceiveGift");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
+            Assert.Empty(Role(client, "私聊乙")["friendGifts"]);
+            Assert.Equal(1, (int)Role(client, "私聊乙")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            client.Do("click FriendPanel.ReceiveGift");
+            Assert.True(Noticed(client, 81230), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
+    }
+
+    // the day's spars used up: the spar button buys one more (buyFriendPKCost gold), then spars
+    [Fact]
+    public void FriendPK_NoSparsLeft_BuysOne()
+    {
+        using (Client client = new Client())
+        {
+            MakeFriends(client, "buya", "买甲", "buyb", "买乙");
+            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == "买乙");
+            JObject saved = JObject.Parse(File.ReadAllText(file));
+            saved["gold"] = 100;
+            saved["friendPKDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+            saved["friendPKNum"] = 5;
+            File.WriteAllText(file, saved.ToString());
+            LoginAs(client, "buyb");
+            OpenFriendPanel(client);
+            FriendCellPrefab cell = null;
+            Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<FriendCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.nameLabel.text == "买甲")) != null, 5), client.ToString());
+            FriendPanel.instance.SelectFriend(cell);
+            client.Do("click FriendPanel.FriendPK");
+            Assert.True(client.Until(() => Shown(FriendPKRequestPanel.instance), 5), client.ToString());
+            client.Do("click FriendPKRequestPanel.RequestOK");
+            Assert.True(client.Until(() => Shown(ExchangeMakeSurePanel.Instance), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.BuyFriendPK == 1 && Player.Instance.PLAYERSAVEINFO.gold == 80, 5), client.ToString());
+            Assert.Equal(80, (int)Role(client, "买乙")["gold"]);
+            Assert.Equal(1, (int)Role(client, "买乙")["friendPKBuy"]);
+            client.Do("click FriendPanel.FriendPK");
+            Assert.True(client.Until(() => Shown(FriendPKRequestPanel.instance), 5), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    static bool Noticed(Client client, int text)
+    {
+        return client.Until(() => Shown(NoticePanel.Instance) && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(text), 5);
     }
 }
