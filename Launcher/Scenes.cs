@@ -420,8 +420,7 @@ public static class Scenes
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
-        Engine.RegisterScene("Capital", () => Scene("PanelManage", new[] { "BGMController" }));
-        Engine.RegisterScene("Capital", () => { Scene("PanelManage", null); GmConsoles(); });
+        Engine.RegisterScene("Capital", () => { Scene("PanelManage", new[] { "BGMController" }); GmConsoles(); });
         Engine.RegisterScene("GuanQia_Guide", () => { Scene("GuidPanelmanage", battle); Guide(); });
         Engine.RegisterPrefab("GuideSceneController", GuideScene);
         Engine.RegisterScene("Scene_PK", () => { Scene("PKPanelManage", null); PK(); });
