@@ -518,7 +518,7 @@ public static class Scenes
         Engine.RegisterPrefab("TitlePanel", go => go.GetComponent<TitlePanel>().titleInfoPrefab = (GameObject)Resources.Load("TitleRow"));
         Engine.RegisterPrefab("TitleRow", "TitlePrefabCell/TitleInfoPrefab");
         // the god weapon window: six stars (and the star page's), four attribute rows of each list (the star page's eight),
-        // five stone slots
+        // five stone slots; what a recast gives back shown as items
         Engine.RegisterPrefab("GodWeaponPanel", go =>
         {
             GodWeaponPanel p = go.GetComponent<GodWeaponPanel>();
@@ -527,6 +527,7 @@ public static class Scenes
             Parts(p, 4, "baseAttrLable", "baseAttrVLable", "starAttrLable", "starAttrVLable", "advBaseAttrLable", "advBaseAttrVLable", "nextAdvBaseAttrVLable",
                 "advStarAttrLable", "advStarAttrVLable");
             Parts(p, 8, "starBaseAttrLable", "starBaseAttrVLable", "nextStarBaseAttrVLable");
+            p.showItem = (GameObject)Resources.Load("ShowItemInfo");
         });
         // an attribute row fades its label in
         Engine.RegisterPrefab("AttrInfoPrefab", go =>

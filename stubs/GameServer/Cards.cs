@@ -348,6 +348,9 @@ public static partial class GameServer
         }
         role["money"] = (int)role["money"] - money;
         weapon["intensifyExp"] = (int)weapon["intensifyExp"] + exp;
+        for (int k = 0; k < 3; k++)
+            Consumed(weapon, stones[k], nums[k]);
+        Consumed(weapon, 1, money);
         SaveRole(account, role);
         cast.Add(new JObject { ["castID"] = 1, ["castNum"] = role["money"] });
         reply["godWeaponinfo"] = weapon;
@@ -374,9 +377,86 @@ public static partial class GameServer
         TakeItems(role, (int)row["activeStuffID"], (int)next["castItemNum2"]);
         role["money"] = (int)role["money"] - (int)next["castItemNum3"];
         weapon["starLevel"] = (int)weapon["starLevel"] + 1;
+        Consumed(weapon, (int)next["castItemID1"], (int)next["castItemNum1"]);
+        Consumed(weapon, (int)row["activeStuffID"], (int)next["castItemNum2"]);
+        Consumed(weapon, 1, (int)next["castItemNum3"]);
         SaveRole(account, role);
         reply["godWeaponinfo"] = weapon;
         reply["castinfo"] = new JArray(new JObject { ["castID"] = next["castItemID1"], ["castNum"] = ItemCount(role, (int)next["castItemID1"]) },
             new JObject { ["castID"] = row["activeStuffID"], ["castNum"] = ItemCount(role, (int)row["activeStuffID"]) }, new JObject { ["castID"] = 1, ["castNum"] = role["money"] });
+    }
+
+    // what a god weapon's intensifying and stars took (consumeStuffs; castID 1 money), given back when it is recast
+    static void Consumed(JObject weapon, int id, int num)
+    {
+        if (num <= 0)
+            return;
+        JArray stuffs = (JArray)(weapon["consumeStuffs"] ??= new JArray());
+        JObject stuff = (JObject)stuffs.FirstOrDefault(c => (int)c["castID"] == id);
+        if (stuff == null)
+            stuffs.Add(stuff = new JObject { ["castID"] = id, ["castNum"] = 0, ["use"] = 0 });
+        stuff["castNum"] = (int)stuff["castNum"] + num;
+    }
+
+    // gives back what the weapon took (and, resolved, what it resolves into: godweaponData resolveGetNum of resolveGetId,
+    // or of money for resolveGetType 1); castinfo tells the new totals
+    static JArray GiveBack(JObject role, JObject weapon, JObject row, bool resolve)
+    {
+        JArray bag = (JArray)(role["items"] ??= new JArray());
+        JArray back = new JArray(((JArray)weapon["consumeStuffs"]).Where(c => (int)(c["use"] ?? 0) != 1));
+        if (resolve && (int)row["resolveGetNum"] > 0)
+            back.Add(new JObject { ["castID"] = (int)row["resolveGetType"] == 1 ? 1 : (int)row["resolveGetId"], ["castNum"] = row["resolveGetNum"] });
+        JArray totals = new JArray();
+        foreach (JToken stuff in back)
+        {
+            int id = (int)stuff["castID"];
+            if (id == 1)
+            {
+                role["money"] = (int)role["money"] + (int)stuff["castNum"];
+                continue;
+            }
+            JObject item = (JObject)bag.FirstOrDefault(i => (int)i["id"] == id);
+            if (item == null)
+                bag.Add(item = new JObject { ["id"] = id, ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
+            item["curNum"] = (int)item["curNum"] + (int)stuff["castNum"];
+        }
+        foreach (int id in back.Select(c => (int)c["castID"]).Where(id => id != 1).Distinct())
+            totals.Add(new JObject { ["castID"] = id, ["castNum"] = ItemCount(role, id) });
+        totals.Add(new JObject { ["castID"] = 1, ["castNum"] = role["money"] });
+        weapon["consumeStuffs"] = new JArray();
+        weapon["intensifyExp"] = 0;
+        weapon["starLevel"] = 0;
+        return totals;
+    }
+
+    // recasting a god weapon above intensify level 1: back to level 0 and no star, still woken, what it took given back
+    static void OnRequsetRebornGodWeaponMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject weapon = GodWeapon(role, data, out JObject row);
+        if (weapon == null) reply["result"] = "errorNoGodWeapon";
+        else if ((int)weapon["activeState"] != 1 || (int)weapon["intensifyExp"] == 0) reply["result"] = "errorNoActive";
+        if ((string)reply["result"] != "ok")
+            return;
+        reply["castinfo"] = GiveBack(role, weapon, row, false);
+        SaveRole(account, role);
+        reply["godWeaponinfo"] = weapon;
+    }
+
+    // resolving a woken god weapon of intensify level 1 at most: it sleeps again, what it took comes back with what it
+    // resolves into
+    static void OnRequsetReSolveGodWeaponMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject weapon = GodWeapon(role, data, out JObject row);
+        int level = weapon == null ? 0 : Table("godweaponIntensifyData").Count(r => (int)r["quality"] == (int)weapon["quality"] && (int)r["exp"] <= (int)weapon["intensifyExp"]);
+        if (weapon == null) reply["result"] = "errorNoGodWeapon";
+        else if ((int)weapon["activeState"] != 1 || level > 1) reply["result"] = "errorNoActive";
+        if ((string)reply["result"] != "ok")
+            return;
+        reply["castinfo"] = GiveBack(role, weapon, row, true);
+        weapon["activeState"] = 0;
+        SaveRole(account, role);
+        reply["godWeaponinfo"] = weapon;
     }
 }

@@ -335,6 +335,20 @@ public class CardTests
             // the second wants intensify level 2
             client.Do("click GodWeaponPanel.UpStar");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "神兵强化等级不足", 5), client.ToString());
+
+            // resolved at intensify level 1: it sleeps again; the stones, pieces and money it took come back, with the
+            // five scraps it resolves into
+            client.Do("click GodWeaponPanel.ResolveGodWeapon");
+            client.Do("click GodWeaponPanel.Recast");
+            Assert.True(client.Until(() => Player.Instance.MONEY == 5000, 5), client.ToString());
+            Assert.Equal(3, Player.Instance.GetItemNumByExcelID(30142));
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
+            Assert.Equal(8, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.True(client.Until(() => GodWeaponPanel.Instance.activeBT.activeSelf, 5), client.ToString());
+            role = Role(client);
+            Assert.Equal(0, (int)role["godweaponBag"].Single()["activeState"]);
+            Assert.Equal(8, (int)role["items"].Single(i => (int)i["id"] == 100101)["curNum"]);
+            Assert.Equal(5000, (int)role["money"]);
             NoExceptions();
         }
     }
