@@ -341,6 +341,7 @@ public static partial class GameServer
                     save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
                     save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;
+                    GiveStarterCard(save);
                     account.roleId = (string)save["mongodbID"];
                     File.WriteAllText(RoleFile(account.roleId), save.ToString());
                     SaveAccounts();

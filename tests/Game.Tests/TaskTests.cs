@@ -363,4 +363,25 @@ public class TaskTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void FeatureGuide_FirstStep_NewRoleDeploysItsStarterCard()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("guide1", "简宪和");
+            // the first step (Step_Begin): talk 55, then the card button; the new role owns CardData's first card
+            Assert.Equal(GuideStep.Step_Begin, Player.Instance.NewPlayerGuide);
+            Card card = (Card)Player.Instance.CardBagItems.Single(c => ((Card)c).haveCard);
+            Assert.True(client.Until(() => GuidePanel.Instance.IsShow() && !NewSceneTalkPanel.instance.gameObject.activeSelf, 15), client.ToString());
+            client.Do("click MainWindow.ShowCardPanel");
+            Assert.True(client.Until(() => CardPanel.Instance != null && CardPanel.Instance.IsShow(), 10), client.ToString());
+            CardPanel.Instance.SetSelectCard(card);
+            client.Do("click CardPanel.EquipCard");
+            Assert.Equal(GuideStep.Step_JoinBattle1, Player.Instance.NewPlayerGuide);
+            Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle1, 10), client.ToString());
+            NoExceptions();
+        }
+    }
 }
