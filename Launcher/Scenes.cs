@@ -413,6 +413,7 @@ public static class Scenes
         Engine.RegisterPrefab("rankingListInfoCell", "RankingListInfoCell/RankingListInfoPrefab");
         Engine.RegisterPrefab("rankingListInfoCell", go => go.GetComponentInChildren<RankingListInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
         Engine.RegisterPrefab("RankingListPanel", go => go.GetComponent<RankingListPanel>().rankingInfoPrefab = (GameObject)Resources.Load("rankingListInfoCell"));
+        Shops();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -915,5 +916,33 @@ public static class Scenes
                 f.SetValue(mb, go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType));
             return;
         }
+    }
+
+    // the shops' windows: the pay and silver-note rows, the exchange show's item cells and tweens, the point shops' row templates
+    static void Shops()
+    {
+        // a pay row: the row object with its MoneyExchange cell (MoneyBuyGoldPanel.moneyPrefab, MoneyExchangePanel.moneyExchangePrefab)
+        Engine.RegisterPrefab("moneyPrefab", "MoneyExchange/MoneyExchangePrefab");
+        Engine.RegisterPrefab("moneyExchangePrefab", "MoneyExchange/MoneyExchangePrefab");
+        Engine.RegisterPrefab("moneyPrefab", go => go.transform.Find("MoneyExchange").gameObject.AddComponent<BoxCollider>());
+        Engine.RegisterPrefab("moneyExchangePrefab", go => go.transform.Find("MoneyExchange").gameObject.AddComponent<BoxCollider>());
+        Engine.RegisterPrefab("MoneyBuyGoldPanel", go => Template(go.GetComponent<MoneyBuyGoldPanel>().moneyPrefab));
+        Engine.RegisterPrefab("MoneyExchangePanel", go => Template(go.GetComponent<MoneyExchangePanel>().moneyExchangePrefab));
+        Engine.RegisterPrefab("SiegeExchangePanel", go => Template(go.GetComponent<SiegeExchangePanel>().siegeExchangePrefab));
+        Engine.RegisterPrefab("CrossPKExchangePanel", go => Template(go.GetComponent<CrossPKExchangePanel>().crossPKExchangePrefab));
+        // the exchange show: an item cell in each of its three panels' Info
+        Engine.RegisterPrefab("ExchangeItemEffectPanel", go =>
+        {
+            ExchangeItemEffectPanel p = go.GetComponent<ExchangeItemEffectPanel>();
+            p.showItemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+            foreach (GameObject panel in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
+                Child(panel, "Info");
+        });
+    }
+
+    // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows
+    static void Template(GameObject row)
+    {
+        row.transform.parent = null;
     }
 }

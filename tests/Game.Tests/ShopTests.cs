@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Shops and the economy from the city: energy and silver notes bought, the point shops, the money tree, the lucky draw.
+public class ShopTests
+{
+    static string RoleFile(Client client)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+    }
+
+    // (read again while the server is writing it)
+    static JObject Role(Client client)
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(RoleFile(client)));
+            }
+            catch (Exception) when (i < 50)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+    }
+
+    // a new role given what the job needs (every tutorial step done), then a new login brings it
+    static Client City(string user, Action<JObject> change)
+    {
+        Client client = new Client();
+        client.Boot();
+        client.EnterCity(user, "商人" + user);
+        JObject role = Role(client);
+        role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
+        change(role);
+        File.WriteAllText(RoleFile(client), role.ToString());
+        client.LoginToCity();
+        return client;
+    }
+
+    static void AssertNoExceptions()
+    {
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n====\n", Engine.Exceptions.Select(e => string.Join("\n", e.ToString().Split('\n').Take(4))).Distinct()));
+    }
+
+    // a cell of the welfare hub's group that `opener` shows
+    static void OpenBoon(Client client, string opener, BOONACTIVETYPE type)
+    {
+        client.Do("click " + opener);
+        Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+        Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type).GoMyPanel();
+    }
+
+    [Fact]
+    public void Energy_And_SilverNotes_BoughtForGold_TooLittleRefused()
+    {
+        using (Client client = City("shop1", r => { r["gold"] = 30; r["silvernote"] = 150; }))
+        {
+            int energy = Player.Instance.Energy;
+            // energy: the first purchase of the day costs VIPCostData row energy's first tier (20 gold)
+            client.Do("click TopPanel.GoBuyTLMakesurePanel");
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 10, 5), client.ToString());
+            Assert.Equal(energy + 20, Player.Instance.Energy);
+            Assert.True(client.Until(() => TopPanel.Instance.GetComponent<PlayerInfo>().goldLabel[0].text == "10", 5), client.ToString());
+            // the second costs 40: too little gold, the pay window instead
+            client.Do("click TopPanel.GoBuyTLMakesurePanel");
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click GoToPayPanel.Hide");
+
+            // silver notes: the pay group's silver window lists the PayData type-3 row (100 notes: 10 gold)
+            OpenBoon(client, "TopPanel.ShowJadePayPanel", BOONACTIVETYPE.SilverBuyGoldPanel);
+            Assert.True(client.Until(() => MoneyBuyGoldPanel.Instance != null && MoneyBuyGoldPanel.Instance.IsShow(), 5), client.ToString());
+            MoneyExchangePrefab row = Assert.Single(MoneyBuyGoldPanel.Instance.infoGrid.GetComponentsInChildren<MoneyExchangePrefab>());
+            Assert.Equal("100", row.needSilver.text);
+            row.StartExchange();
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 20, 5), client.ToString());
+            Assert.Equal(50, Player.Instance.SILVER);
+            // 50 notes are too few: the client's notice, nothing sent
+            row.StartExchange();
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            client.Frames(10);
+            Assert.Equal("银票不足!", NoticePanel.Instance.label.text);
+            Assert.Equal(50, Player.Instance.SILVER);
+            AssertNoExceptions();
+
+            JObject role = Role(client);
+            Assert.Equal(20, (int)role["gold"]);
+            Assert.Equal(50, (int)role["silvernote"]);
+            Assert.Equal(energy + 20, (int)role["energy"]);
+        }
+    }
+}
