@@ -84,16 +84,23 @@ public class CrossPKTests
             Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKPanel && CrossPkPanel.instance.IsShow(), 5), client.ToString());
             client.Do("click CrossPkPanel.ShowExchanegPanel");
             Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKExchangePanel && CrossPKExchangePanel.instance.pointNum.text == "100", 5), client.ToString());
-            // the shop's row (MultiserverKofShopData 1: item 30142 for 20 points, five a day), one bought
-            UnityEngine.Object.FindObjectsOfType<CrossPKExchangePrefab>().Single(p => p.transform.parent.parent == CrossPKExchangePanel.instance.itemGrid.transform).Exchange();
+            // the shop's rows (MultiserverKofShopData 1: item 30142 for 20 points, five a day; 2: 30143 for 30), one of each bought
+            CrossPKExchangePrefab[] rows = CrossPKExchangePanel.instance.itemGrid.GetComponentsInChildren<CrossPKExchangePrefab>();
+            Assert.Equal(2, rows.Length);
+            rows[0].Exchange();
             Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => Player.Instance.KofPoint == 80, 5), client.ToString());
             Assert.Equal("80", CrossPKExchangePanel.instance.pointNum.text);
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30142));
+            rows[1].Exchange();
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.KofPoint == 50, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30143));
             JObject role = SavedRole(client);
-            Assert.Equal(80, (int)role["kofPoint"]);
+            Assert.Equal(50, (int)role["kofPoint"]);
             Assert.Equal(1, (int)((JArray)role["items"]).Single(i => (int)i["id"] == 30142)["curNum"]);
+            Assert.Equal(1, (int)((JArray)role["items"]).Single(i => (int)i["id"] == 30143)["curNum"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

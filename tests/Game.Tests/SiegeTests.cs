@@ -87,20 +87,26 @@ public class SiegeTests
             client.Do("click SiegePanel.ShowExchange");
             Assert.True(client.Until(() => SiegeExchangePanel.Instance != null && SiegeExchangePanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal("150", SiegeExchangePanel.Instance.siegePoint.text);
-            SiegeExchangePrefab row = Assert.Single(SiegeExchangePanel.Instance.itemGrid.GetComponentsInChildren<SiegeExchangePrefab>());
-            row.Exchange();
+            // the table's two rows: item 30003 for 100 points, two of 30007 for 40
+            SiegeExchangePrefab[] rows = SiegeExchangePanel.Instance.itemGrid.GetComponentsInChildren<SiegeExchangePrefab>();
+            Assert.Equal(2, rows.Length);
+            rows[0].Exchange();
             Assert.True(client.Until(() => Player.Instance.CITYSIEGGEMONEY == 50, 5), client.ToString());
             Assert.Equal("50", SiegeExchangePanel.Instance.siegePoint.text);
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30003));
-            // 50 points buy nothing more: the shop sends no request
-            row.Exchange();
+            rows[1].Exchange();
+            Assert.True(client.Until(() => Player.Instance.CITYSIEGGEMONEY == 10, 5), client.ToString());
+            Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30007));
+            // 10 points buy nothing more: the shop sends no request
+            rows[0].Exchange();
             client.Frames(10);
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30003));
             AssertNoExceptions();
 
             JObject role = Role(client, "功勋者");
-            Assert.Equal(50, (int)role["citySiegeMoney"]);
+            Assert.Equal(10, (int)role["citySiegeMoney"]);
             Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
+            Assert.Contains(role["items"], i => (int)i["id"] == 30007 && (int)i["curNum"] == 2);
         }
     }
 
