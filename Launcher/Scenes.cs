@@ -938,6 +938,13 @@ public static class Scenes
             foreach (GameObject panel in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
                 Child(panel, "Info");
         });
+        // the money tree's end show: the shaken money's sprites, whose alpha its rising tweens start from
+        Engine.RegisterPrefab("ShakeMoneyPanel", go =>
+        {
+            ShakeMoneyPanel p = go.GetComponent<ShakeMoneyPanel>();
+            p.endShow.AddComponent<UISprite>();
+            p.endShow_Ex.AddComponent<UISprite>();
+        });
     }
 
     // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows

@@ -338,6 +338,7 @@ public static partial class GameServer
                     save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
                     save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;
+                    save["shakemoneylevel"] = 1; // the money tree starts at level 1 (ShakeMoneyPanel reads its level-up rows as level-1)
                     account.roleId = (string)save["mongodbID"];
                     File.WriteAllText(RoleFile(account.roleId), save.ToString());
                     SaveAccounts();

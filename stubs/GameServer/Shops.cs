@@ -1,5 +1,5 @@
 // The game-server stand-in's gold and currency shops: energy bought with gold (E14), silver notes exchanged for gold
-// (E16), the timed sales that the stand-in runs none of (E6/E7).
+// (E16), the money tree (E15), the timed sales that the stand-in runs none of (E6/E7).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -46,5 +46,67 @@ public static partial class GameServer
         reply["silvernote"] = role["silvernote"] ?? 0;
         reply["vipexp"] = role["vipExp"] ?? 0;
         reply["vipLevel"] = role["vipLevel"] ?? 0;
+    }
+
+    // whether the next shake is free, and the gold of the next paid one
+    static void OnBeginShakeMoneyTreeMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        long toll = Daily(role, "tollMoneyTree");
+        reply["free"] = Daily(role, "moneyTree") - toll < 3;
+        reply["goldNum"] = VipCost((int)VIPCOSTTYPE.shakemoney, toll);
+    }
+
+    // shaking the money tree: each shake gives GameConfig.shakemoneygetmoney times the tree's level in money; three a day
+    // are free (daily "moneyTree" less the paid "tollMoneyTree"), the others cost the gold of VIPCostData row shakemoney
+    // and are VIPAward.moneyTree a day
+    static void OnEndShakeMoneyTreeMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject vip = (JObject)Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0)) ?? new JObject();
+        int n = (int)data["nums"];
+        long shakes = Daily(role, "moneyTree"), toll = Daily(role, "tollMoneyTree");
+        bool free = shakes - toll < 3;
+        int paid = free ? n - 1 : n, cost = 0;
+        for (int i = 0; i < paid; i++)
+            cost += VipCost((int)VIPCOSTTYPE.shakemoney, toll + i);
+        if (n != 1 && n != 10) reply["result"] = "errornum";
+        else if (toll + paid > (int)(vip["moneyTree"] ?? 0)) reply["result"] = "insuffcientNum";
+        else if ((int)role["gold"] < cost) reply["result"] = "insuffcientGold";
+        else
+        {
+            role["gold"] = (int)role["gold"] - cost;
+            role["money"] = (int)role["money"] + n * (int)GameConfig()["shakemoneygetmoney"] * (int)(role["shakemoneylevel"] ?? 1);
+            if (free)
+                role["freeshakemoneytreeTime"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            SetDaily(role, "moneyTree", shakes + n);
+            SetDaily(role, "tollMoneyTree", toll + paid);
+            SaveRole(account, role);
+        }
+        reply["money"] = role["money"];
+        reply["gold"] = role["gold"];
+        reply["addGold"] = 0;
+        reply["lastfreetime"] = role["freeshakemoneytreeTime"] ?? 0;
+        reply["shakenum"] = Daily(role, "moneyTree");
+        reply["tollshakenum"] = Daily(role, "tollMoneyTree");
+    }
+
+    // the tree's next level: GameConfig.shakemoneylvupopenlv[level-1] is the role level it needs, shakemoneylvupcostgold its price
+    static void OnShakeMoneyLevelUp(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject config = GameConfig();
+        JArray open = (JArray)config["shakemoneylvupopenlv"];
+        int level = (int)(role["shakemoneylevel"] ?? 1), cost = (int)config["shakemoneylvupcostgold"];
+        if (level > open.Count || (int)role["level"] < (int)open[level - 1]) reply["result"] = "errorlevel";
+        else if ((int)role["gold"] < cost) reply["result"] = "nogold";
+        else
+        {
+            role["gold"] = (int)role["gold"] - cost;
+            role["shakemoneylevel"] = ++level;
+            SaveRole(account, role);
+        }
+        reply["shakeLevel"] = level;
+        reply["gold"] = role["gold"];
     }
 }

@@ -98,4 +98,37 @@ public class ShopTests
             Assert.Equal(energy + 20, (int)role["energy"]);
         }
     }
+
+    [Fact]
+    public void MoneyTree_FreeAndPaidShakes_LevelUp_TooLittleGoldRefused()
+    {
+        using (Client client = City("shop2", r => { r["gold"] = 115; r["level"] = 10; }))
+        {
+            int money = Player.Instance.MONEY;
+            OpenBoon(client, "MainWindow.ShowBoonActivePanel", BOONACTIVETYPE.SakeMoneyTreePanel);
+            Assert.True(client.Until(() => ShakeMoneyPanel.Instance != null && ShakeMoneyPanel.Instance.IsShow(), 5), client.ToString());
+            // three free shakes a day, then one for 10 gold (VIPCostData row shakemoney); each 1000 money at tree level 1
+            for (int i = 1; i <= 4; i++)
+            {
+                client.Do("click ShakeMoneyPanel.StartShake");
+                Assert.True(client.Until(() => Player.Instance.MONEY == money + 1000 * i, 5), i + " " + client);
+            }
+            Assert.Equal(105, Player.Instance.GOLD);
+            // the tree's next level (role level 10, 100 gold): 2000 money a shake
+            client.Do("click ShakeMoneyPanel.ShakeMoneyLevelUp");
+            client.Do("click ShakeMoneyPanel.StartShakeMoneyLevelUp");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.shakemoneylevel == 2, 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GOLD);
+            // the next paid shake costs 20: too little gold, the pay window instead
+            client.Do("click ShakeMoneyPanel.StartShake");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Frames(60);
+            AssertNoExceptions();
+
+            JObject role = Role(client);
+            Assert.Equal(money + 4000, (int)role["money"]);
+            Assert.Equal(5, (int)role["gold"]);
+            Assert.Equal(2, (int)role["shakemoneylevel"]);
+        }
+    }
 }
