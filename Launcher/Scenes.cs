@@ -938,6 +938,18 @@ public static class Scenes
             foreach (GameObject panel in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
                 Child(panel, "Info");
         });
+        // the draw result's item cells (one single, twelve for the ten draws)
+        Engine.RegisterPrefab("LuckyDrawResultPanel", go =>
+        {
+            LuckyDrawResultPanel p = go.GetComponent<LuckyDrawResultPanel>();
+            Object.DestroyImmediate(p.itemPrefab);
+            p.itemPrefab = (GameObject)Resources.Load("LuckyDrawItemPrefab");
+        });
+        Engine.RegisterPrefab("LuckyDrawItemPrefab", go =>
+        {
+            go.AddComponent<UISprite>();
+            go.GetComponent<LuckyDrawItemPrefab>().bk.AddComponent<UISprite>();
+        });
         // the money tree's end show: the shaken money's sprites, whose alpha its rising tweens start from
         Engine.RegisterPrefab("ShakeMoneyPanel", go =>
         {

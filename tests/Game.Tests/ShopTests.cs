@@ -131,4 +131,47 @@ public class ShopTests
             Assert.Equal(2, (int)role["shakemoneylevel"]);
         }
     }
+
+    [Fact]
+    public void LuckyDraw_FreeAndPaidDraws_PointsAndItems_TooLittleGoldRefused()
+    {
+        using (Client client = City("shop3", r =>
+        {
+            r["gold"] = 100;
+            r["mainProgerss"] = 4;
+            r["items"] = new JArray(new JObject { ["id"] = 30090, ["mongodbID"] = "drawtoken0000000000000001", ["curNum"] = 2, ["panelPos"] = -1 });
+        }))
+        {
+            client.Do("click MainWindow.ShowLuckyDraw");
+            Assert.True(client.Until(() => LuckyDrawPanel.Instance != null && LuckyDrawPanel.Instance.IsShow(), 5), client.ToString());
+            // the gold draw: free first (goldluckyfreecount), then for one draw token (goldluckydraw_consumeItem 30090); 10 points each
+            client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 10 && LuckyDrawResultPanel.Instance != null && LuckyDrawResultPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 20, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30090));
+            // the jewel draw: free once a day, then 50 gold; 20 points each
+            client.Do("click LuckyDrawPanel.OnDiamondLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 40, 5), client.ToString());
+            Assert.Equal(100, Player.Instance.GOLD);
+            client.Do("click LuckyDrawPanel.OnDiamondLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 60 && Player.Instance.GOLD == 50, 5), client.ToString());
+            // ten draws cost 450: too little gold, the pay window instead
+            client.Do("click LuckyDrawPanel.OnTenLuckyDraw");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Frames(30);
+            AssertNoExceptions();
+
+            JObject role = Role(client);
+            Assert.Equal(50, (int)role["gold"]);
+            Assert.Equal(60, (int)role["luckydrawPoint"]);
+            Assert.Equal(1, (int)role["goldLuckyDraw"]["freeCount"]);
+            // four draws, each one of the bag's items (DropBagData 101 and 102), kept in the role's bag as on screen
+            int[] drops = { 30003, 30007, 30142, 30143, 30068 };
+            JToken[] got = role["items"].Where(i => drops.Contains((int)i["id"])).ToArray();
+            Assert.True(got.Length >= 2, role["items"].ToString());
+            foreach (JToken item in got)
+                Assert.Equal((int)item["curNum"], Player.Instance.GetItemNumByExcelID((int)item["id"]));
+        }
+    }
 }
