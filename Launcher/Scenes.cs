@@ -950,6 +950,14 @@ public static class Scenes
             go.AddComponent<UISprite>();
             go.GetComponent<LuckyDrawItemPrefab>().bk.AddComponent<UISprite>();
         });
+        // the point exchange's item cells
+        Engine.RegisterPrefab("LuckyDrawExchangePanel", go =>
+        {
+            LuckyDrawExchangePanel p = go.GetComponent<LuckyDrawExchangePanel>();
+            Object.DestroyImmediate(p.itemPrefab);
+            p.itemPrefab = (GameObject)Resources.Load("ExchangeItemPrefab");
+        });
+        Engine.RegisterPrefab("ExchangeItemPrefab", go => { go.AddComponent<UISprite>(); go.AddComponent<UIDragScrollView>(); });
         // the money tree's end show: the shaken money's sprites, whose alpha its rising tweens start from
         Engine.RegisterPrefab("ShakeMoneyPanel", go =>
         {

@@ -1,6 +1,7 @@
 // The game-server stand-in's lucky draw (E1): the gold draw (paid with GameConfig.goldluckydraw_consumeItem items, free
 // goldluckyfreecount times a day, goldluckyfreetime minutes apart), the gold draw of the jewel table (paid with gold, free
-// once each jewelluckyfreetime hours) and the ten draws; each rolls its drop bag (DropBagData) and adds draw points.
+// once each jewelluckyfreetime hours) and the ten draws; each rolls its drop bag (DropBagData) and adds draw points,
+// which buy the LuckyDrawPointExchange rows (E2).
 using System;
 using System.Linq;
 using Newtonsoft.Json;
@@ -81,5 +82,31 @@ public static partial class GameServer
             }
         }
         return got;
+    }
+
+    // draw points for a LuckyDrawPointExchange row's equipment: each piece its own bag entry
+    static void OnExchangeLuckyDrawPoint(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject row = (JObject)Table("LuckyDrawPointExchange").FirstOrDefault(r => (int)r["id"] == (int)data["itemid"]);
+        int points = (int)(role["luckydrawPoint"] ?? 0);
+        reply["luckydrawpoint"] = points;
+        reply["items"] = new JObject { ["items"] = new JArray() }.ToString(Formatting.None);
+        if (row == null || points < (int)row["luckydrawpoint"])
+        {
+            reply["result"] = row == null ? "nodata" : "nopoint";
+            return;
+        }
+        role["luckydrawPoint"] = points - (int)row["luckydrawpoint"];
+        JArray bag = (JArray)(role["items"] ??= new JArray()), got = new JArray();
+        for (int n = 0; n < (int)row["itemnum"]; n++)
+        {
+            JObject item = new JObject { ["id"] = row["id"], ["mongodbID"] = NewId(), ["curNum"] = 1, ["panelPos"] = -1 };
+            bag.Add(item);
+            got.Add(item);
+        }
+        SaveRole(account, role);
+        reply["luckydrawpoint"] = role["luckydrawPoint"];
+        reply["items"] = new JObject { ["items"] = got }.ToString(Formatting.None);
     }
 }

@@ -133,7 +133,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void LuckyDraw_FreeAndPaidDraws_PointsAndItems_TooLittleGoldRefused()
+    public void LuckyDraw_FreeAndPaidDraws_PointsExchanged_TooLittleRefused()
     {
         using (Client client = City("shop3", r =>
         {
@@ -159,12 +159,24 @@ public class ShopTests
             // ten draws cost 450: too little gold, the pay window instead
             client.Do("click LuckyDrawPanel.OnTenLuckyDraw");
             Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click GoToPayPanel.Hide");
+            // the points buy the exchange's first row (LuckyDrawPointExchange: equipment 101001 for 50); 10 left buy nothing
+            client.Do("click LuckyDrawPanel.OpenLuckyDrawExchangePanel");
+            Assert.True(client.Until(() => LuckyDrawExchangePanel.Instance != null && LuckyDrawExchangePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click LuckyDrawExchangePanel.OnExchange");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 10, 5), client.ToString());
+            Assert.Equal("10", LuckyDrawExchangePanel.Instance.pointNum.text);
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(101001));
+            client.Do("click LuckyDrawExchangePanel.OnExchange");
             client.Frames(30);
+            Assert.Equal("抽奖点不足", NoticePanel.Instance.label.text);
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(101001));
             AssertNoExceptions();
 
             JObject role = Role(client);
             Assert.Equal(50, (int)role["gold"]);
-            Assert.Equal(60, (int)role["luckydrawPoint"]);
+            Assert.Equal(10, (int)role["luckydrawPoint"]);
+            Assert.Single(role["items"], i => (int)i["id"] == 101001);
             Assert.Equal(1, (int)role["goldLuckyDraw"]["freeCount"]);
             // four draws, each one of the bag's items (DropBagData 101 and 102), kept in the role's bag as on screen
             int[] drops = { 30003, 30007, 30142, 30143, 30068 };
