@@ -417,6 +417,7 @@ public static class Scenes
         Settings();
         TaskMailParts();
         ArmyRows();
+        Shops();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -1127,5 +1128,60 @@ public static class Scenes
                 f.SetValue(mb, go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType));
             return;
         }
+    }
+
+    // the shops' windows: the pay and silver-note rows, the exchange show's item cells and tweens, the point shops' row templates
+    static void Shops()
+    {
+        // a pay row: the row object with its MoneyExchange cell (MoneyBuyGoldPanel.moneyPrefab, MoneyExchangePanel.moneyExchangePrefab)
+        Engine.RegisterPrefab("moneyPrefab", "MoneyExchange/MoneyExchangePrefab");
+        Engine.RegisterPrefab("moneyExchangePrefab", "MoneyExchange/MoneyExchangePrefab");
+        Engine.RegisterPrefab("moneyPrefab", go => go.transform.Find("MoneyExchange").gameObject.AddComponent<BoxCollider>());
+        Engine.RegisterPrefab("moneyExchangePrefab", go => go.transform.Find("MoneyExchange").gameObject.AddComponent<BoxCollider>());
+        Engine.RegisterPrefab("MoneyBuyGoldPanel", go => Template(go.GetComponent<MoneyBuyGoldPanel>().moneyPrefab));
+        Engine.RegisterPrefab("MoneyExchangePanel", go => Template(go.GetComponent<MoneyExchangePanel>().moneyExchangePrefab));
+        Engine.RegisterPrefab("SiegeExchangePanel", go => Template(go.GetComponent<SiegeExchangePanel>().siegeExchangePrefab));
+        Engine.RegisterPrefab("CrossPKExchangePanel", go => Template(go.GetComponent<CrossPKExchangePanel>().crossPKExchangePrefab));
+        // the exchange show: an item cell in each of its three panels' Info
+        Engine.RegisterPrefab("ExchangeItemEffectPanel", go =>
+        {
+            ExchangeItemEffectPanel p = go.GetComponent<ExchangeItemEffectPanel>();
+            p.showItemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+            foreach (GameObject panel in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
+                Child(panel, "Info");
+        });
+        // the draw result's item cells (one single, twelve for the ten draws)
+        Engine.RegisterPrefab("LuckyDrawResultPanel", go =>
+        {
+            LuckyDrawResultPanel p = go.GetComponent<LuckyDrawResultPanel>();
+            Object.DestroyImmediate(p.itemPrefab);
+            p.itemPrefab = (GameObject)Resources.Load("LuckyDrawItemPrefab");
+        });
+        Engine.RegisterPrefab("LuckyDrawItemPrefab", go =>
+        {
+            go.AddComponent<UISprite>();
+            go.GetComponent<LuckyDrawItemPrefab>().bk.AddComponent<UISprite>();
+        });
+        // the point exchange's item cells
+        Engine.RegisterPrefab("LuckyDrawExchangePanel", go =>
+        {
+            LuckyDrawExchangePanel p = go.GetComponent<LuckyDrawExchangePanel>();
+            Object.DestroyImmediate(p.itemPrefab);
+            p.itemPrefab = (GameObject)Resources.Load("ExchangeItemPrefab");
+        });
+        Engine.RegisterPrefab("ExchangeItemPrefab", go => { go.AddComponent<UISprite>(); go.AddComponent<UIDragScrollView>(); });
+        // the money tree's end show: the shaken money's sprites, whose alpha its rising tweens start from
+        Engine.RegisterPrefab("ShakeMoneyPanel", go =>
+        {
+            ShakeMoneyPanel p = go.GetComponent<ShakeMoneyPanel>();
+            p.endShow.AddComponent<UISprite>();
+            p.endShow_Ex.AddComponent<UISprite>();
+        });
+    }
+
+    // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows
+    static void Template(GameObject row)
+    {
+        row.transform.parent = null;
     }
 }

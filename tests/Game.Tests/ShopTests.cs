@@ -1,0 +1,189 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Shops and the economy from the city: energy and silver notes bought, the point shops, the money tree, the lucky draw.
+public class ShopTests
+{
+    static string RoleFile(Client client)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
+    }
+
+    // (read again while the server is writing it)
+    static JObject Role(Client client)
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(RoleFile(client)));
+            }
+            catch (Exception) when (i < 50)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+    }
+
+    // a new role given what the job needs (every tutorial step done), then a new login brings it
+    static Client City(string user, Action<JObject> change)
+    {
+        Client client = new Client();
+        client.Boot();
+        client.EnterCity(user, "商人" + user);
+        JObject role = Role(client);
+        role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
+        change(role);
+        File.WriteAllText(RoleFile(client), role.ToString());
+        client.LoginToCity();
+        return client;
+    }
+
+    static void AssertNoExceptions()
+    {
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n====\n", Engine.Exceptions.Select(e => string.Join("\n", e.ToString().Split('\n').Take(4))).Distinct()));
+    }
+
+    // a cell of the welfare hub's group that `opener` shows
+    static void OpenBoon(Client client, string opener, BOONACTIVETYPE type)
+    {
+        client.Do("click " + opener);
+        Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+        Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type).GoMyPanel();
+    }
+
+    [Fact]
+    public void Energy_And_SilverNotes_BoughtForGold_TooLittleRefused()
+    {
+        using (Client client = City("shop1", r => { r["gold"] = 30; r["silvernote"] = 150; }))
+        {
+            int energy = Player.Instance.Energy;
+            // energy: the first purchase of the day costs VIPCostData row energy's first tier (20 gold)
+            client.Do("click TopPanel.GoBuyTLMakesurePanel");
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 10, 5), client.ToString());
+            Assert.Equal(energy + 20, Player.Instance.Energy);
+            Assert.True(client.Until(() => TopPanel.Instance.GetComponent<PlayerInfo>().goldLabel[0].text == "10", 5), client.ToString());
+            // the second costs 40: too little gold, the pay window instead
+            client.Do("click TopPanel.GoBuyTLMakesurePanel");
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click GoToPayPanel.Hide");
+
+            // silver notes: the pay group's silver window lists the PayData type-3 row (100 notes: 10 gold)
+            OpenBoon(client, "TopPanel.ShowJadePayPanel", BOONACTIVETYPE.SilverBuyGoldPanel);
+            Assert.True(client.Until(() => MoneyBuyGoldPanel.Instance != null && MoneyBuyGoldPanel.Instance.IsShow(), 5), client.ToString());
+            MoneyExchangePrefab row = Assert.Single(MoneyBuyGoldPanel.Instance.infoGrid.GetComponentsInChildren<MoneyExchangePrefab>());
+            Assert.Equal("100", row.needSilver.text);
+            row.StartExchange();
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 20, 5), client.ToString());
+            Assert.Equal(50, Player.Instance.SILVER);
+            // 50 notes are too few: the client's notice, nothing sent
+            row.StartExchange();
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            client.Frames(10);
+            Assert.Equal("银票不足!", NoticePanel.Instance.label.text);
+            Assert.Equal(50, Player.Instance.SILVER);
+            AssertNoExceptions();
+
+            JObject role = Role(client);
+            Assert.Equal(20, (int)role["gold"]);
+            Assert.Equal(50, (int)role["silvernote"]);
+            Assert.Equal(energy + 20, (int)role["energy"]);
+        }
+    }
+
+    [Fact]
+    public void MoneyTree_FreeAndPaidShakes_LevelUp_TooLittleGoldRefused()
+    {
+        using (Client client = City("shop2", r => { r["gold"] = 115; r["level"] = 10; }))
+        {
+            int money = Player.Instance.MONEY;
+            OpenBoon(client, "MainWindow.ShowBoonActivePanel", BOONACTIVETYPE.SakeMoneyTreePanel);
+            Assert.True(client.Until(() => ShakeMoneyPanel.Instance != null && ShakeMoneyPanel.Instance.IsShow(), 5), client.ToString());
+            // three free shakes a day, then one for 10 gold (VIPCostData row shakemoney); each 1000 money at tree level 1
+            for (int i = 1; i <= 4; i++)
+            {
+                client.Do("click ShakeMoneyPanel.StartShake");
+                Assert.True(client.Until(() => Player.Instance.MONEY == money + 1000 * i, 5), i + " " + client);
+            }
+            Assert.Equal(105, Player.Instance.GOLD);
+            // the tree's next level (role level 10, 100 gold): 2000 money a shake
+            client.Do("click ShakeMoneyPanel.ShakeMoneyLevelUp");
+            client.Do("click ShakeMoneyPanel.StartShakeMoneyLevelUp");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.shakemoneylevel == 2, 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GOLD);
+            // the next paid shake costs 20: too little gold, the pay window instead
+            client.Do("click ShakeMoneyPanel.StartShake");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Frames(60);
+            AssertNoExceptions();
+
+            JObject role = Role(client);
+            Assert.Equal(money + 4000, (int)role["money"]);
+            Assert.Equal(5, (int)role["gold"]);
+            Assert.Equal(2, (int)role["shakemoneylevel"]);
+        }
+    }
+
+    [Fact]
+    public void LuckyDraw_FreeAndPaidDraws_PointsExchanged_TooLittleRefused()
+    {
+        using (Client client = City("shop3", r =>
+        {
+            r["gold"] = 100;
+            r["mainProgerss"] = 4;
+            r["items"] = new JArray(new JObject { ["id"] = 30090, ["mongodbID"] = "drawtoken0000000000000001", ["curNum"] = 2, ["panelPos"] = -1 });
+        }))
+        {
+            client.Do("click MainWindow.ShowLuckyDraw");
+            Assert.True(client.Until(() => LuckyDrawPanel.Instance != null && LuckyDrawPanel.Instance.IsShow(), 5), client.ToString());
+            // the gold draw: free first (goldluckyfreecount), then for one draw token (goldluckydraw_consumeItem 30090); 10 points each
+            client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 10 && LuckyDrawResultPanel.Instance != null && LuckyDrawResultPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 20, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30090));
+            // the jewel draw: free once a day, then 50 gold; 20 points each
+            client.Do("click LuckyDrawPanel.OnDiamondLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 40, 5), client.ToString());
+            Assert.Equal(100, Player.Instance.GOLD);
+            client.Do("click LuckyDrawPanel.OnDiamondLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 60 && Player.Instance.GOLD == 50, 5), client.ToString());
+            // ten draws cost 450: too little gold, the pay window instead
+            client.Do("click LuckyDrawPanel.OnTenLuckyDraw");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click GoToPayPanel.Hide");
+            // the points buy the exchange's first row (LuckyDrawPointExchange: equipment 101001 for 50); 10 left buy nothing
+            client.Do("click LuckyDrawPanel.OpenLuckyDrawExchangePanel");
+            Assert.True(client.Until(() => LuckyDrawExchangePanel.Instance != null && LuckyDrawExchangePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click LuckyDrawExchangePanel.OnExchange");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 10, 5), client.ToString());
+            Assert.Equal("10", LuckyDrawExchangePanel.Instance.pointNum.text);
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(101001));
+            client.Do("click LuckyDrawExchangePanel.OnExchange");
+            client.Frames(30);
+            Assert.Equal("抽奖点不足", NoticePanel.Instance.label.text);
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(101001));
+            AssertNoExceptions();
+
+            JObject role = Role(client);
+            Assert.Equal(50, (int)role["gold"]);
+            Assert.Equal(10, (int)role["luckydrawPoint"]);
+            Assert.Single(role["items"], i => (int)i["id"] == 101001);
+            Assert.Equal(1, (int)role["goldLuckyDraw"]["freeCount"]);
+            // four draws, each one of the bag's items (DropBagData 101 and 102), kept in the role's bag as on screen
+            int[] drops = { 30003, 30007, 30142, 30143, 30068 };
+            JToken[] got = role["items"].Where(i => drops.Contains((int)i["id"])).ToArray();
+            Assert.True(got.Length >= 2, role["items"].ToString());
+            foreach (JToken item in got)
+                Assert.Equal((int)item["curNum"], Player.Instance.GetItemNumByExcelID((int)item["id"]));
+        }
+    }
+}
