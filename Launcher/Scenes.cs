@@ -216,6 +216,12 @@ public static class Scenes
             go.GetComponent<ScenePostInfo>().baoXiang.AddComponent<UISprite>();
         });
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
+        // the welfare hub's cell opens its event's window (wired in the inspector)
+        Engine.RegisterPrefab("boonActiveCellPrefab", go =>
+        {
+            BoonActiveCellPrefab cell = go.GetComponentInChildren<BoonActiveCellPrefab>();
+            cell.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(cell, "GoMyPanel"));
+        });
         Engine.RegisterPrefab("OneVSThousandPanel", go =>
         {
             GameObject cell = go.GetComponent<OneVSThousandPanel>().cellPrefab;

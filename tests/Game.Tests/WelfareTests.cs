@@ -181,4 +181,101 @@ public class WelfareTests
             NoExceptions();
         }
     }
+
+    // the welfare hub from the city, and its cell of that event touched (its button, as the player's tap)
+    static void OpenHubCell(Client client, BOONACTIVETYPE type, BOONACTIVETYPE hub = BOONACTIVETYPE.BoonBegin)
+    {
+        if (hub == BOONACTIVETYPE.BoonBegin)
+            client.Do("click MainWindow.ShowBoonActivePanel");
+        else
+            MainMenuPanel.Instance.ShowBoonActivePanelByType(hub);
+        Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+        BoonActiveCellPrefab cell = Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type);
+        Assert.NotNull(cell);
+        cell.SendMessage("OnClick");
+    }
+
+    static void Notice(Client client, string text)
+    {
+        Assert.True(client.Until(() => NoticePanel.Instance != null && NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == text, 5), client.ToString());
+        NoticePanel.Instance.ClickOK();
+    }
+
+    [Fact]
+    public void FirstRechargeGift_ARechargedRole_TakesItOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("first1", "糜夫人");
+            SetRole(client, "糜夫人", r => { r["vipLevel"] = 1; r["giveJssgMoney"] = 60; });
+            OpenHubCell(client, BOONACTIVETYPE.FirstRechargePanel);
+            Assert.True(client.Until(() => FirstRechargePanel.Instance != null && FirstRechargePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.True(FirstRechargePanel.Instance.getAwardButton.activeSelf);
+            client.Do("click FirstRechargePanel.SendGetVipGiftMsg");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.vipgift == 1, 5), client.ToString());
+            Assert.Equal(10, Player.Instance.GetItemNumByExcelID(30003));
+            Assert.True(GetAwardPanel.Instance.IsShow());
+            Assert.True(FirstRechargePanel.Instance.received.activeSelf);
+            JObject role = Role(client, "糜夫人");
+            Assert.Equal(1, (int)role["vipgift"]);
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
+            client.Do("click FirstRechargePanel.SendGetVipGiftMsg");
+            Notice(client, "首充大礼已领取");
+            Assert.Equal(10, (int)Role(client, "糜夫人")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void Vip3Gift_PickOneItem_TakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("lvbu1", "貂蝉儿");
+            SetRole(client, "貂蝉儿", r => { r["vipLevel"] = 3; r["giveJssgMoney"] = 980; });
+            OpenHubCell(client, BOONACTIVETYPE.UnparalleledLvbuPanel);
+            Assert.True(client.Until(() => UnparalleledLvbuPanel.Instance != null && UnparalleledLvbuPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click UnparalleledLvbuPanel.goGet");
+            Assert.True(client.Until(() => TreasureShopBuyPanel.instance != null && TreasureShopBuyPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click TreasureShopBuyPanel.Click1");
+            client.Do("click TreasureShopBuyPanel.Buy");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.vip3gift == 1, 5), client.ToString());
+            Assert.Equal(10, Player.Instance.GetItemNumByExcelID(30007));
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
+            JObject role = Role(client, "貂蝉儿");
+            Assert.Equal(1, (int)role["vip3gift"]);
+            Assert.Equal(10, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
+            UnparalleledLvbuPanel.Instance.SendGetVip3GiftMsg(0);
+            Notice(client, "无双吕布已领取");
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void MonthCard_DaysLeft_TakesTheDaysGoldOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("card1", "吴国太");
+            SetRole(client, "吴国太", r => r["monthcardlist"] = new JArray(new JObject { ["type"] = 4, ["durationofdate"] = 12, ["awardFlag"] = 0 }));
+            int gold = Player.Instance.GOLD;
+            OpenHubCell(client, BOONACTIVETYPE.MonthcardWelfarePanel, BOONACTIVETYPE.MonthcardWelfarePanel);
+            Assert.True(client.Until(() => MonthcardWelfarePanel.Instance != null && MonthcardWelfarePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("12", MonthcardWelfarePanel.Instance.daylab1.text);
+            client.Do("click MonthcardWelfarePanel.ClickButton1");
+            Assert.True(client.Until(() => Player.Instance.GOLD == gold + 100, 5), client.ToString());
+            Assert.Equal("已领取", MonthcardWelfarePanel.Instance.buttonlabel1.text);
+            JObject role = Role(client, "吴国太");
+            Assert.Equal(gold + 100, (int)role["gold"]);
+            Assert.Equal(1, (int)role["monthcardlist"].Single()["awardFlag"]);
+            // the day's gold again: the server refuses it (the panel's button is off once taken)
+            Messages.GetMonthCardAwardMsg again = new Messages.GetMonthCardAwardMsg();
+            again.montycardtype = 4;
+            NetworkManager.Instance.mongthcardMsg.SendMessage(again);
+            Notice(client, "今日已领取");
+            Assert.Equal(gold + 100, (int)Role(client, "吴国太")["gold"]);
+            NoExceptions();
+        }
+    }
 }
