@@ -216,6 +216,11 @@ public static class Scenes
             go.GetComponent<ScenePostInfo>().baoXiang.AddComponent<UISprite>();
         });
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");
+        // the rebate pages' rows: each row template is its cell prefab with its script
+        Engine.RegisterPrefab("BuyGoldSingleAwardPanel", go => go.GetComponent<BuyGoldSingleAwardPanel>().cellPrefab = (GameObject)Resources.Load("BuyGoldSingleAwardCellPrefab"));
+        Engine.RegisterPrefab("BuyGoldAccumulateAwardPanel", go => go.GetComponent<BuyGoldAccumulateAwardPanel>().cellPrefab = (GameObject)Resources.Load("BuyGoldAccumulateAwardCellPrefab"));
+        Engine.RegisterPrefab("CostGoldDailyAwardPanel", go => go.GetComponent<CostGoldDailyAwardPanel>().cellPrefab = (GameObject)Resources.Load("CostGoldDailyAwardCellPrefab"));
+        Engine.RegisterPrefab("CostGoldAccumulateAwardPanel", go => go.GetComponent<CostGoldAccumulateAwardPanel>().cellPrefab = (GameObject)Resources.Load("CostGoldAccumulateAwardCellPrefab"));
         // the welfare hub's cell opens its event's window (wired in the inspector)
         Engine.RegisterPrefab("boonActiveCellPrefab", go =>
         {
