@@ -278,4 +278,46 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void RechargeRebates_SingleAndAccumulated_EachRowTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("rebate1", "孙伯符");
+            // one single recharge that reached the first row (bit 0), 120 gold recharged in all
+            SetRole(client, "孙伯符", r => { r["buygoldsingleawardfinishflag"] = 1; r["buygoldaccumulateawardfinishflag"] = 120; });
+            int gold = Player.Instance.GOLD, money = Player.Instance.MONEY;
+            OpenHubCell(client, BOONACTIVETYPE.BuyGoldSingleAwardPanel, BOONACTIVETYPE.BuyGoldSingleAwardPanel);
+            Assert.True(client.Until(() => BuyGoldSingleAwardPanel.instance != null && BuyGoldSingleAwardPanel.instance.IsShow(), 5), client.ToString());
+            BuyGoldSingleAwardCellPrefab[] singles = BuyGoldSingleAwardPanel.instance.itemGrid.GetComponentsInChildren<BuyGoldSingleAwardCellPrefab>();
+            Assert.Equal(2, singles.Length);
+            Assert.True(singles[0].getBN.activeSelf);
+            Assert.True(singles[1].goBN.activeSelf);
+            singles[0].clickGetBN();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.buygoldsingleawardgetflag == 1, 5), client.ToString());
+            Assert.Equal(gold + 20, Player.Instance.GOLD);
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30003));
+            JObject role = Role(client, "孙伯符");
+            Assert.Equal(gold + 20, (int)role["gold"]);
+            Assert.Equal(1, (int)role["buygoldsingleawardgetflag"]);
+            BuyGoldSingleAwardPanel.instance.itemGrid.GetComponentsInChildren<BuyGoldSingleAwardCellPrefab>().Single(c => c.haveGetPic.activeSelf).clickGetBN();
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(80532));
+
+            OpenHubCell(client, BOONACTIVETYPE.BuyGoldAccumulateAwardPanel, BOONACTIVETYPE.BuyGoldAccumulateAwardPanel);
+            Assert.True(client.Until(() => BuyGoldAccumulateAwardPanel.instance != null && BuyGoldAccumulateAwardPanel.instance.IsShow(), 5), client.ToString());
+            BuyGoldAccumulateAwardCellPrefab[] totals = BuyGoldAccumulateAwardPanel.instance.itemGrid.GetComponentsInChildren<BuyGoldAccumulateAwardCellPrefab>();
+            Assert.Equal(2, totals.Length);
+            totals[1].clickGetBN();
+            Notice(client, "还没达到领取条件");
+            totals[0].clickGetBN();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.buygoldaccumulateawardgetflag == 1, 5), client.ToString());
+            Assert.Equal(money + 5000, Player.Instance.MONEY);
+            Assert.Equal(15, Player.Instance.GetItemNumByExcelID(30003));
+            role = Role(client, "孙伯符");
+            Assert.Equal(money + 5000, (int)role["money"]);
+            Assert.Equal(15, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            NoExceptions();
+        }
+    }
 }
