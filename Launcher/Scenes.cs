@@ -221,6 +221,7 @@ public static class Scenes
         Engine.RegisterPrefab("BuyGoldAccumulateAwardPanel", go => go.GetComponent<BuyGoldAccumulateAwardPanel>().cellPrefab = (GameObject)Resources.Load("BuyGoldAccumulateAwardCellPrefab"));
         Engine.RegisterPrefab("CostGoldDailyAwardPanel", go => go.GetComponent<CostGoldDailyAwardPanel>().cellPrefab = (GameObject)Resources.Load("CostGoldDailyAwardCellPrefab"));
         Engine.RegisterPrefab("CostGoldAccumulateAwardPanel", go => go.GetComponent<CostGoldAccumulateAwardPanel>().cellPrefab = (GameObject)Resources.Load("CostGoldAccumulateAwardCellPrefab"));
+        Engine.RegisterPrefab("LoopSignPanel", go => go.GetComponent<LoopSignPanel>().cellPrefab = (GameObject)Resources.Load("LoopSignCellPrefab"));
         // the welfare hub's cell opens its event's window (wired in the inspector)
         Engine.RegisterPrefab("boonActiveCellPrefab", go =>
         {

@@ -1,5 +1,5 @@
 // Server stand-in logic for the panels' requests (see Program.cs): equipment, exp books, smelting, recasting, card rebirth
-// and decomposing, sweeps; no loop sign-in event.
+// and decomposing, sweeps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,12 +7,6 @@ using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
 {
-    // the stand-in runs no loop sign-in event
-    static void OnRequestLoopSignAwardMsg(Session s, Account account, JObject data, JObject reply)
-    {
-        reply["result"] = "notinfo";
-    }
-
     // an item of the role's bags (items, cardBagItems) or slots (equipItems) by its id, with the list holding it
     static JObject FindItem(JObject role, string mongodbID, out JArray list, params string[] bags)
     {

@@ -1,4 +1,4 @@
-// Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its exchanges.
+// Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its exchanges; the loop sign-in event.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,5 +78,65 @@ public static partial class GameServer
             ["rolemongoid"] = r["mongodbID"], ["rolename"] = r["name"], ["pro"] = r["sex"].ToString(), ["fashion_id"] = 0,
             ["level"] = r["level"], ["battlepoint"] = score(r), ["armyid"] = "0", ["armyname"] = "",
         }));
+    }
+}
+
+// the loop sign-in event (Events.json loopSign: its days' award groups), open from today: each day the role enters
+// counts a signed day; the days' awards are taken in order, each once (one item picked where a group offers several)
+public static partial class GameServer
+{
+    static JObject LoopSign()
+    {
+        return (JObject)Events()["loopSign"];
+    }
+
+    static void OnRequestLoopSignAwardMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject loop = LoopSign();
+        long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        int days = (int?)role["loopsigndays"] ?? 0;
+        if ((long?)role["loopsignday"] != today && days < (int)loop["days"])
+        {
+            role["loopsigndays"] = days + 1;
+            role["loopsignday"] = today;
+            SaveRole(account, role);
+        }
+        reply["data"] = new JObject { ["grouplist"] = loop["groups"] };
+        reply["startdate"] = int.Parse(DateTime.Today.ToString("yyyyMMdd"));
+        reply["enddate"] = int.Parse(DateTime.Today.AddDays((int)loop["days"] - 1).ToString("yyyyMMdd"));
+        reply["signdays"] = role["loopsigndays"];
+        reply["getdays"] = (int?)role["loopsigngetawarddays"] ?? 0;
+    }
+
+    static void OnGetLoopSignAwardMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JArray groups = (JArray)LoopSign()["groups"];
+        int got = (int?)role["loopsigngetawarddays"] ?? 0;
+        JToken group = got < groups.Count ? groups[got] : null;
+        JToken pick = group?["itemlist"].ElementAtOrDefault((int)data["itemindex"]);
+        reply["gold"] = role["gold"];
+        if (groups.Take(got).Any(g => (int)g["id"] == (int)data["groupid"]))
+            reply["result"] = "haveget";
+        else if (group == null || (int)group["id"] != (int)data["groupid"] || pick == null || got >= ((int?)role["loopsigndays"] ?? 0))
+            reply["result"] = "notfinish";
+        if ((string)reply["result"] != "ok")
+            return;
+        int what = (int)pick["item"], num = (int)pick["num"];
+        JObject given;
+        if (what == 1 || what == 2)
+        {
+            string field = what == 1 ? "money" : "gold";
+            role[field] = (int)role[field] + num;
+            given = new JObject { ["type"] = field, ["value"] = role[field].ToString() };
+        }
+        else
+            given = new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(GiveBagItem(role, what, num)) }.ToString(Formatting.None) };
+        role["loopsigngetawarddays"] = got + 1;
+        SaveRole(account, role);
+        reply["getdays"] = got + 1;
+        reply["gold"] = role["gold"];
+        reply["getitems"] = new JObject { ["getitems"] = new JArray(given) }.ToString(Formatting.None);
     }
 }

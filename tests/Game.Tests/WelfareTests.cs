@@ -190,8 +190,8 @@ public class WelfareTests
         else
             MainMenuPanel.Instance.ShowBoonActivePanelByType(hub);
         Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
-        BoonActiveCellPrefab cell = Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type);
-        Assert.NotNull(cell);
+        BoonActiveCellPrefab cell = null;
+        Assert.True(client.Until(() => (cell = Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type)) != null, 5), client.ToString());
         cell.SendMessage("OnClick");
     }
 
@@ -317,6 +317,43 @@ public class WelfareTests
             role = Role(client, "孙伯符");
             Assert.Equal(money + 5000, (int)role["money"]);
             Assert.Equal(15, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void LoopSignIn_ANewDaysEntryCounts_DaysAwardsTakenInOrderOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("loop1", "黄公覆");
+            // signed in on one earlier day: today's entry makes two
+            SetRole(client, "黄公覆", r => { r["loopsigndays"] = 1; r["loopsignday"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 - 1; });
+            int gold = Player.Instance.GOLD;
+            OpenHubCell(client, BOONACTIVETYPE.LoopSignPanel);
+            Assert.True(client.Until(() => LoopSignPanel.Instance != null && LoopSignPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(2, Player.Instance.PLAYERSAVEINFO.loopsigndays);
+            LoopSignCellPrefab[] days = LoopSignPanel.Instance.itemGrid.GetComponentsInChildren<LoopSignCellPrefab>();
+            Assert.Equal(7, days.Length);
+            days[0].clickGetBN();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.loopsigngetawarddays == 1, 5), client.ToString());
+            Assert.Equal(gold + 20, Player.Instance.GOLD);
+            // the second day offers two items: the player picks one
+            LoopSignPanel.Instance.itemGrid.GetComponentsInChildren<LoopSignCellPrefab>()[0].clickGetBN();
+            Assert.True(client.Until(() => TreasureShopBuyPanel.instance != null && TreasureShopBuyPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click TreasureShopBuyPanel.Click1");
+            client.Do("click TreasureShopBuyPanel.Buy");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.loopsigngetawarddays == 2, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30007));
+            JObject role = Role(client, "黄公覆");
+            Assert.Equal(gold + 20, (int)role["gold"]);
+            Assert.Equal(2, (int)role["loopsigngetawarddays"]);
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
+            LoopSignCellPrefab[] after = LoopSignPanel.Instance.itemGrid.GetComponentsInChildren<LoopSignCellPrefab>();
+            after[after.Length - 1].clickGetBN();
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(80532));
+            after[0].clickGetBN();
+            Notice(client, "还没达到领取条件");
             NoExceptions();
         }
     }
