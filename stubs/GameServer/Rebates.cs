@@ -160,4 +160,25 @@ public static partial class GameServer
     static void OnGetBuyGoldAccumulateAwardMsg(Session s, Account account, JObject data, JObject reply) { RebateClaim(account, "BuyGoldAwardInfo", "buygoldaccumulateaward", true, data, reply); }
     static void OnGetCostGoldDailyAwardMsg(Session s, Account account, JObject data, JObject reply) { RebateClaim(account, "CostGoldAwardInfo", "costgolddailyaward", true, data, reply); }
     static void OnGetCostGoldAccumulateAwardMsg(Session s, Account account, JObject data, JObject reply) { RebateClaim(account, "CostGoldAwardInfo", "costgoldaccumulateaward", true, data, reply); }
+
+    // the first-pay pack's gift (Events.json firstPayGiftGold): once the pack is the role's (firstpaygift 1), taken once
+    static void OnGetFirstPayGift(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        reply["gold"] = role["gold"];
+        if (((int?)role["firstpaygift"] ?? 0) != 1)
+            reply["result"] = "noFirsrpayGift";
+        else if (((int?)role["getfirstpaygiftDate"] ?? 0) > 0)
+            reply["result"] = "haveget";
+        if ((string)reply["result"] != "ok")
+            return;
+        System.DateTime today = System.DateTime.Today;
+        role["getfirstpaygiftDate"] = int.Parse(today.ToString("yyyyMMdd"));
+        role["gold"] = (int)role["gold"] + (int)Events()["firstPayGiftGold"];
+        SaveRole(account, role);
+        reply["gold"] = role["gold"];
+        reply["year"] = today.Year;
+        reply["month"] = today.Month;
+        reply["day"] = today.Day;
+    }
 }

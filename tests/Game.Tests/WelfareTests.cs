@@ -357,4 +357,37 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void FirstPayPack_TheRolesPack_GiftTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("pack1", "程德谋");
+            client.Do("click MainWindow.ShowBeginThirtyPanel");
+            Assert.True(client.Until(() => BeginThirtyPanel.instance != null && BeginThirtyPanel.instance.IsShow(), 5), client.ToString());
+            // without the pack the gift is refused
+            client.Do("click BeginThirtyPanel.GetAward");
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(80960));
+            client.Do("click BeginThirtyPanel.Buy");
+            client.Frames(10);
+            Assert.Equal(0, Player.Instance.PLAYERSAVEINFO.firstpaygift);
+            SetRole(client, "程德谋", r => r["firstpaygift"] = 1);
+            int gold = Player.Instance.GOLD;
+            client.Do("click MainWindow.ShowBeginThirtyPanel");
+            Assert.True(client.Until(() => BeginThirtyPanel.instance != null && BeginThirtyPanel.instance.IsShow() && BeginThirtyPanel.instance.awardBN.activeSelf, 5), client.ToString());
+            client.Do("click BeginThirtyPanel.GetAward");
+            Assert.True(client.Until(() => Player.Instance.GOLD == gold + 1888, 5), client.ToString());
+            Assert.True(BeginThirtyPanel.instance.haveGet.activeSelf);
+            Assert.False(BeginThirtyPanel.instance.awardBN.activeSelf);
+            JObject role = Role(client, "程德谋");
+            Assert.Equal(gold + 1888, (int)role["gold"]);
+            Assert.True((int)role["getfirstpaygiftDate"] > 0);
+            client.Do("click BeginThirtyPanel.GetAward");
+            client.Frames(10);
+            Assert.Equal(gold + 1888, (int)Role(client, "程德谋")["gold"]);
+            Assert.Equal(gold + 1888, Player.Instance.GOLD);
+            NoExceptions();
+        }
+    }
 }
