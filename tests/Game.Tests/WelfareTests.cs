@@ -181,4 +181,213 @@ public class WelfareTests
             NoExceptions();
         }
     }
+
+    // the welfare hub from the city, and its cell of that event touched (its button, as the player's tap)
+    static void OpenHubCell(Client client, BOONACTIVETYPE type, BOONACTIVETYPE hub = BOONACTIVETYPE.BoonBegin)
+    {
+        if (hub == BOONACTIVETYPE.BoonBegin)
+            client.Do("click MainWindow.ShowBoonActivePanel");
+        else
+            MainMenuPanel.Instance.ShowBoonActivePanelByType(hub);
+        Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+        BoonActiveCellPrefab cell = null;
+        Assert.True(client.Until(() => (cell = Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type)) != null, 5), client.ToString());
+        cell.SendMessage("OnClick");
+    }
+
+    static void Notice(Client client, string text)
+    {
+        Assert.True(client.Until(() => NoticePanel.Instance != null && NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == text, 5), client.ToString());
+        NoticePanel.Instance.ClickOK();
+    }
+
+    [Fact]
+    public void FirstRechargeGift_ARechargedRole_TakesItOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("first1", "糜夫人");
+            SetRole(client, "糜夫人", r => { r["vipLevel"] = 1; r["giveJssgMoney"] = 60; });
+            OpenHubCell(client, BOONACTIVETYPE.FirstRechargePanel);
+            Assert.True(client.Until(() => FirstRechargePanel.Instance != null && FirstRechargePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.True(FirstRechargePanel.Instance.getAwardButton.activeSelf);
+            client.Do("click FirstRechargePanel.SendGetVipGiftMsg");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.vipgift == 1, 5), client.ToString());
+            Assert.Equal(10, Player.Instance.GetItemNumByExcelID(30003));
+            Assert.True(GetAwardPanel.Instance.IsShow());
+            Assert.True(FirstRechargePanel.Instance.received.activeSelf);
+            JObject role = Role(client, "糜夫人");
+            Assert.Equal(1, (int)role["vipgift"]);
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
+            client.Do("click FirstRechargePanel.SendGetVipGiftMsg");
+            Notice(client, "首充大礼已领取");
+            Assert.Equal(10, (int)Role(client, "糜夫人")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void Vip3Gift_PickOneItem_TakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("lvbu1", "貂蝉儿");
+            SetRole(client, "貂蝉儿", r => { r["vipLevel"] = 3; r["giveJssgMoney"] = 980; });
+            OpenHubCell(client, BOONACTIVETYPE.UnparalleledLvbuPanel);
+            Assert.True(client.Until(() => UnparalleledLvbuPanel.Instance != null && UnparalleledLvbuPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click UnparalleledLvbuPanel.goGet");
+            Assert.True(client.Until(() => TreasureShopBuyPanel.instance != null && TreasureShopBuyPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click TreasureShopBuyPanel.Click1");
+            client.Do("click TreasureShopBuyPanel.Buy");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.vip3gift == 1, 5), client.ToString());
+            Assert.Equal(10, Player.Instance.GetItemNumByExcelID(30007));
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
+            JObject role = Role(client, "貂蝉儿");
+            Assert.Equal(1, (int)role["vip3gift"]);
+            Assert.Equal(10, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
+            UnparalleledLvbuPanel.Instance.SendGetVip3GiftMsg(0);
+            Notice(client, "无双吕布已领取");
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void MonthCard_DaysLeft_TakesTheDaysGoldOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("card1", "吴国太");
+            SetRole(client, "吴国太", r => r["monthcardlist"] = new JArray(new JObject { ["type"] = 4, ["durationofdate"] = 12, ["awardFlag"] = 0 }));
+            int gold = Player.Instance.GOLD;
+            OpenHubCell(client, BOONACTIVETYPE.MonthcardWelfarePanel, BOONACTIVETYPE.MonthcardWelfarePanel);
+            Assert.True(client.Until(() => MonthcardWelfarePanel.Instance != null && MonthcardWelfarePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("12", MonthcardWelfarePanel.Instance.daylab1.text);
+            client.Do("click MonthcardWelfarePanel.ClickButton1");
+            Assert.True(client.Until(() => Player.Instance.GOLD == gold + 100, 5), client.ToString());
+            Assert.Equal("已领取", MonthcardWelfarePanel.Instance.buttonlabel1.text);
+            JObject role = Role(client, "吴国太");
+            Assert.Equal(gold + 100, (int)role["gold"]);
+            Assert.Equal(1, (int)role["monthcardlist"].Single()["awardFlag"]);
+            // the day's gold again: the server refuses it (the panel's button is off once taken)
+            Messages.GetMonthCardAwardMsg again = new Messages.GetMonthCardAwardMsg();
+            again.montycardtype = 4;
+            NetworkManager.Instance.mongthcardMsg.SendMessage(again);
+            Notice(client, "今日已领取");
+            Assert.Equal(gold + 100, (int)Role(client, "吴国太")["gold"]);
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void RechargeRebates_SingleAndAccumulated_EachRowTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("rebate1", "孙伯符");
+            // one single recharge that reached the first row (bit 0), 120 gold recharged in all
+            SetRole(client, "孙伯符", r => { r["buygoldsingleawardfinishflag"] = 1; r["buygoldaccumulateawardfinishflag"] = 120; });
+            int gold = Player.Instance.GOLD, money = Player.Instance.MONEY;
+            OpenHubCell(client, BOONACTIVETYPE.BuyGoldSingleAwardPanel, BOONACTIVETYPE.BuyGoldSingleAwardPanel);
+            Assert.True(client.Until(() => BuyGoldSingleAwardPanel.instance != null && BuyGoldSingleAwardPanel.instance.IsShow(), 5), client.ToString());
+            BuyGoldSingleAwardCellPrefab[] singles = BuyGoldSingleAwardPanel.instance.itemGrid.GetComponentsInChildren<BuyGoldSingleAwardCellPrefab>();
+            Assert.Equal(2, singles.Length);
+            Assert.True(singles[0].getBN.activeSelf);
+            Assert.True(singles[1].goBN.activeSelf);
+            singles[0].clickGetBN();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.buygoldsingleawardgetflag == 1, 5), client.ToString());
+            Assert.Equal(gold + 20, Player.Instance.GOLD);
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30003));
+            JObject role = Role(client, "孙伯符");
+            Assert.Equal(gold + 20, (int)role["gold"]);
+            Assert.Equal(1, (int)role["buygoldsingleawardgetflag"]);
+            BuyGoldSingleAwardPanel.instance.itemGrid.GetComponentsInChildren<BuyGoldSingleAwardCellPrefab>().Single(c => c.haveGetPic.activeSelf).clickGetBN();
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(80532));
+
+            OpenHubCell(client, BOONACTIVETYPE.BuyGoldAccumulateAwardPanel, BOONACTIVETYPE.BuyGoldAccumulateAwardPanel);
+            Assert.True(client.Until(() => BuyGoldAccumulateAwardPanel.instance != null && BuyGoldAccumulateAwardPanel.instance.IsShow(), 5), client.ToString());
+            BuyGoldAccumulateAwardCellPrefab[] totals = BuyGoldAccumulateAwardPanel.instance.itemGrid.GetComponentsInChildren<BuyGoldAccumulateAwardCellPrefab>();
+            Assert.Equal(2, totals.Length);
+            totals[1].clickGetBN();
+            Notice(client, "还没达到领取条件");
+            totals[0].clickGetBN();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.buygoldaccumulateawardgetflag == 1, 5), client.ToString());
+            Assert.Equal(money + 5000, Player.Instance.MONEY);
+            Assert.Equal(15, Player.Instance.GetItemNumByExcelID(30003));
+            role = Role(client, "孙伯符");
+            Assert.Equal(money + 5000, (int)role["money"]);
+            Assert.Equal(15, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void LoopSignIn_ANewDaysEntryCounts_DaysAwardsTakenInOrderOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("loop1", "黄公覆");
+            // signed in on one earlier day: today's entry makes two
+            SetRole(client, "黄公覆", r => { r["loopsigndays"] = 1; r["loopsignday"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 - 1; });
+            int gold = Player.Instance.GOLD;
+            OpenHubCell(client, BOONACTIVETYPE.LoopSignPanel);
+            Assert.True(client.Until(() => LoopSignPanel.Instance != null && LoopSignPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(2, Player.Instance.PLAYERSAVEINFO.loopsigndays);
+            LoopSignCellPrefab[] days = LoopSignPanel.Instance.itemGrid.GetComponentsInChildren<LoopSignCellPrefab>();
+            Assert.Equal(7, days.Length);
+            days[0].clickGetBN();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.loopsigngetawarddays == 1, 5), client.ToString());
+            Assert.Equal(gold + 20, Player.Instance.GOLD);
+            // the second day offers two items: the player picks one
+            LoopSignPanel.Instance.itemGrid.GetComponentsInChildren<LoopSignCellPrefab>()[0].clickGetBN();
+            Assert.True(client.Until(() => TreasureShopBuyPanel.instance != null && TreasureShopBuyPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click TreasureShopBuyPanel.Click1");
+            client.Do("click TreasureShopBuyPanel.Buy");
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.loopsigngetawarddays == 2, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30007));
+            JObject role = Role(client, "黄公覆");
+            Assert.Equal(gold + 20, (int)role["gold"]);
+            Assert.Equal(2, (int)role["loopsigngetawarddays"]);
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
+            LoopSignCellPrefab[] after = LoopSignPanel.Instance.itemGrid.GetComponentsInChildren<LoopSignCellPrefab>();
+            after[after.Length - 1].clickGetBN();
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(80532));
+            after[0].clickGetBN();
+            Notice(client, "还没达到领取条件");
+            NoExceptions();
+        }
+    }
+    [Fact]
+    public void FirstPayPack_TheRolesPack_GiftTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("pack1", "程德谋");
+            client.Do("click MainWindow.ShowBeginThirtyPanel");
+            Assert.True(client.Until(() => BeginThirtyPanel.instance != null && BeginThirtyPanel.instance.IsShow(), 5), client.ToString());
+            // without the pack the gift is refused
+            client.Do("click BeginThirtyPanel.GetAward");
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(80960));
+            client.Do("click BeginThirtyPanel.Buy");
+            client.Frames(10);
+            Assert.Equal(0, Player.Instance.PLAYERSAVEINFO.firstpaygift);
+            SetRole(client, "程德谋", r => r["firstpaygift"] = 1);
+            int gold = Player.Instance.GOLD;
+            client.Do("click MainWindow.ShowBeginThirtyPanel");
+            Assert.True(client.Until(() => BeginThirtyPanel.instance != null && BeginThirtyPanel.instance.IsShow() && BeginThirtyPanel.instance.awardBN.activeSelf, 5), client.ToString());
+            client.Do("click BeginThirtyPanel.GetAward");
+            Assert.True(client.Until(() => Player.Instance.GOLD == gold + 1888, 5), client.ToString());
+            Assert.True(BeginThirtyPanel.instance.haveGet.activeSelf);
+            Assert.False(BeginThirtyPanel.instance.awardBN.activeSelf);
+            JObject role = Role(client, "程德谋");
+            Assert.Equal(gold + 1888, (int)role["gold"]);
+            Assert.True((int)role["getfirstpaygiftDate"] > 0);
+            client.Do("click BeginThirtyPanel.GetAward");
+            client.Frames(10);
+            Assert.Equal(gold + 1888, (int)Role(client, "程德谋")["gold"]);
+            Assert.Equal(gold + 1888, Player.Instance.GOLD);
+            NoExceptions();
+        }
+    }
 }
