@@ -9,11 +9,6 @@ using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
 {
-    static JObject Config()
-    {
-        return JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
-    }
-
     // an item of the bag given num more (a new stack when the role has none); the stack is returned with its total
     static JObject GiveBagItem(JObject role, int id, int num)
     {
