@@ -81,6 +81,8 @@ public static class Scenes
                 stars[i].AddComponent<UISprite>();
                 stars[i].AddComponent<TweenScale>();
             }
+            // its award cells show items
+            go.GetComponent<BountyTaskPanel>().awardPrefab = (GameObject)Resources.Load("ShowItemInfo");
         });
         // the victory window's three stars and three achievements, each achievement with its label
         Engine.RegisterPrefab("VictoryPanel", go =>

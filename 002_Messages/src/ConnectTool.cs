@@ -158,6 +158,12 @@ public class ConnectTool : MonoBehaviour
         }
         PlayerSaveInfo saveinfo = JsonFx.Json.JsonReader.Deserialize<PlayerSaveInfo>(reply.info);
         Player.Instance.Init(saveinfo);
+        // the recovery clocks run from the moments the server keeps, so both regain alike
+        Player.Instance.energyUsedTicks = saveinfo.energyrecovertime;
+        Player.Instance.bountyUsdTicks = saveinfo.bountyrecovertime;
+        Player.Instance.siegeUsdTicks = saveinfo.citysiegetokenrecovertime;
+        Player.Instance.siegePlunderTicks = saveinfo.citysiegeplunderrecovertime;
+        Player.Instance.BountyTask = saveinfo.bountytask > 0 ? saveinfo.bountytask : -1;
         Player.Instance.ReloadData();
         LogicManage.Instance.ChangeLogic(LOGICMODE.Capital);
     }

@@ -51,7 +51,7 @@ public partial class Player : SGPerson
 	public int LastSceneID;
 	public int LastCampaignSceneID;
 	public int LastLkkBossID;
-	public int BountyTask;
+	public int BountyTask = -1;
 	public int bountyFinishIndex;
 	public int bountyStarIndex;
 	public int CampaignProcessIndex;

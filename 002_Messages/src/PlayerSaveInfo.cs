@@ -40,6 +40,11 @@ public class PlayerSaveInfo
     public int citySiegePlunderNum;
     public int daytotalfinishbountynum;
     public int daytotalfinishbountystarnum;
+    public int bountytask;                 //当前悬赏任务(0: 尚无)
+    public long energyrecovertime;         //体力、悬赏令、攻城令、掠夺次数上次恢复的时刻(1970年起的秒数)
+    public long bountyrecovertime;
+    public long citysiegetokenrecovertime;
+    public long citysiegeplunderrecovertime;
     public int dailyLimitScore;
     public int dailyLimitVersion;
     public int lkkitousenProcess;

@@ -23,6 +23,7 @@ public static partial class GameServer
         JArray infos = (JArray)(role["sceneInfos"] ??= new JArray());
         JObject info = (JObject)infos.FirstOrDefault(i => (int)i["id"] == id);
         JObject vip = (JObject)Table("VIPAward").First(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0));
+        Regain(role);
         if ((int)data["victory"] != 1) reply["result"] = "fail";
         else if ((int)role["energy"] < (int)row["energy"]) reply["result"] = "noenergy";
         else if (info != null && (int)info["passNum"] <= 0 || Daily(role, "passCampaign") >= (int)vip["dailycampaigncount"] + Daily(role, "dailyBuyCampaign")) reply["result"] = "notimes";
@@ -33,7 +34,7 @@ public static partial class GameServer
                 infos.Add(info = new JObject { ["id"] = id, ["passNum"] = (int)row["passtimes"], ["starIndex"] = 0, ["intraday_buy_count"] = 0 });
             }
             info["passNum"] = (int)info["passNum"] - 1;
-            role["energy"] = (int)role["energy"] - (int)row["energy"];
+            Spend(role, "energy", (int)row["energy"]);
             SetDaily(role, "passCampaign", Daily(role, "passCampaign") + 1);
             if (id > (int)role["campaignProgerss"])
             {
@@ -77,11 +78,12 @@ public static partial class GameServer
             reply["result"] = "nodata";
             return;
         }
+        Regain(role);
         if ((int)data["victory"] != 1) reply["result"] = "fail";
         else if ((int)role["energy"] < (int)scene["energy"]) reply["result"] = "noenergy";
         else
         {
-            role["energy"] = (int)role["energy"] - (int)scene["energy"];
+            Spend(role, "energy", (int)scene["energy"]);
             killed.Add(boss["id"]);
             JArray bag = (JArray)(role["items"] ??= new JArray());
             JArray got = new JArray();

@@ -125,8 +125,8 @@ public static partial class GameServer
     }
 
     // sweeping a cleared stage: each pass costs the stage's energy (SceneInfoData) and one of its passes of the day;
-    // below the config's sweep VIP level the stage needs its three stars. Stages give no money, exp or drops here
-    // (as their fought ends), so each pass's result is empty.
+    // below the config's sweep VIP level the stage needs its three stars. Each pass pays as a fought win: the stage's
+    // drop bag rolled into the bag, its money and exp.
     static void OnQuickPassScene(Session s, Account account, JObject data, JObject reply)
     {
         int id = (int)data["sceneID"];
@@ -135,6 +135,7 @@ public static partial class GameServer
         JObject info = (JObject)((JArray)(role["sceneInfos"] ?? new JArray())).FirstOrDefault(i => (int)i["id"] == id);
         JObject config = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
         int count = Math.Min((int)data["count"], info == null ? 0 : (int)info["passNum"]);
+        Regain(role);
         if (row == null || info == null || (int)role["mainProgerss"] < id) reply["result"] = "needpass";
         else if ((int)(role["vipLevel"] ?? 0) < (int)(config["saodanglv"] ?? 0) && System.Numerics.BitOperations.PopCount((uint)(int)info["starIndex"] & 7) < 3) reply["result"] = "passstarinsufficient";
         else if ((int)role["level"] < (int)row["limitLevel"]) reply["result"] = "limitlevel";
@@ -142,13 +143,22 @@ public static partial class GameServer
         else if ((int)role["energy"] < (int)row["energy"] * count) reply["result"] = "noenergy";
         if ((string)reply["result"] != "ok")
             return;
-        role["energy"] = (int)role["energy"] - (int)row["energy"] * count;
+        Spend(role, "energy", (int)row["energy"] * count);
         info["passNum"] = (int)info["passNum"] - count;
+        JArray passes = new JArray();
+        for (int i = 0; i < count; i++)
+        {
+            int money = (int)role["money"];
+            RollStageDrops(account, row);
+            JArray items = (JArray)JObject.Parse(GiveStageDrops(account, role))["items"];
+            int exp = StagePay(role);
+            passes.Add(new JObject { ["items"] = items, ["drops"] = new JArray(), ["money"] = (int)role["money"] - money, ["addExp"] = exp });
+        }
         SaveRole(account, role);
         reply["newEnergy"] = role["energy"];
         reply["passNum"] = info["passNum"];
         reply["money"] = role["money"];
-        reply["passResult"] = new JArray(Enumerable.Range(0, count).Select(i => new JObject { ["items"] = new JArray(), ["drops"] = new JArray(), ["money"] = 0, ["addExp"] = 0 }));
+        reply["passResult"] = passes;
     }
 
     // smelting bag equipment that was never raised: each piece gives its ItemData value in lkkitousen points

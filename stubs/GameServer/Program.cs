@@ -315,6 +315,8 @@ public static partial class GameServer
                         entering["dailyDay"] = dayNow;
                         SaveRole(account, entering);
                     }
+                    Regain(entering);
+                    SaveRole(account, entering);
                     reply["info"] = entering.ToString(Formatting.None);
                     break;
                 case "CreatePlayer":
@@ -479,6 +481,7 @@ public static partial class GameServer
         }
         JArray infos = (JArray)(role["sceneInfos"] ??= new JArray());
         JObject info = (JObject)infos.FirstOrDefault(i => (int)i["id"] == id);
+        Regain(role);
         if (type == "SceneEnterMsg")
         {
             if ((int)role["level"] < (int)row["limitLevel"]) reply["result"] = "limitlevel";
@@ -486,7 +489,7 @@ public static partial class GameServer
             else if (info != null && (int)info["passNum"] <= 0) reply["result"] = "notimes";
             else
             {
-                role["energy"] = (int)role["energy"] - (int)row["energy"];
+                Spend(role, "energy", (int)row["energy"]);
                 tokens[account.roleId] = new Random().Next(1, int.MaxValue);
                 reply["token"] = tokens[account.roleId];
                 reply["items"] = RollStageDrops(account, row);
@@ -508,6 +511,7 @@ public static partial class GameServer
             info["starIndex"] = (int)info["starIndex"] | (int)data["starIndex"];
             role["mainProgerss"] = Math.Max((int)role["mainProgerss"], id);
             reply["items"] = GiveStageDrops(account, role);
+            reply["addExp"] = StagePay(role);
         }
         File.WriteAllText(RoleFile(account.roleId), role.ToString());
         reply["energy"] = role["energy"];

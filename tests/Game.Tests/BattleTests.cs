@@ -22,8 +22,17 @@ public class BattleTests
             string stage = DataTableManager.Instance.GetSceneDataByID(1).sceneName;
             Assert.True(client.Until(() => Application.loadedLevelName == stage && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
             client.Frames(30);
+            int money = Player.Instance.MONEY, addMoney = (int)Player.Instance.GetSceneDropMoney(), addExp = (int)Player.Instance.GetSceneExp();
             client.Do("click BattlePanel.StartAutoFight");
             Assert.True(client.Until(() => Player.Instance.MainProgerss == 1 && VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 60), client.ToString());
+            // the win pays the stage's money and exp for the level: counted up on the victory window, kept by the server
+            Assert.True(addMoney > 0 && addExp > 0);
+            Assert.True(client.Until(() => VictoryPanel.Instance.uiMoney.text == addMoney.ToString() && VictoryPanel.Instance.uiExp.text == addExp.ToString(), 10), client.ToString());
+            Newtonsoft.Json.Linq.JObject role = BountyTests.Role(client, "魏文长");
+            Assert.Equal(money + addMoney, (int)role["money"]);
+            Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
+            Assert.Equal(Player.Instance.EXP, (int)role["exp"]);
+            Assert.Equal(Player.Instance.LEVEL, (int)role["level"]);
             client.Do("click VictoryPanel.GotoCaptial");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));

@@ -184,13 +184,14 @@ public class PanelJobTests
     }
 
     [Fact]
-    public void JoinBattle_SweepAClearedStage_UntilItsPassesRunOut()
+    public void JoinBattle_SweepAClearedStage_EachPassPaid_UntilItsPassesRunOut_BuyPassesAgain()
     {
         using (Client client = new Client())
         {
             client.Boot();
             client.EnterCity("sweep1", "周公瑾");
-            SetRole(client, r => { r["mainProgerss"] = 1; r["energy"] = 100; r["sceneInfos"] = Stages(1); r["sceneInfos"][0]["passNum"] = 2; });
+            SetRole(client, r => { r["mainProgerss"] = 1; r["energy"] = 100; r["gold"] = 15; r["sceneInfos"] = Stages(1); r["sceneInfos"][0]["passNum"] = 2; });
+            int money = Player.Instance.MONEY, exp = Player.Instance.EXP;
             client.Do("click MainWindow.ShowScenePanel");
             ScenePostInfo post = null;
             Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
@@ -205,6 +206,29 @@ public class PanelJobTests
             JObject role = Role(client);
             Assert.Equal(88, (int)role["energy"]);
             Assert.Equal(0, (int)role["sceneInfos"][0]["passNum"]);
+            // each pass pays the stage's money and exp, as the client reckons them for the level
+            QuickPassSceneResultCell[] cells = QuickPassSceneResultPanel.Instance.infoGrid.GetComponentsInChildren<QuickPassSceneResultCell>();
+            Assert.All(cells, c => Assert.Equal(((int)Player.Instance.GetSceneDropMoney()).ToString(), c.addMoney.text));
+            Assert.All(cells, c => Assert.Equal(((int)Player.Instance.GetSceneExp()).ToString(), c.addExp.text));
+            Assert.Equal(money + 2 * (int)Player.Instance.GetSceneDropMoney(), (int)role["money"]);
+            Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
+            Assert.Equal(Player.Instance.EXP, (int)role["exp"]);
+            Assert.True(Player.Instance.EXP > exp);
+
+            // the passes bought again for the VIP price (resetscene), once a day at VIP 0
+            client.Do("click QuickPassSceneResultPanel.Hide");
+            post.OnMyClick();
+            Assert.True(client.Until(() => JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinBattlePanel.BuySceneCount");
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            int cost = Player.Instance.GetVipBuyTiemsCost(VIPCOSTTYPE.resetscene, 0);
+            Assert.True(client.Until(() => Player.Instance.GetPassNum(1) == 10, 5), client.ToString());
+            role = Role(client);
+            Assert.Equal(10, (int)role["sceneInfos"][0]["passNum"]);
+            Assert.Equal(15 - cost, (int)role["gold"]);
+            Assert.Equal(15 - cost, Player.Instance.GOLD);
+            Assert.Equal("10/10", JoinBattlePanel.Instance.ulNum.text);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

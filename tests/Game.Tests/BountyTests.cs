@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Bounty tasks from the city: the first task drawn, a refresh for gold, a task done for tokens and paid, too few tokens.
+public class BountyTests
+{
+    internal static string RoleFile(Client client, string name)
+    {
+        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
+    }
+
+    internal static JObject Role(Client client, string name)
+    {
+        return JObject.Parse(File.ReadAllText(RoleFile(client, name)));
+    }
+
+    // what the role holds (instead of playing for it), brought by a new login
+    internal static void SetRole(Client client, string name, Action<JObject> change)
+    {
+        JObject role = Role(client, name);
+        change(role);
+        File.WriteAllText(RoleFile(client, name), role.ToString());
+        client.LoginToCity();
+    }
+
+    [Fact]
+    public void BountyPanel_FirstTaskFree_RefreshForGold_AcceptPaysForTokens_NoTokensLeftOpensTheBuyWindow()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("bounty1", "张文远");
+            int hour = DateTime.UtcNow.Hour, need = GameConfigManager.gameConfig.bountyTimesDaily / (hour >= 12 && hour < 14 ? 2 : 1);
+            SetRole(client, "张文远", r => { r["gold"] = 50; r["bountytokencount"] = need; r["bountyrecovertime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); });
+            client.Do("click MainWindow.ShowBountyTaskPanel");
+            BountyTaskPanel panel = BountyTaskPanel.Instance;
+            Assert.True(client.Until(() => panel.IsShow() && Player.Instance.BountyTask > 0, 5), client.ToString());
+            Assert.Equal(Player.Instance.BountyTask, (int)Role(client, "张文远")["bountytask"]);
+            Assert.Equal(50, Player.Instance.GOLD);
+            Assert.Equal(DataTableManager.Instance.GetTxtDataByID(DataTableManager.Instance.GetBountyTaskData(Player.Instance.BountyTask).name), panel.ulTitleName.text);
+
+            // a task below five stars is drawn again for the shown price
+            if (DataTableManager.Instance.GetBountyTaskData(Player.Instance.BountyTask).quality < 5)
+            {
+                int cost = panel.nCostGold;
+                client.Do("click BountyTaskPanel.RefreshTask");
+                Assert.True(client.Until(() => Player.Instance.GOLD == 50 - cost, 5), client.ToString());
+                Assert.Equal(50 - cost, (int)Role(client, "张文远")["gold"]);
+            }
+
+            BountyTaskData task = DataTableManager.Instance.GetBountyTaskData(Player.Instance.BountyTask);
+            int money = Player.Instance.MONEY + (int)(Player.Instance.GetSceneDropMoney() * task.moneyCoefficient);
+            int items = Player.Instance.GetItemNumByExcelID(task.item) + task.itemNum;
+            client.Do("click BountyTaskPanel.AcceptTask");
+            Assert.True(client.Until(() => Player.Instance.BountyMoney == task.conch && panel.ulConchCount.text == task.conch.ToString(), 10), client.ToString());
+            JObject role = Role(client, "张文远");
+            Assert.Equal(task.conch, (int)role["bountyMoney"]);
+            Assert.Equal(money, (int)role["money"]);
+            Assert.Equal(money, Player.Instance.MONEY);
+            Assert.True(money > 0);
+            Assert.Equal(items, (int)((JArray)role["items"]).Single(i => (int)i["id"] == task.item)["curNum"]);
+            Assert.Equal(items, Player.Instance.GetItemNumByExcelID(task.item));
+            Assert.Equal(0, (int)role["bountytokencount"]);
+            Assert.Equal(0, Player.Instance.BountyCount);
+            Assert.Equal((int)role["bountytask"], Player.Instance.BountyTask);
+
+            // no tokens left: the client offers to buy them and the server keeps the task
+            client.Do("click BountyTaskPanel.AcceptTask");
+            Assert.True(client.Until(() => ExchangeOrUseMakeSurePanel.Instance != null && ExchangeOrUseMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Frames(30);
+            Assert.Equal(task.conch, (int)Role(client, "张文远")["bountyMoney"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+}
