@@ -41,4 +41,22 @@ public class BattleTests
             Assert.Equal(1, Player.Instance.MainProgerss);
         }
     }
+
+    // energy comes back one a GameConfig interval from the recovery moment the server keeps; client and server agree at login
+    [Fact]
+    public void Login_EnergyRegainedFromTheKeptMoment_ClientAndServerAgree()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("energy1", "黄汉升");
+            long interval = GameConfigManager.gameConfig.add_energy_time * 60L, moment = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * interval - 30;
+            BountyTests.SetRole(client, "黄汉升", r => { r["energy"] = 50; r["energyrecovertime"] = moment; });
+            client.Frames(60);
+            Assert.Equal(52, Player.Instance.Energy);
+            Newtonsoft.Json.Linq.JObject role = BountyTests.Role(client, "黄汉升");
+            Assert.Equal(52, (int)role["energy"]);
+            Assert.Equal(moment + 2 * interval, (long)role["energyrecovertime"]);
+        }
+    }
 }
