@@ -476,6 +476,27 @@ public static class Scenes
             ai.stopDistance = ai.startMoveDistance = 1.5f;
             ai.navAgentSpeed = 3f;
         });
+        BattleModeParts();
+    }
+
+    // the battle modes' panel parts: the ranking windows' tab buttons (a cell under "BountyRankingBnCell")
+    static void BattleModeParts()
+    {
+        Engine.RegisterPrefab("BountyRankingPanel", go =>
+        {
+            BountyRankingPanel p = go.GetComponent<BountyRankingPanel>();
+            Child(p.rankingBnPrefab, "BountyRankingBnCell").AddComponent<BountyRankingBnPrefab>();
+            // its rows: the bounty rankings' and the one-vs-thousand ranking's
+            Child(p.rankingInfoPrefab, "BountyRankingInfoCell").AddComponent<BountyRankingInfoPrefab>();
+            BountyLkkRankingPrefab lkk = Child(p.lkkRankPrefab, "BountyRankingInfoCell").AddComponent<BountyLkkRankingPrefab>();
+            lkk.myIcon = Child(lkk.gameObject, "myIcon").AddComponent<UISprite>();
+            lkk.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+            lkk.battlePointPosition = Child(lkk.gameObject, "battlePointPosition");
+            lkk.battlePointSprite = new UISprite[6];
+            for (int i = 0; i < 6; i++)
+                lkk.battlePointSprite[i] = Child(lkk.battlePointPosition, "battlePoint" + i).AddComponent<UISprite>();
+        });
+        Engine.RegisterPrefab("RankAndAwardPanel", go => Child(go.GetComponent<RankAndAwardPanel>().bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>());
     }
 
     static void RegisterBattle(string table, params string[] controllers)

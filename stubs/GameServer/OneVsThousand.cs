@@ -24,6 +24,44 @@ public static partial class GameServer
         int stage = (int)data["process"];
         LkkPay(account, stage, (int)data["win"] == 1 ? 9 : Math.Min((int)data["bout"], 9), reply);
         reply["servermaxpass"] = LkkServerMax();
+        // the run's buffs are kept for the next stage; a passed stage keeps the role's best time of it
+        JObject role = LoadRole(account.roleId);
+        role["lkkBuffList"] = (int)role["lkkitousenProcess"] >= 100 ? new JArray() : data["buffList"] ?? new JArray();
+        JObject times = (JObject)(role["lkkPassTimes"] ??= new JObject());
+        if ((int)data["win"] == 1 && (int)data["totaltime"] > 0 && ((int?)times[stage.ToString()] ?? int.MaxValue) > (int)data["totaltime"])
+            times[stage.ToString()] = data["totaltime"];
+        SaveRole(account, role);
+    }
+
+    // the buffs the run has gathered
+    static void OnGetLkkBuffListMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["buffList"] = LoadRole(account.roleId)["lkkBuffList"] ?? new JArray();
+    }
+
+    // a stage's fastest pass on the server (with the role's name) and the role's own
+    static void OnGetLkkPassTimeMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        string stage = ((int)data["processID"]).ToString();
+        JObject best = accounts.Values.Where(a => a.roleId != "").Select(a => LoadRole(a.roleId)).Where(r => r["lkkPassTimes"]?[stage] != null)
+            .OrderBy(r => (int)r["lkkPassTimes"][stage]).FirstOrDefault();
+        reply["serverpasstime"] = best?["lkkPassTimes"][stage] ?? 0;
+        reply["serverpasstimerolename"] = best?["name"] ?? "";
+        reply["mypasstime"] = LoadRole(account.roleId)["lkkPassTimes"]?[stage] ?? 0;
+    }
+
+    // the ranking: roles by their best stage, then by the time they took to pass it
+    static void OnGetlkkitousenListMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["lkkiouseninfolist"] = new JArray(accounts.Values.Where(a => a.roleId != "").Select(a => (a, r: LoadRole(a.roleId)))
+            .Where(x => (int)(x.r["lkkitousenMaxProcess"] ?? 0) > 0)
+            .Select(x => new JObject
+            {
+                ["rolemogoID"] = x.a.roleId, ["rolername"] = x.r["name"], ["passMax"] = x.r["lkkitousenMaxProcess"],
+                ["passTime"] = x.r["lkkPassTimes"]?[((int)x.r["lkkitousenMaxProcess"]).ToString()] ?? 0,
+                ["level"] = x.r["level"], ["viplevel"] = x.r["vipLevel"] ?? 0, ["battleScore"] = x.r["battleinfo"]?["battle_point"] ?? 0, ["sex"] = x.r["sex"] ?? 0, ["fashion"] = 0,
+            })
+            .OrderByDescending(o => (int)o["passMax"]).ThenBy(o => (int)o["passTime"]).Take(50));
     }
 
     // a passed stage's whole reward without fighting it again
@@ -61,6 +99,7 @@ public static partial class GameServer
         }
         role["gold"] = gold - cost;
         role["lkkitousenProcess"] = 0;
+        role["lkkBuffList"] = new JArray();
         role["lkkitousenRefreshCount"] = count + 1;
         SaveRole(account, role);
         reply["gold"] = role["gold"];

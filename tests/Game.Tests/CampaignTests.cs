@@ -168,6 +168,8 @@ public class CampaignTests
             Assert.Equal(1, (int)role["lkkBossProgerss"]);
             Assert.Equal(DataTableManager.Instance.GetLkkBossDataByID(1).firstItemNum, (int)role["lkkitousenPoint"]);
             Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
+            // the list reopens on the next boss
+            Assert.True(client.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OCInfoPrefab>(), b => b.sceneNum == 2 && b.gameObject.activeInHierarchy), 5), client.ToString());
         }
     }
 }

@@ -43,6 +43,16 @@ public class OneVsThousandTests
             Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenProcess);
             Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenMaxProcess);
             Assert.True(Player.Instance.LkkitousenPoint > 0 && Player.Instance.MONEY > 0);
+
+            // the fastest-pass ranking lists the role with its best stage and the time it took
+            JObject role = BountyTests.Role(client, "关云长");
+            Assert.True((int)role["lkkPassTimes"]["1"] > 0);
+            client.Do("click MainWindow.ShowOneVSThousandPanel");
+            Assert.True(client.Until(() => OneVSThousandPanel.Instance != null && OneVSThousandPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click OneVSThousandPanel.ShowFastRank");
+            BountyLkkRankingPrefab row = null;
+            Assert.True(client.Until(() => BountyRankingPanel.Instance != null && (row = BountyRankingPanel.Instance.GetComponentsInChildren<BountyLkkRankingPrefab>().FirstOrDefault(r => r.playerName.text == "关云长")) != null, 5), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
 
