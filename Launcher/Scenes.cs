@@ -82,6 +82,8 @@ public static class Scenes
                 stars[i].AddComponent<UISprite>();
                 stars[i].AddComponent<TweenScale>();
             }
+            // its award cells show items
+            go.GetComponent<BountyTaskPanel>().awardPrefab = (GameObject)Resources.Load("ShowItemInfo");
         });
         // the victory window's three stars and three achievements, each achievement with its label
         Engine.RegisterPrefab("VictoryPanel", go =>
@@ -492,6 +494,7 @@ public static class Scenes
             ai.navAgentSpeed = 3f;
         });
         CardPrefabs();
+        BattleModeParts();
     }
 
     // the card windows' parts (cards, god weapons, destiny, titles)
@@ -611,6 +614,26 @@ public static class Scenes
             p.armyShopBNPrefab = (GameObject)Resources.Load("ArmyShopBnRow");
             p.armyExchangePrefab = (GameObject)Resources.Load("ArmyExchangeRow");
         });
+    }
+
+    // the battle modes' panel parts: the ranking windows' tab buttons (a cell under "BountyRankingBnCell")
+    static void BattleModeParts()
+    {
+        Engine.RegisterPrefab("BountyRankingPanel", go =>
+        {
+            BountyRankingPanel p = go.GetComponent<BountyRankingPanel>();
+            Child(p.rankingBnPrefab, "BountyRankingBnCell").AddComponent<BountyRankingBnPrefab>();
+            // its rows: the bounty rankings' and the one-vs-thousand ranking's
+            Child(p.rankingInfoPrefab, "BountyRankingInfoCell").AddComponent<BountyRankingInfoPrefab>();
+            BountyLkkRankingPrefab lkk = Child(p.lkkRankPrefab, "BountyRankingInfoCell").AddComponent<BountyLkkRankingPrefab>();
+            lkk.myIcon = Child(lkk.gameObject, "myIcon").AddComponent<UISprite>();
+            lkk.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+            lkk.battlePointPosition = Child(lkk.gameObject, "battlePointPosition");
+            lkk.battlePointSprite = new UISprite[6];
+            for (int i = 0; i < 6; i++)
+                lkk.battlePointSprite[i] = Child(lkk.battlePointPosition, "battlePoint" + i).AddComponent<UISprite>();
+        });
+        Engine.RegisterPrefab("RankAndAwardPanel", go => Child(go.GetComponent<RankAndAwardPanel>().bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>());
     }
 
     static void RegisterBattle(string table, params string[] controllers)
