@@ -928,6 +928,9 @@ public static class Scenes
         Engine.RegisterPrefab("moneyExchangePrefab", go => go.transform.Find("MoneyExchange").gameObject.AddComponent<BoxCollider>());
         Engine.RegisterPrefab("MoneyBuyGoldPanel", go => Template(go.GetComponent<MoneyBuyGoldPanel>().moneyPrefab));
         Engine.RegisterPrefab("MoneyExchangePanel", go => Template(go.GetComponent<MoneyExchangePanel>().moneyExchangePrefab));
+        // a wandering merchant's row: the row object with its WanderShopCell
+        Engine.RegisterPrefab("wanderShopCell", "WanderShopCell/WanderShopCellPrefab");
+        Engine.RegisterPrefab("WanderShopPanel", go => Template(go.GetComponent<WanderShopPanel>().wanderShopCell));
         Engine.RegisterPrefab("SiegeExchangePanel", go => Template(go.GetComponent<SiegeExchangePanel>().siegeExchangePrefab));
         Engine.RegisterPrefab("CrossPKExchangePanel", go => Template(go.GetComponent<CrossPKExchangePanel>().crossPKExchangePrefab));
         // the exchange show: an item cell in each of its three panels' Info

@@ -109,4 +109,15 @@ public static partial class GameServer
         reply["shakeLevel"] = level;
         reply["gold"] = role["gold"];
     }
+
+    // the flash sale and the discount packs: the stand-in runs no sale, which the client reads as "notinfo" (no shop cell)
+    static void OnRequesetFlashSaltMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["result"] = "notinfo";
+    }
+
+    static void OnRequesetDiscountSaltMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["result"] = "notinfo";
+    }
 }

@@ -186,4 +186,40 @@ public class ShopTests
                 Assert.Equal((int)item["curNum"], Player.Instance.GetItemNumByExcelID((int)item["id"]));
         }
     }
+
+    [Fact]
+    public void WanderShop_GoodsBoughtForPointsAndMoney_Refreshed_TooLittleGoldRefused()
+    {
+        using (Client client = City("shop4", r => { r["gold"] = 40; r["money"] = 30; r["luckydrawPoint"] = 1500; }))
+        {
+            client.Do("click MainWindow.ShowBoonShopPanel");
+            Assert.True(client.Until(() => WanderShopPanel.Instance != null && WanderShopPanel.Instance.IsShow()
+                && WanderShopPanel.Instance.infoGrid.GetComponentsInChildren<WanderShopCellPrefab>().Length == 6, 5), client.ToString());
+            WanderShopCellPrefab[] cells = WanderShopPanel.Instance.infoGrid.GetComponentsInChildren<WanderShopCellPrefab>();
+            // the table's six goods, among them five of 30003 for 1000 lucky-draw points and one 100101 for 20 money
+            cells.Single(c => c.coinCoin.activeSelf).BuyGoods();
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 500, 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30003));
+            client.Do("click GetAwardPanel.Hide");
+            cells.Single(c => c.coinMoney.activeSelf).BuyGoods();
+            Assert.True(client.Until(() => Player.Instance.MONEY == 10, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(100101));
+            Assert.Equal(2, cells.Count(c => c.haveBuyBN.activeSelf));
+            // a refresh (VIPAward.wandershop a day) for 20 gold: the goods are for sale again
+            client.Do("click WanderShopPanel.SendRefreshMsg");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 20, 5), client.ToString());
+            Assert.True(client.Until(() => cells.All(c => !c.haveBuyBN.activeSelf), 5), client.ToString());
+            // 20 gold are too little for the goods priced in gold (30 to 60): the pay window instead
+            cells.First(c => c.coinGold.activeSelf).BuyGoods();
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            AssertNoExceptions();
+
+            JObject role = Role(client);
+            Assert.Equal(20, (int)role["gold"]);
+            Assert.Equal(10, (int)role["money"]);
+            Assert.Equal(500, (int)role["luckydrawPoint"]);
+            Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 5);
+            Assert.All(role["wanderShop"], g => Assert.Equal(0, (int)g["buyflag"]));
+        }
+    }
 }

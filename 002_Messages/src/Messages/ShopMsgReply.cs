@@ -75,10 +75,16 @@ namespace Messages
 		public List<WanderShopList> infos;
 	}
 
-	public class WanderShopList
+	// WanderShopPanel sorts the goods (Array.Sort): by id
+	public class WanderShopList : System.IComparable
 	{
 		public int buyflag;
 		public int id;
+
+		public int CompareTo(object other)
+		{
+			return other is WanderShopList o ? id.CompareTo(o.id) : 1;
+		}
 	}
 
 	public class ExchangeLuckyDrawPoint
