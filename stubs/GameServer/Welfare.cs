@@ -1,4 +1,5 @@
-// Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its exchanges; the loop sign-in event.
+// Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its welfare rows
+// (login days) and exchanges; the loop sign-in event.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +30,61 @@ public static partial class GameServer
         reply["startDate"] = int.Parse(today.ToString("yyyyMMdd"));
         reply["endDate"] = reply["getDate"] = int.Parse(today.AddDays(7).ToString("yyyyMMdd"));
         reply["openState"] = reply["getState"] = "True";
+        // each day the role enters during the holiday counts a login day (datebehaviorList holidaylogin<id>: the days 1..n)
+        JObject role = LoadRole(account.roleId);
+        string name = "holidaylogin" + holiday["id"];
+        JArray behaviors = (JArray)(role["datebehaviorList"] ??= new JArray());
+        JObject logins = (JObject)behaviors.FirstOrDefault(b => (string)b["behaviorName"] == name);
+        long day = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        if (logins == null)
+            behaviors.Add(logins = new JObject { ["id"] = holiday["id"], ["type"] = "holiday", ["behaviorName"] = name, ["content"] = new JArray(), ["enddate"] = 0 });
+        if ((long?)role["holidayloginday"] == day)
+            return;
+        ((JArray)logins["content"]).Add(((JArray)logins["content"]).Count + 1);
+        role["holidayloginday"] = day;
+        SaveRole(account, role);
+        _ = Push(s, "update_DataBehavior", logins.ToString(Formatting.None));
+    }
+
+    // a holiday welfare row (holidayAwardDate type 1): its awards (all, or the one picked) once its behaviour is done,
+    // up to obtainTime times (holidayinfo type 1)
+    static readonly string[] holidayBehaviors = { "singlepay", "totalPay", "jjc", "pvp", "jyFB", "friendpk", "plundercity", "mainFB", "chaotingBounty", "lkkitousenreset", "lkkitousen", "login", "YunyouReset", "rollmoneytree" };
+
+    static void OnGetBehaviorAwardMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JToken holiday = ServerTable("holidaydate").FirstOrDefault();
+        JToken row = ServerTable("holidayAwardDate").FirstOrDefault(r => (int)r["id"] == (int)data["id"] && (int)r["type"] == 1);
+        JArray infos = (JArray)(role["holidayinfo"] ??= new JArray());
+        JObject info = (JObject)infos.FirstOrDefault(i => (int)i["type"] == 1 && (int)i["id"] == (int)data["id"]);
+        if (holiday == null || row == null || (int)row["holidayId"] != (int)holiday["id"])
+        {
+            reply["result"] = row == null ? "errorHolidayAwardID" : "errorHolidayID";
+            return;
+        }
+        string name = "holiday" + holidayBehaviors[(int)row["AwardType"] - 1] + holiday["id"];
+        JToken done = ((JArray)(role["datebehaviorList"] ?? new JArray())).FirstOrDefault(b => (string)b["behaviorName"] == name)?["content"];
+        int need = (int)row["necessaryNum"];
+        bool finished = done != null && ((int)row["AwardType"] == 12 ? done.Any(v => (int)v == need) : done.Any(v => (int)v >= need));
+        if (info != null && (int)row["obtainTime"] != -1 && (int)info["getTimes"] >= (int)row["obtainTime"])
+            reply["result"] = "errornotimes";
+        else if (!finished)
+            reply["result"] = (int)row["AwardType"] == 12 ? "errornologin" : "errorAwardType";
+        if ((string)reply["result"] != "ok")
+            return;
+        JArray given = new JArray();
+        for (int i = 1; i <= 4; i++)
+        {
+            int id = (int)row["awardID" + i];
+            if (id > 0 && ((int)row["seleteMod"] == 0 || id == (int)data["selectID"]))
+                given.Add(GiveBagItem(role, id, (int)row["awardNum" + i]));
+        }
+        if (info == null)
+            infos.Add(info = new JObject { ["id"] = row["id"], ["type"] = 1, ["getTimes"] = 0 });
+        info["getTimes"] = (int)info["getTimes"] + 1;
+        SaveRole(account, role);
+        reply["items"] = new JObject { ["items"] = given }.ToString(Formatting.None);
+        reply["holidayinfo"] = info;
     }
 
     // a holiday exchange: the row's price in bag items for its first award, up to obtainTime times (holidayinfo type 2)

@@ -58,7 +58,7 @@ public class WelfareTests
         }
     }
     [Fact]
-    public void HolidayPanel_ShowsTheEvent_ExchangeOne_KeptByTheRole()
+    public void HolidayPanel_LoginWelfareOnce_ExchangeOne_KeptByTheRole()
     {
         using (Client client = new Client())
         {
@@ -75,17 +75,28 @@ public class WelfareTests
             Assert.True(client.Until(() => HolidayWelfarePanel.instance != null && HolidayWelfarePanel.instance.IsShow(), 5), client.ToString());
             HolidayWelfarePrefab welfare = HolidayWelfarePanel.instance.welfareGrid.GetComponentsInChildren<HolidayWelfarePrefab>().Single();
             Assert.Equal("节日期间每日登录", welfare.text.text);
+            // the welfare row of the holiday's daily login (counted at entry): its award once
+            Assert.True(welfare.getBN.activeSelf);
+            welfare.Get();
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30200) == 8, 5), client.ToString());
+            Assert.True(welfare.haveGetText.activeSelf);
+            JObject role = Role(client, "孙尚香");
+            Assert.Equal(8, (int)role["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
+            Assert.Equal(1, (int)role["holidayinfo"].Single(i => (int)i["type"] == 1)["getTimes"]);
+            welfare.Get();
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(81130));
 
             client.Do("click HolidayWelfarePanel.ShowHolidayExchangePanel");
             Assert.True(client.Until(() => HolidayExchangePanel.instance != null && HolidayExchangePanel.instance.IsShow(), 5), client.ToString());
-            Assert.Equal("3", HolidayExchangePanel.instance.itemNum.text);
+            Assert.Equal("8", HolidayExchangePanel.instance.itemNum.text);
             HolidayExchangePanel.instance.exchangeGrid.GetComponentsInChildren<HolidayExchangePrefab>().Single().Exchange();
-            Assert.True(client.Until(() => HolidayExchangePanel.instance.itemNum.text == "1", 5), client.ToString());
+            Assert.True(client.Until(() => HolidayExchangePanel.instance.itemNum.text == "6", 5), client.ToString());
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30007));
-            JObject role = Role(client, "孙尚香");
-            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
+            role = Role(client, "孙尚香");
+            Assert.Equal(6, (int)role["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
             Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
-            Assert.Equal(1, (int)role["holidayinfo"].Single()["getTimes"]);
+            Assert.Equal(1, (int)role["holidayinfo"].Single(i => (int)i["type"] == 2)["getTimes"]);
+
             NoExceptions();
         }
     }
