@@ -141,6 +141,10 @@ public static partial class GameServer
         int type = (int)data["requestType"];
         if (war == null)
             reply["result"] = "noinfo";
+        else if (ArmyWarHours() != null)
+            reply["result"] = ArmyWarHours();
+        else if (ArmyWarLeft(role) < 1)
+            reply["result"] = "errornum";
         else if ((int)data["requestId"] != (int)war["nowId"])
             reply["result"] = "errorlevel";
         else if (type < 1 || type > 5 || (long)war["enemyList"][type - 1] <= 0)
@@ -148,6 +152,8 @@ public static partial class GameServer
         else
         {
             tokens[account.roleId] = new Random().Next(1, int.MaxValue);
+            SetDaily(role, "armyWarNum", Daily(role, "armyWarNum") + 1);
+            SaveRole(account, role);
             reply["token"] = tokens[account.roleId];
             reply["requestId"] = war["nowId"];
             reply["requestType"] = type;

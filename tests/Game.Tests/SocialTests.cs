@@ -93,6 +93,8 @@ public class SocialTests
             JObject gameConfig = JObject.Parse(File.ReadAllText(config));
             gameConfig["army_war_begin_time"] = 0;
             gameConfig["army_war_end_time"] = 24;
+            // one attack a day, none regained today
+            gameConfig["army_war_recover_time"] = 24;
             File.WriteAllText(config, gameConfig.ToString());
             client.Boot();
             client.EnterCity("armyman", "军士甲");
@@ -110,6 +112,13 @@ public class SocialTests
             // back in the city the army war window opens again
             client.Do("click JjcResultPanel.GoCapital");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && Shown(ArmyWarPanel.instance), 10), client.ToString());
+            // the day's one attack (army_war_num) is used: the server refuses another with the client's notice
+            Assert.Equal(1, (int)((JArray)Role(client, "军士甲")["dailyLimitList"]).Single(a => (string)a["behaviorName"] == "armyWarNum")["time"]);
+            client.Frames(60);
+            client.Do("click ArmyWarPanel.ForwardEnemy");
+            string notice = DataTableManager.Instance.GetTxtDataByID(80138);
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
+            Assert.Equal("Capital", Application.loadedLevelName);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
