@@ -480,6 +480,7 @@ public static class Scenes
             ai.navAgentSpeed = 3f;
         });
         CardPrefabs();
+        EquipParts();
     }
 
     // the card windows' parts (cards, god weapons, destiny, titles)
@@ -538,6 +539,20 @@ public static class Scenes
             AttrInfoPrefab row = go.GetComponent<AttrInfoPrefab>();
             row.attrLabel = Child(go, "attrLabel").AddComponent<UILabel>();
             row.attrLabel.gameObject.AddComponent<TweenAlpha>();
+        });
+    }
+
+    // the equipment windows' parts: the intensify window's three base attribute rows, the refine window's three
+    // advanced ones, the star window's two star attribute rows and five stars
+    static void EquipParts()
+    {
+        Engine.RegisterPrefab("EquipIntensifyPanel", go => Parts(go.GetComponent<EquipIntensifyPanel>(), 3, "baseAttrLable", "baseAttrVLable", "upBaseAttrALable"));
+        Engine.RegisterPrefab("EquipRefineInfoPanel", go => Parts(go.GetComponent<EquipRefineInfoPanel>(), 3, "advAttrLable", "advAttrVLable", "upAdvAttrVLable"));
+        Engine.RegisterPrefab("EquipAddStarPanel", go =>
+        {
+            EquipAddStarPanel p = go.GetComponent<EquipAddStarPanel>();
+            Parts(p, 2, "starAttrLable", "starAttrVLable", "upStarAttrVLable");
+            Parts(p, 5, "star");
         });
     }
 
