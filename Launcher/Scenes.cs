@@ -543,7 +543,7 @@ public static class Scenes
     }
 
     // the equipment windows' parts: the intensify window's three base attribute rows, the refine window's three
-    // advanced ones, the star window's two star attribute rows and five stars
+    // advanced ones, the star window's two star attribute rows, five stars and its buttons' colliders
     static void EquipParts()
     {
         Engine.RegisterPrefab("EquipIntensifyPanel", go => Parts(go.GetComponent<EquipIntensifyPanel>(), 3, "baseAttrLable", "baseAttrVLable", "upBaseAttrALable"));
@@ -553,6 +553,8 @@ public static class Scenes
             EquipAddStarPanel p = go.GetComponent<EquipAddStarPanel>();
             Parts(p, 2, "starAttrLable", "starAttrVLable", "upStarAttrVLable");
             Parts(p, 5, "star");
+            p.startBn.AddComponent<BoxCollider>();
+            p.addStarBn.AddComponent<BoxCollider>();
         });
     }
 

@@ -103,4 +103,72 @@ public class EquipTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void EquipRefine_TakesStonesAndGold_UntilTheStonesRunOut()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("refine1", "赵子龙");
+            // refine levels 1, 2 cost 670, 885 (GameConfig itemRefineC1..C4, C9) and one stone each, level 3 two (EquipRefine)
+            SetRole(client, r => { r["level"] = 10; r["money"] = 2000; r["equipItems"] = new JArray(Item(10601, "sword1", 0)); r["items"] = new JArray(Item(30004, "stone1", -1, 3)); });
+            OpenEquip(client, 0);
+            client.Do("click attrShow.OnClickRefine");
+            Assert.True(client.Until(() => EquipRefineInfoPanel.Instance != null && EquipRefineInfoPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("670", EquipRefineInfoPanel.Instance.consumeMoney.text);
+            Assert.Equal("20", EquipRefineInfoPanel.Instance.advAttrVLable[0].text);
+            Assert.Equal("3", EquipRefineInfoPanel.Instance.HaveNum.text);
+            client.Do("click EquipRefineInfoPanel.Refine");
+            Assert.True(client.Until(() => Player.Instance.MONEY == 1330, 5), client.ToString());
+            client.Do("click EquipRefineInfoPanel.Refine");
+            Assert.True(client.Until(() => Player.Instance.MONEY == 445, 5), client.ToString());
+            Assert.Equal(2, ((Item)Player.Instance.EquipItems[0]).ADVLEVEL);
+            Assert.Equal("28", EquipRefineInfoPanel.Instance.advAttrVLable[0].text);
+            Assert.Equal("1", EquipRefineInfoPanel.Instance.HaveNum.text);
+            Assert.Equal(2, (int)Saved(client, "sword1")["advLevel"]);
+            Assert.Equal(1, (int)Saved(client, "stone1")["curNum"]);
+            Assert.Equal(445, (int)Role(client)["money"]);
+            Assert.Equal("2", EquipRefineInfoPanel.Instance.NeedNum.text);
+            client.Do("click EquipRefineInfoPanel.Refine");
+            Assert.True(Noticed(client, 80403), client.ToString());
+            Assert.Equal(2, (int)Saved(client, "sword1")["advLevel"]);
+            NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void EquipAddStar_OnceAndFiveTimes_UntilTheStonesRunOut()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("star1", "马孟起");
+            // the first star takes one stone for 10 exp (20 on a lucky strike), the second two a forging (QuenchStarExpData)
+            SetRole(client, r => { r["level"] = 10; r["equipItems"] = new JArray(Item(10601, "sword1", 0)); r["items"] = new JArray(Item(31006, "stone1", -1, 3)); });
+            OpenEquip(client, 0);
+            client.Do("click attrShow.OnClickAddStar");
+            Assert.True(client.Until(() => EquipAddStarPanel.Instance != null && EquipAddStarPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("3/1", EquipAddStarPanel.Instance.consumeNum.text);
+            Assert.Equal("0/10", EquipAddStarPanel.Instance.nowExp.text);
+            client.Do("click EquipAddStarPanel.SendAddStarMessage");
+            Item sword = (Item)Player.Instance.EquipItems[0];
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(31006) == 2, 5), client.ToString());
+            Assert.InRange(sword.itemSaveInfo.auenchexp, 10, 20);
+            Assert.Equal("UI_Card_Star", EquipAddStarPanel.Instance.star[0].spriteName);
+            // 8 attack each 10 exp (QuenchStarEquipData), 8 more for the star reached
+            Assert.Equal((8 * sword.itemSaveInfo.auenchexp / 10 + 8).ToString(), EquipAddStarPanel.Instance.starAttrVLable[0].text);
+            Assert.Equal(sword.itemSaveInfo.auenchexp, (int)Saved(client, "sword1")["auenchexp"]);
+
+            // five times: the two stones left pay one forging of the second star
+            client.Do("click EquipAddStarPanel.SendAddFiveStarsMessage");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(31006) == 0, 5), client.ToString());
+            Assert.InRange(sword.itemSaveInfo.auenchexp, 20, 40);
+            Assert.Equal(sword.itemSaveInfo.auenchexp, (int)Saved(client, "sword1")["auenchexp"]);
+            Assert.Empty(Role(client)["items"]);
+            client.Do("click EquipAddStarPanel.SendAddStarMessage");
+            Assert.True(Noticed(client, 80385), client.ToString());
+            NoExceptions();
+        }
+    }
 }
