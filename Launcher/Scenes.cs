@@ -199,9 +199,9 @@ public static class Scenes
             card.AddComponent<SGUIPlaySound>();
             card.AddComponent<CardPrefab>();
         });
-        // an item cell of the compose window's bag
+        // an item cell of the compose window's bag: its frame is the button that picks it
         Engine.RegisterPrefab("composeItem", "UIDragScrollView", "ComposeItemPrefab");
-        Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>());
+        Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<ComposeItemPrefab>(), "ClickMe")));
         // a card cell of its rebirth and decompose pages
         Engine.RegisterPrefab("cardRebirthItem", "CardRebirthIconPrefab");
         // a row of the sweep results
@@ -543,7 +543,7 @@ public static class Scenes
     }
 
     // the equipment windows' parts: the intensify window's three base attribute rows, the refine window's three
-    // advanced ones, the star window's two star attribute rows, five stars and its buttons' colliders
+    // advanced ones, the star window's two star attribute rows, five stars and its buttons' colliders; the compose result's items
     static void EquipParts()
     {
         Engine.RegisterPrefab("EquipIntensifyPanel", go => Parts(go.GetComponent<EquipIntensifyPanel>(), 3, "baseAttrLable", "baseAttrVLable", "upBaseAttrALable"));
@@ -555,6 +555,13 @@ public static class Scenes
             Parts(p, 5, "star");
             p.startBn.AddComponent<BoxCollider>();
             p.addStarBn.AddComponent<BoxCollider>();
+        });
+        // the compose result's piece made (or the pieces and points of a failure)
+        Engine.RegisterPrefab("EquipComposeResultPanel", go =>
+        {
+            EquipComposeResultPanel p = go.GetComponent<EquipComposeResultPanel>();
+            foreach (GameObject item in new[] { p.successItem, p.failItem1, p.failItem2 })
+                item.AddComponent<ShowItemInfo>();
         });
     }
 

@@ -203,4 +203,58 @@ public static partial class GameServer
         reply["castlist"] = new JArray(paid.GroupBy(p => p.id).Select(g => new JObject { ["castID"] = g.Key, ["castNum"] = g.Last().left }));
         reply["hitnum"] = crits;
     }
+
+    // composing five pieces of one star: their ComposeStuff points are the chance in a hundred of a piece one star
+    // finer (a recipe of that star, or a luck of 100 at this star, makes it sure); else a piece of the same star, the
+    // star's luck (GameConfig epuipcomposeluckpoint) and the star's lkkitousen points (composeequipfailgivelkkitousenPoint)
+    static void OnComposeItemMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JArray items = Table("ItemData");
+        List<JObject> stuff = ((JArray)data["composeStuffIDs"] ?? new JArray()).Select(id => FindItem(role, (string)id, out JArray list, "items")).ToList();
+        List<JObject> rows = stuff.Select(st => st == null ? null : (JObject)items.FirstOrDefault(r => (int)r["id"] == (int)st["id"])).ToList();
+        string recipeID = (string)data["recipemongoid"] ?? "-1";
+        JObject recipe = recipeID == "-1" ? null : FindItem(role, recipeID, out JArray bag, "items");
+        JObject recipeRow = recipe == null ? null : (JObject)items.FirstOrDefault(r => (int)r["id"] == (int)recipe["id"]);
+        if (stuff.Count != 5 || stuff.Distinct().Count() != 5 || rows.Any(r => r == null || (int)r["itemType"] < 0 || (int)r["itemType"] > 5)
+            || (recipeID != "-1" && (recipeRow == null || (int)recipeRow["itemType"] != 33)))
+        {
+            reply["result"] = "itemtypeError";
+            return;
+        }
+        int star = (int)rows[0]["star"];
+        Func<int, List<JToken>> pieces = st => items.Where(r => (int)r["itemType"] >= 0 && (int)r["itemType"] <= 5 && (int)r["star"] == st).ToList();
+        if (rows.Any(r => (int)r["star"] != star) || (recipeRow != null && (int)recipeRow["star"] != star + 1) || pieces(star + 1).Count == 0)
+        {
+            reply["result"] = "itemstarError";
+            return;
+        }
+        JArray lucks = (JArray)(role["equipcompose_luckpointlist"] ??= new JArray());
+        JObject luck = (JObject)lucks.FirstOrDefault(l => (int)l["star"] == star);
+        JArray composeStuff = Table("ComposeStuff");
+        int points = rows.Sum(r => (int)(composeStuff.FirstOrDefault(c => (int)c["itemid"] == (int)r["id"])?["point"] ?? 0));
+        bool sure = recipe != null || (luck != null && (int)luck["luckpoint"] >= 100);
+        bool won = sure || equipRandom.Next(100) < points;
+        List<JToken> choice = pieces(won ? star + 1 : star);
+        JToken made = choice[equipRandom.Next(choice.Count)];
+        foreach (JObject st in stuff)
+            st.Remove();
+        if (recipe != null)
+            TakeItems(role, (int)recipe["id"], 1);
+        if (!won)
+        {
+            JObject config = Config();
+            if (luck == null)
+                lucks.Add(luck = new JObject { ["star"] = star, ["luckpoint"] = 0 });
+            luck["luckpoint"] = (int)luck["luckpoint"] + (int)(((JArray)config["epuipcomposeluckpoint"]).FirstOrDefault(l => (int)l["star"] == star)?["luckpoint"] ?? 0);
+            role["lkkitousenPoint"] = (int)(role["lkkitousenPoint"] ?? 0) + (int)(config["composeequipfailgivelkkitousenPoint"]?["star" + star] ?? 0);
+        }
+        else if (recipe == null && luck != null && (int)luck["luckpoint"] >= 100)
+            luck["luckpoint"] = 0;
+        JObject piece = new JObject { ["id"] = made["id"], ["mongodbID"] = NewId(), ["curNum"] = 1, ["panelPos"] = -1 };
+        ((JArray)role["items"]).Add(piece);
+        SaveRole(account, role);
+        reply["items"] = new JObject { ["items"] = new JArray(piece) }.ToString(Newtonsoft.Json.Formatting.None);
+        reply["lkkitousenPoint"] = role["lkkitousenPoint"] ?? 0;
+    }
 }

@@ -171,4 +171,37 @@ public class EquipTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void EquipCompose_FivePiecesOfAStar_MakeAFinerOne()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("compose1", "黄汉升");
+            // five-star spears of 20 points each (ComposeStuff): a sure six-star piece
+            SetRole(client, r => { r["level"] = 10; r["items"] = new JArray(Enumerable.Range(1, 6).Select(i => Item(101002, "spear" + i, -1))); });
+            client.Do("click MainWindow.ShowEquipComposePanel");
+            Assert.True(client.Until(() => EquipComposePanel.Instance != null && EquipComposePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click EquipComposePanel.SelectEquipCompose");
+            ComposeItemPrefab[] cells = EquipComposePanel.Instance.itemGrid.GetComponentsInChildren<ComposeItemPrefab>();
+            Assert.Equal(6, cells.Length);
+            client.Do("click EquipComposePanel.Compose");
+            Assert.True(Noticed(client, 81158), client.ToString());
+            foreach (ComposeItemPrefab cell in cells.Take(5))
+                UICamera.Click(cell.iconBK.gameObject);
+            client.Do("click EquipComposePanel.Compose");
+            Assert.True(client.Until(() => ComposeMakeSurePanel.instance != null && ComposeMakeSurePanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click ComposeMakeSurePanel.SendComposeMsg");
+            Assert.True(client.Until(() => EquipComposeResultPanel.Instance != null && EquipComposeResultPanel.Instance.IsShow(), 5), client.ToString());
+            BaseItem made = Player.Instance.Items.Single(i => i.ID != 101002);
+            Assert.Equal(6, ((Item)made).STAR);
+            Assert.Equal(made.ID, EquipComposeResultPanel.Instance.successItem.GetComponent<ShowItemInfo>().itemID);
+            Assert.Equal("spear6", Player.Instance.Items.Single(i => i.ID == 101002).MongodbID);
+            JArray saved = (JArray)Role(client)["items"];
+            Assert.Equal(2, saved.Count);
+            Assert.Equal(made.ID, (int)saved.Single(i => (string)i["mongodbID"] == made.MongodbID)["id"]);
+            NoExceptions();
+        }
+    }
 }
