@@ -204,4 +204,41 @@ public class EquipTests
             NoExceptions();
         }
     }
+
+    [Fact]
+    public void EquipAppend_SixSlotsWorn_ShowTheirBonuses()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("append1", "魏文长");
+            int[] pieces = { 10601, 11601, 12601, 13601, 14601, 15601 };
+            SetRole(client, r => r["equipItems"] = new JArray(pieces.Select((id, pos) =>
+            {
+                JObject piece = Item(id, "piece" + pos, pos);
+                piece["baseLevel"] = 12 + pos;
+                piece["advLevel"] = 3 + pos;
+                return piece;
+            })));
+            client.Do("click MainWindow.ShowPlayer");
+            Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click NewEquipPanel.OpenEquipAppendPanel");
+            Assert.True(client.Until(() => EquipAppendPanel.instance != null && EquipAppendPanel.instance.IsShow(), 5), client.ToString());
+            EquipAppendPanel p = EquipAppendPanel.instance;
+            // the six-star set (EquipAppendData 6, next 7), intensify tier 10 (its lowest level 12), refine tier 2 (lowest 3)
+            Assert.Equal("生命+400", p.ulEquipEffect[0].text);
+            Assert.Equal("攻击+100", p.ulEquipNextLvEffect[1].text);
+            Assert.Equal("[ 10 ]", p.ulIntensifyCurLv.text);
+            Assert.Equal("生命+100", p.ulIntensifyEffect[0].text);
+            Assert.Equal("攻击+40", p.ulIntensifyNextLvEffect[1].text);
+            Assert.Equal("生命+100", p.ulRefineEffect[0].text);
+            Assert.Equal("锁子甲", p.equipNames[2].text);
+            Assert.Equal("14", p.equipIntensify[2].text);
+            Assert.Equal("5", p.equipRefine[2].text);
+            Assert.Equal(12601, p.equips[2].itemID);
+            client.Do("click EquipAppendPanel.ShowEquipCueTips");
+            Assert.True(client.Until(() => TipsPanel.Instance != null && TipsPanel.Instance.IsShow(), 5), client.ToString());
+            NoExceptions();
+        }
+    }
 }
