@@ -543,12 +543,14 @@ public static class Scenes
     }
 
     // the equipment windows' parts: the intensify window's three base attribute rows, the refine window's three
-    // advanced ones, the star window's two star attribute rows, five stars and its buttons' colliders; the bonus window's
+    // advanced ones and the god attribute rows, the star window's two star attribute rows, five stars and its buttons' colliders; the bonus window's
     // columns and rows; the compose result's items
     static void EquipParts()
     {
         Engine.RegisterPrefab("EquipIntensifyPanel", go => Parts(go.GetComponent<EquipIntensifyPanel>(), 3, "baseAttrLable", "baseAttrVLable", "upBaseAttrALable"));
         Engine.RegisterPrefab("EquipRefineInfoPanel", go => Parts(go.GetComponent<EquipRefineInfoPanel>(), 3, "advAttrLable", "advAttrVLable", "upAdvAttrVLable"));
+        // the god attribute list's row
+        Engine.RegisterPrefab("GodAttrPanel", go => go.GetComponent<GodAttrPanel>().godAttrPrefab.AddComponent<GodAttrLabelPrefab>());
         Engine.RegisterPrefab("EquipAddStarPanel", go =>
         {
             EquipAddStarPanel p = go.GetComponent<EquipAddStarPanel>();

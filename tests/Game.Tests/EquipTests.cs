@@ -111,8 +111,8 @@ public class EquipTests
         {
             client.Boot();
             client.EnterCity("refine1", "赵子龙");
-            // refine levels 1, 2 cost 670, 885 (GameConfig itemRefineC1..C4, C9) and one stone each, level 3 two (EquipRefine)
-            SetRole(client, r => { r["level"] = 10; r["money"] = 2000; r["equipItems"] = new JArray(Item(10601, "sword1", 0)); r["items"] = new JArray(Item(30004, "stone1", -1, 3)); });
+            // a seven-star halberd: refine levels 1, 2 cost 670, 885 (GameConfig itemRefineC1..C4, C9) and one stone each, level 3 two (EquipRefine)
+            SetRole(client, r => { r["level"] = 10; r["money"] = 2000; r["equipItems"] = new JArray(Item(10701, "halberd1", 0)); r["items"] = new JArray(Item(30004, "stone1", -1, 3)); });
             OpenEquip(client, 0);
             client.Do("click attrShow.OnClickRefine");
             Assert.True(client.Until(() => EquipRefineInfoPanel.Instance != null && EquipRefineInfoPanel.Instance.IsShow(), 5), client.ToString());
@@ -126,13 +126,19 @@ public class EquipTests
             Assert.Equal(2, ((Item)Player.Instance.EquipItems[0]).ADVLEVEL);
             Assert.Equal("28", EquipRefineInfoPanel.Instance.advAttrVLable[0].text);
             Assert.Equal("1", EquipRefineInfoPanel.Instance.HaveNum.text);
-            Assert.Equal(2, (int)Saved(client, "sword1")["advLevel"]);
+            Assert.Equal(2, (int)Saved(client, "halberd1")["advLevel"]);
             Assert.Equal(1, (int)Saved(client, "stone1")["curNum"]);
             Assert.Equal(445, (int)Role(client)["money"]);
             Assert.Equal("2", EquipRefineInfoPanel.Instance.NeedNum.text);
             client.Do("click EquipRefineInfoPanel.Refine");
             Assert.True(Noticed(client, 80403), client.ToString());
-            Assert.Equal(2, (int)Saved(client, "sword1")["advLevel"]);
+            Assert.Equal(2, (int)Saved(client, "halberd1")["advLevel"]);
+
+            // the seven-star halberd's god attribute (GodAttrData 1): its ten levels, waking at refine level 16
+            client.Do("click EquipRefineInfoPanel.ShowGodAttrPanel");
+            Assert.True(client.Until(() => GodAttrPanel.Instance != null && GodAttrPanel.Instance.IsShow(), 5), client.ToString());
+            GodAttrLabelPrefab first = GodAttrPanel.Instance.ug.GetComponentsInChildren<GodAttrLabelPrefab>().First();
+            Assert.Equal("[949494]一阶神力：攻击+50（进阶16级激活）", first.ulProperty.text);
             NoExceptions();
         }
     }
