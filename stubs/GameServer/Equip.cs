@@ -257,4 +257,66 @@ public static partial class GameServer
         reply["items"] = new JObject { ["items"] = new JArray(piece) }.ToString(Newtonsoft.Json.Formatting.None);
         reply["lkkitousenPoint"] = role["lkkitousenPoint"] ?? 0;
     }
+
+    // composing soul stones: five of a stack of one star make a stone one star finer (a soul stone of that star);
+    // a stone of ComposeStuff group 8 or more succeeds one time in nine unless a recipe of that star is given, which
+    // then goes too. All at once: as many fives as the stack and the recipes allow.
+    static void ComposeStones(Account account, JObject data, JObject reply, bool all)
+    {
+        JObject role = LoadRole(account.roleId);
+        JArray items = Table("ItemData");
+        JObject stack = FindItem(role, (string)data["stonemongoid"], out JArray bag, "items");
+        JObject row = stack == null ? null : (JObject)items.FirstOrDefault(r => (int)r["id"] == (int)stack["id"]);
+        string recipeID = (string)data["recipemongoid"] ?? "-1";
+        JObject recipe = recipeID == "-1" ? null : FindItem(role, recipeID, out bag, "items");
+        JObject recipeRow = recipe == null ? null : (JObject)items.FirstOrDefault(r => (int)r["id"] == (int)recipe["id"]);
+        if (row == null || (int)row["itemType"] != 34 || (recipeID != "-1" && (recipeRow == null || (int)recipeRow["itemType"] != 33)) || (all && recipe == null))
+        {
+            reply["result"] = "itemtypeError";
+            return;
+        }
+        int star = (int)row["star"];
+        List<JToken> finer = items.Where(r => (int)r["itemType"] == 34 && (int)r["star"] == star + 1).ToList();
+        if (finer.Count == 0 || (recipeRow != null && (int)recipeRow["star"] != star + 1))
+        {
+            reply["result"] = "itemstarError";
+            return;
+        }
+        int times = all ? Math.Min((int)stack["curNum"] / 5, ItemCount(role, (int)recipe["id"])) : 1;
+        if ((int)stack["curNum"] < 5)
+        {
+            reply["result"] = "itemtypeError";
+            return;
+        }
+        JToken group = Table("ComposeStuff").FirstOrDefault(c => (int)c["itemid"] == (int)row["id"])?["groupid"];
+        JObject made = null;
+        for (int n = 0; n < times; n++)
+        {
+            bool won = recipe != null || group == null || (int)group < 8 || equipRandom.Next(9) == 0;
+            if (won)
+                made = AddItem(role, (int)finer[equipRandom.Next(finer.Count)]["id"], 1);
+        }
+        stack["curNum"] = (int)stack["curNum"] - 5 * times;
+        if ((int)stack["curNum"] <= 0)
+            stack.Remove();
+        if (recipe != null)
+            TakeItems(role, (int)recipe["id"], times);
+        SaveRole(account, role);
+        reply["stone"] = (int)stack["curNum"] > 0 ? stack : null;
+        reply["money"] = role["money"];
+        reply["items"] = new JObject { ["items"] = made != null ? new JArray(made) : new JArray() }.ToString(Newtonsoft.Json.Formatting.None);
+        reply["lkkitousenPoint"] = role["lkkitousenPoint"] ?? 0;
+        if (all)
+            reply["composeNum"] = times;
+    }
+
+    static void OnComposeStoneMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        ComposeStones(account, data, reply, false);
+    }
+
+    static void OnComposeAllStoneMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        ComposeStones(account, data, reply, true);
+    }
 }

@@ -247,4 +247,53 @@ public class EquipTests
             NoExceptions();
         }
     }
+
+    // the compose window's soul stone page: picks `n` stones off the stack's cell (and the recipe)
+    static void PickStones(Client client, int n, bool recipe)
+    {
+        ComposeItemPrefab[] cells = EquipComposePanel.Instance.itemGrid.GetComponentsInChildren<ComposeItemPrefab>();
+        ComposeItemPrefab stones = cells.Single(c => c.GetItem().ID == 34001);
+        for (int i = 0; i < n; i++)
+            UICamera.Click(stones.iconBK.gameObject);
+        if (recipe)
+            UICamera.Click(cells.Single(c => c.GetItem().ID == 36002).iconBK.gameObject);
+    }
+
+    [Fact]
+    public void StoneCompose_FiveStonesMakeAFinerOne_AllAtOnceWithARecipe()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("stone1", "庞士元");
+            SetRole(client, r => { r["level"] = 10; r["items"] = new JArray(Item(34001, "soul1", -1, 11), Item(36002, "recipe1", -1)); });
+            client.Do("click MainWindow.ShowEquipComposePanel");
+            Assert.True(client.Until(() => EquipComposePanel.Instance != null && EquipComposePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click EquipComposePanel.SelectStoneCompose");
+            PickStones(client, 5, false);
+            client.Do("click EquipComposePanel.Compose");
+            Assert.True(client.Until(() => EquipComposeResultPanel.Instance != null && EquipComposeResultPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(6, Player.Instance.GetItemNumByExcelID(34001));
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(34002));
+            Assert.Equal(34002, EquipComposeResultPanel.Instance.successItem.GetComponent<ShowItemInfo>().itemID);
+            JArray saved = (JArray)Role(client)["items"];
+            Assert.Equal(6, (int)saved.Single(i => (int)i["id"] == 34001)["curNum"]);
+            Assert.Equal(1, (int)saved.Single(i => (int)i["id"] == 34002)["curNum"]);
+
+            // all at once needs a recipe of the finer star (a stone recipe: 36001 on): one five and one recipe here
+            client.Do("click EquipComposeResultPanel.Hide");
+            PickStones(client, 5, true);
+            client.Do("click EquipComposePanel.ComposeAllStone");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(34002) == 2, 5), client.ToString());
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(34001));
+            Assert.Equal(0, Player.Instance.GetItemNumByExcelID(36002));
+            saved = (JArray)Role(client)["items"];
+            Assert.Equal(1, (int)saved.Single(i => (int)i["id"] == 34001)["curNum"]);
+            Assert.Equal(2, (int)saved.Single(i => (int)i["id"] == 34002)["curNum"]);
+            Assert.DoesNotContain(saved, i => (int)i["id"] == 36002);
+            client.Do("click EquipComposePanel.ComposeAllStone");
+            Assert.True(Noticed(client, 81159), client.ToString());
+            NoExceptions();
+        }
+    }
 }
