@@ -201,9 +201,9 @@ public static class Scenes
             card.AddComponent<SGUIPlaySound>();
             card.AddComponent<CardPrefab>();
         });
-        // an item cell of the compose window's bag
+        // an item cell of the compose window's bag: its frame is the button that picks it
         Engine.RegisterPrefab("composeItem", "UIDragScrollView", "ComposeItemPrefab");
-        Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>());
+        Engine.RegisterPrefab("composeItem", go => go.GetComponent<ComposeItemPrefab>().iconBK.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<ComposeItemPrefab>(), "ClickMe")));
         // a card cell of its rebirth and decompose pages
         Engine.RegisterPrefab("cardRebirthItem", "CardRebirthIconPrefab");
         // a row of the sweep results
@@ -495,6 +495,7 @@ public static class Scenes
         });
         CardPrefabs();
         BattleModeParts();
+        EquipParts();
     }
 
     // the card windows' parts (cards, god weapons, destiny, titles)
@@ -554,6 +555,39 @@ public static class Scenes
             AttrInfoPrefab row = go.GetComponent<AttrInfoPrefab>();
             row.attrLabel = Child(go, "attrLabel").AddComponent<UILabel>();
             row.attrLabel.gameObject.AddComponent<TweenAlpha>();
+        });
+    }
+
+    // the equipment windows' parts: the intensify window's three base attribute rows, the refine window's three
+    // advanced ones and the god attribute rows, the star window's two star attribute rows, five stars and its buttons' colliders; the bonus window's
+    // columns and rows; the compose result's items
+    static void EquipParts()
+    {
+        Engine.RegisterPrefab("EquipIntensifyPanel", go => Parts(go.GetComponent<EquipIntensifyPanel>(), 3, "baseAttrLable", "baseAttrVLable", "upBaseAttrALable"));
+        Engine.RegisterPrefab("EquipRefineInfoPanel", go => Parts(go.GetComponent<EquipRefineInfoPanel>(), 3, "advAttrLable", "advAttrVLable", "upAdvAttrVLable"));
+        // the god attribute list's row
+        Engine.RegisterPrefab("GodAttrPanel", go => go.GetComponent<GodAttrPanel>().godAttrPrefab.AddComponent<GodAttrLabelPrefab>());
+        Engine.RegisterPrefab("EquipAddStarPanel", go =>
+        {
+            EquipAddStarPanel p = go.GetComponent<EquipAddStarPanel>();
+            Parts(p, 2, "starAttrLable", "starAttrVLable", "upStarAttrVLable");
+            Parts(p, 5, "star");
+            p.startBn.AddComponent<BoxCollider>();
+            p.addStarBn.AddComponent<BoxCollider>();
+        });
+        // the bonus window: four effects of each column, a row of each of the six slots
+        Engine.RegisterPrefab("EquipAppendPanel", go =>
+        {
+            EquipAppendPanel p = go.GetComponent<EquipAppendPanel>();
+            Parts(p, 4, "ulEquipEffect", "ulEquipNextLvEffect", "ulIntensifyEffect", "ulIntensifyNextLvEffect", "ulRefineEffect", "ulRefineNextLvEffect");
+            Parts(p, 6, "equips", "equipNames", "equipIntensify", "equipRefine");
+        });
+        // the compose result's piece made (or the pieces and points of a failure)
+        Engine.RegisterPrefab("EquipComposeResultPanel", go =>
+        {
+            EquipComposeResultPanel p = go.GetComponent<EquipComposeResultPanel>();
+            foreach (GameObject item in new[] { p.successItem, p.failItem1, p.failItem2 })
+                item.AddComponent<ShowItemInfo>();
         });
     }
 
