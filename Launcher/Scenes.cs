@@ -658,7 +658,9 @@ public static class Scenes
             BountyRankingPanel p = go.GetComponent<BountyRankingPanel>();
             Child(p.rankingBnPrefab, "BountyRankingBnCell").AddComponent<BountyRankingBnPrefab>();
             // its rows: the bounty rankings' and the one-vs-thousand ranking's
-            Child(p.rankingInfoPrefab, "BountyRankingInfoCell").AddComponent<BountyRankingInfoPrefab>();
+            BountyRankingInfoPrefab cell = Child(p.rankingInfoPrefab, "BountyRankingInfoCell").AddComponent<BountyRankingInfoPrefab>();
+            cell.myIcon = Child(cell.gameObject, "myIcon").AddComponent<UISprite>();
+            cell.myIcon.gameObject.AddComponent<PlayerIconSetting>();
             BountyLkkRankingPrefab lkk = Child(p.lkkRankPrefab, "BountyRankingInfoCell").AddComponent<BountyLkkRankingPrefab>();
             lkk.myIcon = Child(lkk.gameObject, "myIcon").AddComponent<UISprite>();
             lkk.myIcon.gameObject.AddComponent<PlayerIconSetting>();
@@ -1017,17 +1019,6 @@ public static class Scenes
             foreach (GameObject part in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
                 Child(part, "Info");
         });
-        // the activity boards' window: its board buttons and its ranking rows (its own cells, not the level board's)
-        Engine.RegisterPrefab("BountyRankingPanel", go =>
-        {
-            BountyRankingPanel p = go.GetComponent<BountyRankingPanel>();
-            p.rankingBnPrefab = Child(go, "bountyRankingBn");
-            Child(p.rankingBnPrefab, "BountyRankingBnCell").AddComponent<BountyRankingBnPrefab>();
-            p.rankingInfoPrefab = Child(go, "bountyRankingInfo");
-            BountyRankingInfoPrefab cell = Child(p.rankingInfoPrefab, "BountyRankingInfoCell").AddComponent<BountyRankingInfoPrefab>();
-            cell.myIcon = Child(cell.gameObject, "myIcon").AddComponent<UISprite>();
-            cell.myIcon.gameObject.AddComponent<PlayerIconSetting>();
-        });
         Engine.RegisterPrefab("DailyTaskScoreAwardPanel", go =>
         {
             DailyTaskScoreAwardPanel p = go.GetComponent<DailyTaskScoreAwardPanel>();
@@ -1214,14 +1205,6 @@ public static class Scenes
         Engine.RegisterPrefab("WanderShopPanel", go => Template(go.GetComponent<WanderShopPanel>().wanderShopCell));
         Engine.RegisterPrefab("SiegeExchangePanel", go => Template(go.GetComponent<SiegeExchangePanel>().siegeExchangePrefab));
         Engine.RegisterPrefab("CrossPKExchangePanel", go => Template(go.GetComponent<CrossPKExchangePanel>().crossPKExchangePrefab));
-        // the exchange show: an item cell in each of its three panels' Info
-        Engine.RegisterPrefab("ExchangeItemEffectPanel", go =>
-        {
-            ExchangeItemEffectPanel p = go.GetComponent<ExchangeItemEffectPanel>();
-            p.showItemPrefab = (GameObject)Resources.Load("ShowItemInfo");
-            foreach (GameObject panel in new[] { p.itemPanelTPDown.gameObject, p.itemPanel, p.itemPanelTPUp.gameObject })
-                Child(panel, "Info");
-        });
         // the draw result's item cells (one single, twelve for the ten draws)
         Engine.RegisterPrefab("LuckyDrawResultPanel", go =>
         {
