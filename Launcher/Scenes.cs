@@ -222,6 +222,14 @@ public static class Scenes
         Engine.RegisterPrefab("CostGoldDailyAwardPanel", go => go.GetComponent<CostGoldDailyAwardPanel>().cellPrefab = (GameObject)Resources.Load("CostGoldDailyAwardCellPrefab"));
         Engine.RegisterPrefab("CostGoldAccumulateAwardPanel", go => go.GetComponent<CostGoldAccumulateAwardPanel>().cellPrefab = (GameObject)Resources.Load("CostGoldAccumulateAwardCellPrefab"));
         Engine.RegisterPrefab("LoopSignPanel", go => go.GetComponent<LoopSignPanel>().cellPrefab = (GameObject)Resources.Load("LoopSignCellPrefab"));
+        // the battle-score race's tab (a hub cell) and its rank rows with their award items
+        Engine.RegisterPrefab("BattlePointRacePanel", go =>
+        {
+            BattlePointRacePanel p = go.GetComponent<BattlePointRacePanel>();
+            p.bnPrefab = (GameObject)Resources.Load("boonActiveCellPrefab");
+            p.infoPrefab = (GameObject)Resources.Load("BattlePointRacePrefab");
+            p.infoPrefab.GetComponent<BattlePointRacePrefab>().showItem = (GameObject)Resources.Load("ShowItemInfo");
+        });
         // the welfare hub's cell opens its event's window (wired in the inspector)
         Engine.RegisterPrefab("boonActiveCellPrefab", go =>
         {

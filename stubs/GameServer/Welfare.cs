@@ -121,6 +121,15 @@ public static partial class GameServer
         reply["consumeItemID"] = row["NeedawardID1"];
         reply["consumeItemNum"] = row["NeedawardNum1"];
     }
+    // the battle-score race: open for a week from today, the asker's place among the roles by battle points
+    static void OnGetBattlePointRaceMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        List<string> ranked = accounts.Values.Where(a => a.roleId != "").Select(a => LoadRole(a.roleId))
+            .OrderByDescending(r => (long)(r["battleinfo"]?["battle_point"] ?? 0)).Select(r => (string)r["mongodbID"]).ToList();
+        reply["serverBeginDay"] = int.Parse(DateTime.Today.ToString("yyyyMMdd"));
+        reply["myRank"] = ranked.IndexOf(account.roleId) + 1;
+    }
+
     // the players' ranking (type 1 battle points, 2 level), ten a page, with the asker's place
     static void OnRequestPlayerLeaderBoardMsg(Session s, Account account, JObject data, JObject reply)
     {

@@ -401,4 +401,20 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void BattleScoreRace_ShowsTheRolesPlaceAndTheRankAwards()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("race1", "太史慈");
+            client.Do("click MainWindow.ShowPointRacePanel");
+            Assert.True(client.Until(() => BattlePointRacePanel.Instance != null && BattlePointRacePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("[FFFF00]1", BattlePointRacePanel.Instance.myRank.text);
+            BattlePointRacePrefab[] rows = BattlePointRacePanel.Instance.infoGrid.GetComponentsInChildren<BattlePointRacePrefab>();
+            Assert.Equal(new[] { "第1名", "第2-3名", "第4-10名" }, rows.Select(r => r.desLabel.text).ToArray());
+            Assert.Equal(CommonItemID.gold, rows[0].itemGrid.GetComponentsInChildren<ShowItemInfo>()[0].itemID);
+            NoExceptions();
+        }
+    }
 }
