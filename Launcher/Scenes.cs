@@ -428,8 +428,9 @@ public static class Scenes
         Engine.RegisterScene("Scene_Siege", () => { Scene("SiegePanelManage", battle); Siege(); });
         Engine.RegisterScene("Scene_GrabGrain", () => { Scene("GrabGrainPanelManage", battle); GrabGrain(); });
         Engine.RegisterScene("Scene_WorldBoss_01", () => { Scene("BossHuntingPanelManage", battle); BossHunting(); });
-        // one-vs-thousand and army war share this scene
-        Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(); });
+        // one-vs-thousand and army war share this scene; the army war's camp ends in its boss (MelleBossAI: the damage it takes
+        // is the war's kill count)
+        Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(LogicManage.Instance.m_eMode == LOGICMODE.ArmyWarScene); });
         Engine.RegisterScene("Scene_3V3", () => { Scene("CrossPKPanelManage", null); CrossPK(); });
 
         // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)

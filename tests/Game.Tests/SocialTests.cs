@@ -109,13 +109,16 @@ public class SocialTests
             client.Do("click BattlePanel.StartAutoFight");
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyPoint == 20 && Shown(JjcResultPanel.instance), 60), client.ToString());
             Assert.Equal(20, (int)Role(client, "军士甲")["armyPoint"]);
+            // the camp's boss took the damage the war counts: the front camp (1000 troops) fell
+            Assert.True(ArmyWarController.instance.getHP >= 1000);
+            Assert.Contains(1, JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "armies.json"))).Properties().Single().Value["war"]["finishEnemyList"].Select(t => (int)t));
             // back in the city the army war window opens again
             client.Do("click JjcResultPanel.GoCapital");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && Shown(ArmyWarPanel.instance), 10), client.ToString());
             // the day's one attack (army_war_num) is used: the server refuses another with the client's notice
             Assert.Equal(1, (int)((JArray)Role(client, "军士甲")["dailyLimitList"]).Single(a => (string)a["behaviorName"] == "armyWarNum")["time"]);
             client.Frames(60);
-            client.Do("click ArmyWarPanel.ForwardEnemy");
+            client.Do("click ArmyWarPanel.LeftEnemy");
             string notice = DataTableManager.Instance.GetTxtDataByID(80138);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
             Assert.Equal("Capital", Application.loadedLevelName);
