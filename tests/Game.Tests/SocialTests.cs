@@ -122,6 +122,18 @@ public class SocialTests
             string notice = DataTableManager.Instance.GetTxtDataByID(80138);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
             Assert.Equal("Capital", Application.loadedLevelName);
+            // the fallen camp's award (ArmyWarData frontAward: money, item), once
+            int money = Player.Instance.MONEY;
+            NoticePanel.Instance.ClickOK();
+            client.Do("click ArmyWarPanel.ForwardAward");
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 100, 5), client.ToString());
+            JObject saved = Role(client, "军士甲");
+            Assert.Equal(money + 100, (int)saved["money"]);
+            Assert.Contains(saved["items"], i => (int)i["id"] == 30003);
+            client.Do("click ArmyWarPanel.ForwardAward");
+            notice = DataTableManager.Instance.GetTxtDataByID(80248);
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
+            Assert.Equal(money + 100, (int)Role(client, "军士甲")["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
