@@ -164,6 +164,8 @@ public class ConnectTool : MonoBehaviour
         Player.Instance.siegeUsdTicks = saveinfo.citysiegetokenrecovertime;
         Player.Instance.siegePlunderTicks = saveinfo.citysiegeplunderrecovertime;
         Player.Instance.BountyTask = saveinfo.bountytask > 0 ? saveinfo.bountytask : -1;
+        // the role's grain (PPTL.myGrainInfo), which the grain and revenge windows read
+        Player.Instance.SendRequestMyTFInfoMsg();
         Player.Instance.ReloadData();
         LogicManage.Instance.ChangeLogic(LOGICMODE.Capital);
     }

@@ -89,8 +89,9 @@ public static partial class GameServer
         {
             return "insuffcientlevel";
         }
+        // before today's window the event has not started ("error"); on other days and after it, it is over ("notopen")
         var window = GrainWindow(config);
-        return window == null || DateTime.UtcNow < window.Value.start || DateTime.UtcNow > window.Value.end ? "notopen" : "ok";
+        return window != null && DateTime.UtcNow < window.Value.start ? "error" : window == null || DateTime.UtcNow > window.Value.end ? "notopen" : "ok";
     }
 
     // the transports to plunder (up to 8 others) and the player's own

@@ -56,6 +56,38 @@ public class GrainTests
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
     }
 
+    // before the day's event: the login brought the role's grain, the grain map opens, the revenge map opens on the role's
+    // grain, buying plunders offers its VIP price
+    [Fact]
+    public void City_GrabGrainBeforeTheEvent_MapRevengeMapAndPurchaseOpen()
+    {
+        using (Client client = new Client())
+        {
+            int hour = DateTime.UtcNow.Hour;
+            if (hour >= 23)
+                return;
+            string file = Path.Combine(client.Assets, "Tables", "GameConfig.json");
+            JObject config = JObject.Parse(File.ReadAllText(file));
+            config["transportationfood_day"] = 127;
+            config["transportationfood_begintime"] = hour + 1;
+            config["transportationfood_time"] = 1;
+            File.WriteAllText(file, config.ToString());
+            client.Boot();
+            client.EnterCity("early1", "早来人");
+            BountyTests.SetRole(client, "早来人", r => r["gold"] = 50);
+            Assert.True(client.Until(() => Player.Instance.PPTL.myGrainInfo != null, 5), client.ToString());
+            client.Do("click MainWindow.ShowGrabGrainPanel");
+            Assert.True(client.Until(() => GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click GrabGrainPanel.AddGrabTimes");
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.CanelPanel");
+            client.Do("click GrabGrainPanel.ShowRevengePanel");
+            Assert.True(client.Until(() => GrabGrainRevengePanel.Instance != null && GrabGrainRevengePanel.Instance.IsShow(), 5), client.ToString());
+            client.Frames(30);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
     [Fact]
     public void City_GrabGrain_FightTransportOwner_GrainTaken()
     {
