@@ -134,6 +134,7 @@ public class GrainTests
             Assert.Single(Player.Instance.PLAYERSAVEINFO.plunderNoticeList);
             client.Do("click MainWindow.ShowGrabGrainPanel");
             Assert.True(client.Until(() => GrabGrainPanel.Instance.IsShow() && Player.Instance.PPTL.myGrainInfo != null, 5), client.ToString());
+            client.Frames(30);
             client.Do("click GrabGrainPanel.ShowRevengePanel");
             FightFirstCell(client, () => GrabGrainRevengePanel.Instance != null && GrabGrainRevengePanel.Instance.IsShow() && Player.Instance.PPTL.enemyList != null && Player.Instance.PPTL.enemyList.Count > 0
                 ? GrabGrainRevengePanel.Instance.infoView : null);
