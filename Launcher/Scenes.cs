@@ -215,6 +215,9 @@ public static class Scenes
         Engine.RegisterPrefab("ScenePostInfo", go =>
         {
             go.GetComponent<ScenePostInfo>().lockScene.AddComponent<UISprite>();
+            // the lock turns and fades when a won stage opens the next (PlayLockEffect)
+            go.GetComponent<ScenePostInfo>().lockScene.AddComponent<TweenRotation>();
+            go.GetComponent<ScenePostInfo>().lockScene.AddComponent<TweenAlpha>();
             go.GetComponent<ScenePostInfo>().baoXiang.AddComponent<UISprite>();
         });
         Engine.RegisterPrefab("boonActiveCellPrefab", "BoonActiveCell/BoonActiveCellPrefab");

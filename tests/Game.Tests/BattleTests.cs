@@ -35,6 +35,11 @@ public class BattleTests
             Assert.Equal(Player.Instance.LEVEL, (int)role["level"]);
             client.Do("click VictoryPanel.GotoCaptial");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+            // the stage list again: the second stage's lock plays its opening and the stage can be joined
+            client.Do("click MainWindow.ShowScenePanel");
+            Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 2)) != null && !Player.Instance.isPlaySceneLockEffect, 5), client.ToString());
+            post.OnMyClick();
+            Assert.True(client.Until(() => JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
             client.LoginToCity();
