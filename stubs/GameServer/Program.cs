@@ -316,6 +316,7 @@ public static partial class GameServer
                     {
                         entering["dailyLimitList"] = new JArray();
                         entering["dailyLimitScore"] = 0;
+                        entering["eatbunsflag"] = 0;
                         ArenaRankMail(entering);
                         entering["dailyDay"] = dayNow;
                         SaveRole(account, entering);

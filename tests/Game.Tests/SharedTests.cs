@@ -98,24 +98,19 @@ public class SharedTests
         }
     }
 
-    // a request the stand-in has no handler for (the meal's energy) is refused: the client shows its failure and keeps
-    // the energy, instead of taking the empty reply's 0 as a success
+    // a request the stand-in has no handler for (the red-packet event's times, asked at the city's entry) is refused: the
+    // client keeps the event closed, instead of taking the empty reply as a success and reading its missing lists
     [Fact]
-    public void RequestWithoutHandler_IsRefused_AndShownAsTheClientsFailure()
+    public void RequestWithoutHandler_IsRefused_AndReadAsTheClientsFailure()
     {
         using (Client client = new Client())
         {
             client.Boot();
-            client.EnterCity("meal1", "吃饭");
-            int energy = Player.Instance.Energy;
-            client.Do("click MainWindow.ShowBoonActivePanel");
-            Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
-            System.Array.Find(Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.EatFoodPanel).GoMyPanel();
-            Assert.True(client.Until(() => EatToAddEnergyPanel.Instance != null && EatToAddEnergyPanel.Instance.IsShow(), 5), client.ToString());
-            client.Do("click EatToAddEnergyPanel.SendEatBunsMsg");
-            Assert.True(client.Until(() => client.Do("list").Contains("现在不是吃鸡腿的时间"), 5), client.ToString());
-            Assert.Equal(energy, Player.Instance.Energy);
-            Assert.Equal(energy, (int)JObject.Parse(File.ReadAllText(RoleFile(client)))["energy"]);
+            client.EnterCity("redbag1", "红包");
+            client.Do("click Player.SendGetRedPacketTimeMsg");
+            client.Frames(30);
+            Assert.Equal(-1, Player.Instance.PPTL.redPacketStartTime);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
 }

@@ -222,4 +222,44 @@ public class ShopTests
             Assert.All(role["wanderShop"], g => Assert.Equal(0, (int)g["buyflag"]));
         }
     }
+
+    // the lunch (the server's and the client's clocks put at 12:30 today) for GameConfig.eat_add_energy energy, once: the
+    // client's check and the server refuse a second meal, the server one outside the meal hours
+    [Fact]
+    public void Buns_LunchEatenForEnergy_SecondMealAndOutsideHoursRefused()
+    {
+        DateTime lunch = DateTime.UtcNow.Date.AddHours(12.5);
+        GameServer.mealClock = () => lunch;
+        try
+        {
+            using (Client client = City("bun1", r => { }))
+            {
+                ServersTimeManage.Instance.UpdateServersTime(new DateTimeOffset(lunch).ToUnixTimeSeconds(), 1);
+                int energy = Player.Instance.Energy;
+                OpenBoon(client, "MainWindow.ShowBoonActivePanel", BOONACTIVETYPE.EatFoodPanel);
+                Assert.True(client.Until(() => EatToAddEnergyPanel.Instance != null && EatToAddEnergyPanel.Instance.IsShow() && EatToAddEnergyPanel.Instance.eatBN.activeSelf, 5), client.ToString());
+                client.Do("click EatToAddEnergyPanel.FinishEat");
+                Assert.True(client.Until(() => Player.Instance.Energy == energy + 60 && !EatToAddEnergyPanel.Instance.eatBN.activeSelf, 5), client.ToString());
+                Assert.Equal("60", EatToAddEnergyPanel.Instance.getEnergy[0].text);
+                Assert.True(client.Until(() => TopPanel.Instance.GetComponent<PlayerInfo>().energyLabel[0].text.StartsWith((energy + 60).ToString()), 5), client.ToString());
+                Assert.Equal(energy + 60, (int)Role(client)["energy"]);
+                Assert.Equal(1, (int)Role(client)["eatbunsflag"]);
+                client.Do("click EatToAddEnergyPanel.FinishEat");
+                Assert.Contains("已经领取过了", client.Do("list"));
+                client.Do("click EatToAddEnergyPanel.SendEatBunsMsg");
+                Assert.True(client.Until(() => client.Do("list").Contains("现在不是吃鸡腿的时间"), 5), client.ToString());
+                GameServer.mealClock = () => lunch.AddHours(3);
+                Player.Instance.PLAYERSAVEINFO.eatbunsflag = 0;
+                client.Do("click EatToAddEnergyPanel.SendEatBunsMsg");
+                client.Frames(30);
+                Assert.Equal(energy + 60, Player.Instance.Energy);
+                Assert.Equal(energy + 60, (int)Role(client)["energy"]);
+                AssertNoExceptions();
+            }
+        }
+        finally
+        {
+            GameServer.mealClock = () => DateTime.UtcNow;
+        }
+    }
 }
