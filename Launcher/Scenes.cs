@@ -432,6 +432,7 @@ public static class Scenes
         TaskMailParts();
         ArmyRows();
         Shops();
+        ContestAndGroupShops();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -1252,6 +1253,18 @@ public static class Scenes
     }
 
     // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows
+    // the weapon-contest shop's row template: its field (named as the merchant's) holds a VieWeaponShopCell instead
+    static void ContestAndGroupShops()
+    {
+        Engine.RegisterPrefab("vieWeaponShopCell", "VieWeaponShopCell/VieWeaponShopPrefab");
+        Engine.RegisterPrefab("VieWeaponShopPanel", go =>
+        {
+            VieWeaponShopPanel p = go.GetComponent<VieWeaponShopPanel>();
+            Object.DestroyImmediate(p.wanderShopCell);
+            p.wanderShopCell = (GameObject)Resources.Load("vieWeaponShopCell");
+        });
+    }
+
     static void Template(GameObject row)
     {
         row.transform.parent = null;

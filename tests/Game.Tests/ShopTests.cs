@@ -262,4 +262,40 @@ public class ShopTests
             GameServer.mealClock = () => DateTime.UtcNow;
         }
     }
+
+    // the weapon-contest shop: six goods for war contribution; the cheapest bought (the contribution taken, the goods in
+    // the bag), bought again or one past the contribution left refused; a refresh for 20 gold draws the goods again
+    [Fact]
+    public void WarShop_GoodsBoughtForContribution_Refreshed_AgainOrTooLittleRefused()
+    {
+        using (Client client = City("war1", r => { r["warcontribution"] = 160; r["gold"] = 20; }))
+        {
+            // (the shop group's hub builds no cell for this shop: the window that the cell would open)
+            client.Do("click MainWindow.ShowVieWeaponShopPanel");
+            client.Do("click ShowPanel.ShowVieWeaponShopPanel");
+            Assert.True(client.Until(() => VieWeaponShopPanel.Instance != null && VieWeaponShopPanel.Instance.IsShow()
+                && UnityEngine.Object.FindObjectsOfType<VieWeaponShopPrefab>().Length == 6, 5), client.ToString());
+            JArray goods = new JArray(Role(client)["warShop"].OrderBy(g => (int)g["id"]));
+            JToken cheap = goods.OrderBy(g => (int)g["castNum"]).First(), dear = goods.OrderBy(g => (int)g["castNum"]).Last();
+            int bagged = (int)(Role(client)["items"].FirstOrDefault(i => (int)i["id"] == (int)cheap["itemId"])?["curNum"] ?? 0);
+            client.Do("click VieWeaponShopCell#" + (goods.IndexOf(cheap) + 1) + ".BuyGoods");
+            int left = 160 - (int)cheap["castNum"];
+            Assert.True(client.Until(() => VieWeaponShopPanel.Instance.coinNum.text == left.ToString(), 5), client.ToString());
+            JObject role = Role(client);
+            Assert.Equal(left, (int)role["warcontribution"]);
+            Assert.Equal(bagged + (int)cheap["itemNum"], (int)role["items"].First(i => (int)i["id"] == (int)cheap["itemId"])["curNum"]);
+            Assert.Equal(bagged + (int)cheap["itemNum"], Player.Instance.GetItemNumByExcelID((int)cheap["itemId"]));
+            client.Do("click VieWeaponShopCell#" + (goods.IndexOf(cheap) + 1) + ".BuyGoods");
+            Assert.True(client.Until(() => client.Do("list").Contains("已经购买过了"), 5), client.ToString());
+            client.Do("click VieWeaponShopCell#" + (goods.IndexOf(dear) + 1) + ".BuyGoods");
+            Assert.Contains("战功不足", client.Do("list"));
+            Assert.Equal(left, (int)Role(client)["warcontribution"]);
+            client.Do("click VieWeaponShopPanel.SendRefreshMsg");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 0, 5), client.ToString());
+            role = Role(client);
+            Assert.Equal(0, (int)role["gold"]);
+            Assert.All(role["warShop"], g => Assert.Equal(0, (int)g["buyflag"]));
+            AssertNoExceptions();
+        }
+    }
 }

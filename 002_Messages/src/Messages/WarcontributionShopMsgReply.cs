@@ -38,7 +38,7 @@ namespace Messages
 		public List<WarcontributionShopData> shopdatas;
 	}
 
-	public class WarcontributionShopData
+	public class WarcontributionShopData : System.IComparable
 	{
 		public int buyflag;
 		public int castId;
@@ -46,5 +46,10 @@ namespace Messages
 		public int id;
 		public int itemId;
 		public int itemNum;
+
+		public int CompareTo(object other)
+		{
+			return other is WarcontributionShopData o ? id.CompareTo(o.id) : 1;
+		}
 	}
 }
