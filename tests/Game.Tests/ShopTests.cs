@@ -222,4 +222,80 @@ public class ShopTests
             Assert.All(role["wanderShop"], g => Assert.Equal(0, (int)g["buyflag"]));
         }
     }
+
+    // the lunch (the server's and the client's clocks put at 12:30 today) for GameConfig.eat_add_energy energy, once: the
+    // client's check and the server refuse a second meal, the server one outside the meal hours
+    [Fact]
+    public void Buns_LunchEatenForEnergy_SecondMealAndOutsideHoursRefused()
+    {
+        DateTime lunch = DateTime.UtcNow.Date.AddHours(12.5);
+        GameServer.mealClock = () => lunch;
+        try
+        {
+            using (Client client = City("bun1", r => { }))
+            {
+                ServersTimeManage.Instance.UpdateServersTime(new DateTimeOffset(lunch).ToUnixTimeSeconds(), 1);
+                int energy = Player.Instance.Energy;
+                OpenBoon(client, "MainWindow.ShowBoonActivePanel", BOONACTIVETYPE.EatFoodPanel);
+                Assert.True(client.Until(() => EatToAddEnergyPanel.Instance != null && EatToAddEnergyPanel.Instance.IsShow() && EatToAddEnergyPanel.Instance.eatBN.activeSelf, 5), client.ToString());
+                client.Do("click EatToAddEnergyPanel.FinishEat");
+                Assert.True(client.Until(() => Player.Instance.Energy == energy + 60 && !EatToAddEnergyPanel.Instance.eatBN.activeSelf, 5), client.ToString());
+                Assert.Equal("60", EatToAddEnergyPanel.Instance.getEnergy[0].text);
+                Assert.True(client.Until(() => TopPanel.Instance.GetComponent<PlayerInfo>().energyLabel[0].text.StartsWith((energy + 60).ToString()), 5), client.ToString());
+                Assert.Equal(energy + 60, (int)Role(client)["energy"]);
+                Assert.Equal(1, (int)Role(client)["eatbunsflag"]);
+                client.Do("click EatToAddEnergyPanel.FinishEat");
+                Assert.Contains("已经领取过了", client.Do("list"));
+                client.Do("click EatToAddEnergyPanel.SendEatBunsMsg");
+                Assert.True(client.Until(() => client.Do("list").Contains("现在不是吃鸡腿的时间"), 5), client.ToString());
+                GameServer.mealClock = () => lunch.AddHours(3);
+                Player.Instance.PLAYERSAVEINFO.eatbunsflag = 0;
+                client.Do("click EatToAddEnergyPanel.SendEatBunsMsg");
+                client.Frames(30);
+                Assert.Equal(energy + 60, Player.Instance.Energy);
+                Assert.Equal(energy + 60, (int)Role(client)["energy"]);
+                AssertNoExceptions();
+            }
+        }
+        finally
+        {
+            GameServer.mealClock = () => DateTime.UtcNow;
+        }
+    }
+
+    // the weapon-contest shop: six goods for war contribution; the cheapest bought (the contribution taken, the goods in
+    // the bag), bought again or one past the contribution left refused; a refresh for 20 gold draws the goods again
+    [Fact]
+    public void WarShop_GoodsBoughtForContribution_Refreshed_AgainOrTooLittleRefused()
+    {
+        using (Client client = City("war1", r => { r["warcontribution"] = 160; r["gold"] = 20; }))
+        {
+            // (the shop group's hub builds no cell for this shop: the window that the cell would open)
+            client.Do("click MainWindow.ShowVieWeaponShopPanel");
+            client.Do("click ShowPanel.ShowVieWeaponShopPanel");
+            Assert.True(client.Until(() => VieWeaponShopPanel.Instance != null && VieWeaponShopPanel.Instance.IsShow()
+                && UnityEngine.Object.FindObjectsOfType<VieWeaponShopPrefab>().Length == 6, 5), client.ToString());
+            JArray goods = new JArray(Role(client)["warShop"].OrderBy(g => (int)g["id"]));
+            JToken cheap = goods.OrderBy(g => (int)g["castNum"]).First(), dear = goods.OrderBy(g => (int)g["castNum"]).Last();
+            int bagged = (int)(Role(client)["items"].FirstOrDefault(i => (int)i["id"] == (int)cheap["itemId"])?["curNum"] ?? 0);
+            client.Do("click VieWeaponShopCell#" + (goods.IndexOf(cheap) + 1) + ".BuyGoods");
+            int left = 160 - (int)cheap["castNum"];
+            Assert.True(client.Until(() => VieWeaponShopPanel.Instance.coinNum.text == left.ToString(), 5), client.ToString());
+            JObject role = Role(client);
+            Assert.Equal(left, (int)role["warcontribution"]);
+            Assert.Equal(bagged + (int)cheap["itemNum"], (int)role["items"].First(i => (int)i["id"] == (int)cheap["itemId"])["curNum"]);
+            Assert.Equal(bagged + (int)cheap["itemNum"], Player.Instance.GetItemNumByExcelID((int)cheap["itemId"]));
+            client.Do("click VieWeaponShopCell#" + (goods.IndexOf(cheap) + 1) + ".BuyGoods");
+            Assert.True(client.Until(() => client.Do("list").Contains("已经购买过了"), 5), client.ToString());
+            client.Do("click VieWeaponShopCell#" + (goods.IndexOf(dear) + 1) + ".BuyGoods");
+            Assert.Contains("战功不足", client.Do("list"));
+            Assert.Equal(left, (int)Role(client)["warcontribution"]);
+            client.Do("click VieWeaponShopPanel.SendRefreshMsg");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 0, 5), client.ToString());
+            role = Role(client);
+            Assert.Equal(0, (int)role["gold"]);
+            Assert.All(role["warShop"], g => Assert.Equal(0, (int)g["buyflag"]));
+            AssertNoExceptions();
+        }
+    }
 }
