@@ -134,7 +134,7 @@ public class SocialTests
             NoticePanel.Instance.ClickOK();
             client.Do("click ArmyWarPanel.ForwardAward");
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 100, 5), client.ToString());
-            JObject saved = Role(client, "军士甲");
+            saved = Role(client, "军士甲");
             Assert.Equal(money + 100, (int)saved["money"]);
             Assert.Contains(saved["items"], i => (int)i["id"] == 30003);
             client.Do("click ArmyWarPanel.ForwardAward");
