@@ -234,16 +234,17 @@ public class PanelJobTests
     }
 
     // the compose window on one of its pages, with the bag's pieces shown there picked
-    static void ComposePick(Client client, Action<EquipComposePanel> page, params string[] mongodbIDs)
+    static void ComposePick(Client client, string page, params string[] mongodbIDs)
     {
         if (EquipComposePanel.Instance == null || !EquipComposePanel.Instance.IsShow())
             client.Do("click MainWindow.ShowEquipComposePanel");
         Assert.True(client.Until(() => EquipComposePanel.Instance != null && EquipComposePanel.Instance.IsShow(), 5), client.ToString());
-        // the page buttons call SelectEquipSmelt(false) etc.
-        page(EquipComposePanel.Instance);
-        foreach (ComposeItemPrefab cell in EquipComposePanel.Instance.itemGrid.GetComponentsInChildren<ComposeItemPrefab>())
-            if (cell.gameObject.activeInHierarchy && mongodbIDs.Contains(cell.GetItem().MongodbID))
-                cell.ClickMe();
+        // the page buttons call SelectEquipSmelt(false) etc.; an item cell is touched on its frame
+        client.Do("click EquipComposePanel." + page);
+        ComposeItemPrefab[] cells = EquipComposePanel.Instance.itemGrid.GetComponentsInChildren<ComposeItemPrefab>().Where(c => c.gameObject.activeInHierarchy).ToArray();
+        for (int i = 0; i < cells.Length; i++)
+            if (mongodbIDs.Contains(cells[i].GetItem().MongodbID))
+                client.Do("click itemGrid/composeItem/iconBK#" + (i + 1));
         foreach (CardRebirthIconPrefab cell in EquipComposePanel.Instance.cardGrid.GetComponentsInChildren<CardRebirthIconPrefab>())
             if (cell.gameObject.activeInHierarchy && mongodbIDs.Contains(cell.GetCard().MongodbID))
                 cell.ClickMe();
@@ -257,7 +258,7 @@ public class PanelJobTests
             client.Boot();
             client.EnterCity("smelt1", "陆伯言");
             SetRole(client, r => { r["mainProgerss"] = 5; r["items"] = new JArray(Item(101001, "sword1", -1), Item(101002, "spear1", -1)); });
-            ComposePick(client, p => p.SelectEquipSmelt(), "sword1", "spear1");
+            ComposePick(client, "SelectEquipSmelt", "sword1", "spear1");
             client.Do("click EquipComposePanel.SmeltEquip");
             Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal(2, ResultPreviewPanel.Instance.itemGrid.GetComponentsInChildren<ShowItemInfo>().Length);
@@ -290,7 +291,7 @@ public class PanelJobTests
                 spear["intensifyCost"] = 500;
                 r["items"] = new JArray(spear);
             });
-            ComposePick(client, p => p.SelectEquipRecast(), "spear1");
+            ComposePick(client, "SelectEquipRecast", "spear1");
             client.Do("click EquipComposePanel.EquipRecast");
             Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ResultPreviewPanel.MakeSure");
@@ -319,7 +320,7 @@ public class PanelJobTests
                     new JObject { ["id"] = 20001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 3, ["cardExp"] = 50, ["haveCard"] = true },
                     new JObject { ["id"] = 20002, ["mongodbID"] = "card2", ["curNum"] = 1, ["panelPos"] = -1, ["cardLevel"] = 1, ["cardExp"] = 0, ["haveCard"] = true });
             });
-            ComposePick(client, p => p.SelectCardRebirth(), "card1");
+            ComposePick(client, "SelectCardRebirth", "card1");
             client.Do("click EquipComposePanel.CardRebirth");
             Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ResultPreviewPanel.MakeSure");
@@ -333,7 +334,7 @@ public class PanelJobTests
 
             // decomposing a level-1 card: its CardData value in lucky-draw points
             client.Do("click GetAwardPanel.Hide");
-            ComposePick(client, p => p.SelectCardDecompose(), "card2");
+            ComposePick(client, "SelectCardDecompose", "card2");
             client.Do("click EquipComposePanel.DecomposeCard");
             Assert.True(client.Until(() => ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ResultPreviewPanel.MakeSure");
