@@ -122,23 +122,22 @@ public class SocialTests
             // back in the city the army war window opens again
             client.Do("click JjcResultPanel.GoCapital");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && Shown(ArmyWarPanel.instance), 10), client.ToString());
-            // the day's one attack (army_war_num) is used: the server refuses another with the client's notice
+            // the day's one attack (army_war_num) is used, on both sides: another attack offers to buy one (VIPAward buyArmyWarCount)
             Assert.Equal(1, (int)((JArray)Role(client, "军士甲")["dailyLimitList"]).Single(a => (string)a["behaviorName"] == "armyWarNum")["time"]);
             client.Frames(60);
             client.Do("click ArmyWarPanel.LeftEnemy");
-            string notice = DataTableManager.Instance.GetTxtDataByID(80138);
-            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
+            Assert.True(client.Until(() => Shown(ExchangeMakeSurePanel.Instance), 5), client.ToString());
             Assert.Equal("Capital", Application.loadedLevelName);
+            client.Do("click ExchangeMakeSurePanel.CanelPanel");
             // the fallen camp's award (ArmyWarData frontAward: money, item), once
             int money = Player.Instance.MONEY;
-            NoticePanel.Instance.ClickOK();
             client.Do("click ArmyWarPanel.ForwardAward");
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 100, 5), client.ToString());
             saved = Role(client, "军士甲");
             Assert.Equal(money + 100, (int)saved["money"]);
             Assert.Contains(saved["items"], i => (int)i["id"] == 30003);
             client.Do("click ArmyWarPanel.ForwardAward");
-            notice = DataTableManager.Instance.GetTxtDataByID(80248);
+            string notice = DataTableManager.Instance.GetTxtDataByID(80248);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
             Assert.Equal(money + 100, (int)Role(client, "军士甲")["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
