@@ -543,8 +543,8 @@ public static class Scenes
     }
 
     // the equipment windows' parts: the intensify window's three base attribute rows, the refine window's three
-    // advanced ones and the god attribute rows, the star window's two star attribute rows, five stars and its buttons' colliders; the bonus window's
-    // columns and rows; the compose result's items
+    // advanced ones and the god attribute rows, the star window's two star attribute rows and its buttons' colliders;
+    // the compose result's items
     static void EquipParts()
     {
         Engine.RegisterPrefab("EquipIntensifyPanel", go => Parts(go.GetComponent<EquipIntensifyPanel>(), 3, "baseAttrLable", "baseAttrVLable", "upBaseAttrALable"));
@@ -555,16 +555,8 @@ public static class Scenes
         {
             EquipAddStarPanel p = go.GetComponent<EquipAddStarPanel>();
             Parts(p, 2, "starAttrLable", "starAttrVLable", "upStarAttrVLable");
-            Parts(p, 5, "star");
             p.startBn.AddComponent<BoxCollider>();
             p.addStarBn.AddComponent<BoxCollider>();
-        });
-        // the bonus window: four effects of each column, a row of each of the six slots
-        Engine.RegisterPrefab("EquipAppendPanel", go =>
-        {
-            EquipAppendPanel p = go.GetComponent<EquipAppendPanel>();
-            Parts(p, 4, "ulEquipEffect", "ulEquipNextLvEffect", "ulIntensifyEffect", "ulIntensifyNextLvEffect", "ulRefineEffect", "ulRefineNextLvEffect");
-            Parts(p, 6, "equips", "equipNames", "equipIntensify", "equipRefine");
         });
         // the compose result's piece made (or the pieces and points of a failure)
         Engine.RegisterPrefab("EquipComposeResultPanel", go =>
