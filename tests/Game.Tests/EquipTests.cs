@@ -244,6 +244,15 @@ public class EquipTests
             Assert.Equal(12601, p.equips[2].itemID);
             client.Do("click EquipAppendPanel.ShowEquipCueTips");
             Assert.True(client.Until(() => TipsPanel.Instance != null && TipsPanel.Instance.IsShow(), 5), client.ToString());
+
+            // with a slot empty the window is refused
+            client.Do("click EquipAppendPanel.Hide");
+            UICamera.Click(NewEquipPanel.instance.itemStorage.GetSlotList()[5].gameObject);
+            client.Do("click EquipInfoPanel.TackOffEquip");
+            Assert.True(client.Until(() => Player.Instance.EquipItems[5] == null, 5), client.ToString());
+            client.Do("click NewEquipPanel.OpenEquipAppendPanel");
+            Assert.True(Noticed(client, 80388), client.ToString());
+            Assert.False(EquipAppendPanel.instance.IsShow());
             NoExceptions();
         }
     }
