@@ -432,6 +432,7 @@ public static class Scenes
         TaskMailParts();
         ArmyRows();
         Shops();
+        AuctionRows();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -1248,6 +1249,21 @@ public static class Scenes
             ShakeMoneyPanel p = go.GetComponent<ShakeMoneyPanel>();
             p.endShow.AddComponent<UISprite>();
             p.endShow_Ex.AddComponent<UISprite>();
+        });
+    }
+
+    // the auction house's rows: a lot on the shelf, a lot of one's own, an item of one's bag (each dragging the list)
+    static void AuctionRows()
+    {
+        Engine.RegisterPrefab("auctionPrefab", "UIDragScrollView", "AuctionPrefab");
+        Engine.RegisterPrefab("myAuctionPrefab", "UIDragScrollView", "MyAuctionPrefab");
+        Engine.RegisterPrefab("myAuctionBagPrefab", "MyAuctionBagPrefab");
+        Engine.RegisterPrefab("AuctionPanel", go =>
+        {
+            AuctionPanel p = go.GetComponent<AuctionPanel>();
+            Template(p.auctionPrefab);
+            Template(p.myAuctionPrefab);
+            Template(p.myAuctionBagPrefab);
         });
     }
 
