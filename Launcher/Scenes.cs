@@ -444,6 +444,7 @@ public static class Scenes
         ArmyRows();
         Shops();
         ContestAndGroupShops();
+        AuctionRows();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -1239,7 +1240,21 @@ public static class Scenes
         });
     }
 
-    // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows
+    // the auction house's rows: a lot on the shelf, a lot of one's own, an item of one's bag (each dragging the list)
+    static void AuctionRows()
+    {
+        Engine.RegisterPrefab("auctionPrefab", "UIDragScrollView", "AuctionPrefab");
+        Engine.RegisterPrefab("myAuctionPrefab", "UIDragScrollView", "MyAuctionPrefab");
+        Engine.RegisterPrefab("myAuctionBagPrefab", "MyAuctionBagPrefab");
+        Engine.RegisterPrefab("AuctionPanel", go =>
+        {
+            AuctionPanel p = go.GetComponent<AuctionPanel>();
+            Template(p.auctionPrefab);
+            Template(p.myAuctionPrefab);
+            Template(p.myAuctionBagPrefab);
+        });
+    }
+
     // the weapon-contest shop's row template: its field (named as the merchant's) holds a VieWeaponShopCell instead
     static void ContestAndGroupShops()
     {
@@ -1252,6 +1267,7 @@ public static class Scenes
         });
     }
 
+    // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows
     static void Template(GameObject row)
     {
         row.transform.parent = null;
