@@ -504,6 +504,20 @@ public static class Scenes
         CardPrefabs();
         BattleModeParts();
         EquipParts();
+        BeginningParts();
+    }
+
+    // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items
+    static void BeginningParts()
+    {
+        Engine.RegisterPrefab("BeginningAwardPanel", go =>
+        {
+            BeginningAwardPanel p = go.GetComponent<BeginningAwardPanel>();
+            Parts(p, 14, "dayBkL", "dayBkR", "dayTips", "dayLights", "newAwardFlags");
+            Parts(p, 7, "dayPrefab");
+            p.awardPrefab = (GameObject)Resources.Load("BeginningAwardPrefab");
+        });
+        Engine.RegisterPrefab("BeginningAwardPrefab", go => Parts(go.GetComponent<BeginningAwardPrefab>(), 4, "showItems"));
     }
 
     // the card windows' parts (cards, god weapons, destiny, titles)
