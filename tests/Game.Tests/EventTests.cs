@@ -1,10 +1,11 @@
+using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Timed events: the new-server days.
+// Timed events: the new-server days, the activity milestones.
 public class EventTests
 {
     static JObject Role(Client client, string name)
@@ -38,6 +39,43 @@ public class EventTests
             client.Do("click BeginningAwardPrefab.GetAward");
             Notice(client, DataTableManager.Instance.GetTxtDataByID(80532));
             Assert.Equal(50, (int)Role(client, "孙策")["gold"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    // grain carried 600 (the server's grain file): the 100 and 500 milestones claimable, 1000 not; the 100 one's gold and
+    // item given once, kept in the save; a second claim of it is refused and gives nothing
+    [Fact]
+    public void GrainMilestone_Reached_GivenOnce_SecondRefused()
+    {
+        using (Client client = new Client())
+        {
+            string file = Path.Combine(client.Assets, "Tables", "GameConfig.json");
+            JObject config = JObject.Parse(File.ReadAllText(file));
+            config["transportationfood_day"] = 127;
+            config["transportationfood_begintime"] = Math.Min(DateTime.UtcNow.Hour, 22);
+            config["transportationfood_time"] = 1;
+            File.WriteAllText(file, config.ToString());
+            client.Boot();
+            client.EnterCity("grain1", "周瑜");
+            string id = (string)Role(client, "周瑜")["mongodbID"];
+            File.WriteAllText(Path.Combine(client.Root, "server", "transportationfood.json"), new JObject { [id] = new JObject { ["foodnum"] = 600, ["constfoodnum"] = 0, ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600, ["enemies"] = new JArray() } }.ToString());
+            client.Do("click MainWindow.ShowGrabGrainPanel");
+            Assert.True(client.Until(() => Player.Instance.PPTL.myGrainInfo != null && Player.Instance.PPTL.myGrainInfo.foodnum == 600, 5), client.ToString());
+            client.Do("click GrabGrainPanel.ShowActiveGetAwardPanel");
+            Assert.True(client.Until(() => ActiveGetAwardPanel.Instance != null && ActiveGetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            ActiveGetAwardCellPrefab[] cells = ActiveGetAwardPanel.Instance.infoGrid.GetComponentsInChildren<ActiveGetAwardCellPrefab>();
+            Assert.Equal(new[] { true, true, false }, cells.Select(c => c.getBN.activeSelf));
+            client.Do("click infoGrid/activeGetAwardCell/ActiveGetAwardCell#1.GetAward");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 20 && Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
+            Assert.True(client.Until(() => cells.Count(c => c.haveGet.activeSelf) == 1, 5), client.ToString());
+            JObject role = Role(client, "周瑜");
+            Assert.Equal(20, (int)role["gold"]);
+            Assert.Equal(100, (int)role["activityawardflaglist"].Single()["flag"]);
+            ActiveGetAwardPanel.Instance.SendGetAwardMessage("transportationfood", 100);
+            client.Until(() => false, 1);
+            Assert.Equal(20, (int)Role(client, "周瑜")["gold"]);
+            Assert.Equal(20, Player.Instance.GOLD);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
