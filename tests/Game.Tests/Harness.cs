@@ -73,11 +73,17 @@ public sealed class Client : IDisposable
         // what a new process starts without: the lazily built singletons, StaticInstance's one-time setup
         typeof(VersionUpdater).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(StaticInstance).GetField("bInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        PanelManage.goList.Clear();
-        PanelManage.goAsynList.Clear();
-        PanelManage.releaseList.Clear();
-        PanelManage.nowPanelNum = 0;
-        typeof(PanelManage).GetField("initAwake", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        // every scene's panel manager (the city's PanelManage, SiegePanelManage, BattlePanelManage, ...) keeps its loaded
+        // panels in static lists, which a new process starts without
+        foreach (Type manager in typeof(PanelLoadManage).Assembly.GetTypes())
+            if (typeof(PanelLoadManage).IsAssignableFrom(manager))
+                foreach (FieldInfo f in manager.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                    if (f.FieldType.IsGenericType && f.GetValue(null) is System.Collections.IEnumerable list && !f.FieldType.IsArray)
+                        f.FieldType.GetMethod("Clear").Invoke(list, null);
+                    else if (f.Name == "nowPanelNum")
+                        f.SetValue(null, 0);
+                    else if (f.Name == "initAwake" || f.Name == "initOK")
+                        f.SetValue(null, false);
         ResetTables();
         Scenes.Register();
         Engine.LoadScene(Scenes.First);
