@@ -141,7 +141,7 @@ public class Commands
         Dictionary<string, List<GameObject>> byPath = ByPath();
         foreach (GameObject panel in Panels())
         {
-            sb.Append("[" + Named(panel, byPath) + "]");
+            sb.Append("[" + Path(panel) + "]" + Nth(panel, byPath));
             foreach (MonoBehaviour mb in panel.GetComponents<MonoBehaviour>())
                 if (IsPanelScript(mb))
                     sb.Append(" " + mb.GetType().Name + ": " + string.Join(", ", Actions(mb)));
@@ -150,13 +150,13 @@ public class Commands
             {
                 if (OwnerPanel(mb.gameObject) != panel)
                     continue;
-                string path = Named(mb.gameObject, byPath);
+                string path = Path(mb.gameObject), nth = Nth(mb.gameObject, byPath);
                 if (mb is UILabel l && !string.IsNullOrEmpty(l.text))
-                    sb.Append("  label " + path + " = " + l.text.Replace("\n", "\\n") + "\n");
+                    sb.Append("  label " + path + " = " + l.text.Replace("\n", "\\n") + nth + "\n");
                 else if (mb is UIInput i)
-                    sb.Append("  input " + path + " = " + i.value + "\n");
+                    sb.Append("  input " + path + " = " + i.value + nth + "\n");
                 else if (mb is UIButton || mb is UIToggle || (mb is UIEventListener ev && ev.onClick != null))
-                    sb.Append("  button " + path + "\n");
+                    sb.Append("  button " + path + nth + "\n");
             }
         }
         return sb.ToString().TrimEnd();
@@ -276,9 +276,14 @@ public class Commands
     // the path, with "#n" when several active objects share it
     static string Named(GameObject go, Dictionary<string, List<GameObject>> byPath)
     {
-        string p = Path(go);
+        return Path(go) + Nth(go, byPath).Replace(" (", "").Replace(")", "");
+    }
+
+    // " (#n)" at the end of a listed line when several active objects share its path: `path#n` names that one
+    static string Nth(GameObject go, Dictionary<string, List<GameObject>> byPath)
+    {
         List<GameObject> all;
-        return byPath.TryGetValue(p, out all) && all.Count > 1 ? p + "#" + (all.IndexOf(go) + 1) : p;
+        return byPath.TryGetValue(Path(go), out all) && all.Count > 1 ? " (#" + (all.IndexOf(go) + 1) + ")" : "";
     }
 
     public static string Path(GameObject go)

@@ -70,7 +70,7 @@ public class OneVsThousandTests
             Assert.True(client.Until(() => ActiveGetAwardPanel.Instance != null && ActiveGetAwardPanel.Instance.IsShow(), 5), client.ToString());
             string list = client.Do("list");
             Assert.Contains("lkkAwardTitle = 汜水关奖励预览", list);
-            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(list, "lkkInfoGrid/lkkAwardCell/ActiveGetAwardCell/bossName#\\d = 击败").Count);
+            Assert.Equal(3, list.Split("lkkInfoGrid/lkkAwardCell/ActiveGetAwardCell/bossName = 击败").Length - 1);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

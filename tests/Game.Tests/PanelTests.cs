@@ -17,7 +17,7 @@ public class PanelTests
             client.Do("click TopPanel.Return");
 
             client.Do("click MainWindow.ShowHelpGuidePanel");
-            Assert.True(client.Until(() => System.Text.RegularExpressions.Regex.IsMatch(client.Do("list"), "HelpGuidePanel/infoGrid/infoPrefab/titleLabel(#\\d+)? = 闯关"), 5), client.ToString());
+            Assert.True(client.Until(() => client.Do("list").Contains("HelpGuidePanel/infoGrid/infoPrefab/titleLabel = 闯关"), 5), client.ToString());
             client.Do("click TopPanel.Return");
 
             // a new player has not passed stage 2: the bag stays shut with the table's notice
