@@ -408,6 +408,8 @@ public class WelfareTests
         {
             client.Boot();
             client.EnterCity("race1", "太史慈");
+            // the city asks for the race's days at entry (Player.Init); the button opens the race once they are known
+            Assert.True(client.Until(() => Player.Instance.PPTL.BPRDays > 0, 5), client.ToString());
             client.Do("click MainWindow.ShowPointRacePanel");
             Assert.True(client.Until(() => BattlePointRacePanel.Instance != null && BattlePointRacePanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal("[FFFF00]1", BattlePointRacePanel.Instance.myRank.text);
