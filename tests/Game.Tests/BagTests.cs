@@ -8,33 +8,12 @@ using Xunit;
 // The bag's consumable, material and scrap windows, and the stages' first-clear boxes.
 public class BagTests
 {
-    static string RoleFile(Client client)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-    }
-
-    // (read again while the server is writing it)
-    static JObject Role(Client client)
-    {
-        for (int i = 0; ; i++)
-        {
-            try
-            {
-                return JObject.Parse(File.ReadAllText(RoleFile(client)));
-            }
-            catch (Exception) when (i < 50)
-            {
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-    }
-
     // what the role has reached, then a new login brings it
     static void SetRole(Client client, Action<JObject> change)
     {
-        JObject role = Role(client);
+        JObject role = client.Role();
         change(role);
-        File.WriteAllText(RoleFile(client), role.ToString());
+        File.WriteAllText(client.RoleFile(), role.ToString());
         client.LoginToCity();
     }
 
@@ -64,7 +43,7 @@ public class BagTests
             Assert.Equal(money + 500, Player.Instance.MONEY);
             Assert.Equal(gold + 10, Player.Instance.GOLD);
             Assert.Contains(1, Player.Instance.SceneAwardInfo);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(1, (int)role["sceneAwards"].Single());
             Assert.Equal(money + 500, (int)role["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -116,7 +95,7 @@ public class BagTests
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30020));
             Assert.True(ConsumePanel.Instance.IsShow());
             Assert.Equal("2", ConsumePanel.Instance.num.text);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(energy + 20, (int)role["energy"]);
             Assert.Equal(2, (int)role["items"].First(i => (string)i["mongodbID"] == "energy1")["curNum"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -145,7 +124,7 @@ public class BagTests
             Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(100101));
             Assert.Contains(Player.Instance.CardBagItems, c => c.ID == 20001 && ((Card)c).haveCard);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(2, (int)role["items"].Single()["curNum"]);
             Assert.True((bool)role["cardBagItems"].Single(c => (int)c["id"] == 20001)["haveCard"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));

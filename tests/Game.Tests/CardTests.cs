@@ -8,34 +8,13 @@ using Xunit;
 // The card window's jobs: deploying a card and its details, advancing, awakening and training it.
 public class CardTests
 {
-    static string RoleFile(Client client)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-    }
-
-    // (read again while the server is writing it)
-    static JObject Role(Client client)
-    {
-        for (int i = 0; ; i++)
-        {
-            try
-            {
-                return JObject.Parse(File.ReadAllText(RoleFile(client)));
-            }
-            catch (Exception) when (i < 50)
-            {
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-    }
-
     // what the role has reached (its guide done), then a new login brings it
     static void SetRole(Client client, Action<JObject> change)
     {
-        JObject role = Role(client);
+        JObject role = client.Role();
         role["newPlayerGuide"] = (int)GuideStep.Step_End;
         change(role);
-        File.WriteAllText(RoleFile(client), role.ToString());
+        File.WriteAllText(client.RoleFile(), role.ToString());
         client.LoginToCity();
     }
 
@@ -51,7 +30,7 @@ public class CardTests
 
     static JObject SavedCard(Client client, string mongodbID)
     {
-        JObject role = Role(client);
+        JObject role = client.Role();
         return (JObject)((JArray)role["cardBagItems"]).Concat((JArray)(role["equipItems"] ?? new JArray())).Single(c => (string)c["mongodbID"] == mongodbID);
     }
 
@@ -124,7 +103,7 @@ public class CardTests
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30003));
             JObject saved = SavedCard(client, "card1");
             Assert.Equal(1, (int)saved["cardAdvLevel"]);
-            Assert.Equal(money - 1000, (int)Role(client)["money"]);
+            Assert.Equal(money - 1000, (int)client.Role()["money"]);
             // level 2 wants a card of level 20
             client.Do("click CardAdvLevelUpPanel.AdvLevelUp");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "转职到+2需要武将等级20", 5), client.ToString());
@@ -139,7 +118,7 @@ public class CardTests
             Assert.Equal(4, Player.Instance.GetItemNumByExcelID(100101));
             Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30007));
             Assert.Equal(1, (int)SavedCard(client, "card1")["cardSkillLevel"]);
-            Assert.Equal(4, (int)Role(client)["items"].Single(i => (int)i["id"] == 100101)["curNum"]);
+            Assert.Equal(4, (int)client.Role()["items"].Single(i => (int)i["id"] == 100101)["curNum"]);
             NoExceptions();
 
             // a card that cannot awaken (CardData canAwake) is refused by the server, nothing taken
@@ -173,17 +152,17 @@ public class CardTests
             // the base training: two of GameConfig's trainStuffID
             client.Do("click CardTrainPanel.CardTrain");
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
-            JObject roll = (JObject)Role(client)["cardTrain"];
+            JObject roll = (JObject)client.Role()["cardTrain"];
             Assert.Equal("card1", (string)roll["mongodbID"]);
             client.Do("click CardTrainPanel.CardTrainApply");
             Card card = (Card)Player.Instance.GetItemByMongodbID("card1");
-            Assert.True(client.Until(() => Role(client)["cardTrain"] == null, 5), client.ToString());
+            Assert.True(client.Until(() => client.Role()["cardTrain"] == null, 5), client.ToString());
             JObject saved = SavedCard(client, "card1");
             // CardLevel 10's ceilings: 400 hp, 80 attack, 40 and 40 defence
             Assert.Equal(Math.Max(0, (int)roll["hp"]), (int)saved["trainHP"]);
             Assert.Equal(Math.Max(0, (int)roll["atk"]), (int)saved["trainATK"]);
             Assert.True(client.Until(() => card.itemSaveInfo.trainHP == (int)saved["trainHP"] && card.itemSaveInfo.trainATK == (int)saved["trainATK"], 5), client.ToString());
-            Assert.Equal(1, (int)Role(client)["items"].Single()["curNum"]);
+            Assert.Equal(1, (int)client.Role()["items"].Single()["curNum"]);
             // one piece left: too little for another
             client.Do("click CardTrainPanel.CardTrain");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "培养材料不足", 5), client.ToString());
@@ -237,7 +216,7 @@ public class CardTests
             Assert.True(client.Until(() => DestinyLvUpPanel.Instance != null && DestinyLvUpPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click DestinyLvUpPanel.StudyDSkill");
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30082) == 3, 5), client.ToString());
-            JObject learned = (JObject)Role(client)["destinyList"].Single()["destinyInfoList"].Single();
+            JObject learned = (JObject)client.Role()["destinyList"].Single()["destinyInfoList"].Single();
             Assert.Equal(1, (int)learned["destinyId"]);
             Assert.Equal(1, (int)learned["destinyLevel"]);
             client.Do("click DestinyLvUpPanel.StudyDSkill");
@@ -250,7 +229,7 @@ public class CardTests
             Assert.True(client.Until(() => Player.Instance.GOLD == 50, 5), client.ToString());
             Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30082));
             Assert.Empty(Player.Instance.PLAYERSAVEINFO.destinyList);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Empty(role["destinyList"]);
             Assert.Equal(5, (int)role["items"].Single()["curNum"]);
             Assert.Equal(50, (int)role["gold"]);
@@ -278,7 +257,7 @@ public class CardTests
             Assert.True(rows.Single(r => r.describe.text == "一方霸主").getWay.activeSelf);
             second.UseTitle();
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.titleEquipList.SequenceEqual(new[] { 2 }), 5), client.ToString());
-            Assert.Equal(new[] { 2 }, Role(client)["titleEquipList"].Select(t => (int)t));
+            Assert.Equal(new[] { 2 }, client.Role()["titleEquipList"].Select(t => (int)t));
             Assert.True(TitlePanel.Instance.infoGrid.GetComponentsInChildren<TitleInfoPrefab>().Single(r => r.describe.text == "百战之将").usingSprite.activeSelf);
             NoExceptions();
         }
@@ -310,7 +289,7 @@ public class CardTests
             Assert.True(client.Until(() => GodWeaponPanel.Instance.intensifyBT.activeSelf, 5), client.ToString());
             Assert.Equal(3, Player.Instance.GetItemNumByExcelID(100101));
             Assert.Equal(1, ((Card)Player.Instance.GetItemByMongodbID("card1")).godWeaponInfo.activeState);
-            JObject weapon = (JObject)Role(client)["godweaponBag"].Single();
+            JObject weapon = (JObject)client.Role()["godweaponBag"].Single();
             Assert.Equal(1, (int)weapon["activeState"]);
             // three low stones: 30 exp (intensify level 1 at 20) for 300 money
             client.Do("click GodWeaponPanel.PutInStone");
@@ -318,7 +297,7 @@ public class CardTests
             Assert.True(client.Until(() => Player.Instance.MONEY == 4700, 5), client.ToString());
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30142));
             Assert.Equal("1" + DataTableManager.Instance.GetTxtDataByID(80226), GodWeaponPanel.Instance.nowLevel.text);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(30, (int)role["godweaponBag"].Single()["intensifyExp"]);
             Assert.Equal(4700, (int)role["money"]);
             // no stones left to put in
@@ -331,7 +310,7 @@ public class CardTests
             Assert.True(client.Until(() => Player.Instance.MONEY == 4200, 5), client.ToString());
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(100101));
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
-            Assert.Equal(1, (int)Role(client)["godweaponBag"].Single()["starLevel"]);
+            Assert.Equal(1, (int)client.Role()["godweaponBag"].Single()["starLevel"]);
             // the second wants intensify level 2
             client.Do("click GodWeaponPanel.UpStar");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "神兵强化等级不足", 5), client.ToString());
@@ -345,7 +324,7 @@ public class CardTests
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
             Assert.Equal(8, Player.Instance.GetItemNumByExcelID(100101));
             Assert.True(client.Until(() => GodWeaponPanel.Instance.activeBT.activeSelf, 5), client.ToString());
-            role = Role(client);
+            role = client.Role();
             Assert.Equal(0, (int)role["godweaponBag"].Single()["activeState"]);
             Assert.Equal(8, (int)role["items"].Single(i => (int)i["id"] == 100101)["curNum"]);
             Assert.Equal(5000, (int)role["money"]);

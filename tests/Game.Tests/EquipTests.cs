@@ -8,35 +8,14 @@ using Xunit;
 // The equipment windows' jobs: intensifying, refining, forging stars, the bonus window and composing.
 public class EquipTests
 {
-    static string RoleFile(Client client)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-    }
-
-    // (read again while the server is writing it)
-    static JObject Role(Client client)
-    {
-        for (int i = 0; ; i++)
-        {
-            try
-            {
-                return JObject.Parse(File.ReadAllText(RoleFile(client)));
-            }
-            catch (Exception) when (i < 50)
-            {
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-    }
-
     // what the role has reached (its guide done), then a new login brings it
     static void SetRole(Client client, Action<JObject> change)
     {
-        JObject role = Role(client);
+        JObject role = client.Role();
         role["newPlayerGuide"] = (int)GuideStep.Step_End;
         role["mainProgerss"] = 5;
         change(role);
-        File.WriteAllText(RoleFile(client), role.ToString());
+        File.WriteAllText(client.RoleFile(), role.ToString());
         client.LoginToCity();
     }
 
@@ -47,7 +26,7 @@ public class EquipTests
 
     static JObject Saved(Client client, string mongodbID)
     {
-        JObject role = Role(client);
+        JObject role = client.Role();
         return (JObject)((JArray)role["items"]).Concat((JArray)role["equipItems"]).Single(i => (string)i["mongodbID"] == mongodbID);
     }
 
@@ -90,13 +69,13 @@ public class EquipTests
             Assert.InRange(sword.BASELEVEL, 1, 2);
             Assert.Equal((80 + 8 * sword.BASELEVEL).ToString(), EquipIntensifyPanel.Instance.baseAttrVLable[0].text);
             Assert.Equal(sword.BASELEVEL, (int)Saved(client, "sword1")["baseLevel"]);
-            Assert.Equal(325, (int)Role(client)["money"]);
+            Assert.Equal(325, (int)client.Role()["money"]);
 
             // the series goes on while the gold lasts, then the window's own refusal
             client.Do("click EquipIntensifyPanel.SequenceIntensify");
             Assert.True(client.Until(() => Player.Instance.MONEY < EquipIntensifyPanel.GetIntensifyNeedMoney(sword) && Player.Instance.MONEY < 325, 5), client.ToString());
             Assert.Equal(sword.BASELEVEL, (int)Saved(client, "sword1")["baseLevel"]);
-            Assert.Equal(Player.Instance.MONEY, (int)Role(client)["money"]);
+            Assert.Equal(Player.Instance.MONEY, (int)client.Role()["money"]);
             client.Do("click EquipIntensifyPanel.Intensify");
             Assert.True(Noticed(client, 80400), client.ToString());
             Assert.Equal(sword.BASELEVEL, (int)Saved(client, "sword1")["baseLevel"]);
@@ -128,7 +107,7 @@ public class EquipTests
             Assert.Equal("1", EquipRefineInfoPanel.Instance.HaveNum.text);
             Assert.Equal(2, (int)Saved(client, "halberd1")["advLevel"]);
             Assert.Equal(1, (int)Saved(client, "stone1")["curNum"]);
-            Assert.Equal(445, (int)Role(client)["money"]);
+            Assert.Equal(445, (int)client.Role()["money"]);
             Assert.Equal("2", EquipRefineInfoPanel.Instance.NeedNum.text);
             client.Do("click EquipRefineInfoPanel.Refine");
             Assert.True(Noticed(client, 80403), client.ToString());
@@ -171,7 +150,7 @@ public class EquipTests
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(31006) == 0, 5), client.ToString());
             Assert.InRange(sword.itemSaveInfo.auenchexp, 20, 40);
             Assert.Equal(sword.itemSaveInfo.auenchexp, (int)Saved(client, "sword1")["auenchexp"]);
-            Assert.Empty(Role(client)["items"]);
+            Assert.Empty(client.Role()["items"]);
             client.Do("click EquipAddStarPanel.SendAddStarMessage");
             Assert.True(Noticed(client, 80385), client.ToString());
             NoExceptions();
@@ -204,7 +183,7 @@ public class EquipTests
             Assert.Equal(6, ((Item)made).STAR);
             Assert.Equal(made.ID, EquipComposeResultPanel.Instance.successItem.GetComponent<ShowItemInfo>().itemID);
             Assert.Equal("spear6", Player.Instance.Items.Single(i => i.ID == 101002).MongodbID);
-            JArray saved = (JArray)Role(client)["items"];
+            JArray saved = (JArray)client.Role()["items"];
             Assert.Equal(2, saved.Count);
             Assert.Equal(made.ID, (int)saved.Single(i => (string)i["mongodbID"] == made.MongodbID)["id"]);
             NoExceptions();
@@ -285,7 +264,7 @@ public class EquipTests
             Assert.Equal(6, Player.Instance.GetItemNumByExcelID(34001));
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(34002));
             Assert.Equal(34002, EquipComposeResultPanel.Instance.successItem.GetComponent<ShowItemInfo>().itemID);
-            JArray saved = (JArray)Role(client)["items"];
+            JArray saved = (JArray)client.Role()["items"];
             Assert.Equal(6, (int)saved.Single(i => (int)i["id"] == 34001)["curNum"]);
             Assert.Equal(1, (int)saved.Single(i => (int)i["id"] == 34002)["curNum"]);
 
@@ -296,7 +275,7 @@ public class EquipTests
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(34002) == 2, 5), client.ToString());
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(34001));
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(36002));
-            saved = (JArray)Role(client)["items"];
+            saved = (JArray)client.Role()["items"];
             Assert.Equal(1, (int)saved.Single(i => (int)i["id"] == 34001)["curNum"]);
             Assert.Equal(2, (int)saved.Single(i => (int)i["id"] == 34002)["curNum"]);
             Assert.DoesNotContain(saved, i => (int)i["id"] == 36002);

@@ -2,11 +2,13 @@
 // VersionInfo.txt points at a free port on 127.0.0.1, with the GameServer stand-in on that port.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -183,6 +185,28 @@ public sealed class Client : IDisposable
         Do("click serverGrid/1");
         Do("click LoginPanel.ClickLogin");
         Assert.True(Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow()), ToString());
+    }
+
+    /// <summary>The one role the server keeps in this run.</summary>
+    public string RoleFile()
+    {
+        return Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json").Single();
+    }
+
+    /// <summary>The server's saved role (read again while the server is writing it).</summary>
+    public JObject Role()
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(RoleFile()));
+            }
+            catch (Exception) when (i < 50)
+            {
+                Thread.Sleep(10);
+            }
+        }
     }
 
     public void Dispose()

@@ -10,33 +10,12 @@ using Xunit;
 public class PanelJobTests
 {
     // the saved role of the only account (server stand-in data)
-    static string RoleFile(Client client)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-    }
-
-    // (read again while the server is writing it)
-    static JObject Role(Client client)
-    {
-        for (int i = 0; ; i++)
-        {
-            try
-            {
-                return JObject.Parse(File.ReadAllText(RoleFile(client)));
-            }
-            catch (Exception) when (i < 50)
-            {
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-    }
-
     // what the role has reached (instead of playing the stages again), then a new login brings it
     static void SetRole(Client client, Action<JObject> change)
     {
-        JObject role = Role(client);
+        JObject role = client.Role();
         change(role);
-        File.WriteAllText(RoleFile(client), role.ToString());
+        File.WriteAllText(client.RoleFile(), role.ToString());
         client.LoginToCity();
     }
 
@@ -63,7 +42,7 @@ public class PanelJobTests
             Assert.Equal(CommonItemID.money, cell.itemID);
             Assert.Equal("1000", cell.num.text);
             Assert.Equal(money + 1000, Player.Instance.MONEY);
-            Assert.Equal(money + 1000, (int)Role(client)["money"]);
+            Assert.Equal(money + 1000, (int)client.Role()["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
@@ -85,7 +64,7 @@ public class PanelJobTests
             client.Do("click ChapterAwardPanel.GetAward");
             Assert.True(client.Until(() => AwardResultPanel.instance != null && AwardResultPanel.instance.IsShow(), 5), client.ToString());
             Assert.True(stars.haveGetFlags[0].activeSelf);
-            Assert.Equal(3, (int)Role(client)["chapterAwards"][1]);
+            Assert.Equal(3, (int)client.Role()["chapterAwards"][1]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
             client.LoginToCity();
@@ -123,14 +102,14 @@ public class PanelJobTests
             UICamera.Click(spear.gameObject);
             Assert.True(client.Until(() => Player.Instance.EquipItems[0] != null && Player.Instance.EquipItems[0].ID == 101002, 5), client.ToString());
             Assert.Equal(101001, Player.Instance.Items.Single().ID);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal("spear1", (string)role["equipItems"].Single()["mongodbID"]);
             Assert.Equal("sword1", (string)role["items"].Single()["mongodbID"]);
 
             UICamera.Click(weapon.gameObject);
             client.Do("click EquipInfoPanel.TackOffEquip");
             Assert.True(client.Until(() => Player.Instance.EquipItems[0] == null, 5), client.ToString());
-            Assert.Empty(Role(client)["equipItems"]);
+            Assert.Empty(client.Role()["equipItems"]);
             Assert.Equal(2, Player.Instance.Items.Count);
 
             // selling the spear from the bag's equipment page: its ItemData sell price
@@ -142,7 +121,7 @@ public class PanelJobTests
             UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == "spear1").gameObject);
             client.Do("click EquipInfoPanel.Sell");
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 20, 5), client.ToString());
-            Assert.Equal("sword1", (string)Role(client)["items"].Single()["mongodbID"]);
+            Assert.Equal("sword1", (string)client.Role()["items"].Single()["mongodbID"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
@@ -173,8 +152,8 @@ public class PanelJobTests
             cell.UseOneExpBook();
             // three books of 100 exp: level 1 (50) and 2 (see CardLevel) are passed, the server keeps the same level
             Card card = (Card)Player.Instance.CardBagItems.Single(c => c.MongodbID == "card1");
-            Assert.True(client.Until(() => Role(client)["items"].Count() == 0, 10), client.ToString());
-            JObject saved = (JObject)Role(client)["cardBagItems"].Single(c => (string)c["mongodbID"] == "card1");
+            Assert.True(client.Until(() => client.Role()["items"].Count() == 0, 10), client.ToString());
+            JObject saved = (JObject)client.Role()["cardBagItems"].Single(c => (string)c["mongodbID"] == "card1");
             Assert.True((int)saved["cardLevel"] > 1);
             Assert.Equal(card.cardLevel, (int)saved["cardLevel"]);
             Assert.Equal(card.cardExp, (int)saved["cardExp"]);
@@ -203,7 +182,7 @@ public class PanelJobTests
             Assert.Equal(2, QuickPassSceneResultPanel.Instance.infoGrid.GetComponentsInChildren<QuickPassSceneResultCell>().Length);
             Assert.Equal(88, Player.Instance.Energy);
             Assert.Equal(0, Player.Instance.GetPassNum(1));
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(88, (int)role["energy"]);
             Assert.Equal(0, (int)role["sceneInfos"][0]["passNum"]);
             // each pass pays the stage's money and exp, as the client reckons them for the level
@@ -224,7 +203,7 @@ public class PanelJobTests
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             int cost = Player.Instance.GetVipBuyTiemsCost(VIPCOSTTYPE.resetscene, 0);
             Assert.True(client.Until(() => Player.Instance.GetPassNum(1) == 10, 5), client.ToString());
-            role = Role(client);
+            role = client.Role();
             Assert.Equal(10, (int)role["sceneInfos"][0]["passNum"]);
             Assert.Equal(15 - cost, (int)role["gold"]);
             Assert.Equal(15 - cost, Player.Instance.GOLD);
@@ -267,7 +246,7 @@ public class PanelJobTests
             Assert.True(client.Until(() => Player.Instance.LkkitousenPoint == 200 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal("200", GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single().num.text);
             Assert.Empty(Player.Instance.Items);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(200, (int)role["lkkitousenPoint"]);
             Assert.Empty(role["items"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -298,9 +277,9 @@ public class PanelJobTests
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 500 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal("500", GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single().num.text);
             Assert.Equal(0, Player.Instance.Items.Single().itemSaveInfo.baseLevel);
-            JObject saved = (JObject)Role(client)["items"].Single();
+            JObject saved = (JObject)client.Role()["items"].Single();
             Assert.Equal(0, (int)saved["baseLevel"]);
-            Assert.Equal(money + 500, (int)Role(client)["money"]);
+            Assert.Equal(money + 500, (int)client.Role()["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
@@ -328,7 +307,7 @@ public class PanelJobTests
             Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal(3, Player.Instance.GetItemNumByExcelID(30008));
             Assert.Equal(1, ((Card)Player.Instance.CardBagItems.Single(c => c.MongodbID == "card1")).cardLevel);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(1, (int)role["cardBagItems"].First(c => (string)c["mongodbID"] == "card1")["cardLevel"]);
             Assert.Equal(3, (int)role["items"].Single()["curNum"]);
 
@@ -340,7 +319,7 @@ public class PanelJobTests
             client.Do("click ResultPreviewPanel.MakeSure");
             Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 100 && GetAwardPanel.Instance.IsShow(), 5), client.ToString());
             Assert.DoesNotContain(Player.Instance.CardBagItems, c => c.ID == 20002 && ((Card)c).haveCard);
-            role = Role(client);
+            role = client.Role();
             Assert.Equal(100, (int)role["luckydrawPoint"]);
             Assert.Equal("card1", (string)role["cardBagItems"].Single()["mongodbID"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));

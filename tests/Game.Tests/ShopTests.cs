@@ -8,37 +8,16 @@ using Xunit;
 // Shops and the economy from the city: energy and silver notes bought, the point shops, the money tree, the lucky draw.
 public class ShopTests
 {
-    static string RoleFile(Client client)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-    }
-
-    // (read again while the server is writing it)
-    static JObject Role(Client client)
-    {
-        for (int i = 0; ; i++)
-        {
-            try
-            {
-                return JObject.Parse(File.ReadAllText(RoleFile(client)));
-            }
-            catch (Exception) when (i < 50)
-            {
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-    }
-
     // a new role given what the job needs (every tutorial step done), then a new login brings it
     static Client City(string user, Action<JObject> change)
     {
         Client client = new Client();
         client.Boot();
         client.EnterCity(user, "商人" + user);
-        JObject role = Role(client);
+        JObject role = client.Role();
         role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
         change(role);
-        File.WriteAllText(RoleFile(client), role.ToString());
+        File.WriteAllText(client.RoleFile(), role.ToString());
         client.LoginToCity();
         return client;
     }
@@ -92,7 +71,7 @@ public class ShopTests
             Assert.Equal(50, Player.Instance.SILVER);
             AssertNoExceptions();
 
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(20, (int)role["gold"]);
             Assert.Equal(50, (int)role["silvernote"]);
             Assert.Equal(energy + 20, (int)role["energy"]);
@@ -125,7 +104,7 @@ public class ShopTests
             client.Frames(60);
             AssertNoExceptions();
 
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(money + 4000, (int)role["money"]);
             Assert.Equal(5, (int)role["gold"]);
             Assert.Equal(2, (int)role["shakemoneylevel"]);
@@ -173,7 +152,7 @@ public class ShopTests
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(101001));
             AssertNoExceptions();
 
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(50, (int)role["gold"]);
             Assert.Equal(10, (int)role["luckydrawPoint"]);
             Assert.Single(role["items"], i => (int)i["id"] == 101001);
@@ -214,7 +193,7 @@ public class ShopTests
             Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
             AssertNoExceptions();
 
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(20, (int)role["gold"]);
             Assert.Equal(10, (int)role["money"]);
             Assert.Equal(500, (int)role["luckydrawPoint"]);
@@ -242,8 +221,8 @@ public class ShopTests
                 Assert.True(client.Until(() => Player.Instance.Energy == energy + 60 && !EatToAddEnergyPanel.Instance.eatBN.activeSelf, 5), client.ToString());
                 Assert.Equal("60", EatToAddEnergyPanel.Instance.getEnergy[0].text);
                 Assert.True(client.Until(() => TopPanel.Instance.GetComponent<PlayerInfo>().energyLabel[0].text.StartsWith((energy + 60).ToString()), 5), client.ToString());
-                Assert.Equal(energy + 60, (int)Role(client)["energy"]);
-                Assert.Equal(1, (int)Role(client)["eatbunsflag"]);
+                Assert.Equal(energy + 60, (int)client.Role()["energy"]);
+                Assert.Equal(1, (int)client.Role()["eatbunsflag"]);
                 client.Do("click EatToAddEnergyPanel.FinishEat");
                 Assert.Contains("已经领取过了", client.Do("list"));
                 client.Do("click EatToAddEnergyPanel.SendEatBunsMsg");
@@ -253,7 +232,7 @@ public class ShopTests
                 client.Do("click EatToAddEnergyPanel.SendEatBunsMsg");
                 client.Frames(30);
                 Assert.Equal(energy + 60, Player.Instance.Energy);
-                Assert.Equal(energy + 60, (int)Role(client)["energy"]);
+                Assert.Equal(energy + 60, (int)client.Role()["energy"]);
                 AssertNoExceptions();
             }
         }
@@ -275,13 +254,13 @@ public class ShopTests
             client.Do("click ShowPanel.ShowVieWeaponShopPanel");
             Assert.True(client.Until(() => VieWeaponShopPanel.Instance != null && VieWeaponShopPanel.Instance.IsShow()
                 && UnityEngine.Object.FindObjectsOfType<VieWeaponShopPrefab>().Length == 6, 5), client.ToString());
-            JArray goods = new JArray(Role(client)["warShop"].OrderBy(g => (int)g["id"]));
+            JArray goods = new JArray(client.Role()["warShop"].OrderBy(g => (int)g["id"]));
             JToken cheap = goods.OrderBy(g => (int)g["castNum"]).First(), dear = goods.OrderBy(g => (int)g["castNum"]).Last();
-            int bagged = (int)(Role(client)["items"].FirstOrDefault(i => (int)i["id"] == (int)cheap["itemId"])?["curNum"] ?? 0);
+            int bagged = (int)(client.Role()["items"].FirstOrDefault(i => (int)i["id"] == (int)cheap["itemId"])?["curNum"] ?? 0);
             client.Do("click VieWeaponShopCell#" + (goods.IndexOf(cheap) + 1) + ".BuyGoods");
             int left = 160 - (int)cheap["castNum"];
             Assert.True(client.Until(() => VieWeaponShopPanel.Instance.coinNum.text == left.ToString(), 5), client.ToString());
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(left, (int)role["warcontribution"]);
             Assert.Equal(bagged + (int)cheap["itemNum"], (int)role["items"].First(i => (int)i["id"] == (int)cheap["itemId"])["curNum"]);
             Assert.Equal(bagged + (int)cheap["itemNum"], Player.Instance.GetItemNumByExcelID((int)cheap["itemId"]));
@@ -289,10 +268,10 @@ public class ShopTests
             Assert.True(client.Until(() => client.Do("list").Contains("已经购买过了"), 5), client.ToString());
             client.Do("click VieWeaponShopCell#" + (goods.IndexOf(dear) + 1) + ".BuyGoods");
             Assert.Contains("战功不足", client.Do("list"));
-            Assert.Equal(left, (int)Role(client)["warcontribution"]);
+            Assert.Equal(left, (int)client.Role()["warcontribution"]);
             client.Do("click VieWeaponShopPanel.SendRefreshMsg");
             Assert.True(client.Until(() => Player.Instance.GOLD == 0, 5), client.ToString());
-            role = Role(client);
+            role = client.Role();
             Assert.Equal(0, (int)role["gold"]);
             Assert.All(role["warShop"], g => Assert.Equal(0, (int)g["buyflag"]));
             AssertNoExceptions();
