@@ -732,9 +732,10 @@ public static class Scenes
         }
 
         GameObject stars = Spawn("StarEventTrigger");
+        // in SceneData's order: star0 kill the enemies, star1 lose no life, star2 clear it within 60 seconds
         Spawn("StarEventPassSuccess", stars);
-        Spawn("StarEventPassInLimitTime", stars).GetComponent<StarEventPassInLimitTime>().limitTime = 120;
         Spawn("StarEventPlayerLimitHp", stars);
+        Spawn("StarEventPassInLimitTime", stars).GetComponent<StarEventPassInLimitTime>().limitTime = 60;
 
         SceneEventTrigger trigger = Box("SceneEventTrigger", null, new Vector3(0f, 0f, 5f)).AddComponent<SceneEventTrigger>();
         SceneEventBirthEnemy birth = Birth(trigger, 10001, 3);

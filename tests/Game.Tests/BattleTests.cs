@@ -33,6 +33,8 @@ public class BattleTests
             Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
             Assert.Equal(Player.Instance.EXP, (int)role["exp"]);
             Assert.Equal(Player.Instance.LEVEL, (int)role["level"]);
+            // the stars kept: star0 (the enemies killed) and star2 (within 60 seconds), as SceneData's texts read
+            Assert.Equal(5, (int)role["sceneInfos"][0]["starIndex"] & 5);
             client.Do("click VictoryPanel.GotoCaptial");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
             // the stage list again: the second stage's lock plays its opening and the stage can be joined
