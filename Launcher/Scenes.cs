@@ -689,7 +689,15 @@ public static class Scenes
             for (int i = 0; i < 6; i++)
                 lkk.battlePointSprite[i] = Child(lkk.battlePointPosition, "battlePoint" + i).AddComponent<UISprite>();
         });
-        Engine.RegisterPrefab("RankAndAwardPanel", go => Child(go.GetComponent<RankAndAwardPanel>().bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>());
+        Engine.RegisterPrefab("RankAndAwardPanel", go =>
+        {
+            RankAndAwardPanel p = go.GetComponent<RankAndAwardPanel>();
+            Child(p.bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>();
+            // an award row: its script under "AwardPrefab", the take button wired to it
+            AwardPrefab award = Child(p.awardPrefab, "AwardPrefab").AddComponent<AwardPrefab>();
+            award.getBN = Child(award.gameObject, "getBN");
+            award.getBN.AddComponent<UIButton>().onClick.Add(new EventDelegate(award, "SendGetAwardMsg"));
+        });
     }
 
     static void RegisterBattle(string table, params string[] controllers)

@@ -24,6 +24,9 @@ public static partial class GameServer
         if (!ladder.Any(e => (string)e["id"] == account.roleId && (int)e["type"] == 1))
         {
             ladder.Add(new JObject { ["type"] = 1, ["id"] = account.roleId });
+            JObject role = LoadRole(account.roleId);
+            role["jjcBestPlace"] = ladder.Count;
+            SaveRole(account, role);
         }
         File.WriteAllText(CrossLadderFile(), ladder.ToString());
         return ladder;
@@ -54,11 +57,22 @@ public static partial class GameServer
             return info;
         }
         JObject role = LoadRole((string)entry["id"]);
+        CrossHistory(role, info);
         info["rolename"] = role["name"];
         info["sex"] = role["sex"].ToString();
         info["roleBattlePoint"] = role["battleinfo"]?["battle_point"] ?? 0;
         info["serverID"] = "1";
         return info;
+    }
+
+    // the role's best place ever (kept from its first look, bettered by its wins) as tier and index, and the history
+    // awards (MultiserverJJCAward ids) it has taken
+    static void CrossHistory(JObject role, JObject reply)
+    {
+        int best = (int)(role["jjcBestPlace"] ?? 0);
+        reply["jjchistroyindexType"] = best > 0 ? CrossTier(best) : -1;
+        reply["jjchistroyindex"] = best > 0 ? best - (4 - CrossTier(best)) * 10 : -1;
+        reply["jjcRankAwardList"] = role["jjcRankAwardList"] ?? new JArray();
     }
 
     // the role with its challenges come back since the last one came back (a new role starts full)
@@ -102,6 +116,7 @@ public static partial class GameServer
         reply["startTime"] = MonthDay(first);
         reply["endTime"] = MonthDay(first.AddMonths(1).AddDays(-1));
         reply["multiserver_jjc_Count"] = role["multiserver_jjc_Count"];
+        CrossHistory(role, reply);
     }
 
     static void OnRequsetGetMultiServerJJCRecoverTimeAndCount(Session s, Account account, JObject data, JObject reply)
@@ -173,6 +188,7 @@ public static partial class GameServer
             ladder[me - 1] = theirs.DeepClone();
             ladder[place - 1] = mine.DeepClone();
             File.WriteAllText(CrossLadderFile(), ladder.ToString());
+            role["jjcBestPlace"] = Math.Min(place, (int)(role["jjcBestPlace"] ?? place));
         }
         if ((int)role["multiserver_jjc_Count"] >= (int)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["multiServerJJC_Max_Count"])
         {
@@ -207,5 +223,33 @@ public static partial class GameServer
         }
         reply["gold"] = role["gold"] ?? 0;
         reply["multiserver_jjc_count"] = role["multiserver_jjc_Count"];
+    }
+
+    // a history award (MultiserverJJCAward row awardIndex): once, when the best place reached the row's tier and index;
+    // it pays its gold (historyRanawardNum1)
+    static void OnRequsetGetMultiServerJJCHistoryRankingAward(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject row = (JObject)Table("MultiserverJJCAward").FirstOrDefault(r => (int)r["id"] == (int)data["awardIndex"]);
+        JObject history = new JObject();
+        CrossHistory(role, history);
+        int type = (int)history["jjchistroyindexType"], index = (int)history["jjchistroyindex"];
+        JArray taken = (JArray)history["jjcRankAwardList"];
+        if (row == null || (int)row["historyRankType"] == -1 || type < (int)row["historyRankType"] || type == (int)row["historyRankType"] && index > (int)row["historyRankIndex"])
+        {
+            reply["result"] = "notreach";
+            return;
+        }
+        if (taken.Any(t => (int)t == (int)row["id"]))
+        {
+            reply["result"] = "errorGained";
+            return;
+        }
+        taken.Add(row["id"]);
+        role["jjcRankAwardList"] = taken;
+        role["gold"] = (int)role["gold"] + (int)row["historyRanawardNum1"];
+        SaveRole(account, role);
+        reply["awardlist"] = taken;
+        reply["gold"] = role["gold"];
     }
 }

@@ -133,6 +133,22 @@ public class ArenaTests
             Assert.Equal(10, Player.Instance.JjcPoint);
             client.Do("click MainWindow.ShowCrossRankPanel");
             Assert.True(client.Until(() => CrossRankPanel.Instance.IsShow() && Player.Instance.PPTL.crossRankType == 4 && Player.Instance.PPTL.crossRank == 10, 5), client.ToString());
+
+            // C33: the best place ever is kept; the history award of the top tier's tenth (row 2) is taken, its gold kept, and shows as taken
+            Assert.Equal(4, Player.Instance.PPTL.crossRankHistoryType);
+            client.Do("click CrossRankPanel.ShowActivityAward");
+            AwardPrefab award = null;
+            Assert.True(client.Until(() => (award = Array.Find(UnityEngine.Object.FindObjectsOfType<AwardPrefab>(), a => a.myId == 2 && a.gameObject.activeInHierarchy)) != null, 5), client.ToString());
+            Assert.True(award.getBN.activeSelf && !Array.Exists(UnityEngine.Object.FindObjectsOfType<AwardPrefab>(), a => a.myId == 1 && a.getBN.activeSelf));
+            int gold = Player.Instance.GOLD;
+            UICamera.Click(award.getBN);
+            Assert.True(client.Until(() => Player.Instance.GOLD == gold + 200, 5), client.ToString());
+            Assert.Equal(gold + 200, (int)client.Role()["gold"]);
+            Assert.Equal(2, (int)client.Role()["jjcRankAwardList"][0]);
+            // the rows come again: the taken one shows as taken, its button gone
+            Assert.True(client.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<AwardPrefab>(), a => a.myId == 2 && a.gameObject.activeInHierarchy && a.haveGetText.activeSelf && !a.getBN.activeSelf), 5), client.ToString());
+            Assert.Equal(gold + 200, (int)client.Role()["gold"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
 
