@@ -1,4 +1,4 @@
-// Typed commands standing in for touch: click, type, list, wait, quit.
+// Typed commands standing in for touch: click, type, list, wait, pause, quit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,8 +55,19 @@ public class Commands
                     Wait = t;
                     return "";
                 }
+            case "pause":
+                {
+                    // the player leaves the game for that long (the store, a download page) and comes back to it
+                    float t;
+                    if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out t))
+                        return "pause <seconds>";
+                    Engine.Pause(true);
+                    System.Threading.Thread.Sleep((int)(t * 1000));
+                    Engine.Pause(false);
+                    return "";
+                }
             case "quit": Quit = true; return "";
-            default: return "commands: click <name or path>[#n][.Method] | type <name or path>[#n] [text] | list | wait <seconds> | quit";
+            default: return "commands: click <name or path>[#n][.Method] | type <name or path>[#n] [text] | list | wait <seconds> | pause <seconds> | quit";
         }
     }
 

@@ -511,6 +511,14 @@ public static class Scenes
         BattleModeParts();
         EquipParts();
         BeginningParts();
+        RatingParts();
+    }
+
+    // the rating and download reward windows: their award items shown with ShowItemInfo
+    static void RatingParts()
+    {
+        Engine.RegisterPrefab("StarRateAwardPanel", go => go.GetComponent<StarRateAwardPanel>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("DownloadGuideAwardPanel", go => go.GetComponent<DownloadGuideAwardPanel>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items

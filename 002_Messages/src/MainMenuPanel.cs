@@ -279,6 +279,9 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.openStarRatePanel) {
 			Player.Instance.SendOpenRatePanelMsg();
 		}
+		if(Player.Instance.isOpenDGP) {
+			Player.Instance.OpenDownloadGuidePane();
+		}
 	}
 	
 	public void ShowCommWindow()

@@ -163,6 +163,8 @@ public partial class Player : SGPerson
 		// registered in Start; isInitSaveInfo is set only after all of them have been sent.
 		RequestGoogleSkus();
 		SendGetGiftBoxMsg();
+		SendRequestRateInfoMsg();
+		SendGetGuideDownloadInfoMsg();
 		SendRequestBeginningTimeMsg();
 		SendGetSurpriseMazeTimeMsg();
 		SendGetMultiServerPurchaseTimeMsg();
