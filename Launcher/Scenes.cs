@@ -511,6 +511,43 @@ public static class Scenes
         BattleModeParts();
         EquipParts();
         BeginningParts();
+        ScriptPanelParts();
+    }
+
+    // the two windows whose logic ran in the script layer (stubs/LuaScript): the point exchange's point labels, its grid and
+    // its row template (the item, its name, price, second price and count left, the exchange button); the VIP welfare's row
+    // template under the window's grid (its items' panel and grid, the received mark, the level label, its two buttons)
+    static void ScriptPanelParts()
+    {
+        Engine.RegisterPrefab("AnyExchangePanel", go =>
+        {
+            AnyExchangePanel p = go.GetComponent<AnyExchangePanel>();
+            foreach (GameObject label in new[] { p.conchNum, p.conch2Num, p.tipsText })
+                label.AddComponent<UILabel>();
+            p.conchIcon.AddComponent<UISprite>();
+            p.conch2Icon.AddComponent<UISprite>();
+            p.itemGrid.AddComponent<UIGrid>();
+            p.anyExchangePrefab.SetActive(false);
+            Child(p.anyExchangePrefab, "item").AddComponent<ShowItemInfo>();
+            foreach (string label in new[] { "itemName", "cost", "cost2", "leftTimes" })
+                Child(p.anyExchangePrefab, label).AddComponent<UILabel>();
+            Child(p.anyExchangePrefab, "exchangeBN");
+        });
+        Engine.RegisterPrefab("VipWelfarePanel", go =>
+        {
+            GameObject row = go.GetComponent<VipWelfarePanel>().welfarePrefab;
+            row.transform.parent = Child(go, "welfareGrid").AddComponent<UIGrid>().transform;
+            row.SetActive(false);
+            Child(Child(row, "itemPanel").AddComponent<UIPanel>().gameObject, "itemGrid").AddComponent<UIGrid>();
+            Child(row, "Received");
+            Child(row, "vipLabel").AddComponent<UILabel>();
+            VipWelfarePrefab cell = row.AddComponent<VipWelfarePrefab>();
+            cell.showItem = (GameObject)Resources.Load("ShowItemInfo");
+            foreach (string button in new[] { "getBN", "goBN" })
+                Child(row, button).AddComponent<UIButton>().onClick.Add(new EventDelegate(cell, "ClickBtn"));
+            cell.getBN = row.transform.Find("getBN").gameObject;
+            cell.goBN = row.transform.Find("goBN").gameObject;
+        });
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items
