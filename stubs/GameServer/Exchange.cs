@@ -1,7 +1,8 @@
 // The game-server stand-in's point exchange and VIP daily welfare (see Program.cs): an AnyExchangeData row's goods for its
 // points (and second price), at most the row's exchangeTime a day (0: no limit; PlayerSaveInfo.dailyLimitList
 // "anyExchange" [row id, taken]) from the row's level; and the welfare of the role's VIP level (VipWelfareData row of that
-// level) once a day per VIP level (the day's "vipWelfare" award: the level last taken), its goods pushed as "additem".
+// level) once a day per VIP level (the day's "vipWelfare" award: the level last taken), its goods pushed as "additem";
+// and the bounty and siege tokens bought for gold in the confirm window (AnyMoneyExchangeMessage).
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -81,5 +82,37 @@ public static partial class GameServer
             else if (type > 0 && FakeItem.GetFackItemByAwarkType((ENUM_EXCEL_AWARD_TYPE)type) != 0)
                 _ = Push(s, "additem", new JObject { ["id"] = FakeItem.GetTrueItemID(FakeItem.GetFackItemByAwarkType((ENUM_EXCEL_AWARD_TYPE)type)), ["curNum"] = row["num" + i] }.ToString(Formatting.None));
         }
+    }
+
+    // the confirm window's token bought for gold (ExchangeOrUseMakeSurePanel: 1 a siege token 30033, 2 a bounty token 30081):
+    // VIPCostData token/bounty's price of the day's next one, at most VIPAward dailyTokenLimit / dailyBountyCountLimit a day
+    // (dailyLimitList "anyMoneyExchange" [type, bought])
+    static void OnAnyMoneyExchangeMessage(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int type = (int)data["exchangeType"];
+        JObject vip = (JObject)Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0));
+        JObject atom = DailyAtom(role, "anyMoneyExchange");
+        JArray bought = (JArray)((JArray)(atom["content2"] ??= new JArray())).FirstOrDefault(c => (int)c[0] == type);
+        int done = bought == null ? 0 : (int)bought[1], cost = VipCost(type == 1 ? VIPCOSTTYPE.token : VIPCOSTTYPE.bounty, done);
+        reply["exchangeType"] = type;
+        reply["exchangeTime"] = done;
+        reply["nowGold"] = role["gold"] ?? 0;
+        if ((type != 1 && type != 2) || vip == null)
+            reply["result"] = "nodata";
+        else if (cost < 0 || done >= (int)vip[type == 1 ? "dailyTokenLimit" : "dailyBountyCountLimit"])
+            reply["result"] = "notime";
+        else if ((int)(role["gold"] ?? 0) < cost)
+            reply["result"] = "nogold";
+        if ((string)reply["result"] != "ok")
+            return;
+        role["gold"] = (int)role["gold"] - cost;
+        if (bought == null)
+            ((JArray)atom["content2"]).Add(bought = new JArray(type, 0));
+        bought[1] = done + 1;
+        reply["items"] = new JObject { ["items"] = new JArray(AddItem(role, type == 1 ? 30033 : 30081, 1)) }.ToString(Formatting.None);
+        SaveRole(account, role);
+        reply["exchangeTime"] = done + 1;
+        reply["nowGold"] = role["gold"];
     }
 }

@@ -9,10 +9,10 @@ using Xunit;
 public class ScriptPanelTests
 {
     // what the role holds (instead of playing for it), brought by a new login
-    static void GiveRole(Client client, string key, int value)
+    static void GiveRole(Client client, System.Action<JObject> change)
     {
         JObject role = client.Role();
-        role[key] = value;
+        change(role);
         File.WriteAllText(client.RoleFile(), role.ToString());
         client.LoginToCity();
     }
@@ -30,9 +30,16 @@ public class ScriptPanelTests
         {
             client.Boot();
             client.EnterCity("script1", "马孟起");
-            GiveRole(client, "bountyMoney", 60);
+            GiveRole(client, r => { r["bountyMoney"] = 60; r["gold"] = 15; });
             client.Do("click MainWindow.ShowBountyTaskPanel");
             Assert.True(client.Until(() => BountyTaskPanel.Instance != null && BountyTaskPanel.Instance.IsShow(), 5), client.ToString());
+            // a bounty token bought in the confirm window (VIPCostData bounty: 10 gold); the second wants more than the 5 left
+            client.Do("click BountyTaskPanel.BuyBountyCount");
+            Assert.True(client.Until(() => ExchangeOrUseMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeOrUseMakeSurePanel.BuyCounts");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 5 && ExchangeOrUseMakeSurePanel.Instance.owned.text == "拥有：1", 5), client.ToString());
+            client.Do("click ExchangeOrUseMakeSurePanel.BuyCounts");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click BountyTaskPanel.Exchange");
             Assert.True(client.Until(() => AnyExchangePanel.Instance != null && AnyExchangePanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal("60", AnyExchangePanel.Instance.conchNum.GetComponent<UILabel>().text);
@@ -46,6 +53,8 @@ public class ScriptPanelTests
             JObject role = client.Role();
             Assert.Equal(40, (int)role["bountyMoney"]);
             Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30081)["curNum"]);
+            Assert.Equal(5, (int)role["gold"]);
             Assert.Equal("[[1,1]]", role["dailyLimitList"].Single(a => (string)a["behaviorName"] == "anyExchange")["content2"].ToString(Newtonsoft.Json.Formatting.None));
             // row 2 wants 50 points and 1000 money: refused by the window, and by the server when asked all the same
             client.Do("click exchange2/exchangeBN");
@@ -68,7 +77,7 @@ public class ScriptPanelTests
         {
             client.Boot();
             client.EnterCity("script2", "黄汉升");
-            GiveRole(client, "vipLevel", 2);
+            GiveRole(client, r => r["vipLevel"] = 2);
             int money = Player.Instance.PLAYERSAVEINFO.money;
             client.Do("click MainWindow.ShowBoonActivePanel");
             Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
