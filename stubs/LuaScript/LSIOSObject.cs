@@ -25,7 +25,6 @@ public class LSIOSObject
 	static readonly int[] moneyItems = { 0, CommonItemID.money, CommonItemID.gold, CommonItemID.jjcMoney, CommonItemID.bountyMoney,
 		CommonItemID.lkkitousenPoint, CommonItemID.luckydrawPoint, CommonItemID.armyPoint, CommonItemID.silvernote,
 		CommonItemID.kofPoint, CommonItemID.groupPruchaseCoupon, CommonItemID.viePoint };
-	AnyExchangeData[] exchangeRows;
 	PANELTYPE exchangeOpener;
 	readonly List<GameObject> welfareRows = new List<GameObject>();
 
@@ -72,9 +71,8 @@ public class LSIOSObject
 	// objs: the window, conchNum, anyExchangePrefab, infoView, itemGrid, conchIcon, tipsText, conch2Icon, conch2Num, conch2
 	void ShowExchangeRows(GameObject[] objs)
 	{
-		if (exchangeRows == null)
-			exchangeRows = JsonReader.Deserialize<AnyExchangeData[]>(VersionUpdater.Instance.FileMap.GetTable("AnyExchangeData")) ?? new AnyExchangeData[0];
-		List<AnyExchangeData> rows = new List<AnyExchangeData>(System.Array.FindAll(exchangeRows, r => r.type == (int)Player.Instance.PPTL.aepPanelType));
+		AnyExchangeData[] table = JsonReader.Deserialize<AnyExchangeData[]>(VersionUpdater.Instance.FileMap.GetTable("AnyExchangeData")) ?? new AnyExchangeData[0];
+		List<AnyExchangeData> rows = new List<AnyExchangeData>(System.Array.FindAll(table, r => r.type == (int)Player.Instance.PPTL.aepPanelType));
 		for (int i = objs[4].transform.childCount - 1; i >= 0; i--)
 			Object.Destroy(objs[4].transform.GetChild(i).gameObject);
 		foreach (AnyExchangeData row in rows)
