@@ -511,6 +511,41 @@ public static class Scenes
         BattleModeParts();
         EquipParts();
         BeginningParts();
+        MazeParts();
+    }
+
+    // the maze's board of 22 cells and its ten dice (each with its rolling animation), the ten rolls' item cells; the
+    // rank and award window's tab (a cell under "BountyRankingBnCell") and its row templates: an award row, the rankings'
+    // rows (the first five's, the others'), a rank award row, their items shown as ShowItemInfo
+    static void MazeParts()
+    {
+        Engine.RegisterPrefab("SurpriseOfMazePanel", go =>
+        {
+            SurpriseOfMazePanel p = go.GetComponent<SurpriseOfMazePanel>();
+            Parts(p, 22, "cells");
+            // (its ten dice and their animations are the stand-in's ten blank children of each array)
+            foreach (GameObject cube in p.cubes)
+                cube.AddComponent<UISprite>();
+            Object.DestroyImmediate(p.itemPrefab);
+            p.itemPrefab = (GameObject)Resources.Load("LuckyDrawItemPrefab");
+        });
+        Engine.RegisterPrefab("RankAndAwardPanel", go =>
+        {
+            RankAndAwardPanel p = go.GetComponent<RankAndAwardPanel>();
+            Child(p.bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>();
+            foreach (GameObject blank in new[] { p.awardPrefab, p.SOMRankPrefab1, p.SOMRankPrefab2, p.rankAwardPrefab })
+                Object.DestroyImmediate(blank);
+            p.awardPrefab = (GameObject)Resources.Load("MazeAwardRow");
+            p.SOMRankPrefab1 = (GameObject)Resources.Load("MazeRankRow1");
+            p.SOMRankPrefab2 = (GameObject)Resources.Load("MazeRankRow2");
+            p.rankAwardPrefab = (GameObject)Resources.Load("MazeRankAwardRow");
+        });
+        Engine.RegisterPrefab("MazeAwardRow", "AwardPrefab/AwardPrefab");
+        Engine.RegisterPrefab("MazeRankRow1", "SOMRankingPrefab1/SOMRankingPrefab1");
+        Engine.RegisterPrefab("MazeRankRow1", go => go.transform.Find("SOMRankingPrefab1").GetComponent<SOMRankingPrefab1>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("MazeRankRow2", "SOMRankingPrefab2/SOMRankingPrefab2");
+        Engine.RegisterPrefab("MazeRankAwardRow", "RankAwardPrefab/RankAwardPrefab");
+        Engine.RegisterPrefab("MazeRankAwardRow", go => go.transform.Find("RankAwardPrefab").GetComponent<RankAwardPrefab>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items
@@ -689,7 +724,6 @@ public static class Scenes
             for (int i = 0; i < 6; i++)
                 lkk.battlePointSprite[i] = Child(lkk.battlePointPosition, "battlePoint" + i).AddComponent<UISprite>();
         });
-        Engine.RegisterPrefab("RankAndAwardPanel", go => Child(go.GetComponent<RankAndAwardPanel>().bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>());
     }
 
     static void RegisterBattle(string table, params string[] controllers)

@@ -339,7 +339,7 @@ public class SurpriseOfMazePanel : PanelCommon
 			uPrice = 0;
 			sPrice = GameConfigManager.gameConfig.surpriseMaze_roll_gold * 10;
 			freeText.text = "[D29B72]" + DataTableManager.Instance.GetTxtDataByID(80425) + "[-][35FD00](" + (GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime - num) + "/" + GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime + ")[-]" + DataTableManager.Instance.GetTxtDataByID(80202);
-			tenPriceText.text = ((num + GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime) * GameConfigManager.gameConfig.surpriseMaze_roll_gold).ToString();
+			tenPriceText.text = sPrice.ToString();
 		}
 		else
 		{
