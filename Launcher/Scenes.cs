@@ -542,7 +542,12 @@ public static class Scenes
         });
         Engine.RegisterPrefab("MazeAwardRow", "AwardPrefab/AwardPrefab");
         Engine.RegisterPrefab("MazeRankRow1", "SOMRankingPrefab1/SOMRankingPrefab1");
-        Engine.RegisterPrefab("MazeRankRow1", go => go.transform.Find("SOMRankingPrefab1").GetComponent<SOMRankingPrefab1>().itemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("MazeRankRow1", go =>
+        {
+            SOMRankingPrefab1 row = go.transform.Find("SOMRankingPrefab1").GetComponent<SOMRankingPrefab1>();
+            row.itemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+            row.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+        });
         Engine.RegisterPrefab("MazeRankRow2", "SOMRankingPrefab2/SOMRankingPrefab2");
         Engine.RegisterPrefab("MazeRankAwardRow", "RankAwardPrefab/RankAwardPrefab");
         Engine.RegisterPrefab("MazeRankAwardRow", go => go.transform.Find("RankAwardPrefab").GetComponent<RankAwardPrefab>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
