@@ -532,14 +532,15 @@ public static class Scenes
         Engine.RegisterPrefab("RankAndAwardPanel", go =>
         {
             RankAndAwardPanel p = go.GetComponent<RankAndAwardPanel>();
-            Child(p.bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>();
-            foreach (GameObject blank in new[] { p.awardPrefab, p.SOMRankPrefab1, p.SOMRankPrefab2, p.rankAwardPrefab })
+            foreach (GameObject blank in new[] { p.bnPrefab, p.awardPrefab, p.SOMRankPrefab1, p.SOMRankPrefab2, p.rankAwardPrefab })
                 Object.DestroyImmediate(blank);
+            p.bnPrefab = (GameObject)Resources.Load("RankAndAwardTab");
             p.awardPrefab = (GameObject)Resources.Load("MazeAwardRow");
             p.SOMRankPrefab1 = (GameObject)Resources.Load("MazeRankRow1");
             p.SOMRankPrefab2 = (GameObject)Resources.Load("MazeRankRow2");
             p.rankAwardPrefab = (GameObject)Resources.Load("MazeRankAwardRow");
         });
+        Engine.RegisterPrefab("RankAndAwardTab", "BountyRankingBnCell/RankAndAwardBnPrefab");
         Engine.RegisterPrefab("MazeAwardRow", "AwardPrefab/AwardPrefab");
         Engine.RegisterPrefab("MazeRankRow1", "SOMRankingPrefab1/SOMRankingPrefab1");
         Engine.RegisterPrefab("MazeRankRow1", go =>
