@@ -81,8 +81,9 @@ public static partial class GameServer
         MazeRolls(s, account, 10, reply);
     }
 
-    // one roll (the day's free one while it lasts) or ten, at the prices the panel shows: each paid roll costs
-    // surpriseMaze_roll_gold, raised by addGold each step of paid rolls the day, up to max; ten rolls are paid all ten
+    // one roll (the day's free one while it lasts) or ten, at the prices the panel shows and checks: a paid roll costs
+    // surpriseMaze_roll_gold, raised by addGold each step of the day's rolls past the free ones, up to max; ten rolls
+    // never take the free one (while it is left they cost ten times surpriseMaze_roll_gold)
     static void MazeRolls(Session s, Account account, int rolls, JObject reply)
     {
         JObject role = LoadRole(account.roleId), config = Config(), maze = Maze(role), settings = MazeSettings();
