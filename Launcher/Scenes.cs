@@ -513,6 +513,7 @@ public static class Scenes
         BeginningParts();
         RatingParts();
         ScriptPanelParts();
+        MazeParts();
     }
 
     // the rating and download reward windows: their award items shown with ShowItemInfo
@@ -556,6 +557,52 @@ public static class Scenes
             cell.getBN = row.transform.Find("getBN").gameObject;
             cell.goBN = row.transform.Find("goBN").gameObject;
         });
+    }
+
+    // the maze's board of 22 cells and its ten dice (each with its rolling animation), the ten rolls' item cells; the
+    // rank and award window's tab (a cell under "BountyRankingBnCell") and its row templates: an award row, the rankings'
+    // rows (the first five's, the others'), a rank award row, their items shown as ShowItemInfo
+    static void MazeParts()
+    {
+        Engine.RegisterPrefab("SurpriseOfMazePanel", go =>
+        {
+            SurpriseOfMazePanel p = go.GetComponent<SurpriseOfMazePanel>();
+            Parts(p, 22, "cells");
+            // (its ten dice and their animations are the stand-in's ten blank children of each array)
+            foreach (GameObject cube in p.cubes)
+                cube.AddComponent<UISprite>();
+            Object.DestroyImmediate(p.itemPrefab);
+            p.itemPrefab = (GameObject)Resources.Load("LuckyDrawItemPrefab");
+        });
+        Engine.RegisterPrefab("RankAndAwardPanel", go =>
+        {
+            RankAndAwardPanel p = go.GetComponent<RankAndAwardPanel>();
+            foreach (GameObject blank in new[] { p.bnPrefab, p.awardPrefab, p.SOMRankPrefab1, p.SOMRankPrefab2, p.rankAwardPrefab })
+                Object.DestroyImmediate(blank);
+            p.bnPrefab = (GameObject)Resources.Load("RankAndAwardTab");
+            p.awardPrefab = (GameObject)Resources.Load("MazeAwardRow");
+            p.SOMRankPrefab1 = (GameObject)Resources.Load("MazeRankRow1");
+            p.SOMRankPrefab2 = (GameObject)Resources.Load("MazeRankRow2");
+            p.rankAwardPrefab = (GameObject)Resources.Load("MazeRankAwardRow");
+        });
+        Engine.RegisterPrefab("RankAndAwardTab", "BountyRankingBnCell/RankAndAwardBnPrefab");
+        Engine.RegisterPrefab("MazeAwardRow", "AwardPrefab/AwardPrefab");
+        // an award row's take button, wired to its script
+        Engine.RegisterPrefab("MazeAwardRow", go =>
+        {
+            AwardPrefab award = go.transform.Find("AwardPrefab").GetComponent<AwardPrefab>();
+            award.getBN.AddComponent<UIButton>().onClick.Add(new EventDelegate(award, "SendGetAwardMsg"));
+        });
+        Engine.RegisterPrefab("MazeRankRow1", "SOMRankingPrefab1/SOMRankingPrefab1");
+        Engine.RegisterPrefab("MazeRankRow1", go =>
+        {
+            SOMRankingPrefab1 row = go.transform.Find("SOMRankingPrefab1").GetComponent<SOMRankingPrefab1>();
+            row.itemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+            row.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+        });
+        Engine.RegisterPrefab("MazeRankRow2", "SOMRankingPrefab2/SOMRankingPrefab2");
+        Engine.RegisterPrefab("MazeRankAwardRow", "RankAwardPrefab/RankAwardPrefab");
+        Engine.RegisterPrefab("MazeRankAwardRow", go => go.transform.Find("RankAwardPrefab").GetComponent<RankAwardPrefab>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items
@@ -733,15 +780,6 @@ public static class Scenes
             lkk.battlePointSprite = new UISprite[6];
             for (int i = 0; i < 6; i++)
                 lkk.battlePointSprite[i] = Child(lkk.battlePointPosition, "battlePoint" + i).AddComponent<UISprite>();
-        });
-        Engine.RegisterPrefab("RankAndAwardPanel", go =>
-        {
-            RankAndAwardPanel p = go.GetComponent<RankAndAwardPanel>();
-            Child(p.bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>();
-            // an award row: its script under "AwardPrefab", the take button wired to it
-            AwardPrefab award = Child(p.awardPrefab, "AwardPrefab").AddComponent<AwardPrefab>();
-            award.getBN = Child(award.gameObject, "getBN");
-            award.getBN.AddComponent<UIButton>().onClick.Add(new EventDelegate(award, "SendGetAwardMsg"));
         });
     }
 
