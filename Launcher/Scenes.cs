@@ -511,6 +511,7 @@ public static class Scenes
         BattleModeParts();
         EquipParts();
         BeginningParts();
+        TurntableParts();
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items
@@ -524,6 +525,21 @@ public static class Scenes
             p.awardPrefab = (GameObject)Resources.Load("BeginningAwardPrefab");
         });
         Engine.RegisterPrefab("BeginningAwardPrefab", go => Parts(go.GetComponent<BeginningAwardPrefab>(), 4, "showItems"));
+    }
+
+    // the lucky turntable: its award cells show items (the jackpot's with its effect), the ten spins' results are draw cells,
+    // and the final ranking's rows hold their rank row under "SurpriseOfMazeRankPrefab"
+    static void TurntableParts()
+    {
+        Engine.RegisterPrefab("LuckyturntablePanel", go =>
+        {
+            LuckyturntablePanel p = go.GetComponent<LuckyturntablePanel>();
+            p.awardCell = (GameObject)Resources.Load("ShowItemInfo");
+            // the jackpot's cell lights its gold effect
+            Child(p.awardCell.GetComponent<ShowItemInfo>().effect, "EF_UI_JiangCi_YuanBao_01");
+            p.tenItemCell = (GameObject)Resources.Load("LuckyDrawItemPrefab");
+            Child(p.endShowRankPrefab, "SurpriseOfMazeRankPrefab").AddComponent<SurpriseOfMazeRankPrefab>();
+        });
     }
 
     // the card windows' parts (cards, god weapons, destiny, titles)

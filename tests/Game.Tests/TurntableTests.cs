@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The lucky turntable from the city: the day's free spin and a spin for gold, each award rolled from the table's rows and
+// kept by the role; a luxury spin without its gold refused.
+public class TurntableTests
+{
+    // a spin by the button; the award shown when the table stops, then the award window closed
+    static KeyValuePair<int, int> Spin(Client client)
+    {
+        client.Do("click LuckyturntablePanel.OnClickOneTurn");
+        Assert.True(client.Until(() => GetAwardPanel.Instance != null && GetAwardPanel.Instance.IsShow(), 10), client.ToString());
+        ShowItemInfo shown = GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single();
+        client.Do("click GetAwardPanel.Hide");
+        return new KeyValuePair<int, int>(shown.itemID, shown.itemNum);
+    }
+
+    [Fact]
+    public void Turntable_FreeSpinThenOneForGold_AwardsKeptByTheRole_LuxurySpinWithoutGoldRefused()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("turn1", "马孟起");
+            JObject role = client.Role();
+            role["gold"] = 100;
+            File.WriteAllText(client.RoleFile(), role.ToString());
+            int money = (int)role["money"];
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowTurnTablePanel");
+            LuckyturntablePanel panel = null;
+            Assert.True(client.Until(() => (panel = LuckyturntablePanel.Instance) != null && panel.IsShow() && panel.oneCost.text == "本次免费" && panel.luckyAwardGO[7].GetComponentInChildren<ShowItemInfo>() != null, 10), client.ToString());
+            Assert.Equal("50%", panel.luckyAwardGO[1].GetComponentInChildren<ShowItemInfo>().num.text);
+
+            KeyValuePair<int, int>[] awards = { Spin(client), default };
+            Assert.Equal("20", panel.oneCost.text);
+            awards[1] = Spin(client);
+            Assert.StartsWith("20", panel.myPointLB.text);
+
+            // each award a row of the table (money, a share of the jackpot, or an item), kept by the role as shown
+            JArray rows = JArray.Parse(File.ReadAllText(Path.Combine(client.Assets, "Tables", "LuckyTurntableData.json")));
+            foreach (KeyValuePair<int, int> a in awards)
+                Assert.Contains(rows, r => a.Key == CommonItemID.gold ? (int)r["luckyItemID"] == 2 : (int)r["luckyItemID"] == (a.Key == CommonItemID.money ? 1 : a.Key) && (int)r["luckyItemNum"] == a.Value);
+            role = client.Role();
+            Assert.Equal(80 + awards.Where(a => a.Key == CommonItemID.gold).Sum(a => a.Value), (int)role["gold"]);
+            Assert.Equal(money + awards.Where(a => a.Key == CommonItemID.money).Sum(a => a.Value), (int)role["money"]);
+            foreach (var item in awards.Where(a => a.Key != CommonItemID.gold && a.Key != CommonItemID.money).GroupBy(a => a.Key))
+                Assert.Equal(item.Sum(a => a.Value), (int)role["items"].Single(i => (int)i["id"] == item.Key)["curNum"]);
+            Assert.Equal(20, (int)role["luckyTurnPoint"]);
+            Assert.Equal(Player.Instance.GOLD, (int)role["gold"]);
+            Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
+            client.Do("click LuckyturntablePanel.ShowRecord");
+            Assert.Equal(2, panel.recordText.text.Split('\n').Count(l => l.StartsWith("你转出了")));
+
+            // the luxury table's spin costs more gold than the role has: the client's own refusal, nothing sent
+            client.Do("click LuckyturntablePanel.GoLuxryTurnTable");
+            client.Do("click LuckyturntablePanel.OnClickOneTurn");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Frames(10);
+            Assert.Equal((int)role["gold"], (int)client.Role()["gold"]);
+            Assert.DoesNotContain(client.Role()["dailyLimitList"], a => (string)a["behaviorName"] == "dailyLuxuryTurntable");
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+}
