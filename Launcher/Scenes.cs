@@ -540,6 +540,18 @@ public static class Scenes
             p.tenItemCell = (GameObject)Resources.Load("LuckyDrawItemPrefab");
             Child(p.endShowRankPrefab, "SurpriseOfMazeRankPrefab").AddComponent<SurpriseOfMazeRankPrefab>();
         });
+        // the event rankings' window (RankAndAwardPanel): the first five's rows (head, award items), the other places' rows
+        // and the rank awards' rows (award items)
+        Engine.RegisterPrefab("SOMRankPrefab1", "SOMRankingPrefab1/SOMRankingPrefab1");
+        Engine.RegisterPrefab("SOMRankPrefab1", go =>
+        {
+            SOMRankingPrefab1 row = go.GetComponentInChildren<SOMRankingPrefab1>();
+            row.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+            row.itemPrefab = (GameObject)Resources.Load("ShowItemInfo");
+        });
+        Engine.RegisterPrefab("SOMRankPrefab2", "SOMRankingPrefab2/SOMRankingPrefab2");
+        Engine.RegisterPrefab("rankAwardPrefab", "RankAwardPrefab/RankAwardPrefab");
+        Engine.RegisterPrefab("rankAwardPrefab", go => go.GetComponentInChildren<RankAwardPrefab>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
     }
 
     // the card windows' parts (cards, god weapons, destiny, titles)

@@ -104,17 +104,28 @@ public class TurnRankingPlayer
     public long pointtime;
 }
 
-public class LuckTurnParticularRoleInfo
+//转盘排行榜条目; 排序: 积分高的在前
+public class LuckTurnParticularRoleInfo : System.IComparable<LuckTurnParticularRoleInfo>
 {
     public string rolename;
     public int sex;
     public int fashion;
     public int viplevel;
     public int point;
+
+    public int CompareTo(LuckTurnParticularRoleInfo other)
+    {
+        return other.point.CompareTo(point);
+    }
 }
 
-public class LuckTurnSimpleRoleInfo
+public class LuckTurnSimpleRoleInfo : System.IComparable<LuckTurnSimpleRoleInfo>
 {
     public string rolename;
     public int point;
+
+    public int CompareTo(LuckTurnSimpleRoleInfo other)
+    {
+        return other.point.CompareTo(point);
+    }
 }

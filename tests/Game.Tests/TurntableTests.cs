@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The lucky turntable from the city: the day's free spin and a spin for gold, each award rolled from the table's rows and
-// kept by the role; a luxury spin without its gold refused.
+// kept by the role, its points taking the role onto the ranking; a luxury spin without its gold refused.
 public class TurntableTests
 {
     // a spin by the button; the award shown when the table stops, then the award window closed
@@ -28,6 +28,7 @@ public class TurntableTests
             client.EnterCity("turn1", "马孟起");
             JObject role = client.Role();
             role["gold"] = 100;
+            role["luckyTurnPoint"] = 990;
             File.WriteAllText(client.RoleFile(), role.ToString());
             int money = (int)role["money"];
             client.LoginToCity();
@@ -39,7 +40,7 @@ public class TurntableTests
             KeyValuePair<int, int>[] awards = { Spin(client), default };
             Assert.Equal("20", panel.oneCost.text);
             awards[1] = Spin(client);
-            Assert.StartsWith("20", panel.myPointLB.text);
+            Assert.Equal("1010(第1名)", panel.myPointLB.text);
 
             // each award a row of the table (money, a share of the jackpot, or an item), kept by the role as shown
             JArray rows = JArray.Parse(File.ReadAllText(Path.Combine(client.Assets, "Tables", "LuckyTurntableData.json")));
@@ -50,11 +51,19 @@ public class TurntableTests
             Assert.Equal(money + awards.Where(a => a.Key == CommonItemID.money).Sum(a => a.Value), (int)role["money"]);
             foreach (var item in awards.Where(a => a.Key != CommonItemID.gold && a.Key != CommonItemID.money).GroupBy(a => a.Key))
                 Assert.Equal(item.Sum(a => a.Value), (int)role["items"].Single(i => (int)i["id"] == item.Key)["curNum"]);
-            Assert.Equal(20, (int)role["luckyTurnPoint"]);
+            Assert.Equal(1010, (int)role["luckyTurnPoint"]);
             Assert.Equal(Player.Instance.GOLD, (int)role["gold"]);
             Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
             client.Do("click LuckyturntablePanel.ShowRecord");
             Assert.Equal(2, panel.recordText.text.Split('\n').Count(l => l.StartsWith("你转出了")));
+            // the ranking (from 1000 points): the role first, with its points
+            client.Do("click LuckyturntablePanel.ShowRank");
+            SOMRankingPrefab1 first = null;
+            Assert.True(client.Until(() => RankAndAwardPanel.Instance != null && RankAndAwardPanel.Instance.IsShow() && (first = RankAndAwardPanel.Instance.GetComponentsInChildren<SOMRankingPrefab1>().FirstOrDefault(r => r.myName.text != "")) != null, 5), client.ToString());
+            Assert.Equal("马孟起", first.myName.text);
+            Assert.Equal("1010", first.sumPoint.text);
+            Assert.EndsWith("1", RankAndAwardPanel.Instance.leftLabel.text);
+            client.Do("click RankAndAwardPanel.Hide");
 
             // the luxury table's spin costs more gold than the role has: the client's own refusal, nothing sent
             client.Do("click LuckyturntablePanel.GoLuxryTurnTable");
