@@ -605,7 +605,6 @@ public static partial class GameServer
     // lists sent as JSON text are empty
     static readonly Dictionary<string, JObject> replyValues = new Dictionary<string, JObject>
     {
-        ["GetLuckyTurnTimeMsgReply"] = new JObject { ["beginTime"] = -1, ["endTime"] = -1 },
         ["GetSurpriseMazeTimeMsgReply"] = new JObject { ["startTime"] = -1, ["endTime"] = -1 },
     };
 
