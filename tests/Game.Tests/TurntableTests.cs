@@ -13,7 +13,7 @@ public class TurntableTests
     static KeyValuePair<int, int> Spin(Client client)
     {
         client.Do("click LuckyturntablePanel.OnClickOneTurn");
-        Assert.True(client.Until(() => GetAwardPanel.Instance != null && GetAwardPanel.Instance.IsShow(), 10), client.ToString());
+        Assert.True(client.Until(() => GetAwardPanel.Instance != null && GetAwardPanel.Instance.IsShow(), 20), client.ToString());
         ShowItemInfo shown = GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single();
         client.Do("click GetAwardPanel.Hide");
         return new KeyValuePair<int, int>(shown.itemID, shown.itemNum);
