@@ -454,7 +454,7 @@ public static partial class GameServer
                     {
                         handler.Invoke(null, new object[] { s, account, data, reply });
                     }
-                    else if (!answeredOk.Contains(type) && !(replyType != null && replyValues.ContainsKey(replyType.Name)))
+                    else if (!answeredOk.Contains(type))
                     {
                         // no handler: nothing was done, so no goods, prices, counts or dates are given (the client's failure)
                         reply["result"] = "nodata";
@@ -593,21 +593,8 @@ public static partial class GameServer
             }
         }
         reply["result"] = "ok";
-        JObject values;
-        if (type != null && replyValues.TryGetValue(type.Name, out values))
-        {
-            reply.Merge(values);
-        }
         return reply;
     }
-
-    // where an empty reply would not read: timed events the stand-in does not run say "none" (-1),
-    // lists sent as JSON text are empty
-    static readonly Dictionary<string, JObject> replyValues = new Dictionary<string, JObject>
-    {
-        ["GetLuckyTurnTimeMsgReply"] = new JObject { ["beginTime"] = -1, ["endTime"] = -1 },
-        ["GetSurpriseMazeTimeMsgReply"] = new JObject { ["startTime"] = -1, ["endTime"] = -1 },
-    };
 
     // requests without a handler whose reply carries nothing but its result (leaving the game, device and push
     // registration, read marks, the server's version): the stand-in answers them "ok"
