@@ -511,6 +511,28 @@ public static class Scenes
         BattleModeParts();
         EquipParts();
         BeginningParts();
+        GroupPurchaseParts();
+    }
+
+    // the group purchase window: its goods' tabs (a cell under "MultiServerPurchaseBNCell"), the goods shown as items;
+    // the coupon exchange's rows with their three award items
+    static void GroupPurchaseParts()
+    {
+        Engine.RegisterPrefab("MultiServerPurchaseBNRow", "MultiServerPurchaseBNCell/MultiServerPurchaseBNPrefab");
+        Engine.RegisterPrefab("MultiServerPurchasePanel", go =>
+        {
+            MultiServerPurchasePanel p = go.GetComponent<MultiServerPurchasePanel>();
+            p.buyVoucherBN.gameObject.AddComponent<UIButton>();
+            p.showitemcell = (GameObject)Resources.Load("ShowItemInfo");
+            p.bnCell = (GameObject)Resources.Load("MultiServerPurchaseBNRow");
+        });
+        Engine.RegisterPrefab("ExchangeVoucherPanel", go =>
+        {
+            ExchangeVoucherPanel p = go.GetComponent<ExchangeVoucherPanel>();
+            p.showitemcell = (GameObject)Resources.Load("ShowItemInfo");
+            p.goodsCell = (GameObject)Resources.Load("ExchangeVoucherPrefab");
+        });
+        Engine.RegisterPrefab("ExchangeVoucherPrefab", go => System.Array.Resize(ref go.GetComponent<ExchangeVoucherPrefab>().awardItemPos, 3));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items

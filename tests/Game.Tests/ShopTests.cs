@@ -9,7 +9,7 @@ using Xunit;
 public class ShopTests
 {
     // a new role given what the job needs (every tutorial step done), then a new login brings it
-    static Client City(string user, Action<JObject> change)
+    internal static Client City(string user, Action<JObject> change)
     {
         Client client = new Client();
         client.Boot();
@@ -22,13 +22,13 @@ public class ShopTests
         return client;
     }
 
-    static void AssertNoExceptions()
+    internal static void AssertNoExceptions()
     {
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n====\n", Engine.Exceptions.Select(e => string.Join("\n", e.ToString().Split('\n').Take(4))).Distinct()));
     }
 
     // a cell of the welfare hub's group that `opener` shows
-    static void OpenBoon(Client client, string opener, BOONACTIVETYPE type)
+    internal static void OpenBoon(Client client, string opener, BOONACTIVETYPE type)
     {
         client.Do("click " + opener);
         Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
