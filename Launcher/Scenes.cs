@@ -512,6 +512,15 @@ public static class Scenes
         EquipParts();
         BeginningParts();
         GroupPurchaseParts();
+        SaleParts();
+    }
+
+    // the flash sale's and the discount packs' group rows (a flash row shows its four items)
+    static void SaleParts()
+    {
+        Engine.RegisterPrefab("TreasureShopPanel", go => go.GetComponent<TreasureShopPanel>().subPanel = (GameObject)Resources.Load("TreasureShopSubPanel"));
+        Engine.RegisterPrefab("TreasureShopSubPanel", go => Parts(go.GetComponent<TreasureShopSubPanel>(), 4, "commoditylist"));
+        Engine.RegisterPrefab("DiscountShopPanel", go => go.GetComponent<DiscountShopPanel>().discountPrefab = (GameObject)Resources.Load("DiscountShopPrefab"));
     }
 
     // the group purchase window: its goods' tabs (a cell under "MultiServerPurchaseBNCell"), the goods shown as items;

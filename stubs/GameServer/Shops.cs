@@ -1,5 +1,5 @@
 // The game-server stand-in's gold and currency shops: energy bought with gold (E14), silver notes exchanged for gold
-// (E16), the money tree (E15), the timed sales that the stand-in runs none of (E6/E7).
+// (E16), the money tree (E15), the flash sale and the discount packs (E6/E7).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -110,14 +110,129 @@ public static partial class GameServer
         reply["gold"] = role["gold"];
     }
 
-    // the flash sale and the discount packs: the stand-in runs no sale, which the client reads as "notinfo" (no shop cell)
+    // the flash sale (FlashSaleData, its groups FlashSaleGroupData) and the discount packs (DiscountSaleData,
+    // DiscountSaleGroupData): the first row's sale runs from today for as many days as the row's dates span; each group
+    // sells one of its items (1: money, 2: gold, else an item) for its gold, exchangecount times a sale (the discount
+    // packs: a day). The role's counts are its save's flashsaleflaglist / discountSaleFlagList, begun again (isNewData)
+    // for another sale (the discount packs: another day), which saleflashkey / salediscountkey name.
+    static JObject SaleRow(string kind)
+    {
+        return (JObject)Table(kind + "SaleData").FirstOrDefault();
+    }
+
+    static int SaleStop(JObject row)
+    {
+        System.Func<JToken, System.DateTime> hour = d => System.DateTime.ParseExact(d.ToString(), "yyyyMMddHH", null);
+        return int.Parse(System.DateTime.Today.Add(hour(row["stopdate"]) - hour(row["begindate"])).ToString("yyyyMMddHH"));
+    }
+
+    // the sale's groups as the client reads them (FlashSaleGroup / DiscountSaleGroup)
+    static JArray SaleGroups(string kind, JObject row)
+    {
+        JArray groups = Table(kind + "SaleGroupData");
+        JArray list = new JArray();
+        for (int i = 0; i < 10; i++)
+        {
+            JObject g = (JObject)groups.FirstOrDefault(r => (int)r["id"] == (int)row["groupid" + i]);
+            if (g == null)
+                continue;
+            JObject group = new JObject { ["id"] = g["id"], ["exchangecount"] = g["exchangecount"], ["itemlist"] = new JArray() };
+            foreach (string f in new[] { "consumegold", "costgold", "discount" })
+                if (g[f] != null)
+                    group[f] = g[f];
+            for (int j = 0; j < 4; j++)
+                if ((int)g["item" + j] > 0)
+                    ((JArray)group["itemlist"]).Add(new JObject { ["item"] = g["item" + j], ["num"] = g["num" + j] });
+            list.Add(group);
+        }
+        return list;
+    }
+
+    // the role's purchase counts of the sale now on (begun again for another sale), and whether they were begun again
+    static JArray SaleFlags(JObject role, string kind, JObject row, out bool again)
+    {
+        string list = kind == "Flash" ? "flashsaleflaglist" : "discountSaleFlagList";
+        string key = row["id"] + (kind == "Flash" ? "" : "/" + System.DateTime.Today.ToString("yyyyMMdd"));
+        again = (string)role["sale" + kind.ToLowerInvariant() + "key"] != key;
+        if (again)
+        {
+            role[list] = new JArray();
+            role["sale" + kind.ToLowerInvariant() + "key"] = key;
+        }
+        return (JArray)(role[list] ??= new JArray());
+    }
+
+    static void SaleInfo(string kind, Account account, JObject reply)
+    {
+        JObject row = SaleRow(kind);
+        if (row == null)
+        {
+            reply["result"] = "notinfo";
+            return;
+        }
+        JObject role = LoadRole(account.roleId);
+        SaleFlags(role, kind, row, out bool again);
+        SaveRole(account, role);
+        reply["data"] = new JObject { ["stopdate"] = SaleStop(row), ["text"] = row["text"], ["grouplist"] = SaleGroups(kind, row) };
+        reply["isNewData"] = again;
+    }
+
+    // one item of a group of the sale on (itemindex), for the group's gold, within its count
+    static void SaleBuy(string kind, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject row = SaleRow(kind);
+        JObject group = row == null ? null : (JObject)SaleGroups(kind, row).FirstOrDefault(g => (int)g["id"] == (int)data["groupid"]);
+        JToken item = group?["itemlist"].ElementAtOrDefault((int)data["itemindex"]);
+        JArray flags = row == null ? null : SaleFlags(role, kind, row, out _);
+        JObject flag = (JObject)flags?.FirstOrDefault(f => (int)f["index"] == (int)data["groupid"]);
+        int price = group == null ? 0 : (int)(group["consumegold"] ?? group["costgold"]);
+        if (item == null)
+            reply["result"] = "notinfo";
+        else if (flag != null && (int)flag["count"] >= (int)group["exchangecount"])
+            reply["result"] = "maxnum";
+        else if ((int)role["gold"] < price)
+            reply["result"] = kind == "Flash" ? "nogold" : "insuffcientgold";
+        if ((string)reply["result"] != "ok")
+        {
+            reply["gold"] = role["gold"];
+            return;
+        }
+        role["gold"] = (int)role["gold"] - price;
+        JObject got;
+        if ((int)item["item"] == 1 || (int)item["item"] == 2)
+        {
+            string field = (int)item["item"] == 1 ? "money" : "gold";
+            role[field] = (int)role[field] + (int)item["num"];
+            got = new JObject { ["type"] = field, ["value"] = role[field].ToString() };
+        }
+        else
+            got = new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(GiveBagItem(role, (int)item["item"], (int)item["num"])) }.ToString(Newtonsoft.Json.Formatting.None) };
+        if (flag == null)
+            flags.Add(flag = new JObject { ["index"] = group["id"], ["count"] = 0 });
+        flag["count"] = (int)flag["count"] + 1;
+        SaveRole(account, role);
+        reply["gold"] = role["gold"];
+        reply["getitems"] = new JObject { ["getitems"] = new JArray(got) }.ToString(Newtonsoft.Json.Formatting.None);
+    }
+
     static void OnRequesetFlashSaltMsg(Session s, Account account, JObject data, JObject reply)
     {
-        reply["result"] = "notinfo";
+        SaleInfo("Flash", account, reply);
     }
 
     static void OnRequesetDiscountSaltMsg(Session s, Account account, JObject data, JObject reply)
     {
-        reply["result"] = "notinfo";
+        SaleInfo("Discount", account, reply);
+    }
+
+    static void OnBuyIteminFlashSaltMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        SaleBuy("Flash", account, data, reply);
+    }
+
+    static void OnBuyIteminDiscountSaltMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        SaleBuy("Discount", account, data, reply);
     }
 }

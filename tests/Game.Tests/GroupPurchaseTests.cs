@@ -68,4 +68,73 @@ public class GroupPurchaseTests
             Assert.Equal(1, (int)group["exchanges"]["1"]["total"]);
         }
     }
+
+    [Fact]
+    public void FlashSale_OneItemOfAGroupBoughtForGold_PastTheLimitRefused()
+    {
+        using (Client client = ShopTests.City("sale1", r => r["gold"] = 200))
+        {
+            int money = Player.Instance.MONEY;
+            ShopTests.OpenBoon(client, "MainWindow.ShowBoonShopPanel", BOONACTIVETYPE.TreasureShopPanel);
+            Assert.True(client.Until(() => TreasureShopPanel.Instance != null && TreasureShopPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(2, TreasureShopPanel.Instance.itemGrid.GetComponentsInChildren<TreasureShopSubPanel>().Length);
+            // the first group (50 gold, twice a sale): one of its two items picked
+            client.Do("click TreasureShopSubPanel#1.buyConsume");
+            Assert.True(client.Until(() => TreasureShopBuyPanel.instance != null && TreasureShopBuyPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click TreasureShopBuyPanel.Click1");
+            client.Do("click TreasureShopBuyPanel.Buy");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 150, 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30004));
+            // the second (100 gold, once): its one item, money
+            client.Do("click TreasureShopSubPanel#2.buyConsume");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 50, 5), client.ToString());
+            Assert.Equal(money + 50000, Player.Instance.MONEY);
+            Assert.Contains("限购0/1", client.Do("list"));
+            client.Do("click TreasureShopSubPanel#2.buyConsume");
+            Assert.True(Notice(client, 81341), client.ToString());
+            ShopTests.AssertNoExceptions();
+
+            JObject role = client.Role();
+            Assert.Equal(50, (int)role["gold"]);
+            Assert.Equal(money + 50000, (int)role["money"]);
+            Assert.Equal(5, (int)role["items"].Single(i => (int)i["id"] == 30004)["curNum"]);
+            Assert.Equal(new[] { 1, 1 }, role["flashsaleflaglist"].Select(f => (int)f["count"]));
+        }
+    }
+
+    [Fact]
+    public void DiscountPacks_BoughtForGold_DayLimit_TooLittleGoldRefused_NextDayAgain()
+    {
+        using (Client client = ShopTests.City("sale2", r => r["gold"] = 100))
+        {
+            ShopTests.OpenBoon(client, "MainWindow.ShowBoonShopPanel", BOONACTIVETYPE.DiscountShopPanel);
+            Assert.True(client.Until(() => DiscountShopPanel.instance != null && DiscountShopPanel.instance.IsShow(), 5), client.ToString());
+            // the first pack: 30 gold, twice a day
+            client.Do("click DiscountShopPrefab#1.buyConsume");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 70, 5), client.ToString());
+            Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30007));
+            // the second costs 80: the pay window instead
+            client.Do("click DiscountShopPrefab#2.buyConsume");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click GoToPayPanel.Hide");
+            client.Do("click DiscountShopPrefab#1.buyConsume");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 40, 5), client.ToString());
+            client.Do("click DiscountShopPrefab#1.buyConsume");
+            Assert.True(Notice(client, 81130), client.ToString());
+            ShopTests.AssertNoExceptions();
+            JObject role = client.Role();
+            Assert.Equal(40, (int)role["gold"]);
+            Assert.Equal(10, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
+
+            // another day: the packs' counts begin again
+            role["salediscountkey"] = "1/20000101";
+            File.WriteAllText(client.RoleFile(), role.ToString());
+            client.LoginToCity();
+            ShopTests.OpenBoon(client, "MainWindow.ShowBoonShopPanel", BOONACTIVETYPE.DiscountShopPanel);
+            Assert.True(client.Until(() => DiscountShopPanel.instance != null && DiscountShopPanel.instance.IsShow(), 5), client.ToString());
+            client.Do("click DiscountShopPrefab#1.buyConsume");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 10, 5), client.ToString());
+            Assert.Equal(1, (int)client.Role()["discountSaleFlagList"].Single()["count"]);
+        }
+    }
 }
