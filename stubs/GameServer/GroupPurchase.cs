@@ -65,19 +65,17 @@ public static partial class GameServer
         return info;
     }
 
-    static JObject Commodity(JObject data, JObject reply)
+    // the commodity asked for while the window is open, with all the sales and its own ("notdobusiness" / "notcommodity")
+    static JObject Commodity(JObject data, JObject reply, out JObject all, out JObject sales)
     {
         JObject row = (JObject)Table("MultiServerPurchaseData").FirstOrDefault(r => (int)r["id"] == (int)(data["id"] ?? 0));
+        all = GroupPurchases();
+        sales = row == null ? null : GroupEntry(all, "commodities", (int)row["id"], new JObject { ["total"] = 0, ["buyers"] = new JObject() });
         if (!GroupPurchaseOpen())
             reply["result"] = "notdobusiness";
         else if (row == null)
             reply["result"] = "notcommodity";
         return row;
-    }
-
-    static JObject CommoditySales(JObject all, JObject row)
-    {
-        return GroupEntry(all, "commodities", (int)row["id"], new JObject { ["total"] = 0, ["buyers"] = new JObject() });
     }
 
     // startDay: the server's first day, so the window is read as open from today
@@ -91,19 +89,17 @@ public static partial class GameServer
 
     static void OnRequestCommodityMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject row = Commodity(data, reply);
+        JObject row = Commodity(data, reply, out _, out JObject sales);
         if ((string)reply["result"] == "ok")
-            reply["commodityInfo"] = CommodityInfo(row, CommoditySales(GroupPurchases(), row), account.roleId);
+            reply["commodityInfo"] = CommodityInfo(row, sales, account.roleId);
     }
 
     static void OnBuyCommodityMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject row = Commodity(data, reply);
+        JObject row = Commodity(data, reply, out JObject all, out JObject sales);
         if ((string)reply["result"] != "ok")
             return;
         JObject role = LoadRole(account.roleId);
-        JObject all = GroupPurchases();
-        JObject sales = CommoditySales(all, row);
         JObject buyer = (JObject)sales["buyers"][account.roleId];
         int coupons = (int)(role["groupPruchaseCoupon"] ?? 0);
         int paidCoupons = Math.Min((int)row["costcoupon"], coupons);
@@ -140,12 +136,10 @@ public static partial class GameServer
     // a tier's coupons, once, for a buyer owed them
     static void OnGetCouponMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject row = Commodity(data, reply);
+        JObject row = Commodity(data, reply, out JObject all, out JObject sales);
         if ((string)reply["result"] != "ok")
             return;
         JObject role = LoadRole(account.roleId);
-        JObject all = GroupPurchases();
-        JObject sales = CommoditySales(all, row);
         JToken owed = ((JArray)CommodityInfo(row, sales, account.roleId)["buyerinfo"]?["award"])?.FirstOrDefault(a => (int)a["purchasenum"] == (int)data["purchasenum"]);
         if (owed == null)
             reply["result"] = "noaward";

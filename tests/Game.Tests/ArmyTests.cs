@@ -43,7 +43,7 @@ public class ArmyTests
         return panel != null && panel.IsShow();
     }
 
-    static bool Noticed(Client client, int text)
+    internal static bool Noticed(Client client, int text)
     {
         return client.Until(() => Shown(NoticePanel.Instance) && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(text), 5);
     }

@@ -5,14 +5,10 @@ using UnityEngine;
 using Xunit;
 
 // The group purchase (E18) from the city: its window open from today, goods bought for gold and coupons, the coupons a
-// tier of the count of all roles' purchases returns, coupons bought for gold.
+// tier of the count of all roles' purchases returns, coupons bought for gold; the welfare shops' flash sale (E6) and
+// discount packs (E7).
 public class GroupPurchaseTests
 {
-    static bool Notice(Client client, int text)
-    {
-        return client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(text), 5);
-    }
-
     [Fact]
     public void GroupPurchase_Bought_TierCouponsClaimed_CouponsBought_TooLittleGoldRefused()
     {
@@ -24,6 +20,8 @@ public class GroupPurchaseTests
                 ["commodities"] = new JObject { ["1"] = new JObject { ["total"] = 4, ["buyers"] = new JObject { ["other"] = new JObject { ["buynum"] = 2, ["firstawardnum"] = 1, ["claimed"] = new JArray() } } } },
                 ["exchanges"] = new JObject(),
             }.ToString());
+            // the window is open: the city's head bar shows its button
+            Assert.True(MainMenuPanel.Instance.GroupBuyBN.activeSelf);
             client.Do("click MainWindow.ShowMultiServerPurchasePanel");
             MultiServerPurchasePanel panel = null;
             Assert.True(client.Until(() => (panel = MultiServerPurchasePanel.Instance) != null && panel.IsShow() && panel.newPriceLb.text == "100", 5), client.ToString());
@@ -44,14 +42,14 @@ public class GroupPurchaseTests
             Assert.True(panel.haveGetFlag[1].activeSelf);
             // the next costs 100 less 20 coupons: 80 gold is more than the 30 left, the client's notice
             client.Do("click MultiServerPurchasePanel.StartBuy");
-            Assert.True(Notice(client, 940), client.ToString());
+            Assert.True(ArmyTests.Noticed(client, 940), client.ToString());
 
             // coupons for gold, the rows newest first: 100 for 90 gold is too dear, 10 for 10 gold
             client.Do("click MultiServerPurchasePanel.StartShowBuyVoucherPanel");
             Assert.True(client.Until(() => ExchangeVoucherPanel.Instance != null && ExchangeVoucherPanel.Instance.IsShow(), 5), client.ToString());
             NoticePanel.Instance.Hide();
             client.Do("click ExchangeVoucherPrefab#1.StartExchange");
-            Assert.True(Notice(client, 940), client.ToString());
+            Assert.True(ArmyTests.Noticed(client, 940), client.ToString());
             client.Do("click ExchangeVoucherPrefab#2.StartExchange");
             Assert.True(client.Until(() => Player.Instance.GroupPruchaseCoupon == 40, 5), client.ToString());
             Assert.Equal(20, Player.Instance.GOLD);
@@ -91,7 +89,7 @@ public class GroupPurchaseTests
             Assert.Equal(money + 50000, Player.Instance.MONEY);
             Assert.Contains("限购0/1", client.Do("list"));
             client.Do("click TreasureShopSubPanel#2.buyConsume");
-            Assert.True(Notice(client, 81341), client.ToString());
+            Assert.True(ArmyTests.Noticed(client, 81341), client.ToString());
             ShopTests.AssertNoExceptions();
 
             JObject role = client.Role();
@@ -120,7 +118,7 @@ public class GroupPurchaseTests
             client.Do("click DiscountShopPrefab#1.buyConsume");
             Assert.True(client.Until(() => Player.Instance.GOLD == 40, 5), client.ToString());
             client.Do("click DiscountShopPrefab#1.buyConsume");
-            Assert.True(Notice(client, 81130), client.ToString());
+            Assert.True(ArmyTests.Noticed(client, 81130), client.ToString());
             ShopTests.AssertNoExceptions();
             JObject role = client.Role();
             Assert.Equal(40, (int)role["gold"]);
