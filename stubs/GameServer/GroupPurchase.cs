@@ -33,16 +33,18 @@ public static partial class GameServer
         return (JObject)(list[id.ToString()] ??= empty);
     }
 
-    // the window as yyyyMMddHH hours: today's first hour to the same hour a week on
+    // the window as yyyyMMddHH hours of the server's time (UTC, as the client reads it): today's first hour to the same
+    // hour a week on
     static (int start, int end) GroupPurchaseWindow()
     {
-        return (int.Parse(DateTime.Today.ToString("yyyyMMdd")) * 100, int.Parse(DateTime.Today.AddDays(7).ToString("yyyyMMdd")) * 100);
+        DateTime today = DateTime.UtcNow.Date;
+        return (int.Parse(today.ToString("yyyyMMddHH")), int.Parse(today.AddDays(7).ToString("yyyyMMddHH")));
     }
 
     static bool GroupPurchaseOpen()
     {
         (int start, int end) = GroupPurchaseWindow();
-        int now = int.Parse(DateTime.Now.ToString("yyyyMMddHH"));
+        int now = int.Parse(DateTime.UtcNow.ToString("yyyyMMddHH"));
         return now >= start && now < end;
     }
 

@@ -123,7 +123,7 @@ public static partial class GameServer
     static int SaleStop(JObject row)
     {
         System.Func<JToken, System.DateTime> hour = d => System.DateTime.ParseExact(d.ToString(), "yyyyMMddHH", null);
-        return int.Parse(System.DateTime.Today.Add(hour(row["stopdate"]) - hour(row["begindate"])).ToString("yyyyMMddHH"));
+        return int.Parse(System.DateTime.UtcNow.Date.Add(hour(row["stopdate"]) - hour(row["begindate"])).ToString("yyyyMMddHH"));
     }
 
     // the sale's groups as the client reads them (FlashSaleGroup / DiscountSaleGroup)
@@ -152,7 +152,7 @@ public static partial class GameServer
     static JArray SaleFlags(JObject role, string kind, JObject row, out bool again)
     {
         string list = kind == "Flash" ? "flashsaleflaglist" : "discountSaleFlagList";
-        string key = row["id"] + (kind == "Flash" ? "" : "/" + System.DateTime.Today.ToString("yyyyMMdd"));
+        string key = row["id"] + (kind == "Flash" ? "" : "/" + System.DateTime.UtcNow.ToString("yyyyMMdd"));
         again = (string)role["sale" + kind.ToLowerInvariant() + "key"] != key;
         if (again)
         {

@@ -73,6 +73,7 @@ public class GroupPurchaseTests
         using (Client client = ShopTests.City("sale1", r => r["gold"] = 200))
         {
             int money = Player.Instance.MONEY;
+            Assert.True(client.Until(() => Player.Instance.HaveTreasureShopPanel, 5), client.ToString());
             ShopTests.OpenBoon(client, "MainWindow.ShowBoonShopPanel", BOONACTIVETYPE.TreasureShopPanel);
             Assert.True(client.Until(() => TreasureShopPanel.Instance != null && TreasureShopPanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal(2, TreasureShopPanel.Instance.itemGrid.GetComponentsInChildren<TreasureShopSubPanel>().Length);
@@ -105,6 +106,7 @@ public class GroupPurchaseTests
     {
         using (Client client = ShopTests.City("sale2", r => r["gold"] = 100))
         {
+            Assert.True(client.Until(() => Player.Instance.HaveDiscountShopPanel, 5), client.ToString());
             ShopTests.OpenBoon(client, "MainWindow.ShowBoonShopPanel", BOONACTIVETYPE.DiscountShopPanel);
             Assert.True(client.Until(() => DiscountShopPanel.instance != null && DiscountShopPanel.instance.IsShow(), 5), client.ToString());
             // the first pack: 30 gold, twice a day
@@ -128,6 +130,7 @@ public class GroupPurchaseTests
             role["salediscountkey"] = "1/20000101";
             File.WriteAllText(client.RoleFile(), role.ToString());
             client.LoginToCity();
+            Assert.True(client.Until(() => Player.Instance.HaveDiscountShopPanel, 5), client.ToString());
             ShopTests.OpenBoon(client, "MainWindow.ShowBoonShopPanel", BOONACTIVETYPE.DiscountShopPanel);
             Assert.True(client.Until(() => DiscountShopPanel.instance != null && DiscountShopPanel.instance.IsShow(), 5), client.ToString());
             client.Do("click DiscountShopPrefab#1.buyConsume");
