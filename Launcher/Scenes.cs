@@ -515,6 +515,8 @@ public static class Scenes
         ScriptPanelParts();
         MazeParts();
         TurntableParts();
+        GroupPurchaseParts();
+        SaleParts();
     }
 
     // the rating and download reward windows: their award items shown with ShowItemInfo
@@ -604,6 +606,35 @@ public static class Scenes
         Engine.RegisterPrefab("MazeRankRow2", "SOMRankingPrefab2/SOMRankingPrefab2");
         Engine.RegisterPrefab("MazeRankAwardRow", "RankAwardPrefab/RankAwardPrefab");
         Engine.RegisterPrefab("MazeRankAwardRow", go => go.transform.Find("RankAwardPrefab").GetComponent<RankAwardPrefab>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
+    }
+
+    // the flash sale's and the discount packs' group rows (a flash row shows its four items)
+    static void SaleParts()
+    {
+        Engine.RegisterPrefab("TreasureShopPanel", go => go.GetComponent<TreasureShopPanel>().subPanel = (GameObject)Resources.Load("TreasureShopSubPanel"));
+        Engine.RegisterPrefab("TreasureShopSubPanel", go => Parts(go.GetComponent<TreasureShopSubPanel>(), 4, "commoditylist"));
+        Engine.RegisterPrefab("DiscountShopPanel", go => go.GetComponent<DiscountShopPanel>().discountPrefab = (GameObject)Resources.Load("DiscountShopPrefab"));
+    }
+
+    // the group purchase window: its goods' tabs (a cell under "MultiServerPurchaseBNCell"), the goods shown as items;
+    // the coupon exchange's rows with their three award items
+    static void GroupPurchaseParts()
+    {
+        Engine.RegisterPrefab("MultiServerPurchaseBNRow", "MultiServerPurchaseBNCell/MultiServerPurchaseBNPrefab");
+        Engine.RegisterPrefab("MultiServerPurchasePanel", go =>
+        {
+            MultiServerPurchasePanel p = go.GetComponent<MultiServerPurchasePanel>();
+            p.buyVoucherBN.gameObject.AddComponent<UIButton>();
+            p.showitemcell = (GameObject)Resources.Load("ShowItemInfo");
+            p.bnCell = (GameObject)Resources.Load("MultiServerPurchaseBNRow");
+        });
+        Engine.RegisterPrefab("ExchangeVoucherPanel", go =>
+        {
+            ExchangeVoucherPanel p = go.GetComponent<ExchangeVoucherPanel>();
+            p.showitemcell = (GameObject)Resources.Load("ShowItemInfo");
+            p.goodsCell = (GameObject)Resources.Load("ExchangeVoucherPrefab");
+        });
+        Engine.RegisterPrefab("ExchangeVoucherPrefab", go => System.Array.Resize(ref go.GetComponent<ExchangeVoucherPrefab>().awardItemPos, 3));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items
