@@ -317,6 +317,7 @@ public static partial class GameServer
                         entering["dailyLimitList"] = new JArray();
                         entering["dailyLimitScore"] = 0;
                         entering["eatbunsflag"] = 0;
+                        entering["costgolddailyawardfinishflag"] = entering["costgolddailyawardgetflag"] = 0;
                         ArenaRankMail(entering);
                         entering["dailyDay"] = dayNow;
                         SaveRole(account, entering);
@@ -647,7 +648,13 @@ public static partial class GameServer
 
     static void SaveRole(Account account, JObject role)
     {
-        File.WriteAllText(RoleFile(account.roleId), role.ToString());
+        // gold spent since the last save counts toward the spending rebates (the day's and the event's whole)
+        string file = RoleFile(account.roleId);
+        int spent = File.Exists(file) && role["gold"] != null ? (int)(JObject.Parse(File.ReadAllText(file))["gold"] ?? 0) - (int)role["gold"] : 0;
+        if (spent > 0)
+            foreach (string ev in new[] { "costgolddailyaward", "costgoldaccumulateaward" })
+                role[ev + "finishflag"] = ((int?)role[ev + "finishflag"] ?? 0) + spent;
+        File.WriteAllText(file, role.ToString());
     }
 
     static void SaveAccounts()

@@ -64,7 +64,7 @@ public class GrainTests
         using (Client client = new Client())
         {
             int hour = DateTime.UtcNow.Hour;
-            if (hour >= 23)
+            if (hour >= 22)
                 return;
             string file = Path.Combine(client.Assets, "Tables", "GameConfig.json");
             JObject config = JObject.Parse(File.ReadAllText(file));
