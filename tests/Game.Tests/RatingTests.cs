@@ -10,17 +10,11 @@ using Xunit;
 // from, the award taken once.
 public class RatingTests
 {
-    static void EnterAtLevel(Client client, string user, int level)
+    // a role of level 30, past the feature guides (as a role of that level is)
+    static void Level30(JObject role)
     {
-        client.Boot();
-        client.EnterCity(user, "魏文长");
-        JObject role = client.Role();
-        role["level"] = level;
-        // past the feature guides (every GuideStep seen), as a role of that level is
+        role["level"] = 30;
         role["newPlayerGuide"] = (int)GuideStep.Step_End;
-        role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
-        File.WriteAllText(client.RoleFile(), role.ToString());
-        client.LoginToCity();
     }
 
     static int BagCount(JObject role, int id)
@@ -32,9 +26,8 @@ public class RatingTests
     [Fact]
     public void Level30_RatingPrompt_StoreVisited_RewardOnce()
     {
-        using (Client client = new Client())
+        using (Client client = ShopTests.City("rate1", Level30))
         {
-            EnterAtLevel(client, "rate1", 30);
             Assert.True(client.Until(() => StarRatingPanel.instance != null && StarRatingPanel.instance.IsShow(), 10), client.ToString());
             Assert.Equal(1, (int)client.Role()["rateTimes"]);
             client.Do("click StarRatingPanel.ClickRating");
@@ -64,9 +57,8 @@ public class RatingTests
     [Fact]
     public void Level30_DownloadPrompt_PageVisited_AwardOnce()
     {
-        using (Client client = new Client())
+        using (Client client = ShopTests.City("down1", Level30))
         {
-            EnterAtLevel(client, "down1", 30);
             Assert.True(client.Until(() => DownloadGuidePanel.instance != null && DownloadGuidePanel.instance.IsShow(), 10), client.ToString());
             client.Do("click DownloadGuidePanel.Download");
             client.Do("pause 3.5");

@@ -35,6 +35,35 @@ public class ShopTests
         Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type).GoMyPanel();
     }
 
+    // A20: gold spent (here on energy) counts toward the spending rebate; its first row (300 spent) is taken once
+    [Fact]
+    public void SpendingRebate_GoldSpentCounted_RowTakenOnce()
+    {
+        using (Client client = City("spend1", r => { r["gold"] = 30; r["costgoldaccumulateawardfinishflag"] = 290; }))
+        {
+            client.Do("click TopPanel.GoBuyTLMakesurePanel");
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.GOLD == 10, 5), client.ToString());
+            Assert.Equal(310, (int)client.Role()["costgoldaccumulateawardfinishflag"]);
+            // the welfare hub has no cell for it: its window opens by its ShowPanel method
+            client.LoginToCity();
+            client.Do("click ShowPanel.ShowCostGoldAccumulateAwardPanel");
+            CostGoldAccumulateAwardCellPrefab row = null;
+            Assert.True(client.Until(() => (row = Array.Find(UnityEngine.Object.FindObjectsOfType<CostGoldAccumulateAwardCellPrefab>(), c => c.getBN.activeInHierarchy)) != null, 5), client.ToString());
+            int money = Player.Instance.MONEY, stones = Player.Instance.GetItemNumByExcelID(30003);
+            row.clickGetBN();
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 10000 && Player.Instance.GetItemNumByExcelID(30003) == stones + 10, 5), client.ToString());
+            JObject role = client.Role();
+            Assert.Equal(money + 10000, (int)role["money"]);
+            Assert.Equal(1, (int)role["costgoldaccumulateawardgetflag"]);
+            client.LoginToCity();
+            client.Do("click ShowPanel.ShowCostGoldAccumulateAwardPanel");
+            Assert.True(client.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CostGoldAccumulateAwardCellPrefab>(), c => c.haveGetPic.activeInHierarchy), 5), client.ToString());
+            AssertNoExceptions();
+        }
+    }
+
     [Fact]
     public void Energy_And_SilverNotes_BoughtForGold_TooLittleRefused()
     {
