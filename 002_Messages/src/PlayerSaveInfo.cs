@@ -97,6 +97,7 @@ public class PlayerSaveInfo
     public List<DiscountSaleFlag> discountSaleFlagList = new List<DiscountSaleFlag>();
     public List<Equipcompose_luckpoint> equipcompose_luckpointlist = new List<Equipcompose_luckpoint>();
     public List<PlunderNoticeInfo> plunderNoticeList = new List<PlunderNoticeInfo>();
+    public List<CastellanRobberyInfo> castellanRobberyInfoList = new List<CastellanRobberyInfo>();   //可掠夺的城池(服务器选出)
     public List<int> titlelist = new List<int>();
     public List<int> titleEquipList = new List<int>();
     public List<int> armyForeverItem = new List<int>();

@@ -27,6 +27,7 @@ public class SiegePanel : PanelCommon
 	List<SelectCardPrefab> cardList = new List<SelectCardPrefab>();
 	int selectIndex;
 	int buyCost;
+	static int attackedProgress = -1;   // 攻城前的进度(场景切换后仍在)
 
 	void Awake()
 	{
@@ -68,6 +69,12 @@ public class SiegePanel : PanelCommon
 	#region 攻城
 	public void JustRefreshSiegeInfo()
 	{
+		// 攻下城池时服务器扣掉一个令牌, 这里同样
+		if (attackedProgress >= 0 && Player.Instance.CitySiegeProgerss > attackedProgress)
+		{
+			Player.Instance.SetCitySiegeToken(Player.Instance.CitySiegeToken - 1);
+			attackedProgress = -1;
+		}
 		for (int i = 0; i < cities.Length; i++)
 		{
 			cities[i].InitOwn(i, null, true, Player.Instance.LEVEL, Player.Instance.CitySiegeProgerss);
@@ -101,6 +108,7 @@ public class SiegePanel : PanelCommon
 		}
 		SiegeManager.instance.siegeType = SiegeType.fight;
 		SiegeManager.instance.FightCityID = selectIndex;
+		attackedProgress = Player.Instance.CitySiegeProgerss;
 		LogicManage.Instance.ChangeLogic(LOGICMODE.Siege);
 	}
 
@@ -190,10 +198,11 @@ public class SiegePanel : PanelCommon
 	public void ShowSiegeRobberyInfo()
 	{
 		Player.Instance.PLAYERSAVEINFO.haveNewRobberyInfo = false;
+		List<CastellanRobberyInfo> infos = Player.Instance.PLAYERSAVEINFO.castellanRobberyInfoList;
 		for (int i = 0; i < robberyCities.Length; i++)
 		{
-			// 被掠夺的城池列表没有请求消息, 全部显示为未占领
-			robberyCities[i].InitRobbery(null, i);
+			// 服务器在存档里给出可掠夺的城池, 其余显示为未占领
+			robberyCities[i].InitRobbery(i < infos.Count ? infos[i] : null, i);
 		}
 		JustRefreshRobberyInfo();
 	}
@@ -205,10 +214,17 @@ public class SiegePanel : PanelCommon
 			StartBuyPlunderNum();
 			return;
 		}
+		// 守城者按其战斗力出战(PlayerPK.InitRobot); 服务器在结算时扣掉一次掠夺并换下一座城池, 这里同样
+		CastellanRobberyInfo info = Player.Instance.PLAYERSAVEINFO.castellanRobberyInfoList[infoid];
 		SiegeManager.instance.siegeType = SiegeType.robbery;
 		SiegeManager.instance.FightCityID = index;
-		SiegeManager.instance.isRobot = false;
+		SiegeManager.instance.isRobot = true;
+		SiegeManager.instance.RobotBattlePoint = info.rolebattlepoint;
+		SiegeManager.instance.beattackPlayer = new PlayerSaveInfo();
 		SiegeManager.instance.beattackPlayer.mongodbID = roleMongoID;
+		SiegeManager.instance.beattackPlayer.name = info.rolename;
+		Player.Instance.PLAYERSAVEINFO.castellanRobberyInfoList.RemoveAt(infoid);
+		Player.Instance.SetSiegePlunderNum(Player.Instance.CitySiegePlunder - 1);
 		LogicManage.Instance.ChangeLogic(LOGICMODE.Siege);
 	}
 

@@ -1,5 +1,5 @@
 // Stands in for the game server's city siege: taking a city (CitySiegeParam), the siege point shop
-// (CitySiegeMoneyExchange) and the friends' cities list.
+// (CitySiegeMoneyExchange), the friends' cities list, robbing another role's city and buying tokens, plunders and helps.
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -24,6 +24,14 @@ public static partial class GameServer
             reply["result"] = "progersserror";
             return;
         }
+        // a won fight spends an attack token (the client's SiegePanel lets none start without one)
+        Regain(role);
+        if ((int)(role["citySiegeTokenNum"] ?? 0) < 1)
+        {
+            reply["result"] = "notoken";
+            return;
+        }
+        Spend(role, "citySiegeTokenNum", 1);
         role["citySiegeProgerss"] = city + 1;
         role["gold"] = (int)role["gold"] + (int)row["fightGold"];
         role["money"] = (int)role["money"] + (int)row["fightMoney"];
@@ -69,11 +77,112 @@ public static partial class GameServer
             {
                 ["roleID"] = other.roleId, ["name"] = role["name"], ["pro"] = role["sex"]?.ToString(), ["level"] = role["level"],
                 ["vipLevel"] = role["vipLevel"] ?? 0, ["citySiegeProgerss"] = progress, ["cityNum"] = progress,
+                ["plundercityNum"] = ((JArray)role["citySiegePlunders"])?.Count ?? 0,
                 ["onLine"] = sessions.Any(o => o.path == "/game" && o.userID == other.userID),
                 ["lastsavetime"] = File.GetLastWriteTimeUtc(RoleFile(other.roleId)).Subtract(new System.DateTime(1970, 1, 1)).Ticks / 10000000,
             });
         }
         reply["infolist"] = list;
+    }
+
+    // the city to rob: among the other roles' taken cities that nobody has plundered, the richest (its money a
+    // citysiegegivemoneyminute, as InitOccupyInfo reckons the owner's: the stage money at its level times the city's
+    // moneyCoefficient); kept in the save's castellanRobberyInfoList (one city, which FinishPlunderCityMsg then fights for)
+    static void FindRobbery(Account account, JObject role)
+    {
+        JArray cities = Table("CitySiegeParam");
+        JObject best = null;
+        foreach (Account other in accounts.Values.Where(a => a.roleId != "" && a.roleId != account.roleId))
+        {
+            JObject owner = LoadRole(other.roleId);
+            JArray plunders = (JArray)owner["citySiegePlunders"] ?? new JArray();
+            for (int city = 0; city < (int)(owner["citySiegeProgerss"] ?? 0) && city < cities.Count; city++)
+            {
+                int money = (int)(SceneMoney(owner) * (float)cities.First(r => (int)r["id"] == city)["moneyCoefficient"]);
+                if (plunders.Any(p => (int)p["citytype"] == city) || best != null && (int)best["city"]["money"] >= money)
+                    continue;
+                best = new JObject
+                {
+                    ["city"] = new JObject { ["citytype"] = city, ["money"] = money, ["victorytimeType"] = 2 },
+                    ["rolemongodbid"] = other.roleId, ["rolename"] = owner["name"], ["rolebattlepoint"] = owner["battleinfo"]?["battle_point"] ?? 0,
+                };
+            }
+        }
+        role["castellanRobberyInfoList"] = best == null ? new JArray() : new JArray(best);
+    }
+
+    // the robbery's end (it costs a plunder either way): a won one takes the city's money for citySiegeAllTimes2 minutes
+    // at 60% (what the robbery view promises) and marks the owner's city plundered; then the next city to rob is found
+    static void OnFinishPlunderCityMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId), config = GameConfig();
+        JObject target = (JObject)((JArray)role["castellanRobberyInfoList"])?.FirstOrDefault();
+        Regain(role);
+        reply["getitems"] = new JObject { ["getitems"] = new JArray() }.ToString(Formatting.None);
+        reply["jjcPoint"] = role["jjcMoney"] ?? 0;
+        if (target == null || (int)(role["citySiegePlunderNum"] ?? 0) < 1)
+        {
+            reply["result"] = target == null ? "nodata" : "noplunder";
+            return;
+        }
+        Spend(role, "citySiegePlunderNum", 1);
+        if ((int)data["win"] == 1)
+        {
+            int minutes = (int)config["citySiegeAllTimes2"] / (int)config["citysiegegivemoneyminute"];
+            int money = (int)((int)target["city"]["money"] * minutes * 0.6f);
+            role["money"] = (int)role["money"] + money;
+            Account owner = accounts.Values.First(a => a.roleId == (string)target["rolemongodbid"]);
+            JObject robbed = LoadRole(owner.roleId);
+            ((JArray)(robbed["citySiegePlunders"] ??= new JArray())).Add(new JObject
+            {
+                ["citytype"] = target["city"]["citytype"], ["rolemongodbid"] = account.roleId, ["rolename"] = role["name"],
+                ["rolebattlepoint"] = role["battleinfo"]?["battle_point"] ?? 0, ["money"] = money,
+            });
+            SaveRole(owner, robbed);
+            reply["plundermoney"] = money;
+        }
+        else
+        {
+            reply["result"] = "lose";
+        }
+        FindRobbery(account, role);
+        SaveRole(account, role);
+        reply["money"] = role["money"];
+    }
+
+    // the attack tokens back to their maximum, once more a day up to the VIP level's dailyTokenLimit
+    static void OnBuyToken(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        reply["result"] = BuyDaily(account, role, "buyToken", VIPCOSTTYPE.token, "dailyTokenLimit", "buymax");
+        if ((string)reply["result"] == "ok")
+        {
+            role["citySiegeTokenNum"] = (int)GameConfig()["citysiegetokenmaxnum"];
+            SaveRole(account, role);
+        }
+    }
+
+    // one more plunder, at most GameConfig citysiegeplunderbuymax a day
+    static void OnBuyPlunderNum(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        long bought = Daily(role, "buyPlunder");
+        int cost = VipCost((int)VIPCOSTTYPE.city, bought);
+        reply["result"] = bought >= (int)GameConfig()["citysiegeplunderbuymax"] ? "buymax" : (int)role["gold"] < cost ? "nogold" : "ok";
+        if ((string)reply["result"] == "ok")
+        {
+            Regain(role);
+            role["gold"] = (int)role["gold"] - cost;
+            SetDaily(role, "buyPlunder", bought + 1);
+            role["citySiegePlunderNum"] = (int)(role["citySiegePlunderNum"] ?? 0) + 1;
+            SaveRole(account, role);
+        }
+    }
+
+    // one more help of a friend's city today, up to the VIP level's dailyMaxBuyHelpFriend
+    static void OnBuyHelpFriendTimes(Session s, Account account, JObject data, JObject reply)
+    {
+        reply["result"] = BuyDaily(account, LoadRole(account.roleId), "dailyBuyHelpFriendTimes", VIPCOSTTYPE.buycityhelp, "dailyMaxBuyHelpFriend", "buymax");
     }
 
     // adds to the bag (a stack of that item, or a new one) and returns the stack as the client's ItemSaveInfo

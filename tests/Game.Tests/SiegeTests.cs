@@ -10,7 +10,7 @@ using Xunit;
 public class SiegeTests
 {
     // the roles the server keeps, changed in its data folder (the siege opens at GameConfig.openSiegeLevel)
-    static void EditRoles(Client client, Action<JObject> edit)
+    internal static void EditRoles(Client client, Action<JObject> edit)
     {
         foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
         {
@@ -21,23 +21,23 @@ public class SiegeTests
     }
 
     // a role at level 20 that has been through every tutorial step (none holds the city's windows)
-    static void Veteran(JObject role)
+    internal static void Veteran(JObject role)
     {
         role["level"] = 20;
         role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
     }
 
-    static JObject Role(Client client, string name)
+    internal static JObject Role(Client client, string name)
     {
         return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Select(f => JObject.Parse(File.ReadAllText(f))).First(r => (string)r["name"] == name);
     }
 
-    static void AssertNoExceptions()
+    internal static void AssertNoExceptions()
     {
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n====\n", Engine.Exceptions.Select(e => string.Join("\n", e.ToString().Split('\n').Take(4))).Distinct()));
     }
 
-    static void OpenSiege(Client client)
+    internal static void OpenSiege(Client client)
     {
         client.Do("click MainWindow.ShowSiege");
         Assert.True(client.Until(() => SiegePanel.Instance != null && SiegePanel.Instance.IsShow(), 5), client.ToString());
