@@ -47,6 +47,7 @@ public class FriendCityNumInfo : System.IComparable<FriendCityNumInfo>
     public int citySiegeProgerss;
     public int cityNum;
     public int plundercityNum;
+    public List<CastellanRobberyInfo> plunderInfoList = new List<CastellanRobberyInfo>();   //被掠夺的城池及占据者
     public bool onLine;
     public long lastsavetime;
 

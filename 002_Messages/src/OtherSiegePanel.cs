@@ -19,9 +19,13 @@ public class OtherSiegePanel : PanelCommon
 		base.Hide(); // PPTL 里已是这次打开的参数, 不清
 	}
 
+	FriendCityNumInfo friend;
+	int helpIndex;
+
 	void Start()
 	{
 		NetworkManager.Instance.buyHelpTimesMsg.OnTRCallBack = OnBuyHelpTimesReply;
+		MessageDispatcher.instance.RegisterHandler<HelpFriendCityMsgReply>(OnHelpFriendCityReply);
 	}
 
 	public override void Show()
@@ -32,9 +36,12 @@ public class OtherSiegePanel : PanelCommon
 		}
 		PlayerPanelTempInfo pptl = Player.Instance.PPTL;
 		base.Show();
+		// 被掠夺的城池显示为占领中(plunderState 1), 点击援助
+		friend = pptl.friendCityNumInfoList.Find(f => f.roleID == pptl.friendID);
 		for (int i = 0; i < cities.Length; i++)
 		{
-			cities[i].InitOwn(i, null, false, pptl.friendLevel, pptl.friendProgress);
+			CastellanRobberyInfo plunder = Plunder(i);
+			cities[i].InitOwn(i, plunder != null ? plunder.city : null, false, pptl.friendLevel, pptl.friendProgress);
 		}
 		friendBattleScore.text = pptl.friendBattleScore.ToString();
 		SetAttackEffect(true);
@@ -47,7 +54,37 @@ public class OtherSiegePanel : PanelCommon
 			SiegePanel.Instance.StartBuyHelpTimes();
 			return;
 		}
-		cities[index].PlayHelpEffect();
+		helpIndex = index;
+		HelpFriendCityMsg msg = new HelpFriendCityMsg();
+		msg.friendRoleID = Player.Instance.PPTL.friendID;
+		msg.cityType = index;
+		MessageDispatcher.instance.SendMessage(msg);
+	}
+
+	CastellanRobberyInfo Plunder(int index)
+	{
+		return friend == null ? null : friend.plunderInfoList.Find(p => p.city.citytype == index);
+	}
+
+	// 援助战: 与占据好友城池的人交手(按其战斗力), 结果由 FinishPlunderCityMsg 结算
+	void OnHelpFriendCityReply(HelpFriendCityMsgReply reply)
+	{
+		CastellanRobberyInfo plunder = Plunder(helpIndex);
+		if (reply.result != "ok" || plunder == null)
+		{
+			NoticePanel.Instance.ShowNotice(reply.result);
+			return;
+		}
+		Player.Instance.SetdailyLimitTimes("dailyHelpFriendTimes", Player.Instance.GetdailyLimitTimes("dailyHelpFriendTimes") + 1, -1);
+		cities[helpIndex].PlayHelpEffect();
+		SiegeManager.instance.siegeType = SiegeType.robbery;
+		SiegeManager.instance.FightCityID = helpIndex;
+		SiegeManager.instance.isRobot = true;
+		SiegeManager.instance.RobotBattlePoint = plunder.rolebattlepoint;
+		SiegeManager.instance.beattackPlayer = new PlayerSaveInfo();
+		SiegeManager.instance.beattackPlayer.mongodbID = plunder.rolemongodbid;
+		SiegeManager.instance.beattackPlayer.name = plunder.rolename;
+		LogicManage.Instance.ChangeLogic(LOGICMODE.Siege);
 	}
 
 	void OnBuyHelpTimesReply(BuyHelpFriendTimesReply reply)

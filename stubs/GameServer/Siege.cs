@@ -77,7 +77,7 @@ public static partial class GameServer
             {
                 ["roleID"] = other.roleId, ["name"] = role["name"], ["pro"] = role["sex"]?.ToString(), ["level"] = role["level"],
                 ["vipLevel"] = role["vipLevel"] ?? 0, ["citySiegeProgerss"] = progress, ["cityNum"] = progress,
-                ["plundercityNum"] = ((JArray)role["citySiegePlunders"])?.Count ?? 0,
+                ["plundercityNum"] = ((JArray)role["citySiegePlunders"])?.Count ?? 0, ["plunderInfoList"] = role["citySiegePlunders"] ?? new JArray(),
                 ["onLine"] = sessions.Any(o => o.path == "/game" && o.userID == other.userID),
                 ["lastsavetime"] = File.GetLastWriteTimeUtc(RoleFile(other.roleId)).Subtract(new System.DateTime(1970, 1, 1)).Ticks / 10000000,
             });
@@ -99,7 +99,7 @@ public static partial class GameServer
             for (int city = 0; city < (int)(owner["citySiegeProgerss"] ?? 0) && city < cities.Count; city++)
             {
                 int money = (int)(SceneMoney(owner) * (float)cities.First(r => (int)r["id"] == city)["moneyCoefficient"]);
-                if (plunders.Any(p => (int)p["citytype"] == city) || best != null && (int)best["city"]["money"] >= money)
+                if (plunders.Any(p => (int)p["city"]["citytype"] == city) || best != null && (int)best["city"]["money"] >= money)
                     continue;
                 best = new JObject
                 {
@@ -120,6 +120,12 @@ public static partial class GameServer
         Regain(role);
         reply["getitems"] = new JObject { ["getitems"] = new JArray() }.ToString(Formatting.None);
         reply["jjcPoint"] = role["jjcMoney"] ?? 0;
+        reply["money"] = role["money"];
+        if (role["helpFight"] is JObject help)
+        {
+            HelpEnd(account, role, help, (int)data["win"] == 1, reply);
+            return;
+        }
         if (target == null || (int)(role["citySiegePlunderNum"] ?? 0) < 1)
         {
             reply["result"] = target == null ? "nodata" : "noplunder";
@@ -135,8 +141,8 @@ public static partial class GameServer
             JObject robbed = LoadRole(owner.roleId);
             ((JArray)(robbed["citySiegePlunders"] ??= new JArray())).Add(new JObject
             {
-                ["citytype"] = target["city"]["citytype"], ["rolemongodbid"] = account.roleId, ["rolename"] = role["name"],
-                ["rolebattlepoint"] = role["battleinfo"]?["battle_point"] ?? 0, ["money"] = money,
+                ["city"] = new JObject { ["citytype"] = target["city"]["citytype"], ["money"] = target["city"]["money"], ["plunderState"] = 1, ["victorytimeType"] = 2, ["tooccupybegintime"] = Now() },
+                ["rolemongodbid"] = account.roleId, ["rolename"] = role["name"], ["rolebattlepoint"] = role["battleinfo"]?["battle_point"] ?? 0,
             });
             SaveRole(owner, robbed);
             reply["plundermoney"] = money;
@@ -148,6 +154,40 @@ public static partial class GameServer
         FindRobbery(account, role);
         SaveRole(account, role);
         reply["money"] = role["money"];
+    }
+
+    // a friend's plundered city helped: one of the day's helps (the VIP level's dailyMaxHelpFriend and those bought), kept
+    // until the fight's end (FinishPlunderCityMsg)
+    static void OnHelpFriendCityMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        Account friend = accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId != account.roleId && a.roleId == (string)data["friendRoleID"]);
+        JToken plunder = friend == null ? null : ((JArray)LoadRole(friend.roleId)["citySiegePlunders"])?.FirstOrDefault(p => (int)p["city"]["citytype"] == (int)data["cityType"]);
+        long helps = (int)Table("VIPAward").First(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0))["dailyMaxHelpFriend"] + Daily(role, "dailyBuyHelpFriendTimes");
+        reply["result"] = plunder == null ? "noplunder" : Daily(role, "dailyHelpFriendTimes") >= helps ? "notimes" : "ok";
+        if ((string)reply["result"] == "ok")
+        {
+            SetDaily(role, "dailyHelpFriendTimes", Daily(role, "dailyHelpFriendTimes") + 1);
+            role["helpFight"] = new JObject { ["friend"] = friend.roleId, ["citytype"] = data["cityType"] };
+            SaveRole(account, role);
+        }
+    }
+
+    // the help's end: won, the friend's city is rid of its plunderer
+    static void HelpEnd(Account account, JObject role, JObject help, bool won, JObject reply)
+    {
+        role.Remove("helpFight");
+        SaveRole(account, role);
+        Account friend = accounts.Values.First(a => a.roleId == (string)help["friend"]);
+        JObject helped = LoadRole(friend.roleId);
+        JArray plunders = (JArray)helped["citySiegePlunders"] ?? new JArray();
+        if (!won)
+        {
+            reply["result"] = "lose";
+            return;
+        }
+        plunders.Where(p => (int)p["city"]["citytype"] == (int)help["citytype"]).ToList().ForEach(p => p.Remove());
+        SaveRole(friend, helped);
     }
 
     // the attack tokens back to their maximum, once more a day up to the VIP level's dailyTokenLimit

@@ -54,10 +54,74 @@ public class RobberyTests
             Assert.Equal(money + plunder, (int)robber["money"]);
             Assert.Equal(1, (int)robber["citySiegePlunderNum"]);
             JToken marked = Assert.Single(owner["citySiegePlunders"]);
-            Assert.Equal(1, (int)marked["citytype"]);
+            Assert.Equal(1, (int)marked["city"]["citytype"]);
             Assert.Equal(Player.Instance.MongodbID, (string)marked["rolemongodbid"]);
             // the next city to rob is the owner's first one
             Assert.Equal(0, (int)robber["castellanRobberyInfoList"].Single()["city"]["citytype"]);
+        }
+    }
+
+    // a friend's city held by a plunderer: with the day's helps used up, one more is bought (VIPCostData row 13), then
+    // the help fight against the plunderer frees the city
+    [Fact]
+    public void HelpFriend_NoHelpLeft_BuysOne_FightFreesFriendsCity()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("helped1", "被劫者");
+            client.Boot();
+            client.EnterCity("helper1", "援军");
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            SiegeTests.EditRoles(client, r =>
+            {
+                SiegeTests.Veteran(r);
+                if ((string)r["name"] == "被劫者")
+                {
+                    r["citySiegeProgerss"] = 2;
+                    // an earlier robbery by 山贼 (its save's row, as FinishPlunderCityMsg keeps it)
+                    r["citySiegePlunders"] = new JArray(new JObject
+                    {
+                        ["city"] = new JObject { ["citytype"] = 1, ["money"] = 100, ["plunderState"] = 1, ["victorytimeType"] = 2, ["tooccupybegintime"] = now },
+                        ["rolemongodbid"] = "bandit", ["rolename"] = "山贼", ["rolebattlepoint"] = 1,
+                    });
+                }
+                else
+                {
+                    r["gold"] = 100;
+                    r["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "dailyHelpFriendTimes", ["time"] = 5, ["award"] = 0 });
+                }
+            });
+            client.LoginToCity();
+            SiegeTests.OpenSiege(client);
+            client.Do("click SiegePanel.ShowFriendCity");
+            Assert.True(client.Until(() => CitySiegeFriendInfoPanel.Instance != null && CitySiegeFriendInfoPanel.Instance.IsShow(), 5), client.ToString());
+            CitySiegeFriendInfoPrefab row = Assert.Single(CitySiegeFriendInfoPanel.Instance.infoGrid.GetComponentsInChildren<CitySiegeFriendInfoPrefab>());
+            Assert.Equal("1", row.plunderCityNum.text);
+            row.GoFriendCityInfoPanel();
+            Assert.True(client.Until(() => OtherSiegePanel.Instance != null && OtherSiegePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal(new[] { SiegeCityInfo.CityState.normal, SiegeCityInfo.CityState.occupy, SiegeCityInfo.CityState.locking, SiegeCityInfo.CityState.locking },
+                OtherSiegePanel.Instance.cities.Select(c => c.cityState));
+            // the day's five helps used: the city offers to buy one
+            OtherSiegePanel.Instance.cities[1].OnClickButton();
+            Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => Player.Instance.CanHelpFriendCity(), 5), client.ToString());
+            Assert.Equal(90, Player.Instance.GOLD);
+            Assert.Equal(90, (int)SiegeTests.Role(client, "援军")["gold"]);
+
+            OtherSiegePanel.Instance.cities[1].OnClickButton();
+            Assert.True(client.Until(() => Application.loadedLevelName == "Scene_Siege" && GameObject.FindGameObjectWithTag("PlayerPKTwo") != null, 10), client.ToString());
+            Assert.Equal("山贼", GameObject.FindGameObjectWithTag("PlayerPKTwo").GetComponent<PlayerPK>().playerSaveInfo.name);
+            Assert.True(client.Until(() => SiegeResultPanel.instance != null && SiegeResultPanel.instance.IsShow(), 60), client.ToString());
+            Assert.True(SiegeResultPanel.instance.winObj.activeSelf);
+            Assert.False(Player.Instance.CanHelpFriendCity());
+            SiegeTests.AssertNoExceptions();
+
+            Assert.Empty(SiegeTests.Role(client, "被劫者")["citySiegePlunders"]);
+            JObject helper = SiegeTests.Role(client, "援军");
+            Assert.Equal(6, (int)helper["dailyLimitList"].Single(d => (string)d["behaviorName"] == "dailyHelpFriendTimes")["time"]);
+            Assert.Null(helper["helpFight"]);
         }
     }
 
