@@ -266,8 +266,13 @@ public static class Scenes
             QuickPassOneVSThousandResultItemCell cell = Child(p.quickPassOvsTItemCell, "QuickPassOneVSThousandResult").AddComponent<QuickPassOneVSThousandResultItemCell>();
             (cell.showItem = Child(cell.gameObject, "showItem")).AddComponent<ShowItemInfo>();
         });
-        Engine.RegisterPrefab("SiegePanel", go => FourCities(ref go.GetComponent<SiegePanel>().cities));
         Engine.RegisterPrefab("OtherSiegePanel", go => FourCities(ref go.GetComponent<OtherSiegePanel>().cities));
+        // the siege map's four cities, and the robbery view's four cities to rob
+        Engine.RegisterPrefab("SiegePanel", go =>
+        {
+            FourCities(ref go.GetComponent<SiegePanel>().cities);
+            FourCities(ref go.GetComponent<SiegePanel>().robberyCities);
+        });
         // the duel side (right health bar, skills, fight tips) and the escort bar show only where the fight has them
         Engine.RegisterPrefab("SiegeBattlePanel", go =>
         {
