@@ -77,12 +77,22 @@ public static partial class GameServer
             {
                 ["roleID"] = other.roleId, ["name"] = role["name"], ["pro"] = role["sex"]?.ToString(), ["level"] = role["level"],
                 ["vipLevel"] = role["vipLevel"] ?? 0, ["citySiegeProgerss"] = progress, ["cityNum"] = progress,
-                ["plundercityNum"] = ((JArray)role["citySiegePlunders"])?.Count ?? 0, ["plunderInfoList"] = role["citySiegePlunders"] ?? new JArray(),
+                ["plundercityNum"] = ((JArray)role["citySiegePlunders"])?.Count ?? 0, ["plunderInfoList"] = Plunders(role),
                 ["onLine"] = sessions.Any(o => o.path == "/game" && o.userID == other.userID),
                 ["lastsavetime"] = File.GetLastWriteTimeUtc(RoleFile(other.roleId)).Subtract(new System.DateTime(1970, 1, 1)).Ticks / 10000000,
             });
         }
         reply["infolist"] = list;
+    }
+
+    // a role's plundered cities as the client's CastellanRobberyInfo, each held since its plunder (tooccupybegintime:
+    // the seconds since, as SiegeCityInfo.UpdateOccupyTime counts them)
+    static JArray Plunders(JObject role)
+    {
+        JArray plunders = (JArray)role["citySiegePlunders"]?.DeepClone() ?? new JArray();
+        foreach (JToken p in plunders)
+            p["city"]["tooccupybegintime"] = Now() - (long)(p["time"] ?? Now());
+        return plunders;
     }
 
     // the city to rob: among the other roles' taken cities that nobody has plundered, the richest (its money a
@@ -141,8 +151,8 @@ public static partial class GameServer
             JObject robbed = LoadRole(owner.roleId);
             ((JArray)(robbed["citySiegePlunders"] ??= new JArray())).Add(new JObject
             {
-                ["city"] = new JObject { ["citytype"] = target["city"]["citytype"], ["money"] = target["city"]["money"], ["plunderState"] = 1, ["victorytimeType"] = 2, ["tooccupybegintime"] = Now() },
-                ["rolemongodbid"] = account.roleId, ["rolename"] = role["name"], ["rolebattlepoint"] = role["battleinfo"]?["battle_point"] ?? 0,
+                ["city"] = new JObject { ["citytype"] = target["city"]["citytype"], ["money"] = target["city"]["money"], ["plunderState"] = 1, ["victorytimeType"] = 2 },
+                ["rolemongodbid"] = account.roleId, ["rolename"] = role["name"], ["rolebattlepoint"] = role["battleinfo"]?["battle_point"] ?? 0, ["time"] = Now(),
             });
             SaveRole(owner, robbed);
             reply["plundermoney"] = money;
