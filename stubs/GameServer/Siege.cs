@@ -63,11 +63,11 @@ public static partial class GameServer
         reply["citysiegepoint"] = role["citySiegeMoney"];
     }
 
-    // the cities of the other roles (the stand-in keeps no friendships: every other role that has taken a city)
+    // the cities of the role's friends that have taken a city
     static void OnRequestFriendCityNumInfo(Session s, Account account, JObject data, JObject reply)
     {
-        JArray list = new JArray();
-        foreach (Account other in accounts.Values.Where(a => a.roleId != "" && a.roleId != account.roleId))
+        JArray list = new JArray(), friends = RoleList(LoadRole(account.roleId), "friends");
+        foreach (Account other in accounts.Values.Where(a => a.roleId != "" && friends.Any(f => (string)f == a.roleId)))
         {
             JObject role = LoadRole(other.roleId);
             int progress = (int)(role["citySiegeProgerss"] ?? 0);
@@ -171,7 +171,7 @@ public static partial class GameServer
     static void OnHelpFriendCityMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = LoadRole(account.roleId);
-        Account friend = accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId != account.roleId && a.roleId == (string)data["friendRoleID"]);
+        Account friend = accounts.Values.FirstOrDefault(a => a.roleId != "" && a.roleId == (string)data["friendRoleID"] && RoleList(role, "friends").Any(f => (string)f == a.roleId));
         JToken plunder = friend == null ? null : ((JArray)LoadRole(friend.roleId)["citySiegePlunders"])?.FirstOrDefault(p => (int)p["city"]["citytype"] == (int)data["cityType"]);
         long helps = (int)Table("VIPAward").First(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0))["dailyMaxHelpFriend"] + Daily(role, "dailyBuyHelpFriendTimes");
         reply["result"] = plunder == null ? "noplunder" : Daily(role, "dailyHelpFriendTimes") >= helps ? "notimes" : "ok";

@@ -73,9 +73,11 @@ public class RobberyTests
             client.Boot();
             client.EnterCity("helper1", "援军");
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            string helpedId = (string)SiegeTests.Role(client, "被劫者")["mongodbID"], helperId = (string)SiegeTests.Role(client, "援军")["mongodbID"];
             SiegeTests.EditRoles(client, r =>
             {
                 SiegeTests.Veteran(r);
+                r["friends"] = new JArray((string)r["name"] == "被劫者" ? helperId : helpedId);
                 if ((string)r["name"] == "被劫者")
                 {
                     r["citySiegeProgerss"] = 2;

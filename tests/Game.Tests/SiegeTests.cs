@@ -119,7 +119,13 @@ public class SiegeTests
             client.EnterCity("siege3", "守城者");
             client.Boot();
             client.EnterCity("siege4", "援助者");
-            EditRoles(client, r => { Veteran(r); if ((string)r["name"] == "守城者") r["citySiegeProgerss"] = 2; });
+            string defender = (string)Role(client, "守城者")["mongodbID"], helper = (string)Role(client, "援助者")["mongodbID"];
+            EditRoles(client, r =>
+            {
+                Veteran(r);
+                r["friends"] = new JArray((string)r["name"] == "守城者" ? helper : defender);
+                if ((string)r["name"] == "守城者") r["citySiegeProgerss"] = 2;
+            });
             client.LoginToCity();
             OpenSiege(client);
             client.Do("click SiegePanel.ShowFriendCity");
