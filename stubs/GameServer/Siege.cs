@@ -118,6 +118,9 @@ public static partial class GameServer
                 };
             }
         }
+        // another city than the one offered before is new robbery news (the save's flag lights the activity hub)
+        JToken before = ((JArray)role["castellanRobberyInfoList"])?.FirstOrDefault();
+        role["haveNewRobberyInfo"] = best != null && (before == null || (string)before["rolemongodbid"] != (string)best["rolemongodbid"] || (int)before["city"]["citytype"] != (int)best["city"]["citytype"]);
         role["castellanRobberyInfoList"] = best == null ? new JArray() : new JArray(best);
     }
 
