@@ -322,7 +322,7 @@ public static partial class GameServer
                         SaveRole(account, entering);
                     }
                     Regain(entering);
-                    FindRobbery(account, entering);
+                    SiegeEntering(account, entering);
                     SaveRole(account, entering);
                     reply["info"] = entering.ToString(Formatting.None);
                     break;

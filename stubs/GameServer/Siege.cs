@@ -95,6 +95,13 @@ public static partial class GameServer
         return plunders;
     }
 
+    // at a start: a help fight left unfinished (the fight's leave button sends no end) is over; the city to rob is found
+    static void SiegeEntering(Account account, JObject role)
+    {
+        role.Remove("helpFight");
+        FindRobbery(account, role);
+    }
+
     // the city to rob: among the other roles' taken cities that nobody has plundered, the richest (its money a
     // citysiegegivemoneyminute, as InitOccupyInfo reckons the owner's: the stage money at its level times the city's
     // moneyCoefficient); kept in the save's castellanRobberyInfoList (one city, which FinishPlunderCityMsg then fights for)
