@@ -17,6 +17,8 @@ public class SiegeManager : MonoBehaviour {
     public long RobotBattlePoint;  //机器人战斗力
     [HideInInspector]
     public bool strong = true;     //true强，false弱
+    [HideInInspector]
+    public int attackedProgress = -1;   //攻城前的进度, 攻下后扣掉一个令牌
 
     void Awake()
     {

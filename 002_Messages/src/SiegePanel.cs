@@ -27,7 +27,6 @@ public class SiegePanel : PanelCommon
 	List<SelectCardPrefab> cardList = new List<SelectCardPrefab>();
 	int selectIndex;
 	int buyCost;
-	static int attackedProgress = -1;   // 攻城前的进度(场景切换后仍在)
 
 	void Awake()
 	{
@@ -70,10 +69,10 @@ public class SiegePanel : PanelCommon
 	public void JustRefreshSiegeInfo()
 	{
 		// 攻下城池时服务器扣掉一个令牌, 这里同样
-		if (attackedProgress >= 0 && Player.Instance.CitySiegeProgerss > attackedProgress)
+		if (SiegeManager.instance != null && SiegeManager.instance.attackedProgress >= 0 && Player.Instance.CitySiegeProgerss > SiegeManager.instance.attackedProgress)
 		{
 			Player.Instance.SetCitySiegeToken(Player.Instance.CitySiegeToken - 1);
-			attackedProgress = -1;
+			SiegeManager.instance.attackedProgress = -1;
 		}
 		for (int i = 0; i < cities.Length; i++)
 		{
@@ -108,7 +107,7 @@ public class SiegePanel : PanelCommon
 		}
 		SiegeManager.instance.siegeType = SiegeType.fight;
 		SiegeManager.instance.FightCityID = selectIndex;
-		attackedProgress = Player.Instance.CitySiegeProgerss;
+		SiegeManager.instance.attackedProgress = Player.Instance.CitySiegeProgerss;
 		LogicManage.Instance.ChangeLogic(LOGICMODE.Siege);
 	}
 
