@@ -323,6 +323,7 @@ public static partial class GameServer
                         SaveRole(account, entering);
                     }
                     Regain(entering);
+                    SiegeEntering(account, entering);
                     SaveRole(account, entering);
                     reply["info"] = entering.ToString(Formatting.None);
                     break;
