@@ -327,7 +327,11 @@ public static class Scenes
             ArenaPrefab card = go.GetComponentInChildren<ArenaPrefab>();
             card.texture.gameObject.AddComponent<PlayerIconSetting>();
             card.title.gameObject.AddComponent<TweenPosition>();
+            // its quick-challenge button (B7)
+            card.quickBn.AddComponent<UIButton>().onClick.Add(new EventDelegate(card, "StartQuickChallenge"));
         });
+        // (the arena's card is a template of its eleven cards)
+        Engine.RegisterPrefab("ArenaPanel", go => Template(go.GetComponent<ArenaPanel>().arenaPrefab));
         // the cross ladder's rows: the row slides and its card scales on a won place; the head shows the player's icon
         Engine.RegisterPrefab("CrossRankInfoPrefab", "TweenPosition", "CrossRankInfo/CrossRankInfoPrefab", "CrossRankInfo/TweenScale");
         Engine.RegisterPrefab("CrossRankInfoPrefab", go => go.GetComponentInChildren<CrossRankInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());

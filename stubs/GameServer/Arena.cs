@@ -198,9 +198,10 @@ public static partial class GameServer
         JArray ladder = Ladder(account);
         JObject role = ArenaRole(account);
         int me = Place(ladder, account), index = (int)data["beAttackIndex"];
-        if (index <= me || index > ladder.Count)
+        if (index <= me || index > ladder.Count) reply["result"] = "indexerror";
+        else if (JjcLeft(role) <= 0) reply["result"] = "insuffcientCount";
+        if ((string)reply["result"] != "ok")
         {
-            reply["result"] = "indexerror";
             return;
         }
         JArray results = new JArray();

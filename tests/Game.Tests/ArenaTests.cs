@@ -81,7 +81,8 @@ public class ArenaTests
             });
             OpenArena(client);
             Assert.Equal(6, Player.Instance.JjcRank);
-            Card(8).StartQuickChallenge();
+            // the quick buttons stand on the worse places' cards (7th to 11th): the second is the 8th's
+            client.Do("click quickBn#2");
             Assert.True(client.Until(() => QuickArenaPanel.Instance != null && QuickArenaPanel.Instance.IsShow() && QuickArenaPanel.Instance.button.activeSelf, 10), client.ToString());
             // the day's five challenges, each a win paying 10 points and 1000 money; the place stays
             Assert.Equal(5, Player.Instance.JjcCount);
@@ -94,7 +95,7 @@ public class ArenaTests
 
             // none left today: the next one is bought first, for VIPCostData jjccount's first price (20 gold)
             client.Do("click QuickArenaPanel.Hide");
-            Card(8).StartQuickChallenge();
+            client.Do("click quickBn#2");
             Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => Player.Instance.JjcBuyCount == 1, 5), client.ToString());
