@@ -182,6 +182,7 @@ public static class Scenes
         Engine.RegisterPrefab("ItemPanel", go =>
         {
             go.GetComponent<ItemPanel>().itemStorage.gameObject.name = "Backpack";
+            Template(go.GetComponent<ItemPanel>().itemStorage.slotPrefab);
             GameObject view = Child(go, "scrollview");
             view.AddComponent<UIPanel>();
             view.AddComponent<UIScrollView>();
@@ -319,6 +320,9 @@ public static class Scenes
             // its buttons are switched off by their colliders while an effect plays
             foreach (GameObject b in new[] { p.putBN, p.composeBN, p.recastBN, p.rebirthBN, p.smeltBN, p.decomposeBN })
                 b.AddComponent<BoxCollider>();
+            // the bag's item and card cells it clones
+            Template(p.composeItem);
+            Template(p.cardRebirthItem);
         });
         // the arena's opponent card: it slides and turns on a won place; its flag drops, its head shows the player's icon
         Engine.RegisterPrefab("arenaPrefab", "TweenPosition", "TweenRotation", "Arena/ArenaPrefab");
@@ -449,6 +453,7 @@ public static class Scenes
         Shops();
         ContestAndGroupShops();
         AuctionRows();
+        SlotAndCardRowTemplates();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -1283,6 +1288,13 @@ public static class Scenes
             Object.DestroyImmediate(p.wanderShopCell);
             p.wanderShopCell = (GameObject)Resources.Load("vieWeaponShopCell");
         });
+    }
+
+    // the equipment slots' and the exp-book window's card row templates (cloned by ItemStorage.AddSlot, UseExpBookPanel.AddPrefabToGrid)
+    static void SlotAndCardRowTemplates()
+    {
+        Engine.RegisterPrefab("NewEquipPanel", go => Template(go.GetComponent<NewEquipPanel>().itemStorage.slotPrefab));
+        Engine.RegisterPrefab("UseExpBookPanel", go => Template(go.GetComponent<UseExpBookPanel>().useExpPrefab));
     }
 
     // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows

@@ -40,7 +40,8 @@ public class EquipTests
     {
         client.Do("click MainWindow.ShowPlayer");
         Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
-        UICamera.Click(NewEquipPanel.instance.itemStorage.GetSlotList()[pos].gameObject);
+        // (the slots' template is no slot among them)
+        client.Do("click slotPrefab#" + (pos + 1));
         Assert.True(EquipInfoPanel.Instance.IsShow(), client.ToString());
     }
 
@@ -173,8 +174,9 @@ public class EquipTests
             Assert.Equal(6, cells.Length);
             client.Do("click EquipComposePanel.Compose");
             Assert.True(Noticed(client, 81158), client.ToString());
-            foreach (ComposeItemPrefab cell in cells.Take(5))
-                UICamera.Click(cell.iconBK.gameObject);
+            // the cells' frames touched (the cell template is none of them)
+            for (int n = 1; n <= 5; n++)
+                client.Do("click iconBK#" + n);
             client.Do("click EquipComposePanel.Compose");
             Assert.True(client.Until(() => ComposeMakeSurePanel.instance != null && ComposeMakeSurePanel.instance.IsShow(), 5), client.ToString());
             client.Do("click ComposeMakeSurePanel.SendComposeMsg");
