@@ -556,6 +556,12 @@ public static class Scenes
         // the ways to get a card: a row with its cell under "GetCardWayInfoCell"
         Engine.RegisterPrefab("GetCardWayPanel", go => go.GetComponent<GetCardWayPanel>().getCardWayPrefab = (GameObject)Resources.Load("GetCardWayRow"));
         Engine.RegisterPrefab("GetCardWayRow", "GetCardWayInfoCell/GetCardWayInfoPrefab");
+        // (a way open to the player shows its go button, wired to GetCardWayInfoPrefab.GoGet)
+        Engine.RegisterPrefab("GetCardWayRow", go =>
+        {
+            GetCardWayInfoPrefab cell = go.GetComponentInChildren<GetCardWayInfoPrefab>();
+            cell.haveInfo.AddComponent<UIButton>().onClick.Add(new EventDelegate(cell, "GoGet"));
+        });
         // destiny: the three kinds' buttons, links and tabs, four rows of skill cells (DestinyPrefab)
         Engine.RegisterPrefab("DestinyPanel", go =>
         {

@@ -197,6 +197,30 @@ public class CardTests
     }
 
     [Fact]
+    public void GetCardWayPanel_ACardsWays_TheStageWayOpensItsJoinWindow()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("cardway1", "关云长");
+            SetRole(client, r => r["mainProgerss"] = 5);
+            client.Do("click MainWindow.ShowCardPanel");
+            Assert.True(client.Until(() => CardPanel.Instance != null && CardPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click CardPanel.ShowGetCardWayPanel");
+            // the starter card's ways (GetCardWayData): the fifth stage, reached, and the lucky draw
+            Assert.True(client.Until(() => GetCardWayPanel.Instance != null && GetCardWayPanel.Instance.IsShow(), 5), client.ToString());
+            GetCardWayInfoPrefab[] ways = GetCardWayPanel.Instance.infoGrid.GetComponentsInChildren<GetCardWayInfoPrefab>();
+            Assert.Equal(new[] { "关卡", "聚灵阵" }, ways.Select(w => w.typeLabel.text));
+            Assert.True(ways[0].haveInfo.activeSelf);
+            client.Do("click haveInfo#1");
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.StartsWith("第五关", JoinBattlePanel.Instance.sceneName.text);
+            Assert.False(GetCardWayPanel.Instance.IsShow());
+            NoExceptions();
+        }
+    }
+
+    [Fact]
     public void DestinyPanel_LearnSkillsThenReset_TheStuffComesBack()
     {
         using (Client client = new Client())
