@@ -195,4 +195,37 @@ public static partial class GameServer
         reply["bossComeonList"] = new JArray(Table("BossComeonData").Where(r => (int)r["campaignid"] <= (int)role["campaignProgerss"]).Select(r => r["id"]));
         reply["bossComeonKilledList"] = new JArray();
     }
+
+    // the new-server days start again: the first day, the days entered and the day awards taken forgotten
+    static void OnGMResetBeginning(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = GmRole(account, reply);
+        if (role == null)
+            return;
+        role.Remove("beginningFirstDay");
+        role.Remove("beginningDays");
+        ((JArray)(role["dailyLimitList"] ?? new JArray())).Where(a => (string)a["behaviorName"] == "beginningAward").ToList().ForEach(a => a.Remove());
+        SaveRole(account, role);
+    }
+
+    // a lucky draw of the type (1 gold, 2 jewel, 3 ten jewel draws) rolled to see its odds: nothing paid, nothing given
+    static void OnGmTestluckdraw(Session s, Account account, JObject data, JObject reply)
+    {
+        int type = (int)data["type"];
+        reply["type"] = type;
+        if (GmRole(account, reply) == null)
+            return;
+        if (type < 1 || type > 3)
+        {
+            reply["result"] = "nodata";
+            return;
+        }
+        JObject config = GameConfig();
+        int bagId = type == 1 ? (int)config["goldluckydraw"]["drapbag"] : type == 2 ? (int)config["jewelluckydraw"]["drapbag"] : (int)config["jewelluckydraw"]["continuousdrapbag"];
+        JArray items = new JArray();
+        for (int n = 0; n < (type == 3 ? 10 : 1); n++)
+            foreach (JObject award in RollDropBag(bagId))
+                items.Add(new JObject { ["id"] = award["id"], ["curNum"] = award["num"] });
+        reply["items"] = new JObject { ["items"] = items }.ToString(Formatting.None);
+    }
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -311,6 +313,19 @@ public class TaskTests
             client.Do("click TestPanel.ClearBag");
             Assert.True(client.Until(() => !Role(client, "刘子初")["items"].Any(), 10), client.ToString());
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
+
+            // the new-server days start again; two test draws of ten rolled (their items logged), nothing given
+            Assert.NotNull(Role(client, "刘子初")["beginningFirstDay"]);
+            client.Do("click TestPanel.ResetBeginning");
+            Assert.True(client.Until(() => Role(client, "刘子初")["beginningFirstDay"] == null, 10), client.ToString());
+            client.Do("type TestPanel/luckytype 3");
+            client.Do("type TestPanel/luckycount 2");
+            client.Do("click TestPanel.OnTestluckyDraw");
+            TestPanel console = UnityEngine.Object.FindObjectOfType<TestPanel>();
+            List<Messages.TempItemInfos> draws = (List<Messages.TempItemInfos>)typeof(TestPanel).GetField("lucky", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(console);
+            Assert.True(client.Until(() => draws.Count == 2, 10), client.ToString());
+            Assert.All(draws, d => Assert.True(d.items.Length >= 10));
+            Assert.False(Role(client, "刘子初")["items"].Any());
             NoExceptions();
         }
     }
