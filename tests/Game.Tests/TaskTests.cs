@@ -392,10 +392,34 @@ public class TaskTests
             Assert.True(client.Until(() => GuidePanel.Instance.IsShow() && !NewSceneTalkPanel.instance.gameObject.activeSelf, 15), client.ToString());
             client.Do("click MainWindow.ShowCardPanel");
             Assert.True(client.Until(() => CardPanel.Instance != null && CardPanel.Instance.IsShow(), 10), client.ToString());
+            client.Frames(30);
             CardPanel.Instance.SetSelectCard(card);
             client.Do("click CardPanel.EquipCard");
             Assert.Equal(GuideStep.Step_JoinBattle1, Player.Instance.NewPlayerGuide);
             Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle1, 10), client.ToString());
+
+            // the card's own guides (GameConfig openCard*Level) wait for its level: the next steps are the first stage's,
+            // its card skill, then after the win the second card's (no new card: the card window moves it on)
+            // (each guide's arrow settles half a second after its window opens)
+            client.Frames(30);
+            client.Do("click TopPanel.Return");
+            client.Do("click MainWindow.ShowScenePanel");
+            Assert.True(client.Until(() => ScenePanel.Instance != null && ScenePanel.Instance.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click ScenePostInfo.OnMyClick");
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinBattlePanel.JoinBattleNormal");
+            Assert.Equal(GuideStep.Step_CardSkill, Player.Instance.NewPlayerGuide);
+            Assert.True(client.Until(() => Application.loadedLevelName == DataTableManager.Instance.GetSceneDataByID(1).sceneName && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 60), client.ToString());
+            client.Do("click VictoryPanel.GotoCaptial");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.Equal(GuideStep.Step_EquipCard2, Player.Instance.NewPlayerGuide);
+            Assert.Equal((int)GuideStep.Step_EquipCard2, (int)Role(client, "简宪和")["newPlayerGuide"]);
+            client.Do("click MainWindow.ShowCardPanel");
+            Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle2, 10), client.ToString());
             NoExceptions();
         }
     }
