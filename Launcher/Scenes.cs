@@ -371,7 +371,13 @@ public static class Scenes
         });
         // the quick challenge's result rows
         Engine.RegisterPrefab("QuickArenaResultCell", "QuickAreanaCellPrefab/QuickArenaCell");
-        Engine.RegisterPrefab("QuickArenaPanel", go => go.GetComponent<QuickArenaPanel>().quickPassResultCell = (GameObject)Resources.Load("QuickArenaResultCell"));
+        Engine.RegisterPrefab("QuickArenaPanel", go =>
+        {
+            // (its field is named as the sweep's row, whose placeholder is not its row)
+            QuickArenaPanel p = go.GetComponent<QuickArenaPanel>();
+            Object.DestroyImmediate(p.quickPassResultCell);
+            p.quickPassResultCell = (GameObject)Resources.Load("QuickArenaResultCell");
+        });
         // the duel panel: both sides' card skills; their health bars have no escort bar; the weapon buttons slide, their icons fade and scale
         Engine.RegisterPrefab("JjcBattlePanel", go =>
         {
