@@ -380,6 +380,30 @@ public class TaskTests
     }
 
     [Fact]
+    public void FeatureGuide_LuckyDrawStep_ItsTalkThenItsArrow_TheDrawMovesItOn()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("guide2", "简宪和");
+            // the fourth stage won: the lucky draw's step (talk 52, then the arrow on the draw's button)
+            JObject role = client.Role();
+            role["newPlayerGuide"] = (int)GuideStep.Step_LuckyDraw1;
+            role["mainProgerss"] = 4;
+            File.WriteAllText(client.RoleFile(), role.ToString());
+            client.LoginToCity();
+            Assert.True(client.Until(() => GuidePanel.Instance.IsShow() && GuidePanel.Instance.arrow.activeSelf && !NewSceneTalkPanel.instance.gameObject.activeSelf, 15), client.ToString());
+            Assert.Equal(DataTableManager.Instance.GetTxtDataByID(1530), GuidePanel.Instance.tips.text);
+            Assert.Same(GuidePanel.Instance.gameObject, MainMenuPanel.Instance.mainButtons[3].transform.parent.gameObject);
+            client.Do("click MainWindow.ShowLuckyDraw");
+            Assert.True(client.Until(() => LuckyDrawPanel.Instance != null && LuckyDrawPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
+            Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_LuckyDraw2, 10), client.ToString());
+            NoExceptions();
+        }
+    }
+
+    [Fact]
     public void FeatureGuide_FirstStep_NewRoleDeploysItsStarterCard()
     {
         using (Client client = new Client())
