@@ -182,6 +182,7 @@ public static class Scenes
         Engine.RegisterPrefab("ItemPanel", go =>
         {
             go.GetComponent<ItemPanel>().itemStorage.gameObject.name = "Backpack";
+            Template(go.GetComponent<ItemPanel>().itemStorage.slotPrefab);
             GameObject view = Child(go, "scrollview");
             view.AddComponent<UIPanel>();
             view.AddComponent<UIScrollView>();
@@ -324,6 +325,9 @@ public static class Scenes
             // its buttons are switched off by their colliders while an effect plays
             foreach (GameObject b in new[] { p.putBN, p.composeBN, p.recastBN, p.rebirthBN, p.smeltBN, p.decomposeBN })
                 b.AddComponent<BoxCollider>();
+            // the bag's item and card cells it clones
+            Template(p.composeItem);
+            Template(p.cardRebirthItem);
         });
         // the arena's opponent card: it slides and turns on a won place; its flag drops, its head shows the player's icon
         Engine.RegisterPrefab("arenaPrefab", "TweenPosition", "TweenRotation", "Arena/ArenaPrefab");
@@ -332,7 +336,11 @@ public static class Scenes
             ArenaPrefab card = go.GetComponentInChildren<ArenaPrefab>();
             card.texture.gameObject.AddComponent<PlayerIconSetting>();
             card.title.gameObject.AddComponent<TweenPosition>();
+            // its quick-challenge button (B7)
+            card.quickBn.AddComponent<UIButton>().onClick.Add(new EventDelegate(card, "StartQuickChallenge"));
         });
+        // (the arena's card is a template of its eleven cards)
+        Engine.RegisterPrefab("ArenaPanel", go => Template(go.GetComponent<ArenaPanel>().arenaPrefab));
         // the cross ladder's rows: the row slides and its card scales on a won place; the head shows the player's icon
         Engine.RegisterPrefab("CrossRankInfoPrefab", "TweenPosition", "CrossRankInfo/CrossRankInfoPrefab", "CrossRankInfo/TweenScale");
         Engine.RegisterPrefab("CrossRankInfoPrefab", go => go.GetComponentInChildren<CrossRankInfoPrefab>().myIcon.gameObject.AddComponent<PlayerIconSetting>());
@@ -368,7 +376,13 @@ public static class Scenes
         });
         // the quick challenge's result rows
         Engine.RegisterPrefab("QuickArenaResultCell", "QuickAreanaCellPrefab/QuickArenaCell");
-        Engine.RegisterPrefab("QuickArenaPanel", go => go.GetComponent<QuickArenaPanel>().quickPassResultCell = (GameObject)Resources.Load("QuickArenaResultCell"));
+        Engine.RegisterPrefab("QuickArenaPanel", go =>
+        {
+            // (its field is named as the sweep's row, whose placeholder is not its row)
+            QuickArenaPanel p = go.GetComponent<QuickArenaPanel>();
+            Object.DestroyImmediate(p.quickPassResultCell);
+            p.quickPassResultCell = (GameObject)Resources.Load("QuickArenaResultCell");
+        });
         // the duel panel: both sides' card skills; their health bars have no escort bar; the weapon buttons slide, their icons fade and scale
         Engine.RegisterPrefab("JjcBattlePanel", go =>
         {
@@ -450,6 +464,7 @@ public static class Scenes
         Shops();
         ContestAndGroupShops();
         AuctionRows();
+        SlotAndCardRowTemplates();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -691,6 +706,12 @@ public static class Scenes
         // the ways to get a card: a row with its cell under "GetCardWayInfoCell"
         Engine.RegisterPrefab("GetCardWayPanel", go => go.GetComponent<GetCardWayPanel>().getCardWayPrefab = (GameObject)Resources.Load("GetCardWayRow"));
         Engine.RegisterPrefab("GetCardWayRow", "GetCardWayInfoCell/GetCardWayInfoPrefab");
+        // (a way open to the player shows its go button, wired to GetCardWayInfoPrefab.GoGet)
+        Engine.RegisterPrefab("GetCardWayRow", go =>
+        {
+            GetCardWayInfoPrefab cell = go.GetComponentInChildren<GetCardWayInfoPrefab>();
+            cell.haveInfo.AddComponent<UIButton>().onClick.Add(new EventDelegate(cell, "GoGet"));
+        });
         // destiny: the three kinds' buttons, links and tabs, four rows of skill cells (DestinyPrefab)
         Engine.RegisterPrefab("DestinyPanel", go =>
         {
@@ -1423,6 +1444,13 @@ public static class Scenes
             Object.DestroyImmediate(p.wanderShopCell);
             p.wanderShopCell = (GameObject)Resources.Load("vieWeaponShopCell");
         });
+    }
+
+    // the equipment slots' and the exp-book window's card row templates (cloned by ItemStorage.AddSlot, UseExpBookPanel.AddPrefabToGrid)
+    static void SlotAndCardRowTemplates()
+    {
+        Engine.RegisterPrefab("NewEquipPanel", go => Template(go.GetComponent<NewEquipPanel>().itemStorage.slotPrefab));
+        Engine.RegisterPrefab("UseExpBookPanel", go => Template(go.GetComponent<UseExpBookPanel>().useExpPrefab));
     }
 
     // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows

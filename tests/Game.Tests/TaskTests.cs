@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -311,6 +313,19 @@ public class TaskTests
             client.Do("click TestPanel.ClearBag");
             Assert.True(client.Until(() => !Role(client, "刘子初")["items"].Any(), 10), client.ToString());
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
+
+            // the new-server days start again; two test draws of ten rolled (their items logged), nothing given
+            Assert.NotNull(Role(client, "刘子初")["beginningFirstDay"]);
+            client.Do("click TestPanel.ResetBeginning");
+            Assert.True(client.Until(() => Role(client, "刘子初")["beginningFirstDay"] == null, 10), client.ToString());
+            client.Do("type TestPanel/luckytype 3");
+            client.Do("type TestPanel/luckycount 2");
+            client.Do("click TestPanel.OnTestluckyDraw");
+            TestPanel console = UnityEngine.Object.FindObjectOfType<TestPanel>();
+            List<Messages.TempItemInfos> draws = (List<Messages.TempItemInfos>)typeof(TestPanel).GetField("lucky", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(console);
+            Assert.True(client.Until(() => draws.Count == 2, 10), client.ToString());
+            Assert.All(draws, d => Assert.True(d.items.Length >= 10));
+            Assert.False(Role(client, "刘子初")["items"].Any());
             NoExceptions();
         }
     }
@@ -365,6 +380,30 @@ public class TaskTests
     }
 
     [Fact]
+    public void FeatureGuide_LuckyDrawStep_ItsTalkThenItsArrow_TheDrawMovesItOn()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("guide2", "简宪和");
+            // the fourth stage won: the lucky draw's step (talk 52, then the arrow on the draw's button)
+            JObject role = client.Role();
+            role["newPlayerGuide"] = (int)GuideStep.Step_LuckyDraw1;
+            role["mainProgerss"] = 4;
+            File.WriteAllText(client.RoleFile(), role.ToString());
+            client.LoginToCity();
+            Assert.True(client.Until(() => GuidePanel.Instance.IsShow() && GuidePanel.Instance.arrow.activeSelf && !NewSceneTalkPanel.instance.gameObject.activeSelf, 15), client.ToString());
+            Assert.Equal(DataTableManager.Instance.GetTxtDataByID(1530), GuidePanel.Instance.tips.text);
+            Assert.Same(GuidePanel.Instance.gameObject, MainMenuPanel.Instance.mainButtons[3].transform.parent.gameObject);
+            client.Do("click MainWindow.ShowLuckyDraw");
+            Assert.True(client.Until(() => LuckyDrawPanel.Instance != null && LuckyDrawPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
+            Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_LuckyDraw2, 10), client.ToString());
+            NoExceptions();
+        }
+    }
+
+    [Fact]
     public void FeatureGuide_FirstStep_NewRoleDeploysItsStarterCard()
     {
         using (Client client = new Client())
@@ -377,10 +416,34 @@ public class TaskTests
             Assert.True(client.Until(() => GuidePanel.Instance.IsShow() && !NewSceneTalkPanel.instance.gameObject.activeSelf, 15), client.ToString());
             client.Do("click MainWindow.ShowCardPanel");
             Assert.True(client.Until(() => CardPanel.Instance != null && CardPanel.Instance.IsShow(), 10), client.ToString());
+            client.Frames(30);
             CardPanel.Instance.SetSelectCard(card);
             client.Do("click CardPanel.EquipCard");
             Assert.Equal(GuideStep.Step_JoinBattle1, Player.Instance.NewPlayerGuide);
             Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle1, 10), client.ToString());
+
+            // the card's own guides (GameConfig openCard*Level) wait for its level: the next steps are the first stage's,
+            // its card skill, then after the win the second card's (no new card: the card window moves it on)
+            // (each guide's arrow settles half a second after its window opens)
+            client.Frames(30);
+            client.Do("click TopPanel.Return");
+            client.Do("click MainWindow.ShowScenePanel");
+            Assert.True(client.Until(() => ScenePanel.Instance != null && ScenePanel.Instance.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click ScenePostInfo.OnMyClick");
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinBattlePanel.JoinBattleNormal");
+            Assert.Equal(GuideStep.Step_CardSkill, Player.Instance.NewPlayerGuide);
+            Assert.True(client.Until(() => Application.loadedLevelName == DataTableManager.Instance.GetSceneDataByID(1).sceneName && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => VictoryPanel.Instance != null && VictoryPanel.Instance.IsShow(), 60), client.ToString());
+            client.Do("click VictoryPanel.GotoCaptial");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+            Assert.Equal(GuideStep.Step_EquipCard2, Player.Instance.NewPlayerGuide);
+            Assert.Equal((int)GuideStep.Step_EquipCard2, (int)Role(client, "简宪和")["newPlayerGuide"]);
+            client.Do("click MainWindow.ShowCardPanel");
+            Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle2, 10), client.ToString());
             NoExceptions();
         }
     }
