@@ -511,6 +511,15 @@ public static class Scenes
         BattleModeParts();
         EquipParts();
         BeginningParts();
+        DailyChecklistParts();
+    }
+
+    // the daily checklist's row template (a DailyBehaviorPrefab whose awards show as items), kept out of the rows
+    static void DailyChecklistParts()
+    {
+        Engine.RegisterPrefab("dailyPrefab", "DailyBehaviorPrefab");
+        Engine.RegisterPrefab("dailyPrefab", go => go.GetComponent<DailyBehaviorPrefab>().showItem = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("DailyBehaviorPanel", go => Template(go.GetComponent<DailyBehaviorPanel>().dailyPrefab));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items

@@ -154,6 +154,8 @@ public static partial class GameServer
             File.WriteAllText(LadderFile(), ladder.ToString());
         }
         JjcPay(role, won);
+        // a fight of the day's pvp count (as the client's result window counts it)
+        SetDaily(role, "pvp", Daily(role, "pvp") + 1);
         SaveRole(account, role);
         reply["jjccount"] = role["jjcCount"];
         reply["jjcMoney"] = role["jjcMoney"];

@@ -79,6 +79,43 @@ public static partial class GameServer
         reply["getitems"] = new JObject { ["getitems"] = got }.ToString(Formatting.None);
     }
 
+    // the day's checklist (DailyBehaviourAwardData, week = today's weekday): a row's two awards (awardType 1 money,
+    // 2 lucky-draw points, 3 bounty money, 4 arena money, else the item awardItemID) once its behaviour's count today reaches
+    // finishnum; the rows taken today are the content of the daily count "dailyBehaviorAward" (emptied with the day's counts)
+    static void OnDailyAwardDataMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        JObject row = (JObject)Table("DailyBehaviourAwardData").FirstOrDefault(r => (int)r["id"] == (int)data["id"]);
+        JObject taken = DailyAtom(role, "dailyBehaviorAward");
+        JArray ids = (JArray)(taken["content"] ??= new JArray());
+        if (row == null || (int)row["week"] != (int)DateTime.UtcNow.DayOfWeek)
+            reply["result"] = "errorWeek";
+        else if (ids.Any(i => (int)i == (int)row["id"]))
+            reply["result"] = "errorAward";
+        else if (Daily(role, (string)row["behaviourName"]) < (int)row["finishnum"])
+            reply["result"] = "errorGet";
+        if ((string)reply["result"] != "ok")
+            return;
+        string[] fields = { null, "money", "luckydrawPoint", "bountyMoney", "jjcMoney" };
+        JArray items = new JArray();
+        for (int i = 1; i <= 2; i++)
+        {
+            int type = (int)row["awardType_" + i], num = (int)row["awardNum_" + i];
+            if (num <= 0)
+                continue;
+            if (type >= 1 && type <= 4)
+                role[fields[type]] = (int)(role[fields[type]] ?? 0) + num;
+            else
+                items.Add(AddItem(role, (int)row["awardItemID_" + i], num));
+        }
+        ids.Add(row["id"]);
+        SaveRole(account, role);
+        for (int type = 1; type <= 4; type++)
+            reply[fields[type]] = role[fields[type]] ?? 0;
+        reply["item"] = new JObject { ["items"] = items }.ToString(Formatting.None);
+        reply["getAward"] = new JArray(ids.Select(i => new JObject { ["id"] = i, ["getcount"] = 1 }));
+    }
+
     // an achievement's count: the role's level and main progress are read from the save, other behaviours are counted
     static long AchieveTimes(JObject role, string name)
     {

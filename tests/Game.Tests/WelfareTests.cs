@@ -419,4 +419,47 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void DailyChecklist_TodaysTaskDone_ItsAwardsTakenOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("daily1", "马孟起");
+            // today's counts of every weekday's task (kept by today's entry)
+            string[] tasks = { "countBounty", "moneyTree", "refreshWanderShop", "pvp", "passPost" };
+            SetRole(client, "马孟起", r =>
+            {
+                r["dailyDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+                r["dailyLimitList"] = new JArray(tasks.Select(n => new JObject { ["behaviorName"] = n, ["time"] = 5, ["award"] = 0 }));
+            });
+            OpenHubCell(client, BOONACTIVETYPE.DailyBehaviorPanel, BOONACTIVETYPE.DailyBehaviorPanel);
+            Assert.True(client.Until(() => DailyBehaviorPanel.Instance != null && DailyBehaviorPanel.Instance.IsShow(), 5), client.ToString());
+            DayOfWeek day = ServersTimeManage.Instance.GetCurServersTime().DayOfWeek;
+            if (day == DayOfWeek.Sunday || day == DayOfWeek.Monday)
+            {
+                // the double days have no task: the window shows the day's word (rows 7 and 1) only
+                Assert.True(DailyBehaviorPanel.Instance.emptyPanel.activeSelf);
+                int word = DataTableManager.Instance.GetDailyBehaviorAwardDatabyId(day == DayOfWeek.Sunday ? 7 : 1).word;
+                Assert.Equal(DataTableManager.Instance.GetTxtDataByID(word), DailyBehaviorPanel.Instance.wordLabel2.text);
+                NoExceptions();
+                return;
+            }
+            DailyBehaviourAwardData task = DataTableManager.Instance.GetDailyBehaviorAwardDatabyWeek((int)day).Single();
+            string field = new[] { null, "money", "luckydrawPoint", "bountyMoney", "jjcMoney" }[task.awardType_1];
+            int before = (int)(Role(client, "马孟起")[field] ?? 0);
+            DailyBehaviorPrefab row = DailyBehaviorPanel.Instance.prefabGrid.GetComponentsInChildren<DailyBehaviorPrefab>().Single();
+            Assert.True(row.getBt.activeSelf);
+            client.Do("click DailyBehaviorPanel/prefabGrid/dailyPrefab.GetItem");
+            Assert.True(client.Until(() => row.gotBt.activeSelf, 5), client.ToString());
+            Assert.Equal(task.awardNum_2, Player.Instance.GetItemNumByExcelID(task.awardItemID_2));
+            JObject role = Role(client, "马孟起");
+            Assert.Equal(before + task.awardNum_1, (int)role[field]);
+            Assert.Equal(task.awardNum_2, (int)role["items"].Single(i => (int)i["id"] == task.awardItemID_2)["curNum"]);
+            client.Do("click DailyBehaviorPanel/prefabGrid/dailyPrefab.GetItem");
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(81115));
+            Assert.Equal(before + task.awardNum_1, (int)Role(client, "马孟起")[field]);
+            NoExceptions();
+        }
+    }
 }
