@@ -1,5 +1,6 @@
 // Server stand-in logic for the activity milestones (see Program.cs): an ActivityAwardData row of the activity once its progress
-// (grain carried, bounty stars of the day) reaches the row's condition, once (PlayerSaveInfo.activityawardflaglist).
+// (grain carried, bounty stars of the day) reaches the row's condition, once (PlayerSaveInfo.activityawardflaglist); the bounty
+// star awards and the KOF kill awards of the same window, once a day.
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -44,5 +45,73 @@ public static partial class GameServer
         flags.Add(new JObject { ["activityname"] = name, ["flag"] = condition });
         SaveRole(account, role);
         reply["getitems"] = new JObject { ["getitems"] = got }.ToString(Formatting.None);
+    }
+
+    // a bounty star award (BountyTaskData starAward > 0): once a day when the day's bounty stars reach it (daily count
+    // "bountyStarAward", its content the awards taken); starItemID -1 money, -2 gold, -4 bounty money, else the item
+    static void OnGetBountyStarAward(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int star = (int)data["awardIndex"];
+        JToken row = Table("BountyTaskData").FirstOrDefault(r => (int)r["starAward"] > 0 && (int)r["starAward"] == star);
+        JArray taken = (JArray)(DailyAtom(role, "bountyStarAward")["content"] ??= new JArray());
+        if (row == null)
+            reply["result"] = "noawardinfo";
+        else if (taken.Any(t => (int)t == star))
+            reply["result"] = "haveget";
+        else if (((int?)role["daytotalfinishbountystarnum"] ?? 0) < star)
+            reply["result"] = "nostar";
+        if ((string)reply["result"] != "ok")
+            return;
+        int id = (int)row["starItemID"], num = (int)row["starItemNum"];
+        JArray items = new JArray(), shown = new JArray();
+        string field = id == -1 ? "money" : id == -2 ? "gold" : id == -4 ? "bountyMoney" : null;
+        if (field != null)
+            role[field] = ((int?)role[field] ?? 0) + num;
+        else
+        {
+            items.Add(AddItem(role, id, num));
+            shown.Add(new JObject { ["id"] = id, ["num"] = num });
+        }
+        taken.Add(star);
+        SaveRole(account, role);
+        reply["awardIndex"] = star;
+        reply["money"] = role["money"];
+        reply["gold"] = role["gold"];
+        reply["bounty"] = role["bountyMoney"] ?? 0;
+        reply["awards"] = new JObject { ["items"] = items }.ToString(Formatting.None);
+        reply["showItems"] = new JObject { ["awards"] = shown }.ToString(Formatting.None);
+    }
+
+    // a KOF kill award (MultiServerKofData killNum >= 0): once a day when the day's KOF kills (kofTeamKill) reach it (daily
+    // count "multiserverKofGetAward", its content the rows taken); item 30077 (CommonItemID.kofPoint) KOF points, else the item
+    static void OnGetMultiserverKofAwardMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int id = (int)data["dataId"];
+        JToken row = Table("MultiServerKofData").FirstOrDefault(r => (int)r["id"] == id && (int)r["killNum"] >= 0);
+        JArray taken = (JArray)(DailyAtom(role, "multiserverKofGetAward")["content"] ??= new JArray());
+        reply["dataId"] = id;
+        if (row == null)
+            reply["result"] = "noinfo";
+        else if (taken.Any(t => (int)t == id))
+            reply["result"] = "haveget";
+        else if (((int?)role["kofTeamKill"] ?? 0) < (int)row["killNum"])
+            reply["result"] = "numerror";
+        if ((string)reply["result"] != "ok")
+            return;
+        JArray items = new JArray();
+        for (int i = 0; i < 4; i++)
+        {
+            int item = (int)row["item" + i], num = (int)row["num" + i];
+            if (item == 30077 && num > 0)
+                role["kofPoint"] = ((int?)role["kofPoint"] ?? 0) + num;
+            else if (item > 0 && num > 0)
+                items.Add(AddItem(role, item, num));
+        }
+        taken.Add(id);
+        SaveRole(account, role);
+        reply["items"] = new JObject { ["items"] = items }.ToString(Formatting.None);
+        reply["kofPoint"] = role["kofPoint"] ?? 0;
     }
 }

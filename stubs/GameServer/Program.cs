@@ -317,6 +317,8 @@ public static partial class GameServer
                         entering["dailyLimitList"] = new JArray();
                         entering["dailyLimitScore"] = 0;
                         entering["eatbunsflag"] = 0;
+                        // the day's bounty stars and KOF kills (the milestone awards' progress) start again with the day's claims
+                        entering["daytotalfinishbountynum"] = entering["daytotalfinishbountystarnum"] = entering["kofTeamKill"] = 0;
                         ArenaRankMail(entering);
                         entering["dailyDay"] = dayNow;
                         SaveRole(account, entering);

@@ -11,7 +11,7 @@ public class CrossPKTests
 {
     // a new role (none: the one there) raised to level 10 with 100 gold, in the city on a contest day (GameConfig multiserver_kof_begin_day 1
     // to end_day 7: Monday to Saturday): the client's clock is put at the next Wednesday noon
-    static void EnterOnContestDay(Client client, string user)
+    internal static void EnterOnContestDay(Client client, string user)
     {
         if (user != null)
         {

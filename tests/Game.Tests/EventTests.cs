@@ -79,4 +79,58 @@ public class EventTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
+    // the day's KOF kills 4 and bounty stars 7 (kept by today's entry, the client's clock on a contest day): the 3-kill award
+    // (20 KOF points, 2 of item 30003) and the 3-star award (2 of item 30003) each given once and kept; a second claim of
+    // each refused with the window's notice
+    [Fact]
+    public void KofKillAndBountyStarMilestones_Reached_GivenOnce_SecondRefused()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("stars1", "吕子明");
+            JObject saved = client.Role();
+            saved["dailyDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+            saved["daytotalfinishbountystarnum"] = 7;
+            saved["kofTeamKill"] = 4;
+            File.WriteAllText(client.RoleFile(), saved.ToString());
+            CrossPKTests.EnterOnContestDay(client, null);
+            client.Do("click MainWindow.ShowCrossPKPanel");
+            Assert.True(client.Until(() => CrossPkPanel.instance != null && CrossPkPanel.instance.IsShow() && Player.Instance.TeamKillNum == 4, 5), client.ToString());
+            client.Do("click CrossPkPanel.ShowAwardPanel");
+            Assert.True(client.Until(() => ActiveGetAwardPanel.Instance != null && ActiveGetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            ActiveGetAwardCellPrefab[] cells = ActiveGetAwardPanel.Instance.infoGrid.GetComponentsInChildren<ActiveGetAwardCellPrefab>();
+            Assert.Equal(new[] { true, false, false }, cells.Select(c => c.getBN.activeSelf));
+            client.Do("click infoGrid/activeGetAwardCell/ActiveGetAwardCell#1.GetAward");
+            Assert.True(client.Until(() => Player.Instance.KofPoint == 20 && Player.Instance.GetItemNumByExcelID(30003) == 2, 5), client.ToString());
+            JObject role = client.Role();
+            Assert.Equal(20, (int)role["kofPoint"]);
+            Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            Assert.Equal(new[] { 101 }, role["dailyLimitList"].Single(a => (string)a["behaviorName"] == "multiserverKofGetAward")["content"].Select(c => (int)c));
+            ActiveGetAwardPanel.Instance.SendGetMultiserverKofDataMsg(101);
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(80864));
+
+            // back to the city: the award window, the KOF window
+            for (int i = 0; i < 2; i++)
+            {
+                client.Do("click TopPanel.Return");
+                client.Frames(30);
+            }
+            client.Do("click MainWindow.ShowBountyTaskPanel");
+            Assert.True(client.Until(() => BountyTaskPanel.Instance != null && BountyTaskPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click BountyTaskPanel.ShowActiveGetAwardPanel");
+            Assert.True(client.Until(() => ActiveGetAwardPanel.Instance.IsShow(), 5), client.ToString());
+            cells = ActiveGetAwardPanel.Instance.infoGrid.GetComponentsInChildren<ActiveGetAwardCellPrefab>();
+            Assert.Equal(new[] { true, true, false, false }, cells.Select(c => c.getBN.activeSelf));
+            client.Do("click infoGrid/activeGetAwardCell/ActiveGetAwardCell#1.GetAward");
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 4, 5), client.ToString());
+            role = client.Role();
+            Assert.Equal(4, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            Assert.Equal(new[] { 3 }, role["dailyLimitList"].Single(a => (string)a["behaviorName"] == "bountyStarAward")["content"].Select(c => (int)c));
+            ActiveGetAwardPanel.Instance.SendGetBountyAwardMsg(3);
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(80864));
+            Assert.Equal(4, (int)client.Role()["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
 }
