@@ -469,6 +469,29 @@ public static partial class GameServer
         SaveArmies(armies);
     }
 
+    // the army's red marks at the city's entry: whether the member may still offer today, the day's offering (its award
+    // rows' level, progress, the steps the member has taken), the army's level, the requests waiting (for its leaders)
+    // and the war's enemy and beaten camps
+    static void OnGetRedInfo(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null)
+        {
+            reply["result"] = "errorArmyID";
+            return;
+        }
+        JObject day = Sacrifice(army), war = ArmyWar(army);
+        reply["isSacrifice"] = ((JArray)day["members"]).Any(m => (string)m == account.roleId) ? 0 : 1;
+        reply["getAward"] = SacrificeAwards(day, account.roleId);
+        reply["sacrificeLevel"] = SacrificeLevel(army);
+        reply["sacrificeprocess"] = day["process"];
+        reply["armylevel"] = army["level"];
+        reply["accepterCount"] = ArmyClass(army, account.roleId) < 3 ? RoleList(army, "requests").Count : 0;
+        reply["nowId"] = war["nowId"];
+        reply["finishEnemyList"] = war["finishEnemyList"];
+        SaveArmies(armies);
+    }
+
     // once a day a member offers by a JisiData row (1 for money, 2 and 3 for gold, jisilevel the VIP level it needs):
     // the day's progress, the army's exp (its level by ArmyExp) and the member's army points grow by the row's addnum1..3
     static void OnSacrificeMsg(Session s, Account account, JObject data, JObject reply)

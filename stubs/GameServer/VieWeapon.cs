@@ -168,6 +168,14 @@ public static partial class GameServer
         reply["gold"] = role["gold"] ?? 0;
     }
 
+    // the contest's red mark: the day's free reset not used, or the round won and its award not taken
+    static void OnRequestMVRRedInfo(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = VieRole(account);
+        bool awardLeft = VieRoundWon(role) && !((JArray)role["vieAwards"]).Any(a => (int)a == (int)role["vieRound"]);
+        reply["isred"] = (int)role["vieResets"] == 0 || awardLeft ? 1 : 0;
+    }
+
     // the round is won when an opponent of its last layer is beaten
     static bool VieRoundWon(JObject role)
     {

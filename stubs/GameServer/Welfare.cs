@@ -1,5 +1,5 @@
 // Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its welfare rows
-// (login days) and exchanges; the loop sign-in event.
+// (login days) and exchanges; the loop sign-in event; the red-packet event's window.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -143,6 +143,23 @@ public static partial class GameServer
             ["rolemongoid"] = r["mongodbID"], ["rolename"] = r["name"], ["pro"] = r["sex"].ToString(), ["fashion_id"] = 0,
             ["level"] = r["level"], ["battlepoint"] = score(r), ["armyid"] = "0", ["armyname"] = "",
         }));
+    }
+}
+
+// the red-packet event (Events.json redPacketDays), open from today to its last day's end (hours as yyyyMMddHH): the
+// role's packet points (a recharge's, PaySuccessMsg.redPacketPoint); no request of the client opens a packet, so none
+// is opened
+public static partial class GameServer
+{
+    static void OnGetRedPacketTimeMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        DateTime today = DateTime.UtcNow.Date;
+        reply["beginTime"] = int.Parse(today.ToString("yyyyMMdd") + "00");
+        reply["endTime"] = int.Parse(today.AddDays((int)Events()["redPacketDays"] - 1).ToString("yyyyMMdd") + "23");
+        reply["packetPoint"] = role["packetPoint"] ?? 0;
+        reply["luckyPacketList"] = new JArray();
+        reply["luxuryPacketList"] = new JArray();
     }
 }
 

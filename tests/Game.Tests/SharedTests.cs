@@ -98,8 +98,8 @@ public class SharedTests
         }
     }
 
-    // a request the stand-in has no handler for (the red-packet event's times, asked at the city's entry) is refused: the
-    // client keeps the event closed, instead of taking the empty reply as a success and reading its missing lists
+    // a request the stand-in has no handler for (the maze's end ranking) is refused: the client keeps the maze window
+    // shut, instead of taking the empty reply as a success and opening it on the missing list
     [Fact]
     public void RequestWithoutHandler_IsRefused_AndReadAsTheClientsFailure()
     {
@@ -107,9 +107,9 @@ public class SharedTests
         {
             client.Boot();
             client.EnterCity("redbag1", "红包");
-            client.Do("click Player.SendGetRedPacketTimeMsg");
+            client.Do("click Player.RequestSOMPanelRank");
             client.Frames(30);
-            Assert.Equal(-1, Player.Instance.PPTL.redPacketStartTime);
+            Assert.True(SurpriseOfMazePanel.Instance == null || !SurpriseOfMazePanel.Instance.IsShow());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

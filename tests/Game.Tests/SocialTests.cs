@@ -109,7 +109,8 @@ public class SocialTests
             Assert.Equal(0, (int)Role(client, "军士甲")["gold"]);
 
             client.Do("click ArmyMainPanel.ShowArmyZhanshiPanel");
-            Assert.True(client.Until(() => Shown(ArmyWarPanel.instance) && Player.Instance.PPTL.requestLevel == 1, 5), client.ToString());
+            // the war's info has come (the front camp full)
+            Assert.True(client.Until(() => Shown(ArmyWarPanel.instance) && ArmyWarPanel.instance.leftEnemyNum[0].text == "100%", 5), client.ToString());
             client.Do("click ArmyWarPanel.ForwardEnemy");
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_YiQiDangQian_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
             client.Frames(30);

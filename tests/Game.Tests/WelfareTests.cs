@@ -462,4 +462,25 @@ public class WelfareTests
             NoExceptions();
         }
     }
+    [Fact]
+    public void RedPackets_EventOpen_TheRolesPointsAndPacketsLeftShown()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("packet1", "步练师");
+            // a recharge's packet points (nothing paid): the event's button and its mark come at the next entry
+            SetRole(client, "步练师", r => r["packetPoint"] = 150);
+            Assert.True(client.Until(() => Player.Instance.PPTL.GetRedPacketState() == 1 && Player.Instance.PPTL.packetPoint == 150, 5), client.ToString());
+            Assert.True(client.Until(() => MainMenuPanel.Instance.redPacketBN.activeSelf && MainMenuPanel.Instance.redPacketFlag.activeSelf, 5), client.ToString());
+            // the weapon contest's mark: the day's free reset is not used
+            Assert.Equal(1, Player.Instance.PPTL.vieWeaponRed);
+            client.Do("click MainWindow.ShowRedBagPanel");
+            Assert.True(client.Until(() => RedBagPanel.Instance != null && RedBagPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("150", RedBagPanel.Instance.pointLabel.text);
+            Assert.Equal(GameConfigManager.gameConfig.redpacket_num_max.ToString(), RedBagPanel.Instance.normalNumLabel.text);
+            Assert.Equal(GameConfigManager.gameConfig.redpacket_luxurynum_max.ToString(), RedBagPanel.Instance.luxuryNumLabel.text);
+            NoExceptions();
+        }
+    }
 }
