@@ -537,6 +537,7 @@ public static class Scenes
         TurntableParts();
         GroupPurchaseParts();
         SaleParts();
+        DailyChecklistParts();
     }
 
     // the rating and download reward windows: their award items shown with ShowItemInfo
@@ -655,6 +656,14 @@ public static class Scenes
             p.goodsCell = (GameObject)Resources.Load("ExchangeVoucherPrefab");
         });
         Engine.RegisterPrefab("ExchangeVoucherPrefab", go => System.Array.Resize(ref go.GetComponent<ExchangeVoucherPrefab>().awardItemPos, 3));
+    }
+
+    // the daily checklist's row template (a DailyBehaviorPrefab whose awards show as items), kept out of the rows
+    static void DailyChecklistParts()
+    {
+        Engine.RegisterPrefab("dailyPrefab", "DailyBehaviorPrefab");
+        Engine.RegisterPrefab("dailyPrefab", go => go.GetComponent<DailyBehaviorPrefab>().showItem = (GameObject)Resources.Load("ShowItemInfo"));
+        Engine.RegisterPrefab("DailyBehaviorPanel", go => Template(go.GetComponent<DailyBehaviorPanel>().dailyPrefab));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items
