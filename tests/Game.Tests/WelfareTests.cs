@@ -474,7 +474,7 @@ public class WelfareTests
             Assert.True(client.Until(() => Player.Instance.PPTL.GetRedPacketState() == 1 && Player.Instance.PPTL.packetPoint == 150, 5), client.ToString());
             Assert.True(client.Until(() => MainMenuPanel.Instance.redPacketBN.activeSelf && MainMenuPanel.Instance.redPacketFlag.activeSelf, 5), client.ToString());
             // the weapon contest's mark: the day's free reset is not used
-            Assert.Equal(1, Player.Instance.PPTL.vieWeaponRed);
+            Assert.True(client.Until(() => Player.Instance.PPTL.vieWeaponRed == 1, 5), client.ToString());
             client.Do("click MainWindow.ShowRedBagPanel");
             Assert.True(client.Until(() => RedBagPanel.Instance != null && RedBagPanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal("150", RedBagPanel.Instance.pointLabel.text);
