@@ -511,6 +511,16 @@ public static class Scenes
         BattleModeParts();
         EquipParts();
         BeginningParts();
+        ArmyWarRows();
+    }
+
+    // the army war's windows' rows: a beaten enemy's award (its three items) and a member's day of war
+    static void ArmyWarRows()
+    {
+        Engine.RegisterPrefab("ArmyAwardPrefab", go => Parts(go.GetComponent<ArmyAwardPrefab>(), 3, "itemList"));
+        Engine.RegisterPrefab("ArmyAwardPanel", go => go.GetComponent<ArmyAwardPanel>().awardPrefabInfo = (GameObject)Resources.Load("ArmyAwardPrefab"));
+        Engine.RegisterPrefab("ArmyBattleMemberInfoPrefab", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyBattleMemberInfoPrefab>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
+        Engine.RegisterPrefab("ArmyBattleMemberInfoPanel", go => go.GetComponent<ArmyBattleMemberInfoPanel>().armyWarInfoPrefab = (GameObject)Resources.Load("ArmyBattleMemberInfoPrefab"));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items

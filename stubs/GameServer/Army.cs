@@ -743,7 +743,8 @@ public static partial class GameServer
         }
     }
 
-    // the attack's end: the troops killed leave the camp, the attacker gets the enemy's army points
+    // the attack's end: the troops killed leave the camp (counted as the attacker's kills of the day), the attacker gets the
+    // enemy's army points
     static void OnEndArmyWarMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
@@ -759,9 +760,12 @@ public static partial class GameServer
         else
         {
             JArray camps = (JArray)war["enemyList"];
-            camps[type - 1] = Math.Max(0, (long)camps[type - 1] - Math.Max(0, (long)data["killEnemy"]));
+            long killed = Math.Min((long)camps[type - 1], Math.Max(0, (long)data["killEnemy"]));
+            camps[type - 1] = (long)camps[type - 1] - killed;
+            SetDaily(role, "armyWarKill", Daily(role, "armyWarKill") + killed);
             if ((long)camps[type - 1] == 0 && !((JArray)war["finishEnemyList"]).Any(t => (int)t == type))
                 ((JArray)war["finishEnemyList"]).Add(type);
+            NextArmyWarEnemy(war);
             role["armyPoint"] = (int)role["armyPoint"] + (int)row["armyPoint"];
             SaveRole(account, role);
             SaveArmies(armies);

@@ -130,7 +130,7 @@ public static partial class GameServer
     {
         JObject role = LoadRole(account.roleId);
         long bought = Daily(role, limit);
-        JToken vip = Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["viplevel"] ?? 0));
+        JToken vip = Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0));
         if (bought >= (int)(vip?[vipColumn] ?? 0))
         {
             return results[0];

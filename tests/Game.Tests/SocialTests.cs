@@ -110,18 +110,29 @@ public class SocialTests
 
             client.Do("click ArmyMainPanel.ShowArmyZhanshiPanel");
             Assert.True(client.Until(() => Shown(ArmyWarPanel.instance) && Player.Instance.PPTL.requestLevel == 1, 5), client.ToString());
+            // the army's war as the server keeps it: four of the first enemy's camps have fallen, the front one stands
+            string armies = Path.Combine(client.Root, "server", "armies.json");
+            JObject armyFile = JObject.Parse(File.ReadAllText(armies));
+            JObject war = (JObject)armyFile.Properties().Single().Value["war"];
+            war["enemyList"] = new JArray(1000, 0, 0, 0, 0);
+            war["finishEnemyList"] = new JArray(2, 3, 4, 5);
+            File.WriteAllText(armies, armyFile.ToString());
             client.Do("click ArmyWarPanel.ForwardEnemy");
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_YiQiDangQian_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
             client.Frames(30);
             client.Do("click BattlePanel.StartAutoFight");
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyPoint == 20 && Shown(JjcResultPanel.instance), 60), client.ToString());
             Assert.Equal(20, (int)Role(client, "军士甲")["armyPoint"]);
-            // the camp's boss took the damage the war counts: the front camp (1000 troops) fell
+            // the camp's boss took the damage the war counts: the front camp (1000 troops) fell, the last of the first enemy's:
+            // the next enemy (ArmyWarData row 2) comes with its camps full
             Assert.True(ArmyWarController.instance.getHP >= 1000);
-            Assert.Contains(1, JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "armies.json"))).Properties().Single().Value["war"]["finishEnemyList"].Select(t => (int)t));
+            war = (JObject)JObject.Parse(File.ReadAllText(armies)).Properties().Single().Value["war"];
+            Assert.Equal(1, (int)war["finishId"]);
+            Assert.Equal(2, (int)war["nowId"]);
+            Assert.Equal(new long[] { 2000, 2000, 2000, 2000, 2000 }, war["enemyList"].Select(t => (long)t));
             // back in the city the army war window opens again
             client.Do("click JjcResultPanel.GoCapital");
-            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && Shown(ArmyWarPanel.instance), 10), client.ToString());
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && Shown(ArmyWarPanel.instance) && Player.Instance.PPTL.finishLevel == 1, 10), client.ToString());
             // the day's one attack (army_war_num) is used, on both sides: another attack offers to buy one (VIPAward buyArmyWarCount)
             Assert.Equal(1, (int)((JArray)Role(client, "军士甲")["dailyLimitList"]).Single(a => (string)a["behaviorName"] == "armyWarNum")["time"]);
             client.Frames(60);
@@ -129,7 +140,10 @@ public class SocialTests
             Assert.True(client.Until(() => Shown(ExchangeMakeSurePanel.Instance), 5), client.ToString());
             Assert.Equal("Capital", Application.loadedLevelName);
             client.Do("click ExchangeMakeSurePanel.CanelPanel");
-            // the fallen camp's award (ArmyWarData frontAward: money, item), once
+            // the first enemy's fallen camp: its award (ArmyWarData frontAward: money, item), once
+            string level = DataTableManager.Instance.GetTxtDataByID(80226);
+            client.Do("click ArmyWarPanel.ShowLast");
+            Assert.True(client.Until(() => ArmyWarPanel.instance.enemyLevel[0].text == "1" + level, 5), client.ToString());
             int money = Player.Instance.MONEY;
             client.Do("click ArmyWarPanel.ForwardAward");
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 100, 5), client.ToString());
@@ -140,6 +154,44 @@ public class SocialTests
             string notice = DataTableManager.Instance.GetTxtDataByID(80248);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
             Assert.Equal(money + 100, (int)Role(client, "军士甲")["money"]);
+            client.Do("click NoticePanel.ClickOK");
+            // the new enemy's front camp stands: no award yet
+            client.Do("click ArmyWarPanel.ShowNext");
+            Assert.True(client.Until(() => ArmyWarPanel.instance.enemyLevel[0].text == "2" + level, 5), client.ToString());
+            string notFallen = DataTableManager.Instance.GetTxtDataByID(80250);
+            client.Do("click ArmyWarPanel.ForwardAward");
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notFallen, 5), client.ToString());
+            client.Do("click NoticePanel.ClickOK");
+
+            // the beaten enemy's award (ArmyWarData row 1: award1 army points, award2 money, award3 of item 30014), once
+            client.Do("click ArmyWarPanel.AllKillAward");
+            ArmyAwardPrefab row = null;
+            Assert.True(client.Until(() => Shown(ArmyAwardPanel.instance) && (row = UnityEngine.Object.FindObjectsOfType<ArmyAwardPrefab>().FirstOrDefault(r => r.gameObject.activeInHierarchy && r.getBN.activeSelf)) != null, 5), client.ToString());
+            row.Get();
+            Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyPoint == 50 && Player.Instance.GetItemNumByExcelID(30014) == 1, 5), client.ToString());
+            Assert.Equal(money + 600, Player.Instance.MONEY);
+            saved = Role(client, "军士甲");
+            Assert.Equal(50, (int)saved["armyPoint"]);
+            Assert.Equal(money + 600, (int)saved["money"]);
+            Assert.Equal(new[] { 1 }, saved["armyWarAward"].Select(a => (int)a));
+            Assert.Equal(1, (int)saved["items"].Single(i => (int)i["id"] == 30014)["curNum"]);
+            // taken: refused, as is the award of the enemy not beaten yet
+            ArmyAwardPanel.instance.GetAwardLevel(1);
+            ArmyAwardPanel.instance.SendGetFinishWarAwardMsg();
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
+            client.Do("click NoticePanel.ClickOK");
+            ArmyAwardPanel.instance.GetAwardLevel(2);
+            ArmyAwardPanel.instance.SendGetFinishWarAwardMsg();
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notFallen, 5), client.ToString());
+            Assert.Equal(50, (int)Role(client, "军士甲")["armyPoint"]);
+            client.Do("click NoticePanel.ClickOK");
+            client.Do("click ArmyAwardPanel.Hide");
+
+            // the members' war of the day: one attack, the 1000 troops it killed
+            client.Do("click ArmyWarPanel.ShowMemberBattleInfo");
+            Assert.True(client.Until(() => Shown(ArmyBattleMemberInfoPanel.instance) && ArmyBattleMemberInfoPanel.instance.killNum.text == "1000", 5), client.ToString());
+            Assert.Equal("1", ArmyBattleMemberInfoPanel.instance.attckNum.text);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ArmyBattleMemberInfoPrefab>(), r => r.gameObject.activeInHierarchy && r.playerName.text == "军士甲" && r.killNum.text == "1000");
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
