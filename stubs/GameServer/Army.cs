@@ -195,7 +195,7 @@ public static partial class GameServer
         return new JObject
         {
             ["name"] = role["name"], ["id"] = roleId, ["vip"] = role["vipLevel"] ?? 0, ["battleSC"] = role["battleinfo"]?["battle_point"] ?? 0,
-            ["gongxian"] = role["armyContribution"] ?? 0, ["onlintState"] = a != null && GameSession(a) != null ? 1 : 0, ["logofftime"] = 0,
+            ["gongxian"] = role["armyContribution"] ?? 0, ["onlintState"] = a != null && GameSession(a) != null ? 1 : 0, ["logofftime"] = AwayTime(a, role),
             ["classtype"] = ArmyClass(army, roleId), ["sex"] = role["sex"], ["fasionid"] = 0, ["level"] = role["level"],
         };
     }
@@ -300,18 +300,30 @@ public static partial class GameServer
         }
     }
 
-    // a member takes the lead from a leader who is away (not online)
+    // the seconds since the role last entered the game, 0 while it is online
+    static long AwayTime(Account a, JObject role)
+    {
+        return a == null || GameSession(a) != null ? 0 : DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (long)(role["logintime"] ?? 0L);
+    }
+
+    // a member takes the lead from a leader who has not entered the game for Events.json armyKickLead awayDays, for its gold
     static void OnKickLeadMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject army = MyArmy(account, out JObject role, out JObject armies);
         Account leader = army == null ? null : RoleAccount((string)army["leader"]);
+        JObject rule = (JObject)Events()["armyKickLead"];
         reply["gold"] = role?["gold"] ?? 0;
         if (army == null || leader == null)
             reply["result"] = "errorNoMember";
-        else if (leader == account || GameSession(leader) != null)
+        else if (leader == account || DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (long)(LoadRole(leader.roleId)["logintime"] ?? 0L) < (int)rule["awayDays"] * 86400L)
             reply["result"] = "errorNoKick";
+        else if ((int)role["gold"] < (int)rule["gold"])
+            reply["result"] = "errorgold";
         else
         {
+            role["gold"] = (int)role["gold"] - (int)rule["gold"];
+            SaveRole(account, role);
+            reply["gold"] = role["gold"];
             RoleList(army, "vices").Where(v => (string)v == account.roleId).ToList().ForEach(v => v.Remove());
             army["leader"] = account.roleId;
             ArmyNews(army, "upclass", (string)role["name"], (string)army["name"], 1);

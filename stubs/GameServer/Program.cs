@@ -322,6 +322,7 @@ public static partial class GameServer
                         SaveRole(account, entering);
                     }
                     Regain(entering);
+                    entering["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                     SaveRole(account, entering);
                     reply["info"] = entering.ToString(Formatting.None);
                     break;

@@ -112,6 +112,8 @@ public class ArmyTests
             client.EnterCity("armyb", "乙兵");
             // the army's price (army_need_create_gold 200) and the notice's (50)
             SetGold(client, "甲帅", 300);
+            // the impeachment's price (Events.json armyKickLead: 100)
+            SetGold(client, "乙兵", 150);
             LoginAs(client, "armya");
             client.Do("click MainWindow.ShowTeam");
             Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
@@ -175,20 +177,42 @@ public class ArmyTests
             Assert.Equal(gold - 50, (int)Role(client, "甲帅")["gold"]);
             Assert.Equal("明日辰时校场集合", (string)Army(client)["notice"]);
 
-            // B sent away: no army, the list shows A alone
-            Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵").Charge();
+            // B takes the lead only once A has not entered the game for Events.json armyKickLead awayDays (7)
+            LoginAs(client, "armyb");
+            OpenMembers(client);
+            Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Kick();
+            Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
+            client.Do("click ArmyMakeSurePanel.SendMsgByType");
+            Assert.True(Noticed(client, 912), client.ToString());
+            Assert.Equal((string)Role(client, "甲帅")["mongodbID"], (string)Army(client)["leader"]);
+            // the server noted when A last entered: set back eight days
+            string fileA = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == "甲帅");
+            JObject roleA = JObject.Parse(File.ReadAllText(fileA));
+            roleA["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 8 * 86400;
+            File.WriteAllText(fileA, roleA.ToString());
+            Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Kick();
+            client.Do("click ArmyMakeSurePanel.SendMsgByType");
+            Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵" && r.rank.text == DataTableManager.Instance.GetTxtDataByID(80281)) != null, 5), client.ToString());
+            Assert.Equal(Player.Instance.MongodbID, (string)Army(client)["leader"]);
+            Assert.Empty(Army(client)["vices"]);
+            Assert.Equal(50, Player.Instance.PLAYERSAVEINFO.gold);
+            Assert.Equal(50, (int)Role(client, "乙兵")["gold"]);
+
+            // A sent away by the new leader: no army, the list shows B alone
+            Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Charge();
             Assert.True(client.Until(() => Shown(ArmyChargePanel.instance), 5), client.ToString());
             client.Do("click ArmyChargePanel.KickMember");
             Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
             client.Do("click ArmyMakeSurePanel.SendMsgByType");
-            Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵") == null, 5), client.ToString());
-            Assert.Equal("0", (string)Role(client, "乙兵")["armyinfo"]["armyId"]);
+            Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅") == null, 5), client.ToString());
+            Assert.Equal("0", (string)Role(client, "甲帅")["armyinfo"]["armyId"]);
             Assert.Single(Army(client)["members"]);
-            // no longer the army's: its lines don't reach B
+            // no longer the army's: its lines don't reach A
+            ClientWebSocket chatA = ChatOf(client, "armya");
             ArmyLine(client, "明日再战");
-            Assert.Null(Heard(chatB));
-            // sent away, B waits army_cd_time before asking again
-            LoginAs(client, "armyb");
+            Assert.Null(Heard(chatA));
+            // sent away, A waits army_cd_time before asking again
+            LoginAs(client, "armya");
             client.Do("click MainWindow.ShowTeam");
             Assert.True(client.Until(() => (row = Row<ArmyPrefab>(r => r.armyName.text == "飞虎营")) != null, 5), client.ToString());
             row.Request();
