@@ -698,6 +698,8 @@ public static class Scenes
             lkk.battlePointSprite = new UISprite[6];
             for (int i = 0; i < 6; i++)
                 lkk.battlePointSprite[i] = Child(lkk.battlePointPosition, "battlePoint" + i).AddComponent<UISprite>();
+            // the wealth-god hunt's renown and kill award rows, each with its item
+            Child(p.bossAwardPrefab, "ActiveGetAwardCell").AddComponent<BossHuntingAwardPrefab>().showItemprefab = (GameObject)Resources.Load("ShowItemInfo");
         });
         Engine.RegisterPrefab("RankAndAwardPanel", go => Child(go.GetComponent<RankAndAwardPanel>().bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>());
     }

@@ -2,10 +2,12 @@
 // bosshunting_time hours, a role of bosshunting_level may hunt bosshunting_huntnum times a day (dailyBossHunting, plus bought
 // dailyBuyBossHunting). Each role fights its own boss line: BossHuntingData rows by level, its bossHP carried over between hunts.
 // A hunt's end (with the hunt's token) keeps the levels cleared, the damage into the current level and the best renown
-// (all damage / bosshunting_pointfix), which also adds to the role's bountyMoney. Kept in <data>/bosshunting.json.
+// (all damage / bosshunting_pointfix), which also adds to the role's bountyMoney; the renown and kill awards taken. Kept in
+// <data>/bosshunting.json.
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
@@ -63,7 +65,45 @@ public static partial class GameServer
         reply["pointmax"] = hunt["pointmax"];
         reply["serverlevelmax"] = all.Properties().Max(p => (int)p.Value["levelmax"]);
         reply["armyBossRank"] = -1;
+        reply["pointaward"] = hunt["pointaward"] ?? new JArray();
+        reply["levelaward"] = hunt["levelaward"] ?? new JArray();
         HuntReply(all, account.roleId, reply);
+    }
+
+    // a renown award (type 1: the row whose pointAward is awardindex, reached by the role's best renown) or a kill award (type 2:
+    // levelAward, reached by the server's highest level cleared), each once a role: its item (id 1 is money)
+    static void OnGetBossAward(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId), all = LoadHunts();
+        JObject hunt = Hunt(all, account.roleId);
+        int type = (int)data["type"], index = (int)data["awardindex"];
+        string field = type == 1 ? "point" : "level";
+        JObject row = (JObject)Table("BossHuntingData").FirstOrDefault(r => (int)r[field + "Award"] > 0 && (int)r[field + "Award"] == index);
+        int reached = type == 1 ? (int)hunt["pointmax"] : all.Properties().Max(p => (int)p.Value["levelmax"]);
+        JArray taken = RoleList(hunt, field + "award");
+        reply["type"] = type;
+        reply["awardindex"] = index;
+        reply["money"] = role["money"];
+        if (row == null)
+            reply["result"] = "noawardinfo";
+        else if (taken.Any(t => (int)t == index))
+            reply["result"] = "haveget";
+        else if (reached < index)
+            reply["result"] = "noinfo";
+        if ((string)reply["result"] != "ok")
+            return;
+        int item = (int)row[field + "ItemID"], num = (int)row[field + "ItemNum"];
+        JArray items = new JArray();
+        if (item == 1)
+            role["money"] = (int)role["money"] + num;
+        else if (item > 0)
+            items.Add(AddItem(role, item, num));
+        taken.Add(index);
+        SaveRole(account, role);
+        File.WriteAllText(HuntFile(), all.ToString());
+        reply["money"] = role["money"];
+        reply["awards"] = new JObject { ["items"] = items }.ToString(Formatting.None);
+        reply["showItems"] = new JObject { ["awards"] = item > 1 ? new JArray(new JObject { ["id"] = item, ["num"] = num }) : new JArray() }.ToString(Formatting.None);
     }
 
     static void OnRequestBossHuntingMsg(Session s, Account account, JObject data, JObject reply)

@@ -183,6 +183,25 @@ public class GrainTests
             Assert.Equal(BossHuntingManage.instance.costhp, (long)hunt["costhp"]);
             Assert.Equal(Player.Instance.BountyMoney, (int)role["bountyMoney"]);
             Assert.Equal(1, (int)((JArray)role["dailyLimitList"]).First(l => (string)l["behaviorName"] == "dailyBossHunting")["time"]);
+
+            // the renown reached takes its award (BossHuntingData row 1: renown 1, 1000 money), once
+            int money = Player.Instance.MONEY;
+            Assert.True(client.Until(() => Player.Instance.PPTL.BHPBossCostSum == damage, 5), client.ToString());
+            client.Do("click BossHuntingPanel.ShowAward");
+            BossHuntingAwardPrefab cell = null;
+            Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<BossHuntingAwardPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.myId == 1)) != null && cell.getBN.activeSelf, 5), client.ToString());
+            cell.SendGetAwardMsg();
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 1000, 5), client.ToString());
+            Assert.Equal(money + 1000, (int)Role(client, "猎财神")["money"]);
+            Assert.Equal(new[] { 1 }, Saved(client, Path.Combine(client.Root, "server", "bosshunting.json"))[(string)role["mongodbID"]]["pointaward"].Select(a => (int)a));
+            BountyRankingPanel.Instance.SendGetBossAwardMessage(1, 1);
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(80248), 5), client.ToString());
+            client.Do("click NoticePanel.ClickOK");
+            // renown 2000 is out of reach
+            BountyRankingPanel.Instance.SendGetBossAwardMessage(1, 2000);
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(80139), 5), client.ToString());
+            Assert.Equal(money + 1000, (int)Role(client, "猎财神")["money"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
 
