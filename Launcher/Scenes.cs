@@ -700,6 +700,12 @@ public static class Scenes
                 lkk.battlePointSprite[i] = Child(lkk.battlePointPosition, "battlePoint" + i).AddComponent<UISprite>();
             // the wealth-god hunt's renown and kill award rows, each with its item
             Child(p.bossAwardPrefab, "ActiveGetAwardCell").AddComponent<BossHuntingAwardPrefab>().showItemprefab = (GameObject)Resources.Load("ShowItemInfo");
+            // the KOF contest's rows: three kill digits, six battle-point digits
+            CrossPKRankingInfoPrefab kof = Child(p.crossPKRankPrefab, "CrossPKRankingInfoCell").AddComponent<CrossPKRankingInfoPrefab>();
+            kof.myIcon = Child(kof.gameObject, "myIcon").AddComponent<UISprite>();
+            kof.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+            Parts(kof, 3, "killNum", "killNumBK");
+            Parts(kof, 6, "battlePointNum");
         });
         Engine.RegisterPrefab("RankAndAwardPanel", go => Child(go.GetComponent<RankAndAwardPanel>().bnPrefab, "BountyRankingBnCell").AddComponent<RankAndAwardBnPrefab>());
     }

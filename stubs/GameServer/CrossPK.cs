@@ -97,6 +97,22 @@ public static partial class GameServer
         reply["token"] = token;
     }
 
+    // the contest's board: the roles by their score (kofScore), ten a page (pages from 1), taken now
+    static void OnGetMultiserverKofListMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        int page = Math.Max(1, (int)data["page"]);
+        var board = Board(r => (int)(r["kofScore"] ?? 0));
+        reply["page"] = page;
+        reply["pointRank"] = MyPlace(board, account);
+        reply["rankTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        reply["rankList"] = new JArray(board.Skip((page - 1) * 10).Take(10).Select(e => new JObject
+        {
+            ["roleMongoId"] = e.role["mongodbID"], ["roleName"] = e.role["name"], ["roleSex"] = e.role["sex"].ToString(), ["fashionId"] = -1,
+            ["vipLevel"] = e.role["vipLevel"] ?? 0, ["battlePoint"] = e.role["battleinfo"]?["battle_point"] ?? 0, ["point"] = e.score,
+            ["killNum"] = e.role["kofTeamKill"] ?? 0, ["serverID"] = "1",
+        }));
+    }
+
     static void OnEndMultiserverKofMsg(Session s, Account account, JObject data, JObject reply)
     {
         if (!kofFights.Remove(account.roleId) || !kofMatches.Remove(account.roleId, out int token) || token != (int)data["token"])

@@ -66,6 +66,10 @@ public class CrossPKTests
             Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKPanel && CrossPkPanel.instance.leftTimes.text == "4", 5), client.ToString());
             Assert.Equal((int)role["kofScore"], Player.Instance.MyJiFen);
             Assert.Equal(1, Player.Instance.MyRank);
+            // the contest's board: the role first, with its score
+            client.Do("click CrossPkPanel.ShowRankingPanel");
+            Assert.True(client.Until(() => UnityEngine.Object.FindObjectsOfType<CrossPKRankingInfoPrefab>().Any(c => c.gameObject.activeInHierarchy && c.playerName.text == (string)role["name"]), 5), client.ToString());
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
 
