@@ -1,5 +1,6 @@
 // Friends (part of the game-server stand-in): a request waits in the asked role ("friendRequests") until it is answered,
-// friends keep each other's role id ("friends"), private talk waits in the friend's role ("friendTalks") until its next start.
+// friends keep each other's role id ("friends"), private talk waits in the friend's role ("friendTalks") until its next start,
+// a notice (a spar's result, a friend gone) in "friendNotices" until the notices are read.
 // An online player gets both at once too.
 using System;
 using System.IO;
@@ -111,6 +112,24 @@ public static partial class GameServer
         }
         if (GameSession(other) != null)
             _ = Push(GameSession(other), "delete_friend", JsonConvert.SerializeObject(account.roleId));
+        FriendNotice(other, 8, account);
+    }
+
+    // a notice to a friend (FriendInfoPrefab's noticeType: 1/2 a spar it won/lost, 8 a friend gone), kept until it reads its notices
+    static void FriendNotice(Account to, int type, Account from)
+    {
+        PushAndKeep(to, "friend_notice", new JObject
+        {
+            ["noticeType"] = type, ["userName"] = LoadRole(from.roleId)["name"], ["noticeTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["contentInt"] = new JArray(),
+        }, "friendNotices");
+    }
+
+    // the notice window opened: the notices kept for the next start are read
+    static void OnReadFriendNoticeMsg(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        role.Remove("friendNotices");
+        SaveRole(account, role);
     }
 
     // a private word to a friend, with the sender's name
@@ -238,7 +257,7 @@ public static partial class GameServer
         }
     }
 
-    // the spar's end: won "ok", lost "notvictory"; it changes nothing but the count
+    // the spar's end: won "ok", lost "notvictory"; it changes nothing but the count, and tells the friend
     static void OnEndFriendPKMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
@@ -248,11 +267,12 @@ public static partial class GameServer
             return;
         }
         reply["result"] = (bool)data["pkResult"] ? "ok" : "notvictory";
+        FriendNotice(RoleAccount((string)data["roleID"]), (bool)data["pkResult"] ? 2 : 1, account);
         reply["newpoint"] = role["jjcMoney"];
         reply["newgold"] = role["gold"];
     }
 
-    // after entering: the friend requests and talks that waited
+    // after entering: the friend requests, talks and unread notices that waited
     static async System.Threading.Tasks.Task FriendPushes(Session s)
     {
         JObject role;
@@ -274,5 +294,7 @@ public static partial class GameServer
             await Push(s, "request_friend", request.ToString(Formatting.None));
         foreach (JToken talk in RoleList(role, "friendTalks"))
             await Push(s, "send_friend_talk", talk.ToString(Formatting.None));
+        foreach (JToken notice in RoleList(role, "friendNotices"))
+            await Push(s, "friend_notice", notice.ToString(Formatting.None));
     }
 }

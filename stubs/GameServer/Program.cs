@@ -611,10 +611,10 @@ public static partial class GameServer
     };
 
     // requests without a handler whose reply carries nothing but its result (leaving the game, device and push
-    // registration, read marks, the rating prompt, the server's version): the stand-in answers them "ok"
+    // registration, the rating prompt, the server's version): the stand-in answers them "ok"
     static readonly HashSet<string> answeredOk = new HashSet<string>
     {
-        "ExitGameMsg", "ActivationDeviceMsg", "PushRegistrationID", "ReadFriendNoticeMsg", "LastPlayerGuideMsg",
+        "ExitGameMsg", "ActivationDeviceMsg", "PushRegistrationID", "LastPlayerGuideMsg",
         "OpenStarRatePanelMsg", "RequestServerVersion",
     };
 

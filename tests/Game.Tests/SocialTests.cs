@@ -244,6 +244,18 @@ public class SocialTests
             client.Do("click JjcResultPanel.GoCapital");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+
+            // the friend is told at its next start (a spar it lost), until it has read its notices
+            LoginAs(client, "sparb");
+            Assert.True(client.Until(() => Player.Instance.HaveFriendNotice && Player.Instance.FriendNoticeList.Count == 1, 5), client.ToString());
+            OpenFriendPanel(client);
+            client.Do("click FriendPanel.ShowFriendInfoPanel");
+            Assert.True(client.Until(() => FriendInfoPanel.instance.infoListGrid.GetComponentsInChildren<FriendInfoPrefab>().Any(p => p.IsUsed() && p.infoText.text.Contains("切磋甲") && p.infoText.text.EndsWith("你输了")), 5), client.ToString());
+            Assert.True(client.Until(() => Role(client, "切磋乙")["friendNotices"] == null, 5), client.ToString());
+            LoginAs(client, "sparb");
+            Assert.False(Player.Instance.HaveFriendNotice);
+            Assert.Empty(Player.Instance.FriendNoticeList);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
 
