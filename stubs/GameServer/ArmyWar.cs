@@ -3,7 +3,7 @@
 // bought ones), buying attacks (VIPAward buyArmyWarCount, VIPCostData row armyWar) and a destroyed camp's award (ArmyWarData
 // <camp>Award1-4: money, gold, item, its number), once a day; an enemy whose five camps fell gives way to the next row's
 // (finishId the last one beaten), whose award (award1 army points, award2 money, award3 of item 30014, as ArmyAwardPrefab
-// shows them) each member takes once; the members' attacks and kills of the day.
+// shows them) each member takes once; the members' attacks and kills of the day; the army's red marks.
 using System;
 using System.Linq;
 using Newtonsoft.Json;
@@ -132,5 +132,26 @@ public static partial class GameServer
         reply["myRank"] = me == null ? 0 : Array.IndexOf(fought, me) + 1;
         reply["myWarNum"] = me == null ? 0 : Daily(me, "armyWarNum");
         reply["myKillEnemy"] = me == null ? 0 : Daily(me, "armyWarKill");
+    }
+
+    // the army's red marks: the day's offering (not made yet, its progress, the steps taken), the join requests waiting, the
+    // war's enemy and fallen camps
+    static void OnGetRedInfo(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject army = MyArmy(account, out JObject role, out JObject armies);
+        if (army == null)
+        {
+            reply["result"] = "errorArmyID";
+            return;
+        }
+        JObject day = Sacrifice(army), war = ArmyWar(army);
+        reply["isSacrifice"] = ((JArray)day["members"]).Any(m => (string)m == account.roleId) ? 0 : 1;
+        reply["getAward"] = SacrificeAwards(day, account.roleId);
+        reply["sacrificeprocess"] = day["process"];
+        reply["sacrificeLevel"] = SacrificeLevel(army);
+        reply["armylevel"] = army["level"];
+        reply["accepterCount"] = RoleList(army, "requests").Count;
+        reply["nowId"] = war["nowId"];
+        reply["finishEnemyList"] = war["finishEnemyList"];
     }
 }

@@ -240,6 +240,8 @@ public class ArmyTests
             client.Do("type CreateArmyPanel/inputTeamName 青龙营");
             client.Do("click CreateArmyPanel.CreateTeam");
             Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance), 5), client.ToString());
+            // the hall marks the day's offering not made yet (GetRedInfo)
+            Assert.True(client.Until(() => ArmyMainPanel.Instance.armyHeavenFlag.activeSelf, 5), client.ToString());
 
             client.Do("click ArmyMainPanel.ShowArmyHeaven");
             Assert.True(client.Until(() => Shown(ArmyHeavenPanel.Instance) && ArmyHeavenPanel.Instance.nowHeavenNum.text == "0/1", 5), client.ToString());
@@ -272,6 +274,8 @@ public class ArmyTests
             // the point shop: row 1 (one of item 30003 for 20 points)
             client.Do("click TopPanel.Return");
             Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance) && ArmyMainPanel.Instance.armyLevelNum == 1, 5), client.ToString());
+            // offered and its step taken: no mark
+            Assert.True(client.Until(() => !ArmyMainPanel.Instance.armyHeavenFlag.activeSelf, 5), client.ToString());
             client.Do("click ArmyMainPanel.ShowArmyShopPanel");
             ArmyExchangePrefab row = null;
             Assert.True(client.Until(() => Shown(ArmyShopPanel.Instance) && (row = Row<ArmyExchangePrefab>(r => r.myId == 1 && r.myType == ARMYSHOPTYPE.PointShop)) != null, 5), client.ToString());

@@ -109,7 +109,7 @@ public class SocialTests
             Assert.Equal(0, (int)Role(client, "军士甲")["gold"]);
 
             client.Do("click ArmyMainPanel.ShowArmyZhanshiPanel");
-            Assert.True(client.Until(() => Shown(ArmyWarPanel.instance) && Player.Instance.PPTL.requestLevel == 1, 5), client.ToString());
+            Assert.True(client.Until(() => Shown(ArmyWarPanel.instance) && Player.Instance.PPTL.requestLevel == 1 && ArmyWarPanel.instance.leftEnemyNum[0].text == "100%", 5), client.ToString());
             // the army's war as the server keeps it: four of the first enemy's camps have fallen, the front one stands
             string armies = Path.Combine(client.Root, "server", "armies.json");
             JObject armyFile = JObject.Parse(File.ReadAllText(armies));
