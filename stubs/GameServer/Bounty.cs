@@ -1,7 +1,7 @@
 // Stands in for the game server's bounty tasks: a task drawn by weight from BountyTaskData, refreshed for gold (GameConfig
 // bountyConsumeGold*, dearer with the day's refreshes, the special prices from 18:00 to 20:00), done for bounty tokens
 // (GameConfig bountyTimesDaily, half from 12:00 to 14:00; tokens regained as Recovery.cs) and paid with the task's bounty
-// money, money (the stage money of the role's level times moneyCoefficient) and award.
+// money, money (the stage money of the role's level times moneyCoefficient) and award; the day's star steps' awards.
 using System;
 using System.Linq;
 using Newtonsoft.Json;
@@ -118,5 +118,41 @@ public static partial class GameServer
         reply["money"] = role["money"];
         reply["newTaskID"] = role["bountytask"];
         reply["getitems"] = new JObject { ["getitems"] = got }.ToString(Formatting.None);
+    }
+
+    // a star step of the day's bounty tasks (the BountyTaskData row whose starAward is awardIndex), reached by the stars of the
+    // day's finished tasks, once a day ("bountyStarAward"): its starItemID (money, gold, bounty money as their CommonItemID or
+    // fake item id, else an item)
+    static void OnGetBountyStarAward(Session s, Account account, JObject data, JObject reply)
+    {
+        JObject role = LoadRole(account.roleId);
+        int index = (int)data["awardIndex"];
+        JObject row = (JObject)Table("BountyTaskData").FirstOrDefault(r => (int)r["starAward"] > 0 && (int)r["starAward"] == index);
+        JArray taken = (JArray)(DailyAtom(role, "bountyStarAward")["content"] ??= new JArray());
+        reply["awardIndex"] = index;
+        reply["awards"] = new JObject { ["items"] = new JArray() }.ToString(Formatting.None);
+        reply["showItems"] = new JObject { ["awards"] = new JArray() }.ToString(Formatting.None);
+        if (row == null) reply["result"] = "noawardinfo";
+        else if (taken.Any(t => (int)t == index)) reply["result"] = "haveget";
+        else if ((int)(role["daytotalfinishbountystarnum"] ?? 0) < index) reply["result"] = "nostar";
+        if ((string)reply["result"] == "ok")
+        {
+            int item = (int)row["starItemID"], num = (int)row["starItemNum"];
+            string field = item == (int)ENUM_FAKE_ITEM.money || item == CommonItemID.money ? "money"
+                : item == (int)ENUM_FAKE_ITEM.gold || item == CommonItemID.gold ? "gold"
+                : item == (int)ENUM_FAKE_ITEM.bountymoney || item == CommonItemID.bountyMoney ? "bountyMoney" : null;
+            if (field != null)
+                role[field] = (int)(role[field] ?? 0) + num;
+            else if (item > 0)
+            {
+                reply["awards"] = new JObject { ["items"] = new JArray(AddItem(role, item, num)) }.ToString(Formatting.None);
+                reply["showItems"] = new JObject { ["awards"] = new JArray(new JObject { ["id"] = item, ["num"] = num }) }.ToString(Formatting.None);
+            }
+            taken.Add(index);
+            SaveRole(account, role);
+        }
+        reply["money"] = role["money"];
+        reply["gold"] = role["gold"];
+        reply["bounty"] = role["bountyMoney"] ?? 0;
     }
 }

@@ -73,6 +73,22 @@ public class BountyTests
             Assert.True(client.Until(() => ExchangeOrUseMakeSurePanel.Instance != null && ExchangeOrUseMakeSurePanel.Instance.IsShow(), 5), client.ToString());
             client.Frames(30);
             Assert.Equal(task.conch, (int)Role(client, "张文远")["bountyMoney"]);
+
+            // the day's stars (the task's quality) reach the first star step (BountyTaskData starAward 2: 2000 money), once
+            client.Do("click BountyTaskPanel.ShowActiveGetAwardPanel");
+            ActiveGetAwardCellPrefab cell = null;
+            Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<ActiveGetAwardCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.getBN.activeSelf && c.describe.text != "")) != null, 5), client.ToString());
+            cell.GetAward();
+            Assert.True(client.Until(() => Player.Instance.MONEY == money + 2000, 5), client.ToString());
+            role = Role(client, "张文远");
+            Assert.Equal(money + 2000, (int)role["money"]);
+            Assert.Equal(new[] { 2 }, ((JArray)role["dailyLimitList"]).Single(a => (string)a["behaviorName"] == "bountyStarAward")["content"].Select(c => (int)c));
+            ActiveGetAwardPanel.Instance.SendGetBountyAwardMsg(2);
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(80864), 5), client.ToString());
+            // twenty stars are not reached with one task
+            ActiveGetAwardPanel.Instance.SendGetBountyAwardMsg(20);
+            Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(80863), 5), client.ToString());
+            Assert.Equal(money + 2000, (int)Role(client, "张文远")["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
