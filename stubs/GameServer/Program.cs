@@ -316,6 +316,8 @@ public static partial class GameServer
                     {
                         entering["dailyLimitList"] = new JArray();
                         entering["dailyLimitScore"] = 0;
+                        entering["daytotalfinishbountynum"] = 0;
+                        entering["daytotalfinishbountystarnum"] = 0;
                         entering["eatbunsflag"] = 0;
                         ArenaRankMail(entering);
                         entering["dailyDay"] = dayNow;
