@@ -442,6 +442,7 @@ public static class Scenes
         Settings();
         TaskMailParts();
         ArmyRows();
+        ArmyWarRows();
         Shops();
         ContestAndGroupShops();
         AuctionRows();
@@ -511,16 +512,6 @@ public static class Scenes
         BattleModeParts();
         EquipParts();
         BeginningParts();
-        ArmyWarRows();
-    }
-
-    // the army war's windows' rows: a beaten enemy's award (its three items) and a member's day of war
-    static void ArmyWarRows()
-    {
-        Engine.RegisterPrefab("ArmyAwardPrefab", go => Parts(go.GetComponent<ArmyAwardPrefab>(), 3, "itemList"));
-        Engine.RegisterPrefab("ArmyAwardPanel", go => go.GetComponent<ArmyAwardPanel>().awardPrefabInfo = (GameObject)Resources.Load("ArmyAwardPrefab"));
-        Engine.RegisterPrefab("ArmyBattleMemberInfoPrefab", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyBattleMemberInfoPrefab>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
-        Engine.RegisterPrefab("ArmyBattleMemberInfoPanel", go => go.GetComponent<ArmyBattleMemberInfoPanel>().armyWarInfoPrefab = (GameObject)Resources.Load("ArmyBattleMemberInfoPrefab"));
     }
 
     // the new-server days' window: the 14 day tabs (7 of them the second week's) and its award rows with their items
@@ -678,6 +669,15 @@ public static class Scenes
             p.armyShopBNPrefab = (GameObject)Resources.Load("ArmyShopBnRow");
             p.armyExchangePrefab = (GameObject)Resources.Load("ArmyExchangeRow");
         });
+    }
+
+    // the army war's windows' rows: a beaten enemy's award (its three items) and a member's day of war
+    static void ArmyWarRows()
+    {
+        Engine.RegisterPrefab("ArmyAwardPrefab", go => Parts(go.GetComponent<ArmyAwardPrefab>(), 3, "itemList"));
+        Engine.RegisterPrefab("ArmyAwardPanel", go => go.GetComponent<ArmyAwardPanel>().awardPrefabInfo = (GameObject)Resources.Load("ArmyAwardPrefab"));
+        Engine.RegisterPrefab("ArmyBattleMemberInfoPrefab", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyBattleMemberInfoPrefab>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
+        Engine.RegisterPrefab("ArmyBattleMemberInfoPanel", go => go.GetComponent<ArmyBattleMemberInfoPanel>().armyWarInfoPrefab = (GameObject)Resources.Load("ArmyBattleMemberInfoPrefab"));
     }
 
     // the battle modes' panel parts: the ranking windows' tab buttons (a cell under "BountyRankingBnCell")

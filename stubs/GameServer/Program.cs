@@ -310,6 +310,7 @@ public static partial class GameServer
                         break;
                     }
                     JObject entering = LoadRole(account.roleId);
+                    entering["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                     // a new day: the daily counts start again
                     long dayNow = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
                     if ((long?)entering["dailyDay"] != dayNow)
@@ -324,7 +325,6 @@ public static partial class GameServer
                         SaveRole(account, entering);
                     }
                     Regain(entering);
-                    entering["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                     SaveRole(account, entering);
                     reply["info"] = entering.ToString(Formatting.None);
                     break;
@@ -613,10 +613,10 @@ public static partial class GameServer
     };
 
     // requests without a handler whose reply carries nothing but its result (leaving the game, device and push
-    // registration, the rating prompt, the server's version): the stand-in answers them "ok"
+    // registration, read marks, the rating prompt, the server's version): the stand-in answers them "ok"
     static readonly HashSet<string> answeredOk = new HashSet<string>
     {
-        "ExitGameMsg", "ActivationDeviceMsg", "PushRegistrationID", "LastPlayerGuideMsg",
+        "ExitGameMsg", "ActivationDeviceMsg", "PushRegistrationID", "ReadFriendNoticeMsg", "LastPlayerGuideMsg",
         "OpenStarRatePanelMsg", "RequestServerVersion",
     };
 
