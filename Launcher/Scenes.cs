@@ -461,6 +461,7 @@ public static class Scenes
         Settings();
         TaskMailParts();
         ArmyRows();
+        ArmyWarRows();
         Shops();
         ContestAndGroupShops();
         AuctionRows();
@@ -844,6 +845,15 @@ public static class Scenes
         });
     }
 
+    // the army war's windows' rows: a beaten enemy's award (its three items) and a member's day of war
+    static void ArmyWarRows()
+    {
+        Engine.RegisterPrefab("ArmyAwardPrefab", go => Parts(go.GetComponent<ArmyAwardPrefab>(), 3, "itemList"));
+        Engine.RegisterPrefab("ArmyAwardPanel", go => go.GetComponent<ArmyAwardPanel>().awardPrefabInfo = (GameObject)Resources.Load("ArmyAwardPrefab"));
+        Engine.RegisterPrefab("ArmyBattleMemberInfoPrefab", go => { go.AddComponent<UIDragScrollView>(); go.GetComponent<ArmyBattleMemberInfoPrefab>().headIcon.gameObject.AddComponent<PlayerIconSetting>(); });
+        Engine.RegisterPrefab("ArmyBattleMemberInfoPanel", go => go.GetComponent<ArmyBattleMemberInfoPanel>().armyWarInfoPrefab = (GameObject)Resources.Load("ArmyBattleMemberInfoPrefab"));
+    }
+
     // the battle modes' panel parts: the ranking windows' tab buttons (a cell under "BountyRankingBnCell")
     static void BattleModeParts()
     {
@@ -862,6 +872,14 @@ public static class Scenes
             lkk.battlePointSprite = new UISprite[6];
             for (int i = 0; i < 6; i++)
                 lkk.battlePointSprite[i] = Child(lkk.battlePointPosition, "battlePoint" + i).AddComponent<UISprite>();
+            // the wealth-god hunt's renown and kill award rows, each with its item
+            Child(p.bossAwardPrefab, "ActiveGetAwardCell").AddComponent<BossHuntingAwardPrefab>().showItemprefab = (GameObject)Resources.Load("ShowItemInfo");
+            // the KOF contest's rows: three kill digits, six battle-point digits
+            CrossPKRankingInfoPrefab kof = Child(p.crossPKRankPrefab, "CrossPKRankingInfoCell").AddComponent<CrossPKRankingInfoPrefab>();
+            kof.myIcon = Child(kof.gameObject, "myIcon").AddComponent<UISprite>();
+            kof.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+            Parts(kof, 3, "killNum", "killNumBK");
+            Parts(kof, 6, "battlePointNum");
         });
     }
 

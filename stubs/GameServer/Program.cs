@@ -310,12 +310,15 @@ public static partial class GameServer
                         break;
                     }
                     JObject entering = LoadRole(account.roleId);
+                    entering["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                     // a new day: the daily counts start again
                     long dayNow = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
                     if ((long?)entering["dailyDay"] != dayNow)
                     {
                         entering["dailyLimitList"] = new JArray();
                         entering["dailyLimitScore"] = 0;
+                        entering["daytotalfinishbountynum"] = 0;
+                        entering["daytotalfinishbountystarnum"] = 0;
                         entering["eatbunsflag"] = 0;
                         entering["costgolddailyawardfinishflag"] = entering["costgolddailyawardgetflag"] = 0;
                         // the day's bounty stars and KOF kills (the milestone awards' progress) start again with the day's claims

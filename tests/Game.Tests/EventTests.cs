@@ -122,12 +122,13 @@ public class EventTests
             Assert.True(client.Until(() => ActiveGetAwardPanel.Instance.IsShow(), 5), client.ToString());
             cells = ActiveGetAwardPanel.Instance.infoGrid.GetComponentsInChildren<ActiveGetAwardCellPrefab>();
             Assert.Equal(new[] { true, true, false, false }, cells.Select(c => c.getBN.activeSelf));
-            client.Do("click infoGrid/activeGetAwardCell/ActiveGetAwardCell#1.GetAward");
+            // the 6 stars' step: two stones
+            client.Do("click infoGrid/activeGetAwardCell/ActiveGetAwardCell#2.GetAward");
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 4, 5), client.ToString());
             role = client.Role();
             Assert.Equal(4, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
-            Assert.Equal(new[] { 3 }, role["dailyLimitList"].Single(a => (string)a["behaviorName"] == "bountyStarAward")["content"].Select(c => (int)c));
-            ActiveGetAwardPanel.Instance.SendGetBountyAwardMsg(3);
+            Assert.Equal(new[] { 6 }, role["dailyLimitList"].Single(a => (string)a["behaviorName"] == "bountyStarAward")["content"].Select(c => (int)c));
+            ActiveGetAwardPanel.Instance.SendGetBountyAwardMsg(6);
             Notice(client, DataTableManager.Instance.GetTxtDataByID(80864));
             Assert.Equal(4, (int)client.Role()["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
