@@ -62,7 +62,7 @@ public static partial class GameServer
             }
             else
             {
-                items.Add(GiveBagItem(role, id, num));
+                items.Add(AddItem(role, id, num));
                 shown.Add(new JObject { ["id"] = id, ["num"] = num });
             }
         }

@@ -125,7 +125,7 @@ public static partial class GameServer
         buyer["buynum"] = (int)buyer["buynum"] + 1;
         role["gold"] = (int)role["gold"] - price;
         role["groupPruchaseCoupon"] = coupons - paidCoupons + (int)row["recoupon"];
-        JArray got = new JArray(new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(GiveBagItem(role, (int)row["itemid"], (int)row["itemnum"])) }.ToString(Formatting.None) });
+        JArray got = new JArray(new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(AddItem(role, (int)row["itemid"], (int)row["itemnum"])) }.ToString(Formatting.None) });
         if ((int)row["recoupon"] > 0)
             got.Add(new JObject { ["type"] = "groupPruchaseCoupon", ["value"] = role["groupPruchaseCoupon"].ToString() });
         File.WriteAllText(GroupPurchaseFile(), all.ToString());

@@ -38,7 +38,7 @@ public static partial class GameServer
                 got.Add(new JObject { ["type"] = field, ["value"] = role[field].ToString() });
             }
             else if (id > 0)
-                items.Add(GiveBagItem(role, id, num));
+                items.Add(AddItem(role, id, num));
         }
         if (items.Count > 0)
             got.Add(new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = items }.ToString(Formatting.None) });

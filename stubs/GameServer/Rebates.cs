@@ -9,17 +9,6 @@ using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
 {
-    // an item of the bag given num more (a new stack when the role has none); the stack is returned with its total
-    static JObject GiveBagItem(JObject role, int id, int num)
-    {
-        JArray bag = (JArray)(role["items"] ??= new JArray());
-        JObject item = (JObject)bag.FirstOrDefault(i => (int)i["id"] == id);
-        if (item == null)
-            bag.Add(item = new JObject { ["id"] = id, ["mongodbID"] = NewId(), ["curNum"] = 0, ["panelPos"] = -1 });
-        item["curNum"] = (int)item["curNum"] + num;
-        return item;
-    }
-
     // the first-recharge gift: every vipgiftaward item, once, when the role has recharged totalgivejssgmoney1 and is VIP 1
     static void OnGetVipGift(Session s, Account account, JObject data, JObject reply)
     {
@@ -33,7 +22,7 @@ public static partial class GameServer
             reply["result"] = "errorGiveMoney";
         if ((string)reply["result"] != "ok")
             return;
-        JArray items = new JArray(config["vipgiftaward"].Select(a => GiveBagItem(role, (int)a["itemID"], (int)a["itemNum"])));
+        JArray items = new JArray(config["vipgiftaward"].Select(a => AddItem(role, (int)a["itemID"], (int)a["itemNum"])));
         role["vipgift"] = 1;
         SaveRole(account, role);
         reply["awarditems"] = new JObject { ["items"] = items }.ToString(Formatting.None);
@@ -56,7 +45,7 @@ public static partial class GameServer
             reply["result"] = "erroritem";
         if ((string)reply["result"] != "ok")
             return;
-        JObject item = GiveBagItem(role, (int)award["itemID"], (int)award["itemNum"]);
+        JObject item = AddItem(role, (int)award["itemID"], (int)award["itemNum"]);
         role["vip3gift"] = 1;
         SaveRole(account, role);
         reply["awarditems"] = new JObject { ["items"] = new JArray(item) }.ToString(Formatting.None);
@@ -136,7 +125,7 @@ public static partial class GameServer
                 given.Add(new JObject { ["type"] = field, ["value"] = role[field].ToString() });
             }
             else
-                items.Add(GiveBagItem(role, what, num));
+                items.Add(AddItem(role, what, num));
         }
         if (items.Count > 0)
             given.Add(new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = items }.ToString(Formatting.None) });

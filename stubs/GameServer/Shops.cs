@@ -207,7 +207,7 @@ public static partial class GameServer
             got = new JObject { ["type"] = field, ["value"] = role[field].ToString() };
         }
         else
-            got = new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(GiveBagItem(role, (int)item["item"], (int)item["num"])) }.ToString(Newtonsoft.Json.Formatting.None) };
+            got = new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(AddItem(role, (int)item["item"], (int)item["num"])) }.ToString(Newtonsoft.Json.Formatting.None) };
         if (flag == null)
             flags.Add(flag = new JObject { ["index"] = group["id"], ["count"] = 0 });
         flag["count"] = (int)flag["count"] + 1;

@@ -77,7 +77,7 @@ public static partial class GameServer
         {
             int id = (int)row["awardID" + i];
             if (id > 0 && ((int)row["seleteMod"] == 0 || id == (int)data["selectID"]))
-                given.Add(GiveBagItem(role, id, (int)row["awardNum" + i]));
+                given.Add(AddItem(role, id, (int)row["awardNum" + i]));
         }
         if (info == null)
             infos.Add(info = new JObject { ["id"] = row["id"], ["type"] = 1, ["getTimes"] = 0 });
@@ -214,7 +214,7 @@ public static partial class GameServer
             given = new JObject { ["type"] = field, ["value"] = role[field].ToString() };
         }
         else
-            given = new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(GiveBagItem(role, what, num)) }.ToString(Formatting.None) };
+            given = new JObject { ["type"] = "item", ["value"] = new JObject { ["items"] = new JArray(AddItem(role, what, num)) }.ToString(Formatting.None) };
         role["loopsigngetawarddays"] = got + 1;
         SaveRole(account, role);
         reply["getdays"] = got + 1;
