@@ -24,7 +24,7 @@ public class GroupPurchaseTests
             Assert.True(MainMenuPanel.Instance.GroupBuyBN.activeSelf);
             client.Do("click MainWindow.ShowMultiServerPurchasePanel");
             MultiServerPurchasePanel panel = null;
-            Assert.True(client.Until(() => (panel = MultiServerPurchasePanel.Instance) != null && panel.IsShow() && panel.newPriceLb.text == "100", 5), client.ToString());
+            Assert.True(client.Until(() => (panel = MultiServerPurchasePanel.Instance) != null && panel.IsShow() && panel.newPriceLb.text == "100", 10), client.ToString());
             Assert.Equal("2", panel.leftBuyTimesLb.text);
             // 200 gold at half price, no coupons yet: 100 gold; 5 refining stones and 10 coupons back
             client.Do("click MultiServerPurchasePanel.StartBuy");

@@ -472,6 +472,8 @@ public class WelfareTests
             // a recharge's packet points (nothing paid): the event's button and its mark come at the next entry
             SetRole(client, "步练师", r => r["packetPoint"] = 150);
             Assert.True(client.Until(() => Player.Instance.PPTL.GetRedPacketState() == 1 && Player.Instance.PPTL.packetPoint == 150, 5), client.ToString());
+            // the head bar's buttons are laid out again on the main view (the packets' reply may come after the city's first)
+            client.Do("click MainMenuPanel.ShowMain");
             Assert.True(client.Until(() => MainMenuPanel.Instance.redPacketBN.activeSelf && MainMenuPanel.Instance.redPacketFlag.activeSelf, 5), client.ToString());
             // the weapon contest's mark: the day's free reset is not used
             Assert.True(client.Until(() => Player.Instance.PPTL.vieWeaponRed == 1, 5), client.ToString());
