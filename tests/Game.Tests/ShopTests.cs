@@ -147,17 +147,18 @@ public class ShopTests
         {
             r["gold"] = 100;
             r["mainProgerss"] = 4;
-            r["items"] = new JArray(new JObject { ["id"] = 30090, ["mongodbID"] = "drawtoken0000000000000001", ["curNum"] = 2, ["panelPos"] = -1 });
+            r["items"] = new JArray(new JObject { ["id"] = 30005, ["mongodbID"] = "drawtoken0000000000000001", ["curNum"] = 2, ["panelPos"] = -1 });
         }))
         {
             client.Do("click MainWindow.ShowLuckyDraw");
             Assert.True(client.Until(() => LuckyDrawPanel.Instance != null && LuckyDrawPanel.Instance.IsShow(), 5), client.ToString());
-            // the gold draw: free first (goldluckyfreecount), then for one draw token (goldluckydraw_consumeItem 30090); 10 points each
+            // the gold draw: free first (goldluckyfreecount), then for one draw token (goldluckydraw_consumeItem 30005, whose count the result window shows); 10 points each
             client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
             Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 10 && LuckyDrawResultPanel.Instance != null && LuckyDrawResultPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
             Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 20, 5), client.ToString());
-            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30090));
+            Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30005));
+            Assert.True(client.Until(() => LuckyDrawResultPanel.Instance.itemNum.text == "1", 5), client.ToString());
             // the jewel draw: free once a day, then 50 gold; 20 points each
             client.Do("click LuckyDrawPanel.OnDiamondLuckyDraw");
             Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 40, 5), client.ToString());
