@@ -47,7 +47,7 @@ public class AuctionTests
     }
 
     [Fact]
-    public void Auction_SoldFromBag_BoughtWithSilver_TakingsToSeller_SecondSaleRefused()
+    public void Auction_SoldFromBag_BoughtWithSilver_TakingsToSeller_SecondSaleRefused_LotTakenBack()
     {
         const int stone = 39602;
         using (Client client = new Client())
@@ -93,6 +93,19 @@ public class AuctionTests
             Assert.True(client.Until(() => Player.Instance.SILVER == 30, 5), client.ToString());
             Assert.True(client.Until(() => Player.Instance.GetItemByExcelID(stone).Sum(i => ((Item)i).CURNUM) == 2, 5), client.ToString());
             Assert.True(client.Until(() => Row<AuctionPrefab>() == null, 5), client.ToString());
+
+            // the buyer puts its two stones up and takes them back (the confirm window's OK): back in its bag, off the shelf
+            client.Do("click AuctionPanel.ShowMyAuction");
+            Assert.True(client.Until(() => (bagRow = Row<MyAuctionBagPrefab>()) != null, 5), client.ToString());
+            bagRow.SendMessage("OnClick");
+            client.Do("type AuctionPanel/itemPrice 40");
+            client.Do("click AuctionPanel.AuctionItem");
+            Assert.True(client.Until(() => (lotRow = Row<MyAuctionPrefab>()) != null, 5), client.ToString());
+            Assert.Equal(1, Pieces(Role(client, "买主"), stone));
+            lotRow.OffItem();
+            client.Do("click AuctionConfirmPanel.OnClickOK");
+            Assert.True(client.Until(() => Row<MyAuctionPrefab>() == null && Player.Instance.GetItemByExcelID(stone).Sum(i => ((Item)i).CURNUM) == 2, 5), client.ToString());
+            Assert.Empty(JArray.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "auction.json"))));
 
             JObject buyer = Role(client, "买主"), seller = Role(client, "卖主");
             Assert.Equal(30, (int)buyer["silvernote"]);
