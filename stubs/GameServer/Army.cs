@@ -105,7 +105,7 @@ public static partial class GameServer
             reply["result"] = "errorMemberIsFull";
         else if ((int?)army["isauto"] == 1)
         {
-            AddMember(armies, army, account, role);
+            AddMember(armies, army, account, role, false);
             reply["armyinfo"] = role["armyinfo"];
         }
         else
@@ -160,23 +160,24 @@ public static partial class GameServer
             news.RemoveAt(0);
     }
 
-    // a role's army info changed: saved, and told to it at once if online
-    static void SetArmyInfo(Account to, JObject role, JObject info)
+    // a role's army info changed: saved, and told to it at once if online (not when its own request's reply carries it:
+    // the push and the reply would each open the army hall, two at once)
+    static void SetArmyInfo(Account to, JObject role, JObject info, bool tell = true)
     {
         role["armyinfo"] = info;
         SaveRole(to, role);
-        if (GameSession(to) != null)
+        if (tell && GameSession(to) != null)
             _ = Push(GameSession(to), "role_armyinfo", info.ToString(Formatting.None));
     }
 
     // a role taken in: its other requests end
-    static void AddMember(JObject armies, JObject army, Account to, JObject role)
+    static void AddMember(JObject armies, JObject army, Account to, JObject role, bool tell = true)
     {
         foreach (JProperty p in armies.Properties())
             RoleList((JObject)p.Value, "requests").Where(r => (string)r == to.roleId).ToList().ForEach(r => r.Remove());
         ((JArray)army["members"]).Add(to.roleId);
         ArmyNews(army, "addmemeber", (string)role["name"], (string)army["name"]);
-        SetArmyInfo(to, role, new JObject { ["armyId"] = army["id"], ["armname"] = army["name"], ["armyexittime"] = 0, ["applist"] = new JArray() });
+        SetArmyInfo(to, role, new JObject { ["armyId"] = army["id"], ["armname"] = army["name"], ["armyexittime"] = 0, ["applist"] = new JArray() }, tell);
     }
 
     // a member gone (left or sent away): out of the army, its leave time kept for army_cd_time

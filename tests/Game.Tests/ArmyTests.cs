@@ -224,6 +224,45 @@ public class ArmyTests
 
     // the day's offering raises the army's progress and exp and gives army points; a reached step's award once; the points
     // buy in the army's point shop
+    // an army that takes requests by itself (the leader's setting): the asker is a member at once, its hall opens
+    [Fact]
+    public void Army_AutoAccept_AskerInAtOnce()
+    {
+        using (Client client = new Client())
+        {
+            client.Boot();
+            client.EnterCity("autob", "乙兵");
+            client.Boot();
+            client.EnterCity("autoa", "甲帅");
+            SetGold(client, "甲帅", 200);
+            LoginAs(client, "autoa");
+            client.Do("click MainWindow.ShowTeam");
+            Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
+            client.Do("click JoinArmyPanel.ShowCreatTeam");
+            Assert.True(client.Until(() => Shown(CreateArmyPanel.instance), 5), client.ToString());
+            client.Do("type CreateArmyPanel/inputTeamName 飞虎营");
+            client.Do("click CreateArmyPanel.CreateTeam");
+            Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance), 5), client.ToString());
+            client.Do("click ArmyMainPanel.ShowArmyManagePanel");
+            Assert.True(client.Until(() => Shown(ArmyMemberManagePanel.instance), 5), client.ToString());
+            client.Do("click ArmyMemberManagePanel.ShowRequestInfo");
+            Assert.True(client.Until(() => Shown(ArmyRequestInfopanel.instance), 5), client.ToString());
+            client.Do("click ArmyRequestInfopanel.AutoAccept");
+            Assert.True(client.Until(() => (int?)Army(client)["isauto"] == 1, 5), client.ToString());
+
+            LoginAs(client, "autob");
+            client.Do("click MainWindow.ShowTeam");
+            ArmyPrefab row = null;
+            Assert.True(client.Until(() => (row = Row<ArmyPrefab>(r => r.armyName.text == "飞虎营")) != null, 5), client.ToString());
+            row.Request();
+            Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance) && ArmyMainPanel.Instance.armyNameLabel.text == "飞虎营", 5), client.ToString());
+            Assert.Equal(Army(client)["id"], Role(client, "乙兵")["armyinfo"]["armyId"]);
+            Assert.Equal(2, Army(client)["members"].Count());
+            Assert.Empty(Army(client)["requests"]);
+            Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
     [Fact]
     public void Army_Offering_StepAward_PointShop()
     {
