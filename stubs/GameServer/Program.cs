@@ -353,6 +353,7 @@ public static partial class GameServer
                     save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
                     save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;
+                    save["dailyDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400; // its first day (a second login today keeps the day's counts)
                     GiveStarterCard(save);
                     save["shakemoneylevel"] = 1; // the money tree starts at level 1 (ShakeMoneyPanel reads its level-up rows as level-1)
                     account.roleId = (string)save["mongodbID"];

@@ -32,6 +32,8 @@ public class GuideTests
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow() || Engine.Exceptions.Count > 0, 60), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
             Assert.Equal("赵子龙", Player.Instance.PLAYERSAVEINFO.name);
+            // the new role's day is today's: its next login today keeps the day's counts
+            Assert.Equal(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400, (long)client.Role()["dailyDay"]);
         }
     }
 }
