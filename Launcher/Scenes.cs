@@ -602,8 +602,9 @@ public static class Scenes
         Engine.RegisterPrefab("RankAndAwardPanel", go =>
         {
             RankAndAwardPanel p = go.GetComponent<RankAndAwardPanel>();
-            foreach (GameObject blank in new[] { p.bnPrefab, p.awardPrefab, p.SOMRankPrefab1, p.SOMRankPrefab2, p.rankAwardPrefab })
+            foreach (GameObject blank in new[] { p.bnPrefab, p.awardPrefab, p.SOMRankPrefab1, p.SOMRankPrefab2, p.rankAwardPrefab, p.CrossRankPrefab })
                 Object.DestroyImmediate(blank);
+            p.CrossRankPrefab = (GameObject)Resources.Load("CrossRankBoardRow");
             p.bnPrefab = (GameObject)Resources.Load("RankAndAwardTab");
             p.awardPrefab = (GameObject)Resources.Load("MazeAwardRow");
             p.SOMRankPrefab1 = (GameObject)Resources.Load("MazeRankRow1");
@@ -627,6 +628,14 @@ public static class Scenes
         });
         Engine.RegisterPrefab("MazeRankRow2", "SOMRankingPrefab2/SOMRankingPrefab2");
         Engine.RegisterPrefab("MazeRankAwardRow", "RankAwardPrefab/RankAwardPrefab");
+        // a cross ladder tier's row: its place, name, power in six digits and the player's icon
+        Engine.RegisterPrefab("CrossRankBoardRow", "CrossRankingListInfoCell/CrossRankingInfoPrefab");
+        Engine.RegisterPrefab("CrossRankBoardRow", go =>
+        {
+            CrossRankingInfoPrefab row = go.transform.Find("CrossRankingListInfoCell").GetComponent<CrossRankingInfoPrefab>();
+            Parts(row, 6, "rankingNumSprite");
+            row.myIcon.gameObject.AddComponent<PlayerIconSetting>();
+        });
         Engine.RegisterPrefab("MazeRankAwardRow", go => go.transform.Find("RankAwardPrefab").GetComponent<RankAwardPrefab>().showItemPrefab = (GameObject)Resources.Load("ShowItemInfo"));
     }
 

@@ -225,6 +225,25 @@ public static partial class GameServer
         reply["multiserver_jjc_count"] = role["multiserver_jjc_Count"];
     }
 
+    // a tier's board (rankType 4: places 1-10 ... 0: from 41 on), ten places a page from page 1: the reply, then the
+    // places as the push replay_jjcrankInfo_list
+    static void OnRequestGetRankShowInfo(Session s, Account account, JObject data, JObject reply)
+    {
+        JArray ladder = CrossLadder(account);
+        int tier = Math.Max(0, Math.Min(4, (int)data["rankType"])), page = Math.Max(1, (int)data["page"]);
+        int first = (4 - tier) * 10 + 1 + (page - 1) * 10, last = tier == 0 ? ladder.Count : Math.Min(ladder.Count, (4 - tier) * 10 + 10);
+        JObject list = new JObject
+        {
+            ["result"] = "ok",
+            ["rankings"] = new JArray(Enumerable.Range(first, Math.Max(0, Math.Min(10, last - first + 1))).Select(p => CrossRankInfo(ladder, p))),
+        };
+        Task.Run(async () =>
+        {
+            await Task.Delay(50);
+            await Push(s, "replay_jjcrankInfo_list", list.ToString(Formatting.None));
+        });
+    }
+
     // a history award (MultiserverJJCAward row awardIndex): once, when the best place reached the row's tier and index;
     // it pays its gold (historyRanawardNum1)
     static void OnRequsetGetMultiServerJJCHistoryRankingAward(Session s, Account account, JObject data, JObject reply)

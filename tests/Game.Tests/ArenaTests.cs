@@ -119,6 +119,7 @@ public class ArenaTests
             Assert.Equal(1, Player.Instance.PPTL.crossRank);
             Assert.Equal(5, Player.Instance.PLAYERSAVEINFO.multiserver_jjc_Count);
             CrossRankInfoPrefab tenth = Array.Find(UnityEngine.Object.FindObjectsOfType<CrossRankInfoPrefab>(), p => p.gameObject.activeInHierarchy && p.playerName.text == (string)JArray.Parse(File.ReadAllText(Path.Combine(client.Assets, "Tables", "JjcRobotData.json")))[9]["name"]);
+            string passed = tenth.playerName.text;
             tenth.GoChallenge();
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_PK" && JjcBattlePanel.instance != null && JjcBattlePanel.instance.IsShow(), 10), client.ToString());
             Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
@@ -149,6 +150,15 @@ public class ArenaTests
             // the rows come again: the taken one shows as taken, its button gone
             Assert.True(client.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<AwardPrefab>(), a => a.myId == 2 && a.gameObject.activeInHierarchy && a.haveGetText.activeSelf && !a.getBN.activeSelf), 5), client.ToString());
             Assert.Equal(gold + 200, (int)client.Role()["gold"]);
+
+            // C33: the ladder's boards by tier, a row a place: the top tier ends with the role, the next begins with the robot it passed
+            client.Do("click RankAndAwardPanel.Hide");
+            client.Do("click CrossRankPanel.ShowRank");
+            CrossRankingInfoPrefab[] rows = null;
+            Func<CrossRankingInfoPrefab[]> shown = () => RankAndAwardPanel.Instance.uiGrid.GetComponentsInChildren<CrossRankingInfoPrefab>().Where(r => r.haveInfo.activeSelf).ToArray();
+            Assert.True(client.Until(() => (rows = shown()).Length == 10 && rows[9].playerName.text == "魏文长", 5), client.ToString());
+            client.Do("click bnGrid/RankAndAwardTab/BountyRankingBnCell#2.GoMyPanel");
+            Assert.True(client.Until(() => (rows = shown()).Length > 0 && rows[0].playerName.text == passed, 5), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
