@@ -236,6 +236,7 @@ public class CardTests
             DestinyPrefab[] cells = DestinyPanel.Instance.GetComponentsInChildren<DestinyPrefab>();
             Assert.Equal(20, cells.Length);
             // skill 1, level 1 (2 stuff), then level 2 (4 stuff): one piece left is too little
+            long hp = Player.Instance.PERSONDATA.hpmax;
             DestinyPanel.Instance.grids[0].GetComponentsInChildren<DestinyPrefab>()[0].StudySkill();
             Assert.True(client.Until(() => DestinyLvUpPanel.Instance != null && DestinyLvUpPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click DestinyLvUpPanel.StudyDSkill");
@@ -243,6 +244,8 @@ public class CardTests
             JObject learned = (JObject)client.Role()["destinyList"].Single()["destinyInfoList"].Single();
             Assert.Equal(1, (int)learned["destinyId"]);
             Assert.Equal(1, (int)learned["destinyLevel"]);
+            // its first level's life (AdvAttrData 6011)
+            Assert.Equal(hp + 50, Player.Instance.PERSONDATA.hpmax);
             client.Do("click DestinyLvUpPanel.StudyDSkill");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "天命材料不足", 5), client.ToString());
 
@@ -253,6 +256,7 @@ public class CardTests
             Assert.True(client.Until(() => Player.Instance.GOLD == 50, 5), client.ToString());
             Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30082));
             Assert.Empty(Player.Instance.PLAYERSAVEINFO.destinyList);
+            Assert.Equal(hp, Player.Instance.PERSONDATA.hpmax);
             JObject role = client.Role();
             Assert.Empty(role["destinyList"]);
             Assert.Equal(5, (int)role["items"].Single()["curNum"]);
