@@ -157,6 +157,8 @@ public class ArenaTests
             CrossRankingInfoPrefab[] rows = null;
             Func<CrossRankingInfoPrefab[]> shown = () => RankAndAwardPanel.Instance.uiGrid.GetComponentsInChildren<CrossRankingInfoPrefab>().Where(r => r.haveInfo.activeSelf).ToArray();
             Assert.True(client.Until(() => (rows = shown()).Length == 10 && rows[9].playerName.text == "魏文长", 5), client.ToString());
+            // the role's own place, in its tier's name (the top tier: diamond)
+            Assert.EndsWith("钻石第10名", RankAndAwardPanel.Instance.leftLabel.text);
             client.Do("click bnGrid/RankAndAwardTab/BountyRankingBnCell#2.GoMyPanel");
             Assert.True(client.Until(() => (rows = shown()).Length > 0 && rows[0].playerName.text == passed, 5), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
