@@ -131,7 +131,7 @@ public class CommandPanel : PanelCommon
 					break;
 				}
 				string text3 = array[1];
-				Assembly callingAssembly = Assembly.GetCallingAssembly();
+				Assembly callingAssembly = Assembly.GetExecutingAssembly();
 				object obj = callingAssembly.CreateInstance("Messages." + text3);
 				if (obj == null)
 				{

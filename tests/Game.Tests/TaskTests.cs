@@ -310,6 +310,13 @@ public class TaskTests
             Assert.Equal((int)before["level"] + 4, (int)role["level"]);
             Assert.Equal(1, (int)role["vipLevel"]);
             Assert.Equal(7, (int)role["items"].Single()["curNum"]);
+            // the command console sends a message named by its class, its fields in order: the starter card to level 3
+            Card starter = (Card)Player.Instance.CardBagItems.First(c => ((Card)c).haveCard);
+            client.Do("click TestPanel.ShowCommond");
+            client.Do("type commond/commandInput sendmsg GmCardLevelup " + starter.MongodbID + " 3");
+            client.Do("click commond.OnInputCommand");
+            Assert.True(client.Until(() => starter.cardLevel == 3, 10), client.ToString());
+            Assert.Equal(3, (int)Role(client, "刘子初")["cardBagItems"].Single(c => (string)c["mongodbID"] == starter.MongodbID)["cardLevel"]);
             client.Do("click TestPanel.ClearBag");
             Assert.True(client.Until(() => !Role(client, "刘子初")["items"].Any(), 10), client.ToString());
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
