@@ -466,6 +466,7 @@ public static class Scenes
         ContestAndGroupShops();
         AuctionRows();
         SlotAndCardRowTemplates();
+        HubCellTemplate();
         Engine.RegisterScene(First, () => { Spawn("HealthGameTipPanel"); Spawn("LogoFlash", null, "Logo"); });
         Engine.RegisterScene("StartGame", StartGame);
         Engine.RegisterScene("Login", Login);
@@ -735,7 +736,7 @@ public static class Scenes
         {
             DestinyPrefab cell = go.GetComponent<DestinyPrefab>();
             cell.studyIcon = Child(go, "studyIcon").AddComponent<UISprite>();
-            cell.studyIcon.gameObject.AddComponent<UIButton>();
+            cell.studyIcon.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(cell, "StudySkill"));
         });
         // the titles: a row with its cell under "TitlePrefabCell"
         Engine.RegisterPrefab("TitlePanel", go => go.GetComponent<TitlePanel>().titleInfoPrefab = (GameObject)Resources.Load("TitleRow"));
@@ -1478,6 +1479,12 @@ public static class Scenes
     {
         Engine.RegisterPrefab("NewEquipPanel", go => Template(go.GetComponent<NewEquipPanel>().itemStorage.slotPrefab));
         Engine.RegisterPrefab("UseExpBookPanel", go => Template(go.GetComponent<UseExpBookPanel>().useExpPrefab));
+    }
+
+    // the welfare hub's cell template (BoonActivePanel.boonActiveCellPrefab): a prefab asset, not a cell beside its cells
+    static void HubCellTemplate()
+    {
+        Engine.RegisterPrefab("BoonActivePanel", go => Template(go.GetComponent<BoonActivePanel>().boonActiveCellPrefab));
     }
 
     // a row template that a panel instantiates: a prefab asset outside the scene, not a row among its rows

@@ -278,6 +278,7 @@ public class MoneyExchangePanel : PanelCommon
 	
 	private void UpdatePrefabList()
 	{
+		InitPrefab();
 		if(panelType == 1)
 		{
 			goBackBN.SetActive(false);
