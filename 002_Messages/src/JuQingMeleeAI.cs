@@ -381,7 +381,10 @@ public class JuQingMeleeAI : EnemyAIBase,IDestroy {
 
             myAnimator.SetTrigger(myAniHashID.deathTrigger);
 
-            deadMoveDir = (myTransform.position - playerTrans.position).normalized;
+            if (playerTrans != null)
+            {
+                deadMoveDir = (myTransform.position - playerTrans.position).normalized;
+            }
         }
         else
         {

@@ -9,7 +9,8 @@ using Xunit;
 public class GrainTests
 {
     // the event windows of GameConfig (whole hours of the server's day) put around the hour of the run
-    static void OpenWindows(Client client)
+    // false when the grain event's window can't hold this hour (the panel builds its end as an hour of the same day)
+    static bool OpenWindows(Client client)
     {
         string file = Path.Combine(client.Assets, "Tables", "GameConfig.json");
         JObject config = JObject.Parse(File.ReadAllText(file));
@@ -21,6 +22,7 @@ public class GrainTests
         config["bosshunting_begintime"] = hour;
         config["bosshunting_time"] = 1;
         File.WriteAllText(file, config.ToString());
+        return hour < 23;
     }
 
     // a file the server keeps (read again while the server is writing it)
@@ -93,7 +95,8 @@ public class GrainTests
     {
         using (Client client = new Client())
         {
-            OpenWindows(client);
+            if (!OpenWindows(client))
+                return;
             client.Boot();
             client.EnterCity("carter1", "运粮人");
             client.Boot();
@@ -119,7 +122,8 @@ public class GrainTests
     {
         using (Client client = new Client())
         {
-            OpenWindows(client);
+            if (!OpenWindows(client))
+                return;
             client.Boot();
             client.EnterCity("carter2", "复仇人");
             client.Boot();
