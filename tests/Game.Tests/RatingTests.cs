@@ -10,11 +10,9 @@ using Xunit;
 // from, the award taken once.
 public class RatingTests
 {
-    // a role of level 30, past the feature guides (as a role of that level is)
     static void Level30(JObject role)
     {
         role["level"] = 30;
-        role["newPlayerGuide"] = (int)GuideStep.Step_End;
     }
 
     static int BagCount(JObject role, int id)

@@ -15,7 +15,9 @@ public class ShopTests
         client.Boot();
         client.EnterCity(user, "商人" + user);
         JObject role = client.Role();
+        // past the feature guides: every step seen, the guide at its end (its window would stand over the shops)
         role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
+        role["newPlayerGuide"] = (int)GuideStep.Step_End;
         change(role);
         File.WriteAllText(client.RoleFile(), role.ToString());
         client.LoginToCity();
