@@ -29,9 +29,14 @@ public class TurntableTests
             JObject role = client.Role();
             role["gold"] = 100;
             role["luckyTurnPoint"] = 990;
+            // past the feature guides (the guide's window would stand over the turntable)
+            role["guideinfo"] = new JArray(System.Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
+            role["newPlayerGuide"] = (int)GuideStep.Step_End;
             File.WriteAllText(client.RoleFile(), role.ToString());
             int money = (int)role["money"];
             client.LoginToCity();
+            // the event's window (asked at login) has come
+            Assert.True(client.Until(() => Player.Instance.PPTL.GetluckyttTimesState() == 2, 5), client.ToString());
             client.Do("click MainWindow.ShowTurnTablePanel");
             LuckyturntablePanel panel = null;
             Assert.True(client.Until(() => (panel = LuckyturntablePanel.Instance) != null && panel.IsShow() && panel.oneCost.text == "本次免费" && panel.luckyAwardGO[7].GetComponentInChildren<ShowItemInfo>() != null, 10), client.ToString());
