@@ -115,13 +115,7 @@ public class ArmyTests
             // the impeachment's price (Events.json armyKickLead: 100)
             SetGold(client, "乙兵", 150);
             LoginAs(client, "armya");
-            client.Do("click MainWindow.ShowTeam");
-            Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
-            client.Do("click JoinArmyPanel.ShowCreatTeam");
-            Assert.True(client.Until(() => Shown(CreateArmyPanel.instance), 5), client.ToString());
-            client.Do("type CreateArmyPanel/inputTeamName 飞虎营");
-            client.Do("click CreateArmyPanel.CreateTeam");
-            Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance), 5), client.ToString());
+            SocialTests.CreateArmy(client, "飞虎营");
 
             // B asks to join from the army list: a pending request, not a member yet
             LoginAs(client, "armyb");
@@ -236,13 +230,7 @@ public class ArmyTests
             client.EnterCity("autoa", "甲帅");
             SetGold(client, "甲帅", 200);
             LoginAs(client, "autoa");
-            client.Do("click MainWindow.ShowTeam");
-            Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
-            client.Do("click JoinArmyPanel.ShowCreatTeam");
-            Assert.True(client.Until(() => Shown(CreateArmyPanel.instance), 5), client.ToString());
-            client.Do("type CreateArmyPanel/inputTeamName 飞虎营");
-            client.Do("click CreateArmyPanel.CreateTeam");
-            Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance), 5), client.ToString());
+            SocialTests.CreateArmy(client, "飞虎营");
             client.Do("click ArmyMainPanel.ShowArmyManagePanel");
             Assert.True(client.Until(() => Shown(ArmyMemberManagePanel.instance), 5), client.ToString());
             client.Do("click ArmyMemberManagePanel.ShowRequestInfo");
@@ -272,13 +260,7 @@ public class ArmyTests
             client.EnterCity("offera", "祭酒");
             SetGold(client, "祭酒", 500);
             LoginAs(client, "offera");
-            client.Do("click MainWindow.ShowTeam");
-            Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
-            client.Do("click JoinArmyPanel.ShowCreatTeam");
-            Assert.True(client.Until(() => Shown(CreateArmyPanel.instance), 5), client.ToString());
-            client.Do("type CreateArmyPanel/inputTeamName 青龙营");
-            client.Do("click CreateArmyPanel.CreateTeam");
-            Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance), 5), client.ToString());
+            SocialTests.CreateArmy(client, "青龙营");
             // the hall marks the day's offering not made yet (GetRedInfo)
             Assert.True(client.Until(() => ArmyMainPanel.Instance.armyHeavenFlag.activeSelf, 5), client.ToString());
 

@@ -72,7 +72,7 @@ public class SocialTests
     }
 
     // a new role has no army: the army button opens the army list, where it creates one and enters its hall
-    static void CreateArmy(Client client, string name)
+    internal static void CreateArmy(Client client, string name)
     {
         client.Do("click MainWindow.ShowTeam");
         Assert.True(client.Until(() => Shown(JoinArmyPanel.instance), 5), client.ToString());
