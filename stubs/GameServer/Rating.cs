@@ -53,7 +53,7 @@ public static partial class GameServer
             reply["result"] = "havegot";
         else
         {
-            JArray awards = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["starRateAward"];
+            JArray awards = (JArray)Config()["starRateAward"];
             role["rateAwardState"] = 1;
             reply["awards"] = awards;
             GiveAndPush(s, account, role, awards.Select(a => ((int)a["itemID"], (int)a["itemNum"])));
@@ -100,14 +100,15 @@ public static partial class GameServer
     static JArray GiveAndPush(Session s, Account account, JObject role, System.Collections.Generic.IEnumerable<(int id, int num)> awards)
     {
         JArray given = new JArray();
+        System.Collections.Generic.List<JObject> stacks = new System.Collections.Generic.List<JObject>();
         foreach ((int id, int num) in awards)
         {
-            AddItem(role, id, num);
+            stacks.Add(AddItem(role, id, num));
             given.Add(new JObject { ["id"] = id, ["curNum"] = num });
         }
         SaveRole(account, role);
-        foreach (JObject item in given)
-            _ = Push(s, "additem", ((JArray)role["items"]).First(i => (int)i["id"] == (int)item["id"]).ToString(Formatting.None));
+        foreach (JObject stack in stacks)
+            _ = Push(s, "additem", stack.ToString(Formatting.None));
         return given;
     }
 }
