@@ -110,7 +110,7 @@ public static partial class GameServer
         JArray ladder = Ladder(account);
         JObject role = ArenaRole(account);
         int me = Place(ladder, account), index = (int)data["beAttackIndex"];
-        if ((int)role["level"] < (int)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["jjcjoinlevel"]) reply["result"] = "insuffcientlevel";
+        if ((int)role["level"] < (int)Config()["jjcjoinlevel"]) reply["result"] = "insuffcientlevel";
         else if (JjcLeft(role) <= 0) reply["result"] = "insuffcientCount";
         else if (index < 1 || index > ladder.Count || index == me) reply["result"] = "beAttackBattleInfoError";
         else if (me > 10 && index <= 5) reply["result"] = "notin10ranking";

@@ -36,12 +36,12 @@ public static partial class GameServer
     {
         JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
         JObject armies = Armies();
-        int cost = (int?)GameConfig()["army_need_create_gold"] ?? 0;
+        int cost = (int?)Config()["army_need_create_gold"] ?? 0;
         if (role == null)
             reply["result"] = "Error";
         else if (ArmyOf(role) != "0")
             reply["result"] = "havearmy";
-        else if ((int)role["level"] < (int)GameConfig()["army_open_level"])
+        else if ((int)role["level"] < (int)Config()["army_open_level"])
             reply["result"] = "noLevel";
         else if (!ArmyCooled(role))
             reply["result"] = "noCD";
@@ -132,7 +132,7 @@ public static partial class GameServer
 
     static int ArmyMaxMembers(JObject army)
     {
-        JObject config = GameConfig();
+        JObject config = Config();
         return (int)army["level"] * (int)config["army_add_membernum_by_level"] + (int)config["army_begin_member_num"];
     }
 
@@ -140,7 +140,7 @@ public static partial class GameServer
     static bool ArmyCooled(JObject role)
     {
         long left = (long?)role["armyinfo"]?["armyexittime"] ?? 0;
-        return left == 0 || DateTimeOffset.UtcNow.ToUnixTimeSeconds() - left >= (int)GameConfig()["army_cd_time"];
+        return left == 0 || DateTimeOffset.UtcNow.ToUnixTimeSeconds() - left >= (int)Config()["army_cd_time"];
     }
 
     // the role's army (null if none) with the role and all armies, for a request on it
@@ -422,7 +422,7 @@ public static partial class GameServer
     static void OnUpdateNotice(Session s, Account account, JObject data, JObject reply)
     {
         JObject army = MyArmy(account, out JObject role, out JObject armies);
-        int cost = (int)GameConfig()["army_Update_notice_gold"];
+        int cost = (int)Config()["army_Update_notice_gold"];
         string text = ((string)data["content"] ?? "").Trim();
         reply["gold"] = role?["gold"] ?? 0;
         if (army == null)
@@ -668,7 +668,7 @@ public static partial class GameServer
     static void OnGetArmyDiscountItemMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject army = MyArmy(account, out JObject role, out JObject armies);
-        if (army == null || (int)army["level"] < (int)GameConfig()["army_shop_open_level"])
+        if (army == null || (int)army["level"] < (int)Config()["army_shop_open_level"])
         {
             reply["result"] = "errorarmylevel";
             return;

@@ -16,7 +16,7 @@ public static partial class GameServer
     // "errortime" outside the war hours, else null
     static string ArmyWarHours()
     {
-        JObject config = GameConfig();
+        JObject config = Config();
         int hour = DateTime.UtcNow.Hour;
         return hour >= (int)config["army_war_begin_time"] && hour < (int)config["army_war_end_time"] ? null : "errortime";
     }
@@ -24,7 +24,7 @@ public static partial class GameServer
     // the attacks left today, as the client's Player.CanArmyWar counts them
     static long ArmyWarLeft(JObject role)
     {
-        JObject config = GameConfig();
+        JObject config = Config();
         DateTime now = DateTime.UtcNow;
         double elapsed = (now - now.Date.AddHours((int)config["army_war_begin_time"])).TotalSeconds;
         long period = (int)config["army_war_recover_time"] * 3600L;

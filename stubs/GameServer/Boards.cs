@@ -85,7 +85,7 @@ public static partial class GameServer
         reply["money"] = role["money"];
         if (other == null || other == account)
             reply["result"] = "noplayer";
-        else if (Daily(role, "leaderboardpraise") >= (int)(GameConfig()["onedaypraisemaxnum"] ?? 0))
+        else if (Daily(role, "leaderboardpraise") >= (int)(Config()["onedaypraisemaxnum"] ?? 0))
             reply["result"] = "nonum";
         if ((string)reply["result"] != "ok")
             return;
@@ -135,7 +135,7 @@ public static partial class GameServer
     static void OnRequestTFRankingListMsg(Session s, Account account, JObject data, JObject reply)
     {
         int page = Math.Max(0, (int)data["pagenum"]);
-        JObject config = GameConfig(), all = LoadGrain();
+        JObject config = Config(), all = LoadGrain();
         List<(string roleId, JObject grain)> roles = GrainRoles(all, config);
         reply["pageStartNum"] = page * 10 + 1;
         reply["myIndex"] = roles.FindIndex(r => r.roleId == account.roleId) + 1;

@@ -57,7 +57,7 @@ public static partial class GameServer
 
     static void OnGetBossHuntingInfoMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject role = LoadRole(account.roleId), config = GameConfig(), all = LoadHunts();
+        JObject role = LoadRole(account.roleId), config = Config(), all = LoadHunts();
         reply["result"] = HuntCheck(role, config, false);
         JObject hunt = Hunt(all, account.roleId);
         reply["levelmax"] = hunt["levelmax"];
@@ -108,7 +108,7 @@ public static partial class GameServer
 
     static void OnRequestBossHuntingMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject role = LoadRole(account.roleId), config = GameConfig(), all = LoadHunts();
+        JObject role = LoadRole(account.roleId), config = Config(), all = LoadHunts();
         JObject hunt = Hunt(all, account.roleId);
         reply["result"] = HuntCheck(role, config, true);
         if ((string)reply["result"] != "ok")
@@ -142,7 +142,7 @@ public static partial class GameServer
     // the hunt's end: bosslevel is the level the boss stood at, costhp the damage into it
     static void OnEndBossHuntingMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject role = LoadRole(account.roleId), config = GameConfig(), all = LoadHunts();
+        JObject role = LoadRole(account.roleId), config = Config(), all = LoadHunts();
         JObject hunt = Hunt(all, account.roleId);
         if ((int)hunt["token"] == 0 || (int)hunt["token"] != (int)data["token"])
         {

@@ -46,7 +46,7 @@ public static partial class GameServer
     // the first task is drawn free; another costs the tier's gold; a five-star task stays
     static void OnRefreshBountyMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject role = LoadRole(account.roleId), config = GameConfig();
+        JObject role = LoadRole(account.roleId), config = Config();
         JObject task = BountyTask((int)(role["bountytask"] ?? 0));
         int hour = DateTime.UtcNow.Hour, tier = BountyTier(role);
         string[] tiers = { "One", "Two", "Three" };
@@ -72,7 +72,7 @@ public static partial class GameServer
 
     static void OnAcceptBountyMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject role = LoadRole(account.roleId), config = GameConfig();
+        JObject role = LoadRole(account.roleId), config = Config();
         Regain(role);
         JObject task = BountyTask((int)(role["bountytask"] ?? 0));
         int hour = DateTime.UtcNow.Hour;

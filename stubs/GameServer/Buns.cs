@@ -20,7 +20,7 @@ public static partial class GameServer
         else
         {
             role["eatbunsflag"] = meal;
-            role["energy"] = (int)role["energy"] + (int)GameConfig()["eat_add_energy"];
+            role["energy"] = (int)role["energy"] + (int)Config()["eat_add_energy"];
             SaveRole(account, role);
         }
         reply["eatbunsflag"] = role["eatbunsflag"] ?? 0;

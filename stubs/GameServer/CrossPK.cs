@@ -20,7 +20,7 @@ public static partial class GameServer
 
     static long KofLeft(JObject role)
     {
-        return (int)(GameConfig()["multiserver_kof_join_num"] ?? 0) + Daily(role, "multiserverKofBuyNum") - Daily(role, "multiserverKofNum");
+        return (int)(Config()["multiserver_kof_join_num"] ?? 0) + Daily(role, "multiserverKofBuyNum") - Daily(role, "multiserverKofNum");
     }
 
     // a role or a robot as the client's MultiserverKofPlayerInfo
@@ -62,7 +62,7 @@ public static partial class GameServer
     static void OnRequestMultiserverKofMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = LoadRole(account.roleId);
-        if ((int)role["level"] < (int)GameConfig()["multiserver_kof_open_level"] || KofLeft(role) <= 0)
+        if ((int)role["level"] < (int)Config()["multiserver_kof_open_level"] || KofLeft(role) <= 0)
         {
             reply["result"] = "notpk";
             return;

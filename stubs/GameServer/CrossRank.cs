@@ -78,7 +78,7 @@ public static partial class GameServer
     // the role with its challenges come back since the last one came back (a new role starts full)
     static JObject CrossRole(Account account)
     {
-        JObject config = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        JObject config = Config();
         int max = (int)config["multiServerJJC_Max_Count"], every = (int)config["multiServerJJC_recover_hour"] * 3600;
         JObject role = LoadRole(account.roleId);
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), last = (long)(role["last_multiserver_jjc_recoverTime"] ?? 0L);
@@ -153,7 +153,7 @@ public static partial class GameServer
         JArray ladder = CrossLadder(account);
         JObject role = CrossRole(account);
         int place = (4 - (int)data["beAttackType"]) * 10 + (int)data["beAttackIndex"];
-        JObject config = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        JObject config = Config();
         if ((int)role["level"] < (int)config["multiServerJJC_join_level"]) reply["result"] = "errorlevel";
         else if ((int)role["multiserver_jjc_Count"] <= 0) reply["result"] = "errorMultiserverJjcJoinNum";
         else if (place < 1 || place > ladder.Count || (string)ladder[place - 1]["id"] == account.roleId) reply["result"] = "errorBeAttacker";
@@ -190,7 +190,7 @@ public static partial class GameServer
             File.WriteAllText(CrossLadderFile(), ladder.ToString());
             role["jjcBestPlace"] = Math.Min(place, (int)(role["jjcBestPlace"] ?? place));
         }
-        if ((int)role["multiserver_jjc_Count"] >= (int)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["multiServerJJC_Max_Count"])
+        if ((int)role["multiserver_jjc_Count"] >= (int)Config()["multiServerJJC_Max_Count"])
         {
             role["last_multiserver_jjc_recoverTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }

@@ -69,7 +69,7 @@ public static partial class GameServer
         if ((int)data["respond"] == 1)
         {
             JObject other = LoadRole(asker.roleId);
-            int max = (int)JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["friendMaxCount"];
+            int max = (int)Config()["friendMaxCount"];
             if (RoleList(role, "friends").Count >= max)
                 reply["result"] = "friendmax";
             else if (RoleList(other, "friends").Count >= max)
@@ -159,7 +159,7 @@ public static partial class GameServer
         int bought = role != null && (int?)role["friendPKDay"] == today ? (int)(role["friendPKBuy"] ?? 0) : 0;
         if (friend == null || role == null || !RoleList(role, "friends").Any(f => (string)f == friend.roleId))
             reply["result"] = "nofriend";
-        else if (done >= (int)GameConfig()["friendPKCount"] + bought)
+        else if (done >= (int)Config()["friendPKCount"] + bought)
         {
             reply["result"] = "notimes";
             reply["friendpknum"] = done;
@@ -179,7 +179,7 @@ public static partial class GameServer
     static void OnBuyFriendPKMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = LoadRole(account.roleId);
-        JObject config = GameConfig();
+        JObject config = Config();
         int today = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400);
         if ((int?)role["friendPKDay"] != today)
         {
@@ -241,7 +241,7 @@ public static partial class GameServer
     {
         JObject role = account == null || account.roleId == "" ? null : LoadRole(account.roleId);
         JToken gift = role == null ? null : RoleList(role, "friendGifts").FirstOrDefault(g => (string)g == (string)data["roleID"]);
-        JObject config = GameConfig();
+        JObject config = Config();
         reply["roleID"] = data["roleID"];
         reply["awards"] = new JArray();
         if (gift == null)

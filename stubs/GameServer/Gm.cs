@@ -220,7 +220,7 @@ public static partial class GameServer
             reply["result"] = "nodata";
             return;
         }
-        JObject config = GameConfig();
+        JObject config = Config();
         int bagId = type == 1 ? (int)config["goldluckydraw"]["drapbag"] : type == 2 ? (int)config["jewelluckydraw"]["drapbag"] : (int)config["jewelluckydraw"]["continuousdrapbag"];
         JArray items = new JArray();
         for (int n = 0; n < (type == 3 ? 10 : 1); n++)

@@ -13,11 +13,6 @@ using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
 {
-    static JObject GameConfig()
-    {
-        return JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
-    }
-
     static JObject LoadGrain()
     {
         return File.Exists(GrainFile()) ? JObject.Parse(File.ReadAllText(GrainFile())) : new JObject();
@@ -97,7 +92,7 @@ public static partial class GameServer
     // the transports to plunder (up to 8 others) and the player's own
     static void OnRequestTFListMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject config = GameConfig();
+        JObject config = Config();
         reply["result"] = GrainCheck(account, config);
         if (account == null || (string)reply["result"] == "insuffcientlevel" || (string)reply["result"] == "notplayer")
         {
@@ -114,7 +109,7 @@ public static partial class GameServer
     // the player's own transport and place
     static void OnRequestMyInfo(Session s, Account account, JObject data, JObject reply)
     {
-        JObject config = GameConfig();
+        JObject config = Config();
         if (account == null || account.roleId == "")
         {
             reply["result"] = "error";
@@ -131,7 +126,7 @@ public static partial class GameServer
     // the roles that plundered the player (whom it may take revenge on)
     static void OnRequestTFEnemyInfoMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject config = GameConfig();
+        JObject config = Config();
         JObject all = LoadGrain();
         if (account == null || account.roleId == "")
         {
@@ -146,7 +141,7 @@ public static partial class GameServer
     static void OnRequestBePlunderRoleInfoMsg(Session s, Account account, JObject data, JObject reply)
     {
         string other = (string)data["otherRoleID"];
-        reply["result"] = GrainCheck(account, GameConfig());
+        reply["result"] = GrainCheck(account, Config());
         if ((string)reply["result"] != "ok")
         {
             return;
@@ -168,7 +163,7 @@ public static partial class GameServer
     // the fight's end: a won plunder (or revenge) moves the grain; either way it counts in the day's plunders
     static void OnSendPlunderResultMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject config = GameConfig();
+        JObject config = Config();
         string other = (string)data["plunderroleid"];
         reply["result"] = GrainCheck(account, config);
         if ((string)reply["result"] != "ok" || other == account.roleId || !accounts.Values.Any(a => a.roleId != "" && a.roleId == other))

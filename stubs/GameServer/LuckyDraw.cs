@@ -12,7 +12,7 @@ public static partial class GameServer
     static void OnLuckyDrawMessage(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = LoadRole(account.roleId);
-        JObject config = GameConfig();
+        JObject config = Config();
         JObject gold = (JObject)config["goldluckydraw"], jewel = (JObject)config["jewelluckydraw"];
         int type = (int)data["type"], draws = type == 3 ? 10 : 1;
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();

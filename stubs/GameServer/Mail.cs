@@ -29,7 +29,7 @@ public static partial class GameServer
         if (entry == null)
             return;
         int place = ladder.IndexOf(entry) + 1;
-        JObject config = GameConfig();
+        JObject config = Config();
         JToken tier = ((JArray)(config["jjcindex_reward_point"] ?? new JArray())).LastOrDefault(t => place <= (int)t["index"]);
         if (tier == null)
             return;

@@ -13,7 +13,7 @@ public static partial class GameServer
         int id = (int)data["requestId"];
         JObject role = account != null && account.roleId != "" ? LoadRole(account.roleId) : null;
         JObject row = (JObject)Table("LkkBossData").FirstOrDefault(r => (int)r["id"] == id);
-        JObject config = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        JObject config = Config();
         reply["requestId"] = id;
         if (role == null) reply["result"] = "nodata";
         else if (row == null || id > (int)role["lkkBossProgerss"] + 1) reply["result"] = "errorid";

@@ -132,7 +132,7 @@ public static partial class GameServer
         JObject role = LoadRole(account.roleId);
         JObject row = (JObject)Table("SceneInfoData").FirstOrDefault(r => (int)r["id"] == id);
         JObject info = (JObject)((JArray)(role["sceneInfos"] ?? new JArray())).FirstOrDefault(i => (int)i["id"] == id);
-        JObject config = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        JObject config = Config();
         int count = Math.Min((int)data["count"], info == null ? 0 : (int)info["passNum"]);
         Regain(role);
         if (row == null || info == null || (int)role["mainProgerss"] < id) reply["result"] = "needpass";

@@ -349,7 +349,7 @@ public static partial class GameServer
                     save["sex"] = int.Parse((string)info["sex"] ?? "0");
                     save["mongodbID"] = NewId();
                     save["level"] = 1;
-                    save["energy"] = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")))["max_energy"];
+                    save["energy"] = Config()["max_energy"];
                     save["newPlayerGuide"] = (int)GuideStep.Step_Begin;
                     save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;

@@ -15,7 +15,7 @@ public static partial class GameServer
     // (count, its recovery moment, its maximum, minutes an interval) for the role
     static (string value, string time, int max, int minutes)[] Recovering(JObject role)
     {
-        JObject config = GameConfig();
+        JObject config = Config();
         JToken vip = Table("VIPAward").FirstOrDefault(r => (int)r["id"] == (int)(role["vipLevel"] ?? 0));
         return new[]
         {

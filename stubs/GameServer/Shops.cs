@@ -76,7 +76,7 @@ public static partial class GameServer
         else
         {
             role["gold"] = (int)role["gold"] - cost;
-            role["money"] = (int)role["money"] + n * (int)GameConfig()["shakemoneygetmoney"] * (int)(role["shakemoneylevel"] ?? 1);
+            role["money"] = (int)role["money"] + n * (int)Config()["shakemoneygetmoney"] * (int)(role["shakemoneylevel"] ?? 1);
             if (free)
                 role["freeshakemoneytreeTime"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             SetDaily(role, "moneyTree", shakes + n);
@@ -95,7 +95,7 @@ public static partial class GameServer
     static void OnShakeMoneyLevelUp(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = LoadRole(account.roleId);
-        JObject config = GameConfig();
+        JObject config = Config();
         JArray open = (JArray)config["shakemoneylvupopenlv"];
         int level = (int)(role["shakemoneylevel"] ?? 1), cost = (int)config["shakemoneylvupcostgold"];
         if (level > open.Count || (int)role["level"] < (int)open[level - 1]) reply["result"] = "errorlevel";

@@ -135,7 +135,7 @@ public static partial class GameServer
     // at 60% (what the robbery view promises) and marks the owner's city plundered; then the next city to rob is found
     static void OnFinishPlunderCityMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject role = LoadRole(account.roleId), config = GameConfig();
+        JObject role = LoadRole(account.roleId), config = Config();
         JObject target = (JObject)((JArray)role["castellanRobberyInfoList"])?.FirstOrDefault();
         Regain(role);
         reply["getitems"] = new JObject { ["getitems"] = new JArray() }.ToString(Formatting.None);
@@ -217,7 +217,7 @@ public static partial class GameServer
         reply["result"] = BuyDaily(account, role, "buyToken", VIPCOSTTYPE.token, "dailyTokenLimit", "buymax");
         if ((string)reply["result"] == "ok")
         {
-            role["citySiegeTokenNum"] = (int)GameConfig()["citysiegetokenmaxnum"];
+            role["citySiegeTokenNum"] = (int)Config()["citysiegetokenmaxnum"];
             SaveRole(account, role);
         }
     }
@@ -228,7 +228,7 @@ public static partial class GameServer
         JObject role = LoadRole(account.roleId);
         long bought = Daily(role, "buyPlunder");
         int cost = VipCost((int)VIPCOSTTYPE.city, bought);
-        reply["result"] = bought >= (int)GameConfig()["citysiegeplunderbuymax"] ? "buymax" : (int)role["gold"] < cost ? "nogold" : "ok";
+        reply["result"] = bought >= (int)Config()["citysiegeplunderbuymax"] ? "buymax" : (int)role["gold"] < cost ? "nogold" : "ok";
         if ((string)reply["result"] == "ok")
         {
             Regain(role);

@@ -30,7 +30,7 @@ public static partial class GameServer
     // GameConfig sceneMoneyC1-C8, sceneExpC5-C8 and the PlayerLevel row); the exp raises the role and its cards in slots 6-9
     static int StagePay(JObject role)
     {
-        JObject c = GameConfig();
+        JObject c = Config();
         int n = (int)role["level"];
         float F(string key) => (float)(c[key] ?? 0);
         float money = SceneMoney(role);
@@ -43,7 +43,7 @@ public static partial class GameServer
 
     static float SceneMoney(JObject role)
     {
-        JObject c = GameConfig();
+        JObject c = Config();
         int n = (int)role["level"];
         float F(string key) => (float)(c[key] ?? 0);
         return (float)((F("sceneMoneyC1") * System.Math.Pow(F("sceneMoneyC2"), n) + n * F("sceneMoneyC3") + n * n * F("sceneMoneyC4"))
@@ -54,7 +54,7 @@ public static partial class GameServer
     // a level's exp is what leaving it needs)
     static void GainExp(JObject role, int exp)
     {
-        if ((int)role["level"] < (int)(GameConfig()["player_max_level"] ?? 100))
+        if ((int)role["level"] < (int)(Config()["player_max_level"] ?? 100))
         {
             (int level, int held) = Raise(Table("PlayerLevel"), "id", (int)role["level"], (int)(role["exp"] ?? 0), exp, int.MaxValue);
             role["level"] = level;

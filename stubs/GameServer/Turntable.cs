@@ -58,7 +58,7 @@ public static partial class GameServer
     // type 1/4 a free spin, 2/5 one paid spin, 3/6 ten paid spins, of the normal (1-3) or luxury (4-6) table
     static void OnLuckyTurntableMsg(Session s, Account account, JObject data, JObject reply)
     {
-        JObject role = LoadRole(account.roleId), config = GameConfig(), table = Turntable();
+        JObject role = LoadRole(account.roleId), config = Config(), table = Turntable();
         int type = (int)data["type"];
         string kind = type <= 3 ? "lucky" : "luxury", pool = type <= 3 ? "jackpot" : "luxuryJackpot";
         string name = type <= 3 ? "dailyLuckyTurntable" : "dailyLuxuryTurntable";

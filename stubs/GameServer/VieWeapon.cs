@@ -86,7 +86,7 @@ public static partial class GameServer
     {
         JObject role = VieRole(account);
         JObject enemy = VieEnemy(role, (string)data["roleid"]);
-        JObject config = JObject.Parse(File.ReadAllText(Path.Combine(versionFolder, "..", "..", "Tables", "GameConfig.json")));
+        JObject config = Config();
         int pos = enemy == null ? 0 : (int)enemy["pos"], layer = pos / 10 % 10, slot = pos % 10;
         bool open = layer == 1 || ((JArray)role["vieEnemies"]).Any(e => (int)e["hpPrec"] == 0 && (int)e["pos"] / 10 % 10 == layer - 1
             && ((int)e["pos"] % 10 == slot || (int)e["pos"] % 10 == slot - 1));
