@@ -56,6 +56,7 @@ public class MoneyExchangePanel : PanelCommon
 	// Use this for initialization
 	void Start () 
 	{
+		NetworkManager.Instance.silverExchange.OnTRCallBack = OnSilverExchangeReply;
 	}
 	
 	void InitPrefab()

@@ -69,7 +69,7 @@ public class ShopTests
     [Fact]
     public void Energy_And_SilverNotes_BoughtForGold_TooLittleRefused()
     {
-        using (Client client = City("shop1", r => { r["gold"] = 30; r["silvernote"] = 150; }))
+        using (Client client = City("shop1", r => { r["gold"] = 30; r["silvernote"] = 250; }))
         {
             int energy = Player.Instance.Energy;
             // energy: the first purchase of the day costs VIPCostData row energy's first tier (20 gold)
@@ -85,6 +85,22 @@ public class ShopTests
             Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click GoToPayPanel.Hide");
 
+            // the top bar's silver button: its silver-note tab lists the PayData type-2 rows, bought with money (unpaid)
+            client.Do("click TopPanel.ShowSilverPayPanel");
+            Assert.True(client.Until(() => MoneyExchangePanel.Instance.IsShow(), 5), client.ToString());
+            MoneyExchangePrefab[] notes = MoneyExchangePanel.Instance.infoGrid.GetComponentsInChildren<MoneyExchangePrefab>();
+            Assert.Equal(2, notes.Length);
+            notes[0].OnExchange();
+            client.Frames(30);
+            Assert.Equal(250, Player.Instance.SILVER);
+            // its exchange tab: the type-3 row; the window and the top bar show the new notes and gold at once
+            client.Do("click MoneyExchangePanel.GoExchagePanel");
+            Assert.Single(MoneyExchangePanel.Instance.infoGrid.GetComponentsInChildren<MoneyExchangePrefab>()).StartExchange();
+            client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
+            Assert.True(client.Until(() => MoneyExchangePanel.Instance.nowSilver.text == "150", 5), client.ToString());
+            Assert.True(client.Until(() => TopPanel.Instance.GetComponent<PlayerInfo>().goldLabel[0].text == "20", 5), client.ToString());
+            client.Do("click MoneyExchangePanel.Hide");
+
             // silver notes: the pay group's silver window lists the PayData type-3 row (100 notes: 10 gold)
             OpenBoon(client, "TopPanel.ShowJadePayPanel", BOONACTIVETYPE.SilverBuyGoldPanel);
             Assert.True(client.Until(() => MoneyBuyGoldPanel.Instance != null && MoneyBuyGoldPanel.Instance.IsShow(), 5), client.ToString());
@@ -92,7 +108,7 @@ public class ShopTests
             Assert.Equal("100", row.needSilver.text);
             row.StartExchange();
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
-            Assert.True(client.Until(() => Player.Instance.GOLD == 20, 5), client.ToString());
+            Assert.True(client.Until(() => Player.Instance.GOLD == 30, 5), client.ToString());
             Assert.Equal(50, Player.Instance.SILVER);
             // 50 notes are too few: the client's notice, nothing sent
             row.StartExchange();
@@ -103,7 +119,7 @@ public class ShopTests
             AssertNoExceptions();
 
             JObject role = client.Role();
-            Assert.Equal(20, (int)role["gold"]);
+            Assert.Equal(30, (int)role["gold"]);
             Assert.Equal(50, (int)role["silvernote"]);
             Assert.Equal(energy + 20, (int)role["energy"]);
         }
