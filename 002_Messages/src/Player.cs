@@ -171,6 +171,7 @@ public partial class Player : SGPerson
 		RequestTurnTime();
 		RequestBattleRaceTime();
 		RequestBuyGoldAccumulateAwardMsg();
+		RequestCostGoldDailyAwardMsg();
 		RequestCostGoldAccumulateAwardMsg();
 		UpdateRegistrationID2Role();
 		SendgetRedInfoMsg();

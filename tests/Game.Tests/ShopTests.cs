@@ -37,19 +37,26 @@ public class ShopTests
         Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type).GoMyPanel();
     }
 
-    // A20: gold spent (here on energy) counts toward the spending rebate; its first row (300 spent) is taken once
+    // A20: gold spent (here on energy) counts toward the spending rebates; the day's first row (50 spent today) and the
+    // event's (300 spent) are taken once
     [Fact]
     public void SpendingRebate_GoldSpentCounted_RowTakenOnce()
     {
-        using (Client client = City("spend1", r => { r["gold"] = 30; r["costgoldaccumulateawardfinishflag"] = 290; }))
+        using (Client client = City("spend1", r => { r["gold"] = 30; r["costgoldaccumulateawardfinishflag"] = 290; r["costgolddailyawardfinishflag"] = 40; }))
         {
             client.Do("click TopPanel.GoBuyTLMakesurePanel");
             Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => Player.Instance.GOLD == 10, 5), client.ToString());
             Assert.Equal(310, (int)client.Role()["costgoldaccumulateawardfinishflag"]);
-            // the welfare hub has no cell for it: its window opens by its ShowPanel method
+            // the welfare hub has no cell for them: their windows open by their ShowPanel methods; the day's dates come at login
             client.LoginToCity();
+            client.Do("click ShowPanel.ShowCostGoldDailyAwardPanel");
+            CostGoldDailyAwardCellPrefab day = null;
+            Assert.True(client.Until(() => (day = Array.Find(UnityEngine.Object.FindObjectsOfType<CostGoldDailyAwardCellPrefab>(), c => c.getBN.activeInHierarchy)) != null, 5), client.ToString());
+            day.clickGetBN();
+            Assert.True(client.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CostGoldDailyAwardCellPrefab>(), c => c.haveGetPic.activeInHierarchy), 5), client.ToString());
+            Assert.Equal(1, (int)client.Role()["costgolddailyawardgetflag"]);
             client.Do("click ShowPanel.ShowCostGoldAccumulateAwardPanel");
             CostGoldAccumulateAwardCellPrefab row = null;
             Assert.True(client.Until(() => (row = Array.Find(UnityEngine.Object.FindObjectsOfType<CostGoldAccumulateAwardCellPrefab>(), c => c.getBN.activeInHierarchy)) != null, 5), client.ToString());
