@@ -92,9 +92,14 @@ public class ShopTests
             Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click GoToPayPanel.Hide");
 
+            // the top bar's gold button: the pay group's gold and month-card pages each say what they sell (no bare id)
+            OpenBoon(client, "TopPanel.ShowJadePayPanel", BOONACTIVETYPE.MoneyBuyGoldPanel);
+            Assert.True(client.Until(() => MoneyBuyGoldPanel.Instance != null && MoneyBuyGoldPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("充值获得元宝", MoneyBuyGoldPanel.Instance.wordLabel.text);
+            Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.MoneyBuyMCardPanel).GoMyPanel();
+            Assert.Equal("购买月卡，每日领取元宝", MoneyBuyGoldPanel.Instance.wordLabel.text);
             // silver notes: the pay group's silver window lists the PayData type-3 row (100 notes: 10 gold)
             OpenBoon(client, "TopPanel.ShowJadePayPanel", BOONACTIVETYPE.SilverBuyGoldPanel);
-            Assert.True(client.Until(() => MoneyBuyGoldPanel.Instance != null && MoneyBuyGoldPanel.Instance.IsShow(), 5), client.ToString());
             MoneyExchangePrefab row = Assert.Single(MoneyBuyGoldPanel.Instance.infoGrid.GetComponentsInChildren<MoneyExchangePrefab>());
             Assert.Equal("100", row.needSilver.text);
             row.StartExchange();
