@@ -159,11 +159,17 @@ public static partial class GameServer
         }));
     }
 
+    // an army's members' best hunt points together
+    static int ArmyHuntPoints(JObject army, JObject hunts)
+    {
+        return ((JArray)(army["members"] ?? new JArray())).Sum(m => hunts[(string)m] is JObject h ? (int)h["pointmax"] : 0);
+    }
+
     // the armies by their members' best hunt points together
     static void OnGetArmybosshuntingRank(Session s, Account account, JObject data, JObject reply)
     {
         JObject hunts = LoadHunts(), armies = Armies();
-        int Points(JObject army) => ((JArray)(army["members"] ?? new JArray())).Sum(m => hunts[(string)m] is JObject h ? (int)h["pointmax"] : 0);
+        int Points(JObject army) => ArmyHuntPoints(army, hunts);
         List<JObject> ranked = armies.Properties().Select(p => (JObject)p.Value).OrderByDescending(Points).ToList();
         string mine = account.roleId == "" ? null : ArmyOf(LoadRole(account.roleId));
         reply["myarmypoint"] = mine != null && armies[mine] is JObject my ? Points(my) : 0;

@@ -64,7 +64,10 @@ public static partial class GameServer
         reply["costhp"] = hunt["costhp"];
         reply["pointmax"] = hunt["pointmax"];
         reply["serverlevelmax"] = all.Properties().Max(p => (int)p.Value["levelmax"]);
-        reply["armyBossRank"] = -1;
+        // the role's army's place on the army hunt board (OnGetArmybosshuntingRank's), 0 off it, -1 with no army
+        string army = ArmyOf(role);
+        reply["armyBossRank"] = army == "0" ? -1 : Armies().Properties().Select(p => (JObject)p.Value).Where(a => ArmyHuntPoints(a, all) > 0)
+            .OrderByDescending(a => ArmyHuntPoints(a, all)).ToList().FindIndex(a => (string)a["id"] == army) + 1;
         reply["pointaward"] = hunt["pointaward"] ?? new JArray();
         reply["levelaward"] = hunt["levelaward"] ?? new JArray();
         HuntReply(all, account.roleId, reply);
