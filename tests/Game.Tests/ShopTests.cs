@@ -37,19 +37,26 @@ public class ShopTests
         Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type).GoMyPanel();
     }
 
-    // A20: gold spent (here on energy) counts toward the spending rebate; its first row (300 spent) is taken once
+    // A20: gold spent (here on energy) counts toward the spending rebates; the day's first row (50 spent today) and the
+    // event's (300 spent) are taken once
     [Fact]
     public void SpendingRebate_GoldSpentCounted_RowTakenOnce()
     {
-        using (Client client = City("spend1", r => { r["gold"] = 30; r["costgoldaccumulateawardfinishflag"] = 290; }))
+        using (Client client = City("spend1", r => { r["gold"] = 30; r["costgoldaccumulateawardfinishflag"] = 290; r["costgolddailyawardfinishflag"] = 40; }))
         {
             client.Do("click TopPanel.GoBuyTLMakesurePanel");
             Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => Player.Instance.GOLD == 10, 5), client.ToString());
             Assert.Equal(310, (int)client.Role()["costgoldaccumulateawardfinishflag"]);
-            // the welfare hub has no cell for it: its window opens by its ShowPanel method
+            // the welfare hub has no cell for them: their windows open by their ShowPanel methods; the day's dates come at login
             client.LoginToCity();
+            client.Do("click ShowPanel.ShowCostGoldDailyAwardPanel");
+            CostGoldDailyAwardCellPrefab day = null;
+            Assert.True(client.Until(() => (day = Array.Find(UnityEngine.Object.FindObjectsOfType<CostGoldDailyAwardCellPrefab>(), c => c.getBN.activeInHierarchy)) != null, 5), client.ToString());
+            day.clickGetBN();
+            Assert.True(client.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CostGoldDailyAwardCellPrefab>(), c => c.haveGetPic.activeInHierarchy), 5), client.ToString());
+            Assert.Equal(1, (int)client.Role()["costgolddailyawardgetflag"]);
             client.Do("click ShowPanel.ShowCostGoldAccumulateAwardPanel");
             CostGoldAccumulateAwardCellPrefab row = null;
             Assert.True(client.Until(() => (row = Array.Find(UnityEngine.Object.FindObjectsOfType<CostGoldAccumulateAwardCellPrefab>(), c => c.getBN.activeInHierarchy)) != null, 5), client.ToString());
@@ -101,9 +108,14 @@ public class ShopTests
             Assert.True(client.Until(() => TopPanel.Instance.GetComponent<PlayerInfo>().goldLabel[0].text == "20", 5), client.ToString());
             client.Do("click MoneyExchangePanel.Hide");
 
+            // the top bar's gold button: the pay group's gold and month-card pages each say what they sell (no bare id)
+            OpenBoon(client, "TopPanel.ShowJadePayPanel", BOONACTIVETYPE.MoneyBuyGoldPanel);
+            Assert.True(client.Until(() => MoneyBuyGoldPanel.Instance != null && MoneyBuyGoldPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Equal("充值获得元宝", MoneyBuyGoldPanel.Instance.wordLabel.text);
+            Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.MoneyBuyMCardPanel).GoMyPanel();
+            Assert.Equal("购买月卡，每日领取元宝", MoneyBuyGoldPanel.Instance.wordLabel.text);
             // silver notes: the pay group's silver window lists the PayData type-3 row (100 notes: 10 gold)
             OpenBoon(client, "TopPanel.ShowJadePayPanel", BOONACTIVETYPE.SilverBuyGoldPanel);
-            Assert.True(client.Until(() => MoneyBuyGoldPanel.Instance != null && MoneyBuyGoldPanel.Instance.IsShow(), 5), client.ToString());
             MoneyExchangePrefab row = Assert.Single(MoneyBuyGoldPanel.Instance.infoGrid.GetComponentsInChildren<MoneyExchangePrefab>());
             Assert.Equal("100", row.needSilver.text);
             row.StartExchange();
