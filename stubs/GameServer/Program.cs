@@ -354,6 +354,7 @@ public static partial class GameServer
                     save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;
                     save["dailyDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400; // its first day (a second login today keeps the day's counts)
+                    save["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); // its creation enters the game
                     GiveStarterCard(save);
                     save["shakemoneylevel"] = 1; // the money tree starts at level 1 (ShakeMoneyPanel reads its level-up rows as level-1)
                     account.roleId = (string)save["mongodbID"];

@@ -218,18 +218,21 @@ public class ArmyTests
 
     // the day's offering raises the army's progress and exp and gives army points; a reached step's award once; the points
     // buy in the army's point shop
-    // an army that takes requests by itself (the leader's setting): the asker is a member at once, its hall opens
+    // an army that takes requests by itself (the leader's setting): the asker is a member at once, its hall opens; the
+    // leader, new, has entered the game only through its creation: it shows as just seen, and no member takes its lead
     [Fact]
     public void Army_AutoAccept_AskerInAtOnce()
     {
         using (Client client = new Client())
         {
+            string config = Path.Combine(client.Assets, "Tables", "GameConfig.json");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("\"army_need_create_gold\":200", "\"army_need_create_gold\":0"));
             client.Boot();
             client.EnterCity("autob", "乙兵");
             client.Boot();
-            client.EnterCity("autoa", "甲帅");
-            SetGold(client, "甲帅", 200);
-            LoginAs(client, "autoa");
+            client.CreateRole("autoa", "甲帅");
+            client.Do("click FirstGuidePanel.ReturnCapital");
+            Assert.True(client.Until(() => Shown(MainMenuPanel.Instance)), client.ToString());
             SocialTests.CreateArmy(client, "飞虎营");
             client.Do("click ArmyMainPanel.ShowArmyManagePanel");
             Assert.True(client.Until(() => Shown(ArmyMemberManagePanel.instance), 5), client.ToString());
@@ -237,6 +240,8 @@ public class ArmyTests
             Assert.True(client.Until(() => Shown(ArmyRequestInfopanel.instance), 5), client.ToString());
             client.Do("click ArmyRequestInfopanel.AutoAccept");
             Assert.True(client.Until(() => (int?)Army(client)["isauto"] == 1, 5), client.ToString());
+            // A leaves the game: its link closes
+            UnityEngine.Object.DestroyImmediate(MessageDispatcher.instance.gameObject);
 
             LoginAs(client, "autob");
             client.Do("click MainWindow.ShowTeam");
@@ -247,6 +252,13 @@ public class ArmyTests
             Assert.Equal(Army(client)["id"], Role(client, "乙兵")["armyinfo"]["armyId"]);
             Assert.Equal(2, Army(client)["members"].Count());
             Assert.Empty(Army(client)["requests"]);
+            client.Do("click ArmyMainPanel.ShowArmyManagePanel");
+            Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅") != null, 5), client.ToString());
+            Assert.Equal(DataTableManager.Instance.GetTxtDataByID(80284), Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").onLineState.text);
+            Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Kick();
+            Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
+            client.Do("click ArmyMakeSurePanel.SendMsgByType");
+            Assert.True(Noticed(client, 912), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

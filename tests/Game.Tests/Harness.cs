@@ -168,12 +168,18 @@ public sealed class Client : IDisposable
     /// the guide), then start again and log in.</summary>
     public void EnterCity(string user, string name)
     {
+        CreateRole(user, name);
+        LoginToCity();
+    }
+
+    /// <summary>Registers, logs in and creates the character: its first stage, the guide, begins.</summary>
+    public void CreateRole(string user, string name)
+    {
         RegisterAndEnter(user, "secret1");
         Assert.True(Until(() => Login_CreatePlayer.Instance != null && Login_CreatePlayer.Instance.IsShow()), ToString());
         Do("type Login_CreatePlayer/nameInput " + name);
         Do("click Login_CreatePlayer.OnClickCreate");
         Assert.True(Until(() => Player.Instance.PLAYERSAVEINFO.name == name && Application.loadedLevelName == "GuanQia_Guide"), ToString());
-        LoginToCity();
     }
 
     /// <summary>A new start whose login enters the city with the role the server keeps.</summary>
