@@ -412,7 +412,9 @@ public static partial class GameServer
                         reply["result"] = "nodata";
                         break;
                     }
-                    signer[kind] = (int)signer[kind] + (int)group["num" + day];
+                    // a double day (GameConfig signindoubleaward) pays twice to a role at or above its VIP level
+                    bool doubled = Config()["signindoubleaward"].Any(r => (int)r["index"] == day && (int)(signer["vipLevel"] ?? 0) >= (int)r["viplevel"]);
+                    signer[kind] = (int)signer[kind] + (int)group["num" + day] * (doubled ? 2 : 1);
                     signer["signinid"] = (int)signer["signinid"] + 1;
                     signer["lastsignintime"] = today;
                     File.WriteAllText(RoleFile(account.roleId), signer.ToString());

@@ -24,25 +24,34 @@ public class PanelJobTests
         return new JArray(ids.Select(id => new JObject { ["id"] = id, ["passNum"] = 10, ["starIndex"] = 7, ["intraday_buy_count"] = 0 }));
     }
 
+    // the first day's sign-in; it is a double day from VIP 1 (GameConfig signindoubleaward): its badge shows, a VIP 0 role
+    // is paid once, a VIP 1 role twice
     [Fact]
-    public void SignIn_AwardWindowShowsTheMoneyGot()
+    public void SignIn_AwardWindowShowsTheMoneyGot_VipDoublesItsDay()
     {
         using (Client client = new Client())
         {
             client.Boot();
             client.EnterCity("signer1", "黄汉升");
-            int money = Player.Instance.MONEY;
-            client.Do("click MainWindow.ShowBoonActivePanel");
-            Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
-            Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.SignInPanel).GoMyPanel();
-            Assert.True(client.Until(() => SignInPanel.Instance != null && SignInPanel.Instance.IsShow(), 5), client.ToString());
-            client.Do("click SignInPanel.GetAward");
-            Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
-            ShowItemInfo cell = GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single();
-            Assert.Equal(CommonItemID.money, cell.itemID);
-            Assert.Equal("1000", cell.num.text);
-            Assert.Equal(money + 1000, Player.Instance.MONEY);
-            Assert.Equal(money + 1000, (int)client.Role()["money"]);
+            foreach (int vip in new[] { 0, 1 })
+            {
+                if (vip == 1)
+                    SetRole(client, r => { r["vipLevel"] = 1; r["signinid"] = 0; r["lastsignintime"] = 0; });
+                int money = Player.Instance.MONEY;
+                client.Do("click MainWindow.ShowBoonActivePanel");
+                Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+                Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.SignInPanel).GoMyPanel();
+                Assert.True(client.Until(() => SignInPanel.Instance != null && SignInPanel.Instance.IsShow(), 5), client.ToString());
+                SignInItemPrefab[] days = SignInPanel.Instance.signinInfo.GetComponentsInChildren<SignInItemPrefab>();
+                Assert.True(days[0].vip.activeSelf && days[0].vip1.spriteName == "Main_SigninVip_1" && !days[1].vip.activeSelf);
+                client.Do("click SignInPanel.GetAward");
+                Assert.True(client.Until(() => GetAwardPanel.Instance.IsShow(), 5), client.ToString());
+                ShowItemInfo cell = GetAwardPanel.Instance.grid.GetComponentsInChildren<ShowItemInfo>().Single();
+                Assert.Equal(CommonItemID.money, cell.itemID);
+                Assert.Equal((1000 * (vip + 1)).ToString(), cell.num.text);
+                Assert.Equal(money + 1000 * (vip + 1), Player.Instance.MONEY);
+                Assert.Equal(money + 1000 * (vip + 1), (int)client.Role()["money"]);
+            }
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
