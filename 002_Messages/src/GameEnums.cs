@@ -398,7 +398,7 @@ public enum MsgQcationType
 
 public static class HolidayAwardType
 {
-    public const int HolidayTasks = 1;
+    public const int HolidayTasks = 2;
 }
 
 public static class HolidayType

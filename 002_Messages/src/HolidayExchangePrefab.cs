@@ -29,7 +29,7 @@ public class HolidayExchangePrefab : MonoBehaviour
             }
         }
 
-        PlayerHolidayInfo info = Player.Instance.PLAYERSAVEINFO.holidayinfo.Find(x => x.type == data.type && x.id == data.id);
+        PlayerHolidayInfo info = Player.Instance.PLAYERSAVEINFO.holidayinfo.Find(x => x.type == 2 && x.id == data.id);
         usedCount = info != null ? info.getTimes : 0;
         if (data.obtainTime != -1)
         {

@@ -10,9 +10,10 @@ using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
 {
+    // the account's game link: its latest (a new login sends the older ones away)
     static Session GameSession(Account account)
     {
-        return sessions.FirstOrDefault(o => o.path == "/game" && o.userID == account.userID);
+        return sessions.LastOrDefault(o => o.path == "/game" && o.userID == account.userID);
     }
 
     static Account RoleAccount(string roleId)

@@ -145,6 +145,7 @@ public static partial class GameServer
         Spend(role, "energy", (int)row["energy"] * count);
         info["passNum"] = (int)info["passNum"] - count;
         SetDaily(role, "passPost", Daily(role, "passPost") + count);
+        HolidayStagesPassed(account, role, count);
         JArray passes = new JArray();
         for (int i = 0; i < count; i++)
         {

@@ -535,6 +535,7 @@ public static partial class GameServer
             info["starIndex"] = (int)info["starIndex"] | (int)data["starIndex"];
             role["mainProgerss"] = Math.Max((int)role["mainProgerss"], id);
             SetDaily(role, "passPost", Daily(role, "passPost") + 1);
+            HolidayStagesPassed(account, role, 1);
             reply["items"] = GiveStageDrops(account, role);
             reply["addExp"] = StagePay(role);
         }

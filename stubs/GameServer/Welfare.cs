@@ -1,5 +1,5 @@
-// Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its welfare rows
-// (login days) and exchanges; the loop sign-in event; the red-packet event's window.
+// Server stand-in logic for the welfare panels (see Program.cs): the holiday event of the server tables, its welfare and
+// task rows (login days, stages passed), exchanges and discounts; the loop sign-in event; the red-packet event's window.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,15 +46,32 @@ public static partial class GameServer
         _ = Push(s, "update_DataBehavior", logins.ToString(Formatting.None));
     }
 
-    // a holiday welfare row (holidayAwardDate type 1): its awards (all, or the one picked) once its behaviour is done,
-    // up to obtainTime times (holidayinfo type 1)
+    // a stage passed during the holiday counts toward its stage tasks (datebehaviorList holidaymainFB<id>: the count so far)
+    static void HolidayStagesPassed(Account account, JObject role, int count)
+    {
+        JToken holiday = ServerTable("holidaydate").FirstOrDefault();
+        if (holiday == null)
+            return;
+        string name = "holidaymainFB" + holiday["id"];
+        JArray behaviors = (JArray)(role["datebehaviorList"] ??= new JArray());
+        JObject passed = (JObject)behaviors.FirstOrDefault(b => (string)b["behaviorName"] == name);
+        if (passed == null)
+            behaviors.Add(passed = new JObject { ["id"] = holiday["id"], ["type"] = "holiday", ["behaviorName"] = name, ["content"] = new JArray(0), ["enddate"] = 0 });
+        passed["content"][0] = (int)passed["content"][0] + count;
+        Session s = GameSession(account);
+        if (s != null)
+            _ = Push(s, "update_DataBehavior", passed.ToString(Formatting.None));
+    }
+
+    // a holiday welfare or task row (holidayAwardDate type 1 or 2): its awards (all, or the one picked) once its behaviour
+    // is done, up to obtainTime times (holidayinfo type 1)
     static readonly string[] holidayBehaviors = { "singlepay", "totalPay", "jjc", "pvp", "jyFB", "friendpk", "plundercity", "mainFB", "chaotingBounty", "lkkitousenreset", "lkkitousen", "login", "YunyouReset", "rollmoneytree" };
 
     static void OnGetBehaviorAwardMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = LoadRole(account.roleId);
         JToken holiday = ServerTable("holidaydate").FirstOrDefault();
-        JToken row = ServerTable("holidayAwardDate").FirstOrDefault(r => (int)r["id"] == (int)data["id"] && (int)r["type"] == 1);
+        JToken row = ServerTable("holidayAwardDate").FirstOrDefault(r => (int)r["id"] == (int)data["id"]);
         JArray infos = (JArray)(role["holidayinfo"] ??= new JArray());
         JObject info = (JObject)infos.FirstOrDefault(i => (int)i["type"] == 1 && (int)i["id"] == (int)data["id"]);
         if (holiday == null || row == null || (int)row["holidayId"] != (int)holiday["id"])
@@ -87,7 +104,8 @@ public static partial class GameServer
         reply["holidayinfo"] = info;
     }
 
-    // a holiday exchange: the row's price in bag items for its first award, up to obtainTime times (holidayinfo type 2)
+    // a holiday exchange or discount: the row's price (NeedawardType1 0: bag items, else money 1 or gold 2) for its first
+    // award, up to obtainTime times (holidayinfo type 2); the client finds rows by id alone, as the server does
     static void OnGetHolidayExchangeAwardMsg(Session s, Account account, JObject data, JObject reply)
     {
         JObject role = LoadRole(account.roleId);
@@ -95,17 +113,19 @@ public static partial class GameServer
         JArray infos = (JArray)(role["holidayinfo"] ??= new JArray());
         JObject info = (JObject)infos.FirstOrDefault(i => (int)i["type"] == 2 && (int)i["id"] == (int)data["id"]);
         JArray bag = (JArray)(role["items"] ??= new JArray());
-        JObject price = row == null ? null : (JObject)bag.FirstOrDefault(i => (int)i["id"] == (int)row["NeedawardID1"]);
+        // what pays: the role's purse (its field) or the bag's item (its curNum)
+        string purse = row == null || (int)row["NeedawardType1"] == 0 ? null : (int)row["NeedawardID1"] == 1 ? "money" : "gold", field = purse ?? "curNum";
+        JObject price = row == null ? null : purse != null ? role : (JObject)bag.FirstOrDefault(i => (int)i["id"] == (int)row["NeedawardID1"]);
         if (row == null)
             reply["result"] = "errorHolidayAwardID";
         else if (info != null && (int)row["obtainTime"] != -1 && (int)info["getTimes"] >= (int)row["obtainTime"])
             reply["result"] = "errornotimes";
-        else if (price == null || (int)price["curNum"] < (int)row["NeedawardNum1"])
+        else if (price == null || (int)price[field] < (int)row["NeedawardNum1"])
             reply["result"] = "errornostuff";
         if ((string)reply["result"] != "ok")
             return;
-        price["curNum"] = (int)price["curNum"] - (int)row["NeedawardNum1"];
-        if ((int)price["curNum"] == 0)
+        price[field] = (int)price[field] - (int)row["NeedawardNum1"];
+        if (purse == null && (int)price["curNum"] == 0)
             price.Remove();
         JObject award = (JObject)bag.FirstOrDefault(i => (int)i["id"] == (int)row["awardID1"]);
         if (award == null)
@@ -117,9 +137,10 @@ public static partial class GameServer
         SaveRole(account, role);
         reply["items"] = new JObject { ["items"] = new JArray(award) }.ToString(Formatting.None);
         reply["holidayinfo"] = info;
-        reply["consumeItemType"] = 0;
-        reply["consumeItemID"] = row["NeedawardID1"];
-        reply["consumeItemNum"] = row["NeedawardNum1"];
+        // a price in money or gold: the client sets the purse (its item id) to what is left
+        reply["consumeItemType"] = row["NeedawardType1"];
+        reply["consumeItemID"] = purse == null ? row["NeedawardID1"] : purse == "money" ? 30070 : 30040;
+        reply["consumeItemNum"] = purse == null ? row["NeedawardNum1"] : role[purse];
     }
     // the battle-score race: open for a week from today, the asker's place among the roles by battle points
     static void OnGetBattlePointRaceMsg(Session s, Account account, JObject data, JObject reply)

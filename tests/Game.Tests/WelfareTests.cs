@@ -58,7 +58,7 @@ public class WelfareTests
         }
     }
     [Fact]
-    public void HolidayPanel_LoginWelfareOnce_ExchangeOne_KeptByTheRole()
+    public void HolidayPanel_LoginWelfareOnce_ExchangeOne_TaskOnceDone_DiscountBought_KeptByTheRole()
     {
         using (Client client = new Client())
         {
@@ -69,7 +69,14 @@ public class WelfareTests
                 File.Copy(file, Path.Combine(tables, Path.GetFileName(file)));
             client.Boot();
             client.EnterCity("holiday1", "孙尚香");
-            SetRole(client, "孙尚香", r => r["items"] = new JArray(new JObject { ["id"] = 30200, ["mongodbID"] = "fu1", ["curNum"] = 3, ["panelPos"] = -1 }));
+            SetRole(client, "孙尚香", r =>
+            {
+                r["items"] = new JArray(new JObject { ["id"] = 30200, ["mongodbID"] = "fu1", ["curNum"] = 3, ["panelPos"] = -1 });
+                // a cleared stage to sweep three times, and the discount pack's gold
+                r["mainProgerss"] = 1;
+                r["sceneInfos"] = new JArray(new JObject { ["id"] = 1, ["passNum"] = 3, ["starIndex"] = 7, ["intraday_buy_count"] = 0 });
+                r["gold"] = 50;
+            });
             Assert.True(client.Until(() => Player.Instance.GetHolidayState() == 1 && DataTableManager.Instance.holidayExchangeAwardData.Count > 0, 5), client.ToString());
             client.Do("click MainWindow.ShowHolidayPanel");
             Assert.True(client.Until(() => HolidayWelfarePanel.instance != null && HolidayWelfarePanel.instance.IsShow(), 5), client.ToString());
@@ -96,6 +103,51 @@ public class WelfareTests
             Assert.Equal(6, (int)role["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
             Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
             Assert.Equal(1, (int)role["holidayinfo"].Single(i => (int)i["type"] == 2)["getTimes"]);
+
+            // the task of three stages passed (holidayAwardDate type 2): refused before, its award once they are passed
+            while (!MainMenuPanel.Instance.IsShow())
+                client.Do("click TopPanel.Return");
+            client.Do("click MainWindow.ShowHolidayPanel");
+            client.Do("click HolidayActivePanel.ShowTask");
+            HolidayWelfarePrefab task = HolidayWelfarePanel.instance.taskGrid.GetComponentsInChildren<HolidayWelfarePrefab>().Single();
+            Assert.Equal("节日期间通关3次关卡", task.text.text);
+            Assert.Equal("(0/3)", task.taskNum.text);
+            task.Get();
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(965));
+            // its way to the stages
+            Assert.True(task.goBN.activeSelf);
+            task.GoFinish();
+            ScenePostInfo post = null;
+            Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
+            post.OnMyClick();
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinBattlePanel.StartPassSomeTimes");
+            Assert.True(client.Until(() => QuickPassSceneResultPanel.Instance.IsShow() && QuickPassSceneResultPanel.Instance.button.activeSelf, 5), client.ToString());
+            client.Do("click QuickPassSceneResultPanel.Hide");
+            while (!MainMenuPanel.Instance.IsShow())
+                client.Do("click TopPanel.Return");
+            client.Do("click MainWindow.ShowHolidayPanel");
+            client.Do("click HolidayActivePanel.ShowTask");
+            Assert.Equal("(3/3)", task.taskNum.text);
+            Assert.True(task.getBN.activeSelf);
+            task.Get();
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30200) == 11, 5), client.ToString());
+            Assert.True(task.haveGetText.activeSelf);
+            Assert.Equal(11, (int)Role(client, "孙尚香")["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
+
+            // the discount pack (holidayexchangeAwardDate type 1), bought once for its 50 gold
+            client.Do("click HolidayActivePanel.ShowDisCount");
+            HolidayExchangePrefab pack = HolidayWelfarePanel.instance.discountGrid.GetComponentsInChildren<HolidayExchangePrefab>().Single();
+            Assert.Equal("x50", pack.needNum.text);
+            int had = Player.Instance.GetItemNumByExcelID(30003);
+            pack.Exchange();
+            Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == had + 10, 5), client.ToString());
+            Assert.Equal(0, Player.Instance.GOLD);
+            role = Role(client, "孙尚香");
+            Assert.Equal(0, (int)role["gold"]);
+            Assert.Equal(had + 10, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            pack.Exchange();
+            Notice(client, DataTableManager.Instance.GetTxtDataByID(81130));
 
             NoExceptions();
         }
