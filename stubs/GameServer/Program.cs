@@ -354,6 +354,7 @@ public static partial class GameServer
                     save["campaignProgerss"] = 19999; // campaign stages are numbered from 20000 (CampaignSceneData)
                     save["signingroupid"] = 1;
                     save["dailyDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400; // its first day (a second login today keeps the day's counts)
+                    save["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); // its creation enters the game
                     GiveStarterCard(save);
                     save["shakemoneylevel"] = 1; // the money tree starts at level 1 (ShakeMoneyPanel reads its level-up rows as level-1)
                     account.roleId = (string)save["mongodbID"];
@@ -411,7 +412,9 @@ public static partial class GameServer
                         reply["result"] = "nodata";
                         break;
                     }
-                    signer[kind] = (int)signer[kind] + (int)group["num" + day];
+                    // a double day (GameConfig signindoubleaward) pays twice to a role at or above its VIP level
+                    bool doubled = Config()["signindoubleaward"].Any(r => (int)r["index"] == day && (int)(signer["vipLevel"] ?? 0) >= (int)r["viplevel"]);
+                    signer[kind] = (int)signer[kind] + (int)group["num" + day] * (doubled ? 2 : 1);
                     signer["signinid"] = (int)signer["signinid"] + 1;
                     signer["lastsignintime"] = today;
                     File.WriteAllText(RoleFile(account.roleId), signer.ToString());
@@ -532,6 +535,7 @@ public static partial class GameServer
             info["starIndex"] = (int)info["starIndex"] | (int)data["starIndex"];
             role["mainProgerss"] = Math.Max((int)role["mainProgerss"], id);
             SetDaily(role, "passPost", Daily(role, "passPost") + 1);
+            HolidayStagesPassed(account, role, 1);
             reply["items"] = GiveStageDrops(account, role);
             reply["addExp"] = StagePay(role);
         }
