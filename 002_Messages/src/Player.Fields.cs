@@ -59,8 +59,8 @@ public partial class Player : SGPerson
 	public int SceneStartIndex;
 	public int JJcRankingIndex;
 	public int JjcRank;
-	public int JjcCount;
-	public int JjcBuyCount;
+	public int JjcCount { get { return PLAYERSAVEINFO.jjcCount; } set { PLAYERSAVEINFO.jjcCount = value; } }
+	public int JjcBuyCount { get { return PLAYERSAVEINFO.jjcBuyCount; } set { PLAYERSAVEINFO.jjcBuyCount = value; } }
 	public int FriendPKCount;
 	public int BuyFriendPK;
 	public int DailyShakeNum;

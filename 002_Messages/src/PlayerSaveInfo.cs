@@ -51,6 +51,8 @@ public class PlayerSaveInfo
     public int lkkitousenMaxProcess;
     public int lkkitousenRefreshCount;
     public int lkkBossProgerss;
+    public int jjcCount;                   //今日已用、已买的竞技场挑战次数
+    public int jjcBuyCount;
     public int multiserver_jjc_Count;
     public long last_multiserver_jjc_recoverTime;
     public int multiserver_vie_pk_count;

@@ -323,6 +323,7 @@ public static partial class GameServer
                         entering["costgolddailyawardfinishflag"] = entering["costgolddailyawardgetflag"] = 0;
                         // the day's bounty stars and KOF kills (the milestone awards' progress) start again with the day's claims
                         entering["daytotalfinishbountynum"] = entering["daytotalfinishbountystarnum"] = entering["kofTeamKill"] = 0;
+                        entering["jjcCount"] = entering["jjcBuyCount"] = 0;
                         ArenaRankMail(entering);
                         entering["dailyDay"] = dayNow;
                         SaveRole(account, entering);

@@ -46,8 +46,10 @@ public class ArenaTests
     {
         using (Client client = new Client())
         {
-            EnterAtLevel10(client, "arena1");
+            // yesterday's five challenges used: the new day's login starts them again
+            EnterAtLevel10(client, "arena1", (role, id) => { role["jjcCount"] = 5; role["dailyDay"] = 0; });
             OpenArena(client);
+            Assert.Equal("5", ArenaPanel.Instance.challengeNum.text);
             // a new role joins at the foot (11th, below the ten robots) and takes on the 10th
             Assert.Equal(11, Player.Instance.JjcRank);
             Card(10).Challenge();
@@ -59,11 +61,12 @@ public class ArenaTests
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
-            // the next login keeps the points; the ladder has the won place
+            // the next login keeps the points and the day's challenge used; the ladder has the won place
             client.LoginToCity();
             Assert.Equal(10, Player.Instance.JjcPoint);
             client.Do("click MainWindow.ShowArena");
             Assert.True(client.Until(() => ArenaPanel.Instance != null && ArenaPanel.Instance.IsShow() && Player.Instance.JjcRank == 10, 5), client.ToString());
+            Assert.Equal("4", ArenaPanel.Instance.challengeNum.text);
         }
     }
 
@@ -93,8 +96,10 @@ public class ArenaTests
             Assert.Equal(50, (int)role["jjcMoney"]);
             Assert.Equal(5, (int)role["jjcCount"]);
 
-            // none left today: the next one is bought first, for VIPCostData jjccount's first price (20 gold)
-            client.Do("click QuickArenaPanel.Hide");
+            // the next start the same day, none left: the next one is bought first, for VIPCostData jjccount's first price (20 gold)
+            client.LoginToCity();
+            OpenArena(client);
+            Assert.Equal("0", ArenaPanel.Instance.challengeNum.text);
             client.Do("click quickBn#2");
             Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
@@ -103,6 +108,10 @@ public class ArenaTests
             Assert.Equal("1", ArenaPanel.Instance.challengeNum.text);
             Assert.Equal(80, (int)SavedRole(client)["gold"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+            // and the start after holds the bought one
+            client.LoginToCity();
+            OpenArena(client);
+            Assert.Equal("1", ArenaPanel.Instance.challengeNum.text);
         }
     }
 
