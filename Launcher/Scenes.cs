@@ -62,6 +62,8 @@ public static class Scenes
         Engine.RegisterPrefab("BattlePanel", BattlePanelParts);
         Engine.RegisterPrefab("GuidBattlePanel", BattlePanelParts);
         Engine.RegisterPrefab("TopPanel", "TopPanel", "PlayerInfo");
+        // the battle points' digits are sprites
+        Engine.RegisterPrefab("TopPanel", go => System.Array.ForEach(go.GetComponent<PlayerInfo>().zhandoulinums, d => d.AddComponent<UISprite>()));
         Engine.RegisterPrefab("chatCell", "ChatCell/UISprite", "ChatCell/ChatCellPrefab", "ChatCell/myInfo/UILabel", "ChatCell/otherInfo/UILabel", "ChatCell/systemLabel/UILabel");
         // panels' children that the code finds by path or expects on its widget fields (the prefabs held them)
         Engine.RegisterPrefab("FakeLoadingPanel", "FakeLoadingPanel", "Loading/UITexture");
