@@ -481,8 +481,15 @@ public static class Scenes
         Engine.RegisterScene("Scene_GrabGrain", () => { Scene("GrabGrainPanelManage", battle); GrabGrain(); });
         Engine.RegisterScene("Scene_WorldBoss_01", () => { Scene("BossHuntingPanelManage", battle); BossHunting(); });
         // one-vs-thousand and army war share this scene; the army war's camp ends in its boss (MelleBossAI: the damage it takes
-        // is the war's kill count)
-        Engine.RegisterScene("Scene_YiQiDangQian_01", () => { Scene("BattlePanelManage", battle, "ArmyWarController"); Stage(LogicManage.Instance.m_eMode == LOGICMODE.ArmyWarScene); });
+        // is the war's kill count); the gauntlet's counter (SceneEventLkkitousenCount) takes each of the player's kills: the result
+        // window's kills, a lost stage's bouts
+        Engine.RegisterScene("Scene_YiQiDangQian_01", () =>
+        {
+            Scene("BattlePanelManage", battle, "ArmyWarController");
+            GameObject player = Stage(LogicManage.Instance.m_eMode == LOGICMODE.ArmyWarScene);
+            SceneEventLkkitousenCount count = Spawn("SceneEventLkkitousenCount").GetComponent<SceneEventLkkitousenCount>();
+            player.GetComponent<PlayerController>().OnKillEnemy += excelid => count.ExecuteTrigger(null);
+        });
         Engine.RegisterScene("Scene_3V3", () => { Scene("CrossPKPanelManage", null); CrossPK(); });
 
         // what the fighters' prefabs hold: the player's fighter, and each enemy of PersonData (name ending "Boss": a boss)
@@ -914,9 +921,9 @@ public static class Scenes
         }
     }
 
-    // a stage's objects: camera, HUD, the player's fighter, the auto-fight path, a trigger on the way that brings out
+    // a stage's objects: camera, HUD, the player's fighter (returned), the auto-fight path, a trigger on the way that brings out
     // three enemies (then, in a story stage, the boss) and, all killed, the victory; the player's death ends in failure
-    static void Stage(bool boss = false)
+    static GameObject Stage(bool boss = false)
     {
         Ground();
         GameObject player = Spawn("PlayerController", null, "Player");
@@ -960,6 +967,7 @@ public static class Scenes
         OperaEventPlayerDead dead = Spawn("OperaEventPlayerDead", opera.gameObject).GetComponent<OperaEventPlayerDead>();
         dead.eventInfos = new[] { new EventInfo { sceneEvent = Spawn("SceneEventFail", dead.gameObject).GetComponent<SceneEventFail>(), waitForEventsStop = new SceneEventBase[0] } };
         opera.eventList = new List<OperaEventBase> { dead };
+        return player;
     }
 
     // an event bringing out `count` enemies of PersonData `excelid`, a second apart, a few steps ahead

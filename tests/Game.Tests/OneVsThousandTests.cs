@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // "One vs Thousand" from the city: the gauntlet panel, the first stage's join panel, the fight to its end,
-// the result window, back to the city; the server keeps the progress.
+// the result window with its kills, back to the city; the server keeps the progress.
 public class OneVsThousandTests
 {
     // a stage on the open gauntlet panel's map (not the row template)
@@ -35,6 +35,8 @@ public class OneVsThousandTests
             client.Do("click BattlePanel.StartAutoFight");
             Assert.True(client.Until(() => OneVSThousandResultPanel.Instance != null && OneVSThousandResultPanel.Instance.IsShow(), 60), client.ToString());
             Assert.True(OneVSThousandResultPanel.Instance.winTitle.activeSelf && !OneVSThousandResultPanel.Instance.failTitle.activeSelf);
+            // the stage's three soldiers, each counted as it fell
+            Assert.Equal("3", OneVSThousandResultPanel.Instance.killNum.text);
             client.Do("click OneVSThousandResultPanel.GotoCaptial");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
