@@ -29,11 +29,17 @@ public class CampaignTests
         {
             client.Boot();
             client.EnterCity("campaign1", "张文远");
-            EditRole(client, r => r["mainProgerss"] = 1);
-            client.LoginToCity();
+            // a new role: the first stage is locked behind the story's first stage (chapter 1, stage 1)
             client.Do("click MainWindow.ShowCampaignPanel");
             CampaignFrame frame = null;
             Assert.True(client.Until(() => (frame = Array.Find(UnityEngine.Object.FindObjectsOfType<CampaignFrame>(), f => f.sceneNum == 20000)) != null, 5), client.ToString());
+            Assert.Equal("需要通关第一章第一关", frame.unLockLevel.text);
+            frame.ClickMe();
+            Assert.Equal("需要通关第1章第1关", NoticePanel.Instance.label.text);
+            EditRole(client, r => r["mainProgerss"] = 1);
+            client.LoginToCity();
+            client.Do("click MainWindow.ShowCampaignPanel");
+            Assert.True(client.Until(() => (frame = Array.Find(UnityEngine.Object.FindObjectsOfType<CampaignFrame>(), f => f.sceneNum == 20000)) != null && !frame.lockScene.activeSelf, 5), client.ToString());
             frame.ClickMe();
             Assert.True(client.Until(() => CampaignTipsPanel.instance != null && CampaignTipsPanel.instance.IsShow(), 5), client.ToString());
             client.Do("click CampaignTipsPanel.GoCampaign");

@@ -64,11 +64,11 @@ public class PanelJobTests
             client.Do("click ChapterAwardPanel.GetAward");
             Assert.True(client.Until(() => AwardResultPanel.instance != null && AwardResultPanel.instance.IsShow(), 5), client.ToString());
             Assert.True(stars.haveGetFlags[0].activeSelf);
-            Assert.Equal(3, (int)client.Role()["chapterAwards"][1]);
+            Assert.Equal(3, (int)client.Role()["chapterAwards"][0]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
             client.LoginToCity();
-            Assert.Equal(3, Player.Instance.ChapterAwardInfo[1]);
+            Assert.Equal(3, Player.Instance.ChapterAwardInfo[0]);
         }
     }
 
