@@ -165,14 +165,18 @@ public static partial class GameServer
         return ((JArray)(army["members"] ?? new JArray())).Sum(m => hunts[(string)m] is JObject h ? (int)h["pointmax"] : 0);
     }
 
-    // the armies by their members' best hunt points together
+    // the armies on the hunt board: those with points, by their members' best hunt points together
+    static List<(JObject army, int points)> ArmyHuntBoard(JObject hunts)
+    {
+        return Armies().Properties().Select(p => (JObject)p.Value).Select(a => (a, ArmyHuntPoints(a, hunts))).Where(e => e.Item2 > 0)
+            .OrderByDescending(e => e.Item2).ToList();
+    }
+
     static void OnGetArmybosshuntingRank(Session s, Account account, JObject data, JObject reply)
     {
         JObject hunts = LoadHunts(), armies = Armies();
-        int Points(JObject army) => ArmyHuntPoints(army, hunts);
-        List<JObject> ranked = armies.Properties().Select(p => (JObject)p.Value).OrderByDescending(Points).ToList();
         string mine = account.roleId == "" ? null : ArmyOf(LoadRole(account.roleId));
-        reply["myarmypoint"] = mine != null && armies[mine] is JObject my ? Points(my) : 0;
-        reply["ranklist"] = new JArray(ranked.Where(a => Points(a) > 0).Take(10).Select(a => new JObject { ["armyname"] = a["name"], ["point"] = Points(a) }));
+        reply["myarmypoint"] = mine != null && armies[mine] is JObject my ? ArmyHuntPoints(my, hunts) : 0;
+        reply["ranklist"] = new JArray(ArmyHuntBoard(hunts).Take(10).Select(e => new JObject { ["armyname"] = e.army["name"], ["point"] = e.points }));
     }
 }

@@ -66,8 +66,7 @@ public static partial class GameServer
         reply["serverlevelmax"] = all.Properties().Max(p => (int)p.Value["levelmax"]);
         // the role's army's place on the army hunt board (OnGetArmybosshuntingRank's), 0 off it, -1 with no army
         string army = ArmyOf(role);
-        reply["armyBossRank"] = army == "0" ? -1 : Armies().Properties().Select(p => (JObject)p.Value).Where(a => ArmyHuntPoints(a, all) > 0)
-            .OrderByDescending(a => ArmyHuntPoints(a, all)).ToList().FindIndex(a => (string)a["id"] == army) + 1;
+        reply["armyBossRank"] = army == "0" ? -1 : ArmyHuntBoard(all).FindIndex(e => (string)e.army["id"] == army) + 1;
         reply["pointaward"] = hunt["pointaward"] ?? new JArray();
         reply["levelaward"] = hunt["levelaward"] ?? new JArray();
         HuntReply(all, account.roleId, reply);

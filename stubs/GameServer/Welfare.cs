@@ -32,12 +32,8 @@ public static partial class GameServer
         reply["openState"] = reply["getState"] = "True";
         // each day the role enters during the holiday counts a login day (datebehaviorList holidaylogin<id>: the days 1..n)
         JObject role = LoadRole(account.roleId);
-        string name = "holidaylogin" + holiday["id"];
-        JArray behaviors = (JArray)(role["datebehaviorList"] ??= new JArray());
-        JObject logins = (JObject)behaviors.FirstOrDefault(b => (string)b["behaviorName"] == name);
+        JObject logins = HolidayBehavior(role, holiday, "login", new JArray());
         long day = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
-        if (logins == null)
-            behaviors.Add(logins = new JObject { ["id"] = holiday["id"], ["type"] = "holiday", ["behaviorName"] = name, ["content"] = new JArray(), ["enddate"] = 0 });
         if ((long?)role["holidayloginday"] == day)
             return;
         ((JArray)logins["content"]).Add(((JArray)logins["content"]).Count + 1);
@@ -46,17 +42,24 @@ public static partial class GameServer
         _ = Push(s, "update_DataBehavior", logins.ToString(Formatting.None));
     }
 
+    // the role's record of a holiday behaviour (datebehaviorList holiday<kind><id>), made with `content` when it has none
+    static JObject HolidayBehavior(JObject role, JToken holiday, string kind, JArray content)
+    {
+        string name = "holiday" + kind + holiday["id"];
+        JArray behaviors = (JArray)(role["datebehaviorList"] ??= new JArray());
+        JObject behavior = (JObject)behaviors.FirstOrDefault(b => (string)b["behaviorName"] == name);
+        if (behavior == null)
+            behaviors.Add(behavior = new JObject { ["id"] = holiday["id"], ["type"] = "holiday", ["behaviorName"] = name, ["content"] = content, ["enddate"] = 0 });
+        return behavior;
+    }
+
     // a stage passed during the holiday counts toward its stage tasks (datebehaviorList holidaymainFB<id>: the count so far)
     static void HolidayStagesPassed(Account account, JObject role, int count)
     {
         JToken holiday = ServerTable("holidaydate").FirstOrDefault();
         if (holiday == null)
             return;
-        string name = "holidaymainFB" + holiday["id"];
-        JArray behaviors = (JArray)(role["datebehaviorList"] ??= new JArray());
-        JObject passed = (JObject)behaviors.FirstOrDefault(b => (string)b["behaviorName"] == name);
-        if (passed == null)
-            behaviors.Add(passed = new JObject { ["id"] = holiday["id"], ["type"] = "holiday", ["behaviorName"] = name, ["content"] = new JArray(0), ["enddate"] = 0 });
+        JObject passed = HolidayBehavior(role, holiday, "mainFB", new JArray(0));
         passed["content"][0] = (int)passed["content"][0] + count;
         Session s = GameSession(account);
         if (s != null)

@@ -171,6 +171,18 @@ public class PanelJobTests
         }
     }
 
+    // from the open stage list: the first stage's join window, its sweep, the result window with its button back; the stage
+    internal static ScenePostInfo SweepFirstStage(Client client)
+    {
+        ScenePostInfo post = null;
+        Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
+        post.OnMyClick();
+        Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+        client.Do("click JoinBattlePanel.StartPassSomeTimes");
+        Assert.True(client.Until(() => QuickPassSceneResultPanel.Instance.IsShow() && QuickPassSceneResultPanel.Instance.button.activeSelf, 5), client.ToString());
+        return post;
+    }
+
     [Fact]
     public void JoinBattle_SweepAClearedStage_EachPassPaid_UntilItsPassesRunOut_BuyPassesAgain()
     {
@@ -181,13 +193,8 @@ public class PanelJobTests
             SetRole(client, r => { r["mainProgerss"] = 1; r["energy"] = 100; r["gold"] = 15; r["sceneInfos"] = Stages(1); r["sceneInfos"][0]["passNum"] = 2; });
             int money = Player.Instance.MONEY, exp = Player.Instance.EXP;
             client.Do("click MainWindow.ShowScenePanel");
-            ScenePostInfo post = null;
-            Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
-            post.OnMyClick();
-            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
-            client.Do("click JoinBattlePanel.StartPassSomeTimes");
             // the two passes left today, 6 of the full 100 energy each, then the result panel's button comes back
-            Assert.True(client.Until(() => QuickPassSceneResultPanel.Instance.IsShow() && QuickPassSceneResultPanel.Instance.button.activeSelf, 5), client.ToString());
+            ScenePostInfo post = SweepFirstStage(client);
             Assert.Equal(2, QuickPassSceneResultPanel.Instance.infoGrid.GetComponentsInChildren<QuickPassSceneResultCell>().Length);
             Assert.Equal(88, Player.Instance.Energy);
             Assert.Equal(0, Player.Instance.GetPassNum(1));

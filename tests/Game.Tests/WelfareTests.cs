@@ -117,12 +117,7 @@ public class WelfareTests
             // its way to the stages
             Assert.True(task.goBN.activeSelf);
             task.GoFinish();
-            ScenePostInfo post = null;
-            Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
-            post.OnMyClick();
-            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
-            client.Do("click JoinBattlePanel.StartPassSomeTimes");
-            Assert.True(client.Until(() => QuickPassSceneResultPanel.Instance.IsShow() && QuickPassSceneResultPanel.Instance.button.activeSelf, 5), client.ToString());
+            PanelJobTests.SweepFirstStage(client);
             client.Do("click QuickPassSceneResultPanel.Hide");
             while (!MainMenuPanel.Instance.IsShow())
                 client.Do("click TopPanel.Return");
