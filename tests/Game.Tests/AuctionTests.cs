@@ -15,7 +15,7 @@ public class AuctionTests
 
     static JObject Role(Client client, string name)
     {
-        return JObject.Parse(File.ReadAllText(RoleFile(client, name)));
+        return client.Role(name);
     }
 
     // the saved role given what the job needs (every tutorial step done)

@@ -15,7 +15,7 @@ public class BountyTests
 
     internal static JObject Role(Client client, string name)
     {
-        return JObject.Parse(File.ReadAllText(RoleFile(client, name)));
+        return client.Role(name);
     }
 
     // what the role holds (instead of playing for it), brought by a new login

@@ -10,7 +10,7 @@ public class EventTests
 {
     static JObject Role(Client client, string name)
     {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Select(f => JObject.Parse(File.ReadAllText(f))).Single(r => (string)r["name"] == name);
+        return client.Role(name);
     }
 
     static void Notice(Client client, string text)

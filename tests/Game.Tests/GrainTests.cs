@@ -35,13 +35,7 @@ public class GrainTests
 
     static JObject Role(Client client, string name)
     {
-        foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles")))
-        {
-            JObject role = Saved(client, file);
-            if ((string)role["name"] == name)
-                return role;
-        }
-        return null;
+        return client.Role(name);
     }
 
     // the first transport on a grain map (the plunder map or the revenge map): its fight, won, and back to the map in the city

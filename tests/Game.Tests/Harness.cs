@@ -199,14 +199,14 @@ public sealed class Client : IDisposable
         return Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json").Single();
     }
 
-    /// <summary>The server's saved role (read again while the server is writing it).</summary>
-    public JObject Role()
+    /// <summary>The server's saved role, the run's one or the one of that name (read again while the server is writing it).</summary>
+    public JObject Role(string name = null)
     {
         for (int i = 0; ; i++)
         {
             try
             {
-                return JObject.Parse(File.ReadAllText(RoleFile()));
+                return Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json").Select(f => JObject.Parse(File.ReadAllText(f))).Single(r => name == null || (string)r["name"] == name);
             }
             catch (Exception) when (i < 50)
             {

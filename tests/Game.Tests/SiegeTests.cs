@@ -29,7 +29,7 @@ public class SiegeTests
 
     internal static JObject Role(Client client, string name)
     {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Select(f => JObject.Parse(File.ReadAllText(f))).First(r => (string)r["name"] == name);
+        return client.Role(name);
     }
 
     internal static void AssertNoExceptions()

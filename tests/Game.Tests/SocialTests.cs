@@ -17,7 +17,7 @@ public class SocialTests
 
     static JObject Role(Client client, string name)
     {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).Select(f => JObject.Parse(File.ReadAllText(f))).First(r => (string)r["name"] == name);
+        return client.Role(name);
     }
 
     static void OpenFriendPanel(Client client)
