@@ -20,8 +20,8 @@ public class GroupPurchaseTests
                 ["commodities"] = new JObject { ["1"] = new JObject { ["total"] = 4, ["buyers"] = new JObject { ["other"] = new JObject { ["buynum"] = 2, ["firstawardnum"] = 1, ["claimed"] = new JArray() } } } },
                 ["exchanges"] = new JObject(),
             }.ToString());
-            // the window is open: the city's head bar shows its button
-            Assert.True(MainMenuPanel.Instance.GroupBuyBN.activeSelf);
+            // the window is open (its dates are answered after the city shows): the city's head bar shows its button
+            Assert.True(client.Until(() => Player.Instance.PPTL.GetMSPActiveState() == 1 && MainMenuPanel.Instance.GroupBuyBN.activeSelf, 5), client.ToString());
             client.Do("click MainWindow.ShowMultiServerPurchasePanel");
             MultiServerPurchasePanel panel = null;
             Assert.True(client.Until(() => (panel = MultiServerPurchasePanel.Instance) != null && panel.IsShow() && panel.newPriceLb.text == "100", 10), client.ToString());
