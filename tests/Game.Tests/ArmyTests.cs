@@ -19,11 +19,6 @@ public class ArmyTests
         client.LoginToCity();
     }
 
-    static JObject Role(Client client, string name)
-    {
-        return client.Role(name);
-    }
-
     static JObject Army(Client client)
     {
         return (JObject)JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "armies.json"))).Properties().Single().Value;
@@ -125,7 +120,7 @@ public class ArmyTests
             Assert.Equal("1", row.armyCurNum.text);
             row.Request();
             Assert.True(client.Until(() => row.cancelRequestBN.activeSelf, 5), client.ToString());
-            Assert.Equal("0", (string)Role(client, "乙兵")["armyinfo"]["armyId"]);
+            Assert.Equal("0", (string)client.Role("乙兵")["armyinfo"]["armyId"]);
             Assert.Equal(new[] { Player.Instance.MongodbID }, Army(client)["requests"].Select(r => (string)r));
 
             // A sees the request and takes B in
@@ -136,7 +131,7 @@ public class ArmyTests
             Assert.True(client.Until(() => (request = Row<ArmyRequestPrefab>(r => r.playerName.text == "乙兵")) != null, 5), client.ToString());
             request.Accept();
             Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵") != null, 5), client.ToString());
-            Assert.Equal(Army(client)["id"], Role(client, "乙兵")["armyinfo"]["armyId"]);
+            Assert.Equal(Army(client)["id"], client.Role("乙兵")["armyinfo"]["armyId"]);
             Assert.Empty(Army(client)["requests"]);
             client.Do("click ArmyRequestInfopanel.Hide");
             // an army line reaches the new member's chat
@@ -158,7 +153,7 @@ public class ArmyTests
             Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
             client.Do("click ArmyMakeSurePanel.SendMsgByType");
             Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵" && r.rank.text == DataTableManager.Instance.GetTxtDataByID(80282)) != null, 5), client.ToString());
-            Assert.Equal(new[] { (string)Role(client, "乙兵")["mongodbID"] }, Army(client)["vices"].Select(r => (string)r));
+            Assert.Equal(new[] { (string)client.Role("乙兵")["mongodbID"] }, Army(client)["vices"].Select(r => (string)r));
 
             // the notice, for its gold
             int gold = Player.Instance.PLAYERSAVEINFO.gold;
@@ -168,7 +163,7 @@ public class ArmyTests
             client.Do("click ArmyNoticePanel.UpdateNotice");
             Assert.True(client.Until(() => ArmyMemberManagePanel.instance.noticeInfo.text == "明日辰时校场集合", 5), client.ToString());
             Assert.Equal(gold - 50, Player.Instance.PLAYERSAVEINFO.gold);
-            Assert.Equal(gold - 50, (int)Role(client, "甲帅")["gold"]);
+            Assert.Equal(gold - 50, (int)client.Role("甲帅")["gold"]);
             Assert.Equal("明日辰时校场集合", (string)Army(client)["notice"]);
 
             // B takes the lead only once A has not entered the game for Events.json armyKickLead awayDays (7)
@@ -178,7 +173,7 @@ public class ArmyTests
             Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
             client.Do("click ArmyMakeSurePanel.SendMsgByType");
             Assert.True(Noticed(client, 912), client.ToString());
-            Assert.Equal((string)Role(client, "甲帅")["mongodbID"], (string)Army(client)["leader"]);
+            Assert.Equal((string)client.Role("甲帅")["mongodbID"], (string)Army(client)["leader"]);
             // the server noted when A last entered: set back eight days
             string fileA = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == "甲帅");
             JObject roleA = JObject.Parse(File.ReadAllText(fileA));
@@ -190,7 +185,7 @@ public class ArmyTests
             Assert.Equal(Player.Instance.MongodbID, (string)Army(client)["leader"]);
             Assert.Empty(Army(client)["vices"]);
             Assert.Equal(50, Player.Instance.PLAYERSAVEINFO.gold);
-            Assert.Equal(50, (int)Role(client, "乙兵")["gold"]);
+            Assert.Equal(50, (int)client.Role("乙兵")["gold"]);
 
             // A sent away by the new leader: no army, the list shows B alone
             Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Charge();
@@ -199,7 +194,7 @@ public class ArmyTests
             Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
             client.Do("click ArmyMakeSurePanel.SendMsgByType");
             Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅") == null, 5), client.ToString());
-            Assert.Equal("0", (string)Role(client, "甲帅")["armyinfo"]["armyId"]);
+            Assert.Equal("0", (string)client.Role("甲帅")["armyinfo"]["armyId"]);
             Assert.Single(Army(client)["members"]);
             // no longer the army's: its lines don't reach A
             ClientWebSocket chatA = ChatOf(client, "armya");
@@ -249,7 +244,7 @@ public class ArmyTests
             Assert.True(client.Until(() => (row = Row<ArmyPrefab>(r => r.armyName.text == "飞虎营")) != null, 5), client.ToString());
             row.Request();
             Assert.True(client.Until(() => Shown(ArmyMainPanel.Instance) && ArmyMainPanel.Instance.armyNameLabel.text == "飞虎营", 5), client.ToString());
-            Assert.Equal(Army(client)["id"], Role(client, "乙兵")["armyinfo"]["armyId"]);
+            Assert.Equal(Army(client)["id"], client.Role("乙兵")["armyinfo"]["armyId"]);
             Assert.Equal(2, Army(client)["members"].Count());
             Assert.Empty(Army(client)["requests"]);
             client.Do("click ArmyMainPanel.ShowArmyManagePanel");
@@ -285,7 +280,7 @@ public class ArmyTests
             client.Do("click ArmyHeavenPanel.OnClick2");
             Assert.True(client.Until(() => ArmyHeavenPanel.Instance.nowHeavenProgress.text == "100" && Player.Instance.PLAYERSAVEINFO.armyPoint == 50, 5), client.ToString());
             Assert.Equal(250, Player.Instance.PLAYERSAVEINFO.gold);
-            JObject role = Role(client, "祭酒");
+            JObject role = client.Role("祭酒");
             Assert.Equal(250, (int)role["gold"]);
             Assert.Equal(50, (int)role["armyPoint"]);
             Assert.Equal(100, (int)Army(client)["exp"]);
@@ -294,7 +289,7 @@ public class ArmyTests
             client.Do("click ArmyHeavenPanel.OnClick2");
             Assert.True(Noticed(client, 80263), client.ToString());
             client.Do("click NoticePanel.ClickOK");
-            Assert.Equal(250, (int)Role(client, "祭酒")["gold"]);
+            Assert.Equal(250, (int)client.Role("祭酒")["gold"]);
 
             // the first step (100) reached: its award
             client.Do("click ArmyHeavenPanel.GetScoreAward0");
@@ -302,7 +297,7 @@ public class ArmyTests
             client.Do("click ArmyHeavenAwardPanel.GetAward");
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
             Assert.Equal(new[] { 100 }, Army(client)["sacrifice"]["awards"][Player.Instance.MongodbID].Select(a => (int)a));
-            Assert.Equal(1, (int)Role(client, "祭酒")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            Assert.Equal(1, (int)client.Role("祭酒")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
 
             // the point shop: row 1 (one of item 30003 for 20 points)
             client.Do("click TopPanel.Return");
@@ -317,7 +312,7 @@ public class ArmyTests
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyPoint == 30 && ArmyShopPanel.Instance.honorNum.text == "30", 5), client.ToString());
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
-            role = Role(client, "祭酒");
+            role = client.Role("祭酒");
             Assert.Equal(30, (int)role["armyPoint"]);
             Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
             // the forever shop's row costs 50 points: refused by the client, as it has 30
@@ -331,7 +326,7 @@ public class ArmyTests
             Assert.True(client.Until(() => (row = Row<ArmyExchangePrefab>(r => r.myId == 1 && r.myType == ARMYSHOPTYPE.DiscountShop)) != null, 5), client.ToString());
             row.Exchange();
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.gold == 190 && Player.Instance.GetItemNumByExcelID(30003) == 7, 5), client.ToString());
-            Assert.Equal(190, (int)Role(client, "祭酒")["gold"]);
+            Assert.Equal(190, (int)client.Role("祭酒")["gold"]);
             Assert.Equal(1, (int)Army(client)["discount"]["army"]["1"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }

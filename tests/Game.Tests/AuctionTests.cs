@@ -13,15 +13,10 @@ public class AuctionTests
         return Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
     }
 
-    static JObject Role(Client client, string name)
-    {
-        return client.Role(name);
-    }
-
     // the saved role given what the job needs (every tutorial step done)
     static void Give(Client client, string name, Action<JObject> change)
     {
-        JObject role = Role(client, name);
+        JObject role = client.Role(name);
         role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
         change(role);
         File.WriteAllText(RoleFile(client, name), role.ToString());
@@ -81,7 +76,7 @@ public class AuctionTests
             client.Do("click AuctionPanel.AuctionItem");
             client.Frames(10);
             Assert.Equal(DataTableManager.Instance.GetTxtDataByID(80915), NoticePanel.Instance.label.text);
-            Assert.Equal(1, Pieces(Role(client, "卖主"), stone));
+            Assert.Equal(1, Pieces(client.Role("卖主"), stone));
 
             // the buyer sees the lot and buys it
             LoginAs(client, "auctbuy");
@@ -101,13 +96,13 @@ public class AuctionTests
             client.Do("type AuctionPanel/itemPrice 40");
             client.Do("click AuctionPanel.AuctionItem");
             Assert.True(client.Until(() => (lotRow = Row<MyAuctionPrefab>()) != null, 5), client.ToString());
-            Assert.Equal(1, Pieces(Role(client, "买主"), stone));
+            Assert.Equal(1, Pieces(client.Role("买主"), stone));
             lotRow.OffItem();
             client.Do("click AuctionConfirmPanel.OnClickOK");
             Assert.True(client.Until(() => Row<MyAuctionPrefab>() == null && Player.Instance.GetItemByExcelID(stone).Sum(i => ((Item)i).CURNUM) == 2, 5), client.ToString());
             Assert.Empty(JArray.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "auction.json"))));
 
-            JObject buyer = Role(client, "买主"), seller = Role(client, "卖主");
+            JObject buyer = client.Role("买主"), seller = client.Role("卖主");
             Assert.Equal(30, (int)buyer["silvernote"]);
             Assert.Equal(2, Pieces(buyer, stone));
             Assert.Equal(50, (int)seller["silvernote"]);

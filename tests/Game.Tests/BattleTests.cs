@@ -28,7 +28,7 @@ public class BattleTests
             // the win pays the stage's money and exp for the level: counted up on the victory window, kept by the server
             Assert.True(addMoney > 0 && addExp > 0);
             Assert.True(client.Until(() => VictoryPanel.Instance.uiMoney.text == addMoney.ToString() && VictoryPanel.Instance.uiExp.text == addExp.ToString(), 10), client.ToString());
-            Newtonsoft.Json.Linq.JObject role = BountyTests.Role(client, "魏文长");
+            Newtonsoft.Json.Linq.JObject role = client.Role("魏文长");
             Assert.Equal(money + addMoney, (int)role["money"]);
             Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
             Assert.Equal(Player.Instance.EXP, (int)role["exp"]);
@@ -61,7 +61,7 @@ public class BattleTests
             BountyTests.SetRole(client, "黄汉升", r => { r["energy"] = 50; r["energyrecovertime"] = moment; });
             client.Frames(60);
             Assert.Equal(52, Player.Instance.Energy);
-            Newtonsoft.Json.Linq.JObject role = BountyTests.Role(client, "黄汉升");
+            Newtonsoft.Json.Linq.JObject role = client.Role("黄汉升");
             Assert.Equal(52, (int)role["energy"]);
             Assert.Equal(moment + 2 * interval, (long)role["energyrecovertime"]);
         }

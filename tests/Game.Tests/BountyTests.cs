@@ -13,15 +13,10 @@ public class BountyTests
         return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
     }
 
-    internal static JObject Role(Client client, string name)
-    {
-        return client.Role(name);
-    }
-
     // what the role holds (instead of playing for it), brought by a new login
     internal static void SetRole(Client client, string name, Action<JObject> change)
     {
-        JObject role = Role(client, name);
+        JObject role = client.Role(name);
         change(role);
         File.WriteAllText(RoleFile(client, name), role.ToString());
         client.LoginToCity();
@@ -39,7 +34,7 @@ public class BountyTests
             client.Do("click MainWindow.ShowBountyTaskPanel");
             BountyTaskPanel panel = BountyTaskPanel.Instance;
             Assert.True(client.Until(() => panel.IsShow() && Player.Instance.BountyTask > 0, 5), client.ToString());
-            Assert.Equal(Player.Instance.BountyTask, (int)Role(client, "张文远")["bountytask"]);
+            Assert.Equal(Player.Instance.BountyTask, (int)client.Role("张文远")["bountytask"]);
             Assert.Equal(50, Player.Instance.GOLD);
             Assert.Equal(DataTableManager.Instance.GetTxtDataByID(DataTableManager.Instance.GetBountyTaskData(Player.Instance.BountyTask).name), panel.ulTitleName.text);
 
@@ -49,7 +44,7 @@ public class BountyTests
                 int cost = panel.nCostGold;
                 client.Do("click BountyTaskPanel.RefreshTask");
                 Assert.True(client.Until(() => Player.Instance.GOLD == 50 - cost, 5), client.ToString());
-                Assert.Equal(50 - cost, (int)Role(client, "张文远")["gold"]);
+                Assert.Equal(50 - cost, (int)client.Role("张文远")["gold"]);
             }
 
             BountyTaskData task = DataTableManager.Instance.GetBountyTaskData(Player.Instance.BountyTask);
@@ -57,7 +52,7 @@ public class BountyTests
             int items = Player.Instance.GetItemNumByExcelID(task.item) + task.itemNum;
             client.Do("click BountyTaskPanel.AcceptTask");
             Assert.True(client.Until(() => Player.Instance.BountyMoney == task.conch && panel.ulConchCount.text == task.conch.ToString(), 10), client.ToString());
-            JObject role = Role(client, "张文远");
+            JObject role = client.Role("张文远");
             Assert.Equal(task.conch, (int)role["bountyMoney"]);
             Assert.Equal(money, (int)role["money"]);
             Assert.Equal(money, Player.Instance.MONEY);
@@ -72,7 +67,7 @@ public class BountyTests
             client.Do("click BountyTaskPanel.AcceptTask");
             Assert.True(client.Until(() => ExchangeOrUseMakeSurePanel.Instance != null && ExchangeOrUseMakeSurePanel.Instance.IsShow(), 5), client.ToString());
             client.Frames(30);
-            Assert.Equal(task.conch, (int)Role(client, "张文远")["bountyMoney"]);
+            Assert.Equal(task.conch, (int)client.Role("张文远")["bountyMoney"]);
 
             // the day's stars (the task's quality) reach the first star step (BountyTaskData starAward 2: 2000 money), once
             client.Do("click BountyTaskPanel.ShowActiveGetAwardPanel");
@@ -80,7 +75,7 @@ public class BountyTests
             Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<ActiveGetAwardCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.getBN.activeSelf && c.describe.text != "")) != null, 5), client.ToString());
             cell.GetAward();
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 2000, 5), client.ToString());
-            role = Role(client, "张文远");
+            role = client.Role("张文远");
             Assert.Equal(money + 2000, (int)role["money"]);
             Assert.Equal(new[] { 2 }, ((JArray)role["dailyLimitList"]).Single(a => (string)a["behaviorName"] == "bountyStarAward")["content"].Select(c => (int)c));
             ActiveGetAwardPanel.Instance.SendGetBountyAwardMsg(2);
@@ -88,7 +83,7 @@ public class BountyTests
             // twenty stars are not reached with one task
             ActiveGetAwardPanel.Instance.SendGetBountyAwardMsg(20);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(80863), 5), client.ToString());
-            Assert.Equal(money + 2000, (int)Role(client, "张文远")["money"]);
+            Assert.Equal(money + 2000, (int)client.Role("张文远")["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

@@ -17,11 +17,6 @@ public class CampaignTests
         File.WriteAllText(file, role.ToString());
     }
 
-    static JObject Role(Client client)
-    {
-        return JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0]));
-    }
-
     [Fact]
     public void City_CampaignStage_FightToVictory_ProgressSaved()
     {
@@ -51,7 +46,7 @@ public class CampaignTests
             client.Do("click VictoryPanel.GotoCaptial");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && CampaignPanel.Instance != null && CampaignPanel.Instance.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(20000, (int)role["campaignProgerss"]);
             Assert.Equal(DataTableManager.Instance.GetCampaignSceneData(20000).gold, (int)role["gold"]);
             Assert.Equal("2", CampaignPanel.Instance.countNum.text);
@@ -76,7 +71,7 @@ public class CampaignTests
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => CampaignPanel.Instance.countNum.text == "1", 5), client.ToString());
             Assert.Equal(90, Player.Instance.GOLD);
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(90, (int)role["gold"]);
             Assert.Contains(role["dailyLimitList"], a => (string)a["behaviorName"] == "dailyBuyCampaign" && (int)a["time"] == 1);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -108,7 +103,7 @@ public class CampaignTests
             client.Do("click VictoryPanel.GotoCaptial");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && CampaignPanel.Instance != null && CampaignPanel.Instance.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(new[] { 1 }, role["bossComeonKilledList"].ToObject<int[]>());
             Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] >= 1);
             Assert.NotEmpty(Player.Instance.GetItemByExcelID(30003));
@@ -139,7 +134,7 @@ public class CampaignTests
             client.Do("click JjcResultPanel.GoCapital");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
-            Assert.Contains(Role(client)["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
+            Assert.Contains(client.Role()["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
 
             // cleared today: the panel refuses a second run
             client.Do("click MainWindow.ShowDailyTaskPanel");
@@ -170,7 +165,7 @@ public class CampaignTests
             client.Do("click JjcResultPanel.GoCapital");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && OneChallengePanel.Instance != null && OneChallengePanel.Instance.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
-            JObject role = Role(client);
+            JObject role = client.Role();
             Assert.Equal(1, (int)role["lkkBossProgerss"]);
             Assert.Equal(DataTableManager.Instance.GetLkkBossDataByID(1).firstItemNum, (int)role["lkkitousenPoint"]);
             Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);

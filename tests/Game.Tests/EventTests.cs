@@ -8,11 +8,6 @@ using Xunit;
 // Timed events: the new-server days, the activity milestones.
 public class EventTests
 {
-    static JObject Role(Client client, string name)
-    {
-        return client.Role(name);
-    }
-
     static void Notice(Client client, string text)
     {
         Assert.True(client.Until(() => NoticePanel.Instance != null && NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == text, 5), client.ToString());
@@ -32,13 +27,13 @@ public class EventTests
             Assert.True(client.Until(() => BeginningAwardPanel.instance != null && BeginningAwardPanel.instance.IsShow(), 5), client.ToString());
             client.Do("click BeginningAwardPrefab.GetAward");
             Assert.True(client.Until(() => Player.Instance.GOLD == 50 && Player.Instance.MONEY == 1000, 5), client.ToString());
-            JObject role = Role(client, "孙策");
+            JObject role = client.Role("孙策");
             Assert.Equal(50, (int)role["gold"]);
             Assert.Equal(1000, (int)role["money"]);
             Assert.Equal(new[] { 1001 }, role["dailyLimitList"].Single(a => (string)a["behaviorName"] == "beginningAward")["content"].Select(c => (int)c));
             client.Do("click BeginningAwardPrefab.GetAward");
             Notice(client, DataTableManager.Instance.GetTxtDataByID(80532));
-            Assert.Equal(50, (int)Role(client, "孙策")["gold"]);
+            Assert.Equal(50, (int)client.Role("孙策")["gold"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
@@ -58,7 +53,7 @@ public class EventTests
             File.WriteAllText(file, config.ToString());
             client.Boot();
             client.EnterCity("grain1", "周瑜");
-            string id = (string)Role(client, "周瑜")["mongodbID"];
+            string id = (string)client.Role("周瑜")["mongodbID"];
             File.WriteAllText(Path.Combine(client.Root, "server", "transportationfood.json"), new JObject { [id] = new JObject { ["foodnum"] = 600, ["constfoodnum"] = 0, ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600, ["enemies"] = new JArray() } }.ToString());
             client.Do("click MainWindow.ShowGrabGrainPanel");
             Assert.True(client.Until(() => Player.Instance.PPTL.myGrainInfo != null && Player.Instance.PPTL.myGrainInfo.foodnum == 600, 5), client.ToString());
@@ -69,12 +64,12 @@ public class EventTests
             client.Do("click infoGrid/activeGetAwardCell/ActiveGetAwardCell#1.GetAward");
             Assert.True(client.Until(() => Player.Instance.GOLD == 20 && Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
             Assert.True(client.Until(() => cells.Count(c => c.haveGet.activeSelf) == 1, 5), client.ToString());
-            JObject role = Role(client, "周瑜");
+            JObject role = client.Role("周瑜");
             Assert.Equal(20, (int)role["gold"]);
             Assert.Equal(100, (int)role["activityawardflaglist"].Single()["flag"]);
             ActiveGetAwardPanel.Instance.SendGetAwardMessage("transportationfood", 100);
             client.Until(() => false, 1);
-            Assert.Equal(20, (int)Role(client, "周瑜")["gold"]);
+            Assert.Equal(20, (int)client.Role("周瑜")["gold"]);
             Assert.Equal(20, Player.Instance.GOLD);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }

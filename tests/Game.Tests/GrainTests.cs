@@ -33,11 +33,6 @@ public class GrainTests
         return o;
     }
 
-    static JObject Role(Client client, string name)
-    {
-        return client.Role(name);
-    }
-
     // the first transport on a grain map (the plunder map or the revenge map): its fight, won, and back to the map in the city
     static void FightFirstCell(Client client, Func<UIScrollView> map)
     {
@@ -99,7 +94,7 @@ public class GrainTests
             FightFirstCell(client, () => GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow() ? GrabGrainPanel.Instance.infoView : null);
 
             // the server moved the grain: the carter's save names the raider and the grain taken, the raider's day counts a plunder
-            JObject carter = Role(client, "运粮人"), raider = Role(client, "劫粮人");
+            JObject carter = client.Role("运粮人"), raider = client.Role("劫粮人");
             JObject grain = Saved(client, Path.Combine(client.Root, "server", "transportationfood.json"));
             JObject notice = (JObject)carter["plunderNoticeList"][0];
             Assert.Equal("劫粮人", (string)notice["userName"]);
@@ -138,7 +133,7 @@ public class GrainTests
                 ? GrabGrainRevengePanel.Instance.infoView : null);
 
             // taken back: the carter has safe grain, the plunderer is off its list, its day counts a revenge
-            JObject carter = Role(client, "复仇人");
+            JObject carter = client.Role("复仇人");
             JObject grain = (JObject)Saved(client, Path.Combine(client.Root, "server", "transportationfood.json"))[(string)carter["mongodbID"]];
             Assert.True((int)grain["constfoodnum"] > 0);
             Assert.Empty((JArray)grain["enemies"]);
@@ -175,7 +170,7 @@ public class GrainTests
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && BossHuntingPanel.Instance != null && BossHuntingPanel.Instance.IsShow(), 10), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
-            JObject role = Role(client, "猎财神");
+            JObject role = client.Role("猎财神");
             JObject hunt = (JObject)Saved(client, Path.Combine(client.Root, "server", "bosshunting.json"))[(string)role["mongodbID"]];
             Assert.Equal(cleared, (int)hunt["levelmax"]);
             Assert.Equal(BossHuntingManage.instance.costhp, (long)hunt["costhp"]);
@@ -190,7 +185,7 @@ public class GrainTests
             Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<BossHuntingAwardPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.myId == 1)) != null && cell.getBN.activeSelf, 5), client.ToString());
             cell.SendGetAwardMsg();
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 1000, 5), client.ToString());
-            Assert.Equal(money + 1000, (int)Role(client, "猎财神")["money"]);
+            Assert.Equal(money + 1000, (int)client.Role("猎财神")["money"]);
             Assert.Equal(new[] { 1 }, Saved(client, Path.Combine(client.Root, "server", "bosshunting.json"))[(string)role["mongodbID"]]["pointaward"].Select(a => (int)a));
             BountyRankingPanel.Instance.SendGetBossAwardMessage(1, 1);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(80248), 5), client.ToString());
@@ -198,7 +193,7 @@ public class GrainTests
             // renown 2000 is out of reach
             BountyRankingPanel.Instance.SendGetBossAwardMessage(1, 2000);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(80139), 5), client.ToString());
-            Assert.Equal(money + 1000, (int)Role(client, "猎财神")["money"]);
+            Assert.Equal(money + 1000, (int)client.Role("猎财神")["money"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

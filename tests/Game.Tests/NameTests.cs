@@ -8,11 +8,6 @@ using Xunit;
 // Names and codes: the random name on character creation and renaming, the bad-word rule, redeeming a gift code.
 public class NameTests
 {
-    static JObject Role(Client client)
-    {
-        return JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
-    }
-
     static void NoExceptions()
     {
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -33,8 +28,8 @@ public class NameTests
             Assert.Contains(lines[0].Split(','), f => name.StartsWith(f) && lines[2].Split(',').Contains(name.Substring(f.Length)));
             client.Do("click Login_CreatePlayer.OnClickCreate");
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.name == name && Application.loadedLevelName == "GuanQia_Guide"), client.ToString());
-            Assert.Equal(name, (string)Role(client)["name"]);
-            Assert.Equal(1, (int)Role(client)["sex"]);
+            Assert.Equal(name, (string)client.Role()["name"]);
+            Assert.Equal(1, (int)client.Role()["sex"]);
             NoExceptions();
         }
     }
@@ -46,7 +41,7 @@ public class NameTests
         {
             client.Boot();
             client.EnterCity("rename1", "赵子龙");
-            JObject role = Role(client);
+            JObject role = client.Role();
             role["gold"] = 100;
             File.WriteAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(), role.ToString());
             client.LoginToCity();
@@ -61,7 +56,7 @@ public class NameTests
             client.Do("click ChangeNamePanel.ChangeName");
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.name == name && !ChangeNamePanel.Instance.IsShow(), 5), client.ToString());
             Assert.Equal(90, Player.Instance.GOLD);
-            role = Role(client);
+            role = client.Role();
             Assert.Equal(name, (string)role["name"]);
             Assert.Equal(90, (int)role["gold"]);
             Assert.Equal(1, (int)role["achievementList"].Single(a => (string)a["behaviorName"] == "changenameNum")["time"]);
@@ -102,7 +97,7 @@ public class NameTests
         {
             client.Boot();
             client.EnterCity("gift1", "孙仲谋");
-            int money = (int)Role(client)["money"];
+            int money = (int)client.Role()["money"];
             client.Do("click MainWindow.ShowBoonActivePanel");
             Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
             Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.ExchangeAwardPanel).GoMyPanel();
@@ -116,7 +111,7 @@ public class NameTests
                 Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
                 NoticePanel.Instance.ClickOK();
             }
-            Assert.Equal(money + 1000, (int)Role(client)["money"]);
+            Assert.Equal(money + 1000, (int)client.Role()["money"]);
             NoExceptions();
         }
     }

@@ -47,7 +47,7 @@ public class OneVsThousandTests
             Assert.True(Player.Instance.LkkitousenPoint > 0 && Player.Instance.MONEY > 0);
 
             // the fastest-pass ranking lists the role with its best stage and the time it took
-            JObject role = BountyTests.Role(client, "关云长");
+            JObject role = client.Role("关云长");
             Assert.True((int)role["lkkPassTimes"]["1"] > 0);
             client.Do("click MainWindow.ShowOneVSThousandPanel");
             Assert.True(client.Until(() => OneVSThousandPanel.Instance != null && OneVSThousandPanel.Instance.IsShow(), 5), client.ToString());

@@ -50,7 +50,7 @@ public class RobberyTests
             Assert.Equal(SiegeCityInfo.CityState.plunderLocking, SiegePanel.Instance.robberyCities[0].cityState);
             SiegeTests.AssertNoExceptions();
 
-            JObject robber = SiegeTests.Role(client, "劫匪"), owner = SiegeTests.Role(client, "城主");
+            JObject robber = client.Role("劫匪"), owner = client.Role("城主");
             Assert.Equal(money + plunder, (int)robber["money"]);
             Assert.Equal(1, (int)robber["citySiegePlunderNum"]);
             JToken marked = Assert.Single(owner["citySiegePlunders"]);
@@ -73,7 +73,7 @@ public class RobberyTests
             client.Boot();
             client.EnterCity("helper1", "援军");
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            string helpedId = (string)SiegeTests.Role(client, "被劫者")["mongodbID"], helperId = (string)SiegeTests.Role(client, "援军")["mongodbID"];
+            string helpedId = (string)client.Role("被劫者")["mongodbID"], helperId = (string)client.Role("援军")["mongodbID"];
             SiegeTests.EditRoles(client, r =>
             {
                 SiegeTests.Veteran(r);
@@ -110,7 +110,7 @@ public class RobberyTests
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => Player.Instance.CanHelpFriendCity(), 5), client.ToString());
             Assert.Equal(90, Player.Instance.GOLD);
-            Assert.Equal(90, (int)SiegeTests.Role(client, "援军")["gold"]);
+            Assert.Equal(90, (int)client.Role("援军")["gold"]);
 
             OtherSiegePanel.Instance.cities[1].OnClickButton();
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_Siege" && GameObject.FindGameObjectWithTag("PlayerPKTwo") != null, 10), client.ToString());
@@ -120,8 +120,8 @@ public class RobberyTests
             Assert.False(Player.Instance.CanHelpFriendCity());
             SiegeTests.AssertNoExceptions();
 
-            Assert.Empty(SiegeTests.Role(client, "被劫者")["citySiegePlunders"]);
-            JObject helper = SiegeTests.Role(client, "援军");
+            Assert.Empty(client.Role("被劫者")["citySiegePlunders"]);
+            JObject helper = client.Role("援军");
             Assert.Equal(6, (int)helper["dailyLimitList"].Single(d => (string)d["behaviorName"] == "dailyHelpFriendTimes")["time"]);
             Assert.Null(helper["helpFight"]);
         }
@@ -198,7 +198,7 @@ public class RobberyTests
             Assert.True(client.Until(() => Player.Instance.CitySiegePlunder == 1, 5), client.ToString());
             Assert.Equal(60, Player.Instance.GOLD);
             Assert.Equal("1/2", SiegePanel.Instance.plunderNum.text);
-            JObject role = SiegeTests.Role(client, "穷寇");
+            JObject role = client.Role("穷寇");
             Assert.Equal(60, (int)role["gold"]);
             Assert.Equal(1, (int)role["citySiegePlunderNum"]);
 
@@ -209,7 +209,7 @@ public class RobberyTests
             Assert.True(client.Until(() => NoticePanel.Instance != null && NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == "buymax", 5), client.ToString());
             Assert.Equal(60, Player.Instance.GOLD);
             Assert.Equal(1, Player.Instance.CitySiegePlunder);
-            Assert.Equal(60, (int)SiegeTests.Role(client, "穷寇")["gold"]);
+            Assert.Equal(60, (int)client.Role("穷寇")["gold"]);
             SiegeTests.AssertNoExceptions();
         }
     }

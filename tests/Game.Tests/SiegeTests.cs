@@ -27,11 +27,6 @@ public class SiegeTests
         role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
     }
 
-    internal static JObject Role(Client client, string name)
-    {
-        return client.Role(name);
-    }
-
     internal static void AssertNoExceptions()
     {
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n====\n", Engine.Exceptions.Select(e => string.Join("\n", e.ToString().Split('\n').Take(4))).Distinct()));
@@ -68,7 +63,7 @@ public class SiegeTests
             Assert.Equal(SiegeCityInfo.CityState.fight, SiegePanel.Instance.cities[1].cityState);
             AssertNoExceptions();
 
-            JObject role = Role(client, "攻城者");
+            JObject role = client.Role("攻城者");
             Assert.Equal(1, (int)role["citySiegeProgerss"]);
             Assert.Equal(1000, (int)role["money"]);
         }
@@ -103,7 +98,7 @@ public class SiegeTests
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30003));
             AssertNoExceptions();
 
-            JObject role = Role(client, "功勋者");
+            JObject role = client.Role("功勋者");
             Assert.Equal(10, (int)role["citySiegeMoney"]);
             Assert.Contains(role["items"], i => (int)i["id"] == 30003 && (int)i["curNum"] == 1);
             Assert.Contains(role["items"], i => (int)i["id"] == 30007 && (int)i["curNum"] == 2);
@@ -119,7 +114,7 @@ public class SiegeTests
             client.EnterCity("siege3", "守城者");
             client.Boot();
             client.EnterCity("siege4", "援助者");
-            string defender = (string)Role(client, "守城者")["mongodbID"], helper = (string)Role(client, "援助者")["mongodbID"];
+            string defender = (string)client.Role("守城者")["mongodbID"], helper = (string)client.Role("援助者")["mongodbID"];
             EditRoles(client, r =>
             {
                 Veteran(r);

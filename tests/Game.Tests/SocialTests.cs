@@ -15,11 +15,6 @@ public class SocialTests
         client.LoginToCity();
     }
 
-    static JObject Role(Client client, string name)
-    {
-        return client.Role(name);
-    }
-
     static void OpenFriendPanel(Client client)
     {
         client.Do("click MainWindow.ShowFriendPanel");
@@ -59,7 +54,7 @@ public class SocialTests
             OpenFriendPanel(client);
             Assert.True(client.Until(() => Listed("乙将"), 5), client.ToString());
             // the server keeps it: B's role holds A as a friend, the request answered
-            JObject roleB = Role(client, "乙将");
+            JObject roleB = client.Role("乙将");
             Assert.Equal(new[] { Player.Instance.MongodbID }, roleB["friends"].Select(f => (string)f));
             Assert.Empty(roleB["friendRequests"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -105,8 +100,8 @@ public class SocialTests
             File.WriteAllText(file, saved.ToString());
             LoginAs(client, "armyman");
             CreateArmy(client, "虎豹营");
-            Assert.Equal("虎豹营", (string)Role(client, "军士甲")["armyinfo"]["armname"]);
-            Assert.Equal(0, (int)Role(client, "军士甲")["gold"]);
+            Assert.Equal("虎豹营", (string)client.Role("军士甲")["armyinfo"]["armname"]);
+            Assert.Equal(0, (int)client.Role("军士甲")["gold"]);
 
             client.Do("click ArmyMainPanel.ShowArmyZhanshiPanel");
             // the war's info has come (the front camp full)
@@ -123,7 +118,7 @@ public class SocialTests
             client.Frames(30);
             client.Do("click BattlePanel.StartAutoFight");
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyPoint == 20 && Shown(JjcResultPanel.instance), 60), client.ToString());
-            Assert.Equal(20, (int)Role(client, "军士甲")["armyPoint"]);
+            Assert.Equal(20, (int)client.Role("军士甲")["armyPoint"]);
             // the camp's boss took the damage the war counts: the front camp (1000 troops) fell, the last of the first enemy's:
             // the next enemy (ArmyWarData row 2) comes with its camps full
             Assert.True(ArmyWarController.instance.getHP >= 1000);
@@ -135,7 +130,7 @@ public class SocialTests
             client.Do("click JjcResultPanel.GoCapital");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && Shown(ArmyWarPanel.instance) && Player.Instance.PPTL.finishLevel == 1, 10), client.ToString());
             // the day's one attack (army_war_num) is used, on both sides: another attack offers to buy one (VIPAward buyArmyWarCount)
-            Assert.Equal(1, (int)((JArray)Role(client, "军士甲")["dailyLimitList"]).Single(a => (string)a["behaviorName"] == "armyWarNum")["time"]);
+            Assert.Equal(1, (int)((JArray)client.Role("军士甲")["dailyLimitList"]).Single(a => (string)a["behaviorName"] == "armyWarNum")["time"]);
             client.Frames(60);
             client.Do("click ArmyWarPanel.LeftEnemy");
             Assert.True(client.Until(() => Shown(ExchangeMakeSurePanel.Instance), 5), client.ToString());
@@ -148,13 +143,13 @@ public class SocialTests
             int money = Player.Instance.MONEY;
             client.Do("click ArmyWarPanel.ForwardAward");
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 100, 5), client.ToString());
-            saved = Role(client, "军士甲");
+            saved = client.Role("军士甲");
             Assert.Equal(money + 100, (int)saved["money"]);
             Assert.Contains(saved["items"], i => (int)i["id"] == 30003);
             client.Do("click ArmyWarPanel.ForwardAward");
             string notice = DataTableManager.Instance.GetTxtDataByID(80248);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notice, 5), client.ToString());
-            Assert.Equal(money + 100, (int)Role(client, "军士甲")["money"]);
+            Assert.Equal(money + 100, (int)client.Role("军士甲")["money"]);
             client.Do("click NoticePanel.ClickOK");
             // the new enemy's front camp stands: no award yet
             client.Do("click ArmyWarPanel.ShowNext");
@@ -171,7 +166,7 @@ public class SocialTests
             row.Get();
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.armyPoint == 50 && Player.Instance.GetItemNumByExcelID(30014) == 1, 5), client.ToString());
             Assert.Equal(money + 600, Player.Instance.MONEY);
-            saved = Role(client, "军士甲");
+            saved = client.Role("军士甲");
             Assert.Equal(50, (int)saved["armyPoint"]);
             Assert.Equal(money + 600, (int)saved["money"]);
             Assert.Equal(new[] { 1 }, saved["armyWarAward"].Select(a => (int)a));
@@ -184,7 +179,7 @@ public class SocialTests
             ArmyAwardPanel.instance.GetAwardLevel(2);
             ArmyAwardPanel.instance.SendGetFinishWarAwardMsg();
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == notFallen, 5), client.ToString());
-            Assert.Equal(50, (int)Role(client, "军士甲")["armyPoint"]);
+            Assert.Equal(50, (int)client.Role("军士甲")["armyPoint"]);
             client.Do("click NoticePanel.ClickOK");
             client.Do("click ArmyAwardPanel.Hide");
 
@@ -238,7 +233,7 @@ public class SocialTests
             // the duel's right side is the friend's copy; the duel is fought out, its result shown, then back to the city
             Assert.True(client.Until(() => GameObject.FindGameObjectWithTag("PlayerPKTwo") != null, 5), client.ToString());
             Assert.Equal("切磋乙", GameObject.FindGameObjectWithTag("PlayerPKTwo").GetComponent<PlayerPK>().playerSaveInfo.name);
-            Assert.Equal(1, (int)Role(client, "切磋甲")["friendPKNum"]);
+            Assert.Equal(1, (int)client.Role("切磋甲")["friendPKNum"]);
             Assert.True(client.Until(() => JjcResultPanel.instance != null && JjcResultPanel.instance.IsShow(), 60), client.ToString());
             Assert.True(JjcResultPanel.instance.friendInfo.activeSelf && JjcResultPanel.instance.friendWinTitle.activeSelf);
             client.Do("click JjcResultPanel.GoCapital");
@@ -252,7 +247,7 @@ public class SocialTests
             OpenFriendPanel(client);
             client.Do("click FriendPanel.ShowFriendInfoPanel");
             Assert.True(client.Until(() => FriendInfoPanel.instance.infoListGrid.GetComponentsInChildren<FriendInfoPrefab>().Any(p => p.IsUsed() && p.infoText.text.Contains("切磋甲") && p.infoText.text.EndsWith("你输了")), 5), client.ToString());
-            Assert.True(client.Until(() => Role(client, "切磋乙")["friendNotices"] == null, 5), client.ToString());
+            Assert.True(client.Until(() => client.Role("切磋乙")["friendNotices"] == null, 5), client.ToString());
             LoginAs(client, "sparb");
             Assert.False(Player.Instance.HaveFriendNotice);
             Assert.Empty(Player.Instance.FriendNoticeList);
@@ -284,8 +279,8 @@ public class SocialTests
 
             LoginAs(client, "talkb");
             Assert.True(client.Until(() => FriendManager.instance != null && FriendManager.instance.HaveNewFriendTalk(), 5), client.ToString());
-            Assert.Null(Role(client, "私聊乙")["friendTalks"]);
-            Assert.Equal(new[] { giver }, Role(client, "私聊乙")["friendGifts"].Select(g => (string)g));
+            Assert.Null(client.Role("私聊乙")["friendTalks"]);
+            Assert.Equal(new[] { giver }, client.Role("私聊乙")["friendGifts"].Select(g => (string)g));
             // the friend's talk shows when the friend is chosen; the gift is taken once
             OpenFriendPanel(client);
             Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<FriendCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.nameLabel.text == "私聊甲")) != null, 5), client.ToString());
@@ -293,8 +288,8 @@ public class SocialTests
             Assert.Equal("私聊甲: 明日同去打猎\n", FriendPanel.instance.talkLabel.text);
             client.Do("click FriendPanel.ReceiveGift");
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 5), client.ToString());
-            Assert.Empty(Role(client, "私聊乙")["friendGifts"]);
-            Assert.Equal(1, (int)Role(client, "私聊乙")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            Assert.Empty(client.Role("私聊乙")["friendGifts"]);
+            Assert.Equal(1, (int)client.Role("私聊乙")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
             client.Do("click FriendPanel.ReceiveGift");
             Assert.True(Noticed(client, 81230), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -325,8 +320,8 @@ public class SocialTests
             Assert.True(client.Until(() => Shown(ExchangeMakeSurePanel.Instance), 5), client.ToString());
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => Player.Instance.BuyFriendPK == 1 && Player.Instance.PLAYERSAVEINFO.gold == 80, 5), client.ToString());
-            Assert.Equal(80, (int)Role(client, "买乙")["gold"]);
-            Assert.Equal(1, (int)Role(client, "买乙")["friendPKBuy"]);
+            Assert.Equal(80, (int)client.Role("买乙")["gold"]);
+            Assert.Equal(1, (int)client.Role("买乙")["friendPKBuy"]);
             client.Do("click FriendPanel.FriendPK");
             Assert.True(client.Until(() => Shown(FriendPKRequestPanel.instance), 5), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));

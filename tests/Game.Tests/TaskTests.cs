@@ -15,26 +15,10 @@ public class TaskTests
         return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
     }
 
-    // (read again while the server is writing it)
-    static JObject Role(Client client, string name)
-    {
-        for (int i = 0; ; i++)
-        {
-            try
-            {
-                return JObject.Parse(File.ReadAllText(RoleFile(client, name)));
-            }
-            catch (Exception) when (i < 50)
-            {
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-    }
-
     // what the role has reached (instead of playing for it), brought by a new login
     static void SetRole(Client client, string name, Action<JObject> change)
     {
-        JObject role = Role(client, name);
+        JObject role = client.Role(name);
         change(role);
         File.WriteAllText(RoleFile(client, name), role.ToString());
         client.LoginToCity();
@@ -79,19 +63,19 @@ public class TaskTests
             Assert.Equal(money + 1000, Player.Instance.MONEY);
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
             Assert.True(client.Until(() => TaskPanel.Instance.nowCent.text == "30" && TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.finishPic.activeSelf && c.taskName.text == "关卡挑战"), 10), client.ToString());
-            JObject role = Role(client, "张文远");
+            JObject role = client.Role("张文远");
             Assert.Equal(30, (int)role["dailyLimitScore"]);
             Assert.Equal(1, (int)Atom(role, "dailyLimitList", "passPost")["award"]);
             // a second claim of the same task is refused with the client's message, nothing given
             TaskPanel.Instance.dailyGrid.GetComponentsInChildren<TaskCellPrefab>().Single(c => c.taskName.text == "关卡挑战").SendGetAwardMessage();
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "已领取", 10), client.ToString());
-            Assert.Equal(money + 1000, (int)Role(client, "张文远")["money"]);
+            Assert.Equal(money + 1000, (int)client.Role("张文远")["money"]);
 
             // the 30-point chest (row 12)
             client.Do("click TaskPanel.GetScoreAward0");
             client.Do("click DailyTaskScoreAwardPanel.GetAward");
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 6000, 10), client.ToString());
-            Assert.Equal(1, (int)Atom(Role(client, "张文远"), "dailyLimitList", "dailyScore30")["award"]);
+            Assert.Equal(1, (int)Atom(client.Role("张文远"), "dailyLimitList", "dailyScore30")["award"]);
 
             // the first stage's achievement (row 3), then the next tier, not reached yet
             client.Do("click TaskPanel.GoAchieveTask");
@@ -101,10 +85,10 @@ public class TaskTests
             achievement.SendGetAwardMessage();
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 7000, 10), client.ToString());
             Assert.True(client.Until(() => Player.Instance.GetAchieveAward("mainProgerss") == 1, 10), client.ToString());
-            Assert.Equal(1, (int)Atom(Role(client, "张文远"), "achievementList", "mainProgerss")["award"]);
+            Assert.Equal(1, (int)Atom(client.Role("张文远"), "achievementList", "mainProgerss")["award"]);
             TaskPanel.Instance.GetAchievementAwardMsg(4);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "成就尚未达成", 10), client.ToString());
-            Assert.Equal(money + 7000, (int)Role(client, "张文远")["money"]);
+            Assert.Equal(money + 7000, (int)client.Role("张文远")["money"]);
             NoExceptions();
         }
     }
@@ -128,11 +112,11 @@ public class TaskTests
             EmailCellPrefab cell = null;
             Assert.True(client.Until(() => EmailPanel.Instance != null && (cell = EmailPanel.Instance.infoGrid.GetComponentsInChildren<EmailCellPrefab>().FirstOrDefault()) != null, 10), client.ToString());
             Assert.Equal("竞技场第11名每日奖励", cell.info.text);
-            string id = (string)Role(client, "陈公台")["emails"].Single()["emailid"];
+            string id = (string)client.Role("陈公台")["emails"].Single()["emailid"];
             cell.OpenlEmail();
             Assert.True(client.Until(() => Player.Instance.JjcPoint == 40, 10), client.ToString());
             Assert.Equal(money + 20000, Player.Instance.MONEY);
-            JObject role = Role(client, "陈公台");
+            JObject role = client.Role("陈公台");
             Assert.Empty(role["emails"]);
             Assert.Equal(40, (int)role["jjcMoney"]);
             Assert.Equal(money + 20000, (int)role["money"]);
@@ -140,7 +124,7 @@ public class TaskTests
             // the same mail again: gone, nothing given twice
             NetworkManager.Instance.openEmail.SendMessage(new Messages.OpenEmailMsg { emailid = id });
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "邮件不存在", 10), client.ToString());
-            Assert.Equal(40, (int)Role(client, "陈公台")["jjcMoney"]);
+            Assert.Equal(40, (int)client.Role("陈公台")["jjcMoney"]);
             NoExceptions();
         }
     }
@@ -165,7 +149,7 @@ public class TaskTests
             client.Do("click VIPPanel.ShowLast");
             client.Do("click VIPPanel.GetGift");
             Assert.True(client.Until(() => Player.Instance.VipGift == 6, 10), client.ToString());
-            JObject role = Role(client, "糜子仲");
+            JObject role = client.Role("糜子仲");
             Assert.Equal(6, (int)role["vipgift"]);
             Assert.Equal(money + 30000, (int)role["money"]);
             // taken once; none above the role's VIP level
@@ -173,7 +157,7 @@ public class TaskTests
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "该礼包已领取", 10), client.ToString());
             NetworkManager.Instance.vipAward.SendMessage(new Messages.GetVIPAwardMsg { vipLevel = 3 });
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "VIP等级不足", 10), client.ToString());
-            role = Role(client, "糜子仲");
+            role = client.Role("糜子仲");
             Assert.Equal(6, (int)role["vipgift"]);
             Assert.Equal(money + 30000, (int)role["money"]);
             NoExceptions();
@@ -199,14 +183,14 @@ public class TaskTests
             Assert.Equal("1", PlayerShowAdvLevelUpPanel.Instance.levelNow.text);
             Assert.Equal(500, Player.Instance.MONEY);
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(30003));
-            JObject role = Role(client, "孙公祐");
+            JObject role = client.Role("孙公祐");
             Assert.Equal(1, (int)role["advlevel"]);
             Assert.Equal(500, (int)role["money"]);
             Assert.Equal(2, (int)role["items"].Single()["curNum"]);
             // rank 2 wants level 15: the server refuses as the client would
             NetworkManager.Instance.playerAdvLevel.SendMessage(new Messages.PlayerAdvLevelMsg());
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "需要等级达到15级", 10), client.ToString());
-            Assert.Equal(1, (int)Role(client, "孙公祐")["advlevel"]);
+            Assert.Equal(1, (int)client.Role("孙公祐")["advlevel"]);
             NoExceptions();
         }
     }
@@ -243,7 +227,7 @@ public class TaskTests
             client.Do("click SelectGetItemPanel.Submit");
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30008) == 2, 10), client.ToString());
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(39601));
-            JObject role = Role(client, "庞士元");
+            JObject role = client.Role("庞士元");
             Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30008)["curNum"]);
             Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 39601)["curNum"]);
             // a deal item (type 57) for its suitID, the window's count
@@ -253,13 +237,13 @@ public class TaskTests
             client.Do("click ConsumePanel.Consume");
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 10), client.ToString());
             Assert.Equal(2, Player.Instance.GetItemNumByExcelID(39602));
-            role = Role(client, "庞士元");
+            role = client.Role("庞士元");
             Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 39602)["curNum"]);
             Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
             // a choice the box does not hold gives nothing
             Player.Instance.SendUseSepcialItemMsg(39601, "select1", "", "", "30012");
             client.Frames(30);
-            Assert.Equal(1, (int)Role(client, "庞士元")["items"].Single(i => (int)i["id"] == 39601)["curNum"]);
+            Assert.Equal(1, (int)client.Role("庞士元")["items"].Single(i => (int)i["id"] == 39601)["curNum"]);
             NoExceptions();
         }
     }
@@ -271,7 +255,7 @@ public class TaskTests
         {
             client.Boot();
             client.EnterCity("gmuser1", "刘子初");
-            JObject before = Role(client, "刘子初");
+            JObject before = client.Role("刘子初");
             // an ordinary account: gold is bought, so the console gives none
             client.Do("type TestPanel/jewelNum 300");
             client.Do("click TestPanel.AddJewel");
@@ -279,7 +263,7 @@ public class TaskTests
             client.Frames(30);
             Assert.Equal((int)before["gold"], Player.Instance.GOLD);
             Assert.Equal(0, Player.Instance.VipLevel);
-            Assert.Equal((int)before["gold"], (int)Role(client, "刘子初")["gold"]);
+            Assert.Equal((int)before["gold"], (int)client.Role("刘子初")["gold"]);
 
             // the operator marks the account as a GM (the server reads its accounts when it starts)
             client.StopServer();
@@ -304,7 +288,7 @@ public class TaskTests
             Assert.Equal((int)before["money"] + 5000, Player.Instance.MONEY);
             Assert.Equal((int)before["gold"] + 300, Player.Instance.GOLD);
             Assert.Equal((int)before["level"] + 4, Player.Instance.LEVEL);
-            JObject role = Role(client, "刘子初");
+            JObject role = client.Role("刘子初");
             Assert.Equal((int)before["money"] + 5000, (int)role["money"]);
             Assert.Equal((int)before["gold"] + 300, (int)role["gold"]);
             Assert.Equal((int)before["level"] + 4, (int)role["level"]);
@@ -316,15 +300,15 @@ public class TaskTests
             client.Do("type commond/commandInput sendmsg GmCardLevelup " + starter.MongodbID + " 3");
             client.Do("click commond.OnInputCommand");
             Assert.True(client.Until(() => starter.cardLevel == 3, 10), client.ToString());
-            Assert.Equal(3, (int)Role(client, "刘子初")["cardBagItems"].Single(c => (string)c["mongodbID"] == starter.MongodbID)["cardLevel"]);
+            Assert.Equal(3, (int)client.Role("刘子初")["cardBagItems"].Single(c => (string)c["mongodbID"] == starter.MongodbID)["cardLevel"]);
             client.Do("click TestPanel.ClearBag");
-            Assert.True(client.Until(() => !Role(client, "刘子初")["items"].Any(), 10), client.ToString());
+            Assert.True(client.Until(() => !client.Role("刘子初")["items"].Any(), 10), client.ToString());
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
 
             // the new-server days start again; two test draws of ten rolled (their items logged), nothing given
-            Assert.NotNull(Role(client, "刘子初")["beginningFirstDay"]);
+            Assert.NotNull(client.Role("刘子初")["beginningFirstDay"]);
             client.Do("click TestPanel.ResetBeginning");
-            Assert.True(client.Until(() => Role(client, "刘子初")["beginningFirstDay"] == null, 10), client.ToString());
+            Assert.True(client.Until(() => client.Role("刘子初")["beginningFirstDay"] == null, 10), client.ToString());
             client.Do("type TestPanel/luckytype 3");
             client.Do("type TestPanel/luckycount 2");
             client.Do("click TestPanel.OnTestluckyDraw");
@@ -332,7 +316,7 @@ public class TaskTests
             List<Messages.TempItemInfos> draws = (List<Messages.TempItemInfos>)typeof(TestPanel).GetField("lucky", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(console);
             Assert.True(client.Until(() => draws.Count == 2, 10), client.ToString());
             Assert.All(draws, d => Assert.True(d.items.Length >= 10));
-            Assert.False(Role(client, "刘子初")["items"].Any());
+            Assert.False(client.Role("刘子初")["items"].Any());
             NoExceptions();
         }
     }
@@ -367,7 +351,7 @@ public class TaskTests
             client.Frames(60);
             Assert.True(client.Until(() => RankingListMainPanel.Instance.praiseNum.text == "0", 10), client.ToString());
             Assert.Equal(money + 5000, Player.Instance.MONEY);
-            JObject role = Role(client, "魏文长");
+            JObject role = client.Role("魏文长");
             Assert.Equal(5, (int)Atom(role, "dailyLimitList", "leaderboardpraise")["time"]);
             Assert.Equal(money + 5000, (int)role["money"]);
 
@@ -405,7 +389,7 @@ public class TaskTests
             client.Do("click MainWindow.ShowLuckyDraw");
             Assert.True(client.Until(() => LuckyDrawPanel.Instance != null && LuckyDrawPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click LuckyDrawPanel.OnGoldLuckyDraw");
-            Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_LuckyDraw2, 10), client.ToString());
+            Assert.True(client.Until(() => (int)client.Role("简宪和")["newPlayerGuide"] == (int)GuideStep.Step_LuckyDraw2, 10), client.ToString());
             NoExceptions();
         }
     }
@@ -427,7 +411,7 @@ public class TaskTests
             CardPanel.Instance.SetSelectCard(card);
             client.Do("click CardPanel.EquipCard");
             Assert.Equal(GuideStep.Step_JoinBattle1, Player.Instance.NewPlayerGuide);
-            Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle1, 10), client.ToString());
+            Assert.True(client.Until(() => (int)client.Role("简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle1, 10), client.ToString());
 
             // the card's own guides (GameConfig openCard*Level) wait for its level: the next steps are the first stage's,
             // its card skill, then after the win the second card's (no new card: the card window moves it on)
@@ -448,9 +432,9 @@ public class TaskTests
             client.Do("click VictoryPanel.GotoCaptial");
             Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
             Assert.Equal(GuideStep.Step_EquipCard2, Player.Instance.NewPlayerGuide);
-            Assert.Equal((int)GuideStep.Step_EquipCard2, (int)Role(client, "简宪和")["newPlayerGuide"]);
+            Assert.Equal((int)GuideStep.Step_EquipCard2, (int)client.Role("简宪和")["newPlayerGuide"]);
             client.Do("click MainWindow.ShowCardPanel");
-            Assert.True(client.Until(() => (int)Role(client, "简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle2, 10), client.ToString());
+            Assert.True(client.Until(() => (int)client.Role("简宪和")["newPlayerGuide"] == (int)GuideStep.Step_JoinBattle2, 10), client.ToString());
             NoExceptions();
         }
     }

@@ -17,15 +17,10 @@ public class WelfareTests
         return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
     }
 
-    static JObject Role(Client client, string name)
-    {
-        return JObject.Parse(File.ReadAllText(RoleFile(client, name)));
-    }
-
     // what the role holds (instead of playing for it), brought by a new login
     static void SetRole(Client client, string name, Action<JObject> change)
     {
-        JObject role = Role(client, name);
+        JObject role = client.Role(name);
         change(role);
         File.WriteAllText(RoleFile(client, name), role.ToString());
         client.LoginToCity();
@@ -53,7 +48,7 @@ public class WelfareTests
             cell.SelectSelf();
             client.Do("click FashionEquipPanel.EquipFashion");
             Assert.True(client.Until(() => Player.Instance.EquipItems[10] != null && Player.Instance.EquipItems[10].ID == 110001, 5), client.ToString());
-            Assert.Equal("dress1", (string)Role(client, "貂蝉")["equipItems"].Single()["mongodbID"]);
+            Assert.Equal("dress1", (string)client.Role("貂蝉")["equipItems"].Single()["mongodbID"]);
             NoExceptions();
         }
     }
@@ -87,7 +82,7 @@ public class WelfareTests
             welfare.Get();
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30200) == 8, 5), client.ToString());
             Assert.True(welfare.haveGetText.activeSelf);
-            JObject role = Role(client, "孙尚香");
+            JObject role = client.Role("孙尚香");
             Assert.Equal(8, (int)role["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
             Assert.Equal(1, (int)role["holidayinfo"].Single(i => (int)i["type"] == 1)["getTimes"]);
             welfare.Get();
@@ -99,7 +94,7 @@ public class WelfareTests
             HolidayExchangePanel.instance.exchangeGrid.GetComponentsInChildren<HolidayExchangePrefab>().Single().Exchange();
             Assert.True(client.Until(() => HolidayExchangePanel.instance.itemNum.text == "6", 5), client.ToString());
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30007));
-            role = Role(client, "孙尚香");
+            role = client.Role("孙尚香");
             Assert.Equal(6, (int)role["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
             Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
             Assert.Equal(1, (int)role["holidayinfo"].Single(i => (int)i["type"] == 2)["getTimes"]);
@@ -128,7 +123,7 @@ public class WelfareTests
             task.Get();
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30200) == 11, 5), client.ToString());
             Assert.True(task.haveGetText.activeSelf);
-            Assert.Equal(11, (int)Role(client, "孙尚香")["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
+            Assert.Equal(11, (int)client.Role("孙尚香")["items"].Single(i => (int)i["id"] == 30200)["curNum"]);
 
             // the discount pack (holidayexchangeAwardDate type 1), bought once for its 50 gold
             client.Do("click HolidayActivePanel.ShowDisCount");
@@ -138,7 +133,7 @@ public class WelfareTests
             pack.Exchange();
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == had + 10, 5), client.ToString());
             Assert.Equal(0, Player.Instance.GOLD);
-            role = Role(client, "孙尚香");
+            role = client.Role("孙尚香");
             Assert.Equal(0, (int)role["gold"]);
             Assert.Equal(had + 10, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
             pack.Exchange();
@@ -275,12 +270,12 @@ public class WelfareTests
             Assert.Equal(10, Player.Instance.GetItemNumByExcelID(30003));
             Assert.True(GetAwardPanel.Instance.IsShow());
             Assert.True(FirstRechargePanel.Instance.received.activeSelf);
-            JObject role = Role(client, "糜夫人");
+            JObject role = client.Role("糜夫人");
             Assert.Equal(1, (int)role["vipgift"]);
             Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
             client.Do("click FirstRechargePanel.SendGetVipGiftMsg");
             Notice(client, "首充大礼已领取");
-            Assert.Equal(10, (int)Role(client, "糜夫人")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
+            Assert.Equal(10, (int)client.Role("糜夫人")["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
             NoExceptions();
         }
     }
@@ -301,7 +296,7 @@ public class WelfareTests
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.vip3gift == 1, 5), client.ToString());
             Assert.Equal(10, Player.Instance.GetItemNumByExcelID(30007));
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30003));
-            JObject role = Role(client, "貂蝉儿");
+            JObject role = client.Role("貂蝉儿");
             Assert.Equal(1, (int)role["vip3gift"]);
             Assert.Equal(10, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
             UnparalleledLvbuPanel.Instance.SendGetVip3GiftMsg(0);
@@ -324,7 +319,7 @@ public class WelfareTests
             client.Do("click MonthcardWelfarePanel.ClickButton1");
             Assert.True(client.Until(() => Player.Instance.GOLD == gold + 100, 5), client.ToString());
             Assert.Equal("已领取", MonthcardWelfarePanel.Instance.buttonlabel1.text);
-            JObject role = Role(client, "吴国太");
+            JObject role = client.Role("吴国太");
             Assert.Equal(gold + 100, (int)role["gold"]);
             Assert.Equal(1, (int)role["monthcardlist"].Single()["awardFlag"]);
             // the day's gold again: the server refuses it (the panel's button is off once taken)
@@ -332,7 +327,7 @@ public class WelfareTests
             again.montycardtype = 4;
             NetworkManager.Instance.mongthcardMsg.SendMessage(again);
             Notice(client, "今日已领取");
-            Assert.Equal(gold + 100, (int)Role(client, "吴国太")["gold"]);
+            Assert.Equal(gold + 100, (int)client.Role("吴国太")["gold"]);
             NoExceptions();
         }
     }
@@ -356,7 +351,7 @@ public class WelfareTests
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.buygoldsingleawardgetflag == 1, 5), client.ToString());
             Assert.Equal(gold + 20, Player.Instance.GOLD);
             Assert.Equal(5, Player.Instance.GetItemNumByExcelID(30003));
-            JObject role = Role(client, "孙伯符");
+            JObject role = client.Role("孙伯符");
             Assert.Equal(gold + 20, (int)role["gold"]);
             Assert.Equal(1, (int)role["buygoldsingleawardgetflag"]);
             BuyGoldSingleAwardPanel.instance.itemGrid.GetComponentsInChildren<BuyGoldSingleAwardCellPrefab>().Single(c => c.haveGetPic.activeSelf).clickGetBN();
@@ -372,7 +367,7 @@ public class WelfareTests
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.buygoldaccumulateawardgetflag == 1, 5), client.ToString());
             Assert.Equal(money + 5000, Player.Instance.MONEY);
             Assert.Equal(15, Player.Instance.GetItemNumByExcelID(30003));
-            role = Role(client, "孙伯符");
+            role = client.Role("孙伯符");
             Assert.Equal(money + 5000, (int)role["money"]);
             Assert.Equal(15, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
             NoExceptions();
@@ -403,7 +398,7 @@ public class WelfareTests
             client.Do("click TreasureShopBuyPanel.Buy");
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.loopsigngetawarddays == 2, 5), client.ToString());
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30007));
-            JObject role = Role(client, "黄公覆");
+            JObject role = client.Role("黄公覆");
             Assert.Equal(gold + 20, (int)role["gold"]);
             Assert.Equal(2, (int)role["loopsigngetawarddays"]);
             Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 30007)["curNum"]);
@@ -438,12 +433,12 @@ public class WelfareTests
             Assert.True(client.Until(() => Player.Instance.GOLD == gold + 1888, 5), client.ToString());
             Assert.True(BeginThirtyPanel.instance.haveGet.activeSelf);
             Assert.False(BeginThirtyPanel.instance.awardBN.activeSelf);
-            JObject role = Role(client, "程德谋");
+            JObject role = client.Role("程德谋");
             Assert.Equal(gold + 1888, (int)role["gold"]);
             Assert.True((int)role["getfirstpaygiftDate"] > 0);
             client.Do("click BeginThirtyPanel.GetAward");
             client.Frames(10);
-            Assert.Equal(gold + 1888, (int)Role(client, "程德谋")["gold"]);
+            Assert.Equal(gold + 1888, (int)client.Role("程德谋")["gold"]);
             Assert.Equal(gold + 1888, Player.Instance.GOLD);
             NoExceptions();
         }
@@ -498,18 +493,18 @@ public class WelfareTests
             }
             DailyBehaviourAwardData task = DataTableManager.Instance.GetDailyBehaviorAwardDatabyWeek((int)day).Single();
             string field = new[] { null, "money", "luckydrawPoint", "bountyMoney", "jjcMoney" }[task.awardType_1];
-            int before = (int)(Role(client, "马孟起")[field] ?? 0);
+            int before = (int)(client.Role("马孟起")[field] ?? 0);
             DailyBehaviorPrefab row = DailyBehaviorPanel.Instance.prefabGrid.GetComponentsInChildren<DailyBehaviorPrefab>().Single();
             Assert.True(row.getBt.activeSelf);
             client.Do("click DailyBehaviorPanel/prefabGrid/dailyPrefab.GetItem");
             Assert.True(client.Until(() => row.gotBt.activeSelf, 5), client.ToString());
             Assert.Equal(task.awardNum_2, Player.Instance.GetItemNumByExcelID(task.awardItemID_2));
-            JObject role = Role(client, "马孟起");
+            JObject role = client.Role("马孟起");
             Assert.Equal(before + task.awardNum_1, (int)role[field]);
             Assert.Equal(task.awardNum_2, (int)role["items"].Single(i => (int)i["id"] == task.awardItemID_2)["curNum"]);
             client.Do("click DailyBehaviorPanel/prefabGrid/dailyPrefab.GetItem");
             Notice(client, DataTableManager.Instance.GetTxtDataByID(81115));
-            Assert.Equal(before + task.awardNum_1, (int)Role(client, "马孟起")[field]);
+            Assert.Equal(before + task.awardNum_1, (int)client.Role("马孟起")[field]);
             NoExceptions();
         }
     }
