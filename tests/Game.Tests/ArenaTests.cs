@@ -16,8 +16,8 @@ public class ArenaTests
     {
         client.Boot();
         client.EnterCity(user, "魏文长");
-        string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-        JObject role = JObject.Parse(File.ReadAllText(file));
+        string file = client.RoleFile();
+        JObject role = client.Role();
         role["level"] = 10;
         role["gold"] = 100;
         edit?.Invoke(role, Path.GetFileNameWithoutExtension(file));
@@ -29,11 +29,6 @@ public class ArenaTests
     {
         client.Do("click MainWindow.ShowArena");
         Assert.True(client.Until(() => ArenaPanel.Instance != null && ArenaPanel.Instance.IsShow() && ArenaManage.instance.initJjcRankingList, 5), client.ToString());
-    }
-
-    static JObject SavedRole(Client client)
-    {
-        return JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
     }
 
     static ArenaPrefab Card(int index)
@@ -92,7 +87,7 @@ public class ArenaTests
             Assert.Equal(50, Player.Instance.JjcPoint);
             Assert.Equal(5000, Player.Instance.MONEY);
             Assert.Equal("0", ArenaPanel.Instance.challengeNum.text);
-            JObject role = SavedRole(client);
+            JObject role = client.Role();
             Assert.Equal(50, (int)role["jjcMoney"]);
             Assert.Equal(5, (int)role["jjcCount"]);
 
@@ -106,7 +101,7 @@ public class ArenaTests
             Assert.True(client.Until(() => Player.Instance.JjcBuyCount == 1, 5), client.ToString());
             Assert.Equal(80, Player.Instance.GOLD);
             Assert.Equal("1", ArenaPanel.Instance.challengeNum.text);
-            Assert.Equal(80, (int)SavedRole(client)["gold"]);
+            Assert.Equal(80, (int)client.Role()["gold"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
             // and the start after holds the bought one
             client.LoginToCity();
@@ -206,7 +201,7 @@ public class ArenaTests
             client.Do("click VieWeaponPanel.RequestRefreshMVR");
             Assert.True(client.Until(() => VieWeaponManage.instance.vieWeaponInfo.enemyList.Find(e => e.pos == 111).hpPrec == 100, 5), client.ToString());
             Assert.Equal(0, Player.Instance.PLAYERSAVEINFO.multiserver_vie_pk_count);
-            Assert.Equal(0, (int)SavedRole(client)["multiserver_vie_pk_count"]);
+            Assert.Equal(0, (int)client.Role()["multiserver_vie_pk_count"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
@@ -234,8 +229,8 @@ public class ArenaTests
             client.Do("click VieWeaponPanel.GoToNextProgress");
             Assert.True(client.Until(() => VieWeaponManage.instance.vieWeaponInfo.curRound == 2, 5), client.ToString());
             Assert.True(VieWeaponManage.instance.vieWeaponInfo.enemyList.TrueForAll(e => e.pos / 100 == 2 && e.hpPrec == 100));
-            Assert.Equal(2, (int)SavedRole(client)["vieRound"]);
-            Assert.Equal(50, (int)SavedRole(client)["warcontribution"]);
+            Assert.Equal(2, (int)client.Role()["vieRound"]);
+            Assert.Equal(50, (int)client.Role()["warcontribution"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

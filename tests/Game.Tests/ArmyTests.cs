@@ -27,10 +27,9 @@ public class ArmyTests
     // the role's gold set in the server's save (before its login)
     static void SetGold(Client client, string name, int gold)
     {
-        string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
-        JObject role = JObject.Parse(File.ReadAllText(file));
+        JObject role = client.Role(name);
         role["gold"] = gold;
-        File.WriteAllText(file, role.ToString());
+        File.WriteAllText(client.RoleFile(role), role.ToString());
     }
 
     static bool Shown(PanelCommon panel)
@@ -175,10 +174,9 @@ public class ArmyTests
             Assert.True(Noticed(client, 912), client.ToString());
             Assert.Equal((string)client.Role("甲帅")["mongodbID"], (string)Army(client)["leader"]);
             // the server noted when A last entered: set back eight days
-            string fileA = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == "甲帅");
-            JObject roleA = JObject.Parse(File.ReadAllText(fileA));
+            JObject roleA = client.Role("甲帅");
             roleA["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 8 * 86400;
-            File.WriteAllText(fileA, roleA.ToString());
+            File.WriteAllText(client.RoleFile(roleA), roleA.ToString());
             Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Kick();
             client.Do("click ArmyMakeSurePanel.SendMsgByType");
             Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵" && r.rank.text == DataTableManager.Instance.GetTxtDataByID(80281)) != null, 5), client.ToString());

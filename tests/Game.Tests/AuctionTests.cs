@@ -8,18 +8,13 @@ using Xunit;
 // The auction house: two roles of one server, one selling from its bag, the other buying with silver notes.
 public class AuctionTests
 {
-    static string RoleFile(Client client, string name)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
-    }
-
     // the saved role given what the job needs (every tutorial step done)
     static void Give(Client client, string name, Action<JObject> change)
     {
         JObject role = client.Role(name);
         role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
         change(role);
-        File.WriteAllText(RoleFile(client, name), role.ToString());
+        File.WriteAllText(client.RoleFile(role), role.ToString());
     }
 
     static void LoginAs(Client client, string user)

@@ -8,17 +8,12 @@ using Xunit;
 // Bounty tasks from the city: the first task drawn, a refresh for gold, a task done for tokens and paid, too few tokens.
 public class BountyTests
 {
-    internal static string RoleFile(Client client, string name)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
-    }
-
     // what the role holds (instead of playing for it), brought by a new login
     internal static void SetRole(Client client, string name, Action<JObject> change)
     {
         JObject role = client.Role(name);
         change(role);
-        File.WriteAllText(RoleFile(client, name), role.ToString());
+        File.WriteAllText(client.RoleFile(role), role.ToString());
         client.LoginToCity();
     }
 

@@ -80,7 +80,7 @@ public class CombatTests
             Assert.Equal(2, Player.Instance.GetItemByExcelID(30003).Sum(i => i.itemSaveInfo.curNum));
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
-            JObject role = JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
+            JObject role = client.Role();
             Assert.Equal(2, (int)role["items"].Single(i => (int)i["id"] == 30003)["curNum"]);
         }
     }

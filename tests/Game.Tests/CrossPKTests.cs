@@ -17,8 +17,8 @@ public class CrossPKTests
         {
             client.Boot();
             client.EnterCity(user, "魏文长");
-            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-            JObject role = JObject.Parse(File.ReadAllText(file));
+            string file = client.RoleFile();
+            JObject role = client.Role();
             role["level"] = 10;
             role["gold"] = 100;
             File.WriteAllText(file, role.ToString());
@@ -27,11 +27,6 @@ public class CrossPKTests
         DateTime today = DateTime.UtcNow.Date;
         DateTime wednesday = today.AddDays(((int)DayOfWeek.Wednesday - (int)today.DayOfWeek + 7) % 7).AddHours(12);
         ServersTimeManage.Instance.UpdateServersTime(new DateTimeOffset(wednesday).ToUnixTimeSeconds(), 1);
-    }
-
-    static JObject SavedRole(Client client)
-    {
-        return JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single()));
     }
 
     [Fact]
@@ -58,7 +53,7 @@ public class CrossPKTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
             // the server kept the fight (one of the day's five) and paid the points: the next login shows them
-            JObject role = SavedRole(client);
+            JObject role = client.Role();
             Assert.True((int)role["kofPoint"] >= (won == 1 ? 30 : 10));
             EnterOnContestDay(client, null);
             Assert.Equal((int)role["kofPoint"], Player.Instance.KofPoint);
@@ -79,8 +74,8 @@ public class CrossPKTests
         using (Client client = new Client())
         {
             EnterOnContestDay(client, "kof2");
-            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-            JObject saved = SavedRole(client);
+            string file = client.RoleFile();
+            JObject saved = client.Role();
             saved["kofPoint"] = 100;
             File.WriteAllText(file, saved.ToString());
             EnterOnContestDay(client, null);
@@ -101,7 +96,7 @@ public class CrossPKTests
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => Player.Instance.KofPoint == 50, 5), client.ToString());
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(30143));
-            JObject role = SavedRole(client);
+            JObject role = client.Role();
             Assert.Equal(50, (int)role["kofPoint"]);
             Assert.Equal(1, (int)((JArray)role["items"]).Single(i => (int)i["id"] == 30142)["curNum"]);
             Assert.Equal(1, (int)((JArray)role["items"]).Single(i => (int)i["id"] == 30143)["curNum"]);
@@ -116,8 +111,8 @@ public class CrossPKTests
         {
             // the day's five fights done
             EnterOnContestDay(client, "kof3");
-            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-            JObject saved = SavedRole(client);
+            string file = client.RoleFile();
+            JObject saved = client.Role();
             saved["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "multiserverKofNum", ["time"] = 5, ["award"] = 0 });
             File.WriteAllText(file, saved.ToString());
             EnterOnContestDay(client, null);
@@ -129,7 +124,7 @@ public class CrossPKTests
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
             Assert.True(client.Until(() => CrossPkPanel.instance.leftTimes.text == "1", 5), client.ToString());
             Assert.Equal(90, Player.Instance.GOLD);
-            JObject role = SavedRole(client);
+            JObject role = client.Role();
             Assert.Equal(90, (int)role["gold"]);
             Assert.Equal(1, (int)((JArray)role["dailyLimitList"]).Single(l => (string)l["behaviorName"] == "multiserverKofBuyNum")["time"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));

@@ -199,6 +199,12 @@ public sealed class Client : IDisposable
         return Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json").Single();
     }
 
+    /// <summary>The file the server saves a role in (roles/its id.json).</summary>
+    public string RoleFile(JObject role)
+    {
+        return Path.Combine(Root, "server", "roles", (string)role["mongodbID"] + ".json");
+    }
+
     /// <summary>The server's saved role, the run's one or the one of that name (read again while the server is writing it).</summary>
     public JObject Role(string name = null)
     {

@@ -8,11 +8,6 @@ using Xunit;
 // files, the stand-in's answer to requests it has no handler for, the settings window.
 public class SharedTests
 {
-    static string RoleFile(Client client)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single();
-    }
-
     [Fact]
     public void RoleAtTheLevelAndVipCaps_LogsIn()
     {
@@ -20,10 +15,10 @@ public class SharedTests
         {
             client.Boot();
             client.EnterCity("capped1", "满级");
-            JObject role = JObject.Parse(File.ReadAllText(RoleFile(client)));
+            JObject role = client.Role();
             role["level"] = GameConfigManager.gameConfig.player_max_level;
             role["vipLevel"] = 15;
-            File.WriteAllText(RoleFile(client), role.ToString());
+            File.WriteAllText(client.RoleFile(), role.ToString());
             client.LoginToCity();
             Assert.Equal(100, Player.Instance.LEVEL);
             Assert.Equal(DataTableManager.Instance.GetPlayerLevel(100).hp, Player.Instance.PERSONDATA.hpmax - DataTableManager.Instance.GetPlayerAdvLevel(Player.Instance.AdvLevel).hp);

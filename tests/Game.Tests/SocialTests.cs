@@ -94,8 +94,8 @@ public class SocialTests
             client.Boot();
             client.EnterCity("armyman", "军士甲");
             // an army costs army_need_create_gold
-            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).Single();
-            JObject saved = JObject.Parse(File.ReadAllText(file));
+            string file = client.RoleFile();
+            JObject saved = client.Role();
             saved["gold"] = 200;
             File.WriteAllText(file, saved.ToString());
             LoginAs(client, "armyman");
@@ -303,12 +303,11 @@ public class SocialTests
         using (Client client = new Client())
         {
             MakeFriends(client, "buya", "买甲", "buyb", "买乙");
-            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles")).First(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == "买乙");
-            JObject saved = JObject.Parse(File.ReadAllText(file));
+            JObject saved = client.Role("买乙");
             saved["gold"] = 100;
             saved["friendPKDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
             saved["friendPKNum"] = 5;
-            File.WriteAllText(file, saved.ToString());
+            File.WriteAllText(client.RoleFile(saved), saved.ToString());
             LoginAs(client, "buyb");
             OpenFriendPanel(client);
             FriendCellPrefab cell = null;

@@ -12,17 +12,12 @@ using Xunit;
 // actions, rule texts and red packets.
 public class WelfareTests
 {
-    static string RoleFile(Client client, string name)
-    {
-        return Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json").Single(f => (string)JObject.Parse(File.ReadAllText(f))["name"] == name);
-    }
-
     // what the role holds (instead of playing for it), brought by a new login
     static void SetRole(Client client, string name, Action<JObject> change)
     {
         JObject role = client.Role(name);
         change(role);
-        File.WriteAllText(RoleFile(client, name), role.ToString());
+        File.WriteAllText(client.RoleFile(role), role.ToString());
         client.LoginToCity();
     }
 
