@@ -283,8 +283,11 @@ public class CardTests
             TitleInfoPrefab second = rows.Single(r => r.describe.text == "百战之将");
             Assert.True(second.useSprite.activeSelf);
             Assert.True(rows.Single(r => r.describe.text == "一方霸主").getWay.activeSelf);
+            int atk = int.Parse(NewEquipPanel.instance.atkLabel.text);
             second.UseTitle();
             Assert.True(client.Until(() => Player.Instance.PLAYERSAVEINFO.titleEquipList.SequenceEqual(new[] { 2 }), 5), client.ToString());
+            // its attribute (AdvAttrData 7002, 攻击+50) on the character sheet
+            Assert.Equal(atk + 50, int.Parse(NewEquipPanel.instance.atkLabel.text));
             Assert.Equal(new[] { 2 }, client.Role()["titleEquipList"].Select(t => (int)t));
             Assert.True(TitlePanel.Instance.infoGrid.GetComponentsInChildren<TitleInfoPrefab>().Single(r => r.describe.text == "百战之将").usingSprite.activeSelf);
             NoExceptions();
