@@ -1,7 +1,7 @@
 // The game-server stand-in's lucky draw (E1): the gold draw (paid with GameConfig.goldluckydraw_consumeItem items, free
 // goldluckyfreecount times a day, goldluckyfreetime minutes apart), the gold draw of the jewel table (paid with gold, free
-// once each jewelluckyfreetime hours) and the ten draws; each rolls its drop bag (DropBagData) and adds draw points,
-// which buy the LuckyDrawPointExchange rows (E2).
+// once each jewelluckyfreetime hours) and the ten draws (12 rolls, the result window's 12 places); each rolls its drop bag
+// (DropBagData) and adds draw points, which buy the LuckyDrawPointExchange rows (E2).
 using System;
 using System.Linq;
 using Newtonsoft.Json;
@@ -14,7 +14,7 @@ public static partial class GameServer
         JObject role = LoadRole(account.roleId);
         JObject config = Config();
         JObject gold = (JObject)config["goldluckydraw"], jewel = (JObject)config["jewelluckydraw"];
-        int type = (int)data["type"], draws = type == 3 ? 10 : 1;
+        int type = (int)data["type"], draws = type == 3 ? 12 : 1;
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         bool opened = (int)(role["mainProgerss"] ?? 0) >= 4;
         JObject info = (JObject)(role[type == 1 ? "goldLuckyDraw" : "jewelLuckyDraw"] ??= new JObject { ["freeCount"] = 0, ["lastFreeTime"] = 0 });

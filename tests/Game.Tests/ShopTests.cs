@@ -175,7 +175,7 @@ public class ShopTests
     {
         using (Client client = City("shop3", r =>
         {
-            r["gold"] = 100;
+            r["gold"] = 550;
             r["mainProgerss"] = 4;
             r["items"] = new JArray(new JObject { ["id"] = 30005, ["mongodbID"] = "drawtoken0000000000000001", ["curNum"] = 2, ["panelPos"] = -1 });
         }))
@@ -192,13 +192,9 @@ public class ShopTests
             // the jewel draw: free once a day, then 50 gold; 20 points each
             client.Do("click LuckyDrawPanel.OnDiamondLuckyDraw");
             Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 40, 5), client.ToString());
-            Assert.Equal(100, Player.Instance.GOLD);
+            Assert.Equal(550, Player.Instance.GOLD);
             client.Do("click LuckyDrawPanel.OnDiamondLuckyDraw");
-            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 60 && Player.Instance.GOLD == 50, 5), client.ToString());
-            // ten draws cost 450: too little gold, the pay window instead
-            client.Do("click LuckyDrawPanel.OnTenLuckyDraw");
-            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
-            client.Do("click GoToPayPanel.Hide");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 60 && Player.Instance.GOLD == 500, 5), client.ToString());
             // the points buy the exchange's first row (LuckyDrawPointExchange: equipment 101001 for 50); 10 left buy nothing
             client.Do("click LuckyDrawPanel.OpenLuckyDrawExchangePanel");
             Assert.True(client.Until(() => LuckyDrawExchangePanel.Instance != null && LuckyDrawExchangePanel.Instance.IsShow(), 5), client.ToString());
@@ -210,15 +206,27 @@ public class ShopTests
             client.Frames(30);
             Assert.Equal("抽奖点不足", NoticePanel.Instance.label.text);
             Assert.Equal(1, Player.Instance.GetItemNumByExcelID(101001));
+            // the ten draws for 450 gold and 200 points: the result window's 12 places each show an award of the bag (DropBagData 102)
+            int[] drops = { 30003, 30007, 30142, 30143, 30068 };
+            int had = drops.Sum(Player.Instance.GetItemNumByExcelID);
+            client.Do("click MainMenuPanel.ShowMain");
+            client.Do("click MainWindow.ShowLuckyDraw");
+            client.Do("click LuckyDrawPanel.OnTenLuckyDraw");
+            Assert.True(client.Until(() => Player.Instance.LuckyDrawPoint == 210 && Player.Instance.GOLD == 50, 5), client.ToString());
+            LuckyDrawItemPrefab[] cells = LuckyDrawResultPanel.Instance.tenResultGrid.GetComponentsInChildren<LuckyDrawItemPrefab>(true);
+            Assert.Equal(12, cells.Count(c => c.myItem != null));
+            Assert.Equal(drops.Sum(Player.Instance.GetItemNumByExcelID) - had, cells.Sum(c => c.myNum));
+            // again: too little gold, the pay window instead
+            client.Do("click LuckyDrawResultPanel.OnLuckyDrawAgain");
+            Assert.True(client.Until(() => GoToPayPanel.Instance != null && GoToPayPanel.Instance.IsShow(), 5), client.ToString());
             AssertNoExceptions();
 
             JObject role = client.Role();
             Assert.Equal(50, (int)role["gold"]);
-            Assert.Equal(10, (int)role["luckydrawPoint"]);
+            Assert.Equal(210, (int)role["luckydrawPoint"]);
             Assert.Single(role["items"], i => (int)i["id"] == 101001);
             Assert.Equal(1, (int)role["goldLuckyDraw"]["freeCount"]);
-            // four draws, each one of the bag's items (DropBagData 101 and 102), kept in the role's bag as on screen
-            int[] drops = { 30003, 30007, 30142, 30143, 30068 };
+            // the draws' awards (DropBagData 101 and 102), kept in the role's bag as on screen
             JToken[] got = role["items"].Where(i => drops.Contains((int)i["id"])).ToArray();
             Assert.True(got.Length >= 2, role["items"].ToString());
             foreach (JToken item in got)
