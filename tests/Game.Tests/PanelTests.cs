@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +29,43 @@ public class PanelTests
             Assert.Contains("label UI Root/PanelManage/NoticePanel/label = 通关第2关后开启", client.Do("list"));
             Assert.True(BagPanel.Instance == null || !BagPanel.Instance.IsShow());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+        }
+    }
+
+    // TxtResData rows the screens ask for (a missing row shows its bare id): the loading tip, the taunts of the arena rows
+    // above and below the player, the gold window's pay row, a card's skill
+    [Fact]
+    public void Screens_ShowTheirTextRows_NotBareIds()
+    {
+        using (Client client = ShopTests.City("texts1", r =>
+        {
+            r["level"] = 10;
+            r["mainProgerss"] = 2;
+            r["cardBagItems"] = new JArray(new JObject { ["id"] = 20001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = -1, ["haveCard"] = true, ["cardLevel"] = 1 });
+        }))
+        {
+            Action<string> text = t => Assert.Matches(@"\p{IsCJKUnifiedIdeographs}", t);
+            text(LoadingPanel.Inst.tips.text);
+            // the card window picks the one card
+            client.Do("click MainWindow.ShowCardPanel");
+            client.Do("click CardPanel.ShowCardInfoPanel");
+            Assert.True(client.Until(() => CardInfoPanel.Instance.IsShow(), 5), client.ToString());
+            text(CardInfoPanel.Instance.attrShow.skillDiscribe.text);
+            // the role 6th on the arena's ladder of ten robots: a row above it and a row below
+            JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
+            ladder.Insert(5, new JObject { ["type"] = 1, ["id"] = (string)client.Role()["mongodbID"] });
+            File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
+            client.Do("click ShowPanel.ShowArenaPanel");
+            Assert.True(client.Until(() => ArenaPanel.Instance != null && ArenaPanel.Instance.IsShow() && Player.Instance.JjcRank == 6, 5), client.ToString());
+            foreach (string place in new[] { "5", "7" })
+            {
+                ArenaPrefab row = Array.Find(UnityEngine.Object.FindObjectsOfType<ArenaPrefab>(), p => p.index.text == place);
+                row.StartTalk();
+                text(row.talkText.text);
+            }
+            ShopTests.OpenBoon(client, "TopPanel.ShowJadePayPanel", BOONACTIVETYPE.MoneyBuyGoldPanel);
+            Assert.True(client.Until(() => MoneyBuyGoldPanel.Instance != null && MoneyBuyGoldPanel.Instance.IsShow(), 5), client.ToString());
+            text(Assert.Single(MoneyBuyGoldPanel.Instance.infoGrid.GetComponentsInChildren<MoneyExchangePrefab>()).info.text);
         }
     }
 
