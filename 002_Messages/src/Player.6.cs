@@ -216,6 +216,7 @@ public partial class Player : SGPerson
     #region 战斗力
     public void RefreshBattleScore()
     {
+        BATTLESCROE = CalcBattleScore(ATK, PDEF, MDEF, (int)HPMax, RATEHIT, RATEDOG, LUCKRATE_A, LUCKRATE_S);
     }
 
     /// <summary>

@@ -66,6 +66,37 @@ public class ArenaTests
     }
 
     [Fact]
+    public void Arena_OwnRow_BattleScore_RisesWithTheSteelSpearWorn()
+    {
+        using (Client client = new Client())
+        {
+            // the bag opens past the second stage; the steel spear (attack 80) in it
+            EnterAtLevel10(client, "arena3", (role, id) =>
+            {
+                role["mainProgerss"] = 2;
+                role["items"] = new JArray(new JObject { ["id"] = 101002, ["mongodbID"] = "spear1", ["curNum"] = 1, ["panelPos"] = -1 });
+            });
+            OpenArena(client);
+            long before = long.Parse(Card(11).battlePoint.text);
+            Assert.True(before > 0, client.ToString());
+            // back to the city (the arena returns to the events window first), the spear worn from the bag's equipment page
+            while (!MainMenuPanel.Instance.IsShow())
+            {
+                client.Do("click TopPanel.Return");
+                client.Frames(1);
+            }
+            client.Do("click MainWindow.ShowBag");
+            client.Do("click BagPanel.OpenEquip");
+            UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == "spear1").gameObject);
+            client.Do("click EquipInfoPanel.Wear");
+            Assert.True(client.Until(() => Player.Instance.EquipItems[0] != null, 5), client.ToString());
+            client.Do("click TopPanel.Return");
+            OpenArena(client);
+            Assert.True(client.Until(() => long.Parse(Card(11).battlePoint.text) > before, 5), client.ToString());
+        }
+    }
+
+    [Fact]
     public void Arena_QuickChallengeOfWorsePlace_FiveWinsPaid_ThenOneBought()
     {
         using (Client client = new Client())

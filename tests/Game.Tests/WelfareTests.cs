@@ -445,10 +445,11 @@ public class WelfareTests
         {
             client.Boot();
             client.EnterCity("race1", "太史慈");
-            // a role with battle points: the city's top bar shows them in digit sprites, the lowest first
+            // a role with battle points on the server, which ranks the race by them; the city's top bar shows the score the
+            // client reckons from the role's stats (level 1: 633) in digit sprites, the lowest first
             SetRole(client, "太史慈", r => r["battleinfo"] = new JObject { ["battle_point"] = 5000 });
-            Assert.True(client.Until(() => PlayerInfo.Instacne.zhandoulinums[3].GetComponent<UISprite>()?.spriteName == "Main_zhandouli_5", 5), client.ToString());
-            Assert.False(PlayerInfo.Instacne.zhandoulinums[4].activeSelf);
+            Assert.True(client.Until(() => PlayerInfo.Instacne.zhandoulinums[2].GetComponent<UISprite>()?.spriteName == "Main_zhandouli_6", 5), client.ToString());
+            Assert.False(PlayerInfo.Instacne.zhandoulinums[3].activeSelf);
             // the city asks for the race's days at entry (Player.Init); the button opens the race once they are known
             Assert.True(client.Until(() => Player.Instance.PPTL.BPRDays > 0, 5), client.ToString());
             client.Do("click MainWindow.ShowPointRacePanel");
