@@ -208,7 +208,7 @@ public static partial class GameServer
         SaveRole(account, role);
     }
 
-    // a lucky draw of the type (1 gold, 2 jewel, 3 ten jewel draws: 12 rolls) rolled to see its odds: nothing paid, nothing given
+    // a lucky draw of the type (1 gold, 2 jewel, 3 ten jewel draws) rolled to see its odds: nothing paid, nothing given
     static void OnGmTestluckdraw(Session s, Account account, JObject data, JObject reply)
     {
         int type = (int)data["type"];
@@ -220,12 +220,9 @@ public static partial class GameServer
             reply["result"] = "nodata";
             return;
         }
-        JObject config = Config();
-        int bagId = type == 1 ? (int)config["goldluckydraw"]["drapbag"] : type == 2 ? (int)config["jewelluckydraw"]["drapbag"] : (int)config["jewelluckydraw"]["continuousdrapbag"];
         JArray items = new JArray();
-        for (int n = 0; n < (type == 3 ? 12 : 1); n++)
-            foreach (JObject award in RollDropBag(bagId))
-                items.Add(new JObject { ["id"] = award["id"], ["curNum"] = award["num"] });
+        foreach (JObject award in RollLuckyDraw(Config(), type))
+            items.Add(new JObject { ["id"] = award["id"], ["curNum"] = award["num"] });
         reply["items"] = new JObject { ["items"] = items }.ToString(Formatting.None);
     }
 }

@@ -14,7 +14,7 @@ public static partial class GameServer
         JObject role = LoadRole(account.roleId);
         JObject config = Config();
         JObject gold = (JObject)config["goldluckydraw"], jewel = (JObject)config["jewelluckydraw"];
-        int type = (int)data["type"], draws = type == 3 ? 12 : 1;
+        int type = (int)data["type"];
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         bool opened = (int)(role["mainProgerss"] ?? 0) >= 4;
         JObject info = (JObject)(role[type == 1 ? "goldLuckyDraw" : "jewelLuckyDraw"] ??= new JObject { ["freeCount"] = 0, ["lastFreeTime"] = 0 });
@@ -40,15 +40,13 @@ public static partial class GameServer
             if (type == 1) info["freeCount"] = (int)info["freeCount"] + 1;
         }
         role["luckydrawPoint"] = (int)(role["luckydrawPoint"] ?? 0) + (type == 1 ? (int)gold["luckydrawpoint"] : type == 2 ? (int)jewel["jewelluckydrawpoint"] : (int)jewel["continueluckydrawpoint"]);
-        int bagId = type == 1 ? (int)gold["drapbag"] : type == 2 ? (int)jewel["drapbag"] : (int)jewel["continuousdrapbag"];
         JArray awards = new JArray(), items = new JArray();
-        for (int n = 0; n < draws; n++)
-            foreach (JObject award in RollDropBag(bagId))
-            {
-                awards.Add(award);
-                JObject got = AddItem(role, (int)award["id"], (int)award["num"]);
-                if (!items.Any(i => i == got)) items.Add(got);
-            }
+        foreach (JObject award in RollLuckyDraw(config, type))
+        {
+            awards.Add(award);
+            JObject got = AddItem(role, (int)award["id"], (int)award["num"]);
+            if (!items.Any(i => i == got)) items.Add(got);
+        }
         SaveRole(account, role);
         reply["free"] = free;
         reply["freeCount"] = role["goldLuckyDraw"]?["freeCount"] ?? 0;
@@ -57,6 +55,15 @@ public static partial class GameServer
         reply["money"] = role["gold"];
         reply["items"] = new JObject { ["items"] = items }.ToString(Formatting.None);
         reply["awards"] = new JObject { ["awards"] = awards }.ToString(Formatting.None);
+    }
+
+    // the awards of a lucky draw of the type (1 gold, 2 jewel, 3 ten jewel draws): its drop bag rolled once, or 12 times for
+    // the ten draws (the result window's 12 places)
+    static JObject[] RollLuckyDraw(JObject config, int type)
+    {
+        JObject gold = (JObject)config["goldluckydraw"], jewel = (JObject)config["jewelluckydraw"];
+        int bagId = type == 1 ? (int)gold["drapbag"] : type == 2 ? (int)jewel["drapbag"] : (int)jewel["continuousdrapbag"];
+        return Enumerable.Range(0, type == 3 ? 12 : 1).SelectMany(n => RollDropBag(bagId).Cast<JObject>()).ToArray();
     }
 
     // a drop bag's roll: every fixed slot (type 1) and one random slot (type 2) picked by weight, each min..max of its item

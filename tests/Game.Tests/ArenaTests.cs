@@ -31,7 +31,15 @@ public class ArenaTests
         Assert.True(client.Until(() => ArenaPanel.Instance != null && ArenaPanel.Instance.IsShow() && ArenaManage.instance.initJjcRankingList, 5), client.ToString());
     }
 
-    static ArenaPrefab Card(int index)
+    // the role (by its id) put 6th on the server's ladder of the ten robots
+    internal static void PutSixth(Client client, string id)
+    {
+        JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
+        ladder.Insert(5, new JObject { ["type"] = 1, ["id"] = id });
+        File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
+    }
+
+    internal static ArenaPrefab Card(int index)
     {
         return Array.Find(UnityEngine.Object.FindObjectsOfType<ArenaPrefab>(), p => p.index.text == index.ToString());
     }
@@ -87,7 +95,7 @@ public class ArenaTests
             }
             client.Do("click MainWindow.ShowBag");
             client.Do("click BagPanel.OpenEquip");
-            UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == "spear1").gameObject);
+            BagTests.ClickSlot("spear1");
             client.Do("click EquipInfoPanel.Wear");
             Assert.True(client.Until(() => Player.Instance.EquipItems[0] != null, 5), client.ToString());
             client.Do("click TopPanel.Return");
@@ -102,12 +110,7 @@ public class ArenaTests
         using (Client client = new Client())
         {
             // quick challenges go down the ladder: the role is put 6th on the server's ladder of the ten robots
-            EnterAtLevel10(client, "arena2", (role, id) =>
-            {
-                JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
-                ladder.Insert(5, new JObject { ["type"] = 1, ["id"] = id });
-                File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
-            });
+            EnterAtLevel10(client, "arena2", (role, id) => PutSixth(client, id));
             OpenArena(client);
             Assert.Equal(6, Player.Instance.JjcRank);
             // the quick buttons stand on the worse places' cards (7th to 11th): the second is the 8th's

@@ -58,7 +58,7 @@ public class BagTests
         return new JObject { ["id"] = id, ["mongodbID"] = mongodbID, ["curNum"] = num, ["panelPos"] = -1 };
     }
 
-    static void ClickSlot(string mongodbID)
+    internal static void ClickSlot(string mongodbID)
     {
         UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == mongodbID).gameObject);
     }

@@ -127,7 +127,7 @@ public class PanelJobTests
             client.Do("click MainWindow.ShowBag");
             Assert.True(client.Until(() => BagPanel.Instance != null && BagPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click BagPanel.OpenEquip");
-            UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == "spear1").gameObject);
+            BagTests.ClickSlot("spear1");
             client.Do("click EquipInfoPanel.Sell");
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 20, 5), client.ToString());
             Assert.Equal("sword1", (string)client.Role()["items"].Single()["mongodbID"]);

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,14 +50,12 @@ public class PanelTests
             Assert.True(client.Until(() => CardInfoPanel.Instance.IsShow(), 5), client.ToString());
             text(CardInfoPanel.Instance.attrShow.skillDiscribe.text);
             // the role 6th on the arena's ladder of ten robots: a row above it and a row below
-            JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
-            ladder.Insert(5, new JObject { ["type"] = 1, ["id"] = (string)client.Role()["mongodbID"] });
-            File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
+            ArenaTests.PutSixth(client, (string)client.Role()["mongodbID"]);
             client.Do("click ShowPanel.ShowArenaPanel");
             Assert.True(client.Until(() => ArenaPanel.Instance != null && ArenaPanel.Instance.IsShow() && Player.Instance.JjcRank == 6, 5), client.ToString());
-            foreach (string place in new[] { "5", "7" })
+            foreach (int place in new[] { 5, 7 })
             {
-                ArenaPrefab row = Array.Find(UnityEngine.Object.FindObjectsOfType<ArenaPrefab>(), p => p.index.text == place);
+                ArenaPrefab row = ArenaTests.Card(place);
                 row.StartTalk();
                 text(row.talkText.text);
             }

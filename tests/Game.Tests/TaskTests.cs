@@ -190,11 +190,6 @@ public class TaskTests
         }
     }
 
-    static void ClickSlot(string mongodbID)
-    {
-        UICamera.Click(ItemPanel.Instance.itemStorage.GetSlotList().First(slot => slot.baseItem != null && slot.baseItem.MongodbID == mongodbID).gameObject);
-    }
-
     [Fact]
     public void BagPanel_ChooseOneBox_DealItemExchanged()
     {
@@ -212,7 +207,7 @@ public class TaskTests
             Assert.True(client.Until(() => BagPanel.Instance != null && BagPanel.Instance.IsShow(), 10), client.ToString());
             client.Do("click BagPanel.OpenItems");
             // the choose-one box (SpecialUseItem type 6, DropAllItemData row 61): nothing chosen is refused, then the second entry
-            ClickSlot("select1");
+            BagTests.ClickSlot("select1");
             Assert.True(client.Until(() => ConsumePanel.Instance != null && ConsumePanel.Instance.IsShow(), 10), client.ToString());
             client.Do("click ConsumePanel.Consume");
             Assert.True(client.Until(() => SelectGetItemPanel.instance != null && SelectGetItemPanel.instance.IsShow(), 10), client.ToString());
@@ -227,7 +222,7 @@ public class TaskTests
             Assert.Equal(1, (int)role["items"].Single(i => (int)i["id"] == 39601)["curNum"]);
             // a deal item (type 57) for its suitID, the window's count
             client.Do("click BagPanel.OpenGoods");
-            ClickSlot("deal1");
+            BagTests.ClickSlot("deal1");
             Assert.True(client.Until(() => ConsumePanel.Instance != null && ConsumePanel.Instance.IsShow(), 10), client.ToString());
             client.Do("click ConsumePanel.Consume");
             Assert.True(client.Until(() => Player.Instance.GetItemNumByExcelID(30003) == 1, 10), client.ToString());
