@@ -158,7 +158,7 @@ public class ShowPanel : MonoBehaviour
 	#endregion
 
 	#region 卡牌
-	public void ShowCardPanel() { OpenPanel(() => CardPanel.Instance); }
+	public void ShowCardPanel() { Open(() => CardPanel.Instance, panel => { panel.InitPanelInfo(); panel.Show(true); }); }
 	public void ShowCardAdvLevelUpPanel(Card card) { PPTL.ShowInitCALUP(card); OpenPanel(() => CardAdvLevelUpPanel.Instance); }
 	public void ShowCardAdvResultPanel(Card card) { PPTL.ShowInitCARP(card); OpenPanel(() => CardAdvResultPanel.Instance); }
 	public void ShowCardAwakePanel(Card card) { PPTL.ShowInitCAP(card); OpenPanel(() => CardAwakePanel.instance); }

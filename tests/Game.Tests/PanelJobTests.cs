@@ -167,6 +167,11 @@ public class PanelJobTests
             Assert.Equal(card.cardLevel, (int)saved["cardLevel"]);
             Assert.Equal(card.cardExp, (int)saved["cardExp"]);
             Assert.Equal(0, Player.Instance.GetItemNumByExcelID(30008));
+            // the top bar's return brings the card window back with the card's new level, still chosen
+            client.Do("click TopPanel.Return");
+            Assert.True(client.Until(() => CardPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.StartsWith(card.cardLevel + "/", CardPanel.Instance.cardLevel.text);
+            Assert.Contains("LV:" + card.cardLevel, CardPanel.Instance.GetComponentsInChildren<CardPrefab>().Select(p => p.levelLabel.text));
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
