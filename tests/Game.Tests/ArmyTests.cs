@@ -21,7 +21,7 @@ public class ArmyTests
 
     static JObject Army(Client client)
     {
-        return (JObject)JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "armies.json"))).Properties().Single().Value;
+        return (JObject)((JObject)client.Saved("armies.json")).Properties().Single().Value;
     }
 
     // the role's gold set in the server's save (before its login)
@@ -50,7 +50,7 @@ public class ArmyTests
     // a chat link of another account, as its client opens it
     static ClientWebSocket ChatOf(Client client, string user)
     {
-        string id = (string)JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "accounts.json")))[user]["userID"];
+        string id = (string)client.Saved("accounts.json")[user]["userID"];
         ClientWebSocket chat = new ClientWebSocket();
         chat.ConnectAsync(new Uri("ws://127.0.0.1:" + client.Port + "/chat?userID=" + id), CancellationToken.None).Wait();
         return chat;

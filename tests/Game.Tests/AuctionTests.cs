@@ -95,7 +95,7 @@ public class AuctionTests
             lotRow.OffItem();
             client.Do("click AuctionConfirmPanel.OnClickOK");
             Assert.True(client.Until(() => Row<MyAuctionPrefab>() == null && Player.Instance.GetItemByExcelID(stone).Sum(i => ((Item)i).CURNUM) == 2, 5), client.ToString());
-            Assert.Empty(JArray.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "auction.json"))));
+            Assert.Empty(client.Saved("auction.json"));
 
             JObject buyer = client.Role("买主"), seller = client.Role("卖主");
             Assert.Equal(30, (int)buyer["silvernote"]);

@@ -25,14 +25,6 @@ public class GrainTests
         return hour < 23;
     }
 
-    // a file the server keeps (read again while the server is writing it)
-    static JObject Saved(Client client, string file)
-    {
-        JObject o = null;
-        client.Until(() => { try { o = JObject.Parse(File.ReadAllText(file)); return true; } catch (Exception) { return false; } }, 2);
-        return o;
-    }
-
     // the first transport on a grain map (the plunder map or the revenge map): its fight, won, and back to the map in the city
     static void FightFirstCell(Client client, Func<UIScrollView> map)
     {
@@ -95,7 +87,7 @@ public class GrainTests
 
             // the server moved the grain: the carter's save names the raider and the grain taken, the raider's day counts a plunder
             JObject carter = client.Role("运粮人"), raider = client.Role("劫粮人");
-            JObject grain = Saved(client, Path.Combine(client.Root, "server", "transportationfood.json"));
+            JObject grain = (JObject)client.Saved("transportationfood.json");
             JObject notice = (JObject)carter["plunderNoticeList"][0];
             Assert.Equal("劫粮人", (string)notice["userName"]);
             Assert.True((int)notice["contentInt"] > 0);
@@ -134,7 +126,7 @@ public class GrainTests
 
             // taken back: the carter has safe grain, the plunderer is off its list, its day counts a revenge
             JObject carter = client.Role("复仇人");
-            JObject grain = (JObject)Saved(client, Path.Combine(client.Root, "server", "transportationfood.json"))[(string)carter["mongodbID"]];
+            JObject grain = (JObject)client.Saved("transportationfood.json")[(string)carter["mongodbID"]];
             Assert.True((int)grain["constfoodnum"] > 0);
             Assert.Empty((JArray)grain["enemies"]);
             Assert.Equal(1, (int)((JArray)carter["dailyLimitList"]).First(l => (string)l["behaviorName"] == "transportationfoodrevenge")["time"]);
@@ -171,7 +163,7 @@ public class GrainTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
             JObject role = client.Role("猎财神");
-            JObject hunt = (JObject)Saved(client, Path.Combine(client.Root, "server", "bosshunting.json"))[(string)role["mongodbID"]];
+            JObject hunt = (JObject)client.Saved("bosshunting.json")[(string)role["mongodbID"]];
             Assert.Equal(cleared, (int)hunt["levelmax"]);
             Assert.Equal(BossHuntingManage.instance.costhp, (long)hunt["costhp"]);
             Assert.Equal(Player.Instance.BountyMoney, (int)role["bountyMoney"]);
@@ -186,7 +178,7 @@ public class GrainTests
             cell.SendGetAwardMsg();
             Assert.True(client.Until(() => Player.Instance.MONEY == money + 1000, 5), client.ToString());
             Assert.Equal(money + 1000, (int)client.Role("猎财神")["money"]);
-            Assert.Equal(new[] { 1 }, Saved(client, Path.Combine(client.Root, "server", "bosshunting.json"))[(string)role["mongodbID"]]["pointaward"].Select(a => (int)a));
+            Assert.Equal(new[] { 1 }, client.Saved("bosshunting.json")[(string)role["mongodbID"]]["pointaward"].Select(a => (int)a));
             BountyRankingPanel.Instance.SendGetBossAwardMessage(1, 1);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(80248), 5), client.ToString());
             client.Do("click NoticePanel.ClickOK");
@@ -207,8 +199,8 @@ public class GrainTests
             OpenWindows(client);
             client.Boot();
             client.EnterCity("hunter2", "买猎人");
-            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"))[0];
-            JObject role = Saved(client, file);
+            string file = client.RoleFile();
+            JObject role = client.Role();
             role["gold"] = 100;
             File.WriteAllText(file, role.ToString());
             client.LoginToCity();
@@ -221,7 +213,7 @@ public class GrainTests
             client.Do("click BossHuntingPanel.BuyHuntingTimes");
             client.Frames(10);
             Assert.Equal(90, Player.Instance.GOLD);
-            Assert.Equal(1, (int)((JArray)Saved(client, file)["dailyLimitList"]).First(l => (string)l["behaviorName"] == "dailyBuyBossHunting")["time"]);
+            Assert.Equal(1, (int)((JArray)client.Role()["dailyLimitList"]).First(l => (string)l["behaviorName"] == "dailyBuyBossHunting")["time"]);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }

@@ -61,7 +61,7 @@ public class GroupPurchaseTests
             Assert.Equal(20, (int)role["gold"]);
             Assert.Equal(40, (int)role["groupPruchaseCoupon"]);
             Assert.Equal(5, (int)role["items"].Single(i => (int)i["id"] == 30004)["curNum"]);
-            JObject group = JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "grouppurchase.json")));
+            JToken group = client.Saved("grouppurchase.json");
             Assert.Equal(5, (int)group["commodities"]["1"]["total"]);
             Assert.Equal(1, (int)group["exchanges"]["1"]["total"]);
         }

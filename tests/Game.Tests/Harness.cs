@@ -221,6 +221,22 @@ public sealed class Client : IDisposable
         }
     }
 
+    /// <summary>A file the server keeps in its folder (read again while the server is writing it).</summary>
+    public JToken Saved(string name)
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return JToken.Parse(File.ReadAllText(Path.Combine(Root, "server", name)));
+            }
+            catch (Exception) when (i < 50)
+            {
+                Thread.Sleep(10);
+            }
+        }
+    }
+
     public void Dispose()
     {
         if (serverUp)

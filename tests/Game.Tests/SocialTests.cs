@@ -108,7 +108,7 @@ public class SocialTests
             Assert.True(client.Until(() => Shown(ArmyWarPanel.instance) && ArmyWarPanel.instance.leftEnemyNum[0].text == "100%", 5), client.ToString());
             // the army's war as the server keeps it: four of the first enemy's camps have fallen, the front one stands
             string armies = Path.Combine(client.Root, "server", "armies.json");
-            JObject armyFile = JObject.Parse(File.ReadAllText(armies));
+            JObject armyFile = (JObject)client.Saved("armies.json");
             JObject war = (JObject)armyFile.Properties().Single().Value["war"];
             war["enemyList"] = new JArray(1000, 0, 0, 0, 0);
             war["finishEnemyList"] = new JArray(2, 3, 4, 5);
@@ -122,7 +122,7 @@ public class SocialTests
             // the camp's boss took the damage the war counts: the front camp (1000 troops) fell, the last of the first enemy's:
             // the next enemy (ArmyWarData row 2) comes with its camps full
             Assert.True(ArmyWarController.instance.getHP >= 1000);
-            war = (JObject)JObject.Parse(File.ReadAllText(armies)).Properties().Single().Value["war"];
+            war = (JObject)((JObject)client.Saved("armies.json")).Properties().Single().Value["war"];
             Assert.Equal(1, (int)war["finishId"]);
             Assert.Equal(2, (int)war["nowId"]);
             Assert.Equal(new long[] { 2000, 2000, 2000, 2000, 2000 }, war["enemyList"].Select(t => (long)t));

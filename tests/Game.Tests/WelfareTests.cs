@@ -189,7 +189,7 @@ public class WelfareTests
         {
             client.Boot();
             client.EnterCity("talker1", "关云长");
-            string talker = (string)JObject.Parse(File.ReadAllText(Path.Combine(client.Root, "server", "accounts.json")))["talker1"]["userID"];
+            string talker = (string)client.Saved("accounts.json")["talker1"]["userID"];
             client.Boot();
             client.EnterCity("reader1", "张翼德");
             client.Do("click MainWindow.ShowChatPanel");
