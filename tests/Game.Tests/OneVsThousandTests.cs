@@ -102,7 +102,7 @@ public class OneVsThousandTests
             Assert.Equal(1, Player.Instance.PLAYERSAVEINFO.lkkitousenProcess);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
-            role = JObject.Parse(File.ReadAllText(file));
+            role = client.Role();
             Assert.Equal(1, (int)role["lkkitousenProcess"]);
             Assert.Equal(Player.Instance.MONEY, (int)role["money"]);
             Assert.Equal(3, (int)((JArray)role["items"]).First(i => (int)i["id"] == 30003)["curNum"]);
@@ -133,7 +133,7 @@ public class OneVsThousandTests
             Assert.Equal(90, Player.Instance.GOLD);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
-            role = JObject.Parse(File.ReadAllText(file));
+            role = client.Role();
             Assert.Equal(0, (int)role["lkkitousenProcess"]);
             Assert.Equal(90, (int)role["gold"]);
             Assert.Equal(1, (int)role["lkkitousenRefreshCount"]);
