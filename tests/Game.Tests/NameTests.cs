@@ -99,7 +99,8 @@ public class NameTests
             client.EnterCity("gift1", "孙仲谋");
             int money = (int)client.Role()["money"];
             client.Do("click MainWindow.ShowBoonActivePanel");
-            Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
+            // the gift box texts come in the login's reply to GetGiftBoxMsg
+            Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow() && Player.Instance.PPTL.giftboxWechatText != string.Empty, 5), client.ToString());
             Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == BOONACTIVETYPE.ExchangeAwardPanel).GoMyPanel();
             Assert.True(client.Until(() => ExchangeAwardPanel.Instance != null && ExchangeAwardPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ExchangeAwardPanel.ClipWechat");
