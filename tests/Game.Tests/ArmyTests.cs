@@ -21,7 +21,7 @@ public class ArmyTests
 
     static JObject Army(Client client)
     {
-        return (JObject)((JObject)client.Saved("armies.json")).Properties().Single().Value;
+        return (JObject)client.Saved("armies.json").Children<JProperty>().Single().Value;
     }
 
     // the role's gold set in the server's save (before its login)

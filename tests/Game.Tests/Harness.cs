@@ -208,27 +208,23 @@ public sealed class Client : IDisposable
     /// <summary>The server's saved role, the run's one or the one of that name (read again while the server is writing it).</summary>
     public JObject Role(string name = null)
     {
-        for (int i = 0; ; i++)
-        {
-            try
-            {
-                return Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json").Select(f => JObject.Parse(File.ReadAllText(f))).Single(r => name == null || (string)r["name"] == name);
-            }
-            catch (Exception) when (i < 50)
-            {
-                Thread.Sleep(10);
-            }
-        }
+        return ReadAgain(() => Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json").Select(f => JObject.Parse(File.ReadAllText(f))).Single(r => name == null || (string)r["name"] == name));
     }
 
     /// <summary>A file the server keeps in its folder (read again while the server is writing it).</summary>
     public JToken Saved(string name)
     {
+        return ReadAgain(() => JToken.Parse(File.ReadAllText(Path.Combine(Root, "server", name))));
+    }
+
+    // a read of the server's files, tried again (for half a second) while the server is writing them
+    static T ReadAgain<T>(Func<T> read)
+    {
         for (int i = 0; ; i++)
         {
             try
             {
-                return JToken.Parse(File.ReadAllText(Path.Combine(Root, "server", name)));
+                return read();
             }
             catch (Exception) when (i < 50)
             {

@@ -122,7 +122,7 @@ public class SocialTests
             // the camp's boss took the damage the war counts: the front camp (1000 troops) fell, the last of the first enemy's:
             // the next enemy (ArmyWarData row 2) comes with its camps full
             Assert.True(ArmyWarController.instance.getHP >= 1000);
-            war = (JObject)((JObject)client.Saved("armies.json")).Properties().Single().Value["war"];
+            war = (JObject)client.Saved("armies.json").Children<JProperty>().Single().Value["war"];
             Assert.Equal(1, (int)war["finishId"]);
             Assert.Equal(2, (int)war["nowId"]);
             Assert.Equal(new long[] { 2000, 2000, 2000, 2000, 2000 }, war["enemyList"].Select(t => (long)t));
