@@ -178,11 +178,11 @@ public class Debug
         {
             if (ManagerType == managertype.Type_Console || ManagerType == managertype.Type_ConsoleAndFile)
             {
-                UnityEngine.Debug.LogWarning(exception);
+                UnityEngine.Debug.LogException(exception);
             }
             if (ManagerType == managertype.Type_File || ManagerType == managertype.Type_ConsoleAndFile)
             {
-                AddLogToList(DateTime.Now.ToString() + " LogWarning:       " + exception);
+                AddLogToList(DateTime.Now.ToString() + " LogException:     " + exception);
             }
         }
     }
