@@ -69,8 +69,9 @@ public class ActiveGodWeaponPanel : PanelCommon
             haveNum.text = "[ff0000]" + haveNumm.ToString();  //红色
         else
             haveNum.text = "[00ff00]" + haveNumm.ToString();
-        tip.text = string.Format(DataTableManager.Instance.GetTxtDataByID(80869),
-        DataTableManager.Instance.GetTxtDataByID(itemData.name), data.activeStuffNum);
+        if (itemData != null)
+            tip.text = string.Format(DataTableManager.Instance.GetTxtDataByID(80869),
+            DataTableManager.Instance.GetTxtDataByID(itemData.name), data.activeStuffNum);
     }
 
     public void ActiveWeapon()
