@@ -20,6 +20,11 @@ public class ActiveLkkGetAwardCellPrefab : MonoBehaviour {
 
         bossName.text = bossNameStr.ToString();
 
+        for (int i = 0; i < prefabList.Count; i++)
+        {
+            prefabList[i].SetActive(false);
+        }
+
         if (lkkCoin > 0)
         {
             if (prefabList.Count <= 0)
@@ -31,6 +36,7 @@ public class ActiveLkkGetAwardCellPrefab : MonoBehaviour {
                 prefabList.Add(instance);
             }
 
+            prefabList[0].SetActive(true);
             ShowItemInfo info = prefabList[0].GetComponent<ShowItemInfo>();
 
             if (info != null)
@@ -60,9 +66,11 @@ public class ActiveLkkGetAwardCellPrefab : MonoBehaviour {
                     GameObject instance = Instantiate(showItemPrefab) as GameObject;
                     itemGrid.AddChild(instance.transform);
                     instance.transform.localScale = Vector3.one;
+                    instance.SetActive(false);
                     prefabList.Add(instance);
                 }
 
+                prefabList[i + 1].SetActive(true);
                 ShowItemInfo info = prefabList[i + 1].GetComponent<ShowItemInfo>();
                 if (info != null)
                 {
@@ -74,5 +82,6 @@ public class ActiveLkkGetAwardCellPrefab : MonoBehaviour {
                 }
             }
         }
+        itemGrid.Reposition();
     }
 }
