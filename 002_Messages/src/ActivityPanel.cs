@@ -630,7 +630,7 @@ public class ActivityPanel : PanelCommon
             }
             return;
         }
-        if (NoticePanel.Instance != null)
+        if (MainMenuPanel.Instance != null)
         {
             MainMenuPanel.Instance.ShowBossHuntingPanel();
         }
@@ -804,7 +804,7 @@ public class ActivityPanel : PanelCommon
 			return;	
 		}
 		
-		if(NoticePanel.Instance!=null)
+		if(MainMenuPanel.Instance!=null)
 		{
 			MainMenuPanel.Instance.ShowCrossRankPanel();
 		}
