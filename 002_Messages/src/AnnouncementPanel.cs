@@ -113,9 +113,9 @@ public class AnnouncementPanel : PanelCommon
 
     public void AddNormalAnnouncementDataToList(int context, AnnouncementData.AnnouncementType type)
     {
-        // Condition-type entries are queued to show once and circulating ones rotate; other types
+        // Single-type entries are queued to show once and circulating ones rotate; other types
         // are ignored.
-        if(type == AnnouncementData.AnnouncementType.Type_condition)
+        if(type == AnnouncementData.AnnouncementType.Type_single)
         {
             SingleAnnouncement announcementData = new SingleAnnouncement();
             announcementData.level = 0;
