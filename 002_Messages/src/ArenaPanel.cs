@@ -466,6 +466,7 @@ public class ArenaPanel : PanelCommon {
                 Player.Instance.TalkerFashionL = Player.Instance.GetCurEquipFashionID();
                 Player.Instance.TalkerNameR = beatServerPlayer.name;
                 Player.Instance.TalkerProR = beatServerPlayer.sex;
+                Player.Instance.TalkerFashionR = -1;
                 for (int i = 0; i < beatServerPlayer.equipItems.Count; ++i)
                 {
                     if (beatServerPlayer.equipItems[i].panelPos == 10)

@@ -608,6 +608,7 @@ public class GrabGrainPanel : PanelCommon
 			Player.Instance.TalkerFashionL = Player.Instance.GetCurEquipFashionID();
 			Player.Instance.TalkerNameR = reply.otherplayer.name;
 			Player.Instance.TalkerProR = reply.otherplayer.sex;
+			Player.Instance.TalkerFashionR = -1;
 			for (int i = 0; i < reply.otherplayer.equipItems.Count; i++)
 			{
 				if (reply.otherplayer.equipItems[i].panelPos == 10)

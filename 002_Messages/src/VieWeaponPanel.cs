@@ -661,6 +661,7 @@ public class VieWeaponPanel : PanelCommon
 				
 			Player.Instance.TalkerNameR = beattackPlayerInfo.name;
 			Player.Instance.TalkerProR = beattackPlayerInfo.sex;
+			Player.Instance.TalkerFashionR = -1;
 			
 			for (int i = 0; i < beattackPlayerInfo.equipItems.Count; i++)
 			{
