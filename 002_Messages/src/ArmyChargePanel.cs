@@ -71,6 +71,13 @@ public class ArmyChargePanel : PanelCommon
 				kickMember.gameObject.transform.localPosition=new Vector3(-25,-25,0);
 				kickMember.SetActive(true);
 			}
+			else
+			{
+				giveMaster.SetActive(false);
+				upClass.SetActive(false);
+				cancelClass.SetActive(false);
+				kickMember.SetActive(false);
+			}
 		}
 		
 
