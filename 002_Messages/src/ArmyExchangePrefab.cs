@@ -317,7 +317,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 				leftTime.text = string.Empty;			
 			}
 			
-			if(temNum <= 0){
+			if(pData.buyNum > 0 && temNum <= 0){
 				exchangeBN.gameObject.SetActive(false);
 				noHave.SetActive(true);
 				haveExchangeBN.gameObject.SetActive(false);
