@@ -60,6 +60,11 @@ public class MemberinfoEx : Memberinfo,System.IComparable<MemberinfoEx>
             return -1;
         }
 
+        if (ct == 3 && other.name == Player.Instance.PLAYERSAVEINFO.name)
+        {
+            return 1;
+        }
+
         return time.CompareTo(other.time);
     }
 }
