@@ -250,7 +250,7 @@ public class ArmyRequestInfopanel : PanelCommon
         {
             if (instance && ArmyMemberManagePanel.instance)
             {
-                if (reply.acceptmemberlist.Count == 0)
+                if (reply.acceptmemberlist.Count == 0 && currentPage > 1)
                 {
                     currentPage--;
                 }
