@@ -118,7 +118,7 @@ public class ArmyWarController : MonoBehaviour
 	
     public IEnumerator SetPlayerController()
 	{
-        while (GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>() == null)
+        while (GameObject.FindGameObjectWithTag("Player") == null || GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>() == null)
         {
             yield return new WaitForSeconds(0.1f);
         }
