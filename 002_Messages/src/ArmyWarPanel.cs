@@ -460,7 +460,7 @@ public class ArmyWarPanel : PanelCommon
         else if (reply.result == "errortime")
         {
             if (NoticePanel.Instance)
-            { NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80313), 0); }
+            { NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80130), 0); }
             return;
         }
         else if (reply.result == "buymax")
@@ -662,6 +662,7 @@ public class ArmyWarPanel : PanelCommon
     /// <param name="reply"></param>
     public void OnRequestArmyWarMsgReply(Messages.RequestArmyWarMsgReply reply)
     {
+        canClick = true;
         if (reply.result == "ok")
         {
             LogicManage.Instance.ArmyWarType = reply.requestType;
