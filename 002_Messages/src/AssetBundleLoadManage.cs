@@ -86,7 +86,7 @@ public class AssetBundleLoadManage : MonoBehaviour
 
         public IEnumerator LoadAsync(Key key)
         {
-            if (key.type == LoadResType.Type_DynamicObj)
+            if (key.type == LoadResType.Type_DynamicObj && assetBundle != null)
             {
                 this.req = assetBundle.LoadAsync(key.name, typeof(UnityEngine.Object));
 
@@ -390,7 +390,8 @@ public class AssetBundleLoadManage : MonoBehaviour
             }
             else if (Application.platform == RuntimePlatform.Android ||
                      Application.platform == RuntimePlatform.IPhonePlayer ||
-                     Application.platform == RuntimePlatform.OSXEditor)
+                     Application.platform == RuntimePlatform.OSXEditor ||
+                     Application.platform == RuntimePlatform.OSXPlayer)
             {
                 byte[] bytes = File.ReadAllBytes(GetPersistentDataPathTools.GetPersistentDataPath() + "/ObjectDepend.txt");
                 jsonstring = System.Text.Encoding.UTF8.GetString(bytes);
@@ -504,6 +505,11 @@ public class AssetBundleLoadManage : MonoBehaviour
     public IEnumerator RequestSingleAssetBundle(Key key)
     {
         singleOK=false;
+        //等待同一资源的其他加载请求完成
+        while (loadingAssetMap.ContainsKey(key) && !loadedAssetMap.ContainsKey(key))
+        {
+            yield return null;
+        }
         LoadedAsset tempAsset;
         if (!loadedAssetMap.TryGetValue(key, out tempAsset))
         {
@@ -553,7 +559,7 @@ public class AssetBundleLoadManage : MonoBehaviour
         assetArrayOK = false;
         for (int i = 0; i < assets.Length; i++)
         {
-            Key myKey = new Key(assets[i], LoadResType.Type_UI);            
+            Key myKey = new Key(assets[i], type);            
             StartCoroutine(instance.RequestSingleAssetBundle(myKey));
             while (singleOK==false)
             {
@@ -620,6 +626,11 @@ public class AssetBundleLoadManage : MonoBehaviour
                  {
 
                      loadingAssetMap[dependKey] = count + 1;
+                     //等待依赖对象加载完成
+                     while (!loadedAssetMap.ContainsKey(dependKey))
+                     {
+                         yield return null;
+                     }
                  } 
                  //如果依赖对象第一次被加载
                  else
@@ -839,7 +850,7 @@ public class AssetBundleLoadManage : MonoBehaviour
         if (key.type == LoadResType.Type_UI || key.type == LoadResType.Type_DynamicObj || key.type == LoadResType.Type_Trigger)
         {
             ObjectDepend.sub sub;
-            if (objDepend.dependDict.TryGetValue(key.name, out sub))
+            if (objDepend != null && objDepend.dependDict.TryGetValue(key.name, out sub))
             {
                 return objDepend.dependDict[key.name].list;
             }
