@@ -34,7 +34,7 @@ public class AttrPanel : PanelCommon
 
     public void ShowInit(AttrData[] attrDatas,int type,BaseItem item)
     {
-        for (int i = 0; i < 7; ++i)
+        for (int i = 0; i < attrList.Count; ++i)
         {
             attrList[i].SetActive(false);
         }
@@ -222,7 +222,7 @@ public class AttrPanel : PanelCommon
                     }
                     else
                     {
-                        Debug.LogError("AttrPanel显示羁绊变化，Card为空！id:" + item.ID);
+                        Debug.LogError("AttrPanel显示羁绊变化，Card为空！id:" + (item == null ? "null" : item.ID.ToString()));
                     }
 
                 }
@@ -275,7 +275,7 @@ public class AttrPanel : PanelCommon
                     }
                     else
                     {
-                        Debug.LogError("Card为空！id:" + item.ID);
+                        Debug.LogError("Card为空！id:" + (item == null ? "null" : item.ID.ToString()));
                     }
                     //魂库
                     if (labelList[index] != null)
