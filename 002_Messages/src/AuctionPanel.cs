@@ -776,7 +776,8 @@ public class AuctionPanel : PanelCommon
 	
 	private void OnOffShelveItemMsgReply(Messages.OffShelveItemMsgReply reply)
 	{
-		myAuctionItemList.Clear();
+		if (!reply.result.Equals("surpassBagHaveItem"))
+			myAuctionItemList.Clear();
 		if (reply.result.Equals("ok") || reply.result.Equals("nosellitem"))
 		{
 			Messages.TempItemInfos tempItemInfos = new Messages.TempItemInfos();
@@ -792,11 +793,11 @@ public class AuctionPanel : PanelCommon
 				foreach (ShealveItemInfo shealveInfo in shealArray.infos)
 					myAuctionItemList.Add(shealveInfo);
 			}
-			else if (reply.result.Equals("surpassBagHaveItem"))
-			{
-				if (NoticePanel.Instance != null)
-					NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(905), 0); // 背包已满，清理背包后再试
-			}
+		}
+		else if (reply.result.Equals("surpassBagHaveItem"))
+		{
+			if (NoticePanel.Instance != null)
+				NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(905), 0); // 背包已满，清理背包后再试
 		}
 		if (currentPanel == 1)
 			UpdateInfo();
