@@ -60,7 +60,9 @@ public class AutoFight : MonoBehaviour
 		if (BattlePanel.Instance != null) {
 			BattlePanel.Instance.autoFightCollider.SetActive(false);
 		}
-		playerController.MyState.autoFightIcon.enabled = false;
+		if (playerController != null) {
+			playerController.MyState.autoFightIcon.enabled = false;
+		}
 		isAutoFight = false;
 	}
 	// Update is called once per frame
