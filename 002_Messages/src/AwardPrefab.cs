@@ -84,9 +84,10 @@ public class AwardPrefab : MonoBehaviour
                 int id = ChangeItemID(dataex.GetSOMRoundAwardId(i));
                 if (id > 0)
                 {
-                    if (i >= itemPrefabList.Count)
+                    while (i >= itemPrefabList.Count)
                     {
                         AddOneShowItem();
+                        itemPrefabList[itemPrefabList.Count - 1].gameObject.SetActive(false);
                     }
                     itemPrefabList[i].GetComponent<ShowItemInfo>().Init(id, dataex.GetSOMRoundAwardNum(i));
                     itemPrefabList[i].gameObject.SetActive(true);
@@ -129,12 +130,12 @@ public class AwardPrefab : MonoBehaviour
             rankingTypeName[dataex.historyRankType], dataex.historyRankIndex);
         myId = dataex.id;
         int id = ChangeItemID(dataex.historyRanawardID1);
+        for (int j = 0; j < itemPrefabList.Count; j++)
+        {
+            itemPrefabList[j].gameObject.SetActive(false);
+        }
         if (id > 0)
         {
-            for (int j = 0; j < itemPrefabList.Count; j++)
-            {
-                itemPrefabList[j].gameObject.SetActive(false);
-            }
             if (0 >= itemPrefabList.Count)
             {
                 AddOneShowItem();
