@@ -15,7 +15,7 @@ public class AwardResultPanel : PanelCommon
     public GameObject kuangxianR;
 
     private int[] itemId = new int[5];
-    private float[] itemXPos = new float[] { 0f, -87.5f, -175f, -237.5f, -350f };
+    private float[] itemXPos = new float[] { 0f, -87.5f, -175f, -262.5f, -350f };
 
     private void Awake()
     {
@@ -37,6 +37,7 @@ public class AwardResultPanel : PanelCommon
             awardScrap[k].gameObject.SetActive(false);
             salebg[k].enabled = false;
             awardNum[k].text = "x" + data.gold;
+            awardNum[k].gameObject.SetActive(true);
             k++;
         }
 
@@ -48,6 +49,7 @@ public class AwardResultPanel : PanelCommon
             awardScrap[k].gameObject.SetActive(false);
             salebg[k].enabled = false;
             awardNum[k].text = "x" + data.money;
+            awardNum[k].gameObject.SetActive(true);
             k++;
         }
 
