@@ -111,7 +111,7 @@ public class BagFullPanel : PanelCommon
 
         if (EquipComposePanel.Instance != null)
         {
-            EquipComposePanel.Instance.SetLuckEffectState(false);
+            EquipComposePanel.Instance.SetLuckEffectState(true);
         }
 
         if (OneVSThousandPanel.Instance != null)
