@@ -34,11 +34,12 @@ public class BattleCardSkill : MonoBehaviour
 			return cardInfo;
 		}
 	}
+	private GodWeaponSaveInfo godWeaponSaveInfo;
 	public GodWeaponSaveInfo godWeaponInfo
 	{
 		get
 		{
-			return godWeaponInfo;
+			return godWeaponSaveInfo;
 		}
 	}
 
@@ -98,12 +99,12 @@ public class BattleCardSkill : MonoBehaviour
 			{
 				int[] ids = new int[]{gwd.giftskillValue0, gwd.giftskillValue1, gwd.giftskillValue2, 
 					gwd.giftskillValue3, gwd.giftskillValue4, gwd.giftskillValue5};
-				for(int i= 0; i < Player.Instance.PLAYERSAVEINFO.godweaponBag.Count; i++)
+				for(int i= 0; i < playerSaveInfo.godweaponBag.Count; i++)
 				{
-					if(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id == gwd.id && 
-					   Player.Instance.PLAYERSAVEINFO.godweaponBag[i].activeState == 1)
+					if(playerSaveInfo.godweaponBag[i].id == gwd.id && 
+					   playerSaveInfo.godweaponBag[i].activeState == 1)
 					{
-						int index = Player.Instance.PLAYERSAVEINFO.godweaponBag[i].starLevel;
+						int index = playerSaveInfo.godweaponBag[i].starLevel;
 						godWeaponAdv = ids[index];
 						break;
 					}
@@ -410,7 +411,7 @@ public class BattleCardSkill : MonoBehaviour
             {
                 tempSlider = skillSlider[i].GetComponent<UISlider>();
                 tempSlider.value = 1f;
-                if (curSliderNum == i + 1)
+                if (curSliderNum == i + 1 && (engerPoint - point) / maxEnergeSinglePoint <= i)
                 {
                     if (sliderEffect[i])
                         sliderEffect[i].Play();
