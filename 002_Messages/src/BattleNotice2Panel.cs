@@ -12,6 +12,6 @@ public class BattleNotice2Panel : MonoBehaviour
 
     void InvokeDestoryThis()
     {
-        DestroyImmediate(this);
+        Destroy(gameObject);
     }
 }
