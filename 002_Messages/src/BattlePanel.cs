@@ -248,7 +248,7 @@ public class BattlePanel : PanelCommon
 	// Update is called once per frame
 	private void Update()
 	{
-		if (bossHPGO != null && bossHPGO.activeSelf)
+		if (bossHPGO != null && bossHPGO.activeSelf && curHP != null)
         {
             if (bossState != null)
             {
@@ -836,7 +836,7 @@ public class BattlePanel : PanelCommon
             bossState.HP = LogicManage.Instance.ArmyWarBossHP;
         }
         bossHPNumMax = state.PERSONDATA.hppotnum;
-        oneToHP = bossState.HPMax / bossHPNumMax;
+        oneToHP = bossHPNumMax > 0 ? bossState.HPMax / bossHPNumMax : bossState.HPMax;
         hpPotIndex = new int[bossHPNumMax];
         for (int i = 0; i < bossHPNumMax; i++)
         {
