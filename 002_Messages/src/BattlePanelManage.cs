@@ -15,6 +15,7 @@ public class BattlePanelManage : PanelLoadManage
 		private static bool initOK = false;
 		public static int nowPanelNum = 0;
 		public static List<Object> panList=new List<Object>();
+		private static Coroutine timeOutCoroutine;
 
 		static string[] panelNames = {
 			"FakeLoadingPanel",
@@ -83,7 +84,7 @@ public class BattlePanelManage : PanelLoadManage
 			nowPanelNum = 0;
 			initOK = false;
 			AsynLoadPanel();
-			AssetBundleLoadManage.instance.StartCoroutine(DelayTimeOut());
+			timeOutCoroutine = AssetBundleLoadManage.instance.StartCoroutine(DelayTimeOut());
 			initOK = true;
 		}
 
@@ -106,7 +107,10 @@ public class BattlePanelManage : PanelLoadManage
 		public static bool IsLoadOK(){
 
 			if(goList.Count == nowPanelNum){
-				AssetBundleLoadManage.instance.StopCoroutine("DelayTimeOut");
+				if(timeOutCoroutine != null){
+					AssetBundleLoadManage.instance.StopCoroutine(timeOutCoroutine);
+					timeOutCoroutine = null;
+				}
 			}
 
 			return goList.Count == nowPanelNum;
@@ -114,9 +118,11 @@ public class BattlePanelManage : PanelLoadManage
 		static IEnumerator DelayTimeOut(){
 			yield return new WaitForSeconds(30f);
 			if(goList.Count != nowPanelNum){
-				foreach (var item in goList)
+				foreach (var item in panelNames)
 				{
-					Debug.LogError("加载界面出问题：" + item.Key);
+					if(!goList.ContainsKey(item)){
+						Debug.LogError("加载界面出问题：" + item);
+					}
 				}
 				Debug.LogError("加载界面出问题,数量：" + goList.Count);
 				nowPanelNum = goList.Count;
@@ -158,8 +164,10 @@ public class BattlePanelManage : PanelLoadManage
 			if (goList.TryGetValue(winName, out ob) )
 			{
 
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
-				panList.Add(go);
+				if(ob != null){
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
+					panList.Add(go);
+				}
 				yield return null;
 			}else{
 
@@ -174,8 +182,10 @@ public class BattlePanelManage : PanelLoadManage
 
 				goList[winName] = obj;
 
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)obj);
-				panList.Add(go);
+				if(obj != null){
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)obj);
+					panList.Add(go);
+				}
 				AssetBundleLoadManage.instance.ReleaseAssetBundle(winName,LoadResType.Type_UI);
 			}
 		}

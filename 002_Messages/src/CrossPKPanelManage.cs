@@ -83,9 +83,11 @@ public class CrossPKPanelManage : PanelLoadManage
 		static IEnumerator DelayTimeOut(){
 			yield return new WaitForSeconds(30f);
 			if(goList.Count != nowPanelNum){
-				foreach (var item in goList)
+				foreach (var item in panelNames)
 				{
-					Debug.LogError("加载界面出问题：" + item.Key);
+					if(!goList.ContainsKey(item)){
+						Debug.LogError("加载界面出问题：" + item);
+					}
 				}
 				Debug.LogError("加载界面出问题0,数量：" + goList.Count);
 				nowPanelNum = goList.Count;
@@ -127,8 +129,10 @@ public class CrossPKPanelManage : PanelLoadManage
 			if (goList.TryGetValue(winName, out ob) )
 			{
 				
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
-				panList.Add(go);
+				if(ob != null){
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
+					panList.Add(go);
+				}
 				yield return null;
 			}else{
 				
@@ -143,8 +147,10 @@ public class CrossPKPanelManage : PanelLoadManage
 				
 				goList[winName] = obj;
 				
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)obj);
-				panList.Add(go);
+				if(obj != null){
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)obj);
+					panList.Add(go);
+				}
 				AssetBundleLoadManage.instance.ReleaseAssetBundle(winName,LoadResType.Type_UI);
 			}
 		}

@@ -83,9 +83,11 @@ public class GuidPanelmanage : PanelLoadManage
 		static IEnumerator DelayTimeOut(){
 			yield return new WaitForSeconds(30f);
 			if(goList.Count != nowPanelNum){
-				foreach (var item in goList)
+				foreach (var item in panelNames)
 				{
-					Debug.LogError("加载界面出问题：" + item.Key);
+					if(!goList.ContainsKey(item)){
+						Debug.LogError("加载界面出问题：" + item);
+					}
 				}
 				Debug.LogError("加载界面出问题0,数量：" + goList.Count);
 				nowPanelNum = goList.Count;

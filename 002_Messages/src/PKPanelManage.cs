@@ -83,8 +83,10 @@ public class PKPanelManage: PanelLoadManage {
 	static IEnumerator DelayTimeOut(){
 		yield return new WaitForSeconds(30);
 		if(goList.Count != nowPanelNum){
-			foreach(var item in goList){
-				Debug.LogError("加载界面出问题：" + item.Key);
+			foreach(var item in panelNames){
+				if(!goList.ContainsKey(item)){
+					Debug.LogError("加载界面出问题：" + item);
+				}
 			}
 			Debug.LogError("加载界面出问题0,数量：" + goList.Count);
 			nowPanelNum = goList.Count;
