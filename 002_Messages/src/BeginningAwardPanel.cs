@@ -172,7 +172,7 @@ public class BeginningAwardPanel : PanelCommon
 
     private void InitPanel()
     {
-        if (nowDay <= 7)
+        if (nowDay <= 7 || beginDays <= 7)
         {
             for (int i = 0; i < dayPrefab.Length; i++)
             {
@@ -286,7 +286,7 @@ public class BeginningAwardPanel : PanelCommon
 
     public void UpdateSelectDay()
     {
-        if (nowDay > 7)
+        if (nowDay > 7 && beginDays > 7)
         {
             for (int i = 0; i < dayPrefab.Length; i++)
             {
