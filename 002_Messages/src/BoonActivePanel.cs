@@ -894,7 +894,7 @@ public class BoonActivePanel : PanelCommon {
 					bnCellInfo = new BoonActiveCellInfo();
 					bnCellInfo.type = type;
 					bnState = IsHaveUnparalleledLvBuAward();
-					bnCellInfo.type = BOONACTIVETYPE.UnparalleledLvbuPanel;
+					bnCellInfo.type = BOONACTIVETYPE.UnparalleledLvbuPanel1;
 					if(bnState) {
 						bnCellInfo.state = -1;
 					}else {
@@ -906,7 +906,7 @@ public class BoonActivePanel : PanelCommon {
 			}else {
 				bnCellInfo.type = type;
 				bnState = IsHaveUnparalleledLvBuAward();
-				bnCellInfo.type = BOONACTIVETYPE.UnparalleledLvbuPanel;
+				bnCellInfo.type = BOONACTIVETYPE.UnparalleledLvbuPanel1;
 				if(bnState) {
 					bnCellInfo.state = -1;
 				}else {
