@@ -85,6 +85,13 @@ public class BossHuntingDataEX : BossHuntingData, IComparable<BossHuntingDataEX>
         levelRankNum1 = data.levelRankNum1;
         levelRankID2 = data.levelRankID2;
         levelRankNum2 = data.levelRankNum2;
+        armyrankAward = data.armyrankAward;
+        armyRankID0 = data.armyRankID0;
+        armyRankNum0 = data.armyRankNum0;
+        armyRankID1 = data.armyRankID1;
+        armyRankNum1 = data.armyRankNum1;
+        armyRankID2 = data.armyRankID2;
+        armyRankNum2 = data.armyRankNum2;
 
         type = ty;
         state = st;
