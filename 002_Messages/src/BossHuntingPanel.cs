@@ -75,7 +75,8 @@ public class BossHuntingPanel : PanelCommon {
 			instance = this;
 			
 			resultName = DataTableManager.Instance.GetTxtDataByID (80990);
-			useTime = new System.DateTime(System.DateTime.Now.Year,System.DateTime.Now.Month, System.DateTime.Now.Day,GameConfigManager.gameConfig.bosshunting_begintime,0,0);
+			System.DateTime serverNow = ServersTimeManage.Instance.GetCurServersTime();
+			useTime = new System.DateTime(serverNow.Year,serverNow.Month, serverNow.Day,GameConfigManager.gameConfig.bosshunting_begintime,0,0);
 			
 			timesadd = GameConfigManager.gameConfig.bosshunting_addtime;
 
@@ -108,6 +109,9 @@ public class BossHuntingPanel : PanelCommon {
 	void Update(){
 		if(isBossHunting()){
 			activityState = 0;
+			if(!IsInvoking("HuntingTimesRecover")){
+				InvokeRepeating ("HuntingTimesRecover", 0, 1);
+			}
 		}else if(isHuntingResult()){
 			activityState = 1;
 		}
@@ -246,7 +250,7 @@ public class BossHuntingPanel : PanelCommon {
 			if(Player.Instance.PPTL.BHPReply.armyBossRank == 0){
 				tRanking = DataTableManager.Instance.GetTxtDataByID(80769);
 			}else if(Player.Instance.PPTL.BHPReply.armyBossRank > 0){
-				tRanking = DataTableManager.Instance.GetTxtDataByID(80143) + Player.Instance.PPTL.BHPReply.armyBossRank + DataTableManager.Instance.GetTxtDataByID(80089);
+				tRanking = DataTableManager.Instance.GetTxtDataByID(80413) + Player.Instance.PPTL.BHPReply.armyBossRank + DataTableManager.Instance.GetTxtDataByID(80089);
 			}
 			rTeamRanking.text = tRanking;
 		}else//当超出结算时间
@@ -294,7 +298,10 @@ public class BossHuntingPanel : PanelCommon {
 				System.TimeSpan ts = (curTime - useTime);
 				int xis = timesadd*60 - (int)ts.TotalSeconds;
 				while(xis <= 0){
-					Player.Instance.PPTL.BHPHutingNum ++;
+					if(canHuntingNum < 15){
+						Player.Instance.PPTL.BHPHutingNum ++;
+						canHuntingNum ++;
+					}
 					xis += timesadd*60;
 					if(useTime.Minute + timesadd >= 60){
 						useTime = new System.DateTime(curTime.Year,curTime.Month, curTime.Day, useTime.Hour, 0, 0) + new System.TimeSpan(1,0,0);
@@ -463,6 +470,7 @@ public class BossHuntingPanel : PanelCommon {
 			if(NoticePanel.Instance != null){
 				NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80130),0);
 			}
+			return;
 
 		}
 		
@@ -477,9 +485,9 @@ public class BossHuntingPanel : PanelCommon {
 	public void BuyHuntingTimesReply(BuyHuntingNumReply reply){
 		if(reply.result == "ok"){
 			Player.Instance.SetGold((int)reply.gold);
+			Player.Instance.UpdateLimitInfo("dailyBuyBossHunting",timesbuy + 1,0);
 			canHuntingNum =  Player.Instance.PPTL.BHPHutingNum + Player.Instance.GetdailyLimitTimes("dailyBuyBossHunting") - Player.Instance.GetdailyLimitTimes("dailyBossHunting");
 			huntingTimes.text = canHuntingNum.ToString();
-			Player.Instance.UpdateLimitInfo("dailyBuyBossHunting",timesbuy + 1,0);
 		}else if(reply.result == "errorlevel"){
 			if(NoticePanel.Instance){
 				NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80129),0);

@@ -802,8 +802,9 @@ public partial class Player : SGPerson
             // computed once and cached in PPTL, so later calls take the else branch.
             if (this.PPTL.BHPHutingNum < 0L)
             {
-                DateTime d = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, GameConfigManager.gameConfig.bosshunting_begintime, 0, 0);
-                TimeSpan timeSpan = DateTime.Now - d;
+                DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
+                DateTime d = new DateTime(curServersTime.Year, curServersTime.Month, curServersTime.Day, GameConfigManager.gameConfig.bosshunting_begintime, 0, 0);
+                TimeSpan timeSpan = curServersTime - d;
                 int num = GameConfigManager.gameConfig.bosshunting_addtime;
                 this.PPTL.BHPHutingNum = (long)GameConfigManager.gameConfig.bosshunting_huntnum;
                 // Adds one attempt for each full bosshunting_addtime minutes since the start hour.
