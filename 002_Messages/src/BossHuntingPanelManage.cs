@@ -87,9 +87,11 @@ public class BossHuntingPanelManage : PanelLoadManage
 		static IEnumerator DelayTimeOut(){
 			yield return new WaitForSeconds(30f);
 			if(goList.Count != nowPanelNum){
-				foreach (var item in goList)
+				foreach (var item in panelNames)
 				{
-					Debug.LogError("加载界面出问题：" + item.Key);
+					if(!goList.ContainsKey(item)){
+						Debug.LogError("加载界面出问题：" + item);
+					}
 				}
 				Debug.LogError("加载界面出问题0,数量：" + goList.Count);
 				nowPanelNum = goList.Count;
@@ -131,8 +133,10 @@ public class BossHuntingPanelManage : PanelLoadManage
 			if (goList.TryGetValue(winName, out ob) )
 			{
 				
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
-				panList.Add(go);
+				if(ob != null){
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
+					panList.Add(go);
+				}
 				yield return null;
 			}else{
 				
@@ -144,11 +148,17 @@ public class BossHuntingPanelManage : PanelLoadManage
 					yield return StaticInstance.Instance.StartCoroutine(AssetBundleLoadManage.instance.FinishLoadRes(winName,LoadResType.Type_UI));
 					obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(winName,LoadResType.Type_UI,out loadState);
 				}
+				if(loadState == LoadResState.State_Error){
+					Debug.LogError("加载界面出错:" + winName);
+					obj = null;
+				}
 				
 				goList[winName] = obj;
 				
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)obj);
-				panList.Add(go);
+				if(obj != null){
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)obj);
+					panList.Add(go);
+				}
 				AssetBundleLoadManage.instance.ReleaseAssetBundle(winName,LoadResType.Type_UI);
 			}
 		}
