@@ -1230,7 +1230,7 @@ public class BountyRankingPanel : PanelCommon
         }
         if (infoBar.value == 0)
         {
-            if (infoBar.barSize < showNextSize[curPageNotsNum])
+            if (infoBar.barSize < showLastSize[curPageNotsNum])
             {
                 //显示上一页
                 GotoLastPage();
@@ -1755,31 +1755,31 @@ public class BountyRankingPanel : PanelCommon
                 renownAndKill.gameObject.SetActive(false);
                 rankawardinfo.SetActive(true);
                 int rankNum = 0;
-                if (Player.Instance.PPTL.BHPReply.pointrank <= 3)
+                if (Player.Instance.PPTL.BHPReply.levelrank <= 3)
                 {
-                    rankNum = Player.Instance.PPTL.BHPReply.pointrank;
+                    rankNum = Player.Instance.PPTL.BHPReply.levelrank;
                 }
-                else if (Player.Instance.PPTL.BHPReply.pointrank <= 5)
+                else if (Player.Instance.PPTL.BHPReply.levelrank <= 5)
                 {
                     rankNum = 4;
                 }
-                else if (Player.Instance.PPTL.BHPReply.pointrank <= 10)
+                else if (Player.Instance.PPTL.BHPReply.levelrank <= 10)
                 {
                     rankNum = 5;
                 }
-                else if (Player.Instance.PPTL.BHPReply.pointrank <= 30)
+                else if (Player.Instance.PPTL.BHPReply.levelrank <= 30)
                 {
                     rankNum = 6;
                 }
-                else if (Player.Instance.PPTL.BHPReply.pointrank <= 50)
+                else if (Player.Instance.PPTL.BHPReply.levelrank <= 50)
                 {
                     rankNum = 7;
                 }
-                else if (Player.Instance.PPTL.BHPReply.pointrank <= 100)
+                else if (Player.Instance.PPTL.BHPReply.levelrank <= 100)
                 {
                     rankNum = 8;
                 }
-                else if (Player.Instance.PPTL.BHPReply.pointrank <= 200)
+                else if (Player.Instance.PPTL.BHPReply.levelrank <= 200)
                 {
                     rankNum = 9;
                 }
@@ -2383,9 +2383,9 @@ public class BountyRankingPanel : PanelCommon
         IsShowHuntRankAwardCell(false);
         IsShowCrossPKRankAwardCell(false);
         int index = 0;
-        for (int i = 0; i < huntingAwardCellList.Count; i++)
+        for (int i = 0; i < awardCellList.Count; i++)
         {
-            huntingAwardCellList[i].SetActive(false);
+            awardCellList[i].SetActive(false);
         }
         foreach (var data in GameConfigManager.gameConfig.transportationfoodaward)
         {
@@ -2667,7 +2667,10 @@ public class BountyRankingPanel : PanelCommon
         if (reply.result == "ok")
         {
             huntingInfoList = reply.ranklist;
-            Player.Instance.PPTL.BHPReply.pointrank = reply.rank;
+            if (curType == RANKINGTYPE.BossHuntKillRanking)
+                Player.Instance.PPTL.BHPReply.levelrank = reply.rank;
+            else
+                Player.Instance.PPTL.BHPReply.pointrank = reply.rank;
             curPageStarIndex = reply.pageStartNum;
             curPageNotsNum = reply.ranklist.Count;
         }
