@@ -558,6 +558,8 @@ public class BountyTaskPanel : PanelCommon
                 TopPanel.Instance.DoUse();
             }
             clickBk.SetActive(false);
+            InitAni();
+            ubAccept.gameObject.SetActive(true);
             if (reply.result == "limitlevel")
             {
                 NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80129), 0);
