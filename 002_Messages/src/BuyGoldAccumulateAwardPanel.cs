@@ -137,9 +137,12 @@ public class BuyGoldAccumulateAwardPanel : PanelCommon
     //刷新界面
     public void RefreshInfo()
     {
-        awardData.Clear();
+        if (awardData != null)
+        {
+            awardData.Clear();
+        }
         awardData = DataTableManager.Instance.GetAllBuyGoldAwardByGroup(myAwardGroup);
-        if (myEndDate > 0)
+        if (myEndDate > 0 && awardData != null)
         {
             int myNum = 0;
 
