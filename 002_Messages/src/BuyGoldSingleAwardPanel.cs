@@ -133,8 +133,11 @@ public class BuyGoldSingleAwardPanel : PanelCommon
     public void RefreshInfo()
     {
 
-        awardData.Clear();
-        awardData = DataTableManager.Instance.GetAllBuyGoldAwardByGroup(myAwardGroup);
+        if (awardData != null)
+        {
+            awardData.Clear();
+        }
+        awardData = DataTableManager.Instance.GetAllBuyGoldAwardByGroup(myAwardGroup) ?? new List<BuyGoldAwardInfo>();
         if (myEndDate > 0)
         {
             int myNum = 0;
