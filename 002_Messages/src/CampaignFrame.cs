@@ -336,7 +336,7 @@ public class CampaignFrame : MonoBehaviour {
         {
             CampaignSceneData finalCampaignSceneData = DataTableManager.Instance.GetCampaignSceneData(Player.Instance.CampaignProgerss + 1);
 
-            if (finalCampaignSceneData == null || myCampaignSceneData.chapterType <= finalCampaignSceneData.chapterType)
+            if (finalCampaignSceneData == null || myCampaignSceneData == null || myCampaignSceneData.chapterType <= finalCampaignSceneData.chapterType)
             {
                 ShowPanel.Inst.ShowJoinBattlePanel(null, myAwardData, true);
             }
