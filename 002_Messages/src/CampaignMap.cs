@@ -50,6 +50,8 @@ public class CampaignMap : MonoBehaviour
 	
 	void Update() 
 	{
+		if (enemyList == null && SceneObjectManager.Instance != null)
+			enemyList = SceneObjectManager.Instance.enemyList;
 		if(mapMoveMode)
 			MapMove();
 		else
@@ -94,6 +96,8 @@ public class CampaignMap : MonoBehaviour
 	/// </summary>
 	private void UpdateMonsterPoint1(Vector3 v)
 	{
+		if (enemyList == null)
+			return;
 		GameObject[] subordinateMonsters = new GameObject[10];
 		GameObject[] leaderMonsters = new GameObject[10];
 		int length1 = 0;
@@ -103,6 +107,8 @@ public class CampaignMap : MonoBehaviour
 			if(item == null)
 				continue;
 			Monster monster = item.GetComponent<Monster>();
+			if(monster == null||monster.PERSONDATA == null)
+				continue;
 
 			if(monster.PERSONDATA.type == 1 && NearPlayer(item.transform.position) && length1 <10)// 小怪
 				subordinateMonsters[length1++] = item;
@@ -143,6 +149,8 @@ public class CampaignMap : MonoBehaviour
 	
 	private void UpdateMonsterPoint()
 	{
+		if (enemyList == null)
+			return;
 		GameObject[] subordinateMonsters = new GameObject[10];
 		GameObject[] leaderMonsters = new GameObject[10];
 		int length1 = 0;

@@ -133,6 +133,8 @@ public class MiniMapPanel : PanelCommon
 		headRotation.z = -playerTransform.localEulerAngles.y + 90;
 		head.transform.localEulerAngles = headRotation;
 		
+		if(enemyList == null && SceneObjectManager.Instance != null)
+			enemyList = SceneObjectManager.Instance.enemyList;
 		UpdateMonsterPoint();
 		UpdateTriggerPoint();
 		
@@ -140,6 +142,8 @@ public class MiniMapPanel : PanelCommon
 	
 	void UpdateMonsterPoint()
 	{
+		if(enemyList == null)
+			return;
 		int smallIndex = 0;
 		int bigIndex = 0;
 		for(int i=0;i<enemyList.Count;i++)
