@@ -245,6 +245,8 @@ public class CampaignPanel : PanelCommon
 
     public override void Hide()
     {
+        CancelInvoke("BackTime");
+
         Player.Instance.PPTL.ShowReleaseBCOP();
 
         base.Hide();
@@ -752,10 +754,10 @@ public class CampaignPanel : PanelCommon
 
                 CampaignSceneData csd = DataTableManager.Instance.GetCampaignSceneData(bcd.campaignid);
 
-                chapterNums[i].text = GetChapterTxt(csd.chapterType + 1);
-
                 if (csd != null)
                 {
+                    chapterNums[i].text = GetChapterTxt(csd.chapterType + 1);
+
                     chapterNames[i].text = DataTableManager.Instance.GetTxtDataByID(csd.postName);
                 }
 
@@ -834,6 +836,8 @@ public class CampaignPanel : PanelCommon
 
         BackTime();
 
+        CancelInvoke("BackTime");
+
         InvokeRepeating("BackTime", 1, 1);
 
         tempBossID = id;
@@ -899,6 +903,8 @@ public class CampaignPanel : PanelCommon
 
     public void HideBossInfoPanel()
     {
+        CancelInvoke("BackTime");
+
         bossInfoPanel.SetActive(false);
     }
 
@@ -920,7 +926,7 @@ public class CampaignPanel : PanelCommon
         }
         else
         {
-            timeSB.AppendFormat("BOSS将在0{0}:", span.Hours);
+            timeSB.AppendFormat(DataTableManager.Instance.GetTxtDataByID(81037) + ":", span.Hours.ToString("00"));
         }
 
         if (span.Minutes >= 10)
