@@ -196,7 +196,7 @@ public class CampaignTipsPanel : PanelCommon {
         {
             SceneInfoData sData = DataTableManager.Instance.GetSceneInfoData(myCampaignData.id);
 
-            int numLeftCnt = vd.dailyHonorCopy - numCnt;
+            int numLeftCnt = vd.buyscenecount - numCnt;
             int cost = Player.Instance.GetVipBuyTiemsCost(VIPCOSTTYPE.resetscene, numCnt);
             ShowPanel.Inst.ShowExchangeMakeSurePanel(EXCHANGEPURPOSE.scene, myCampaignData.id, cost, sData.passtimes, numLeftCnt);
         }
