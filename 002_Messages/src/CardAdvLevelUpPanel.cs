@@ -255,20 +255,24 @@ public class CardAdvLevelUpPanel : PanelCommon {
 
 		int stuffNum = GetStuffNum(30003);
 
-		if(selectCard.StoneNum() < data.stoneNum)
+		List<Card_adv_factor> lstCadv = GameConfigManager.gameConfig.card_adv_factor;
+		Card_adv_factor cadvF = lstCadv.Find(x => x.star == selectCard.STAR);
+		double factor = cadvF.factor;
+
+		if(selectCard.StoneNum() < (int)(data.stoneNum * factor))
 		{
             NoticePanel.Instance.ShowNotice(string.Format(DataTableManager.Instance.GetTxtDataByID(81059), DataTableManager.Instance.GetTxtDataByID(selectCard.name)));
 			return;
 		}
 		
-		if(stuffNum < data.stuffNum)
+		if(stuffNum < (int)(data.stuffNum * factor))
 		{
             ShowPanel.Inst.ShowGetCardWayPanel(100006);
             NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81060));
 			return;
 		}
 		
-		if(Player.Instance.MONEY < data.money)
+		if(Player.Instance.MONEY < (int)(data.money * factor))
 		{
             ShowPanel.Inst.ShowGetCardWayPanel(100003);
             NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(944));

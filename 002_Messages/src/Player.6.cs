@@ -470,8 +470,8 @@ public partial class Player : SGPerson
 
     /// <summary>
     /// The cost of the next advance level is the next table row minus the current one. Level 0 uses
-    /// a fresh CardAdvLevel, so the full next row is charged. Stone and material costs are scaled
-    /// by the card_adv_factor entry whose star matches the card. Money is not scaled.
+    /// a fresh CardAdvLevel, so the full next row is charged. Stone, material and money costs are
+    /// scaled by the card_adv_factor entry whose star matches the card.
     /// </summary>
     public bool IsCardCouldAdvLevelUp(Card cardItem, bool IsGuide = false)
     {
@@ -509,7 +509,7 @@ public partial class Player : SGPerson
                 return true;
             }
             if (
-                (MONEY >= dynamicCardAdvLevel.money) &&
+                (MONEY >= (int)(dynamicCardAdvLevel.money * v)) &&
                 (cardItem.StoneNum() >= (int)(dynamicCardAdvLevel.stoneNum * v)) &&
                 (GetItemNumByExcelID(30003) >= (int)(dynamicCardAdvLevel.stuffNum * v))
                )
@@ -546,7 +546,7 @@ public partial class Player : SGPerson
 
     /// <summary>
     /// Awake levels stop at 180. The step cost is the next awake row minus the current one, and
-    /// level 0 uses an empty CardAwakeData. Stone and material costs are scaled by the
+    /// level 0 uses an empty CardAwakeData. Stone, material and money costs are scaled by the
     /// card_awake_factor for the card's star, and the material is excel ID 30007.
     /// </summary>
     public bool IsCardCouldAwake(Card cardItem, bool IsGuide = false)
@@ -584,7 +584,7 @@ public partial class Player : SGPerson
                 return true;
             }
             if (
-                (MONEY >= dynamicCardAwakeData.money) &&
+                (MONEY >= (int)(dynamicCardAwakeData.money * v)) &&
                 (cardItem.StoneNum() >= (int)(dynamicCardAwakeData.stoneNum * v)) &&
                 (GetItemNumByExcelID(30007) >= (int)(dynamicCardAwakeData.stuffNum * v))
                )
