@@ -270,7 +270,7 @@ public class CardAppreciatePanel : PanelCommon
 
         if (selectPrefab != null)
         {
-            if (!selectPrefab.IsSameCard(selectCard.id))
+            if (selectCard == null || !selectPrefab.IsSameCard(selectCard.id))
             {
                 selectPrefab.UnSelectMe();
             }
@@ -350,7 +350,8 @@ public class CardAppreciatePanel : PanelCommon
 
     public void SetSelectCard(CardDataEx card)
     {
-        foreach (CardDataEx temp in cardDataList)
+        foreach (List<CardDataEx> list in cardList)
+        foreach (CardDataEx temp in list)
         {
             if (temp.id == card.id)
             {
