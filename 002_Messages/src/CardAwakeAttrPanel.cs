@@ -60,6 +60,10 @@ public class CardAwakeAttrPanel : PanelCommon
         {
             skillDescribe.text = DataTableManager.Instance.GetTxtDataByID(skillD.textID);
         }
+        else
+        {
+            skillDescribe.text = string.Empty;
+        }
         CardAwakeData cardAaD = DataTableManager.Instance.GetCardAwakeData(card.cardSkillLevel);
 
         if (cardAaD != null)
