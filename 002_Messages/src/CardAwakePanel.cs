@@ -323,7 +323,7 @@ public class CardAwakePanel : PanelCommon
             NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81063), 0);
             return;
         }
-        if (Player.Instance.MONEY < cardAwakeDate.money)
+        if (Player.Instance.MONEY < (int)(cardAwakeDate.money * GameConfigManager.gameConfig.card_awake_factor.Find(x => x.star == selectCard.STAR).factor))
         {
             ShowPanel.Inst.ShowGetCardWayPanel(100003);
             instance.Hide();
