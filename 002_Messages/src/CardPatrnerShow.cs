@@ -48,7 +48,7 @@ public class CardPatrnerShow : MonoBehaviour
             patrnerLevel.gameObject.SetActive(true);
 
             patrnerLevel.text = myLevel.ToString();
-            patrnerLevelMax.text = "/"+(tempCardData.advLevelMax+1);
+            patrnerLevelMax.text = tempCardData != null ? "/"+(tempCardData.advLevelMax+1) : string.Empty;
 
             AdvAttrData advAttrData = DataTableManager.Instance.GetAdvAttrDataTable(mySuitData.GetAttrID(myLevel));
             if (advAttrData != null)
