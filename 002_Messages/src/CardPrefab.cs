@@ -43,6 +43,10 @@ public class CardPrefab : MonoBehaviour {
             item.isEquip = true;
             equips.Add(item);
         }
+        if (card == null)
+        {
+            return;
+        }
         for (int i = 0; i < equips.Count; i++)
         {
            CardData cd= DataTableManager.Instance.GetCardDataByID(card.itemSaveInfo.id);
@@ -108,6 +112,7 @@ public class CardPrefab : MonoBehaviour {
 			haveGo.SetActive(false);
 			unHaveGo.SetActive(true);
 			cardIcon.color = Color.black;
+			cardSound = null;
 			//update
 			stoneSlider.value = (float)myCard.StoneNum() / (float)myCard.stoneNeed;
 			stoneNum.text = myCard.StoneNum() + "/" + myCard.stoneNeed;
