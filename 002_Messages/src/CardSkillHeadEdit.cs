@@ -139,7 +139,7 @@ public class CardSkillHeadEdit : MonoBehaviour {
 
 		headL.transform.localPosition = new Vector3(0,0,0);
 		headR.transform.localPosition = new Vector3(0,0,0);
-		fitCardName = null;
+		fitCardName.spriteName = null;
 
 		UIToggle toogle = checkBox.GetComponent<UIToggle>();	
 		isSuperSkill = toogle.value;
@@ -240,6 +240,11 @@ public class CardSkillHeadEdit : MonoBehaviour {
 	/// </summary>
 	public void PlayeSuperHead()
 	{
+		if(currInfo == null)
+		{
+			Debug.LogError("currinfo is null");
+			return;
+		}
 		SuperCardSkillHeadPanel.instance.partLPosto = new Vector3(currInfo.headPosx,currInfo.headPosy,0);
 		SuperCardSkillHeadPanel.instance.bPause = false;
 		SuperCardSkillHeadPanel.instance.Hide();
