@@ -72,6 +72,7 @@ public class CardSkillHeadPanel : PanelCommon
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
 
