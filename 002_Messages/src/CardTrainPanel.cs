@@ -468,7 +468,7 @@ public class CardTrainPanel : PanelCommon
 
     public void UpdateBattleScore()
     {
-        StopCoroutine(HideAddNum());
+        StopCoroutine("HideAddNum");
         upZhandouli.SetActive(false);
         downZhandouli.SetActive(false);
         addNum.enabled = true;
@@ -503,8 +503,9 @@ public class CardTrainPanel : PanelCommon
             addNum.text = "[FF0000]" + battleScore;
         }
 
-        StartCoroutine(HideAddNum());
+        StartCoroutine("HideAddNum");
 
+        CancelInvoke("AddBattle");
         InvokeRepeating("AddBattle", 0.2f, 0.02f);
     }
     IEnumerator HideAddNum()
