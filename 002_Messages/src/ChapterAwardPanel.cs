@@ -50,7 +50,7 @@ public class ChapterAwardPanel : PanelCommon
         }
         else
         {
-            haveGot.SetActive(false);
+            haveGot.SetActive(true);
             getButton.SetActive(false);
         }
 
@@ -82,6 +82,7 @@ public class ChapterAwardPanel : PanelCommon
             awardSalebg[count].enabled = false;
 
             awardNum[count].text = "x" + data.gold;
+            awardNum[count].gameObject.SetActive(true);
             count++;
         }
         if (data.money > 0)
@@ -94,6 +95,7 @@ public class ChapterAwardPanel : PanelCommon
 
             awardSalebg[count].enabled = false;
             awardNum[count].text = "x" + data.money;
+            awardNum[count].gameObject.SetActive(true);
             count++;
         }
 

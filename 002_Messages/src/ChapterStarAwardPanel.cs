@@ -57,7 +57,7 @@ public class ChapterStarAwardPanel : MonoBehaviour
     {
         int index = System.Array.IndexOf(boxes, go);
         ChapterAwardData data = awardList[index];
-        bool canGet = GetAwardStar() < data.star && Player.Instance.GetChapterStar(chapter) >= data.star;
+        bool canGet = GetAwardStar() < data.star;
         Player.Instance.PPTL.ShowInitCAWP(chapter, data, canGet);
         ShowPanel.Inst.OpenPanel(() => ChapterAwardPanel.instance);
     }
