@@ -160,8 +160,11 @@ public class ChatCellPrefab : MonoBehaviour
             AnalyseString(talkInfo.talkInfo, 280, -1);
             int vipLevel1 = vipLevel;
             Player.Instance.VipIcon(vipLevel1, otherVipBg);
-            ENUM_PROFESSION type = (ENUM_PROFESSION)int.Parse(talkInfo.pro);
-            otherIcon.gameObject.GetComponent<PlayerIconSetting>().SetNeedShowIcon(talkInfo.fashion_id, type);
+            if (talkInfo.pro != string.Empty && talkInfo.pro != null && talkInfo.pro != " ")
+            {
+                ENUM_PROFESSION type = (ENUM_PROFESSION)int.Parse(talkInfo.pro);
+                otherIcon.gameObject.GetComponent<PlayerIconSetting>().SetNeedShowIcon(talkInfo.fashion_id, type);
+            }
         }
         gameObject.GetComponent<UISprite>().height = 70 + textLineNum * 24 + emotLineNum * 62;
     }
@@ -665,7 +668,7 @@ public class ChatCellPrefab : MonoBehaviour
                                             index = fj[m];
                                             cry = m;
                                         }
-                                        if (fj[cry] < str.Length-1)
+                                        if (fj[cry] < str.Length)
                                         {
                                             label.text += str.Substring(fj[cry], str.Length - fj[cry]);
                                         }
@@ -1029,7 +1032,7 @@ public class ChatCellPrefab : MonoBehaviour
         int index;
         while ((index = data.IndexOf('$', count)) != -1)
         {
-            v = data.Substring(count, index - count);
+            v = data.Substring(0, index);
             int end = data.IndexOf('$', index + 1);
             string pin = data.Substring(index, end - index + 1);
 
@@ -1173,6 +1176,7 @@ public class ChatCellPrefab : MonoBehaviour
                     break;
             }
             data = v;
+            count = Math.Max(0, v.Length - vel.Length);
         }
         return data;
     }

@@ -38,8 +38,8 @@ public class SingleAnnouncement
 
     public void Analysis()
     {
-        // lastEndIndex stays 0, so each pass searches from the start; this works because every
-        // handled tag is removed from data before the next pass.
+        // Each pass searches from the end of the text that the last pass put in, so a '$' in that
+        // text is not taken for a tag.
         int lastEndIndex = 0;
         string tempstr = null;
 
@@ -54,7 +54,7 @@ public class SingleAnnouncement
             // Example: "A$playername$Bob$end$ won" gives prefix "A", target "$playername$", info
             // "Bob" and nextInfo " won", so data becomes "A[FDE339]Bob[-] won" and the next pass
             // finds no '$'.
-            tempstr = data.Substring(lastEndIndex, startIndex - lastEndIndex);
+            tempstr = data.Substring(0, startIndex);
 
             int endIndex = data.IndexOf('$', startIndex + 1);
             string target = data.Substring(startIndex, endIndex - startIndex + 1);
@@ -229,6 +229,7 @@ public class SingleAnnouncement
             // Writing the rebuilt string back into data before the next pass is what lets the loop
             // end once the last tag is gone.
             data = tempstr;
+            lastEndIndex = Math.Max(0, tempstr.Length - nextInfo.Length);
         }
     }
 }
