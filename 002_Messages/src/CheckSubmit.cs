@@ -25,7 +25,7 @@ public class CheckSubmit {
     /// </summary>
     public static bool CheckEmail(string Eamil)
     {
-        return Regex.IsMatch(Eamil, @"\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+        return Regex.IsMatch(Eamil, @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
     }
 
     /// <summary>
