@@ -221,6 +221,7 @@ public class CitySiegeFriendInfoPanel : PanelCommon
 
     public void UpdatePanelInfo()
     {
+        this.allRankingNum = this.infoList.Count;
         this.UpdateRankingInfoListCell(1);
         this.infoView.SetDragAmount(1f, 0f, false);
         this.UpdataCountNumLb();
