@@ -119,9 +119,10 @@ public class CostGoldAccumulateAwardPanel : PanelCommon
 
     public void RefreshInfo()
     {
-        awardData.Clear();
+        if (awardData != null)
+            awardData.Clear();
         awardData = DataTableManager.Instance.GetAllCostGoldAwardByGroup(myAwardGroup);
-        if (myEndDate > 0)
+        if (myEndDate > 0 && awardData != null)
         {
             int first = 0;
             for (int i = 0; i < awardData.Count; i++)        //先放可领取的
