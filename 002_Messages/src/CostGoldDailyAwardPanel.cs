@@ -118,8 +118,11 @@ public class CostGoldDailyAwardPanel : PanelCommon
 
     public void RefreshInfo()
     {
-        awardData.Clear();
+        if (awardData != null)
+            awardData.Clear();
         awardData = DataTableManager.Instance.GetAllCostGoldAwardByGroup(myAwardGroup);
+        if (awardData == null)
+            awardData = new List<CostGoldAwardInfo>();
         if (myEndDate > 0)
         {
             int first = 0;
