@@ -231,6 +231,7 @@ public class CrossPKController : MonoBehaviour
     {
         Player.Instance.TalkerNameL = teamL[currentIndexL].roleName;
         Player.Instance.TalkerProL = int.Parse(teamL[currentIndexL].roleSex);
+        Player.Instance.TalkerFashionL = -1;
         for (int j = 0; j < teamL[currentIndexL].equipItems.Count; j++)
         {
             if (teamL[currentIndexL].equipItems[j].panelPos == eEquipPos.equip_fashion)
@@ -242,6 +243,7 @@ public class CrossPKController : MonoBehaviour
 
         Player.Instance.TalkerNameR = teamR[currentIndexR].roleName;
         Player.Instance.TalkerProR = int.Parse(teamR[currentIndexR].roleSex);
+        Player.Instance.TalkerFashionR = -1;
         for (int j = 0; j < teamR[currentIndexR].equipItems.Count; j++)
         {
             if (teamR[currentIndexR].equipItems[j].panelPos == eEquipPos.equip_fashion)
@@ -615,6 +617,7 @@ public class CrossPKController : MonoBehaviour
                 tmp = JsonFx.Json.JsonReader.Deserialize<TempItemInfos>(reply.award.value);
                 foreach (ItemSaveInfo t in tmp.items)
                 {
+                    id = -1;
                     int pre = Player.Instance.GetItemNumByExcelID(t.id);
                     Player.Instance.AddItem(t);
                     int post = Player.Instance.GetItemNumByExcelID(t.id);

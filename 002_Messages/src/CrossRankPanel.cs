@@ -566,6 +566,7 @@ public class CrossRankPanel : PanelCommon {
 				Player.Instance.TalkerFashionL = Player.Instance.GetCurEquipFashionID();
 				Player.Instance.TalkerNameR = beAttackplayer.name;
 				Player.Instance.TalkerProR = beAttackplayer.sex;
+				Player.Instance.TalkerFashionR = -1;
 
 				for(int i = 0;i < beAttackplayer.equipItems.Count;i++)
 				{
