@@ -71,6 +71,7 @@ public class CrossPKExchangePanel : PanelCommon
         {
             DestroyImmediate(go);
         }
+        objList.Clear();
         prefabList.Clear();
         foreach (KeyValuePair<int, MultiserverKofShopData> kv in DataTableManager.Instance.GetMultiserverKofShopDataTable())
         {
