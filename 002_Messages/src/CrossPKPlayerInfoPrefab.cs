@@ -75,7 +75,7 @@ public class CrossPKPlayerInfoPrefab : MonoBehaviour {
         {
             server.text = ServerID2Name(data.serverID);
             title.transform.localPosition = new Vector3(0, 150, 0);
-            title.GetComponent<UIWidget>().localSize.Set(280, 90);
+            title.GetComponent<UIWidget>().SetDimensions(280, 90);
             battlePointNumPosition.transform.localPosition = new Vector3(80, -25, 0);
             bpPositon = new Vector3(80, -25, 0);
             playerName.transform.localPosition = new Vector3(0, 3, 0);
@@ -86,7 +86,7 @@ public class CrossPKPlayerInfoPrefab : MonoBehaviour {
         {
             server.text = string.Empty;
             title.transform.localPosition = new Vector3(0, 130, 0);
-            title.GetComponent<UIWidget>().localSize.Set(280, 70);
+            title.GetComponent<UIWidget>().SetDimensions(280, 70);
             battlePointNumPosition.transform.localPosition = new Vector3(80, -10, 0);
             bpPositon = new Vector3(80, -10, 0);
             playerName.transform.localPosition = new Vector3(0, 18, 0);

@@ -44,6 +44,8 @@ public class UIWidget : UIRect
 		get { return new Vector2(mWidth, mHeight); }
 	}
 
+	public void SetDimensions(int w, int h) { width = w; height = h; }
+
 	public virtual Material material
 	{
 		get { return mMaterial; }
