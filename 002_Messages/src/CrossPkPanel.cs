@@ -398,7 +398,7 @@ public class CrossPkPanel : PanelCommon
             }
             else
             {
-                dayResult = endDay + 6 - nowDayWeek; 
+                dayResult = nowDayWeek <= endDay ? endDay - nowDayWeek - 1 : endDay + 6 - nowDayWeek; 
             }            
             string hour;
             string minute;
@@ -808,6 +808,10 @@ public class CrossPkPanel : PanelCommon
         state = CrossPKState.SEARCHING;
 
         randomTime.Clear();
+        for (int i = 0; i < cellList.Count; ++i)
+        {
+            Destroy(cellList[i]);
+        }
         cellList.Clear();
 
         readyText.SetActive(false);
@@ -935,8 +939,8 @@ public class CrossPkPanel : PanelCommon
 
         for (int i = 0; i < myTeam.Count; ++i)
         {
-            // Cells are created only when the list is short, so later matches reuse existing
-            // cells.
+            // Cells are created only when the list is short; SearchCountDown destroys the
+            // previous match's cells, so each match makes its own.
             if (cellList.Count < (i + 1))
             {
                 AddToList();
@@ -1289,13 +1293,13 @@ public class CrossPkPanel : PanelCommon
     public void ShowSeconds()
     {
         // Example: 37 gives tens 3 on countTime1 and units 7 on countTime, moved to x 10 to sit
-        // beside it. At 10 or below only countTime is shown, centred at x 0.
+        // beside it. Below 10 only countTime is shown, centred at x 0.
         int tenSeconds = count60Time / 10;
         int seconds = count60Time % 10;
 
 
 
-        if (count60Time > 10)
+        if (count60Time >= 10)
         {
             countTime1.gameObject.SetActive(true);
             countTime.gameObject.SetActive(true);
@@ -1311,6 +1315,7 @@ public class CrossPkPanel : PanelCommon
             countTime.spriteName = countSpriteName + seconds;
             if (count60Time == 0)
             {
+                CancelInvoke("CountDown");
                 SendBeginMultiserverKofMsg();
             }
         }
