@@ -221,10 +221,12 @@ public class CrossRankInfoPrefab : MonoBehaviour
 
 			if(myInfo.index>=20001)
 			{
-				myInfo.index = 20001;
+				indexLabel.text = "20001";
 			}
-
-			indexLabel.text = myInfo.index.ToString();
+			else
+			{
+				indexLabel.text = myInfo.index.ToString();
+			}
 		}
 		
 		playerName.text = info.rolename;
