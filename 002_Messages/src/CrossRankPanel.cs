@@ -294,7 +294,7 @@ public class CrossRankPanel : PanelCommon {
 		int length = infoList.Count;
 		if(Player.Instance.PPTL.crossRankShowStatus == 1)
 		{
-			length = ShowCount;
+			length = Math.Min(ShowCount, infoList.Count);
 		}
 		int crossLen = crossLength;
 		if(Player.Instance.PPTL.crossRankShowStatus == 1)
@@ -780,7 +780,7 @@ public class CrossRankPanel : PanelCommon {
 			DateTime dt1= new DateTime(Player.Instance.PLAYERSAVEINFO.last_multiserver_jjc_recoverTime * 10000000L + startTime.Ticks);
 			TimeSpan offset = ServersTimeManage.Instance.GetCurServersTime() - dt1;
 			int _overTime = -((int)offset.TotalSeconds - GameConfigManager.gameConfig.multiServerJJC_recover_hour * 3600);
-			offset = TimeSpan.FromSeconds(_overTime);
+			offset = TimeSpan.FromSeconds(Math.Max(0, _overTime));
 			if (offset.Hours / 10 <= 0)
 			{
 				sbBTSpanTime.Append(0.ToString());
@@ -800,7 +800,7 @@ public class CrossRankPanel : PanelCommon {
 			sbBTSpanTime.Append(string.Format(offset.Seconds.ToString()));
 			sbBTSpanTime.Append(string.Format(DataTableManager.Instance.GetTxtDataByID(81444),string.Empty,string.Empty,string.Empty));
 
-			if (_overTime == 0)
+			if (_overTime <= 0)
 			{
 					//恢复了一次
 					RequsetGetMultiServerJJCRecoverTimeAndCount msg = new RequsetGetMultiServerJJCRecoverTimeAndCount();
