@@ -37,6 +37,10 @@ public class DailyBehaviorPrefab : MonoBehaviour
             {
                 UpdateItem(2, data.awardType_2, data.awardItemID_2, data.awardNum_2);
             }
+            else if (itemList.Count > 1)
+            {
+                itemList[1].SetActive(false);
+            }
             itemGrid.Reposition();
 			svPanel.SetDragAmount(0, 0, false);
         }
@@ -100,6 +104,7 @@ public class DailyBehaviorPrefab : MonoBehaviour
             itemGrid.AddChild(prefab.transform);
             prefab.transform.localScale = Vector3.one;
         }
+        itemList[count - 1].SetActive(true);
         ShowItemInfo item = itemList[count - 1].GetComponent<ShowItemInfo>();
         if (item != null)
         {
