@@ -206,10 +206,9 @@ public class DailyTaskPanel : PanelCommon {
             {
                 if (Player.Instance.DailyHitDayByID(i + 1) && !Player.Instance.GetDailyTaskState(i + 1))
                 {
-                    if (Player.Instance.LEVEL >= data.normalNL)
-                        newFlag[i].SetActive(true);
+                    newFlag[i].SetActive(Player.Instance.LEVEL >= data.normalNL);
                 }
-                else if (Player.Instance.LEVEL < data.normalNL)
+                else
                 {
                     newFlag[i].SetActive(false);
                 }
