@@ -112,6 +112,7 @@ public class DiscountShopPanel : PanelCommon
 				}
 			}
 		}
+		prefabList[index].gameObject.SetActive(true);
 		prefabList[index].SetInfo(saleGroup, itemScrollView);
 	}
 
