@@ -177,7 +177,7 @@ public class EmailCellPrefab : MonoBehaviour {
 
 	//道具tips 背景每次点击都会关闭。避免tips类型冲突。
 	public void ShowItemTips0(){
-		if(myInfo.accessorys.Length>0){ 
+		if(myInfo.accessorys.Length>0 && myInfo.accessorys[0].type == "item"){ 
 			if(myInfo.accessorys[0].id != -1)
 			{	
 				TipsPanel.Instance.ShowItemTipsAtCurPos(myInfo.accessorys[0].id,false,0,0,0);
