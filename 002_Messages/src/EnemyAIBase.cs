@@ -112,6 +112,7 @@ public class EnemyAIBase : MonoBehaviour {
     protected float birthTime;
     protected bool birthGoToDest;
     protected Transform birthDestPos;
+    protected Vector3 birthDestPoint;
     protected float birthRandomDis;
 
     protected int chooseSkillID;
@@ -409,16 +410,16 @@ public class EnemyAIBase : MonoBehaviour {
         birthGoToDest = goToDest;
         birthDestPos = trans;
         birthRandomDis = randomDis;
+        if (birthDestPos)
+            birthDestPoint = birthDestPos.position;
         if (birthDestPos && myNavAgent.enabled)
         {
             if (birthRandomDis > 0.1f)
             {
-                Vector3 birthDest = birthDestPos.position;
-                birthDest.x += UnityEngine.Random.Range(-birthRandomDis, birthRandomDis);
-                birthDest.z += UnityEngine.Random.Range(-birthRandomDis, birthRandomDis);
-                birthDestPos.position = birthDest;
+                birthDestPoint.x += UnityEngine.Random.Range(-birthRandomDis, birthRandomDis);
+                birthDestPoint.z += UnityEngine.Random.Range(-birthRandomDis, birthRandomDis);
             }
-            myNavAgent.destination = birthDestPos.position;
+            myNavAgent.destination = birthDestPoint;
         }
     }
 
@@ -463,14 +464,13 @@ public class EnemyAIBase : MonoBehaviour {
 
     public virtual void GoToDestPos()
     {
+        birthDestPoint = birthDestPos.position;
         if (birthRandomDis > 0.1f)
         {
-            Vector3 birthDest = birthDestPos.position;
-            birthDest.x += UnityEngine.Random.Range(-birthRandomDis, birthRandomDis);
-            birthDest.z += UnityEngine.Random.Range(-birthRandomDis, birthRandomDis);
-            birthDestPos.position = birthDest;
+            birthDestPoint.x += UnityEngine.Random.Range(-birthRandomDis, birthRandomDis);
+            birthDestPoint.z += UnityEngine.Random.Range(-birthRandomDis, birthRandomDis);
         }
-        myTransform.position = birthDestPos.position;
+        myTransform.position = birthDestPoint;
     }
 
     public virtual void ActiveNavAgent()

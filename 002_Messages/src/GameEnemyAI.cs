@@ -425,7 +425,7 @@ public class ThiefAI : EnemyAIBase, IDestroy {
 		if(birthGoToDest){
 			Vector3 actual = myTransform.position;
 			actual.y = 0;
-			Vector3 expected = birthDestPos.position;
+			Vector3 expected = birthDestPoint;
 			expected.y = 0;
 			
 			if((actual - expected).magnitude < 1f){

@@ -48,7 +48,7 @@ public class MeleeAI : EnemyAIBase, IDestroy
             {
                 Vector3 verPos = myTransform.position;
                 verPos.y = 0;
-                Vector3 verDest = birthDestPos.position;
+                Vector3 verDest = birthDestPoint;
                 verDest.y = 0;
                 if (Vector3.Distance(verPos, verDest) < 1f)
                 {
