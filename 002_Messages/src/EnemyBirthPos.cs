@@ -109,7 +109,7 @@ public class EnemyBirthPos : MonoBehaviour {
             fun = () => { return NowEnemyNum < MaxEnemyNum; };
         }
         if (fun()) {
-            int BirthNum = Math.Min(maxBirthNum, MaxEnemyNum - NowEnemyNum);
+            int BirthNum = Math.Min(maxBirthNum, MaxEnemyNum - (type == BirthType.Type_Once ? totalBirthEnemyNum : NowEnemyNum));
             while (BirthNum > 0) {
 
                 if (SceneOverallParam.inst && SceneOverallParam.inst.bCloseBirthAI) yield break;
@@ -127,7 +127,8 @@ public class EnemyBirthPos : MonoBehaviour {
                 }
 
                 int id = UnityEngine.Random.Range(0, enemyExcelids.Length);
-                string enemyName = DataTableManager.Instance.GetPersonDataByExcelID(enemyExcelids[id]).prefabName;
+                PersonData birthData = DataTableManager.Instance.GetPersonDataByExcelID(enemyExcelids[id]);
+                string enemyName = birthData != null ? birthData.prefabName : string.Empty;
                 GameObject enemyObject = ObjectPool.instance.InstantiateObjectByKey(enemyExcelids[id].ToString(), 35);
                 if (enemyObject == null) {
                     if (AssetBundleLoadManage.instance != null) {
