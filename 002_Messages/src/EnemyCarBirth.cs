@@ -13,18 +13,23 @@ public class EnemyCarBirth : MonoBehaviour {
     }
 
     IEnumerator BirthLogic() {
-        string enemyName = DataTableManager.Instance.GetPersonDataByExcelID(enemyCarID).prefabName;
+        PersonData enemyData = DataTableManager.Instance.GetPersonDataByExcelID(enemyCarID);
+        if (enemyData == null) {
+            Debug.Log("Miss monster info" + enemyCarID);
+            yield break;
+        }
+        string enemyName = enemyData.prefabName;
         LoadResState loadState;
         UnityEngine.Object obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(enemyName, LoadResType.Type_DynamicObj, out loadState);
         if (loadState == LoadResState.State_Loading) {
             yield return StartCoroutine(AssetBundleLoadManage.instance.FinishLoadRes(enemyName, LoadResType.Type_DynamicObj));
             obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(enemyName, LoadResType.Type_DynamicObj, out loadState);
         }
-        GameObject enemyObject = Instantiate(obj, wayPoints[0].position, wayPoints[0].rotation) as GameObject;
+        GameObject enemyObject = obj == null ? null : Instantiate(obj, wayPoints[0].position, wayPoints[0].rotation) as GameObject;
       
         if (enemyObject == null) {
             Debug.LogError("EnemyCarBirth Error!");
-            yield return null;
+            yield break;
         }
 
         Debug.Log("Instantiate enemy");
