@@ -75,6 +75,7 @@ public class EquipAddStarPanel : PanelCommon
         if (Instance != null)
         {
             UnityEngine.Object.DestroyObject(this.gameObject);
+            return;
         }
         Instance = this;
         txtLabel1.text = DataTableManager.Instance.GetTxtDataByID(81697);

@@ -33,6 +33,7 @@ public class SuperCardSkillHeadPanel : PanelCommon
         if (instance != null)
         {
             DestroyObject(gameObject);
+            return;
         }
 
         instance = this;
