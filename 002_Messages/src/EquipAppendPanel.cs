@@ -520,11 +520,11 @@ public class EquipAppendPanel : PanelCommon
         {
             RefineAppendData refineAppendData = null;
             RefineAppendData nextRefineAppendData = null;
-            // Scans ids 2 to MinRefineLv - 1 in order. The current row is the last existing id not
+            // Scans ids 2 to MinRefineLv in order. The current row is the last existing id not
             // above the minimum, and the next row is the first existing id above it. With rows at
             // 2, 4 and 6, a cap of 8 and a minimum of 5: ids 2 and then 4 become current, 5 has no
             // row, and 6 becomes next and ends the loop.
-            for (int i = 2; i < MinRefineLv; ++i)
+            for (int i = 2; i <= MinRefineLv; ++i)
             {
                 RefineAppendData tmpRefineAppendData = DataTableManager.Instance.GetRefineAppendDataByID(i);
 
@@ -536,8 +536,8 @@ public class EquipAppendPanel : PanelCommon
                     }
                 }
 
-                // Because the scan stops before the cap, the cap row is never chosen as next; if
-                // no row lies between the minimum and the cap, the next column keeps its earlier
+                // Because the scan includes the cap, the cap row can be chosen as next; if no row
+                // lies above the minimum up to the cap, the next column keeps its earlier
                 // text.
                 if (i > minLv)
                 {
@@ -655,10 +655,10 @@ public class EquipAppendPanel : PanelCommon
         }
         else if (minLv >= MinRefineLv)
         {
-            // At the cap both tier labels get the same literal text; only the effects come from
+            // At the cap both tier labels show the configured cap; only the effects come from
             // the table.
-            ulRefineCurLv.text = "[ 235 ]";
-            ulRefineNextLv.text = "[ 235 ]";
+            ulRefineCurLv.text = "[ " + MinRefineLv + " ]";
+            ulRefineNextLv.text = "[ " + MinRefineLv + " ]";
             // Reached only when the minimum equals MinRefineLv. The cap is used as the row id, and
             // both effect columns receive identical text.
             RefineAppendData refineAppendData = DataTableManager.Instance.GetRefineAppendDataByID(MinRefineLv);
@@ -757,7 +757,7 @@ public class EquipAppendPanel : PanelCommon
     }
 
     /// <summary>
-    /// Uses the refinement next label, which at the cap is the fixed literal set in
+    /// Uses the refinement next label, which at the cap is the configured cap set in
     /// RefreshRefineAppend.
     /// </summary>
     public void ShowRefineCueTips()
