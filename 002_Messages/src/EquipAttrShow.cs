@@ -79,7 +79,7 @@ public class EquipAttrShow : MonoBehaviour {
 			
 			baseLevel.text = item.BASELEVEL + "/" + Player.Instance.LEVEL * 2;
 			
-			for (int i = 0; i < 4; ++i)
+			for (int i = 0; i < baseAttrLable.Count; ++i)
 			{
 				if (item.baseAttr[i].type == ENUM_EFFECTTYPE.EFFECTTYPE_INVALID)
 				{
@@ -213,6 +213,7 @@ public class EquipAttrShow : MonoBehaviour {
 		if (item.godAttr.type == ENUM_EFFECTTYPE.EFFECTTYPE_INVALID)
 		{
 			CloseWidget(godAttrPanel);
+			synopsisText.text = DataTableManager.Instance.GetTxtDataByID(item.DES);
 			return;
 		}
 		else
