@@ -955,13 +955,11 @@ public class EquipComposePanel : PanelCommon
                     {
                         selectPrefabs[5] = equipPrefabs[i];
                         selectPrefabs[5].SelectMe();
-                        break;
                     }
                     else if (selectRecast == bagItems[i])
                     {
                         selectPrefabs[6] = equipPrefabs[i];
                         selectPrefabs[6].SelectMe();
-                        break;
                     }
                     else
                     {
@@ -2700,7 +2698,7 @@ public class EquipComposePanel : PanelCommon
                 if (info.curNum - oldNum > 0)
                     GetAwardPanel.Instance.SetItemToPanel(info.id, info.curNum - oldNum, false, false);
             }
-            StartCoroutine("PlayingSmeltResultPanelt");//播放回收动画
+            StartCoroutine("PlayingDecomposeResultPanelt");//播放分解动画
         }
         else if (reply.result == "notopen")
         {
