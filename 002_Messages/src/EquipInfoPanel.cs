@@ -246,7 +246,7 @@ public class EquipInfoPanel : PanelCommon
             intensifyBt.transform.localPosition = new Vector3(-63, -28, 0);
             intensifyBt.transform.localScale = new Vector3(0.8f, 0.8f, 1.0f);
             refineBt.transform.localPosition = new Vector3(40, -28, 0);
-            refineBt.transform.localScale = new Vector3(0.8f, 0.8f, 0);
+            refineBt.transform.localScale = new Vector3(0.8f, 0.8f, 1.0f);
             addStarBt.SetActive(true);
         }
         else
