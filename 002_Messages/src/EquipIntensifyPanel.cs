@@ -67,6 +67,7 @@ public class EquipIntensifyPanel : PanelCommon
     {
         if (Instance != null) {
             DestroyObject(this.gameObject);
+            return;
         }
 
         Instance = this;
