@@ -63,6 +63,7 @@ public class EquipRefineInfoPanel : PanelCommon
         if (Instance != null)
         {
             DestroyObject(gameObject);
+            return;
         }
 
         Instance = this;
@@ -209,7 +210,7 @@ public class EquipRefineInfoPanel : PanelCommon
         int consumeNumber = (int)((itemRefineC1 * Mathf.Pow(itemRefineC2, level) + level * itemRefineC3 + Mathf.Pow(level, 2) * itemRefineC4) * itemRefineC9);
         consumeMoney.text = consumeNumber.ToString();
         // 装备精炼所需石头
-        if (stuffExcelID == 0)
+        if (stuffExcelID <= 0)
         {
             stuffIconBk.gameObject.SetActive(false);
         }
