@@ -886,7 +886,7 @@ public class ExchangeMakeSurePanel : PanelCommon
         }
         if (EquipComposePanel.Instance != null)
         {
-            EquipComposePanel.Instance.SetLuckEffectState(false);
+            EquipComposePanel.Instance.SetLuckEffectState(true);
         }
         if (OneVSThousandPanel.Instance != null)
         {
