@@ -94,7 +94,7 @@ public class PairFashionEquip : System.IComparable<PairFashionEquip>
             }
             else if (assistantFItem == null && other.assistantFItem == null)
             {
-                return -1;
+                return 0;
             }
             else if (assistantFItem == null)
             {
