@@ -54,6 +54,10 @@ public class FashionEquipCellPrefab : MonoBehaviour
         {
             suitName.text = DataTableManager.Instance.GetTxtDataByID(equip1.fitem.fashionData.suitName);
         }
+        else
+        {
+            suitName.text = string.Empty;
+        }
 
         if (equip1 != null)
         {
