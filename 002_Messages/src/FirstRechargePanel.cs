@@ -61,7 +61,7 @@ public class FirstRechargePanel : PanelCommon
                 itemInfo[i].showName = false; 
                 itemInfo[i].Init(itemId[i], itemNum[i]);
             }
-            else
+            else if (itemInfo[i])
             {
                 itemInfo[i].gameObject.SetActive(false);
             }
