@@ -209,7 +209,7 @@ public class GetCardWayPanel : PanelCommon {
 			getCardWayPrefabList[index].SetActive(true);
 			index++;
 		}
-		for(int i = index;i < 29;++i)
+		for(int i = index;i < getCardWayPrefabList.Count;++i)
 		{
 			getCardWayPrefabList[i].SetActive(false);
 		}
