@@ -1026,7 +1026,7 @@ public class GodWeaponPanel : PanelCommon
             if (nextstarData != null)
             {
                 int[] nextattributeValue ={nextstarData.increaseArributeValue1,nextstarData.increaseArributeValue2,nextstarData.increaseArributeValue3,nextstarData.increaseArributeValue4,nextstarData.increaseArributeValue5,nextstarData.increaseArributeValue6,nextstarData.increaseArributeValue7,nextstarData.increaseArributeValue8};
-                nextStarBaseAttrVLable[i].text = (int)(myCard.godWeaponStarAttr[i].value / 100.0f + nextattributeValue[i] / 100) + "%";
+                nextStarBaseAttrVLable[i].text = (int)(myCard.godWeaponStarAttr[i].value / 100.0f + nextattributeValue[i] / 100.0f) + "%";
             }
             else
             {
