@@ -79,7 +79,7 @@ public class GrabGrainCellPrefab : MonoBehaviour {
 			voiture.spriteName = "UI_Qiang_Liang_Zi.png";
 		}
 		if (grainNum >= 16000) {
-			voiture.spriteName = "UI_Qiang_Liang_Cheng";
+			voiture.spriteName = "UI_Qiang_Liang_Cheng.png";
 		}
 	}
 

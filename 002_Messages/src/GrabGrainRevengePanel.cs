@@ -330,7 +330,7 @@ public class GrabGrainRevengePanel : PanelCommon
         }
         else
         {
-            voiture.spriteName = "UI_Qiang_Liang_Cheng";
+            voiture.spriteName = "UI_Qiang_Liang_Cheng.png";
         }
     }
     /// <summary>
