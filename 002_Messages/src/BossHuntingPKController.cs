@@ -199,7 +199,7 @@ public class BossHuntingPKController : MonoBehaviour
 
 	void Update()
 	{
-		if (haveDone)
+		if (haveDone || (object)pkAIB == null)
 			return;
 
         if (Player.Instance.Death || pkAIB.isRealDeath)

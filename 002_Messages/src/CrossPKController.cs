@@ -65,6 +65,7 @@ public class CrossPKController : MonoBehaviour
         {
             Debug.LogError("跨服PK场景管理器丢失！");
             LogicManage.Instance.ChangeLogic(LOGICMODE.Capital);
+            haveDone = true;
             return;
         }
 

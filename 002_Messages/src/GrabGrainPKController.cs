@@ -156,7 +156,7 @@ public class GrabGrainPKController : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        if (haveDone) return;
+        if (haveDone || pkPersonR == null || pkAIR == null) return;
         if (Player.Instance.Death || pkPersonR.Death) {
             SiegeBattlePanel.Instance.rebackBt.SetActive(false);
             TimePanel.instance.StopTime();

@@ -41,6 +41,7 @@ public class SiegePKController : MonoBehaviour
 		{
 			Debug.LogError("出大事了！进了Siege场景却没有信息！");
 			LogicManage.Instance.ChangeLogic(LOGICMODE.Capital);
+			haveDone = true;
 			return;
 		}
 		//把场景里移动物体池里的怪物信息清空
