@@ -85,9 +85,11 @@ public class GrabGrainPanelManage : PanelLoadManage
 		static IEnumerator DelayTimeOut(){
 			yield return new WaitForSeconds(30f);
 			if(goList.Count != nowPanelNum){
-				foreach (var item in goList)
+				foreach (var item in panelNames)
 				{
-					Debug.LogError("加载界面出问题：" + item.Key);
+					if(!goList.ContainsKey(item)){
+						Debug.LogError("加载界面出问题：" + item);
+					}
 				}
 				Debug.LogError("加载界面出问题0,数量：" + goList.Count);
 				nowPanelNum = goList.Count;
@@ -130,8 +132,10 @@ public class GrabGrainPanelManage : PanelLoadManage
 			if (goList.TryGetValue(winName, out ob) )
 			{
 				
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
-				panList.Add(go);
+				if(ob != null){
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
+					panList.Add(go);
+				}
 				yield return null;
 			}else{
 				
@@ -142,6 +146,12 @@ public class GrabGrainPanelManage : PanelLoadManage
 				if(loadState == LoadResState.State_Loading){
 					yield return StaticInstance.Instance.StartCoroutine(AssetBundleLoadManage.instance.FinishLoadRes(winName,LoadResType.Type_UI));
 					obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(winName,LoadResType.Type_UI,out loadState);
+				}
+				if(obj == null || loadState == LoadResState.State_Error){
+					Debug.LogError("加载界面出错:" + winName);
+					nowPanelNum--;
+					AssetBundleLoadManage.instance.ReleaseAssetBundle(winName,LoadResType.Type_UI);
+					yield break;
 				}
 				
 				goList[winName] = obj;
