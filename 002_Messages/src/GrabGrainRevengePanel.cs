@@ -277,7 +277,7 @@ public class GrabGrainRevengePanel : PanelCommon
                 {
                     spanText += " " + string.Format(DataTableManager.Instance.GetTxtDataByID(81326), span.Days) + "\n";
                 }
-                else if (span.Hours > 1 && span.Hours < 24)
+                else if (span.Hours >= 1 && span.Hours < 24)
                 {
                     spanText += " " + string.Format(DataTableManager.Instance.GetTxtDataByID(81327), span.Hours) + "\n";
                 }
