@@ -13,18 +13,23 @@ public class GuardCarBirth : MonoBehaviour {
     }
 
     IEnumerator BirthLogic() {
-        string enemyName = DataTableManager.Instance.GetPersonDataByExcelID(guardCarID).prefabName;
+        PersonData guardData = DataTableManager.Instance.GetPersonDataByExcelID(guardCarID);
+        if (guardData == null) {
+            Debug.Log("Miss monster info" + guardCarID);
+            yield break;
+        }
+        string enemyName = guardData.prefabName;
         LoadResState loadState;
         UnityEngine.Object obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(enemyName, LoadResType.Type_DynamicObj, out loadState);
         if (loadState == LoadResState.State_Loading) {
             yield return StartCoroutine(AssetBundleLoadManage.instance.FinishLoadRes(enemyName, LoadResType.Type_DynamicObj));
             obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(enemyName, LoadResType.Type_DynamicObj, out loadState);
         }
-        GameObject enemyObject = Instantiate(obj, wayPoints[0].position, wayPoints[0].rotation) as GameObject;
+        GameObject enemyObject = obj == null ? null : Instantiate(obj, wayPoints[0].position, wayPoints[0].rotation) as GameObject;
       
         if (enemyObject == null) {
             Debug.LogError("GuardCarBirth Error!");
-            yield return null;
+            yield break;
         }
 
         Debug.Log("Instantiate enemy");
