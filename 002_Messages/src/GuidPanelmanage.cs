@@ -130,8 +130,11 @@ public class GuidPanelmanage : PanelLoadManage
 			if (goList.TryGetValue(winName, out ob) )
 			{
 				
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
-				panList.Add(go);
+				if (ob != null)
+				{
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)ob);
+					panList.Add(go);
+				}
 				yield return null;
 			}else{
 				
@@ -146,8 +149,11 @@ public class GuidPanelmanage : PanelLoadManage
 				
 				goList[winName] = obj;
 				
-				GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)obj);
-				panList.Add(go);
+				if (obj != null)
+				{
+					GameObject go = NGUITools.AddChild(this.gameObject, (GameObject)obj);
+					panList.Add(go);
+				}
 				AssetBundleLoadManage.instance.ReleaseAssetBundle(winName,LoadResType.Type_UI);
 			}
 		}
