@@ -338,6 +338,7 @@ public class GuidePanel : PanelCommon
         if (string.IsNullOrEmpty(text))
         {
             tips.gameObject.SetActive(false);
+            tips.text = string.Empty;
         }
         else
         {
@@ -364,7 +365,7 @@ public class GuidePanel : PanelCommon
         guideGO.transform.parent = this.gameObject.transform;
         guideGO.SetActive(false);
         guideGO.SetActive(true);
-        tips.gameObject.SetActive(true);
+        tips.gameObject.SetActive(!string.IsNullOrEmpty(tips.text));
         arrow.SetActive(true);
     }
 
