@@ -238,6 +238,11 @@ public class HpBall : MonoBehaviour
 		getMove = true;
 	}
 
+	void OnTriggerStay(Collider cOther)
+	{
+		OnTriggerEnter(cOther);
+	}
+
 	void DoEffect()
 	{
 		int id = System.Convert.ToInt32(sceneDropType);

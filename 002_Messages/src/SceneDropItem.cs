@@ -347,6 +347,11 @@ public class SceneDropItem : MonoBehaviour
         beTrigger = true;
     }
 
+    void OnTriggerStay(Collider cOther)
+    {
+        OnTriggerEnter(cOther);
+    }
+
     void InvokeDestory()
     {
         Destroy(gameObject);
