@@ -629,11 +629,11 @@ public class Item : BaseItem
                     allStarAattr[1] += starCount[i] * quenchStarEquipDataOne.attribValue2;
                 }
             }
-            if (quenchStarEquipData != null && quenchStarEquipData.attribValue1 != -1)
+            if (quenchStarEquipData != null && quenchStarEquipData.attribId1 != -1)
             {
                 allStarAattr[0] += starCountNum * quenchStarEquipData.attribValue1;
             }
-            if (quenchStarEquipData != null && quenchStarEquipData.attribValue2 != -1)
+            if (quenchStarEquipData != null && quenchStarEquipData.attribId2 != -1)
             {
                 allStarAattr[1] += starCountNum * quenchStarEquipData.attribValue2;
             }
