@@ -172,7 +172,7 @@ public class JjcBattlePanel : PanelCommon {
         upButtonPositionR = daoButtonR.transform.localPosition;
         leftButtonPositionR = fuziButtonR.transform.localPosition;
         rightButtonPositionR = yusanButtonR.transform.localPosition;
-        switch (Player.Instance.PLAYERLOCALINFO.WeaponType) {
+        switch (saveL.playerSaveInfo.weapontype) {
             case ENUM_WEAPONTYPE.GONGJIAN:
             daoButtonL.Hide(leftButtonPositionL);
             fuziButtonL.Hide(rightButtonPositionL);
@@ -396,7 +396,7 @@ public class JjcBattlePanel : PanelCommon {
                 battleCardSkillsL[i].OnAttackAnger(12);
             }
         }
-        int index = UnityEngine.Random.Range(0, 4);
+        int index = UnityEngine.Random.Range(0, cardSkillNumL);
         if (index == 0) {
             if (battleCardSkillsL[0] != null)
                 battleCardSkillsL[0].OnAttackAnger(12);
