@@ -496,7 +496,11 @@ public class JjcResultPanel : PanelCommon {
                     realitemCount = nowNum - curNum;
                     if (realitemCount > 0)
                     {
-                        recordItem = info.id;
+                        AwardItem infoItem = new AwardItem();
+                        infoItem.itemType = 0;
+                        infoItem.id = info.id;
+                        infoItem.num = realitemCount;
+                        AddPrefabToAwardGrid(infoItem);
                     }
                 }
 
