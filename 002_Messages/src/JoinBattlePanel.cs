@@ -84,7 +84,7 @@ public class JoinBattlePanel : PanelCommon
     {
         if (sceneAwardData != null)
         {
-            Show(sceneAwardData);
+            Show(sceneAwardData, isCampaignScene);
         }
         else if (mySceneData != null)
         {
@@ -449,7 +449,7 @@ public class JoinBattlePanel : PanelCommon
                 {
                     scrap[i].gameObject.SetActive(false);
                 }
-		                if((int)ServersTimeManage.Instance.GetCurServersTime().DayOfWeek == dailyBehaviorWeek)
+		                if(DataTableManager.Instance.GetSwitchState(SYSSWITCHER.DAILYBEHAVIOR) && (int)ServersTimeManage.Instance.GetCurServersTime().DayOfWeek == dailyBehaviorWeek)
 		                {
 		                 if(doubleTips1[i] != null)
 		                 {
@@ -457,6 +457,10 @@ public class JoinBattlePanel : PanelCommon
 		                 	{
 		                 		doubleTips1[i].enabled = true;
 
+		                 	}
+		                 	else
+		                 	{
+		                 		doubleTips1[i].enabled = false;
 		                 	}
 		                 }
 		                }else
@@ -506,6 +510,7 @@ public class JoinBattlePanel : PanelCommon
             awardIconBK[showIndex].gameObject.SetActive(true);
             awardScrap[showIndex].gameObject.SetActive(false);
             awardNum[showIndex].text = "x" + data.gold;
+            awardNum[showIndex].gameObject.SetActive(true);
             showIndex++;
         }
         if(data.money > 0)
@@ -517,6 +522,7 @@ public class JoinBattlePanel : PanelCommon
             awardIconBK[showIndex].gameObject.SetActive(true);
             awardScrap[showIndex].gameObject.SetActive(false);
             awardNum[showIndex].text = "x" + data.money;
+            awardNum[showIndex].gameObject.SetActive(true);
             showIndex++;
         }
 
@@ -768,9 +774,9 @@ public class JoinBattlePanel : PanelCommon
         quickPassScene.sceneID = mySceneData.id;
         int count = Player.Instance.GetPassNum(this.mySceneData.id);
         int energy = Player.Instance.Energy;
-        if(energy < count * 4)
+        if(energy < count * curEnergy)
         {
-            count = energy / 4;
+            count = energy / curEnergy;
         }
         if(count <= 0)
         {
@@ -783,7 +789,7 @@ public class JoinBattlePanel : PanelCommon
 
     public void OnQuickPassSceneReply( Messages.QuickPassSceneReply reply )
     {	
-        if (Player.Instance.BagFull())
+        if ("ok" != reply.result && Player.Instance.BagFull())
         {
             ShowPanel.Inst.ShowBagFullPanel();
             QuickPassSceneResultPanel.Instance.button.SetActive(true);
@@ -894,7 +900,7 @@ public class JoinBattlePanel : PanelCommon
             }
             if (this.mySceneData.id > Player.Instance.MainProgerss)
             {
-                NoticePanel.Instance.ShowNotice(string.Format(DataTableManager.Instance.GetTxtDataByID(91349), DataTableManager.Instance.GetTxtDataByID(mySceneData.postName)), 0);
+                NoticePanel.Instance.ShowNotice(string.Format(DataTableManager.Instance.GetTxtDataByID(81349), DataTableManager.Instance.GetTxtDataByID(mySceneData.postName)), 0);
                 return;
             }
             Messages.GetSceneAwardMsg getBoxAward = new Messages.GetSceneAwardMsg();
@@ -921,7 +927,7 @@ public class JoinBattlePanel : PanelCommon
 
     public void OnGetSceneAwardMsgReply(Messages.GetSceneAwardMsgReply reply)
     {
-        if (Player.Instance.BagFull())
+        if ("ok" != reply.result && Player.Instance.BagFull())
         {
             ShowPanel.Inst.ShowBagFullPanel();
             return;
