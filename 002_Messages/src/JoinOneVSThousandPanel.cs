@@ -93,6 +93,7 @@ public class JoinOneVSThousandPanel : PanelCommon
             {
                 showItem[i].SetActive(true);
                 ShowItemInfo itemShow = showItem[i].GetComponent<ShowItemInfo>();
+                itemShow.showName = false;
 
                 int weekday = (int)ServersTimeManage.Instance.GetCurServersTime().DayOfWeek;
                 if (DataTableManager.Instance.GetSwitchState(SYSSWITCHER.DAILYBEHAVIOR)
