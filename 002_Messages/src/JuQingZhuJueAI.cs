@@ -25,7 +25,7 @@ public class JuQingZhuJueAI : MonoBehaviour {
         {
             Vector3 dir = (destination - transform.position).normalized;
 
-            myController.Move(dir * runSpeed * Time.deltaTime);
+            myController.Move(dir * Mathf.Min(runSpeed * Time.deltaTime, (destination - transform.position).magnitude));
             if ((destination - transform.position).magnitude < 0.1f)
             {
                 transform.position = destination;
