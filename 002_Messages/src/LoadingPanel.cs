@@ -16,7 +16,10 @@ public class LoadingPanel : PanelCommon
         if (inst == null)
             inst = this;
         else
+        {
             Destroy(gameObject);
+            return;
+        }
 		Hide();
 	}
 	
@@ -71,7 +74,10 @@ public class LoadingPanel : PanelCommon
         {
             this.gameObject.SetActive(false);
         }
-		ImageDataLoadManage.Instance.ReleaseLoadingImage();
+		if(ImageDataLoadManage.Instance)
+		{
+			ImageDataLoadManage.Instance.ReleaseLoadingImage();
+		}
 	}
     public void LoadProcess()
     {
