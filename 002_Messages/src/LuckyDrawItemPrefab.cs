@@ -216,7 +216,7 @@ public class LuckyDrawItemPrefab : MonoBehaviour
 			star = ((ItemData)myItem).star;
 		}
 		
-		if (star >= 5 && star - 5 < effects.Length) {
+		if (star >= 5 && star - 2 < effects.Length) {
 			effects [star  -  2].SetActive (true);
 		}
 	}

@@ -182,7 +182,7 @@ public class ShowItemInfo : MonoBehaviour
             {
                 effects[i].SetActive(false);
             }
-            if (this.starNum >= 5 && (this.starNum - 5) < effects.Length)
+            if (this.starNum >= 5 && (this.starNum - 2) < effects.Length)
             {
                 effects[this.starNum - 2].SetActive(true);
             }
@@ -368,7 +368,7 @@ public class ShowItemInfo : MonoBehaviour
                 effects[i].SetActive(false);
             }
 
-            if (this.starNum >= 5 && (this.starNum - 5) < effects.Length)
+            if (this.starNum >= 5 && (this.starNum - 2) < effects.Length)
             {
                 effects[this.starNum - 2].SetActive(true);
             }
