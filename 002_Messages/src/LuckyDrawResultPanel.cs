@@ -383,10 +383,12 @@ public class LuckyDrawResultPanel : PanelCommon
         switch (luckyDrawType)
         {
             case 1:
+                oneTip.SetActive(true);
                 costItem.SetActive(true);
                 drawPoint.SetActive(true);
                 break;
             case 2:
+                oneTip.SetActive(true);
                 drawPoint.SetActive(true);
                 break;
             case 3:
