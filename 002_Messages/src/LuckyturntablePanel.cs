@@ -664,7 +664,7 @@ public class LuckyturntablePanel : PanelCommon {
 		endSpeed = endspeed;
 		turnTenState = isTenTrun;
 		
-		startAngle = luckytableBK.transform.localRotation.z;
+		startAngle = (tableState == 0 ? luckytableBK : luxurytableBK).transform.localEulerAngles.z;
 		if (startAngle < 0) {
 			startAngle = startAngle + 360;
 		}
@@ -1128,6 +1128,7 @@ public class LuckyturntablePanel : PanelCommon {
 				itemid = 30070;
 			} else if (itemid == 2) {
 				itemid = 30040;
+				itemnum = num;
 			}
 			
 			if (id == itemid && num == itemnum) {
