@@ -342,7 +342,7 @@ public class MeleeAI : EnemyAIBase, IDestroy
             {
                 if (GetDistance() < beginRunDis)
                 {
-                    currentSpeed = Mathf.Lerp(navAgentSpeed, navAgentSpeed / 2, (Time.time % 4.0f) / 4.0f);
+                    currentSpeed = Mathf.Lerp(navAgentSpeed, navAgentSpeed / 2, (Time.time % 4.0f) / 4.0f) * slowMulti;
                 }
                 else
                 {
