@@ -348,7 +348,7 @@ public class MelleBossAI : EnemyAIBase, IDestroy
 					DailySceneManage.instance.DropItem(gameObject,myMonster.GetDataTable());
 				}
 				
-				if ( killAllEnemy) {
+				if ( killAllEnemy && SceneInfoManage.Instance) {
 					SceneInfoManage.Instance.BossDropItem (gameObject, myMonster.GetDataTable ());
 				}
 				
