@@ -61,9 +61,13 @@ namespace Messages
 		public List<StarRateAward> awards;
 	}
 	
+	[ProtoContract]
 	public class StarRateAward{
+		[ProtoMember(1)]
 		public int itemtype;
+		[ProtoMember(2)]
 		public int itemID;
+		[ProtoMember(3)]
 		public int itemNum;
 	}
 }
