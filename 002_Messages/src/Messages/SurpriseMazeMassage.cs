@@ -55,7 +55,7 @@ public class SurpriseMazeOneToFiveRoleInfo:IComparable<SurpriseMazeOneToFiveRole
 	public int pointTime;
 	/// <summary>
 	/// Orders by rankIndex ascending, and on equal rankIndex puts the larger pointTime first. It
-	/// never returns 0, so two equal rows each compare as 1 against the other. Example: rankIndex 2
+	/// returns 0 when both rankIndex and pointTime match. Example: rankIndex 2
 	/// against 5 returns -1. With rankIndex 3 on both sides, pointTime 100 against 80 returns -1,
 	/// and the swapped call returns 1. A null other throws when its fields are read.
 	/// </summary>
@@ -65,10 +65,14 @@ public class SurpriseMazeOneToFiveRoleInfo:IComparable<SurpriseMazeOneToFiveRole
 		{
 			return -1;
 		}
-		// The tie-break applies only when ranks match; equal pointTime falls through to 1.
+		// The tie-break applies only when ranks match; equal pointTime returns 0.
 		if(rankIndex==other.rankIndex&&pointTime>other.pointTime)
 		{
 			return -1;
+		}
+		if(rankIndex==other.rankIndex&&pointTime==other.pointTime)
+		{
+			return 0;
 		}
 		return 1;
 	}
@@ -86,7 +90,7 @@ public class SurpriseMazeRoleInfo:IComparable<SurpriseMazeRoleInfo>{
 	public int pointTime;
 	/// <summary>
 	/// Same ordering as the top-five rows: rankIndex ascending, then larger pointTime first, and 0
-	/// is never returned.
+	/// is returned only when both fields match.
 	/// </summary>
 	public int CompareTo(SurpriseMazeRoleInfo other)
 	{
@@ -97,6 +101,10 @@ public class SurpriseMazeRoleInfo:IComparable<SurpriseMazeRoleInfo>{
 		if(rankIndex==other.rankIndex&&pointTime>other.pointTime)
 		{
 			return -1;
+		}
+		if(rankIndex==other.rankIndex&&pointTime==other.pointTime)
+		{
+			return 0;
 		}
 		return 1;
 	}
