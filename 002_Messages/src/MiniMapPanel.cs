@@ -198,6 +198,8 @@ public class MiniMapPanel : PanelCommon
 			int i =0;
 			for(int n=0; n<arrPoint.Count;n++)
 			{
+				while(i<trigger.Length && (trigger[i] == null || trigger[i].triggered))
+					i++;
 				if(i<trigger.Length && !trigger[i].triggered && trigger[i] != null)
 				{
 					arrPoint[n].SetActive(true);
