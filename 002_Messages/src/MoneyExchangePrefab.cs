@@ -125,6 +125,7 @@ public class MoneyExchangePrefab : MonoBehaviour
             //推荐角标处理
             if (payInfo.commendStyle == 1)
             {
+                commendBacks.enabled = true;
                 commendBacks.spriteName = commendNames[0];
             }
             else
@@ -148,6 +149,7 @@ public class MoneyExchangePrefab : MonoBehaviour
             //推荐角标处理
             if (payInfo.commendStyle == 1)
             {
+                commendBacks.enabled = true;
                 commendBacks.spriteName = commendNames[0];
             }
             else
