@@ -58,6 +58,7 @@ public class Monster : SGPerson
         {
             personData = (PersonData)(value.Clone());
 
+            skillInfos.Clear();
             InitSkillInfo();
 
             dataTable = value;
