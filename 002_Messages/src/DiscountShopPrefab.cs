@@ -59,7 +59,7 @@ public class DiscountShopPrefab : MonoBehaviour
 			Debug.LogError("折扣数有误! discount:" + mySaleGroup.discount + " tempUnit" + unit);
 		}
 
-		int decimalDigit = (int)(mySaleGroup.discount * 100) % 10;
+		int decimalDigit = (int)System.Math.Round(mySaleGroup.discount * 100) % 10;
 		if(decimalDigit > 0)
 		{
 			discountDot.SetActive(true);

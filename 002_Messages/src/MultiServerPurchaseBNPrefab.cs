@@ -44,7 +44,7 @@ public class MultiServerPurchaseBNPrefab : MonoBehaviour {
             Debug.LogError("折扣数有误! discount:" + myInfo.discount + " tempUnit" + tempUnint);
         }
 
-        int tempUnint1 = (int)(myInfo.discount * 100) % 10;
+        int tempUnint1 = (int)System.Math.Round(myInfo.discount * 100) % 10;
 
         if (tempUnint1 > 0)
         {

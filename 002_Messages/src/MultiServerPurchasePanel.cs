@@ -301,7 +301,7 @@ public class MultiServerPurchasePanel : PanelCommon {
         {
             Debug.LogError("折扣数有误! discount:" + curGoodsInfo.discount + " tempUnit" + temp1);
         }
-        int temp2 = (int)(curGoodsInfo.discount * 100) % 10;
+        int temp2 = (int)System.Math.Round(curGoodsInfo.discount * 100) % 10;
         if (temp2 > 0)
         {
             discountDot.SetActive(true);
