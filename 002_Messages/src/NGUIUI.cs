@@ -91,9 +91,10 @@ public class CommandPanel : PanelCommon
 				}
 				else
 				{
+					tmpBaseItems = new List<BaseItem>();
 					foreach (BaseItem item3 in bag)
 					{
-						if (((Card)item3).STAR == num2)
+						if (item3 is Card && ((Card)item3).STAR == num2)
 						{
 							tmpBaseItems.Add(item3);
 						}
@@ -216,6 +217,7 @@ public class CommandPanel : PanelCommon
 				if (array.Length <= 1)
 				{
 					textList.Add("compose error");
+					break;
 				}
 				if (array[1] != "2")
 				{
