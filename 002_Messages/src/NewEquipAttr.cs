@@ -778,23 +778,9 @@ public class NewEquipAttr : MonoBehaviour {
             {
                 godAttr.gameObject.SetActive(true);
                 godAttrAdd.gameObject.SetActive(true);
-                if (mItem != null)
-                {
-                    ItemData data = DataTableManager.Instance.GetItemDataByID(mItem.itemSaveInfo.id);
-                    GodAttrData godData = DataTableManager.Instance.GetGodAttrDataByID(data.godAttr);
-                    EffectTootipsData effectData = DataTableManager.Instance.GetEffectTootipsDataByID(godData.attr);
-                    float godvalue = mItem.CalcGodAttr(godData, mItem.itemSaveInfo.advLevel);
-                    godAttrAdd.text = "+" + godvalue;
-                    int level = Item.GetGodLevel(mItem.itemSaveInfo.advLevel) + 1;
-                    godAttrNum.text = "( " + level + "/" + 10 + ")";
-                    godAttr.text = DataTableManager.Instance.GetTxtDataByID(effectData.prefixid).ToString();
-                }
-                else
-                {
-                    godAttrAdd.text = string.Empty;
-                    godAttrNum.text = "( " + 0 + "/" + 10 + ")";
-                    godAttr.text = string.Empty;
-                }
+                godAttrAdd.text = string.Empty;
+                godAttrNum.text = "( " + 0 + "/" + 10 + ")";
+                godAttr.text = string.Empty;
             }
 
             showOpenLevel = 3;
