@@ -10,6 +10,7 @@ public class NewTalkSubPanel : MonoBehaviour {
 	private TalkInfo info;
 	private float liveTime;//可见时间
 	private float startPosx;
+	private bool startPosxSet;
 	void Awake () {
 	}
 
@@ -23,12 +24,15 @@ public class NewTalkSubPanel : MonoBehaviour {
 	IEnumerator UpdateTalk()
 	{
 		label.text = info.chat;
-		yield return new WaitForSeconds (liveTime);
+		float endTime = Time.realtimeSinceStartup + liveTime;
+		while (Time.realtimeSinceStartup < endTime)
+			yield return null;
 	}
 
 	public void SetTalk(TalkInfo info ,float liveTime){
-		if(startPosx ==0){
+		if(!startPosxSet){
 			startPosx = texture.transform.localPosition.x;
+			startPosxSet = true;
 		}
 
 		this.info = info;

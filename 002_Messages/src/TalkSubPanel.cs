@@ -13,6 +13,7 @@ public class TalkSubPanel : MonoBehaviour {
     private float liveTime = 0;
     private bool beginShowStr=false;
     float startPosx=0;
+    bool startPosxSet=false;
     private string nowShowTalk= string.Empty;  
     public string TexName { get; set; }
 	void Awake () {
@@ -48,9 +49,10 @@ public class TalkSubPanel : MonoBehaviour {
     }
     public void SetTalk(TalkInfo info, float liveTime)
     {
-        if(startPosx == 0)
+        if(!startPosxSet)
         {
             startPosx = texture.transform.localPosition.x;
+            startPosxSet = true;
         }
         this.info = info;
         string texName = info.leftTexture != null ? info.leftTexture : info.rightTexture;
