@@ -149,6 +149,7 @@ public class OneChallengeController : MonoBehaviour
                                 //添加道具奖励
                                 for (int i = 0; i < tempInfo.items.Length; i++)
                                 {
+                                    id = -1;
                                     ItemSaveInfo tempItem = tempInfo.items[i];
                                     int preNum = Player.Instance.GetItemNumByExcelID(tempItem.id);
                                     Player.Instance.AddItem(tempInfo.items[i]);
