@@ -147,6 +147,7 @@ public class OneVSThousandPanel : PanelCommon {
             }
             for (int i = 0; i < num; i++) {
                 AttrData attr = Player.Instance.PPTL.lkkBuffList[i];
+                buffLabel[i].gameObject.SetActive(false);
                 EffectTootipsData TootipsEffectData = DataTableManager.Instance.GetEffectTootipsDataByID((int)attr.type);
                 if (TootipsEffectData != null) {
                     bool addEffect;
@@ -437,7 +438,7 @@ public class OneVSThousandPanel : PanelCommon {
 
             List<ItemSaveInfo> tempSaveInfoList = new List<ItemSaveInfo>();
             HolidayDateData holidayData = DataTableManager.Instance.GetHolidayDateDataByID(Player.Instance.PPTL.actholidayid);
-            for (int i = 0; i < itemChanges.items.Length; i++) {
+            for (int i = 0; itemChanges != null && i < itemChanges.items.Length; i++) {
                 if (holidayData != null) {
                     if (itemChanges.items[i].id == holidayData.dropitem1ID || itemChanges.items[i].id == holidayData.dropitem2ID) {
                         int itemNum = Player.Instance.GetItemNumByExcelID(itemChanges.items[i].id);

@@ -352,7 +352,7 @@ public class QuickPassOneVSThousandResultPanel : PanelCommon
                 }
             }
         }
-        if (allGetItem.items != null && index == 3)
+        if (allGetItem != null && allGetItem.items != null && index == 3)
         {
             HolidayDateData holidayDateData = DataTableManager.Instance.GetHolidayDateDataByID(Player.Instance.PPTL.actholidayid);
             for (int i = 0; i < allGetItem.items.Length; i++)
