@@ -23,7 +23,7 @@ public class OperaEventTrigger : MonoBehaviour {
 
 	public IEnumerator SetPlayerController()
 	{
-		while(GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>()==null)
+		while(GameObject.FindGameObjectWithTag("Player")==null||GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>()==null)
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
