@@ -167,6 +167,26 @@ public class PKController : MonoBehaviour {
                 playerPKR = Instantiate(playerPrefabNv, playerTwoPos.position, playerTwoPos.rotation) as GameObject;
             }
         }
+        else if (PKSceneManager.instance.SceneType == PKSceneType.Friend)
+        {
+            if (Player.Instance.PLAYERSAVEINFO.sex == 0)
+            {
+                playerPKL = Instantiate(playerPrefab, playerOnePos.position, playerOnePos.rotation) as GameObject;
+            }
+            else
+            {
+                playerPKL = Instantiate(playerPrefabNv, playerOnePos.position, playerOnePos.rotation) as GameObject;
+            }
+
+            if (FriendManager.instance.pkFriendInfo.sex == 0)
+            {
+                playerPKR = Instantiate(playerPrefab, playerTwoPos.position, playerTwoPos.rotation) as GameObject;
+            }
+            else
+            {
+                playerPKR = Instantiate(playerPrefabNv, playerTwoPos.position, playerTwoPos.rotation) as GameObject;
+            }
+        }
         if (playerPKL == null || playerPKR == null)
         {
             Debug.LogError("生成PK角色失败！");
@@ -473,6 +493,11 @@ public class PKController : MonoBehaviour {
     void Update()
     {
         if (haveDone)
+        {
+            return;
+        }
+
+        if (pkPersonL == null || pkPersonR == null)
         {
             return;
         }
@@ -822,7 +847,7 @@ public class PKController : MonoBehaviour {
 
                     Player.Instance.AddItem(tempItemInfoHoliday.items[i]);
 
-                    int afterNum = tempItemInfoHoliday.items[i].curNum;
+                    int afterNum = Player.Instance.GetItemNumByExcelID(tempItemInfoHoliday.items[i].id);
 
                     FriendManager.instance.PKGetHolidayItemNum = afterNum - beforeNum;
                     FriendManager.instance.PKGetHolidayItemID = tempItemInfoHoliday.items[i].id;
@@ -1071,18 +1096,22 @@ public class PKController : MonoBehaviour {
         else if(reply.result == "errorEnemyInfo")
         {
             NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80154), 0);
+            StartCoroutine("GoCapital");
         }
         else if (reply.result == "errorEnemyIsDead")
         {
             NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80155), 0);
+            StartCoroutine("GoCapital");
         }
         else if (reply.result == "errorViePVPpos")
         {
             NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80156), 0);
+            StartCoroutine("GoCapital");
         }
         else if (reply.result == "errorHpPrec")
         {
             NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80157), 0);
+            StartCoroutine("GoCapital");
         }
         else
         {
