@@ -123,8 +123,10 @@ public class PKPanelManage: PanelLoadManage {
 	public IEnumerator AysnShowMyCreateWindow(string winName) {
 		Object ob;
 		if(goList.TryGetValue(winName , out ob)){
-			GameObject go = NGUITools.AddChild(gameObject , (GameObject)ob);
-			panList.Add(go);
+			if(ob != null) {
+				GameObject go = NGUITools.AddChild(gameObject , (GameObject)ob);
+				panList.Add(go);
+			}
 			yield return null;
 		}
 		else{
@@ -137,8 +139,13 @@ public class PKPanelManage: PanelLoadManage {
 			}
 			
 			goList[winName] = obj;
-			GameObject go = NGUITools.AddChild(gameObject,(GameObject)obj);
-			panList.Add(go);
+			if(obj == null || loadState == LoadResState.State_Error) {
+				Debug.LogError("加载界面出错:" + winName);
+			}
+			else {
+				GameObject go = NGUITools.AddChild(gameObject,(GameObject)obj);
+				panList.Add(go);
+			}
 			AssetBundleLoadManage.instance.ReleaseAssetBundle(winName , LoadResType.Type_UI);
 		}
 	}
