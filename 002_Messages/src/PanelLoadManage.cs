@@ -32,6 +32,11 @@ public class PanelLoadManage : MonoBehaviour {
 			obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(winName, LoadResType.Type_UI,out loadState);
 		}
 
+		if(obj == null) {
+			Debug.LogError("cant' find this panel!");
+			AssetBundleLoadManage.instance.ReleaseAssetBundle(winName , LoadResType.Type_UI);
+			yield break;
+		}
 		GameObject go = NGUITools.AddChild(gameObject , (GameObject)obj) ;
 
 		panelList.Add(go);
@@ -46,6 +51,11 @@ public class PanelLoadManage : MonoBehaviour {
 		if(loadState == LoadResState.State_Loading) {
 			yield return StartCoroutine(AssetBundleLoadManage.instance.FinishLoadRes(winName, LoadResType.Type_UI));
 			obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(winName, LoadResType.Type_UI,out loadState);
+		}
+		if(obj == null) {
+			Debug.LogError("cant' find this panel!");
+			AssetBundleLoadManage.instance.ReleaseAssetBundle(winName , LoadResType.Type_UI);
+			yield break;
 		}
 		GameObject go = NGUITools.AddChild(gameObject, (GameObject)obj);
 		go.SetActive(active);
