@@ -336,12 +336,12 @@ public partial class Player : SGPerson
             else
             {
                 //不是6件都装上了，直接取消属性加成
-                equipAppendLv = 0;
-                // With any of the six slots empty, all three tiers are reset and the method
-                // returns without adding or subtracting any effect.
-                intensifyAppendeLv = 0;
-                refineAppendeLv = 0;
-                return;
+                equipMinLv = 0;
+                // With any of the six slots empty, all three minimums drop to zero, so the
+                // tiers below move to zero and the bonuses applied so far are taken back.
+                intensifyMinLv = 0;
+                refineMinLv = 0;
+                break;
             }
         }
         // The init call records the current minimums as the applied tiers. The else branch at the
@@ -1129,10 +1129,10 @@ public partial class Player : SGPerson
                 }
             }
         }
-        // Merging happens only when free room is strictly greater than the incoming count. For
-        // example, stacks of 90 and 95 with MAXNUM 99 give room 13: adding 10 merges, but adding
-        // 13 falls to the new-entry branch.
-        if (stackableSpace > tempItem.CURNUM)
+        // Merging happens when free room is at least the incoming count. For
+        // example, stacks of 90 and 95 with MAXNUM 99 give room 13: adding 10 or 13 merges, but
+        // adding 14 falls to the new-entry branch.
+        if (stackableSpace >= tempItem.CURNUM)
         {
             stackableSpace = tempItem.CURNUM;
             foreach (Item item in Items)
