@@ -93,7 +93,9 @@ public partial class Player : SGPerson
                         {   //未穿戴
                             // An entry for this ID that is not owned is kept as the same object
                             // and takes a clone of the incoming card's save info.
+                            PLAYERSAVEINFO.cardBagItems.RemoveAll(equip => equip.mongodbID == bi.itemSaveInfo.mongodbID);
                             UpdateItemSaveInfo(bi, item.itemSaveInfo);
+                            PLAYERSAVEINFO.cardBagItems.Add(bi.itemSaveInfo);
                         }
                     }
                     else
@@ -1119,7 +1121,7 @@ public partial class Player : SGPerson
             {
                 Item litem = left as Item;
                 Item ritem = right as Item;
-                return litem.CURNUM < ritem.CURNUM ? 1 : 0;
+                return ritem.CURNUM.CompareTo(litem.CURNUM);
             }
             );
         foreach (BaseItem baseItem in myItems)
@@ -1132,8 +1134,9 @@ public partial class Player : SGPerson
             }
             else
             {
-                this.UsedItems(item, item.CURNUM);
-                num -= item.CURNUM;
+                int used = item.CURNUM;
+                this.UsedItems(item, used);
+                num -= used;
             }
         }
     }
@@ -1150,7 +1153,7 @@ public partial class Player : SGPerson
             {
                 Item litem = left as Item;
                 Item ritem = right as Item;
-                return litem.CURNUM < ritem.CURNUM ? 1 : 0;
+                return ritem.CURNUM.CompareTo(litem.CURNUM);
             }
             );
         foreach (BaseItem baseItem in myItems)
