@@ -915,7 +915,7 @@ public partial class Player : SGPerson
     /// </summary>
     public float GetSceneExp(int level)
     {
-        PlayerLevel playerlevel = DataTableManager.Instance.GetPlayerLevel(LEVEL);
+        PlayerLevel playerlevel = DataTableManager.Instance.GetPlayerLevel(level);
         if(playerlevel == null)
         {
             return 0;
