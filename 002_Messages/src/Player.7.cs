@@ -539,7 +539,7 @@ public partial class Player : SGPerson {
             // events.
             PLAYERSAVEINFO.costgolddailyawardfinishflag = 0;
             PLAYERSAVEINFO.costgolddailyawardgetflag = 0;
-            PPTL.ShowInitBGS(-1, -1, -1);
+            PPTL.ShowInitCGD(-1, -1, -1);
             if (BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow() && BoonActivePanel.Instance.myPanelType == 2) {
                 BoonActivePanel.Instance.UpdateChildPanelState(BOONACTIVETYPE.MoneyBegin, BOONACTIVETYPE.MoneyEnd);
             }
@@ -576,7 +576,7 @@ public partial class Player : SGPerson {
             // As with daily spending, the "noinfo" state writes 0 into both flags.
             PLAYERSAVEINFO.costgoldaccumulateawardfinishflag = 0;
             PLAYERSAVEINFO.costgoldaccumulateawardgetflag = 0;
-            PPTL.ShowInitBGA(-1, -1, -1);
+            PPTL.ShowInitCGA(-1, -1, -1);
             if (BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow() && BoonActivePanel.Instance.myPanelType == 2) {
                 BoonActivePanel.Instance.UpdateChildPanelState(BOONACTIVETYPE.MoneyBegin, BOONACTIVETYPE.MoneyEnd);
             }
