@@ -39,7 +39,7 @@ public partial class Player : SGPerson
 		DiscountSale discountGroupList = PPTL.tempDiscountSale;
 		int tempCount = 0;
 		List<DiscountSaleFlag> discountSaleList = PLAYERSAVEINFO.discountSaleFlagList;
-		if(discountGroupList != null && discountGroupList.grouplist.Count > discountSaleList.Count)
+		if(discountGroupList != null && discountGroupList.grouplist.Count > (discountSaleList == null ? 0 : discountSaleList.Count))
 		{
 			return true;
 		}
@@ -153,9 +153,9 @@ public partial class Player : SGPerson
 					canGetList.Add(allList[i].jisiProcess);
 				}
 			}
-			// With no claimed list from the server, isGetAward is set to 1 and the method returns
-			// before any menu or guild flag is changed.
-			if(getAward == null && (canGetList != null))
+			// With no claimed list from the server and at least one threshold reached, isGetAward
+			// is set to 1 and the method returns before any menu or guild flag is changed.
+			if(getAward == null && (canGetList.Count > 0))
 			{
 				PPTL.isGetAward = 1;
 				return;
