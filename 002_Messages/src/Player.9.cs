@@ -627,7 +627,11 @@ public partial class Player : SGPerson
 			string[] priceTemp = skus[i].price.Split('$');
 			if (priceTemp.Length > 0)
 			{
-				skuInfo.price = float.Parse(priceTemp[priceTemp.Length - 1]);
+				float parsedPrice;
+				if (float.TryParse(priceTemp[priceTemp.Length - 1], out parsedPrice))
+				{
+					skuInfo.price = parsedPrice;
+				}
 			}
 			// Only TWD display strings get a currency prefix.
 			if (skus[i].priceCurrencyCode == "TWD")
