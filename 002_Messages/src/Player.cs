@@ -129,7 +129,7 @@ public partial class Player : SGPerson
 		if (!bIsLocalInfo && PlayerDataManage.Instance != null)
 		{
 			PlayerDataManage.Instance.LoadPlayerData();
-			bIsLocalInfo = false;
+			bIsLocalInfo = true;
 		}
 	}
 
@@ -177,6 +177,7 @@ public partial class Player : SGPerson
 		SendgetRedInfoMsg();
 		RequestDiscountSaltInfo();
 		RequesetFlashSaltInfo();
+		CancelInvoke("InvokeEnergy");
 		InvokeRepeating("InvokeEnergy", 1.0f, 1.0f);
 
 		SendSurpirseMazeGetRedMsg();
