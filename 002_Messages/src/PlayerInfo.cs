@@ -295,6 +295,7 @@ public class PlayerInfo : MonoBehaviour
                 {
                     ZDLChangeShow.SetActive(false);
                 }
+                CancelInvoke("UpdateBattleLevelInfo");
                 InvokeRepeating("UpdateBattleLevelInfo", 0.2f, 0.02f);
             }
             else
@@ -369,6 +370,7 @@ public class PlayerInfo : MonoBehaviour
                 {
                     EnergyChangeShow.SetActive(false);
                 }
+                CancelInvoke("UpdateEnergyNumInfo");
                 InvokeRepeating("UpdateEnergyNumInfo", 0.2f, 0.02f);
             }
             else
@@ -463,6 +465,7 @@ public class PlayerInfo : MonoBehaviour
             {
                 MoneyChangeShow.SetActive(false);
             }
+            CancelInvoke("UpdateMoneyNumInfo");
             InvokeRepeating("UpdateMoneyNumInfo", 0.2f, 0.02f);
         }
         else
@@ -556,6 +559,7 @@ public class PlayerInfo : MonoBehaviour
             {
                 GoldChangeShow.SetActive(false);
             }
+            CancelInvoke("UpdateGoldNumInfo");
             InvokeRepeating("UpdateGoldNumInfo", 0.2f, 0.02f);
         }
         else
@@ -643,6 +647,7 @@ public class PlayerInfo : MonoBehaviour
             {
                 SilverChangeShow.SetActive(false);
             }
+            CancelInvoke("UpdateSilverNumInfo");
             InvokeRepeating("UpdateSilverNumInfo", 0.2f, 0.02f);
         }
         else
@@ -685,7 +690,7 @@ public class PlayerInfo : MonoBehaviour
                 zhandoulinums[j].GetComponent<UISprite>().MakePixelPerfect();
                 battleChange /= 10;
                 int temp;
-                if (wan.activeSelf)
+                if (wan != null && wan.activeSelf)
                 {
                     temp = 31 - j * 1;
                 }
