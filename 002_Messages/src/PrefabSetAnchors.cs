@@ -128,16 +128,16 @@ public class PrefabSetAnchors : MonoBehaviour {
 
             execute = uirect.updateAnchors;
 
-            leftAnchorName = uirect.leftAnchor.target.name;
+            leftAnchorName = uirect.leftAnchor.target != null ? uirect.leftAnchor.target.name : "";
             leftAnchor.relative = uirect.leftAnchor.relative;
             leftAnchor.absolute = uirect.leftAnchor.absolute;
-            rightAnchorName = uirect.rightAnchor.target.name;
+            rightAnchorName = uirect.rightAnchor.target != null ? uirect.rightAnchor.target.name : "";
             rightAnchor.relative = uirect.rightAnchor.relative;
             rightAnchor.absolute = uirect.rightAnchor.absolute;
-            bottomAnchorName = uirect.bottomAnchor.target.name;
+            bottomAnchorName = uirect.bottomAnchor.target != null ? uirect.bottomAnchor.target.name : "";
             bottomAnchor.relative = uirect.bottomAnchor.relative;
             bottomAnchor.absolute = uirect.bottomAnchor.absolute;
-            topAnchorName = uirect.topAnchor.target.name;
+            topAnchorName = uirect.topAnchor.target != null ? uirect.topAnchor.target.name : "";
             topAnchor.relative = uirect.topAnchor.relative;
             topAnchor.absolute = uirect.topAnchor.absolute;
         }
