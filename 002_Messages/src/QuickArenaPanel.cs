@@ -150,6 +150,7 @@ public class QuickArenaPanel : PanelCommon
                 n = n + 1;
                 if ((n - 1) >= prefabList.Count)
                 {
+                    Player.Instance.JjcCount = Player.Instance.JjcCount + 1;
                     AddOneResultCellToPanel();
                     if (prefabList.Count >= n)
                     {
@@ -164,5 +165,9 @@ public class QuickArenaPanel : PanelCommon
             }
         }
         button.SetActive(true);
+        if (ArenaPanel.Instance)
+        {
+            ArenaPanel.Instance.RefreshLeftCount();
+        }
     }
 }
