@@ -28,7 +28,7 @@ public class QuickPassOneVSThousandResultItemCell : MonoBehaviour
             if (baseitem != null)
             {
                 baseitem.itemSaveInfo.curNum = point;
-                items.Insert(1, baseitem);
+                items.Insert(Mathf.Min(1, items.Count), baseitem);
             }
         }
 
