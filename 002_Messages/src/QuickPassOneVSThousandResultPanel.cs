@@ -200,7 +200,7 @@ public class QuickPassOneVSThousandResultPanel : PanelCommon
                     }
                     List<BaseItem> dropItemInfo = new List<BaseItem>();
                     int num = prefabList.Count / 4;
-                    dropItemInfo = GetDropItem(num);
+                    dropItemInfo = GetDropItem(num) ?? new List<BaseItem>();
                     int totalMoney = 0;
                     for (int i = 0; i < 3; i++)
                     {
