@@ -951,6 +951,10 @@ public class RankAndAwardPanel : PanelCommon
                 NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81412), NoticeType.Popup);
             return;
         }
+        else
+        {
+            return;
+        }
         SendSurpriseOfMazeAwardMsg();
 
         if (reply.type == 1)
@@ -1041,7 +1045,7 @@ public class RankAndAwardPanel : PanelCommon
         {
             leftLabel.text = "[93C9E6]" + DataTableManager.Instance.GetTxtDataByID(80604) + ":[-][DAA476](" + DataTableManager.Instance.GetTxtDataByID(80769) + ")";
         }
-        rightLabel.text = "[93C9E6]" + DataTableManager.Instance.GetTxtDataByID(80604) + ":[-][DAA476]" + Player.Instance.PPTL.SOMPoint;
+        rightLabel.text = "[93C9E6]" + DataTableManager.Instance.GetTxtDataByID(80487) + ":[-][DAA476]" + Player.Instance.PPTL.SOMPoint;
         List<SurpriseMazeOneToFiveRoleInfo> firstFivelist = reply.rankOneToFivelist;
         List<SurpriseMazeRoleInfo> othersList = reply.ranklist;
 
@@ -1061,6 +1065,10 @@ public class RankAndAwardPanel : PanelCommon
         for (int i = 0; i < SOMRankPrefabList1.Count; ++i)
         {
             SOMRankPrefabList1[i].SetActive(false);
+        }
+        for (int i = 0; i < LTRankPrefabList1.Count; ++i)
+        {
+            LTRankPrefabList1[i].SetActive(false);
         }
 
         if(reply.rankOneToFivelist != null)
@@ -1160,7 +1168,7 @@ public class RankAndAwardPanel : PanelCommon
         {
             leftLabel.text = "[93C9E6]" + DataTableManager.Instance.GetTxtDataByID(80604) + ":[-][DAA476](" + DataTableManager.Instance.GetTxtDataByID(80769) + ")";
         }
-        rightLabel.text = "[93C9E6]" + DataTableManager.Instance.GetTxtDataByID(80604) + ":[-][DAA476]" + Player.Instance.PPTL.myLuckyturnPoint;
+        rightLabel.text = "[93C9E6]" + DataTableManager.Instance.GetTxtDataByID(80487) + ":[-][DAA476]" + Player.Instance.PPTL.myLuckyturnPoint;
         List<LuckTurnParticularRoleInfo> firstFivelist = reply.rankOneToFivelist;
         List<LuckTurnSimpleRoleInfo> othersList = reply.ranklist;
         int fnum = 0;
@@ -1180,6 +1188,10 @@ public class RankAndAwardPanel : PanelCommon
         for (int i = 0; i < LTRankPrefabList1.Count; ++i)
         {
             LTRankPrefabList1[i].SetActive(false);
+        }
+        for (int i = 0; i < SOMRankPrefabList1.Count; ++i)
+        {
+            SOMRankPrefabList1[i].SetActive(false);
         }
 
         if (reply.rankOneToFivelist != null)
