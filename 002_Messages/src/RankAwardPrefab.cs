@@ -54,6 +54,7 @@ public class RankAwardPrefab : MonoBehaviour
                         this.itemPrefabList.Add(go);
                     }
 
+                    this.itemPrefabList[i].SetActive(true);
                     this.itemPrefabList[i].GetComponent<ShowItemInfo>().Init(SurpriseOfMazePanel.Instance.GetItemID(surAward.GetRankAwardId(i)), surAward.GetRankAwardNum(i));
                 }
             }
@@ -74,6 +75,7 @@ public class RankAwardPrefab : MonoBehaviour
                         this.itemPrefabList.Add(go);
                     }
 
+                    this.itemPrefabList[i].SetActive(true);
                     this.itemPrefabList[i].GetComponent<ShowItemInfo>().Init(SurpriseOfMazePanel.Instance.GetItemID(surAward.GetSpRankAwardId(i)), surAward.GetSpRankAwardNum(i));
                 }
             }
@@ -94,6 +96,7 @@ public class RankAwardPrefab : MonoBehaviour
                         this.itemPrefabList.Add(go);
                     }
 
+                    this.itemPrefabList[i].SetActive(true);
                     this.itemPrefabList[i].GetComponent<ShowItemInfo>().Init(LuckyturntablePanel.Instance.GetItemID(surAward.GetSpRankAwardId(i)), surAward.GetSpRankAwardNum(i));
                 }
             }
@@ -114,6 +117,7 @@ public class RankAwardPrefab : MonoBehaviour
                         this.itemPrefabList.Add(go);
                     }
 
+                    this.itemPrefabList[i].SetActive(true);
                     this.itemPrefabList[i].GetComponent<ShowItemInfo>().Init(LuckyturntablePanel.Instance.GetItemID(surAward.GetRankAwardId(i)), surAward.GetRankAwardNum(i));
                 }
             }
@@ -133,6 +137,7 @@ public class RankAwardPrefab : MonoBehaviour
                         this.itemPrefabList.Add(go);
                     }
 
+                    this.itemPrefabList[i].SetActive(true);
                     this.itemPrefabList[i].GetComponent<ShowItemInfo>().Init(CrossRankPanel.Instance.GetItemID(surAward.GetRankAwardId(i)), surAward.GetRankAwardNum(i));
                 }
             }
