@@ -91,7 +91,8 @@ public class ReponseServerInfo : MonoBehaviour
                 if (MainMenuPanel.Instance)
                 {
                     MainMenuPanel.Instance.SetNewActiveFlagShow();
-                    SiegePanel.Instance.ShowSiegeRobberyInfo();
+                    if (SiegePanel.Instance)
+                        SiegePanel.Instance.ShowSiegeRobberyInfo();
                 }
                 break;
             case "citysiegefinish": //占领地图完成
@@ -371,7 +372,7 @@ public class ReponseServerInfo : MonoBehaviour
 
                     List<PlayerDateBehavior> bahaviorname = new List<PlayerDateBehavior>();
                     bahaviorname = Player.Instance.PLAYERSAVEINFO.datebehaviorList;
-                    for (int k = 0; k < bahaviorname.Count; k++)
+                    for (int k = bahaviorname.Count - 1; k >= 0; k--)
                     {
                         if (bahaviorname[k].behaviorName == Info.deleteDataBehavior[i])
                         {
