@@ -552,7 +552,7 @@ public abstract class SGPerson : SGObject
                     int nValue = (int)SUBEFFECT.GetEffectValue(nType);
                     int nPerNum = GetPersonNationNum(nation);
                     int subValue = nValue * nPerNum;
-                    PERSONDATA.atk = PERSONDATA.atk * (10000 - nValue) / 10000;
+                    PERSONDATA.atk = PERSONDATA.atk * (10000 - subValue) / 10000;
                 }
                 for (int nation = 0; nation < 6; nation++)
                 {
@@ -574,7 +574,7 @@ public abstract class SGPerson : SGObject
                     int nValue = (int)SUBEFFECT.GetEffectValue(nType);
                     int nPerNum = GetPersonNationNum(nation);
                     int subValue = nValue * nPerNum;
-                    personData.atk = personData.atk * (10000 - nValue) / 10000;
+                    personData.hpmax = personData.hpmax * (10000 - subValue) / 10000;
                 }
             }
         }
