@@ -36,7 +36,7 @@ public class SGUIPlaySound : MonoBehaviour
         {
             if (LocalInfoManage.Instance && LocalInfoManage.Instance.localInfo != null)
             {
-                return LocalInfoManage.Instance.localInfo.SoundEffect;
+                if (!LocalInfoManage.Instance.localInfo.SoundEffect) return false;
             }
             
             if (!enabled) return false;
