@@ -32,7 +32,7 @@ public class SOMRankingPrefab1 : MonoBehaviour
                 RankAndAwardPanel.Instance.TestChangePage();
             }
         }
-        else
+        else if (RankAndAwardPanel.Instance != null)
         {
             RankAndAwardPanel.Instance.JudgePageTurnning();
         }
