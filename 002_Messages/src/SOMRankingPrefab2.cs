@@ -20,7 +20,7 @@ public class SOMRankingPrefab2 : MonoBehaviour
                 RankAndAwardPanel.Instance.TestChangePage();
             }
         }
-        else
+        else if (RankAndAwardPanel.Instance != null)
         {
             RankAndAwardPanel.Instance.JudgePageTurnning();
         }
