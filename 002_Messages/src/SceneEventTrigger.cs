@@ -53,6 +53,11 @@ public class SceneEventTrigger : MonoBehaviour {
 	
 	private bool finishEvent=false;
 
+	//正在执行的事件序列数量
+	private static int runningEventCount=0;
+	//本触发器正在执行的事件序列数量
+	private int runningHere=0;
+
 	void Start()
 	{
 		//需要加入连克投线指令
@@ -118,9 +123,33 @@ public class SceneEventTrigger : MonoBehaviour {
 	/// <returns>协同</returns>
 	IEnumerator ExecuteEventArray()
 	{
+		runningEventCount++;
+		runningHere++;
 		SceneEventBase.IsdoingEvent = true;//标志位，此时有行动发生了，
 		yield return StartCoroutine(EventArrayLogic());
-		SceneEventBase.IsdoingEvent = false;//标志位，此时行动结束了
+		EndEventArray(1);
+	}
+
+	/// <summary>
+	/// 事件序列结束；触发器被销毁时（如离开场景）中断的序列也在这里结束
+	/// </summary>
+	void EndEventArray(int count)
+	{
+		runningHere-=count;
+		runningEventCount-=count;
+		if(runningEventCount<=0)
+		{
+			runningEventCount=0;
+			SceneEventBase.IsdoingEvent = false;//标志位，此时行动结束了
+		}
+	}
+
+	void OnDestroy()
+	{
+		if(runningHere>0)
+		{
+			EndEventArray(runningHere);
+		}
 	}
 
 	/// <summary>
@@ -208,8 +237,10 @@ public class SceneEventTrigger : MonoBehaviour {
 				}
 			}
 			Invoke("SetFinishEvent",nowInfo.time);
-			StartCoroutine(CheckKillAllEnemy(nowInfo));
+			Coroutine killCheck=StartCoroutine(CheckKillAllEnemy(nowInfo));
 			yield return StartCoroutine(WaitFinishEvent());
+			CancelInvoke("SetFinishEvent");
+			StopCoroutine(killCheck);
 			break;
 		case EventTriggerCondition.waitForEventtriggersStop:
 			if(nowInfo.waitForEventsStop.Length>0)
