@@ -56,9 +56,9 @@ public class SceneNodeMap
         node.positionY = (int)(transfrom.position.y * float2int);
         node.positionZ = (int)(transfrom.position.z * float2int);
 
-        node.rotationX = (short)(transfrom.rotation.eulerAngles.x * float2int);
-        node.rotationY = (short)(transfrom.rotation.eulerAngles.y * float2int);
-        node.rotationZ = (short)(transfrom.rotation.eulerAngles.z * float2int);
+        node.rotationX = (short)(Mathf.DeltaAngle(0f, transfrom.rotation.eulerAngles.x) * float2int);
+        node.rotationY = (short)(Mathf.DeltaAngle(0f, transfrom.rotation.eulerAngles.y) * float2int);
+        node.rotationZ = (short)(Mathf.DeltaAngle(0f, transfrom.rotation.eulerAngles.z) * float2int);
 
         node.scaleX = (short)(transfrom.localScale.x * float2int);
         node.scaleY = (short)(transfrom.localScale.y * float2int);
@@ -112,9 +112,9 @@ public class SceneNodeMap
         node.positionY = (int)(transfrom.position.y * float2int);
         node.positionZ = (int)(transfrom.position.z * float2int);
 
-        node.rotationX = (short)(transfrom.rotation.eulerAngles.x * float2int);
-        node.rotationY = (short)(transfrom.rotation.eulerAngles.y * float2int);
-        node.rotationZ = (short)(transfrom.rotation.eulerAngles.z * float2int);
+        node.rotationX = (short)(Mathf.DeltaAngle(0f, transfrom.rotation.eulerAngles.x) * float2int);
+        node.rotationY = (short)(Mathf.DeltaAngle(0f, transfrom.rotation.eulerAngles.y) * float2int);
+        node.rotationZ = (short)(Mathf.DeltaAngle(0f, transfrom.rotation.eulerAngles.z) * float2int);
 
         node.scaleX = (short)(transfrom.localScale.x * float2int);
         node.scaleY = (short)(transfrom.localScale.y * float2int);
@@ -353,11 +353,18 @@ public class SceneNodeMap
             str = string.Empty;
             return tempall.Length;
         }
-        int length = (int)tempall[index];
+        int length = 0;
+        int shift = 0;
+        byte b;
+        do
+        {
+            b = tempall[index++];
+            length |= (b & 0x7F) << shift;
+            shift += 7;
+        } while ((b & 0x80) != 0);
         byte[] tempstring = new byte[length];
-        ++index;
         Array.Copy(tempall, index, tempstring, 0, tempstring.Length);
-        str = System.Text.Encoding.Default.GetString(tempstring);
+        str = System.Text.Encoding.UTF8.GetString(tempstring);
         return index += length;
     }
 
