@@ -130,6 +130,10 @@ public class ScenePanel : PanelCommon
     //刷新滑竿
     void Update()
     {
+        if (chapterNum < 0)
+        {
+            return;
+        }
         if (infoPanel.transform.localPosition.x > minX1)
         {
             lightSlider.value = 0.0f;
@@ -331,6 +335,10 @@ public class ScenePanel : PanelCommon
     //拉构更改章节数
     public void ChangeChapterPanel(int n)
     {
+        if (n < 0)
+        {
+            return;
+        }
         contextPanel.maxIndex = typeSceneNum[n] - 1;
         contextPanel.onInitializeItem = UpdatePost;
         chapterNum = n;
@@ -477,7 +485,7 @@ public class ScenePanel : PanelCommon
                 null != NoticePanel.Instance)
             {
                 string tempContent = string.Format(
-                    DataTableManager.Instance.GetTxtDataByID(81427), 10);
+                    DataTableManager.Instance.GetTxtDataByID(81427), GameConfigManager.gameConfig.scenerank_open_level);
                 NoticePanel.Instance.ShowNotice(tempContent);
                 return;
             }
