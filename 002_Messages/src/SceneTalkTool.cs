@@ -130,7 +130,7 @@ public class SceneTalkTool : MonoBehaviour {
 			Debug.LogError("没有选头像啊");
 			return;
 		}
-		if (lefticonName.value == string.Empty && righticonName.value == null) 
+		if (lefticonName.value == string.Empty && righticonName.value == string.Empty) 
 		{
 			Debug.LogError("没有名字啊");
 			return;			
@@ -283,6 +283,7 @@ public class SceneTalkTool : MonoBehaviour {
 			nowrightTexPosX = righttexposx1;
 		}
 
+		chatID = 0;
 		if (nowTalkinfo.infos.Count > 0)
 		{
 			TalkInfo info = nowTalkinfo.infos[0];
@@ -383,6 +384,7 @@ public class SceneTalkTool : MonoBehaviour {
 
 		sceneTalk.talkData.Remove(key);
 		keys.Remove(talkID);
+		chatList.Clear();
 		if(keys.Count > 0)
 		{
 			TalkID = keys[0];		
@@ -424,7 +426,8 @@ public class SceneTalkTool : MonoBehaviour {
 	public void SaveInMemory()
 	{
 		//save到内存
-		nowTalkinfo.type = int.Parse(typeInput.value);
+		if(nowTalkinfo != null)
+			nowTalkinfo.type = int.Parse(typeInput.value);
 		if(talkID != -1)
 		{
 			sceneTalk.talkData[TalkID.ToString() ] = nowTalkinfo;
@@ -564,7 +567,7 @@ public class SceneTalkTool : MonoBehaviour {
 			{
 				mat.SetFloat("_Left",1f);
 			}
-			mat.SetFloat("_Offsize",texUVYOffsize);
+			mat.SetFloat("_Offsize",texUVTransOffsize);
 			nowUTexture.material = null;
 			nowUTexture.material = mat;
 		}
