@@ -47,6 +47,12 @@ public class SettingPanel : PanelCommon
 			toggle[3].startsActive = true;
 		}
 
+		if (LocalInfoManage.Instance&&!LocalInfoManage.Instance.localInfo.Talk)
+		{
+			toggle[4].startsActive = false;
+			toggle[5].startsActive = true;
+		}
+
 		if (LocalInfoManage.Instance&&!LocalInfoManage.Instance.localInfo.PowerSaving)
 		{
 			toggle[6].startsActive = false;
