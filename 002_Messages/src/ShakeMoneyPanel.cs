@@ -188,8 +188,10 @@ public class ShakeMoneyPanel : PanelCommon
     public override void Hide()
     {
         CancelInvoke("StartPlayEndHide");
-        CancelInvoke("StartPlayExdExHide");
+        CancelInvoke("StartPlayStartHide");
         CancelInvoke("UpdateInfo");
+        shakeBt.enabled = true;
+        shakeTenBt.enabled = true;
 
         if ((levelupEffect != null) && (ArtEffectManage.Instance))
         {
@@ -528,11 +530,13 @@ public class ShakeMoneyPanel : PanelCommon
         EndShakeMoneyTreeMsg msg = new EndShakeMoneyTreeMsg();
         msg.money = moneyNum;
         msg.nums = _nNums;
+        isCouldSendMsg = false;
         NetworkManager.Instance.endShakeMoney.SendMessage(msg);
     }
 
     public void OnEndShakeMoneyMsgReply(EndShakeMoneyTreeMsgReply reply)
     {
+        isCouldSendMsg = true;
         if ("ok" == reply.result)
         {
             bool isHeadGold = false;
