@@ -28,7 +28,8 @@ public class ShaoDiAni : MonoBehaviour
 
     void OnEnable()
     {
-        InvokeRepeating("DelayInvoke", 0, dur);
+        if (dur > 0)
+            InvokeRepeating("DelayInvoke", 0, dur);
     }
 
     void OnDisable()
