@@ -205,6 +205,9 @@ public class ShouxueTerrain : MonoBehaviour {
 			meshRenderer = gameObject.AddComponent<MeshRenderer>();
 		}
 
+		if (mesh != null) {
+			Destroy(mesh);
+		}
 		mesh = new Mesh();
 		mesh.vertices = vertices;
 		mesh.triangles = indices;
@@ -482,7 +485,7 @@ public class ShouxueTerrain : MonoBehaviour {
 
 					// lower to the nearest center
 					if (centerIdx != -1) {
-						lowerTo = GetHeight(centerIdx, idxToLower);
+						lowerTo = Mathf.Max(0, GetHeight(centerIdx, idxToLower));
 					}
 
 					AddAnimCommand(idxToLower, lowerTo, false);
@@ -623,21 +626,21 @@ public class ShouxueTerrain : MonoBehaviour {
 	}	
 
 	/// <summary>
-	/// Distance is horizontal only. Beyond topRadius the falloff is linear, from middle * height at
-	/// dist = middle down to 0 at dist = slopeRadius.
+	/// Distance is horizontal only. Between topRadius and middleRadius the height falls linearly from
+	/// top * height to middle * height, then linearly down to 0 at dist = slopeRadius.
 	/// </summary>
 	float GetHeight (int platformCenterIdx, int idx) {
 		float dist = GetDistance(platformCenterIdx, idx);
 
-		// Example with the defaults: a neighboring cell's center at distance 1 gets (1 - 0.3 /
-		// 2.3) * 0.7 * 3 ≈ 1.83.
+		// Example with the defaults: a neighboring cell's center at distance 1 gets (0.7 + (1 -
+		// 0.29 / 0.71) * 0.3) * 3 ≈ 2.63.
 		if (dist <= topRadius) {
 			return top * height;
-		} else if (dist <= middle) {
+		} else if (dist <= middleRadius) {
 			float increment = (1 - ((dist - topRadius) / (middleRadius - topRadius))) * (top - middle);
 			return (middle + increment) * height;
 		} else {
-			return (1 - ((dist - middle) / (slopeRadius - middle))) * middle * height;
+			return (1 - ((dist - middleRadius) / (slopeRadius - middleRadius))) * middle * height;
 		}
 	}
 
