@@ -101,6 +101,7 @@ public class ShowItemInfo : MonoBehaviour
             }
             else if (idata.num != 1)
             {
+                itemNum = item.curNum;
                 num.text = item.curNum.ToString();
             }
             else
@@ -401,7 +402,7 @@ public class ShowItemInfo : MonoBehaviour
                     star[i].spriteName = starSpriteName[starNum];
                 }
             }
-            for (int i = starNum; i < star.Length; i++)
+            for (int i = Mathf.Max(starNum, 0); i < star.Length; i++)
             {
                 star[i].gameObject.SetActive(false);
             }
@@ -579,7 +580,8 @@ public class ShowItemInfo : MonoBehaviour
             if(index < effects.Length)
             {
                 effects[index].SetActive(false);
-                GameObject cessGO = effect.transform.FindChild(effectName).gameObject;
+                Transform cessTrans = effect.transform.FindChild(effectName);
+                GameObject cessGO = cessTrans != null ? cessTrans.gameObject : null;
                 if (cessGO)
                 {
                     effects[index] = cessGO;
