@@ -158,7 +158,7 @@ public class SiegeBattlePanel : PanelCommon
                 battleCardSkillsR[i] = uiPrefab.GetComponent<BattleCardSkill>();
             }
         }
-        uiGridL.Reposition();
+        uiGridR.Reposition();
     }
 
     public void InitInfo(GameObject playerL, GameObject playerR)
