@@ -499,6 +499,7 @@ public class SiegeCityInfo : MonoBehaviour {
   {
     if(isStopFightState)
     {
+      isStopFightState = false;
       fightState.SetActive(true);
     }
   }
