@@ -464,16 +464,6 @@ public class SiegePKController : MonoBehaviour
 							GetAwardPanel.Instance.SetItemToPanel(tempID, newnum - oldnum, false);
 							ShowGetItem += (newnum - oldnum).ToString() + DataTableManager.Instance.GetItemDataByID(iinfo.id).name;
 						}
-						for (int k = 0; k < ti.items.Length; k++)
-						{
-							ItemSaveInfo iinfo = ti.items[k];
-							int oldnum = Player.Instance.GetItemNumByExcelID(iinfo.id);
-							Player.Instance.AddItem(iinfo);
-							int newnum = Player.Instance.GetItemNumByExcelID(iinfo.id);
-							int tempID = iinfo.id;
-							GetAwardPanel.Instance.SetItemToPanel(tempID, newnum - oldnum, false);
-							ShowGetItem += (newnum - oldnum).ToString() + DataTableManager.Instance.GetItemDataByID(iinfo.id).name;
-						}
 					}
 					else if (temp.getitems[i].type == "citysiegepoint")
 					{
@@ -641,7 +631,7 @@ public class SiegePKController : MonoBehaviour
 				{
 					int beforNum = Player.Instance.GetItemNumByExcelID(ti1.items[i].id);
 					Player.Instance.AddItem(ti1.items[i]);
-					 int afterNum = ti1.items[i].curNum;
+					 int afterNum = Player.Instance.GetItemNumByExcelID(ti1.items[i].id);
 					FriendManager.instance.PKGetHolidayItemNum = afterNum - beforNum;
 					FriendManager.instance.PKGetHolidayItemID = ti1.items[i].id;
 				}
