@@ -123,8 +123,10 @@ public class SiegePanelManage: PanelLoadManage {
 	public IEnumerator AysnShowMyCreateWindow(string winName) {
 		Object ob;
 		if(goList.TryGetValue(winName , out ob)){
-			GameObject go = NGUITools.AddChild(gameObject , (GameObject)ob);
-			panList.Add(go);
+			if(ob != null) {
+				GameObject go = NGUITools.AddChild(gameObject , (GameObject)ob);
+				panList.Add(go);
+			}
 			yield return null;
 		}
 		else{
@@ -134,6 +136,11 @@ public class SiegePanelManage: PanelLoadManage {
 			if(loadState == LoadResState.State_Loading) {
 				yield return StaticInstance.Instance.StartCoroutine(AssetBundleLoadManage.instance.FinishLoadRes(winName, LoadResType.Type_UI));
 				obj = AssetBundleLoadManage.instance.GetLoadedAssetbundle(winName,LoadResType.Type_UI,out loadState);
+			}
+			if(loadState == LoadResState.State_Error || obj == null) {
+				Debug.LogError("加载界面出错:" + winName);
+				--nowPanelNum;
+				yield break;
 			}
 			goList[winName] = obj;
 			GameObject go = NGUITools.AddChild(gameObject,(GameObject)obj);
