@@ -113,6 +113,14 @@ public class SocialTests
             war["enemyList"] = new JArray(1000, 0, 0, 0, 0);
             war["finishEnemyList"] = new JArray(2, 3, 4, 5);
             File.WriteAllText(armies, armyFile.ToString());
+            // out of the war's hours: the server refuses with the hours' text, and the attack works again once the war opens
+            gameConfig["army_war_end_time"] = 0;
+            File.WriteAllText(config, gameConfig.ToString());
+            client.Do("click ArmyWarPanel.ForwardEnemy");
+            Assert.True(Noticed(client, 80130), client.ToString());
+            client.Do("click NoticePanel.ClickOK");
+            gameConfig["army_war_end_time"] = 24;
+            File.WriteAllText(config, gameConfig.ToString());
             client.Do("click ArmyWarPanel.ForwardEnemy");
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_YiQiDangQian_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
             client.Frames(30);
