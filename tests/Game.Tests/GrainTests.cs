@@ -204,8 +204,16 @@ public class GrainTests
             role["gold"] = 100;
             File.WriteAllText(file, role.ToString());
             client.LoginToCity();
+            // the panel first opened before the hunt's hours: once they come, its hunts recover (the countdown runs)
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            ServersTimeManage.Instance.UpdateServersTime(now - 3600, ServersTimeManage.Instance.OpenServerDay);
+            client.Do("click MainWindow.ShowBossHuntingPanel");
+            client.Frames(10);
+            ServersTimeManage.Instance.UpdateServersTime(now, ServersTimeManage.Instance.OpenServerDay);
+            client.Do("click TopPanel.Return");
             client.Do("click MainWindow.ShowBossHuntingPanel");
             Assert.True(client.Until(() => BossHuntingPanel.Instance != null && BossHuntingPanel.Instance.IsShow() && Player.Instance.PPTL.BHPReply != null, 5), client.ToString());
+            Assert.True(client.Until(() => BossHuntingPanel.Instance.timesRecover.text != "", 5), client.ToString());
             client.Do("click BossHuntingPanel.BuyHuntingTimes");
             Assert.True(client.Until(() => ExchangeMakeSurePanel.Instance != null && ExchangeMakeSurePanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click ExchangeMakeSurePanel.SendExchangeMessage");
