@@ -74,6 +74,10 @@ public class PanelJobTests
             Assert.True(client.Until(() => AwardResultPanel.instance != null && AwardResultPanel.instance.IsShow(), 5), client.ToString());
             Assert.True(stars.haveGetFlags[0].activeSelf);
             Assert.Equal(3, (int)client.Role()["chapterAwards"][0]);
+            // the claimed box again: the award panel marks it taken, with no get button
+            UICamera.Click(stars.boxes[0]);
+            Assert.True(client.Until(() => ChapterAwardPanel.instance.IsShow() && ChapterAwardPanel.instance.haveGot.activeSelf, 5), client.ToString());
+            Assert.False(ChapterAwardPanel.instance.getButton.activeSelf);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
             client.LoginToCity();
