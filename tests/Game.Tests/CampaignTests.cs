@@ -121,6 +121,7 @@ public class CampaignTests
             client.LoginToCity();
             client.Do("click MainWindow.ShowDailyTaskPanel");
             Assert.True(client.Until(() => DailyTaskPanel.Instance != null && DailyTaskPanel.Instance.IsShow(), 5), client.ToString());
+            Assert.True(DailyTaskPanel.Instance.newFlag[1].activeSelf);
             client.Do("click DailyTaskPanel.ExpBook");
             Assert.True(client.Until(() => SelectDailyHardPanel.Instance != null && SelectDailyHardPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click SelectDailyHardPanel.NormalLevel");
@@ -139,6 +140,8 @@ public class CampaignTests
             // cleared today: the panel refuses a second run
             client.Do("click MainWindow.ShowDailyTaskPanel");
             Assert.True(client.Until(() => DailyTaskPanel.Instance.IsShow(), 5), client.ToString());
+            // its new flag is gone with the day's run
+            Assert.False(DailyTaskPanel.Instance.newFlag[1].activeSelf);
             client.Do("click DailyTaskPanel.ExpBook");
             client.Frames(30);
             Assert.True(SelectDailyHardPanel.Instance == null || !SelectDailyHardPanel.Instance.IsShow());
