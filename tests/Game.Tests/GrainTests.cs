@@ -40,7 +40,7 @@ public class GrainTests
     }
 
     // before the day's event: the login brought the role's grain, the grain map opens, the revenge map opens on the role's
-    // grain, buying plunders offers its VIP price
+    // grain with its records' ages, buying plunders offers its VIP price
     [Fact]
     public void City_GrabGrainBeforeTheEvent_MapRevengeMapAndPurchaseOpen()
     {
@@ -57,7 +57,8 @@ public class GrainTests
             File.WriteAllText(file, config.ToString());
             client.Boot();
             client.EnterCity("early1", "早来人");
-            BountyTests.SetRole(client, "早来人", r => r["gold"] = 50);
+            // and a plunder of its grain an hour and a half ago in its records
+            BountyTests.SetRole(client, "早来人", r => { r["gold"] = 50; r["plunderNoticeList"] = new JArray(new JObject { ["noticeType"] = 3, ["userName"] = "劫粮人", ["contentInt"] = 100, ["noticeTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5400 }); });
             Assert.True(client.Until(() => Player.Instance.PPTL.myGrainInfo != null, 5), client.ToString());
             client.Do("click MainWindow.ShowGrabGrainPanel");
             Assert.True(client.Until(() => GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow(), 5), client.ToString());
@@ -66,6 +67,7 @@ public class GrainTests
             client.Do("click ExchangeMakeSurePanel.CanelPanel");
             client.Do("click GrabGrainPanel.ShowRevengePanel");
             Assert.True(client.Until(() => GrabGrainRevengePanel.Instance != null && GrabGrainRevengePanel.Instance.IsShow(), 5), client.ToString());
+            Assert.Contains(string.Format(DataTableManager.Instance.GetTxtDataByID(81327), 1), GrabGrainRevengePanel.Instance.recordLabel.text);
             client.Frames(30);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
