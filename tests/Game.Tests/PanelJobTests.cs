@@ -233,6 +233,22 @@ public class PanelJobTests
             Assert.Equal(15 - cost, (int)role["gold"]);
             Assert.Equal(15 - cost, Player.Instance.GOLD);
             Assert.Equal("10/10", JoinBattlePanel.Instance.ulNum.text);
+
+            // with fewer than 50 free places in the bag (Player.BagFull) a sweep the server pays is still counted: its
+            // energy, pass, money and the result window
+            SetRole(client, r => r["items"] = new JArray(Enumerable.Range(0, 351).Select(i => Item(101001, "sword" + i, -1))));
+            Assert.True(Player.Instance.BagFull());
+            client.Do("click MainWindow.ShowScenePanel");
+            Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
+            post.OnMyClick();
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinBattlePanel.StartPassOneTimes");
+            Assert.True(client.Until(() => QuickPassSceneResultPanel.Instance.IsShow() && QuickPassSceneResultPanel.Instance.button.activeSelf, 5), client.ToString());
+            role = client.Role();
+            Assert.Equal(9, (int)role["sceneInfos"][0]["passNum"]);
+            Assert.Equal(9, Player.Instance.GetPassNum(1));
+            Assert.Equal((int)role["energy"], Player.Instance.Energy);
+            Assert.Equal((int)role["money"], Player.Instance.MONEY);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
         }
     }
