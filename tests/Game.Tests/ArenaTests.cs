@@ -141,6 +141,13 @@ public class ArenaTests
             client.LoginToCity();
             OpenArena(client);
             Assert.Equal("1", ArenaPanel.Instance.challengeNum.text);
+            // the bought one taken quick, its result window closed at once: the result is put in all the same and counted
+            client.Do("click quickBn#2");
+            Assert.True(client.Until(() => QuickArenaPanel.Instance != null && QuickArenaPanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click QuickArenaPanel.Hide");
+            Assert.True(QuickArenaPanel.Instance.button.activeSelf);
+            Assert.Equal(6, Player.Instance.JjcCount);
+            Assert.Equal("0", ArenaPanel.Instance.challengeNum.text);
         }
     }
 
