@@ -149,8 +149,13 @@ public class ShopTests
             for (int i = 1; i <= 4; i++)
             {
                 client.Do("click ShakeMoneyPanel.StartShake");
+                // the paid shake tapped twice before its reply: one shake sent, one charged
+                if (i == 4)
+                    client.Do("click ShakeMoneyPanel.StartShake");
                 Assert.True(client.Until(() => Player.Instance.MONEY == money + 1000 * i, 5), i + " " + client);
             }
+            client.Frames(15);
+            Assert.Equal(money + 4000, Player.Instance.MONEY);
             Assert.Equal(105, Player.Instance.GOLD);
             // the tree's next level (role level 10, 100 gold): 2000 money a shake
             client.Do("click ShakeMoneyPanel.ShakeMoneyLevelUp");
