@@ -12,7 +12,7 @@ public class CampaignTests
     static void EditRole(Client client, Action<JObject> edit)
     {
         string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
-        JObject role = JObject.Parse(File.ReadAllText(file));
+        JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
         edit(role);
         File.WriteAllText(file, role.ToString());
     }

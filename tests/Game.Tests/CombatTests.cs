@@ -13,7 +13,7 @@ public class CombatTests
     {
         foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
         {
-            JObject role = JObject.Parse(File.ReadAllText(file));
+            JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
             edit(role);
             File.WriteAllText(file, role.ToString());
         }

@@ -87,7 +87,7 @@ public class OneVsThousandTests
             client.Boot();
             client.EnterCity("lkk2", "张翼德");
             string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
-            JObject role = JObject.Parse(File.ReadAllText(file));
+            JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
             role["lkkitousenMaxProcess"] = 1;
             File.WriteAllText(file, role.ToString());
             client.LoginToCity();
@@ -118,7 +118,7 @@ public class OneVsThousandTests
             client.Boot();
             client.EnterCity("lkk3", "黄汉升");
             string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
-            JObject role = JObject.Parse(File.ReadAllText(file));
+            JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
             role["lkkitousenProcess"] = 102;
             role["lkkitousenMaxProcess"] = 1;
             role["gold"] = 100;

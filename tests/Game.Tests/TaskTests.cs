@@ -323,7 +323,7 @@ public class TaskTests
             // the other role has cleared more stars and stages
             foreach (string f in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
             {
-                JObject r = JObject.Parse(File.ReadAllText(f));
+                JObject r = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(f)));
                 bool other = (string)r["name"] == "黄汉升";
                 r["mainProgerss"] = other ? 3 : 1;
                 r["sceneInfos"] = new JArray(Enumerable.Range(1, other ? 3 : 1).Select(i => new JObject { ["id"] = i, ["passNum"] = 5, ["starIndex"] = 7, ["intraday_buy_count"] = 0 }));
