@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // A story stage from the city: the stage list, the join panel, the fight (auto-fight) to the victory the server counts,
-// back to the city; the next login keeps the progress.
+// back to the city; the next login keeps the progress. A stage left before it keeps no event running in the next ones.
 public class BattleTests
 {
     [Fact]
@@ -13,8 +13,24 @@ public class BattleTests
         {
             client.Boot();
             client.EnterCity("fighter1", "魏文长");
+            // first the stage left from the battle menu once its enemies are out: the fail window, back to the city
             client.Do("click MainWindow.ShowScenePanel");
             ScenePostInfo post = null;
+            Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
+            post.OnMyClick();
+            Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            client.Do("click JoinBattlePanel.JoinBattleNormal");
+            Assert.True(client.Until(() => BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => UnityEngine.Object.FindObjectOfType<Monster>() != null, 20), client.ToString());
+            client.Do("click BattlePanel.LeaveBattle");
+            Assert.True(client.Until(() => FailPanel.Instance != null && FailPanel.Instance.IsShow(), 10), client.ToString());
+            client.Frames(35);
+            client.Do("click FailPanel.GotoCaptial");
+            Assert.True(client.Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow(), 10), client.ToString());
+
+            client.Do("click MainWindow.ShowScenePanel");
             Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
             post.OnMyClick();
             Assert.True(client.Until(() => JoinBattlePanel.Instance != null && JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
@@ -42,6 +58,12 @@ public class BattleTests
             Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 2)) != null && !Player.Instance.isPlaySceneLockEffect, 5), client.ToString());
             post.OnMyClick();
             Assert.True(client.Until(() => JoinBattlePanel.Instance.IsShow(), 5), client.ToString());
+            // its fight: after a stage left and one won, the stage's trigger still brings out its enemies
+            client.Do("click JoinBattlePanel.JoinBattleNormal");
+            Assert.True(client.Until(() => Application.loadedLevelName == DataTableManager.Instance.GetSceneDataByID(2).sceneName && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
+            client.Frames(30);
+            client.Do("click BattlePanel.StartAutoFight");
+            Assert.True(client.Until(() => UnityEngine.Object.FindObjectOfType<Monster>() != null, 20), client.ToString());
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
             client.LoginToCity();

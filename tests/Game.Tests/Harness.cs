@@ -75,6 +75,9 @@ public sealed class Client : IDisposable
         // what a new process starts without: the lazily built singletons, StaticInstance's one-time setup
         typeof(VersionUpdater).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(StaticInstance).GetField("bInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        // nor a stage's running events (left by a run stopped in a stage)
+        SceneEventBase.IsdoingEvent = false;
+        typeof(SceneEventTrigger).GetField("runningEventCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         // every scene's panel manager (the city's PanelManage, SiegePanelManage, BattlePanelManage, ...) keeps its loaded
         // panels in static lists, which a new process starts without
         foreach (Type manager in typeof(PanelLoadManage).Assembly.GetTypes())
