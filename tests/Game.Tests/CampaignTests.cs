@@ -11,10 +11,9 @@ public class CampaignTests
     // the saved role (the only one on this server), changed before the next login
     static void EditRole(Client client, Action<JObject> edit)
     {
-        string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
-        JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
+        JObject role = client.Role();
         edit(role);
-        File.WriteAllText(file, role.ToString());
+        File.WriteAllText(client.RoleFile(), role.ToString());
     }
 
     [Fact]

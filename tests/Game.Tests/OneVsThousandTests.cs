@@ -86,10 +86,9 @@ public class OneVsThousandTests
         {
             client.Boot();
             client.EnterCity("lkk2", "张翼德");
-            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
-            JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
+            JObject role = client.Role();
             role["lkkitousenMaxProcess"] = 1;
-            File.WriteAllText(file, role.ToString());
+            File.WriteAllText(client.RoleFile(), role.ToString());
             client.LoginToCity();
             client.Do("click MainWindow.ShowOneVSThousandPanel");
             OneVSThousandPrefab first = null;
@@ -117,12 +116,11 @@ public class OneVsThousandTests
         {
             client.Boot();
             client.EnterCity("lkk3", "黄汉升");
-            string file = Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json")[0];
-            JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
+            JObject role = client.Role();
             role["lkkitousenProcess"] = 102;
             role["lkkitousenMaxProcess"] = 1;
             role["gold"] = 100;
-            File.WriteAllText(file, role.ToString());
+            File.WriteAllText(client.RoleFile(), role.ToString());
             client.LoginToCity();
             client.Do("click MainWindow.ShowOneVSThousandPanel");
             Assert.True(client.Until(() => Stage(p => p.falseShow.activeSelf) != null, 5), client.ToString());
