@@ -210,9 +210,11 @@ public class GrainTests
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             ServersTimeManage.Instance.UpdateServersTime(now - 3600, ServersTimeManage.Instance.OpenServerDay);
             client.Do("click MainWindow.ShowBossHuntingPanel");
+            Assert.True(client.Until(() => BossHuntingPanel.Instance != null && BossHuntingPanel.Instance.IsShow(), 5), client.ToString());
             client.Frames(10);
             ServersTimeManage.Instance.UpdateServersTime(now, ServersTimeManage.Instance.OpenServerDay);
             client.Do("click TopPanel.Return");
+            Assert.True(client.Until(() => MainMenuPanel.Instance.IsShow() && !BossHuntingPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click MainWindow.ShowBossHuntingPanel");
             Assert.True(client.Until(() => BossHuntingPanel.Instance != null && BossHuntingPanel.Instance.IsShow() && Player.Instance.PPTL.BHPReply != null, 5), client.ToString());
             Assert.True(client.Until(() => BossHuntingPanel.Instance.timesRecover.text != "", 5), client.ToString());
