@@ -83,7 +83,7 @@ public class SiegeResultPanel : PanelCommon
 
                                 AwardItem money_Item = new AwardItem();
                                 money_Item.itemType = 1;
-                                money_Item.num = curMoney - oldMoney;
+                                money_Item.num = oldMoney - curMoney;
                                 AddPrefabToAwardGrid(money_Item);
                             }
                             else if (itemInfos.getitems[i].type == "jjcpoint")
@@ -220,7 +220,7 @@ public class SiegeResultPanel : PanelCommon
 
                         AwardItem money_Item = new AwardItem();
                         money_Item.itemType = 1;
-                        money_Item.num = curMoney - oldMoney;
+                        money_Item.num = oldMoney - curMoney;
                         AddPrefabToAwardGrid(money_Item);
                     }
                     else if (itemInfos[i].type == "item")
@@ -344,14 +344,16 @@ public class SiegeResultPanel : PanelCommon
                 {
                     id = fitem.id;
                 }
-            }
 
-            if (id > 0)
-            {
-                item.itemType = 0;
-                item.id = id;
-                item.num = moneyItemChange;
-                AddPrefabToAwardGrid(item);
+                if (id > 0)
+                {
+                    item = new AwardItem();
+                    item.itemType = 0;
+                    item.id = id;
+                    item.num = moneyItemChange;
+                    AddPrefabToAwardGrid(item);
+                    id = -1;
+                }
             }
         }
     }
