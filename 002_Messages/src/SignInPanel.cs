@@ -162,7 +162,7 @@ public class SignInItemPrefab : MonoBehaviour
                         break;
                 }
 
-                if (50 <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= 59)
+                if (myItemType != ITEMTYPE.CARD && 50 <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= 59)
                 {
                     salebg.enabled = true;
                     staticFun.UpdateItemSaleBg(salebg, ((ItemData)tempData).star);
@@ -363,6 +363,8 @@ public class SignInPanel : PanelCommon
             Player.Instance.PLAYERSAVEINFO.signinid = awardReply.signinid;
             Player.Instance.PLAYERSAVEINFO.signingroupid = awardReply.signingroupid;
             Player.Instance.PLAYERSAVEINFO.lastsignintime = awardReply.lasttime;
+            signindata = DataTableManager.Instance.GetSigninDataByID(Player.Instance.PLAYERSAVEINFO.signingroupid);
+            UpdateSignInAwards(signinawards, signindata);
             UpdateSigninDays();
             UpdatePrefabInfo();
 
@@ -378,8 +380,9 @@ public class SignInPanel : PanelCommon
     {
         DateTime marktime1 = new DateTime(1970, 1, 1);
         DateTime dt1 = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + marktime1.Ticks);
+        DateTime dt2 = ServersTimeManage.Instance.GetCurServersTime();
 
-        if (dt1.Year < DateTime.Now.Year || (dt1.Year == DateTime.Now.Year && dt1.Month < DateTime.Now.Month) || (dt1.Year == DateTime.Now.Year && dt1.Month == DateTime.Now.Month && dt1.Day < DateTime.Now.Day))
+        if (dt1.Year < dt2.Year || (dt1.Year == dt2.Year && dt1.Month < dt2.Month) || (dt1.Year == dt2.Year && dt1.Month == dt2.Month && dt1.Day < dt2.Day))
         {
             return true;
         }
