@@ -141,7 +141,7 @@ public class SkillInfo {
 		animator.SetTrigger(animatorTrigger);
 		AnimatorStateInfo stateInfo = animator.GetCurrentAnimatorStateInfo(0);
 		stateInfo = animator.GetNextAnimatorStateInfo(0);
-		hashCode = stateInfo.GetHashCode();
+		hashCode = Animator.StringToHash(animatorState);
 	}
 
 	public void UseCardSkill(Animator animator, PlayerStateBase playerState)
