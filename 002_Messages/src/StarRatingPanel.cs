@@ -47,6 +47,7 @@ public class StarRatingPanel : PanelCommon {
         {
             Messages.FinishRateMsg finishmsg = new Messages.FinishRateMsg();
             NetworkManager.Instance.finishRateMsg.SendMessage(finishmsg);
+            finish = false;
         }
         else 
         {
