@@ -274,6 +274,10 @@ public class TaskPanel : PanelCommon
             {
                 AddPrefabToGrid(achieveList[i], i);
             }
+            for (i = 0; i < achievePrefabList.Count; i ++)
+            {
+                achievePrefabList[i].SetActive(i < achieveList.Count);
+            }
             achieveInfoView.ResetPosition();
             achieveGrid.Reposition();
         }
