@@ -114,6 +114,10 @@ public class TestAssetBundle : MonoBehaviour
 				loadedAB.Add(str.ToString(),ab);
 			}
 		}
+		if (loadedAB.ContainsKey(name))
+		{
+			yield break;
+		}
 		string mainpath = Application.dataPath + "/StreamingAssets/" + name + ".unity3d";
 		WWW mainwww = new WWW(GetPath(mainpath));
 		yield return mainwww; 
@@ -173,12 +177,14 @@ public class TestAssetBundle : MonoBehaviour
 			msg += path;
 			msg += "\n";
 		}
+		inputStream.Close();
 	}
 
 	void UnApkPack()
 	{
+		ZipInputStream inputStream = null;
 		try{
-		ZipInputStream inputStream = new ZipInputStream(System.IO.File.OpenRead(Application.dataPath));
+		inputStream = new ZipInputStream(System.IO.File.OpenRead(Application.dataPath));
 		ZipEntry theEntry;
 		while ((theEntry = inputStream.GetNextEntry()) != null)
 		{
@@ -210,6 +216,12 @@ public class TestAssetBundle : MonoBehaviour
 		{
 			msg += e.Message;
 			msg += "\n";
+			throw;
+		}
+		finally
+		{
+			if (inputStream != null)
+				inputStream.Close();
 		}
 	}
 }
