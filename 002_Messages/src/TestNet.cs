@@ -33,6 +33,7 @@ public class TestNet : MonoBehaviour
         if (!connect)
         {
             Debug.LogError("Connect error?");
+            yield break;
         }
         Messages.LoginMsg msg = new Messages.LoginMsg();
         msg.type = "Username";
