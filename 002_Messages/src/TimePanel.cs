@@ -136,6 +136,7 @@ public class TimePanel : MonoBehaviour
 		min = 0;
 		sec = 0;
 		timer = true;
+		playEffect = true;
 		beginTime = Time.time;
 		sumTime = sumtime;
 		countType = countdowm;
