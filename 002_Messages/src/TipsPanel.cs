@@ -793,6 +793,7 @@ public class TipsPanel : PanelCommon
         if (isSell)
         {
             cardPrice.SetActive(true);
+            cardPriceNum.gameObject.SetActive(true);
             int inum = (int)(uprice * 10f) % 10;
             string speUPrice = inum == 0 ? uprice.ToString() : uprice.ToString("f1");
             cardPriceNum.text = "[00FF00]" + sellPrice + "（" + DataTableManager.Instance.GetTxtDataByID(81492) + "[FF6400]" + speUPrice + "[00FF00]）";
@@ -865,6 +866,12 @@ public class TipsPanel : PanelCommon
         {
             iconData = DataTableManager.Instance.GetIconDataByID(0);
             Debug.LogError("Can't find this ICON:" + item.icon.ToString());
+        }
+        if (newItem == null)
+        {
+            Hide();
+            NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81491));
+            return;
         }
         StartCoroutine(IconManage.instance.SetIcon(iconData.atlas, stuffBoxIcon, iconData.name));
         stuffBoxIconBk.spriteName = itemNames[newItem.star <= 0 ? 0 : newItem.star - 1];
