@@ -89,7 +89,8 @@ public class TitleIcon : MonoBehaviour
         if(data != null)
         {
             IconData iconData = DataTableManager.Instance.GetIconDataByID(data.titleIcon);
-            StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(iconData.atlas, titleIcon, iconData.name, false, false, true));
+            if (iconData != null)
+                StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(iconData.atlas, titleIcon, iconData.name, false, false, true));
         }
     }
 }
