@@ -32,6 +32,8 @@ public class UIPanelStyle : MonoBehaviour {
 		startTimer = false;
 		isHide = false;
 		timer = 0;
+		ts = gameObject.GetComponent<TweenScale>();
+		tp = gameObject.GetComponent<TweenPosition>();
 		
 		if(EN == EffectNum.Scale)
 		{
