@@ -12,6 +12,7 @@ public class UnLockColliderPK : MonoBehaviour
         {
             return;
         }
+        haveUsed = true;
         pkController.UnLockPlayer();
     }
 }
