@@ -57,7 +57,7 @@ public class UnparalleledLvbuPanel : PanelCommon
                 iteminfo[i].showName = false;
                 iteminfo[i].Init(itemId[i], itemNum[i]);
             }
-            else
+            else if (iteminfo[i])
             {
                 iteminfo[i].gameObject.SetActive(false);
             }
