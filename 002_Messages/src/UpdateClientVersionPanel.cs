@@ -73,7 +73,10 @@ public class UpdateClientVersionPanel : PanelCommon
             var referer = PlayerPrefs.GetString("referer");
             string updateUrl = string.Empty;
             if (referer != string.Empty)
-                updateUrl = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(x => x.referer == referer).url;
+            {
+                var entry = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(x => x.referer == referer);
+                updateUrl = entry != null ? entry.url : VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
+            }
             else
                 updateUrl = VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
             if (updateUrl != string.Empty)
