@@ -439,6 +439,7 @@ public class VIPPanel : PanelCommon
 		
 		// 更新领取状态
 		//如果 当前到达等级大于vip等级 遍历他 再向下找到第一个没领取的 点亮右侧领取按钮
+		newIconleft.SetActive(false);
 		for(int i = 0;i <= (showLevel <= Player.Instance.VipLevel ?  showLevel - 1:  Player.Instance.VipLevel);i++)
 		{
 			if((Player.Instance.VipGift >> i & 1) != 1)
