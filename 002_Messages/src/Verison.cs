@@ -18,8 +18,10 @@ public class FileMap
         }
         catch(System.Exception ex)
         {
-            Debug.LogError(VersionFilePath.PersistentDataPath + "++" + tableName + "++" + Tables[tableName] + "  " + ex);
-            Debug.LogError("PathState:" + File.Exists(Path.Combine(VersionFilePath.PersistentDataPath, Tables[tableName] + ".bytes")));
+            string mappedName;
+            Tables.TryGetValue(tableName, out mappedName);
+            Debug.LogError(VersionFilePath.PersistentDataPath + "++" + tableName + "++" + mappedName + "  " + ex);
+            Debug.LogError("PathState:" + (mappedName != null && File.Exists(Path.Combine(VersionFilePath.PersistentDataPath, mappedName + ".bytes"))));
             return string.Empty;
         }
     }
