@@ -11,7 +11,7 @@ public class VersionInfo
     public string fileMapMD5 = string.Empty;
     public string versionServer = "http://192.168.0.66/Resources";
     public string updateFileServer = "http://192.168.0.66/Resources";
-    public string gameServer = "wss://192.168.0.048:8080/gameTest";
+    public string gameServer = "wss://192.168.0.48:8080/gameTest";
     public string loginServer;
     public string chatServer;
     public Version version = new Version() { major = 1 };
