@@ -184,7 +184,7 @@ public class VictoryPanel : PanelCommon
 
         if(doAttrEffect)
         {
-            if(tempAddAttr == addAttr[0] && tempAddAttr == addAttr[1] && tempAddAttr == addAttr[2] && tempAddAttr == addAttr[3])
+            if(tempAddAttr >= addAttr[0] && tempAddAttr >= addAttr[1] && tempAddAttr >= addAttr[2] && tempAddAttr >= addAttr[3])
             {
                 doAttrEffect = false;
             }
