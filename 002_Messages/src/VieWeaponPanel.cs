@@ -397,6 +397,11 @@ public class VieWeaponPanel : PanelCommon
 		if (reply.result == "ok")
 		{
 			ememyAwardInfo = reply.showItemInfo;
+			for (int k = 0; k < enemyAwardList.Count; k++)
+			{
+				enemyAwardList[k].SetActive(false);
+			}
+			int slot = 0;
 			for (int i = 0; i < ememyAwardInfo.Count; i++)
 			{
 				int itemExcelID = 0;
@@ -413,7 +418,7 @@ public class VieWeaponPanel : PanelCommon
 				int itemNum = ememyAwardInfo[i].castNum;
 				if (itemExcelID > 0 && itemNum > 0)
 				{
-					if (i >= enemyAwardList.Count)	//列表初始化
+					if (slot >= enemyAwardList.Count)	//列表初始化
 					{
 						GameObject go = Instantiate(showItem) as GameObject;
 						enemyAwardGrid.AddChild(go.transform);
@@ -421,9 +426,10 @@ public class VieWeaponPanel : PanelCommon
 						enemyAwardList.Add(go);
 					}
 					
-					ShowItemInfo info = enemyAwardList[i].GetComponent<ShowItemInfo>();
+					ShowItemInfo info = enemyAwardList[slot].GetComponent<ShowItemInfo>();
 					info.Init(itemExcelID, itemNum);
-					enemyAwardList[i].SetActive(true);
+					enemyAwardList[slot].SetActive(true);
+					slot++;
 				}
 			}
 		}
@@ -526,13 +532,18 @@ public class VieWeaponPanel : PanelCommon
 		int[] minNum = {temp.minnum0, temp.minnum1, temp.minnum2, temp.minnum3};
 		int[] maxNum = {temp.maxnum0, temp.maxnum1, temp.maxnum2, temp.maxnum3};
 		//奖励显示
+		for (int k = 0; k < awardList.Count; k++)
+		{
+			awardList[k].SetActive(false);
+		}
+		int slot = 0;
 		for (int i = 0; i < 4; i++)
 		{
 			int temID = itemID[i];
 			int type = minNum[i];
 			int maxCount = maxNum[i];
 			if(temID > 0 && type > -1 && maxCount > 0){
-				if (i >= awardList.Count)	//列表初始化
+				if (slot >= awardList.Count)	//列表初始化
 				{
 					GameObject go = Instantiate(showItem) as GameObject;
 					awardGrid.AddChild(go.transform);
@@ -540,7 +551,7 @@ public class VieWeaponPanel : PanelCommon
 					awardList.Add(go);
 				}
 				
-				ShowItemInfo info = awardList[i].GetComponent<ShowItemInfo>();
+				ShowItemInfo info = awardList[slot].GetComponent<ShowItemInfo>();
 				if(temID == 11){
 					info.Init((int)CommonItemID.viePoint, -1);
 					if(type != maxCount){
@@ -556,7 +567,8 @@ public class VieWeaponPanel : PanelCommon
 						info.num.text = type.ToString();
 					}
 				}
-				awardList[i].SetActive(true);
+				awardList[slot].SetActive(true);
+				slot++;
 			}
 		}
 	}
