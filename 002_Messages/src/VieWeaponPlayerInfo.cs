@@ -25,6 +25,7 @@ public class VieWeaponPlayerInfo : MonoBehaviour
 	//扬旗派人
 	public void UpdateAttackInfo (MultiserverVieRewardEnemyInfo info)
 	{
+		myInfo = info;
 		playerInfo.SetActive (true);
 		stoneBK.SetActive (false);
 		stoneSmallBK.SetActive (true);
