@@ -73,9 +73,11 @@ public class VieWeaponShopPrefab : MonoBehaviour {
 		if ((goodsInfo.itemId / 10000) == 2) {
 			tCard = DataTableManager.Instance.GetCardDataByID (goodsInfo.itemId);
 			myCard = tCard;
+			myItem = null;
 		} else {
 			tItem = DataTableManager.Instance.GetItemDataByID (goodsInfo.itemId);
 			myItem = tItem;
+			myCard = null;
 		}
 
 		if (tItem != null) {
@@ -306,7 +308,7 @@ public class VieWeaponShopPrefab : MonoBehaviour {
 		} else {
 			star = ((ItemData)myItem).star;
 		}
-		if (star >= 5 && star - 5 < Effect.Length) {
+		if (star >= 5 && star - 2 < Effect.Length) {
 			Effect [star - 2].SetActive (true);
 		}
 	}
