@@ -376,7 +376,7 @@ public class WaitMsgPanel : PanelCommon
 
 	public bool IsLoginScene()
 	{
-        if (conType == ConnectServerType.Type_GameServer)
+        if (LogicManage.Instance.m_eMode == LOGICMODE.Login)
             return true;
         return false;
 	}
