@@ -63,11 +63,13 @@ public class WanderShopCellPrefab : MonoBehaviour
         {
             cardData = DataTableManager.Instance.GetCardDataByID(goodsInfo.itemid);
             myCard = cardData;
+            myItem = null;
         }
         else
         {
             itemData = DataTableManager.Instance.GetItemDataByID(goodsInfo.itemid);
             myItem = itemData;
+            myCard = null;
         }
 
         if (null != itemData)
@@ -289,7 +291,7 @@ public class WanderShopCellPrefab : MonoBehaviour
                 return;
             }
 
-            ShowPanel.Inst.ShowExchangeMakeSurePanel(8, goodsInfo.id, goodsInfo.money, goodsInfo.itemnum, -1, DataTableManager.Instance.GetTxtDataByID(itemData.name), -1, -1, 1);
+            ShowPanel.Inst.ShowExchangeMakeSurePanel(8, goodsInfo.id, goodsInfo.money, goodsInfo.itemnum, -1, itemData != null ? DataTableManager.Instance.GetTxtDataByID(itemData.name) : itemName.text, -1, -1, 1);
             HideAll();
         }
         else if (goodsInfo.moneytype == 1)//幸运币
@@ -340,7 +342,7 @@ public class WanderShopCellPrefab : MonoBehaviour
         {
             wStar = ((ItemData)myItem).star;
         }
-        if (wStar >= 5 && (wStar - 5) < Effect.Length)
+        if (wStar >= 5 && (wStar - 2) < Effect.Length)
         {
             Effect[(int)wStar - 2].SetActive(true);
         }
