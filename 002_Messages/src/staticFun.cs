@@ -325,7 +325,7 @@ public class staticFun : MonoBehaviour
 			}
 			else
 			{
-				if (star > saleBgNames.Length)
+				if (star > saleBgNames.Length + 2)
 				{
 					icon.spriteName = saleBgName + saleBgNames[saleBgNames.Length - 1];
 				}
