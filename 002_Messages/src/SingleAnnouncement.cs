@@ -223,6 +223,7 @@ public class SingleAnnouncement
                         break;
                     }
                 default:
+                    tempstr += info + nextInfo;
                     break;
             }
 
