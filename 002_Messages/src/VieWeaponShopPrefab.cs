@@ -267,7 +267,7 @@ public class VieWeaponShopPrefab : MonoBehaviour {
                 }
 				return;
 			}
-            ShowPanel.Inst.ShowExchangeMakeSurePanel(ExChangeType.XIANYUDIAN, this.goodsInfo.id, this.goodsInfo.castNum, this.goodsInfo.itemNum, -1, DataTableManager.Instance.GetTxtDataByID(tItem.name),
+            ShowPanel.Inst.ShowExchangeMakeSurePanel(ExChangeType.XIANYUDIAN, this.goodsInfo.id, this.goodsInfo.castNum, this.goodsInfo.itemNum, -1, tItem != null ? DataTableManager.Instance.GetTxtDataByID(tItem.name) : itemName.text,
                 -1, -1, (int)CostType.CostType_Gold);
 			HideAll();
 			//讲价购买
