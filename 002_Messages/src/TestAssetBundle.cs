@@ -92,6 +92,10 @@ public class TestAssetBundle : MonoBehaviour
 				loadedAB.Add(str.ToString(),ab);
 			}
 		}
+		if (loadedAB.ContainsKey(name))
+		{
+			yield break;
+		}
 		string mainpath = Application.dataPath + "/StreamingAssets/" + name + ".unity3d";
 		WWW mainwww = new WWW(GetPath(mainpath));
 		yield return mainwww;
