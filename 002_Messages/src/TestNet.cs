@@ -52,6 +52,7 @@ public class TestNet : MonoBehaviour
         if (!connect)
         {
             Debug.LogError("Connect error?");
+            yield break;
         }
         Messages.RegUserMsg msg = new Messages.RegUserMsg();
         msg.type = "Username";
