@@ -251,9 +251,10 @@ public class Startgame : MonoBehaviour
 		string url ;
 		if (referer != string.Empty)
 		{
-			url = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(delegate (RefererDownLoadUrl x) {
+			RefererDownLoadUrl entry = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(delegate (RefererDownLoadUrl x) {
 				return x.referer == referer;
-			}).url;
+			});
+			url = entry != null ? entry.url : VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
 		}
 		else
 		{
@@ -279,9 +280,10 @@ public class Startgame : MonoBehaviour
             string url ;
 			if (referer != string.Empty)
 			{
-				url = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(delegate (RefererDownLoadUrl x) {
+				RefererDownLoadUrl entry = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(delegate (RefererDownLoadUrl x) {
 					return x.referer == referer;
-				}).url;
+				});
+				url = entry != null ? entry.url : VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
 			}
 			else
 			{
