@@ -52,6 +52,7 @@ public class NetworkTests
             client.Do("click modiUserPanel.ClickLogin");
             Assert.True(client.Until(() => WaitMsgPanel.instance.onError), client.ToString());
             Assert.Equal("無法連接登錄伺服器，請喝杯茶休息片刻再試！", WaitMsgPanel.instance.label.text);
+            Assert.True(WaitMsgPanel.instance.rightButton.activeSelf);
             Assert.False(LoginBase.Instance.IsLogin);
 
             client.StartServer();
