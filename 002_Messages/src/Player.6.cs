@@ -1059,14 +1059,14 @@ public partial class Player : SGPerson
     }
 
     /// <summary>
-    /// lastsignintime is in seconds since 1970-01-01. Any sign-in dated before today's local date
+    /// lastsignintime is in seconds since 1970-01-01. Any sign-in dated before the server's today
     /// counts as unclaimed.
     /// </summary>
     public bool IsHaveNotGetVipAward()
     {
         DateTime startTime = new DateTime(1970, 1, 1);
         DateTime lastSignInTime = new DateTime(PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + startTime.Ticks);
-        return lastSignInTime.Date < DateTime.Now.Date;
+        return lastSignInTime.Date < ServersTimeManage.Instance.GetCurServersTime().Date;
     }
 
     /// <summary>
