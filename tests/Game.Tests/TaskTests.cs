@@ -46,6 +46,7 @@ public class TaskTests
             {
                 r["mainProgerss"] = 1;
                 r["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "passPost", ["time"] = 1, ["award"] = 0 });
+                r["achievementList"] = new JArray(new JObject { ["behaviorName"] = "changenameNum", ["time"] = 1, ["award"] = 0 });
                 money = (int)r["money"];
             });
             client.Do("click MainWindow.ShowTaskPanel");
@@ -74,7 +75,7 @@ public class TaskTests
 
             // the first stage's achievement (row 3), then the next tier, not reached yet
             client.Do("click TaskPanel.GoAchieveTask");
-            Assert.True(client.Until(() => TaskPanel.Instance.achieveGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.getBN.activeSelf), 10), client.ToString());
+            Assert.True(client.Until(() => TaskPanel.Instance.achieveGrid.GetComponentsInChildren<TaskCellPrefab>().Any(c => c.getBN.activeSelf && c.taskName.text == "初战告捷"), 10), client.ToString());
             TaskCellPrefab achievement = TaskPanel.Instance.achieveGrid.GetComponentsInChildren<TaskCellPrefab>().First(c => c.getBN.activeSelf);
             Assert.Equal("初战告捷", achievement.taskName.text);
             achievement.SendGetAwardMessage();
@@ -84,6 +85,10 @@ public class TaskTests
             TaskPanel.Instance.GetAchievementAwardMsg(4);
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && Notice() == "成就尚未达成", 10), client.ToString());
             Assert.Equal(money + 7000, (int)client.Role("张文远")["money"]);
+            // the rename's only tier (row 5) taken: the list is left with the other two behaviours' tiers, no cell over
+            TaskPanel.Instance.GetAchievementAwardMsg(5);
+            Assert.True(client.Until(() => Player.Instance.GetAchieveAward("changenameNum") == 1, 10), client.ToString());
+            Assert.Equal(new[] { "初出茅庐", "势如破竹" }, TaskPanel.Instance.achieveGrid.GetComponentsInChildren<TaskCellPrefab>().Select(c => c.taskName.text));
             NoExceptions();
         }
     }
