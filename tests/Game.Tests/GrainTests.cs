@@ -210,8 +210,8 @@ public class GrainTests
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             ServersTimeManage.Instance.UpdateServersTime(now - 3600, ServersTimeManage.Instance.OpenServerDay);
             client.Do("click MainWindow.ShowBossHuntingPanel");
-            Assert.True(client.Until(() => BossHuntingPanel.Instance != null && BossHuntingPanel.Instance.IsShow(), 5), client.ToString());
-            client.Frames(10);
+            // its reply, before the hours, sends the player on to the activity list
+            Assert.True(client.Until(() => ActivityPanel.Instance != null && ActivityPanel.Instance.IsShow(), 5), client.ToString());
             ServersTimeManage.Instance.UpdateServersTime(now, ServersTimeManage.Instance.OpenServerDay);
             client.Do("click TopPanel.Return");
             Assert.True(client.Until(() => MainMenuPanel.Instance.IsShow() && !BossHuntingPanel.Instance.IsShow(), 5), client.ToString());
