@@ -248,18 +248,7 @@ public class Startgame : MonoBehaviour
 
     public void OpenUpdateWeb()
     {
-		string url ;
-		if (referer != string.Empty)
-		{
-			RefererDownLoadUrl entry = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(delegate (RefererDownLoadUrl x) {
-				return x.referer == referer;
-			});
-			url = entry != null ? entry.url : VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
-		}
-		else
-		{
-			url = VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
-		}
+		string url = VersionUpdater.Instance.serverVersionInfo.GetDownloadUrl(referer);
 
         if (url != null)
             Application.OpenURL(url);
@@ -277,18 +266,7 @@ public class Startgame : MonoBehaviour
             versioninfo.text = string.Format("發現新版本{0}，快快點擊下載更新吧！\n祝您遊戲愉快!", newversion);
 
 
-            string url ;
-			if (referer != string.Empty)
-			{
-				RefererDownLoadUrl entry = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(delegate (RefererDownLoadUrl x) {
-					return x.referer == referer;
-				});
-				url = entry != null ? entry.url : VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
-			}
-			else
-			{
-				url = VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
-			}
+            string url = VersionUpdater.Instance.serverVersionInfo.GetDownloadUrl(referer);
 
 			if (url != null)
 				urlinfo.text = string.Format("{0}{1}{2}", "[u]", url, "[/u]");

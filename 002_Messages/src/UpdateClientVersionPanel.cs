@@ -70,15 +70,7 @@ public class UpdateClientVersionPanel : PanelCommon
         }
         else
         {
-            var referer = PlayerPrefs.GetString("referer");
-            string updateUrl = string.Empty;
-            if (referer != string.Empty)
-            {
-                var entry = VersionUpdater.Instance.serverVersionInfo.downloadurllist.Find(x => x.referer == referer);
-                updateUrl = entry != null ? entry.url : VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
-            }
-            else
-                updateUrl = VersionUpdater.Instance.serverVersionInfo.downloadnewclienturl;
+            string updateUrl = VersionUpdater.Instance.serverVersionInfo.GetDownloadUrl(PlayerPrefs.GetString("referer"));
             if (updateUrl != string.Empty)
                 Application.OpenURL(updateUrl);
         }

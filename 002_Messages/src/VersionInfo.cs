@@ -18,6 +18,13 @@ public class VersionInfo
 
     public List<RefererDownLoadUrl> downloadurllist;     //当前IP需求的下载地址
     public string downloadnewclienturl;                  //更新完成后下载新包的路径
+
+    //渠道的下载地址；没有渠道或列表里没有它时用新包的路径
+    public string GetDownloadUrl(string referer)
+    {
+        RefererDownLoadUrl entry = referer == string.Empty ? null : downloadurllist.Find(x => x.referer == referer);
+        return entry != null ? entry.url : downloadnewclienturl;
+    }
 }
 
 public class UpdateFileInfo
