@@ -8,17 +8,6 @@ using Xunit;
 // The fight of a story stage: the card skill of the card in the first card slot, the boss with its health bar, the drops.
 public class CombatTests
 {
-    // the roles the server keeps, changed in its data folder
-    static void EditRoles(Client client, Action<JObject> edit)
-    {
-        foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
-        {
-            JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
-            edit(role);
-            File.WriteAllText(file, role.ToString());
-        }
-    }
-
     static void EnterStage1(Client client)
     {
         client.Do("click MainWindow.ShowScenePanel");
@@ -39,7 +28,7 @@ public class CombatTests
             client.Boot();
             client.EnterCity("combat1", "魏文长");
             // card 20001 (skill 1001: DamageData 2, 150 attack) in the first card slot
-            EditRoles(client, role => role["equipItems"] = new JArray(new JObject { ["id"] = 20001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = 6, ["cardLevel"] = 1 }));
+            client.EditRoles(role => role["equipItems"] = new JArray(new JObject { ["id"] = 20001, ["mongodbID"] = "card1", ["curNum"] = 1, ["panelPos"] = 6, ["cardLevel"] = 1 }));
             client.LoginToCity();
             EnterStage1(client);
             Assert.True(client.Until(() => BattlePanel.Instance.battleCardSkills.Length == 1, 5), client.ToString());

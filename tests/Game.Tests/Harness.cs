@@ -196,6 +196,17 @@ public sealed class Client : IDisposable
         Assert.True(Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow()), ToString());
     }
 
+    /// <summary>Every role the server keeps, changed in its data folder.</summary>
+    public void EditRoles(Action<JObject> edit)
+    {
+        foreach (string file in Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json"))
+        {
+            JObject role = (JObject)Saved(Path.Combine("roles", Path.GetFileName(file)));
+            edit(role);
+            File.WriteAllText(file, role.ToString());
+        }
+    }
+
     /// <summary>The one role the server keeps in this run.</summary>
     public string RoleFile()
     {

@@ -17,7 +17,7 @@ public class RobberyTests
             client.EnterCity("castle1", "城主");
             client.Boot();
             client.EnterCity("robber1", "劫匪");
-            SiegeTests.EditRoles(client, r =>
+            client.EditRoles(r =>
             {
                 SiegeTests.Veteran(r);
                 if ((string)r["name"] == "城主")
@@ -74,7 +74,7 @@ public class RobberyTests
             client.EnterCity("helper1", "援军");
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             string helpedId = (string)client.Role("被劫者")["mongodbID"], helperId = (string)client.Role("援军")["mongodbID"];
-            SiegeTests.EditRoles(client, r =>
+            client.EditRoles(r =>
             {
                 SiegeTests.Veteran(r);
                 r["friends"] = new JArray((string)r["name"] == "被劫者" ? helperId : helpedId);
@@ -137,7 +137,7 @@ public class RobberyTests
             client.Boot();
             client.EnterCity("token1", "缺令者");
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            SiegeTests.EditRoles(client, r => { SiegeTests.Veteran(r); r["gold"] = 100; r["citySiegeTokenNum"] = 0; r["citysiegetokenrecovertime"] = now; });
+            client.EditRoles(r => { SiegeTests.Veteran(r); r["gold"] = 100; r["citySiegeTokenNum"] = 0; r["citysiegetokenrecovertime"] = now; });
             client.LoginToCity();
             SiegeTests.OpenSiege(client);
             Assert.Equal(0, Player.Instance.CitySiegeToken);
@@ -175,7 +175,7 @@ public class RobberyTests
             client.Boot();
             client.EnterCity("robber2", "穷寇");
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            SiegeTests.EditRoles(client, r =>
+            client.EditRoles(r =>
             {
                 SiegeTests.Veteran(r);
                 if ((string)r["name"] == "守将")

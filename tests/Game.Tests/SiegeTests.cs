@@ -9,18 +9,7 @@ using Xunit;
 // cities; the siege point shop.
 public class SiegeTests
 {
-    // the roles the server keeps, changed in its data folder (the siege opens at GameConfig.openSiegeLevel)
-    internal static void EditRoles(Client client, Action<JObject> edit)
-    {
-        foreach (string file in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
-        {
-            JObject role = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(file)));
-            edit(role);
-            File.WriteAllText(file, role.ToString());
-        }
-    }
-
-    // a role at level 20 that has been through every tutorial step (none holds the city's windows)
+    // a role at level 20 (the siege opens at GameConfig.openSiegeLevel) that has been through every tutorial step (none holds the city's windows)
     internal static void Veteran(JObject role)
     {
         role["level"] = 20;
@@ -45,7 +34,7 @@ public class SiegeTests
         {
             client.Boot();
             client.EnterCity("siege1", "攻城者");
-            EditRoles(client, Veteran);
+            client.EditRoles(Veteran);
             client.LoginToCity();
             OpenSiege(client);
             Assert.Equal(SiegeCityInfo.CityState.fight, SiegePanel.Instance.cities[0].cityState);
@@ -76,7 +65,7 @@ public class SiegeTests
         {
             client.Boot();
             client.EnterCity("siege2", "功勋者");
-            EditRoles(client, r => { Veteran(r); r["citySiegeMoney"] = 150; });
+            client.EditRoles(r => { Veteran(r); r["citySiegeMoney"] = 150; });
             client.LoginToCity();
             OpenSiege(client);
             client.Do("click SiegePanel.ShowExchange");
@@ -115,7 +104,7 @@ public class SiegeTests
             client.Boot();
             client.EnterCity("siege4", "援助者");
             string defender = (string)client.Role("守城者")["mongodbID"], helper = (string)client.Role("援助者")["mongodbID"];
-            EditRoles(client, r =>
+            client.EditRoles(r =>
             {
                 Veteran(r);
                 r["friends"] = new JArray((string)r["name"] == "守城者" ? helper : defender);

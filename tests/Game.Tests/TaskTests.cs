@@ -326,14 +326,12 @@ public class TaskTests
             client.Boot();
             client.EnterCity("ranka1", "魏文长");
             // the other role has cleared more stars and stages
-            foreach (string f in Directory.GetFiles(Path.Combine(client.Root, "server", "roles"), "*.json"))
+            client.EditRoles(r =>
             {
-                JObject r = (JObject)client.Saved(Path.Combine("roles", Path.GetFileName(f)));
                 bool other = (string)r["name"] == "黄汉升";
                 r["mainProgerss"] = other ? 3 : 1;
                 r["sceneInfos"] = new JArray(Enumerable.Range(1, other ? 3 : 1).Select(i => new JObject { ["id"] = i, ["passNum"] = 5, ["starIndex"] = 7, ["intraday_buy_count"] = 0 }));
-                File.WriteAllText(f, r.ToString());
-            }
+            });
             client.LoginToCity();
             int money = Player.Instance.MONEY;
             // the level and power board's top five; praising one of them pays, GameConfig onedaypraisemaxnum (5) a day
