@@ -8,15 +8,6 @@ using Xunit;
 // The bag's consumable, material and scrap windows, and the stages' first-clear boxes.
 public class BagTests
 {
-    // what the role has reached, then a new login brings it
-    static void SetRole(Client client, Action<JObject> change)
-    {
-        JObject role = client.Role();
-        change(role);
-        File.WriteAllText(client.RoleFile(), role.ToString());
-        client.LoginToCity();
-    }
-
     [Fact]
     public void ScenePanel_StageBox_Taken_KeptByTheRole()
     {
@@ -25,7 +16,7 @@ public class BagTests
             client.Boot();
             client.EnterCity("box1", "赵子龙");
             int money = 0, gold = 0;
-            SetRole(client, r =>
+            client.SetRole(r =>
             {
                 r["mainProgerss"] = 1;
                 r["sceneInfos"] = new JArray(new JObject { ["id"] = 1, ["passNum"] = 10, ["starIndex"] = 7, ["intraday_buy_count"] = 0 });
@@ -71,7 +62,7 @@ public class BagTests
             client.Boot();
             client.EnterCity("bag1", "马孟起");
             int energy = 0;
-            SetRole(client, r =>
+            client.SetRole(r =>
             {
                 r["mainProgerss"] = 2;
                 energy = (int)r["energy"];
@@ -110,7 +101,7 @@ public class BagTests
             client.Boot();
             client.EnterCity("scrap1", "黄公覆");
             // the card is listed, not yet had
-            SetRole(client, r =>
+            client.SetRole(r =>
             {
                 r["mainProgerss"] = 2;
                 r["items"] = new JArray(Item(100101, "scrap1", 12));

@@ -80,7 +80,7 @@ public class BattleTests
             client.Boot();
             client.EnterCity("energy1", "黄汉升");
             long interval = GameConfigManager.gameConfig.add_energy_time * 60L, moment = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * interval - 30;
-            BountyTests.SetRole(client, "黄汉升", r => { r["energy"] = 50; r["energyrecovertime"] = moment; });
+            client.SetRole("黄汉升", r => { r["energy"] = 50; r["energyrecovertime"] = moment; });
             client.Frames(60);
             Assert.Equal(52, Player.Instance.Energy);
             Newtonsoft.Json.Linq.JObject role = client.Role("黄汉升");

@@ -8,15 +8,6 @@ using Xunit;
 // Bounty tasks from the city: the first task drawn, a refresh for gold, a task done for tokens and paid, too few tokens.
 public class BountyTests
 {
-    // what the role holds (instead of playing for it), brought by a new login
-    internal static void SetRole(Client client, string name, Action<JObject> change)
-    {
-        JObject role = client.Role(name);
-        change(role);
-        File.WriteAllText(client.RoleFile(role), role.ToString());
-        client.LoginToCity();
-    }
-
     [Fact]
     public void BountyPanel_FirstTaskFree_RefreshForGold_AcceptPaysForTokens_NoTokensLeftOpensTheBuyWindow()
     {
@@ -25,7 +16,7 @@ public class BountyTests
             client.Boot();
             client.EnterCity("bounty1", "张文远");
             int hour = DateTime.UtcNow.Hour, need = GameConfigManager.gameConfig.bountyTimesDaily / (hour >= 12 && hour < 14 ? 2 : 1);
-            SetRole(client, "张文远", r => { r["gold"] = 50; r["bountytokencount"] = need; r["bountyrecovertime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); });
+            client.SetRole("张文远", r => { r["gold"] = 50; r["bountytokencount"] = need; r["bountyrecovertime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); });
             client.Do("click MainWindow.ShowBountyTaskPanel");
             BountyTaskPanel panel = BountyTaskPanel.Instance;
             Assert.True(client.Until(() => panel.IsShow() && Player.Instance.BountyTask > 0, 5), client.ToString());

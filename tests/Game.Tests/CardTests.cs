@@ -11,11 +11,11 @@ public class CardTests
     // what the role has reached (its guide done), then a new login brings it
     static void SetRole(Client client, Action<JObject> change)
     {
-        JObject role = client.Role();
-        role["newPlayerGuide"] = (int)GuideStep.Step_End;
-        change(role);
-        File.WriteAllText(client.RoleFile(), role.ToString());
-        client.LoginToCity();
+        client.SetRole(role =>
+        {
+            role["newPlayerGuide"] = (int)GuideStep.Step_End;
+            change(role);
+        });
     }
 
     static JObject Item(int id, string mongodbID, int num)

@@ -11,12 +11,12 @@ public class EquipTests
     // what the role has reached (its guide done), then a new login brings it
     static void SetRole(Client client, Action<JObject> change)
     {
-        JObject role = client.Role();
-        role["newPlayerGuide"] = (int)GuideStep.Step_End;
-        role["mainProgerss"] = 5;
-        change(role);
-        File.WriteAllText(client.RoleFile(), role.ToString());
-        client.LoginToCity();
+        client.SetRole(role =>
+        {
+            role["newPlayerGuide"] = (int)GuideStep.Step_End;
+            role["mainProgerss"] = 5;
+            change(role);
+        });
     }
 
     static JObject Item(int id, string mongodbID, int pos, int num = 1)

@@ -58,7 +58,7 @@ public class GrainTests
             client.Boot();
             client.EnterCity("early1", "早来人");
             // and a plunder of its grain an hour and a half ago in its records
-            BountyTests.SetRole(client, "早来人", r => { r["gold"] = 50; r["plunderNoticeList"] = new JArray(new JObject { ["noticeType"] = 3, ["userName"] = "劫粮人", ["contentInt"] = 100, ["noticeTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5400 }); });
+            client.SetRole("早来人", r => { r["gold"] = 50; r["plunderNoticeList"] = new JArray(new JObject { ["noticeType"] = 3, ["userName"] = "劫粮人", ["contentInt"] = 100, ["noticeTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5400 }); });
             Assert.True(client.Until(() => Player.Instance.PPTL.myGrainInfo != null, 5), client.ToString());
             client.Do("click MainWindow.ShowGrabGrainPanel");
             Assert.True(client.Until(() => GrabGrainPanel.Instance != null && GrabGrainPanel.Instance.IsShow(), 5), client.ToString());

@@ -196,6 +196,22 @@ public sealed class Client : IDisposable
         Assert.True(Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow()), ToString());
     }
 
+    /// <summary>What the role has reached (instead of playing for it): the run's one role or the one of that name, changed
+    /// in the server's save, then a new login brings it.</summary>
+    public void SetRole(string name, Action<JObject> change)
+    {
+        JObject role = Role(name);
+        change(role);
+        File.WriteAllText(RoleFile(role), role.ToString());
+        LoginToCity();
+    }
+
+    /// <summary>The run's one role, as SetRole(name, change).</summary>
+    public void SetRole(Action<JObject> change)
+    {
+        SetRole(null, change);
+    }
+
     /// <summary>Every role the server keeps, changed in its data folder.</summary>
     public void EditRoles(Action<JObject> edit)
     {

@@ -9,16 +9,6 @@ using Xunit;
 // previews, chapter star boxes and sweeping a cleared stage.
 public class PanelJobTests
 {
-    // the saved role of the only account (server stand-in data)
-    // what the role has reached (instead of playing the stages again), then a new login brings it
-    static void SetRole(Client client, Action<JObject> change)
-    {
-        JObject role = client.Role();
-        change(role);
-        File.WriteAllText(client.RoleFile(), role.ToString());
-        client.LoginToCity();
-    }
-
     static JArray Stages(params int[] ids)
     {
         return new JArray(ids.Select(id => new JObject { ["id"] = id, ["passNum"] = 10, ["starIndex"] = 7, ["intraday_buy_count"] = 0 }));
@@ -36,7 +26,7 @@ public class PanelJobTests
             foreach (int vip in new[] { 0, 1 })
             {
                 if (vip == 1)
-                    SetRole(client, r => { r["vipLevel"] = 1; r["signinid"] = 0; r["lastsignintime"] = 0; });
+                    client.SetRole(r => { r["vipLevel"] = 1; r["signinid"] = 0; r["lastsignintime"] = 0; });
                 int money = Player.Instance.MONEY;
                 client.Do("click MainWindow.ShowBoonActivePanel");
                 Assert.True(client.Until(() => BoonActivePanel.Instance != null && BoonActivePanel.Instance.IsShow(), 5), client.ToString());
@@ -63,7 +53,7 @@ public class PanelJobTests
         {
             client.Boot();
             client.EnterCity("chapter1", "张翼德");
-            SetRole(client, r => { r["mainProgerss"] = 1; r["sceneInfos"] = Stages(1); });
+            client.SetRole(r => { r["mainProgerss"] = 1; r["sceneInfos"] = Stages(1); });
             client.Do("click MainWindow.ShowScenePanel");
             Assert.True(client.Until(() => ScenePanel.Instance != null && ScenePanel.Instance.IsShow(), 5), client.ToString());
             ChapterStarAwardPanel stars = ScenePanel.Instance.awardPanel;
@@ -97,7 +87,7 @@ public class PanelJobTests
         {
             client.Boot();
             client.EnterCity("equip1", "刘玄德");
-            SetRole(client, r =>
+            client.SetRole(r =>
             {
                 r["mainProgerss"] = 2;
                 r["equipItems"] = new JArray(Item(101001, "sword1", 0));
@@ -146,7 +136,7 @@ public class PanelJobTests
         {
             client.Boot();
             client.EnterCity("books1", "孙伯符");
-            SetRole(client, r =>
+            client.SetRole(r =>
             {
                 r["mainProgerss"] = 2;
                 r["level"] = 10;
@@ -199,7 +189,7 @@ public class PanelJobTests
         {
             client.Boot();
             client.EnterCity("sweep1", "周公瑾");
-            SetRole(client, r => { r["mainProgerss"] = 1; r["energy"] = 100; r["gold"] = 15; r["sceneInfos"] = Stages(1); r["sceneInfos"][0]["passNum"] = 2; });
+            client.SetRole(r => { r["mainProgerss"] = 1; r["energy"] = 100; r["gold"] = 15; r["sceneInfos"] = Stages(1); r["sceneInfos"][0]["passNum"] = 2; });
             int money = Player.Instance.MONEY, exp = Player.Instance.EXP;
             client.Do("click MainWindow.ShowScenePanel");
             // the two passes left today, 6 of the full 100 energy each, then the result panel's button comes back
@@ -236,7 +226,7 @@ public class PanelJobTests
 
             // with fewer than 50 free places in the bag (Player.BagFull) a sweep the server pays is still counted: its
             // energy, pass, money and the result window
-            SetRole(client, r => r["items"] = new JArray(Enumerable.Range(0, 351).Select(i => Item(101001, "sword" + i, -1))));
+            client.SetRole(r => r["items"] = new JArray(Enumerable.Range(0, 351).Select(i => Item(101001, "sword" + i, -1))));
             Assert.True(Player.Instance.BagFull());
             client.Do("click MainWindow.ShowScenePanel");
             Assert.True(client.Until(() => (post = Array.Find(UnityEngine.Object.FindObjectsOfType<ScenePostInfo>(), p => p.sceneNum == 1)) != null, 5), client.ToString());
@@ -277,7 +267,7 @@ public class PanelJobTests
         {
             client.Boot();
             client.EnterCity("smelt1", "陆伯言");
-            SetRole(client, r => { r["mainProgerss"] = 5; r["items"] = new JArray(Item(101001, "sword1", -1), Item(101002, "spear1", -1)); });
+            client.SetRole(r => { r["mainProgerss"] = 5; r["items"] = new JArray(Item(101001, "sword1", -1), Item(101002, "spear1", -1)); });
             ComposePick(client, "SelectEquipSmelt", "sword1", "spear1");
             client.Do("click EquipComposePanel.SmeltEquip");
             Assert.True(client.Until(() => ResultPreviewPanel.Instance != null && ResultPreviewPanel.Instance.IsShow(), 5), client.ToString());
@@ -302,7 +292,7 @@ public class PanelJobTests
             client.Boot();
             client.EnterCity("recast1", "吕子明");
             int money = 0;
-            SetRole(client, r =>
+            client.SetRole(r =>
             {
                 r["mainProgerss"] = 5;
                 money = (int)r["money"];
@@ -332,7 +322,7 @@ public class PanelJobTests
         {
             client.Boot();
             client.EnterCity("rebirth1", "甘兴霸");
-            SetRole(client, r =>
+            client.SetRole(r =>
             {
                 r["mainProgerss"] = 5;
                 r["level"] = 10;

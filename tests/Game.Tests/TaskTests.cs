@@ -10,15 +10,6 @@ using Xunit;
 // Tasks and achievements, mail, VIP gifts, rank promotion, the bag's choose-one boxes, the boards and the GM consoles.
 public class TaskTests
 {
-    // what the role has reached (instead of playing for it), brought by a new login
-    static void SetRole(Client client, string name, Action<JObject> change)
-    {
-        JObject role = client.Role(name);
-        change(role);
-        File.WriteAllText(client.RoleFile(role), role.ToString());
-        client.LoginToCity();
-    }
-
     static void NoExceptions()
     {
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -42,7 +33,7 @@ public class TaskTests
             client.Boot();
             client.EnterCity("task1", "张文远");
             int money = 0;
-            SetRole(client, "张文远", r =>
+            client.SetRole("张文远", r =>
             {
                 r["mainProgerss"] = 1;
                 r["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "passPost", ["time"] = 1, ["award"] = 0 });
@@ -100,13 +91,13 @@ public class TaskTests
         {
             client.Boot();
             client.EnterCity("mail1", "陈公台");
-            SetRole(client, "陈公台", r => r["level"] = 2);
+            client.SetRole("陈公台", r => r["level"] = 2);
             // on the arena's ladder (at its foot, after the ten robots)
             client.Do("click MainWindow.ShowArena");
             Assert.True(client.Until(() => File.Exists(Path.Combine(client.Root, "server", "arena.json")), 10), client.ToString());
             int money = 0;
             // a new day: the day's rank award comes by mail (GameConfig jjcindex_reward_point, place 11: the tier of 100)
-            SetRole(client, "陈公台", r => { r["dailyDay"] = (long)r["dailyDay"] - 1; money = (int)r["money"]; });
+            client.SetRole("陈公台", r => { r["dailyDay"] = (long)r["dailyDay"] - 1; money = (int)r["money"]; });
             Assert.True(Player.Instance.PLAYERSAVEINFO.haveNewEmail);
             client.Do("click MainWindow.ShowEmail");
             EmailCellPrefab cell = null;
@@ -137,7 +128,7 @@ public class TaskTests
             client.Boot();
             client.EnterCity("vip1", "糜子仲");
             int money = 0;
-            SetRole(client, "糜子仲", r => { r["vipLevel"] = 2; r["vipExp"] = 250; money = (int)r["money"]; });
+            client.SetRole("糜子仲", r => { r["vipLevel"] = 2; r["vipExp"] = 250; money = (int)r["money"]; });
             client.Do("click TopPanel.ShowVipPanel");
             Assert.True(client.Until(() => VIPPanel.instance != null && VIPPanel.instance.IsShow() && VIPPanel.instance.canGet.activeSelf, 10), client.ToString());
             // the highest gift not taken first: VIP 2's (VIPAward row 2)
@@ -172,7 +163,7 @@ public class TaskTests
             client.Boot();
             client.EnterCity("adv1", "孙公祐");
             // rank 1 (PlayerAdvLevel row 1): level 10, 2000 money, ten promotion stones
-            SetRole(client, "孙公祐", r =>
+            client.SetRole("孙公祐", r =>
             {
                 r["level"] = 10;
                 r["money"] = 2500;
@@ -202,7 +193,7 @@ public class TaskTests
         {
             client.Boot();
             client.EnterCity("box2", "庞士元");
-            SetRole(client, "庞士元", r =>
+            client.SetRole("庞士元", r =>
             {
                 r["mainProgerss"] = 2;
                 r["items"] = new JArray(new JObject { ["id"] = 39601, ["mongodbID"] = "select1", ["curNum"] = 2, ["panelPos"] = -1 },

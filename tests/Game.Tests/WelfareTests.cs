@@ -12,15 +12,6 @@ using Xunit;
 // actions, rule texts and red packets.
 public class WelfareTests
 {
-    // what the role holds (instead of playing for it), brought by a new login
-    static void SetRole(Client client, string name, Action<JObject> change)
-    {
-        JObject role = client.Role(name);
-        change(role);
-        File.WriteAllText(client.RoleFile(role), role.ToString());
-        client.LoginToCity();
-    }
-
     static void NoExceptions()
     {
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -33,7 +24,7 @@ public class WelfareTests
         {
             client.Boot();
             client.EnterCity("fashion1", "貂蝉");
-            SetRole(client, "貂蝉", r => { r["mainProgerss"] = 2; r["items"] = new JArray(new JObject { ["id"] = 110001, ["mongodbID"] = "dress1", ["curNum"] = 1, ["panelPos"] = -1 }); });
+            client.SetRole("貂蝉", r => { r["mainProgerss"] = 2; r["items"] = new JArray(new JObject { ["id"] = 110001, ["mongodbID"] = "dress1", ["curNum"] = 1, ["panelPos"] = -1 }); });
             client.Do("click MainWindow.ShowPlayer");
             Assert.True(client.Until(() => NewEquipPanel.instance != null && NewEquipPanel.instance.IsShow(), 5), client.ToString());
             client.Do("click NewEquipPanel.OpenTheLatestFashionPanel");
@@ -59,7 +50,7 @@ public class WelfareTests
                 File.Copy(file, Path.Combine(tables, Path.GetFileName(file)));
             client.Boot();
             client.EnterCity("holiday1", "孙尚香");
-            SetRole(client, "孙尚香", r =>
+            client.SetRole("孙尚香", r =>
             {
                 r["items"] = new JArray(new JObject { ["id"] = 30200, ["mongodbID"] = "fu1", ["curNum"] = 3, ["panelPos"] = -1 });
                 // a cleared stage to sweep three times, and the discount pack's gold
@@ -160,7 +151,7 @@ public class WelfareTests
         {
             client.Boot();
             client.EnterCity("looked1", "张文远");
-            SetRole(client, "张文远", r =>
+            client.SetRole("张文远", r =>
             {
                 r["level"] = 12;
                 r["battleinfo"] = new JObject { ["battle_point"] = 5000 };
@@ -256,7 +247,7 @@ public class WelfareTests
         {
             client.Boot();
             client.EnterCity("first1", "糜夫人");
-            SetRole(client, "糜夫人", r => { r["vipLevel"] = 1; r["giveJssgMoney"] = 60; });
+            client.SetRole("糜夫人", r => { r["vipLevel"] = 1; r["giveJssgMoney"] = 60; });
             OpenHubCell(client, BOONACTIVETYPE.FirstRechargePanel);
             Assert.True(client.Until(() => FirstRechargePanel.Instance != null && FirstRechargePanel.Instance.IsShow(), 5), client.ToString());
             Assert.True(FirstRechargePanel.Instance.getAwardButton.activeSelf);
@@ -281,7 +272,7 @@ public class WelfareTests
         {
             client.Boot();
             client.EnterCity("lvbu1", "貂蝉儿");
-            SetRole(client, "貂蝉儿", r => { r["vipLevel"] = 3; r["giveJssgMoney"] = 980; });
+            client.SetRole("貂蝉儿", r => { r["vipLevel"] = 3; r["giveJssgMoney"] = 980; });
             OpenHubCell(client, BOONACTIVETYPE.UnparalleledLvbuPanel);
             Assert.True(client.Until(() => UnparalleledLvbuPanel.Instance != null && UnparalleledLvbuPanel.Instance.IsShow(), 5), client.ToString());
             client.Do("click UnparalleledLvbuPanel.goGet");
@@ -306,7 +297,7 @@ public class WelfareTests
         {
             client.Boot();
             client.EnterCity("card1", "吴国太");
-            SetRole(client, "吴国太", r => r["monthcardlist"] = new JArray(new JObject { ["type"] = 4, ["durationofdate"] = 12, ["awardFlag"] = 0 }));
+            client.SetRole("吴国太", r => r["monthcardlist"] = new JArray(new JObject { ["type"] = 4, ["durationofdate"] = 12, ["awardFlag"] = 0 }));
             int gold = Player.Instance.GOLD;
             OpenHubCell(client, BOONACTIVETYPE.MonthcardWelfarePanel, BOONACTIVETYPE.MonthcardWelfarePanel);
             Assert.True(client.Until(() => MonthcardWelfarePanel.Instance != null && MonthcardWelfarePanel.Instance.IsShow(), 5), client.ToString());
@@ -334,7 +325,7 @@ public class WelfareTests
             client.Boot();
             client.EnterCity("rebate1", "孙伯符");
             // one single recharge that reached the first row (bit 0), 120 gold recharged in all
-            SetRole(client, "孙伯符", r => { r["buygoldsingleawardfinishflag"] = 1; r["buygoldaccumulateawardfinishflag"] = 120; });
+            client.SetRole("孙伯符", r => { r["buygoldsingleawardfinishflag"] = 1; r["buygoldaccumulateawardfinishflag"] = 120; });
             int gold = Player.Instance.GOLD, money = Player.Instance.MONEY;
             OpenHubCell(client, BOONACTIVETYPE.BuyGoldSingleAwardPanel, BOONACTIVETYPE.BuyGoldSingleAwardPanel);
             Assert.True(client.Until(() => BuyGoldSingleAwardPanel.instance != null && BuyGoldSingleAwardPanel.instance.IsShow(), 5), client.ToString());
@@ -376,7 +367,7 @@ public class WelfareTests
             client.Boot();
             client.EnterCity("loop1", "黄公覆");
             // signed in on one earlier day: today's entry makes two
-            SetRole(client, "黄公覆", r => { r["loopsigndays"] = 1; r["loopsignday"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 - 1; });
+            client.SetRole("黄公覆", r => { r["loopsigndays"] = 1; r["loopsignday"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 - 1; });
             int gold = Player.Instance.GOLD;
             OpenHubCell(client, BOONACTIVETYPE.LoopSignPanel);
             Assert.True(client.Until(() => LoopSignPanel.Instance != null && LoopSignPanel.Instance.IsShow(), 5), client.ToString());
@@ -420,7 +411,7 @@ public class WelfareTests
             client.Do("click BeginThirtyPanel.Buy");
             client.Frames(10);
             Assert.Equal(0, Player.Instance.PLAYERSAVEINFO.firstpaygift);
-            SetRole(client, "程德谋", r => r["firstpaygift"] = 1);
+            client.SetRole("程德谋", r => r["firstpaygift"] = 1);
             int gold = Player.Instance.GOLD;
             client.Do("click MainWindow.ShowBeginThirtyPanel");
             Assert.True(client.Until(() => BeginThirtyPanel.instance != null && BeginThirtyPanel.instance.IsShow() && BeginThirtyPanel.instance.awardBN.activeSelf, 5), client.ToString());
@@ -447,7 +438,7 @@ public class WelfareTests
             client.EnterCity("race1", "太史慈");
             // a role with battle points on the server, which ranks the race by them; the city's top bar shows the score the
             // client reckons from the role's stats (level 1: 633) in digit sprites, the lowest first
-            SetRole(client, "太史慈", r => r["battleinfo"] = new JObject { ["battle_point"] = 5000 });
+            client.SetRole("太史慈", r => r["battleinfo"] = new JObject { ["battle_point"] = 5000 });
             Assert.True(client.Until(() => PlayerInfo.Instacne.zhandoulinums[2].GetComponent<UISprite>()?.spriteName == "Main_zhandouli_6", 5), client.ToString());
             Assert.False(PlayerInfo.Instacne.zhandoulinums[3].activeSelf);
             // the city asks for the race's days at entry (Player.Init); the button opens the race once they are known
@@ -470,7 +461,7 @@ public class WelfareTests
             client.EnterCity("daily1", "马孟起");
             // today's counts of every weekday's task (kept by today's entry)
             string[] tasks = { "countBounty", "moneyTree", "refreshWanderShop", "pvp", "passPost" };
-            SetRole(client, "马孟起", r =>
+            client.SetRole("马孟起", r =>
             {
                 r["dailyDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
                 r["dailyLimitList"] = new JArray(tasks.Select(n => new JObject { ["behaviorName"] = n, ["time"] = 5, ["award"] = 0 }));
@@ -512,7 +503,7 @@ public class WelfareTests
             client.Boot();
             client.EnterCity("packet1", "步练师");
             // a recharge's packet points (nothing paid): the event's button and its mark come at the next entry
-            SetRole(client, "步练师", r => r["packetPoint"] = 150);
+            client.SetRole("步练师", r => r["packetPoint"] = 150);
             Assert.True(client.Until(() => Player.Instance.PPTL.GetRedPacketState() == 1 && Player.Instance.PPTL.packetPoint == 150, 5), client.ToString());
             // the head bar's buttons are laid out again on the main view (the packets' reply may come after the city's first)
             client.Do("click MainMenuPanel.ShowMain");
