@@ -21,7 +21,7 @@ public class ArenaTests
         role["level"] = 10;
         role["gold"] = 100;
         edit?.Invoke(role, Path.GetFileNameWithoutExtension(file));
-        File.WriteAllText(file, role.ToString());
+        Client.WriteWhole(file, role.ToString());
         client.LoginToCity();
     }
 
@@ -36,7 +36,7 @@ public class ArenaTests
     {
         JArray ladder = new JArray(Enumerable.Range(1, 10).Select(i => new JObject { ["type"] = 0, ["id"] = i.ToString() }));
         ladder.Insert(5, new JObject { ["type"] = 1, ["id"] = id });
-        File.WriteAllText(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
+        Client.WriteWhole(Path.Combine(client.Root, "server", "arena.json"), ladder.ToString());
     }
 
     internal static ArenaPrefab Card(int index)

@@ -29,7 +29,7 @@ public class ArmyTests
     {
         JObject role = client.Role(name);
         role["gold"] = gold;
-        File.WriteAllText(client.RoleFile(role), role.ToString());
+        Client.WriteWhole(client.RoleFile(role), role.ToString());
     }
 
     static bool Shown(PanelCommon panel)
@@ -176,7 +176,7 @@ public class ArmyTests
             // the server noted when A last entered: set back eight days
             JObject roleA = client.Role("甲帅");
             roleA["logintime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 8 * 86400;
-            File.WriteAllText(client.RoleFile(roleA), roleA.ToString());
+            Client.WriteWhole(client.RoleFile(roleA), roleA.ToString());
             Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Kick();
             client.Do("click ArmyMakeSurePanel.SendMsgByType");
             Assert.True(client.Until(() => Row<ArmyMemberInfo>(r => r.memberName.text == "乙兵" && r.rank.text == DataTableManager.Instance.GetTxtDataByID(80281)) != null, 5), client.ToString());
@@ -219,7 +219,7 @@ public class ArmyTests
         using (Client client = new Client())
         {
             string config = Path.Combine(client.Assets, "Tables", "GameConfig.json");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("\"army_need_create_gold\":200", "\"army_need_create_gold\":0"));
+            Client.WriteWhole(config, File.ReadAllText(config).Replace("\"army_need_create_gold\":200", "\"army_need_create_gold\":0"));
             client.Boot();
             client.EnterCity("autob", "乙兵");
             client.Boot();

@@ -14,7 +14,7 @@ public class AuctionTests
         JObject role = client.Role(name);
         role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
         change(role);
-        File.WriteAllText(client.RoleFile(role), role.ToString());
+        Client.WriteWhole(client.RoleFile(role), role.ToString());
     }
 
     static void LoginAs(Client client, string user)

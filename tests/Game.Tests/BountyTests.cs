@@ -36,13 +36,13 @@ public class BountyTests
             // tokens spent elsewhere: the server refuses the task, and the panel lets it be accepted again
             JObject held = client.Role("张文远");
             held["bountytokencount"] = need - 1;
-            File.WriteAllText(client.RoleFile(held), held.ToString());
+            Client.WriteWhole(client.RoleFile(held), held.ToString());
             client.Do("click BountyTaskPanel.AcceptTask");
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(81028), 5), client.ToString());
             Assert.True(panel.ubAccept.gameObject.activeSelf);
             client.Do("click NoticePanel.ClickOK");
             held["bountytokencount"] = need;
-            File.WriteAllText(client.RoleFile(held), held.ToString());
+            Client.WriteWhole(client.RoleFile(held), held.ToString());
 
             BountyTaskData task = DataTableManager.Instance.GetBountyTaskData(Player.Instance.BountyTask);
             int money = Player.Instance.MONEY + (int)(Player.Instance.GetSceneDropMoney() * task.moneyCoefficient);

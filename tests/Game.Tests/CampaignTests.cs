@@ -13,7 +13,7 @@ public class CampaignTests
     {
         JObject role = client.Role();
         edit(role);
-        File.WriteAllText(client.RoleFile(), role.ToString());
+        Client.WriteWhole(client.RoleFile(), role.ToString());
     }
 
     [Fact]

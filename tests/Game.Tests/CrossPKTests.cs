@@ -21,7 +21,7 @@ public class CrossPKTests
             JObject role = client.Role();
             role["level"] = 10;
             role["gold"] = 100;
-            File.WriteAllText(file, role.ToString());
+            Client.WriteWhole(file, role.ToString());
         }
         client.LoginToCity();
         DateTime today = DateTime.UtcNow.Date;
@@ -77,7 +77,7 @@ public class CrossPKTests
             string file = client.RoleFile();
             JObject saved = client.Role();
             saved["kofPoint"] = 100;
-            File.WriteAllText(file, saved.ToString());
+            Client.WriteWhole(file, saved.ToString());
             EnterOnContestDay(client, null);
             client.Do("click MainWindow.ShowCrossPKPanel");
             Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKPanel && CrossPkPanel.instance.IsShow(), 5), client.ToString());
@@ -114,7 +114,7 @@ public class CrossPKTests
             string file = client.RoleFile();
             JObject saved = client.Role();
             saved["dailyLimitList"] = new JArray(new JObject { ["behaviorName"] = "multiserverKofNum", ["time"] = 5, ["award"] = 0 });
-            File.WriteAllText(file, saved.ToString());
+            Client.WriteWhole(file, saved.ToString());
             EnterOnContestDay(client, null);
             client.Do("click MainWindow.ShowCrossPKPanel");
             Assert.True(client.Until(() => MainMenuPanel.Instance.panelType == PANELTYPE.CrossPKPanel && CrossPkPanel.instance.leftTimes.text == "0", 5), client.ToString());

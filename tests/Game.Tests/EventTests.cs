@@ -50,11 +50,11 @@ public class EventTests
             config["transportationfood_day"] = 127;
             config["transportationfood_begintime"] = Math.Min(DateTime.UtcNow.Hour, 22);
             config["transportationfood_time"] = 1;
-            File.WriteAllText(file, config.ToString());
+            Client.WriteWhole(file, config.ToString());
             client.Boot();
             client.EnterCity("grain1", "周瑜");
             string id = (string)client.Role("周瑜")["mongodbID"];
-            File.WriteAllText(Path.Combine(client.Root, "server", "transportationfood.json"), new JObject { [id] = new JObject { ["foodnum"] = 600, ["constfoodnum"] = 0, ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600, ["enemies"] = new JArray() } }.ToString());
+            Client.WriteWhole(Path.Combine(client.Root, "server", "transportationfood.json"), new JObject { [id] = new JObject { ["foodnum"] = 600, ["constfoodnum"] = 0, ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600, ["enemies"] = new JArray() } }.ToString());
             client.Do("click MainWindow.ShowGrabGrainPanel");
             Assert.True(client.Until(() => Player.Instance.PPTL.myGrainInfo != null && Player.Instance.PPTL.myGrainInfo.foodnum == 600, 5), client.ToString());
             client.Do("click GrabGrainPanel.ShowActiveGetAwardPanel");
@@ -88,7 +88,7 @@ public class EventTests
             saved["dailyDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
             saved["daytotalfinishbountystarnum"] = 7;
             saved["kofTeamKill"] = 4;
-            File.WriteAllText(client.RoleFile(), saved.ToString());
+            Client.WriteWhole(client.RoleFile(), saved.ToString());
             CrossPKTests.EnterOnContestDay(client, null);
             client.Do("click MainWindow.ShowCrossPKPanel");
             Assert.True(client.Until(() => CrossPkPanel.instance != null && CrossPkPanel.instance.IsShow() && Player.Instance.TeamKillNum == 4, 5), client.ToString());

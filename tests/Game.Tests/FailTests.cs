@@ -21,7 +21,7 @@ public class FailTests
                 row["atk"] = 1000000;
                 row["hpmax"] = 1000000;
             }
-            File.WriteAllText(persons, rows.ToString());
+            Client.WriteWhole(persons, rows.ToString());
             client.Boot();
             client.EnterCity("loser1", "马孟起");
             client.Do("click MainWindow.ShowScenePanel");

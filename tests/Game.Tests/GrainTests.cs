@@ -21,7 +21,7 @@ public class GrainTests
         config["bosshunting_day"] = 127;
         config["bosshunting_begintime"] = hour;
         config["bosshunting_time"] = 1;
-        File.WriteAllText(file, config.ToString());
+        Client.WriteWhole(file, config.ToString());
         return hour < 23;
     }
 
@@ -54,7 +54,7 @@ public class GrainTests
             config["transportationfood_day"] = 127;
             config["transportationfood_begintime"] = hour + 1;
             config["transportationfood_time"] = 1;
-            File.WriteAllText(file, config.ToString());
+            Client.WriteWhole(file, config.ToString());
             client.Boot();
             client.EnterCity("early1", "早来人");
             // and a plunder of its grain an hour and a half ago in its records
@@ -204,7 +204,7 @@ public class GrainTests
             string file = client.RoleFile();
             JObject role = client.Role();
             role["gold"] = 100;
-            File.WriteAllText(file, role.ToString());
+            Client.WriteWhole(file, role.ToString());
             client.LoginToCity();
             // the panel first opened before the hunt's hours: once they come, its hunts recover (the countdown runs)
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();

@@ -15,7 +15,7 @@ public class GroupPurchaseTests
         using (Client client = ShopTests.City("group1", r => r["gold"] = 130))
         {
             // other roles have bought the first goods four times: this purchase is the fifth, which reaches the second tier
-            File.WriteAllText(Path.Combine(client.Root, "server", "grouppurchase.json"), new JObject
+            Client.WriteWhole(Path.Combine(client.Root, "server", "grouppurchase.json"), new JObject
             {
                 ["commodities"] = new JObject { ["1"] = new JObject { ["total"] = 4, ["buyers"] = new JObject { ["other"] = new JObject { ["buynum"] = 2, ["firstawardnum"] = 1, ["claimed"] = new JArray() } } } },
                 ["exchanges"] = new JObject(),
@@ -128,7 +128,7 @@ public class GroupPurchaseTests
 
             // another day: the packs' counts begin again
             role["salediscountkey"] = "1/20000101";
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             client.LoginToCity();
             Assert.True(client.Until(() => Player.Instance.HaveDiscountShopPanel, 5), client.ToString());
             ShopTests.OpenBoon(client, "MainWindow.ShowBoonShopPanel", BOONACTIVETYPE.DiscountShopPanel);

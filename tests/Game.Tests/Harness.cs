@@ -200,9 +200,12 @@ public sealed class Client : IDisposable
     /// in the server's save, then a new login brings it.</summary>
     public void SetRole(string name, Action<JObject> change)
     {
-        JObject role = Role(name);
-        change(role);
-        File.WriteAllText(RoleFile(role), role.ToString());
+        lock (ServerGate)
+        {
+            JObject role = Role(name);
+            change(role);
+            WriteWhole(RoleFile(role), role.ToString());
+        }
         LoginToCity();
     }
 
@@ -215,12 +218,13 @@ public sealed class Client : IDisposable
     /// <summary>Every role the server keeps, changed in its data folder.</summary>
     public void EditRoles(Action<JObject> edit)
     {
-        foreach (string file in Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json"))
-        {
-            JObject role = (JObject)Saved(Path.Combine("roles", Path.GetFileName(file)));
-            edit(role);
-            File.WriteAllText(file, role.ToString());
-        }
+        lock (ServerGate)
+            foreach (string file in Directory.GetFiles(Path.Combine(Root, "server", "roles"), "*.json"))
+            {
+                JObject role = (JObject)Saved(Path.Combine("roles", Path.GetFileName(file)));
+                edit(role);
+                WriteWhole(file, role.ToString());
+            }
     }
 
     /// <summary>The one role the server keeps in this run.</summary>
@@ -233,6 +237,20 @@ public sealed class Client : IDisposable
     public string RoleFile(JObject role)
     {
         return Path.Combine(Root, "server", "roles", (string)role["mongodbID"] + ".json");
+    }
+
+    // the server stand-in's lock around its handling of each request (which loads and saves what it changes)
+    static readonly object ServerGate = typeof(GameServer).GetField("gate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+    /// <summary>A file the server reads (its saves, the tables), written while no request is being handled, beside it and
+    /// moved into place: no request's save of an earlier load undoes it, and no reader meets it half-written.</summary>
+    public static void WriteWhole(string file, string text)
+    {
+        lock (ServerGate)
+        {
+            File.WriteAllText(file + ".part", text);
+            File.Move(file + ".part", file, true);
+        }
     }
 
     /// <summary>The server's saved role, the run's one or the one of that name (read again while the server is writing it).</summary>

@@ -18,7 +18,7 @@ public class MazeTests
             client.EnterCity("maze1", "诸葛瑾");
             JObject role = client.Role();
             role["gold"] = 100;
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             client.LoginToCity();
             Assert.True(client.Until(() => Player.Instance.GetSurpriseOfMazeState() == 1, 5), client.ToString());
             client.Do("click MainWindow.ShowSurpriseOfMazePanel");
@@ -64,7 +64,7 @@ public class MazeTests
 
             role = client.Role();
             role["gold"] = 10;
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             client.Do("click SurpriseOfMazePanel.RollOneTimes");
             Assert.True(client.Until(() => NoticePanel.Instance.IsShow() && NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(940), 5), client.ToString());
             Assert.Equal(10, (int)client.Role()["gold"]);

@@ -43,7 +43,7 @@ public class NameTests
             client.EnterCity("rename1", "赵子龙");
             JObject role = client.Role();
             role["gold"] = 100;
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             client.LoginToCity();
             client.Do("click TopPanel.ShowInfoPanel");
             Assert.True(client.Until(() => InfoPanel.Instance != null && InfoPanel.Instance.IsShow(), 5), client.ToString());

@@ -88,7 +88,7 @@ public class OneVsThousandTests
             client.EnterCity("lkk2", "张翼德");
             JObject role = client.Role();
             role["lkkitousenMaxProcess"] = 1;
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             client.LoginToCity();
             client.Do("click MainWindow.ShowOneVSThousandPanel");
             OneVSThousandPrefab first = null;
@@ -120,7 +120,7 @@ public class OneVsThousandTests
             role["lkkitousenProcess"] = 102;
             role["lkkitousenMaxProcess"] = 1;
             role["gold"] = 100;
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             client.LoginToCity();
             client.Do("click MainWindow.ShowOneVSThousandPanel");
             Assert.True(client.Until(() => Stage(p => p.falseShow.activeSelf) != null, 5), client.ToString());

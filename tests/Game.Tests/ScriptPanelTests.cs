@@ -13,7 +13,7 @@ public class ScriptPanelTests
     {
         JObject role = client.Role();
         change(role);
-        File.WriteAllText(client.RoleFile(), role.ToString());
+        Client.WriteWhole(client.RoleFile(), role.ToString());
         client.LoginToCity();
     }
 

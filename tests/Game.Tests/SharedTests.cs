@@ -18,7 +18,7 @@ public class SharedTests
             JObject role = client.Role();
             role["level"] = GameConfigManager.gameConfig.player_max_level;
             role["vipLevel"] = 15;
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             client.LoginToCity();
             Assert.Equal(100, Player.Instance.LEVEL);
             Assert.Equal(DataTableManager.Instance.GetPlayerLevel(100).hp, Player.Instance.PERSONDATA.hpmax - DataTableManager.Instance.GetPlayerAdvLevel(Player.Instance.AdvLevel).hp);
@@ -54,7 +54,7 @@ public class SharedTests
             string txtFile = Path.Combine(client.Assets, "Tables", "TxtResData.json");
             JArray rows = JArray.Parse(File.ReadAllText(txtFile));
             rows[0]["text0"] = "服务器改过的文字";
-            File.WriteAllText(txtFile, rows.ToString());
+            Client.WriteWhole(txtFile, rows.ToString());
 
             bool fromServer = false;
             client.Boot();

@@ -19,7 +19,7 @@ public class ShopTests
         role["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
         role["newPlayerGuide"] = (int)GuideStep.Step_End;
         change(role);
-        File.WriteAllText(client.RoleFile(), role.ToString());
+        Client.WriteWhole(client.RoleFile(), role.ToString());
         client.LoginToCity();
         return client;
     }

@@ -90,14 +90,14 @@ public class SocialTests
             gameConfig["army_war_end_time"] = 24;
             // one attack a day, none regained today
             gameConfig["army_war_recover_time"] = 24;
-            File.WriteAllText(config, gameConfig.ToString());
+            Client.WriteWhole(config, gameConfig.ToString());
             client.Boot();
             client.EnterCity("armyman", "军士甲");
             // an army costs army_need_create_gold
             string file = client.RoleFile();
             JObject saved = client.Role();
             saved["gold"] = 200;
-            File.WriteAllText(file, saved.ToString());
+            Client.WriteWhole(file, saved.ToString());
             LoginAs(client, "armyman");
             CreateArmy(client, "虎豹营");
             Assert.Equal("虎豹营", (string)client.Role("军士甲")["armyinfo"]["armname"]);
@@ -112,15 +112,15 @@ public class SocialTests
             JObject war = (JObject)armyFile.Properties().Single().Value["war"];
             war["enemyList"] = new JArray(1000, 0, 0, 0, 0);
             war["finishEnemyList"] = new JArray(2, 3, 4, 5);
-            File.WriteAllText(armies, armyFile.ToString());
+            Client.WriteWhole(armies, armyFile.ToString());
             // out of the war's hours: the server refuses with the hours' text, and the attack works again once the war opens
             gameConfig["army_war_end_time"] = 0;
-            File.WriteAllText(config, gameConfig.ToString());
+            Client.WriteWhole(config, gameConfig.ToString());
             client.Do("click ArmyWarPanel.ForwardEnemy");
             Assert.True(Noticed(client, 80130), client.ToString());
             client.Do("click NoticePanel.ClickOK");
             gameConfig["army_war_end_time"] = 24;
-            File.WriteAllText(config, gameConfig.ToString());
+            Client.WriteWhole(config, gameConfig.ToString());
             client.Do("click ArmyWarPanel.ForwardEnemy");
             Assert.True(client.Until(() => Application.loadedLevelName == "Scene_YiQiDangQian_01" && BattlePanel.Instance != null && !LoadingPanel.Inst.IsShow(), 10), client.ToString());
             client.Frames(30);
@@ -315,7 +315,7 @@ public class SocialTests
             saved["gold"] = 100;
             saved["friendPKDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
             saved["friendPKNum"] = 5;
-            File.WriteAllText(client.RoleFile(saved), saved.ToString());
+            Client.WriteWhole(client.RoleFile(saved), saved.ToString());
             LoginAs(client, "buyb");
             OpenFriendPanel(client);
             FriendCellPrefab cell = null;

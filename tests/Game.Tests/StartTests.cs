@@ -102,7 +102,7 @@ public class StartTests
         string txtFile = Path.Combine(client.Assets, "Tables", "TxtResData.json");
         JsonNode rows = JsonNode.Parse(File.ReadAllText(txtFile));
         rows[0]["text0"] = text;
-        File.WriteAllText(txtFile, rows.ToJsonString());
+        Client.WriteWhole(txtFile, rows.ToJsonString());
         VersionUpdater.ExportVersion(false);
         foreach (string file in Directory.GetFiles(Path.Combine(client.Assets, "StreamingAssets", "Tables")))
             File.Copy(file, Path.Combine(client.VersionFolder, Path.GetFileName(file)), true);

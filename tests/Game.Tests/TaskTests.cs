@@ -257,7 +257,7 @@ public class TaskTests
             JObject all = JObject.Parse(File.ReadAllText(accounts));
             foreach (JProperty a in all.Properties())
                 a.Value["gm"] = true;
-            File.WriteAllText(accounts, all.ToString());
+            Client.WriteWhole(accounts, all.ToString());
             client.StartServer();
             client.LoginToCity();
             client.Do("type TestPanel/moneyNum 5000");
@@ -365,7 +365,7 @@ public class TaskTests
             JObject role = client.Role();
             role["newPlayerGuide"] = (int)GuideStep.Step_LuckyDraw1;
             role["mainProgerss"] = 4;
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             client.LoginToCity();
             Assert.True(client.Until(() => GuidePanel.Instance.IsShow() && GuidePanel.Instance.arrow.activeSelf && !NewSceneTalkPanel.instance.gameObject.activeSelf, 15), client.ToString());
             Assert.Equal(DataTableManager.Instance.GetTxtDataByID(1530), GuidePanel.Instance.tips.text);

@@ -32,7 +32,7 @@ public class TurntableTests
             // past the feature guides (the guide's window would stand over the turntable)
             role["guideinfo"] = new JArray(System.Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct());
             role["newPlayerGuide"] = (int)GuideStep.Step_End;
-            File.WriteAllText(client.RoleFile(), role.ToString());
+            Client.WriteWhole(client.RoleFile(), role.ToString());
             int money = (int)role["money"];
             client.LoginToCity();
             // the event's window (asked at login) has come
