@@ -338,7 +338,7 @@ public static class Scenes
             ArenaPrefab card = go.GetComponentInChildren<ArenaPrefab>();
             card.texture.gameObject.AddComponent<PlayerIconSetting>();
             card.title.gameObject.AddComponent<TweenPosition>();
-            // its quick-challenge button (B7)
+            // its quick-challenge button
             card.quickBn.AddComponent<UIButton>().onClick.Add(new EventDelegate(card, "StartQuickChallenge"));
         });
         // (the arena's card is a template of its eleven cards)

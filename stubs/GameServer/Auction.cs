@@ -1,4 +1,4 @@
-// The game-server stand-in's auction house (E3/E4): one shelf for all roles, kept in auction.json in the data folder.
+// The game-server stand-in's auction house: one shelf for all roles, kept in auction.json in the data folder.
 // Selling takes the pieces from the seller's bag (tradeable items, ItemData types 50-59; VIPAward.sellItem sales a day);
 // buying takes the price in silver notes from the buyer and hands the pieces over, the price going to the seller; taking
 // an unsold lot off gives its pieces back. A lot is shown for 24 hours, ten a page.

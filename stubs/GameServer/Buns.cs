@@ -1,4 +1,4 @@
-// The game-server stand-in's meals (E17): at lunch (12-14 h) and dinner (18-20 h) of the server's day (UTC, the time
+// The game-server stand-in's meals: at lunch (12-14 h) and dinner (18-20 h) of the server's day (UTC, the time
 // it pushes to the client) a role eats once for GameConfig.eat_add_energy energy; the save's eatbunsflag counts the day's
 // meals (1: lunch eaten, 2: dinner eaten), set back to 0 at the day's first entry.
 using System;

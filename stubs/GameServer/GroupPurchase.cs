@@ -1,4 +1,4 @@
-// The game-server stand-in's group purchase (E18): its window runs from today for a week. Each MultiServerPurchaseData
+// The game-server stand-in's group purchase: its window runs from today for a week. Each MultiServerPurchaseData
 // row is a commodity sold for its cost times its discount in gold, less up to costcoupon of the buyer's coupons, at
 // most exchangecount times a role; a purchase gives the goods and recoupon coupons. The sales of all roles are
 // counted together (grouppurchase.json in the data folder): a buyer is owed the coupons of each tier (purchasenumN,

@@ -1,7 +1,7 @@
-// The game-server stand-in's lucky draw (E1): the gold draw (paid with GameConfig.goldluckydraw_consumeItem items, free
+// The game-server stand-in's lucky draw: the gold draw (paid with GameConfig.goldluckydraw_consumeItem items, free
 // goldluckyfreecount times a day, goldluckyfreetime minutes apart), the gold draw of the jewel table (paid with gold, free
 // once each jewelluckyfreetime hours) and the ten draws (12 rolls, the result window's 12 places); each rolls its drop bag
-// (DropBagData) and adds draw points, which buy the LuckyDrawPointExchange rows (E2).
+// (DropBagData) and adds draw points, which buy the LuckyDrawPointExchange rows.
 using System;
 using System.Linq;
 using Newtonsoft.Json;

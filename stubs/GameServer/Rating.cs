@@ -1,4 +1,4 @@
-// The store-rating prompt and its reward (A15) and the partner-app download reward (A16) of the game-server stand-in.
+// The store-rating prompt and its reward and the partner-app download reward of the game-server stand-in.
 // Both are offered from the level Events.json names (rateLevel, downloadLevel). The rating prompt opens at most three
 // times (StarRatingPanel asks again while SRPTimes < 3); a rating (FinishRateMsg, sent when the player comes back from
 // the store) makes the reward (GameConfig starRateAward) claimable once. The download (FinishGuideDownloadMsg, sent when

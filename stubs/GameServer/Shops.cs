@@ -1,5 +1,5 @@
-// The game-server stand-in's gold and currency shops: energy bought with gold (E14), silver notes exchanged for gold
-// (E16), the money tree (E15), the flash sale and the discount packs (E6/E7).
+// The game-server stand-in's gold and currency shops: energy bought with gold, silver notes exchanged for gold,
+// the money tree, the flash sale and the discount packs.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 

@@ -1,4 +1,4 @@
-// The game-server stand-in's wandering merchant (E5): six goods of the WanderShop table, drawn again each two hours
+// The game-server stand-in's wandering merchant: six goods of the WanderShop table, drawn again each two hours
 // (the even hours the client shows) or by hand (VIPAward.wandershop a day, for a refresh token 30004 or 20 gold),
 // each bought once for its price in gold (moneytype 0), lucky-draw points (1) or money (2).
 using System;

@@ -1,4 +1,4 @@
-// The game-server stand-in's weapon-contest shop (E12): six goods of its goods list (WarShop.json beside the server:
+// The game-server stand-in's weapon-contest shop: six goods of its goods list (WarShop.json beside the server:
 // id, itemId, itemNum, castId 11 = war contribution, castNum), drawn again each two hours (the even hours the client
 // shows) or by hand (VIPAward.warcontributionshop a day, for a refresh token 30004 or 20 gold), each bought once.
 using System;

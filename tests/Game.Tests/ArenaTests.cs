@@ -181,7 +181,7 @@ public class ArenaTests
             client.Do("click MainWindow.ShowCrossRankPanel");
             Assert.True(client.Until(() => CrossRankPanel.Instance.IsShow() && Player.Instance.PPTL.crossRankType == 4 && Player.Instance.PPTL.crossRank == 10, 5), client.ToString());
 
-            // C33: the best place ever is kept; the history award of the top tier's tenth (row 2) is taken, its gold kept, and shows as taken
+            // the best place ever is kept; the history award of the top tier's tenth (row 2) is taken, its gold kept, and shows as taken
             Assert.Equal(4, Player.Instance.PPTL.crossRankHistoryType);
             client.Do("click CrossRankPanel.ShowActivityAward");
             AwardPrefab award = null;
@@ -196,7 +196,7 @@ public class ArenaTests
             Assert.True(client.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<AwardPrefab>(), a => a.myId == 2 && a.gameObject.activeInHierarchy && a.haveGetText.activeSelf && !a.getBN.activeSelf), 5), client.ToString());
             Assert.Equal(gold + 200, (int)client.Role()["gold"]);
 
-            // C33: the ladder's boards by tier, a row a place: the top tier ends with the role, the next begins with the robot it passed
+            // the ladder's boards by tier, a row a place: the top tier ends with the role, the next begins with the robot it passed
             client.Do("click RankAndAwardPanel.Hide");
             client.Do("click CrossRankPanel.ShowRank");
             CrossRankingInfoPrefab[] rows = null;

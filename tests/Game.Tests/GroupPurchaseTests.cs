@@ -4,9 +4,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The group purchase (E18) from the city: its window open from today, goods bought for gold and coupons, the coupons a
-// tier of the count of all roles' purchases returns, coupons bought for gold; the welfare shops' flash sale (E6) and
-// discount packs (E7).
+// The group purchase from the city: its window open from today, goods bought for gold and coupons, the coupons a
+// tier of the count of all roles' purchases returns, coupons bought for gold; the welfare shops' flash sale and
+// discount packs.
 public class GroupPurchaseTests
 {
     [Fact]

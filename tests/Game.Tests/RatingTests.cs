@@ -5,9 +5,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// A15 and A16 for a role of level 30 (the server offers both from there): the rating prompt after login, the store
-// left for longer than ratefinishtime, the reward taken once; the partner-app prompt, its page left and come back
-// from, the award taken once.
+// The rating and download rewards for a role of level 30 (the server offers both from there): the rating prompt after
+// login, the store left for longer than ratefinishtime, the reward taken once; the partner-app prompt, its page left and
+// come back from, the award taken once.
 public class RatingTests
 {
     static void Level30(JObject role)

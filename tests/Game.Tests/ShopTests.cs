@@ -37,7 +37,7 @@ public class ShopTests
         Array.Find(UnityEngine.Object.FindObjectsOfType<BoonActiveCellPrefab>(), c => c.BnType == type).GoMyPanel();
     }
 
-    // A20: gold spent (here on energy) counts toward the spending rebates; the day's first row (50 spent today) and the
+    // gold spent (here on energy) counts toward the spending rebates; the day's first row (50 spent today) and the
     // event's (300 spent) are taken once
     [Fact]
     public void SpendingRebate_GoldSpentCounted_RowTakenOnce()
