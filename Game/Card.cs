@@ -411,10 +411,10 @@ public class Card : BaseItem, System.IComparable<Card>
             CardLevel levelData = DataTableManager.Instance.GetCardLevel(tempLevel);
             if (levelData != null)
             {
-                advAttr[0].value += levelData.hp * (float)this.cardData.advAttrVal0;
-                advAttr[1].value += levelData.atk * (float)this.cardData.advAttrVal1;
-                advAttr[2].value += levelData.pdef * (float)this.cardData.advAttrVal2;
-                advAttr[3].value += levelData.mdef * (float)this.cardData.advAttrVal3;
+                advAttr[0].value += levelData.hp * this.cardData.advAttrVal0;
+                advAttr[1].value += levelData.atk * this.cardData.advAttrVal1;
+                advAttr[2].value += levelData.pdef * this.cardData.advAttrVal2;
+                advAttr[3].value += levelData.mdef * this.cardData.advAttrVal3;
             }
         }
 

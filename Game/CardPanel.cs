@@ -915,7 +915,7 @@ public class CardPanel : PanelCommon
         if (reply.result == "ok")
         {
             TempItemInfos tempItemInfos = new TempItemInfos();
-            tempItemInfos = (TempItemInfos)JsonReader.Deserialize<TempItemInfos>(reply.cards);
+            tempItemInfos = JsonReader.Deserialize<TempItemInfos>(reply.cards);
             
             foreach (ItemSaveInfo item in tempItemInfos.items)
             {

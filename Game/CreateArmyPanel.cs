@@ -52,7 +52,7 @@ public class CreateArmyPanel : PanelCommon
     {
         for (int i = 0; i < armyIcon.Length; i++)
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(armyIcons) as GameObject;
+            GameObject obj = (GameObject)GameObject.Instantiate(armyIcons);
 
             if (obj != null)
             {

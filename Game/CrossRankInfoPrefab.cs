@@ -158,7 +158,7 @@ public class CrossRankInfoPrefab : MonoBehaviour
 				myInfo.fashion_id = Player.Instance.EquipItems[10].ID;
 			}
 
-			myInfo.roleBattlePoint =(long)Player.Instance.BATTLESCROE;
+			myInfo.roleBattlePoint =Player.Instance.BATTLESCROE;
 
 			mySprite.gameObject.SetActive(true);
 		}

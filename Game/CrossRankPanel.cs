@@ -835,7 +835,7 @@ public class CrossRankPanel : PanelCommon {
 		DateTime endDT = new DateTime(endTime / 10000, endTime % 10000 / 100, endTime % 100);
 
 		TimeSpan datenum = new TimeSpan();
-		datenum = (DateTime)endDT - (DateTime)curTime;
+		datenum = endDT - curTime;
 		long curSecond = GetDelaySecond(curTime);
 		long endSecond= GetDelaySecond(endDT);
 

@@ -427,7 +427,7 @@ public class EquipAddStarPanel : PanelCommon
             }
 
             ShowItem.itemSaveInfo.auenchexp = reply.exp;
-            ShowItem.GetAllStarAttr((int)ShowItem.itemSaveInfo.auenchexp);
+            ShowItem.GetAllStarAttr(ShowItem.itemSaveInfo.auenchexp);
             ShowItem.itemSaveInfo.auenchcastinfo = reply.castinfo;
             if (reply.castid == 1)
             {
@@ -447,8 +447,8 @@ public class EquipAddStarPanel : PanelCommon
             starExpNum.ResetToBeginning();
             starExpNum.PlayForward();
             addExpNum.gameObject.SetActive(true);
-            addExpNum.text = string.Format("[B6FF1D]+{0}[-]", ((int)ShowItem.itemSaveInfo.auenchexp - oldExpNum).ToString());
-            oldExpNum = (int)ShowItem.itemSaveInfo.auenchexp;
+            addExpNum.text = string.Format("[B6FF1D]+{0}[-]", (ShowItem.itemSaveInfo.auenchexp - oldExpNum).ToString());
+            oldExpNum = ShowItem.itemSaveInfo.auenchexp;
 
             Refresh();
             starEffect1.SetActive(true);
@@ -578,7 +578,7 @@ public class EquipAddStarPanel : PanelCommon
             }
 
             ShowItem.itemSaveInfo.auenchexp = reply.exp;
-            ShowItem.GetAllStarAttr((int)ShowItem.itemSaveInfo.auenchexp);
+            ShowItem.GetAllStarAttr(ShowItem.itemSaveInfo.auenchexp);
             ShowItem.itemSaveInfo.auenchcastinfo = reply.castinfo;
             List<CastInfo> castlist = new List<CastInfo>();
             castlist = reply.castlist;
@@ -604,8 +604,8 @@ public class EquipAddStarPanel : PanelCommon
             starExpNum.ResetToBeginning();
             starExpNum.PlayForward();
             addExpNum.gameObject.SetActive(true);
-            addExpNum.text = string.Format("[B6FF1D]+{0}[-]", ((int)ShowItem.itemSaveInfo.auenchexp - oldExpNum).ToString());
-            oldExpNum = (int)ShowItem.itemSaveInfo.auenchexp;
+            addExpNum.text = string.Format("[B6FF1D]+{0}[-]", (ShowItem.itemSaveInfo.auenchexp - oldExpNum).ToString());
+            oldExpNum = ShowItem.itemSaveInfo.auenchexp;
 
             Refresh();
             starEffect1.SetActive(true);
@@ -691,7 +691,7 @@ public class EquipAddStarPanel : PanelCommon
         ShowForeverEffect(addStarJindu.value);
         baojiEffect.SetActive(false);
         base.Show();
-        oldExpNum = (int)ShowItem.itemSaveInfo.auenchexp;
+        oldExpNum = ShowItem.itemSaveInfo.auenchexp;
         textPosition.gameObject.SetActive(false);
         infoScale.gameObject.SetActive(false);
         transform.localPosition = new Vector3(showPos.x, showPos.y, showPos.z);

@@ -2363,7 +2363,7 @@ public class EquipComposePanel : PanelCommon
             {
                 if (selectSmeltItems[i] != null)
                 {
-                    SelectSmeltItem.Add(selectSmeltItems[i] as BaseItem);
+                    SelectSmeltItem.Add(selectSmeltItems[i]);
                 }
             }
             ShowPanel.Inst.ShowResultPreviewPanelT(SelectSmeltItem, 4);
@@ -2660,7 +2660,7 @@ public class EquipComposePanel : PanelCommon
             {
                 if (selectDecomposeCard[i] != null)
                 {
-                    SelectDecomposeCards.Add(selectDecomposeCard[i] as BaseItem);
+                    SelectDecomposeCards.Add(selectDecomposeCard[i]);
                 }
             }
             ShowPanel.Inst.ShowResultPreviewPanelT(SelectDecomposeCards, 5);

@@ -183,7 +183,7 @@ public class EquipIntensifyPanel : PanelCommon
         float baseLevel = subItem.BASELEVEL;
         float cost = (float)(m_C1 * Mathf.Pow(m_C2, baseLevel / 2) / (1 + Mathf.Pow(m_C2, 0.5f)) + 
                         baseLevel * (m_C3 / 4 + 0.5f) + 
-                        baseLevel * baseLevel * m_C4 / 8) * GetItemStarQuotiety((int)subItem.STAR);
+                        baseLevel * baseLevel * m_C4 / 8) * GetItemStarQuotiety(subItem.STAR);
 
         return (int)cost;
     }
@@ -257,7 +257,7 @@ public class EquipIntensifyPanel : PanelCommon
         float baseLevel = ShowItem.BASELEVEL;
         int needECU = (int)((m_C1 * Mathf.Pow(m_C2, baseLevel / 2) / (1 + Mathf.Pow(m_C2, 0.5f)) + 
                         baseLevel * (m_C3 / 4 + 0.5f) + 
-                        baseLevel * baseLevel * m_C4 / 8) * GetItemStarQuotiety((int)ShowItem.STAR));
+                        baseLevel * baseLevel * m_C4 / 8) * GetItemStarQuotiety(ShowItem.STAR));
         consumeMoney.text = needECU.ToString();
         //end
 
@@ -302,7 +302,7 @@ public class EquipIntensifyPanel : PanelCommon
                 }
             }
 
-            int addNum = reply.baseLevelNum - (int)ShowItem.BASELEVEL;
+            int addNum = reply.baseLevelNum - ShowItem.BASELEVEL;
 
             ShowItem.BASELEVEL = reply.baseLevelNum;
             ShowItem.IntensifyCost += (Player.Instance.MONEY - reply.money);
@@ -366,7 +366,7 @@ public class EquipIntensifyPanel : PanelCommon
         float baseLevel = ShowItem.BASELEVEL;
         int needECU = (int)((m_C1 * Mathf.Pow(m_C2, baseLevel / 2) / (1 + Mathf.Pow(m_C2, 0.5f)) +
                         baseLevel * (m_C3 / 4 + 0.5f) +
-                        baseLevel * baseLevel * m_C4 / 8) * GetItemStarQuotiety((int)ShowItem.STAR));
+                        baseLevel * baseLevel * m_C4 / 8) * GetItemStarQuotiety(ShowItem.STAR));
         //end
 
         if (Player.Instance.MONEY < needECU)
@@ -410,7 +410,7 @@ public class EquipIntensifyPanel : PanelCommon
                 }
             }
 
-            int addNum = reply.baseLevelNum - (int)ShowItem.BASELEVEL;
+            int addNum = reply.baseLevelNum - ShowItem.BASELEVEL;
 
             ShowItem.BASELEVEL = reply.baseLevelNum;
             ShowItem.IntensifyCost += (Player.Instance.MONEY - reply.money);
