@@ -496,14 +496,14 @@ public class ChatCellPrefab : MonoBehaviour
                     {
                         str1 = string.Empty;
                         str = string.Empty;
-                        string per = "[FFFFFF]";
-                        List<string> cS = new List<string>();
-                        string pos = "[-]";
-                        bool aye = false;
-                        List<int> ak = new List<int>();
-                        List<int> fj = new List<int>();
-                        int te = 0;//1的count
-                        int qw = 0;//2的count
+                        string whiteColor = "[FFFFFF]";
+                        List<string> colorString1 = new List<string>();
+                        string colorEnd = "[-]";
+                        bool inColor = false;
+                        List<int> colorIndex1 = new List<int>();
+                        List<int> colorIndex2 = new List<int>();
+                        int color1Count = 0;//1的count
+                        int color2Count = 0;//2的count
 
                         strList[i] = Analysis(strList[i]);
                         int count = 0;
@@ -512,26 +512,26 @@ public class ChatCellPrefab : MonoBehaviour
                             if(IsColor1(strList[i],n))
                             {
 
-                                ak.Add(n - te * 8 - qw * 3 - count);
-                                cS.Add(strList[i].Substring(n, 8));
+                                colorIndex1.Add(n - color1Count * 8 - color2Count * 3 - count);
+                                colorString1.Add(strList[i].Substring(n, 8));
                                 n += 8;
-                                aye = true;
-                                te++;
+                                inColor = true;
+                                color1Count++;
                                 if (IsColor2(strList[i],n))
                                 {
-                                    fj.Add(n - te * 8 - qw * 3 - count);
+                                    colorIndex2.Add(n - color1Count * 8 - color2Count * 3 - count);
                                     n += 3;
-                                    aye = false;
-                                    qw++;
+                                    inColor = false;
+                                    color2Count++;
                                 }
                             }
                             else if (IsColor2(strList[i],n))
                             {
                                 
-                                fj.Add(n - te * 8 - qw * 3 - count);
+                                colorIndex2.Add(n - color1Count * 8 - color2Count * 3 - count);
                                 n += 3;
-                                aye = false;
-                                qw++;
+                                inColor = false;
+                                color2Count++;
                             }
                             if (n >= strList[i].Length)
                             {
@@ -548,43 +548,43 @@ public class ChatCellPrefab : MonoBehaviour
                                 }
                                 getlist.Clear();
                                 j++;
-                                if (cS.Count > 0 && fj.Count > 0)
+                                if (colorString1.Count > 0 && colorIndex2.Count > 0)
                                 {
                                     int index = 0;
-                                    if (aye)
+                                    if (inColor)
                                     {
                                         if (!IsColor1(strList[i], n - 8))
                                         {
                                             if (IsColor2(strList[i], n))
                                             {
-                                                aye = false;
+                                                inColor = false;
                                                 n += 3;
-                                                qw++;
+                                                color2Count++;
                                             }
-                                            fj.Add(str.Length);
+                                            colorIndex2.Add(str.Length);
                                         }
                                         else
                                         {
-                                            ak[ak.Count - 1] = 0;
+                                            colorIndex1[colorIndex1.Count - 1] = 0;
                                         }
 
                                     }
-                                    label.text = per;
-                                    int vlac = 0;
-                                    for (int m = 0; m < fj.Count; m++)
+                                    label.text = whiteColor;
+                                    int lastIndex = 0;
+                                    for (int m = 0; m < colorIndex2.Count; m++)
                                     {
-                                        label.text += str.Substring(index, ak[m] - index) + cS[m] + str.Substring(ak[m], fj[m] - ak[m]) + pos;
-                                        index = fj[m];
-                                        vlac = m;
+                                        label.text += str.Substring(index, colorIndex1[m] - index) + colorString1[m] + str.Substring(colorIndex1[m], colorIndex2[m] - colorIndex1[m]) + colorEnd;
+                                        index = colorIndex2[m];
+                                        lastIndex = m;
                                     }
-                                    if (fj[vlac] < str.Length)
+                                    if (colorIndex2[lastIndex] < str.Length)
                                     {
-                                        label.text += str.Substring(fj[vlac], str.Length - fj[vlac]);
+                                        label.text += str.Substring(colorIndex2[lastIndex], str.Length - colorIndex2[lastIndex]);
                                     }
                                 }
                                 else
                                 {
-                                    label.text = per + str;
+                                    label.text = whiteColor + str;
                                 }
                                 count = str.Length;
                                 messType.transform.localPosition = new Vector3(x, y, 0);
@@ -619,22 +619,22 @@ public class ChatCellPrefab : MonoBehaviour
                                     label = messType.GetComponent<UILabel>();
                                     str = string.Empty;
                                     str += strList[i][n];
-                                    if (aye)
+                                    if (inColor)
                                     {
-                                        string money = cS[cS.Count - 1];
-                                        cS.Clear();
-                                        cS.Add(money);
-                                        ak.Clear();
-                                        ak.Add(0);
+                                        string lastColorString = colorString1[colorString1.Count - 1];
+                                        colorString1.Clear();
+                                        colorString1.Add(lastColorString);
+                                        colorIndex1.Clear();
+                                        colorIndex1.Add(0);
                                     }
                                     else
                                     {
-                                        cS.Clear();
-                                        ak.Clear();
+                                        colorString1.Clear();
+                                        colorIndex1.Clear();
                                     }
 
 
-                                    fj.Clear();
+                                    colorIndex2.Clear();
 
 
                                     if (n == strList[i].Length - 1)
@@ -650,35 +650,35 @@ public class ChatCellPrefab : MonoBehaviour
                                 str += strList[i][n];
                                 if (n == strList[i].Length - 1)
                                 {
-                                    if (cS.Count > 0 && fj.Count > 0)
+                                    if (colorString1.Count > 0 && colorIndex2.Count > 0)
                                     {
                                         int index = 0;
 
-                                        label.text = per;
-                                        int cry = 0;
-                                        for (int m = 0; m < fj.Count; m++)
+                                        label.text = whiteColor;
+                                        int lastIndex = 0;
+                                        for (int m = 0; m < colorIndex2.Count; m++)
                                         {
-                                            Debug.Log("系统消息 info" + info + "\ntrueStr:" + str + "\nmIndex:" + index + "\tcolorIndex1.Count:" + ak.Count + "\tm:" + m + "\tcolorIndex1[m]:" + ak[m] + "\ncolorString1.Count:" + cS.Count + "\tcolorString1[m]" + cS[m] + "\tcolorIndex2.Count:" + fj.Count + "\tcolorIndex2[m]:" + fj[m]);
+                                            Debug.Log("系统消息 info" + info + "\ntrueStr:" + str + "\nmIndex:" + index + "\tcolorIndex1.Count:" + colorIndex1.Count + "\tm:" + m + "\tcolorIndex1[m]:" + colorIndex1[m] + "\ncolorString1.Count:" + colorString1.Count + "\tcolorString1[m]" + colorString1[m] + "\tcolorIndex2.Count:" + colorIndex2.Count + "\tcolorIndex2[m]:" + colorIndex2[m]);
                                             string addColor = string.Empty;
-                                            if (ak.Count > m && ak[m] > index&&ak[m]<str.Length)
+                                            if (colorIndex1.Count > m && colorIndex1[m] > index&&colorIndex1[m]<str.Length)
                                             {
-                                                addColor = str.Substring(index, ak[m] - index);
+                                                addColor = str.Substring(index, colorIndex1[m] - index);
                                             }
-                                            label.text += addColor + cS[m] + str.Substring(ak[m], fj[m] - ak[m]) + pos;            
-                                            index = fj[m];
-                                            cry = m;
+                                            label.text += addColor + colorString1[m] + str.Substring(colorIndex1[m], colorIndex2[m] - colorIndex1[m]) + colorEnd;            
+                                            index = colorIndex2[m];
+                                            lastIndex = m;
                                         }
-                                        if (fj[cry] < str.Length)
+                                        if (colorIndex2[lastIndex] < str.Length)
                                         {
-                                            label.text += str.Substring(fj[cry], str.Length - fj[cry]);
+                                            label.text += str.Substring(colorIndex2[lastIndex], str.Length - colorIndex2[lastIndex]);
                                         }
-                                        cS.Clear();
-                                        ak.Clear();
-                                        fj.Clear();
+                                        colorString1.Clear();
+                                        colorIndex1.Clear();
+                                        colorIndex2.Clear();
                                     }
                                     else
                                     {
-                                        label.text = per + str;
+                                        label.text = whiteColor + str;
                                     }
                                 }
 
@@ -732,15 +732,15 @@ public class ChatCellPrefab : MonoBehaviour
 
             List<GameObject> getlist = new List<GameObject>();
 
-            UILabel tj = myInfo.GetComponent<UILabel>();
+            UILabel myInfoLabel = myInfo.GetComponent<UILabel>();
             for (int i = 0; i < strList.Count; i++)
             {
                 if (!IsEmot(strList[i]))
                 {
-                    tj.text += strList[i];
+                    myInfoLabel.text += strList[i];
                 }
             }
-            if (tj.text != string.Empty && tj.width + (62 * showEmotNum) > wide || tj.text == string.Empty && 62 * showEmotNum > wide)
+            if (myInfoLabel.text != string.Empty && myInfoLabel.width + (62 * showEmotNum) > wide || myInfoLabel.text == string.Empty && 62 * showEmotNum > wide)
             {
                 x = -70 - wide;
                 myInfo.GetComponent<UILabel>().text = string.Empty;
@@ -1034,22 +1034,22 @@ public class ChatCellPrefab : MonoBehaviour
         {
             v = data.Substring(0, index);
             int end = data.IndexOf('$', index + 1);
-            string pin = data.Substring(index, end - index + 1);
+            string placeholder = data.Substring(index, end - index + 1);
 
             int end2 = data.IndexOf("$end$", end);
-            string con = data.Substring(end + 1, end2 - end - 1);
-            string vel = data.Substring(end2 + 5, data.Length - (end2 + 5));
+            string content = data.Substring(end + 1, end2 - end - 1);
+            string rest = data.Substring(end2 + 5, data.Length - (end2 + 5));
 
-            switch (pin)
+            switch (placeholder)
             {
                 case "$playername$":
                   
-                        v = string.Format("{0}{1}{2}{3}{4}", v, "[FDE339]", con, "[-]", vel);
+                        v = string.Format("{0}{1}{2}{3}{4}", v, "[FDE339]", content, "[-]", rest);
                     
                     
                     break;
                 case "$item$":
-                    int itemId = int.Parse(con);
+                    int itemId = int.Parse(content);
                     switch (itemId)
                     {
                         // 钻石，
@@ -1099,24 +1099,24 @@ public class ChatCellPrefab : MonoBehaviour
                     Color mItemStarColor = FontColorManager.instance.GetItemNameColorByStar(mItemStarType);
                     string mItemStarColString = GetColorString(mItemStarColor);
 
-                    v = string.Format("{0}{1}{2}{3}{4}", v, mItemStarColString, DataTableManager.Instance.GetTxtDataByID(itemData.name), "[-]", vel);
+                    v = string.Format("{0}{1}{2}{3}{4}", v, mItemStarColString, DataTableManager.Instance.GetTxtDataByID(itemData.name), "[-]", rest);
 
                     break;
                 case "$card$":
-                    int adIndex = con.IndexOf("$advlevel$", 0);
+                    int adIndex = content.IndexOf("$advlevel$", 0);
                     if (adIndex == -1)
                     {
-                        CardData cardData = DataTableManager.Instance.GetCardDataByID(int.Parse(con));
+                        CardData cardData = DataTableManager.Instance.GetCardDataByID(int.Parse(content));
                         int mCardStarType = cardData.star;
                         Color mCardStarColor = FontColorManager.instance.GetItemNameColorByStar(mCardStarType);
                         string mCardStarString = GetColorString(mCardStarColor);
 
-                        v = string.Format("{0}{1}{2}{3}{4}", v, mCardStarString, DataTableManager.Instance.GetTxtDataByID(cardData.name), "[-]", vel);
+                        v = string.Format("{0}{1}{2}{3}{4}", v, mCardStarString, DataTableManager.Instance.GetTxtDataByID(cardData.name), "[-]", rest);
                     }
                     else
                     {
-                        string first = con.Substring(0, adIndex);
-                        string second = con.Substring(adIndex + 10);
+                        string first = content.Substring(0, adIndex);
+                        string second = content.Substring(adIndex + 10);
 
 
                         CardData cardData = DataTableManager.Instance.GetCardDataByID(int.Parse(first));
@@ -1124,7 +1124,7 @@ public class ChatCellPrefab : MonoBehaviour
                         Color mCardStarColor = FontColorManager.instance.GetItemNameColorByStar(mCardStarType);
                         string mCardStarString = GetColorString(mCardStarColor);
                         int advLevel = int.Parse(second);
-                        v = string.Format("{0}{1}{2}{3}{4}{5}", v, mCardStarString, staticFun.GetCardLevelName(advLevel), DataTableManager.Instance.GetTxtDataByID(cardData.name), "[-]", vel);
+                        v = string.Format("{0}{1}{2}{3}{4}{5}", v, mCardStarString, staticFun.GetCardLevelName(advLevel), DataTableManager.Instance.GetTxtDataByID(cardData.name), "[-]", rest);
                     }
 
 
@@ -1135,24 +1135,24 @@ public class ChatCellPrefab : MonoBehaviour
                     Color mMoneyStarColor = FontColorManager.instance.GetItemNameColorByStar(4);
                     string mMoneyStarString = GetColorString(mMoneyStarColor);
 
-                    v = string.Format("{0}{1}{2}{3}{4}", v, mMoneyStarString, con, "[-]", vel);
+                    v = string.Format("{0}{1}{2}{3}{4}", v, mMoneyStarString, content, "[-]", rest);
                     break;
 
                 case "$gold$":
                     Color mGoldStarColor = FontColorManager.instance.GetItemNameColorByStar(6);
                     string mGoldStarString = GetColorString(mGoldStarColor);
 
-                    v = string.Format("{0}{1}{2}{3}{4}", v, mGoldStarString, con, "[-]", vel);
+                    v = string.Format("{0}{1}{2}{3}{4}", v, mGoldStarString, content, "[-]", rest);
                     break;
 
                 case "$cardStar$":
                     Color mGoldStar1Color = FontColorManager.instance.GetItemNameColorByStar(6);
                     string mGoldStar1String = GetColorString(mGoldStar1Color);
 
-                    v = string.Format("{0}{1}{2}{3}{4}", v, mGoldStar1String, con, "[-]", vel);
+                    v = string.Format("{0}{1}{2}{3}{4}", v, mGoldStar1String, content, "[-]", rest);
                     break;
                 case "$colorinfo$":
-                    int ncIndex = con.IndexOf("$colornum$", 0);
+                    int ncIndex = content.IndexOf("$colornum$", 0);
 
 
                     if (ncIndex == -1)
@@ -1160,23 +1160,23 @@ public class ChatCellPrefab : MonoBehaviour
                         int color = 5;
                         Color color1 = FontColorManager.instance.GetItemNameColorByStar(color);
                         string mColorString = GetColorString(color1);
-                        v = string.Format("{0}{1}{2}{3}{4}", v, mColorString, con, "[-]", vel);
+                        v = string.Format("{0}{1}{2}{3}{4}", v, mColorString, content, "[-]", rest);
                     }
                     else
                     {
-                        string first = con.Substring(0, ncIndex);
-                        string second = con.Substring(ncIndex + 10);
+                        string first = content.Substring(0, ncIndex);
+                        string second = content.Substring(ncIndex + 10);
 
                         int color = int.Parse(second);
                         Color color2 = FontColorManager.instance.GetItemNameColorByStar(color);
                         string mColorString = GetColorString(color2);
-                        v = string.Format("{0}{1}{2}{3}{4}", v, mColorString, first, "[-]", vel);
+                        v = string.Format("{0}{1}{2}{3}{4}", v, mColorString, first, "[-]", rest);
                     }
 
                     break;
             }
             data = v;
-            count = Math.Max(0, v.Length - vel.Length);
+            count = Math.Max(0, v.Length - rest.Length);
         }
         return data;
     }
