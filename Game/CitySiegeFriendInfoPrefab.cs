@@ -47,7 +47,7 @@ public class CitySiegeFriendInfoPrefab : MonoBehaviour
         {
             System.DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
             System.DateTime time2 = new System.DateTime(1970, 1, 1);
-            System.DateTime time3 = new System.DateTime((this.myInfo.lastsavetime * 0x989680L) + time2.Ticks);
+            System.DateTime time3 = new System.DateTime((this.myInfo.lastsavetime * System.TimeSpan.TicksPerSecond) + time2.Ticks);
             System.TimeSpan span = curServersTime - time3;
             int num = (int)span.TotalHours;
             int num2 = (int)span.TotalMinutes;
