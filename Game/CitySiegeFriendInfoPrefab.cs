@@ -46,25 +46,25 @@ public class CitySiegeFriendInfoPrefab : MonoBehaviour
         else
         {
             System.DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-            System.DateTime time2 = new System.DateTime(1970, 1, 1);
-            System.DateTime time3 = new System.DateTime((this.myInfo.lastsavetime * System.TimeSpan.TicksPerSecond) + time2.Ticks);
-            System.TimeSpan span = curServersTime - time3;
-            int num = (int)span.TotalHours;
-            int num2 = (int)span.TotalMinutes;
-            if (num < 1)
+            System.DateTime startTime = new System.DateTime(1970, 1, 1);
+            System.DateTime lastSaveTime = new System.DateTime((this.myInfo.lastsavetime * System.TimeSpan.TicksPerSecond) + startTime.Ticks);
+            System.TimeSpan span = curServersTime - lastSaveTime;
+            int hours = (int)span.TotalHours;
+            int minutes = (int)span.TotalMinutes;
+            if (hours < 1)
             {
-                if (num2 < 1)
+                if (minutes < 1)
                 {
                     this.lastLeaveTime.text = DataTableManager.Instance.GetTxtDataByID(81096);
                 }
                 else
                 {
-                    this.lastLeaveTime.text = string.Format(DataTableManager.Instance.GetTxtDataByID(81097), num2);
+                    this.lastLeaveTime.text = string.Format(DataTableManager.Instance.GetTxtDataByID(81097), minutes);
                 }
             }
             else
             {
-                this.lastLeaveTime.text = string.Format(DataTableManager.Instance.GetTxtDataByID(80285), num);
+                this.lastLeaveTime.text = string.Format(DataTableManager.Instance.GetTxtDataByID(80285), hours);
             }
         }
     }
