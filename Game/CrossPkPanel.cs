@@ -570,7 +570,7 @@ public class CrossPkPanel : PanelCommon
         {
             if (NoticePanel.Instance)
             {
-                int vipLover = -1;
+                int vipLevel = -1;
                 int buyTimes = 0;
                 int needExp = 0;
                 for (int i = Player.Instance.VipLevel + 1; i <= 15; ++i)
@@ -578,18 +578,18 @@ public class CrossPkPanel : PanelCommon
                     VIPAward tmpAward = DataTableManager.Instance.GetVipDataByLevel(i);
                     if (tmpAward.buyMultiserverKof > vipAward.buyMultiserverKof)
                     {
-                        vipLover = i;
+                        vipLevel = i;
                         buyTimes = tmpAward.buyMultiserverKof;
                         needExp = tmpAward.needExp - Player.Instance.VipExp;
                         break;
                     }
                 }
                 // No higher level offers more purchases, so only a notice is shown.
-                if (vipLover != -1)
+                if (vipLevel != -1)
                 {
                     if (ShowPanel.Inst)
                     {
-                        ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(81106), vipLover, needExp, buyTimes));
+                        ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(81106), vipLevel, needExp, buyTimes));
                     }    
                 }
                 else
