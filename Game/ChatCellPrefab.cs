@@ -352,8 +352,7 @@ public class ChatCellPrefab : MonoBehaviour
                                 label.text = str;
                             }
 
-                            string str2 = string.Format("{0}", str);
-                            str1 = str2;
+                            str1 = string.Format("{0}", str);
 
 
                         }
@@ -683,8 +682,7 @@ public class ChatCellPrefab : MonoBehaviour
                                 }
 
                             }
-                            string str2 = string.Format("{0}", str);
-                            str1 = str2;
+                            str1 = string.Format("{0}", str);
 
 
                         }
@@ -888,8 +886,7 @@ public class ChatCellPrefab : MonoBehaviour
                                     str += strList[i][n];
                                     label.text = str;
                                 }
-                                string str2 = string.Format("{0}", str);
-                                str1 = str2;
+                                str1 = string.Format("{0}", str);
 
 
                             }

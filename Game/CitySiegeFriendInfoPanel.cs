@@ -180,8 +180,7 @@ public class CitySiegeFriendInfoPanel : PanelCommon
     public BnInfo GetBnTypeInfo(HELPFRIENDTYPE bnType)
     {
         BnInfo info = new BnInfo();
-        HELPFRIENDTYPE helperfiendtype = bnType;
-        if (helperfiendtype != HELPFRIENDTYPE.FriendCity)
+        if (bnType != HELPFRIENDTYPE.FriendCity)
         {
             return info;
         }
@@ -210,8 +209,7 @@ public class CitySiegeFriendInfoPanel : PanelCommon
                     }
                 }
             }
-            HELPFRIENDTYPE helperfiendtype = bnType;
-            if (helperfiendtype == HELPFRIENDTYPE.FriendCity)
+            if (bnType == HELPFRIENDTYPE.FriendCity)
             {
                 this.infoList.Sort();
                 this.UpdatePanelInfo();

@@ -55,8 +55,7 @@ public class CrossRankPanel : PanelCommon {
 		rankingTypeName[3] = DataTableManager.Instance.GetTxtDataByID(80925);
 		rankingTypeName[4] = DataTableManager.Instance.GetTxtDataByID(80926);
 
-		int lengeth = crossLength;
-		createprefab(lengeth);
+		createprefab(crossLength);
 
 		Instance = this;
 		Hide ();
@@ -824,8 +823,7 @@ public class CrossRankPanel : PanelCommon {
 	{
 		DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0);
 		DateTime localTime = new DateTime(time.Ticks - startTime.Ticks);
-		long msecond = localTime.Ticks / 10000 / 1000;
-		return msecond;
+		return localTime.Ticks / 10000 / 1000;
 	}
 
 	public void Timer()

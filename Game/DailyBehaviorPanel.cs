@@ -89,8 +89,7 @@ public class DailyBehaviorPanel : PanelCommon{
 			DailyBehaviourAwardData dbData = DataTableManager.Instance.GetDailyBehaviorAwardDatabyId(dailyId);
 			if (dbData != null)
 			{
-				string temp = DataTableManager.Instance.GetTxtDataByID(dbData.word);
-				wordLabel2.text = temp;
+				wordLabel2.text = DataTableManager.Instance.GetTxtDataByID(dbData.word);
             }
 		}
 		else
@@ -109,8 +108,7 @@ public class DailyBehaviorPanel : PanelCommon{
             DailyBehaviourAwardData awardDB = DataTableManager.Instance.GetDailyBehaviorAwardDatabyId((int)curSerTime.DayOfWeek);
             if (awardDB != null)
             {
-                string temp2 = DataTableManager.Instance.GetTxtDataByID(awardDB.word);
-                wordLabel1.text = temp2;
+                wordLabel1.text = DataTableManager.Instance.GetTxtDataByID(awardDB.word);
             }
             for (int i = 0; i < dataList.Count; i++)
 			{

@@ -362,8 +362,7 @@ public class EnemyAIBase : MonoBehaviour {
 
         if (canuseSkilkinfo.Count > 0)
         {
-            SkillInfo temp = canuseSkilkinfo[UnityEngine.Random.Range(0, canuseSkilkinfo.Count)];
-            usingSkillInfo = temp;
+            usingSkillInfo = canuseSkilkinfo[UnityEngine.Random.Range(0, canuseSkilkinfo.Count)];
             if (usingSkillInfo == null)
             {
                 return false;

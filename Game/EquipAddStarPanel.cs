@@ -709,8 +709,7 @@ public class EquipAddStarPanel : PanelCommon
         infoScale.gameObject.SetActive(true);
         infoScale.ResetToBeginning();
         infoScale.PlayForward();
-        SGUIPlaySound player = Result;
-        player.OnShow();
+        Result.OnShow();
     }
 
     public void SetRefineButtonActive()
