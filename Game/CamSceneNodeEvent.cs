@@ -36,18 +36,18 @@ public class CamSceneNodeEvent : UICurveEvent
 
     public override void OnInit()
     {
-        UISprite go = this.gameObject.GetComponent<UISprite>();
+        UISprite sprite = this.gameObject.GetComponent<UISprite>();
         int key = 0;
         key = nodeID;
         if (nodeID < spritename.Length)
         {
-            go.spriteName = spritename[key];
-			go.MakePixelPerfect();
+            sprite.spriteName = spritename[key];
+			sprite.MakePixelPerfect();
         }
         else
         {
-            go.spriteName = spritename[key % 3];
-			go.MakePixelPerfect();
+            sprite.spriteName = spritename[key % 3];
+			sprite.MakePixelPerfect();
         }
 
         int num = 0;
