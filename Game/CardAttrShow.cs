@@ -123,30 +123,30 @@ public class CardAttrShow : MonoBehaviour
 		godweaponData tempData = DataTableManager.Instance.GetgodweaponDataByID(item.godWeapon);
 		if(tempData!=null && item.godWeaponInfo.activeState == 1)
 		{
-			int[] tempData1 = new int[6];
-			tempData1 [0] = tempData.skilltextID0;
-			tempData1 [1] = tempData.skilltextID1;
-			tempData1 [2] = tempData.skilltextID2;
-			tempData1 [3] = tempData.skilltextID3;
-			tempData1 [4] = tempData.skilltextID4;
-			tempData1 [5] = tempData.skilltextID5;
+			int[] skillTextIDs = new int[6];
+			skillTextIDs [0] = tempData.skilltextID0;
+			skillTextIDs [1] = tempData.skilltextID1;
+			skillTextIDs [2] = tempData.skilltextID2;
+			skillTextIDs [3] = tempData.skilltextID3;
+			skillTextIDs [4] = tempData.skilltextID4;
+			skillTextIDs [5] = tempData.skilltextID5;
 			
-			int[] tempData2 = new int[6];
-			tempData2 [0] = tempData.superskilltextID0;
-			tempData2 [1] = tempData.superskilltextID1;
-			tempData2 [2] = tempData.superskilltextID2;
-			tempData2 [3] = tempData.superskilltextID3;
-			tempData2 [4] = tempData.superskilltextID4;
-			tempData2 [5] = tempData.superskilltextID5;
+			int[] superSkillTextIDs = new int[6];
+			superSkillTextIDs [0] = tempData.superskilltextID0;
+			superSkillTextIDs [1] = tempData.superskilltextID1;
+			superSkillTextIDs [2] = tempData.superskilltextID2;
+			superSkillTextIDs [3] = tempData.superskilltextID3;
+			superSkillTextIDs [4] = tempData.superskilltextID4;
+			superSkillTextIDs [5] = tempData.superskilltextID5;
 			
-			skillDiscribe.text = DataTableManager.Instance.GetTxtDataByID(tempData1 [item.godWeaponInfo.starLevel]);
+			skillDiscribe.text = DataTableManager.Instance.GetTxtDataByID(skillTextIDs [item.godWeaponInfo.starLevel]);
 			
 			
 			if (tempData.supercardID == -1) {
 				
-				if (tempData2 [item.godWeaponInfo.starLevel] != -1) {
+				if (superSkillTextIDs [item.godWeaponInfo.starLevel] != -1) {
 				superSkill.SetActive(true);
-				superSkillDiscribe.text = DataTableManager.Instance.GetTxtDataByID (tempData2 [item.godWeaponInfo.starLevel]);
+				superSkillDiscribe.text = DataTableManager.Instance.GetTxtDataByID (superSkillTextIDs [item.godWeaponInfo.starLevel]);
 				CardData superSkillData = DataTableManager.Instance.GetSuperSkillData (mItem.superSkill, mItem.ID);
                 if (superSkillData != null)
                 {
@@ -170,7 +170,7 @@ public class CardAttrShow : MonoBehaviour
 				}
 				
 			}else{
-				Card tempDatabyID = new Card ();
+				Card superCard = new Card ();
 				List<Card> allCardData = new List<Card> ();
 				foreach (Card data in Player.Instance.CardBagItems) {
 					
@@ -191,25 +191,25 @@ public class CardAttrShow : MonoBehaviour
 				for (int i = 0; i < allCardData.Count; i++) {
 					if(allCardData [i].ID == tempData.supercardID)
 					{
-						tempDatabyID = allCardData[i];
+						superCard = allCardData[i];
 					}
 				}
-				if(tempDatabyID.godWeaponState)
+				if(superCard.godWeaponState)
 				{
 					
-					godweaponData tempData4 = DataTableManager.Instance.GetgodweaponDataByID(tempDatabyID.godWeapon);
-					if(tempData4!=null && tempDatabyID.godWeaponInfo.activeState == 1)
+					godweaponData superCardGodWeaponData = DataTableManager.Instance.GetgodweaponDataByID(superCard.godWeapon);
+					if(superCardGodWeaponData!=null && superCard.godWeaponInfo.activeState == 1)
 					{
-						int[] tempData5 = new int[6];
-						tempData5 [0] = tempData4.superskilltextID0;
-						tempData5 [1] = tempData4.superskilltextID1;
-						tempData5 [2] = tempData4.superskilltextID2;
-						tempData5 [3] = tempData4.superskilltextID3;
-						tempData5 [4] = tempData4.superskilltextID4;
-						tempData5 [5] = tempData4.superskilltextID5;
-						if (tempData5 [tempDatabyID.godWeaponInfo.starLevel] != -1) {
+						int[] superCardTextIDs = new int[6];
+						superCardTextIDs [0] = superCardGodWeaponData.superskilltextID0;
+						superCardTextIDs [1] = superCardGodWeaponData.superskilltextID1;
+						superCardTextIDs [2] = superCardGodWeaponData.superskilltextID2;
+						superCardTextIDs [3] = superCardGodWeaponData.superskilltextID3;
+						superCardTextIDs [4] = superCardGodWeaponData.superskilltextID4;
+						superCardTextIDs [5] = superCardGodWeaponData.superskilltextID5;
+						if (superCardTextIDs [superCard.godWeaponInfo.starLevel] != -1) {
 						superSkill.SetActive(true);
-						superSkillDiscribe.text = DataTableManager.Instance.GetTxtDataByID (tempData5 [tempDatabyID.godWeaponInfo.starLevel]);
+						superSkillDiscribe.text = DataTableManager.Instance.GetTxtDataByID (superCardTextIDs [superCard.godWeaponInfo.starLevel]);
 						CardData superSkillData = DataTableManager.Instance.GetSuperSkillData (mItem.superSkill, mItem.ID);
                             if (superSkillData != null)
                             {
@@ -293,7 +293,7 @@ public class CardAttrShow : MonoBehaviour
 			}
 			if(tempData!=null)
 			{
-				Card tempDatabyID = new Card ();
+				Card superCard = new Card ();
 				List<Card> allCardData = new List<Card> ();
 				foreach (Card data in Player.Instance.CardBagItems) {
 					
@@ -314,25 +314,25 @@ public class CardAttrShow : MonoBehaviour
 				for (int i = 0; i < allCardData.Count; i++) {
 					if(allCardData [i].ID == tempData.supercardID)
 					{
-						tempDatabyID = allCardData[i];
+						superCard = allCardData[i];
 					}
 				}
-				if(tempDatabyID.godWeaponState)
+				if(superCard.godWeaponState)
 				{
 
-                    godweaponData tempData4 = DataTableManager.Instance.GetgodweaponDataByID(tempDatabyID.godWeapon);
-					if(tempData4!=null && tempDatabyID.godWeaponInfo.activeState == 1)
+                    godweaponData superCardGodWeaponData = DataTableManager.Instance.GetgodweaponDataByID(superCard.godWeapon);
+					if(superCardGodWeaponData!=null && superCard.godWeaponInfo.activeState == 1)
 					{
-						int[] tempData5 = new int[6];
-						tempData5 [0] = tempData4.superskilltextID0;
-						tempData5 [1] = tempData4.superskilltextID1;
-						tempData5 [2] = tempData4.superskilltextID2;
-						tempData5 [3] = tempData4.superskilltextID3;
-						tempData5 [4] = tempData4.superskilltextID4;
-						tempData5 [5] = tempData4.superskilltextID5;
-						if (tempData5 [tempDatabyID.godWeaponInfo.starLevel] != -1) {
+						int[] superCardTextIDs = new int[6];
+						superCardTextIDs [0] = superCardGodWeaponData.superskilltextID0;
+						superCardTextIDs [1] = superCardGodWeaponData.superskilltextID1;
+						superCardTextIDs [2] = superCardGodWeaponData.superskilltextID2;
+						superCardTextIDs [3] = superCardGodWeaponData.superskilltextID3;
+						superCardTextIDs [4] = superCardGodWeaponData.superskilltextID4;
+						superCardTextIDs [5] = superCardGodWeaponData.superskilltextID5;
+						if (superCardTextIDs [superCard.godWeaponInfo.starLevel] != -1) {
 						superSkill.SetActive(true);
-						superSkillDiscribe.text = DataTableManager.Instance.GetTxtDataByID (tempData5 [tempDatabyID.godWeaponInfo.starLevel]);
+						superSkillDiscribe.text = DataTableManager.Instance.GetTxtDataByID (superCardTextIDs [superCard.godWeaponInfo.starLevel]);
 
                                 CardData superSkillData = DataTableManager.Instance.GetSuperSkillData(mItem.superSkill, mItem.ID);
                             if (superSkillData != null)
