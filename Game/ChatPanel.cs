@@ -171,9 +171,9 @@ public class ChatPanel : PanelCommon
     void UpdatePrefabList()
     {
         //先把预设隐藏.
-        foreach (GameObject object1 in prefabList)
+        foreach (GameObject prefab in prefabList)
         {
-            object1.SetActive(false);
+            prefab.SetActive(false);
         }
 
         float xx = scrollBar.value;
@@ -401,12 +401,12 @@ public class ChatPanel : PanelCommon
 
     public void SelectEmoting(string spr)
     {
-        string object1 = spr.Substring(14, 2);
-        StringBuilder object2 = new StringBuilder();
+        string emotNumber = spr.Substring(14, 2);
+        StringBuilder input = new StringBuilder();
 
-        object2.AppendFormat("{0}-e{1}.", inputInfo.value, object1);
+        input.AppendFormat("{0}-e{1}.", inputInfo.value, emotNumber);
 
-        inputInfo.value = object2.ToString();
+        inputInfo.value = input.ToString();
     }
 
     public void HideEmots()
@@ -446,9 +446,9 @@ public class ChatPanel : PanelCommon
         {
             return false;
         }
-        string object1 = c1.ToString() + c2.ToString();
+        string digits = c1.ToString() + c2.ToString();
         
-        int number = int.Parse(object1);
+        int number = int.Parse(digits);
 
         if (number > 0 && number < 31)
             return true;
