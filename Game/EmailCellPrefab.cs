@@ -43,13 +43,13 @@ public class EmailCellPrefab : MonoBehaviour {
 			origin.text = myInfo.type;
 		}
 
-        DateTime dateTmp1 = new DateTime(1970,1,1);
-		DateTime dateTmp2 = new DateTime(myInfo.createtime * 10000000 + dateTmp1.Ticks );
+        DateTime startTime = new DateTime(1970,1,1);
+		DateTime createTime = new DateTime(myInfo.createtime * 10000000 + startTime.Ticks );
 		
-		TimeSpan tempTs = (ServersTimeManage.Instance.GetCurServersTime() - dateTmp2);
+		TimeSpan tempTs = (ServersTimeManage.Instance.GetCurServersTime() - createTime);
 		
 		int tempDay = 14 - tempTs.Days;
-        time.text = dateTmp2.ToString("yyyy-MM-dd");
+        time.text = createTime.ToString("yyyy-MM-dd");
 
 		if (myInfo.type == "auction") {
 			remainTime.text = DataTableManager.Instance.GetTxtDataByID (81140);
