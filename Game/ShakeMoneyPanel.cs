@@ -201,7 +201,7 @@ public class ShakeMoneyPanel : PanelCommon
 
                 if (tf)
                 {
-                    GameObject targetGo = tf.gameObject as GameObject;
+                    GameObject targetGo = tf.gameObject;
                     if (targetGo)
                     {
                         ArtEffectManage.Instance.DestroyEffectObj(targetGo);
