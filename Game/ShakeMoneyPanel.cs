@@ -274,8 +274,7 @@ public class ShakeMoneyPanel : PanelCommon
         }
         else
         {
-            int retGold = GetConsumeAddGold(times) + GetConsumeAddGold(times + 1, nums - 1);
-            return retGold;
+            return GetConsumeAddGold(times) + GetConsumeAddGold(times + 1, nums - 1);
         }
     }
 

@@ -460,8 +460,7 @@ public class SiegePKController : MonoBehaviour
 							int oldnum = Player.Instance.GetItemNumByExcelID(iinfo.id);
 							Player.Instance.AddItem(iinfo);
 							int newnum = Player.Instance.GetItemNumByExcelID(iinfo.id);
-							int tempID = iinfo.id;
-							GetAwardPanel.Instance.SetItemToPanel(tempID, newnum - oldnum, false);
+							GetAwardPanel.Instance.SetItemToPanel(iinfo.id, newnum - oldnum, false);
 							ShowGetItem += (newnum - oldnum).ToString() + DataTableManager.Instance.GetItemDataByID(iinfo.id).name;
 						}
 					}
