@@ -295,10 +295,10 @@ public class SurpriseOfMazePanel : PanelCommon
 				{
 					if (l >= endShowRankPrefabList.Count)
 					{
-						GameObject gameObject2 = UnityEngine.Object.Instantiate(endShowRankPrefab) as GameObject;
-						gameObject2.transform.parent = endRankTable.transform;
-						gameObject2.transform.localScale = Vector3.one;
-						endShowRankPrefabList.Add(gameObject2);
+						GameObject rankGo = UnityEngine.Object.Instantiate(endShowRankPrefab) as GameObject;
+						rankGo.transform.parent = endRankTable.transform;
+						rankGo.transform.localScale = Vector3.one;
+						endShowRankPrefabList.Add(rankGo);
 					}
 					endShowRankPrefabList[l].transform.FindChild("SurpriseOfMazeRankPrefab").GetComponent<SurpriseOfMazeRankPrefab>().UpdateInfo(l + 1);
 				}
@@ -323,60 +323,60 @@ public class SurpriseOfMazePanel : PanelCommon
 		{
 			myPoint.text = point + string.Format(DataTableManager.Instance.GetTxtDataByID(80992), Player.Instance.PPTL.SOMNRank);
 		}
-		long num;
+		long freeRollsUsed;
 		if (serverFreeTimes == 0)
 		{
-			num = Player.Instance.GetdailyLimitTimes("rollsurpriseMazenumFree");
+			freeRollsUsed = Player.Instance.GetdailyLimitTimes("rollsurpriseMazenumFree");
 		}
 		else
 		{
-			num = serverFreeTimes;
+			freeRollsUsed = serverFreeTimes;
 		}
-		if (num < GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime)
+		if (freeRollsUsed < GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime)
 		{
 			freeText.gameObject.SetActive(value: true);
 			unitPriceText.gameObject.SetActive(value: false);
 			uPrice = 0;
 			sPrice = GameConfigManager.gameConfig.surpriseMaze_roll_gold * 10;
-			freeText.text = "[D29B72]" + DataTableManager.Instance.GetTxtDataByID(80425) + "[-][35FD00](" + (GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime - num) + "/" + GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime + ")[-]" + DataTableManager.Instance.GetTxtDataByID(80202);
+			freeText.text = "[D29B72]" + DataTableManager.Instance.GetTxtDataByID(80425) + "[-][35FD00](" + (GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime - freeRollsUsed) + "/" + GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime + ")[-]" + DataTableManager.Instance.GetTxtDataByID(80202);
 			tenPriceText.text = sPrice.ToString();
 		}
 		else
 		{
 			freeText.gameObject.SetActive(value: false);
 			unitPriceText.gameObject.SetActive(value: true);
-			long num2;
+			long rollsUsed;
 			if (serverTotalTimes == 0)
 			{
-				num2 = Player.Instance.GetdailyLimitTimes("rollsurpriseMazenum");
+				rollsUsed = Player.Instance.GetdailyLimitTimes("rollsurpriseMazenum");
 			}
 			else
 			{
-				num2 = serverTotalTimes;
+				rollsUsed = serverTotalTimes;
 			}
-			long num3 = GameConfigManager.gameConfig.surpriseMaze_roll_gold + (num2 - GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime) / GameConfigManager.gameConfig.surpriseMaze_roll_gold_step * GameConfigManager.gameConfig.surpriseMaze_roll_gold_addGold;
-			if (num3 >= GameConfigManager.gameConfig.surpriseMaze_roll_gold_max)
+			long unitPrice = GameConfigManager.gameConfig.surpriseMaze_roll_gold + (rollsUsed - GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime) / GameConfigManager.gameConfig.surpriseMaze_roll_gold_step * GameConfigManager.gameConfig.surpriseMaze_roll_gold_addGold;
+			if (unitPrice >= GameConfigManager.gameConfig.surpriseMaze_roll_gold_max)
 			{
-				num3 = GameConfigManager.gameConfig.surpriseMaze_roll_gold_max;
-				uPrice = (int)num3;
+				unitPrice = GameConfigManager.gameConfig.surpriseMaze_roll_gold_max;
+				uPrice = (int)unitPrice;
 				sPrice = GameConfigManager.gameConfig.surpriseMaze_roll_gold_max * 10;
-				unitPriceText.text = num3.ToString();
+				unitPriceText.text = unitPrice.ToString();
 				tenPriceText.text = sPrice.ToString();
 			}
 			else
 			{
-				uPrice = (int)num3;
+				uPrice = (int)unitPrice;
 				sPrice = 0L;
 				for (int i = 0; i < 10; i++)
 				{
-					long num4 = GameConfigManager.gameConfig.surpriseMaze_roll_gold + (num2 - GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime + i) / GameConfigManager.gameConfig.surpriseMaze_roll_gold_step * GameConfigManager.gameConfig.surpriseMaze_roll_gold_addGold;
-					if (num4 >= GameConfigManager.gameConfig.surpriseMaze_roll_gold_max)
+					long rollPrice = GameConfigManager.gameConfig.surpriseMaze_roll_gold + (rollsUsed - GameConfigManager.gameConfig.surpriseMaze_roll_gold_freeTime + i) / GameConfigManager.gameConfig.surpriseMaze_roll_gold_step * GameConfigManager.gameConfig.surpriseMaze_roll_gold_addGold;
+					if (rollPrice >= GameConfigManager.gameConfig.surpriseMaze_roll_gold_max)
 					{
-						num4 = GameConfigManager.gameConfig.surpriseMaze_roll_gold_max;
+						rollPrice = GameConfigManager.gameConfig.surpriseMaze_roll_gold_max;
 					}
-					sPrice += num4;
+					sPrice += rollPrice;
 				}
-				unitPriceText.text = num3.ToString();
+				unitPriceText.text = unitPrice.ToString();
 				tenPriceText.text = sPrice.ToString();
 			}
 		}
@@ -832,8 +832,8 @@ public class SurpriseOfMazePanel : PanelCommon
 	public void UpdateNoticeInfo()
 	{
 		List<NoticInfo> sOMPNoticeInfo = Player.Instance.PPTL.SOMPNoticeInfo;
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string recordText = string.Empty;
+		string itemName = string.Empty;
 		sOMPNoticeInfo = Player.Instance.PPTL.SOMPNoticeInfo;
 		if (!Player.Instance.PPTL.isOpenNoticePanel)
 		{
@@ -843,7 +843,7 @@ public class SurpriseOfMazePanel : PanelCommon
 		{
 			NoticInfo noticInfo = sOMPNoticeInfo[i];
 			int itemExcelid = noticInfo.itemExcelid;
-			string text3 = "";
+			string colorTag = "";
 			switch (itemExcelid)
 			{
 			case 1:
@@ -873,21 +873,21 @@ public class SurpriseOfMazePanel : PanelCommon
 			}
 			int star = DataTableManager.Instance.GetItemDataByID(noticInfo.itemExcelid).star;
 			Color itemNameColorByStar = FontColorManager.instance.GetItemNameColorByStar(star);
-			text3 = GetColorString(itemNameColorByStar);
-			text2 = DataTableManager.Instance.GetTxtDataByID(DataTableManager.Instance.GetItemDataByID(noticInfo.itemExcelid).name);
-			text += string.Format(DataTableManager.Instance.GetTxtDataByID(81481), noticInfo.rolename, text3 + text2, noticInfo.itemnum);
+			colorTag = GetColorString(itemNameColorByStar);
+			itemName = DataTableManager.Instance.GetTxtDataByID(DataTableManager.Instance.GetItemDataByID(noticInfo.itemExcelid).name);
+			recordText += string.Format(DataTableManager.Instance.GetTxtDataByID(81481), noticInfo.rolename, colorTag + itemName, noticInfo.itemnum);
 		}
-		record.text = text;
+		record.text = recordText;
 		Player.Instance.PPTL.isOpenNoticePanel = true;
 		view.ResetPosition();
 	}
 
 	private string GetColorString(Color color)
 	{
-		int num = (int)(color.r * 255f);
-		int num2 = (int)(color.g * 255f);
-		int num3 = (int)(color.b * 255f);
-		return $"[{num:X2}{num2:X2}{num3:X2}]";
+		int r = (int)(color.r * 255f);
+		int g = (int)(color.g * 255f);
+		int b = (int)(color.b * 255f);
+		return $"[{r:X2}{g:X2}{b:X2}]";
 	}
 
 	public Color GetColorByIndex(int index)
