@@ -157,14 +157,14 @@ public class SingleAnnouncement
                         }
                         else
                         {
-                            string strstr1 = info.Substring(0, i);
-                            string strstr2 = info.Substring(i + 10);
+                            string cardIdText = info.Substring(0, i);
+                            string advLevelText = info.Substring(i + 10);
 
-                            CardData tempCardData = DataTableManager.Instance.GetCardDataByID(int.Parse(strstr1));
+                            CardData tempCardData = DataTableManager.Instance.GetCardDataByID(int.Parse(cardIdText));
                             int star = tempCardData.star;
                             Color c = FontColorManager.instance.GetItemNameColorByStar(star);
                             string color = GetColorString(c);
-                            int advlevel = int.Parse(strstr2);
+                            int advlevel = int.Parse(advLevelText);
                             tempstr += color + staticFun.GetCardLevelName(advlevel) + DataTableManager.Instance.GetTxtDataByID(tempCardData.name) + "[-]" + nextInfo;
                         }
                         break;
@@ -211,13 +211,13 @@ public class SingleAnnouncement
                         }
                         else
                         {
-                            string strstr1 = info.Substring(0, i);
-                            string strstr2 = info.Substring(i + 10);
+                            string plainText = info.Substring(0, i);
+                            string starText = info.Substring(i + 10);
 
-                            int star = int.Parse(strstr2);
+                            int star = int.Parse(starText);
                             Color c = FontColorManager.instance.GetItemNameColorByStar(star);
                             string color = GetColorString(c);
-                            tempstr += color + strstr1 + "[-]" + nextInfo;
+                            tempstr += color + plainText + "[-]" + nextInfo;
                         }
 
                         break;
