@@ -357,26 +357,26 @@ public class ReponseServerInfo : MonoBehaviour
                 Info = JsonFx.Json.JsonReader.Deserialize<DeleteTitleInfo>(msg.data);
                 for (int i = 0; i < Info.deleteid.Count; i++)
                 {
-                    int step = Player.Instance.PLAYERSAVEINFO.titlelist.Find((s) => { return s == Info.deleteid[i]; });
-                    int num = Player.Instance.PLAYERSAVEINFO.titleEquipList.Find((s) => { return s == Info.deleteid[i]; });
-                    if (step == Info.deleteid[i])
+                    int ownedTitle = Player.Instance.PLAYERSAVEINFO.titlelist.Find((s) => { return s == Info.deleteid[i]; });
+                    int equippedTitle = Player.Instance.PLAYERSAVEINFO.titleEquipList.Find((s) => { return s == Info.deleteid[i]; });
+                    if (ownedTitle == Info.deleteid[i])
                     {
                         Player.Instance.PLAYERSAVEINFO.titlelist.Remove(Info.deleteid[i]);
                     }
-                    if (num == Info.deleteid[i])
+                    if (equippedTitle == Info.deleteid[i])
                     {
                         Player.Instance.ClearTitleAttr();
                         Player.Instance.PLAYERSAVEINFO.titleEquipList.Remove(Info.deleteid[i]);
                         Player.Instance.RefreshTitleAttr();
                     }
 
-                    List<PlayerDateBehavior> bahaviorname = new List<PlayerDateBehavior>();
-                    bahaviorname = Player.Instance.PLAYERSAVEINFO.datebehaviorList;
-                    for (int k = bahaviorname.Count - 1; k >= 0; k--)
+                    List<PlayerDateBehavior> dateBehaviors = new List<PlayerDateBehavior>();
+                    dateBehaviors = Player.Instance.PLAYERSAVEINFO.datebehaviorList;
+                    for (int k = dateBehaviors.Count - 1; k >= 0; k--)
                     {
-                        if (bahaviorname[k].behaviorName == Info.deleteDataBehavior[i])
+                        if (dateBehaviors[k].behaviorName == Info.deleteDataBehavior[i])
                         {
-                            Player.Instance.PLAYERSAVEINFO.datebehaviorList.Remove(bahaviorname[k]);
+                            Player.Instance.PLAYERSAVEINFO.datebehaviorList.Remove(dateBehaviors[k]);
                         }
                     }
                 }
