@@ -350,14 +350,14 @@ public class SiegePKController : MonoBehaviour
 			//用一堆复杂的计算判断是否可以开始ai
 			float tempDis = 0f;
 			CharacterController pkRight = pkAIR.GetComponent<CharacterController>();
-			float jj = (pkAIL.getTransform.position - pkAIL.getTransform.forward.normalized * pkAIL.attackOffsetDis - pkAIR.transform.position).magnitude;
+			float attackPointDistance = (pkAIL.getTransform.position - pkAIL.getTransform.forward.normalized * pkAIL.attackOffsetDis - pkAIR.transform.position).magnitude;
 			if (pkRight)
 			{
-				tempDis = jj - pkRight.radius;
+				tempDis = attackPointDistance - pkRight.radius;
 			}
 			else
 			{
-				tempDis = jj;
+				tempDis = attackPointDistance;
 			}
 
 			if (tempDis > pkAIL.GetAttackDistance())
@@ -480,10 +480,10 @@ public class SiegePKController : MonoBehaviour
 					}
 					else if (temp.getitems[i].type == "silvernote")
 					{
-						int tempGold = int.Parse(temp.getitems[i].value);
-						int oldGold = Player.Instance.SILVER;
-						Player.Instance.SetSilver(tempGold);
-						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.SILVERID, tempGold - oldGold);
+						int newSilver = int.Parse(temp.getitems[i].value);
+						int oldSilver = Player.Instance.SILVER;
+						Player.Instance.SetSilver(newSilver);
+						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.SILVERID, newSilver - oldSilver);
 					}
 				}
 			}
@@ -604,13 +604,13 @@ public class SiegePKController : MonoBehaviour
 			{
 				return;
 			}
-			int tempold = Player.Instance.JjcPoint;
+			int oldPoint = Player.Instance.JjcPoint;
 			Player.Instance.JjcPoint = reply.newpoint;
-			FriendManager.instance.PKGetPoint = reply.newpoint - tempold;
+			FriendManager.instance.PKGetPoint = reply.newpoint - oldPoint;
 
-			int tempGold = Player.Instance.GOLD;
+			int oldGold = Player.Instance.GOLD;
 			Player.Instance.SetGold(reply.newgold);
-			FriendManager.instance.PKGetGold = reply.newgold - tempGold;
+			FriendManager.instance.PKGetGold = reply.newgold - oldGold;
 
 			FriendManager.instance.PKGetStone = reply.cardstone;
 
@@ -643,13 +643,13 @@ public class SiegePKController : MonoBehaviour
 			{
 				return;
 			}
-			int tempold = Player.Instance.JjcPoint;
+			int oldPoint = Player.Instance.JjcPoint;
 			Player.Instance.JjcPoint = reply.newpoint;
-			FriendManager.instance.PKGetPoint = reply.newpoint - tempold;
+			FriendManager.instance.PKGetPoint = reply.newpoint - oldPoint;
 
-			int tempGold = Player.Instance.GOLD;
+			int oldGold = Player.Instance.GOLD;
 			Player.Instance.SetGold(reply.newgold);
-			FriendManager.instance.PKGetGold = reply.newgold - tempGold;
+			FriendManager.instance.PKGetGold = reply.newgold - oldGold;
 
 			FriendManager.instance.PKGetStone = reply.cardstone;
 			StartCoroutine("OpenJjcResultPanel");
