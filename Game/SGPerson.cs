@@ -1005,24 +1005,24 @@ public abstract class SGPerson : SGObject
             // chances out of 10000 and a roll past the summed weights casts nothing. Example: with
             // weights 2000 and 3000, a roll of 1500 picks the first, 4000 picks the second (span
             // 2000 to 4999), and 7000 picks neither.
-            int cyclePoply = ((probabilityTotal) > (10000) ? (probabilityTotal) : (10000));    //设定为参与产生技能的概率总和的值
+            int rollRange = ((probabilityTotal) > (10000) ? (probabilityTotal) : (10000));    //设定为参与产生技能的概率总和的值
             int skillID = -1;
             int skillLevel = 0;
-            int p_id_p_lastProbabilityIndex = 0; //这个技能在轮迭中的最后一次是的值
+            int spanStart = 0; //这个技能在轮迭中的最后一次是的值
             // With int arguments Random.Range excludes the upper bound, so rolls run from 0 to
-            // cyclePoply - 1.
-            int random = UnityEngine.Random.Range(0, cyclePoply);
+            // rollRange - 1.
+            int random = UnityEngine.Random.Range(0, rollRange);
             for (int j = 0; j < passivityAttackSkill.Count; j++)
             {
                 // Each skill owns the half-open span from the sum of the earlier weights up to
                 // that sum plus its own weight.
-                if (random >= p_id_p_lastProbabilityIndex && random < (p_id_p_lastProbabilityIndex + passivityAttackSkill[j].probability))
+                if (random >= spanStart && random < (spanStart + passivityAttackSkill[j].probability))
                 {
                     skillID = passivityAttackSkill[j].id;
                     skillLevel = passivityAttackSkill[j].level;
                     break;
                 }
-                p_id_p_lastProbabilityIndex += passivityAttackSkill[j].probability;
+                spanStart += passivityAttackSkill[j].probability;
             }
             if (skillID == -1)
             {
@@ -1069,20 +1069,20 @@ public abstract class SGPerson : SGObject
         {
             // When the defense weights add up to more than 10000, the range grows to their total,
             // so with non-negative weights some skill is always picked.
-            int cyclePoply = ((probabilityTotal) > (10000) ? (probabilityTotal) : (10000));    //设定为参与产生技能的概率总和的值
+            int rollRange = ((probabilityTotal) > (10000) ? (probabilityTotal) : (10000));    //设定为参与产生技能的概率总和的值
             int skillID = -1;
             int skillLevel = 0;
-            int p_id_p_lastProbabilityIndex = 0; //这个技能在轮迭中的最后一次是的值
-            int random = UnityEngine.Random.Range(0, cyclePoply);
+            int spanStart = 0; //这个技能在轮迭中的最后一次是的值
+            int random = UnityEngine.Random.Range(0, rollRange);
             for (int j = 0; j < passivityDefenseSkill.Count; j++)
             {
-                if (random >= p_id_p_lastProbabilityIndex && random < (p_id_p_lastProbabilityIndex + passivityDefenseSkill[j].probability))
+                if (random >= spanStart && random < (spanStart + passivityDefenseSkill[j].probability))
                 {
                     skillID = passivityDefenseSkill[j].id;
                     skillLevel = passivityDefenseSkill[j].level;
                     break;
                 }
-                p_id_p_lastProbabilityIndex += passivityDefenseSkill[j].probability;
+                spanStart += passivityDefenseSkill[j].probability;
             }
             if (skillID == -1)
             {
