@@ -98,8 +98,8 @@ public class SceneDropItem : MonoBehaviour
         GameObject obj = Resources.Load("Prefabs/UI/NameAndHP") as GameObject;
         if (obj != null)
         {
-            GameObject aa = NGUITools.AddChild(HUDRoot.go, obj);
-            NameAndHP NH = aa.GetComponent<NameAndHP>();
+            GameObject nameAndHPGo = NGUITools.AddChild(HUDRoot.go, obj);
+            NameAndHP NH = nameAndHPGo.GetComponent<NameAndHP>();
             if (NH != null)
             {
                 ItemData tempItemData = DataTableManager.Instance.GetItemDataByID(dropItemID);
@@ -120,7 +120,7 @@ public class SceneDropItem : MonoBehaviour
                 else
                 {
                     Debug.LogError("Wrong DropItem:" + dropItemID);
-                    Destroy(aa);
+                    Destroy(nameAndHPGo);
                 }
             }
         }
