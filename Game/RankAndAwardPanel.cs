@@ -1050,17 +1050,17 @@ public class RankAndAwardPanel : PanelCommon
         List<SurpriseMazeRoleInfo> othersList = reply.ranklist;
 
        
-        int fnum = 0;
-        int ansNum = 0;
+        int topRowNum = 0;
+        int otherRowNum = 0;
 		if (curPage > 1)
 		{			
-			fnum = 0;
-			ansNum = showNumPage;
+			topRowNum = 0;
+			otherRowNum = showNumPage;
 		}
 		else
 		{
-			fnum = 5;
-			ansNum = showNumPage - 5;
+			topRowNum = 5;
+			otherRowNum = showNumPage - 5;
 		}
         for (int i = 0; i < SOMRankPrefabList1.Count; ++i)
         {
@@ -1077,7 +1077,7 @@ public class RankAndAwardPanel : PanelCommon
         if(reply.ranklist != null)
         reply.ranklist.Sort();
 
-        for (int i = 0; i < fnum; ++i)
+        for (int i = 0; i < topRowNum; ++i)
         {
 
 
@@ -1114,7 +1114,7 @@ public class RankAndAwardPanel : PanelCommon
         {
             SOMRankPrefabList2[i].SetActive(false);
         }
-        for (int i = 0; i < ansNum; ++i)
+        for (int i = 0; i < otherRowNum; ++i)
         {
             if (othersList != null && othersList.Count > i)
             {
@@ -1125,7 +1125,7 @@ public class RankAndAwardPanel : PanelCommon
                     go.transform.localScale = new Vector3(1, 1, 1);
                     SOMRankPrefabList2.Add(go);
                 }
-                SOMRankPrefabList2[i].transform.FindChild("SOMRankingPrefab2").GetComponent<SOMRankingPrefab2>().UpdateInfo(reply.rankType,i+1+fnum + (curPage - 1) * showNumPage, othersList[i] );
+                SOMRankPrefabList2[i].transform.FindChild("SOMRankingPrefab2").GetComponent<SOMRankingPrefab2>().UpdateInfo(reply.rankType,i+1+topRowNum + (curPage - 1) * showNumPage, othersList[i] );
                 SOMRankPrefabList2[i].SetActive(true);
 
             }
@@ -1138,7 +1138,7 @@ public class RankAndAwardPanel : PanelCommon
                     go.transform.localScale = new Vector3(1, 1, 1);
                     SOMRankPrefabList2.Add(go);
                 }
-                SOMRankPrefabList2[i].transform.FindChild("SOMRankingPrefab2").GetComponent<SOMRankingPrefab2>().UpdateInfo(i+1+fnum + (curPage - 1) * showNumPage);
+                SOMRankPrefabList2[i].transform.FindChild("SOMRankingPrefab2").GetComponent<SOMRankingPrefab2>().UpdateInfo(i+1+topRowNum + (curPage - 1) * showNumPage);
                 SOMRankPrefabList2[i].SetActive(true);
             }
             
@@ -1171,18 +1171,18 @@ public class RankAndAwardPanel : PanelCommon
         rightLabel.text = "[93C9E6]" + DataTableManager.Instance.GetTxtDataByID(80487) + ":[-][DAA476]" + Player.Instance.PPTL.myLuckyturnPoint;
         List<LuckTurnParticularRoleInfo> firstFivelist = reply.rankOneToFivelist;
         List<LuckTurnSimpleRoleInfo> othersList = reply.ranklist;
-        int fnum = 0;
-        int ansNum = 0;
+        int topRowNum = 0;
+        int otherRowNum = 0;
        
 		if (curPage > 1)
 		{			
-			fnum = 0;
-			ansNum = showNumPage;
+			topRowNum = 0;
+			otherRowNum = showNumPage;
 		}
 		else
 		{
-			fnum = 5;
-			ansNum = showNumPage - 5;
+			topRowNum = 5;
+			otherRowNum = showNumPage - 5;
 		}
 
         for (int i = 0; i < LTRankPrefabList1.Count; ++i)
@@ -1200,7 +1200,7 @@ public class RankAndAwardPanel : PanelCommon
         if (reply.ranklist != null)
             reply.ranklist.Sort();
 
-        for (int i = 0; i < fnum; ++i)
+        for (int i = 0; i < topRowNum; ++i)
         {
 
 
@@ -1237,7 +1237,7 @@ public class RankAndAwardPanel : PanelCommon
         {
             SOMRankPrefabList2[i].SetActive(false);
         }
-        for (int i = 0; i < ansNum; ++i)
+        for (int i = 0; i < otherRowNum; ++i)
         {
             if (othersList != null && othersList.Count > i)
             {
@@ -1248,7 +1248,7 @@ public class RankAndAwardPanel : PanelCommon
                     go.transform.localScale = new Vector3(1, 1, 1);
                     SOMRankPrefabList2.Add(go);
                 }
-                SOMRankPrefabList2[i].transform.FindChild("SOMRankingPrefab2").GetComponent<SOMRankingPrefab2>().UpdateLTInfo(reply.type, i + 1 + fnum + (curPage - 1) * showNumPage, othersList[i]);
+                SOMRankPrefabList2[i].transform.FindChild("SOMRankingPrefab2").GetComponent<SOMRankingPrefab2>().UpdateLTInfo(reply.type, i + 1 + topRowNum + (curPage - 1) * showNumPage, othersList[i]);
                 SOMRankPrefabList2[i].SetActive(true);
 
             }
@@ -1261,7 +1261,7 @@ public class RankAndAwardPanel : PanelCommon
                     go.transform.localScale = new Vector3(1, 1, 1);
                     SOMRankPrefabList2.Add(go);
                 }
-                SOMRankPrefabList2[i].transform.FindChild("SOMRankingPrefab2").GetComponent<SOMRankingPrefab2>().UpdateInfo(i + 1 + fnum + (curPage - 1) * showNumPage);
+                SOMRankPrefabList2[i].transform.FindChild("SOMRankingPrefab2").GetComponent<SOMRankingPrefab2>().UpdateInfo(i + 1 + topRowNum + (curPage - 1) * showNumPage);
                 SOMRankPrefabList2[i].SetActive(true);
             }
 
