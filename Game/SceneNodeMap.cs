@@ -375,7 +375,7 @@ public class SceneNodeMap
             num = 0;
             return tempall.Length;
         }
-        num = (byte)tempall[index];
+        num = tempall[index];
         return index += 1;
     }
 
