@@ -159,17 +159,17 @@ public class SceneNodeMap
         }
     }
     //检查版本号
-    public static int CheckVersion(ref byte[] tempall, int index, out bool isInvalid)
+    public static int CheckVersion(ref byte[] bytes, int index, out bool isInvalid)
     {
         isInvalid = false;
         string fileName;
-        index = SceneNodeMap.GetString(ref tempall, index, out fileName);
+        index = SceneNodeMap.GetString(ref bytes, index, out fileName);
         if (!fileName.Contains(mapName))
         {
             isInvalid = true;
         }
         int version;
-        index = SceneNodeMap.GetInt(ref tempall, index, out version);
+        index = SceneNodeMap.GetInt(ref bytes, index, out version);
         if (version > SceneNodeMap.version)
         {
             isInvalid = true;
@@ -182,11 +182,11 @@ public class SceneNodeMap
         maps = new SceneNodeMap();
 
         int index = 0;
-        var tempall = br.ReadBytes(byteLength);
+        var bytes = br.ReadBytes(byteLength);
 
         bool isInvalid = true;
         //  1.检查版本号信息
-        index = SceneNodeMap.CheckVersion(ref tempall, index, out isInvalid);
+        index = SceneNodeMap.CheckVersion(ref bytes, index, out isInvalid);
         if (isInvalid)
         {
             Debug.LogError("序列化场景失败！！！严重问题");
@@ -194,25 +194,25 @@ public class SceneNodeMap
         }
 
         string sceneName;
-        index = SceneNodeMap.GetString(ref tempall, index, out sceneName);
+        index = SceneNodeMap.GetString(ref bytes, index, out sceneName);
         maps.sceneName = sceneName;
         string publicName;
-        index = SceneNodeMap.GetString(ref tempall, index, out publicName);
+        index = SceneNodeMap.GetString(ref bytes, index, out publicName);
         maps.publicName = publicName;
 
         short PublicPrefabCount;
-        index = SceneNodeMap.GetShort(ref tempall, index, out PublicPrefabCount);
+        index = SceneNodeMap.GetShort(ref bytes, index, out PublicPrefabCount);
 
         for (int publicMapCount = 0; publicMapCount < PublicPrefabCount; publicMapCount++)
         {
-            if (IsInvalid(ref tempall, index))
+            if (IsInvalid(ref bytes, index))
             {
                 Debug.Log("解析地图文件出错");
                 break;
             }
 
             string prefabName;
-            index = SceneNodeMap.GetString(ref tempall, index, out prefabName);
+            index = SceneNodeMap.GetString(ref bytes, index, out prefabName);
             if (prefabName == null)
             {
                 Debug.LogError("Prefab 获取失败! 名字：" + prefabName);
@@ -224,13 +224,13 @@ public class SceneNodeMap
             publicNodes.name = prefabName;
 
             short nodesLength;
-            index = SceneNodeMap.GetShort(ref tempall, index, out nodesLength);
+            index = SceneNodeMap.GetShort(ref bytes, index, out nodesLength);
 
             publicNodes.nodes = new PublicSubNode[nodesLength];
             for (int nodeIndex = 0; nodeIndex < nodesLength; nodeIndex++)
             {
                 var subNode = new PublicSubNode();
-                index = SceneNodeMap.DeserializePublicNode(ref tempall, index, ref subNode);
+                index = SceneNodeMap.DeserializePublicNode(ref bytes, index, ref subNode);
 
                 publicNodes.nodes[nodeIndex] = subNode;
             }
@@ -238,35 +238,35 @@ public class SceneNodeMap
         }
 
         string sceneEffectName;
-        index = SceneNodeMap.GetString(ref tempall, index, out sceneEffectName);
+        index = SceneNodeMap.GetString(ref bytes, index, out sceneEffectName);
         maps.sceneEffectName = sceneEffectName;
 
         short sceneEffectCount;
-        index = SceneNodeMap.GetShort(ref tempall, index, out sceneEffectCount);
+        index = SceneNodeMap.GetShort(ref bytes, index, out sceneEffectCount);
         for (int sceneMapCount = 0; sceneMapCount < sceneEffectCount; sceneMapCount++)
         {
-            if (IsInvalid(ref tempall, index))
+            if (IsInvalid(ref bytes, index))
             {
                 Debug.Log("解析地图文件出错");
                 break;
             }
 
             string prefabName;
-            index = SceneNodeMap.GetString(ref tempall, index, out prefabName);
+            index = SceneNodeMap.GetString(ref bytes, index, out prefabName);
             if (prefabName == null) { Debug.LogError("Prefab 获取失败! 名字：" + prefabName); continue; }
 
             SceneEffectPrefabNode sceneNodes = new SceneEffectPrefabNode();
             sceneNodes.name = prefabName;
 
             short posCount;
-            index = SceneNodeMap.GetShort(ref tempall, index, out posCount);
+            index = SceneNodeMap.GetShort(ref bytes, index, out posCount);
 
             sceneNodes.nodes = new SubNode[posCount];
 
             for (int posIndex = 0; posIndex < posCount; posIndex++)
             {
                 var subNode = new SubNode();
-                index = SceneNodeMap.DeserializeNode(ref tempall, index, ref subNode);
+                index = SceneNodeMap.DeserializeNode(ref bytes, index, ref subNode);
                 sceneNodes.nodes[posIndex] = subNode;
             }
             maps.sceneEffectPrefabs.Add(sceneNodes);
@@ -295,26 +295,26 @@ public class SceneNodeMap
         bw.Write(obj.renderSortLayer);
     }
 
-    public static int DeserializePublicNode(ref byte[] tempall, int index, ref PublicSubNode tempNode)
+    public static int DeserializePublicNode(ref byte[] bytes, int index, ref PublicSubNode tempNode)
     {
-        index = SceneNodeMap.GetInt(ref tempall, index, out tempNode.positionX);
-        index = SceneNodeMap.GetInt(ref tempall, index, out tempNode.positionY);
-        index = SceneNodeMap.GetInt(ref tempall, index, out tempNode.positionZ);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.rotationX);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.rotationY);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.rotationZ);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.scaleX);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.scaleY);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.scaleZ);
-        index = SceneNodeMap.GetBool(ref tempall, index, out tempNode.isStatic);
+        index = SceneNodeMap.GetInt(ref bytes, index, out tempNode.positionX);
+        index = SceneNodeMap.GetInt(ref bytes, index, out tempNode.positionY);
+        index = SceneNodeMap.GetInt(ref bytes, index, out tempNode.positionZ);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.rotationX);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.rotationY);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.rotationZ);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.scaleX);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.scaleY);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.scaleZ);
+        index = SceneNodeMap.GetBool(ref bytes, index, out tempNode.isStatic);
 
-        index = SceneNodeMap.GetInt(ref tempall, index, out tempNode.lightMapIndex);
-        index = SceneNodeMap.GetFloat(ref tempall, index, out tempNode.lightMapOffsetX);
-        index = SceneNodeMap.GetFloat(ref tempall, index, out tempNode.lightMapOffsetY);
-        index = SceneNodeMap.GetFloat(ref tempall, index, out tempNode.lightMapOffsetZ);
-        index = SceneNodeMap.GetFloat(ref tempall, index, out tempNode.lightMapOffsetW);
+        index = SceneNodeMap.GetInt(ref bytes, index, out tempNode.lightMapIndex);
+        index = SceneNodeMap.GetFloat(ref bytes, index, out tempNode.lightMapOffsetX);
+        index = SceneNodeMap.GetFloat(ref bytes, index, out tempNode.lightMapOffsetY);
+        index = SceneNodeMap.GetFloat(ref bytes, index, out tempNode.lightMapOffsetZ);
+        index = SceneNodeMap.GetFloat(ref bytes, index, out tempNode.lightMapOffsetW);
 
-        index = SceneNodeMap.GetString(ref tempall, index, out tempNode.renderSortLayer);
+        index = SceneNodeMap.GetString(ref bytes, index, out tempNode.renderSortLayer);
         return index;
     }
     
@@ -331,116 +331,116 @@ public class SceneNodeMap
         bw.Write(obj.scaleZ);
     }
 
-    public static int DeserializeNode(ref byte[] tempall, int index, ref SubNode tempNode)
+    public static int DeserializeNode(ref byte[] bytes, int index, ref SubNode tempNode)
     {
-        index = SceneNodeMap.GetInt(ref tempall, index, out tempNode.positionX);
-        index = SceneNodeMap.GetInt(ref tempall, index, out tempNode.positionY);
-        index = SceneNodeMap.GetInt(ref tempall, index, out tempNode.positionZ);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.rotationX);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.rotationY);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.rotationZ);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.scaleX);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.scaleY);
-        index = SceneNodeMap.GetShort(ref tempall, index, out tempNode.scaleZ);
+        index = SceneNodeMap.GetInt(ref bytes, index, out tempNode.positionX);
+        index = SceneNodeMap.GetInt(ref bytes, index, out tempNode.positionY);
+        index = SceneNodeMap.GetInt(ref bytes, index, out tempNode.positionZ);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.rotationX);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.rotationY);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.rotationZ);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.scaleX);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.scaleY);
+        index = SceneNodeMap.GetShort(ref bytes, index, out tempNode.scaleZ);
         return index;
     }
 
     //反序列化组件
-    public static int GetString(ref byte[] tempall, int index, out string str)
+    public static int GetString(ref byte[] bytes, int index, out string str)
     {
-        if (IsInvalid(ref tempall, index))
+        if (IsInvalid(ref bytes, index))
         {
             str = string.Empty;
-            return tempall.Length;
+            return bytes.Length;
         }
         int length = 0;
         int shift = 0;
         byte b;
         do
         {
-            b = tempall[index++];
+            b = bytes[index++];
             length |= (b & 0x7F) << shift;
             shift += 7;
         } while ((b & 0x80) != 0);
         byte[] tempstring = new byte[length];
-        Array.Copy(tempall, index, tempstring, 0, tempstring.Length);
+        Array.Copy(bytes, index, tempstring, 0, tempstring.Length);
         str = System.Text.Encoding.UTF8.GetString(tempstring);
         return index += length;
     }
 
-    public static int GetByte(ref byte[] tempall, int index, out byte num)
+    public static int GetByte(ref byte[] bytes, int index, out byte num)
     {
-        if (IsInvalid(ref tempall, index))
+        if (IsInvalid(ref bytes, index))
         {
             num = 0;
-            return tempall.Length;
+            return bytes.Length;
         }
-        num = tempall[index];
+        num = bytes[index];
         return index += 1;
     }
 
-    public static int GetShort(ref byte[] tempall, int index, out short num)
+    public static int GetShort(ref byte[] bytes, int index, out short num)
     {
-        if (IsInvalid(ref tempall, index))
+        if (IsInvalid(ref bytes, index))
         {
             num = 0;
-            return tempall.Length;
+            return bytes.Length;
         }
         int length = 2;
         byte[] tempbyte = new byte[length];
-        Array.Copy(tempall, index, tempbyte, 0, tempbyte.Length);
+        Array.Copy(bytes, index, tempbyte, 0, tempbyte.Length);
         num = System.BitConverter.ToInt16(tempbyte, 0);
         return index += length;
     }
 
-    public static int GetInt(ref byte[] tempall, int index, out int num)
+    public static int GetInt(ref byte[] bytes, int index, out int num)
     {
-        if (IsInvalid(ref tempall, index))
+        if (IsInvalid(ref bytes, index))
         {
             num = 0;
-            return tempall.Length;
+            return bytes.Length;
         }
         int length = 4;
         byte[] tempbyte = new byte[length];
-        Array.Copy(tempall, index, tempbyte, 0, tempbyte.Length);
+        Array.Copy(bytes, index, tempbyte, 0, tempbyte.Length);
         num = System.BitConverter.ToInt32(tempbyte, 0);
         return index += length;
     }
 
-    public static int GetFloat(ref byte[] tempall, int index, out float num)
+    public static int GetFloat(ref byte[] bytes, int index, out float num)
     {
-        if (IsInvalid(ref tempall, index))
+        if (IsInvalid(ref bytes, index))
         {
             num = 0;
-            return tempall.Length;
+            return bytes.Length;
         }
         int length = 4;
         byte[] tempbyte = new byte[length];
-        Array.Copy(tempall, index, tempbyte, 0, tempbyte.Length);
+        Array.Copy(bytes, index, tempbyte, 0, tempbyte.Length);
         num = System.BitConverter.ToSingle(tempbyte, 0);
         return index += length;
     }
 
-    public static bool IsInvalid(ref byte[] tempall, int index)
+    public static bool IsInvalid(ref byte[] bytes, int index)
     {
-        if (index >= tempall.Length)
+        if (index >= bytes.Length)
         { 
             return true;
         }
         return false;
     }
 
-    public static int GetBool(ref byte[] tempall, int index, out bool num)
+    public static int GetBool(ref byte[] bytes, int index, out bool value)
     {
-        if (IsInvalid(ref tempall, index))
+        if (IsInvalid(ref bytes, index))
         {
-            num = false;
-            return tempall.Length;
+            value = false;
+            return bytes.Length;
         }
 
         byte[] tempbyte = new byte[1];
-        Array.Copy(tempall, index, tempbyte, 0, tempbyte.Length);
-        num = System.BitConverter.ToBoolean(tempbyte, 0);
+        Array.Copy(bytes, index, tempbyte, 0, tempbyte.Length);
+        value = System.BitConverter.ToBoolean(tempbyte, 0);
         return index += 1;
     }
 
