@@ -11,20 +11,20 @@ public class SceneEventBirthEnemy : SceneEventBase {
 	/// <returns>协同</returns>
 	public override IEnumerator OnEvent()
 	{
-		EnemyBirthPos[] temp= GetComponentsInChildren<EnemyBirthPos>();
-		for(int i=0;i<temp.Length;i++)
+		EnemyBirthPos[] birthPositions= GetComponentsInChildren<EnemyBirthPos>();
+		for(int i=0;i<birthPositions.Length;i++)
 		{
-			temp[i].StartBirth();
+			birthPositions[i].StartBirth();
 		}
 		yield return null;
 	}
 
 	public override IEnumerator WaitFinish()
 	{
-		EnemyBirthPos[] temp= GetComponentsInChildren<EnemyBirthPos>();
-		for(int i=0;i<temp.Length;i++)
+		EnemyBirthPos[] birthPositions= GetComponentsInChildren<EnemyBirthPos>();
+		for(int i=0;i<birthPositions.Length;i++)
 		{
-			while(temp[i].GetOddBirthEnemyNum()>0)
+			while(birthPositions[i].GetOddBirthEnemyNum()>0)
 			{
 				yield return new WaitForSeconds(1.0f);
 			}
@@ -33,16 +33,16 @@ public class SceneEventBirthEnemy : SceneEventBase {
 
 	public override IEnumerator KillAllEnemy()
 	{
-		EnemyBirthPos[] temp= GetComponentsInChildren<EnemyBirthPos>();
-		for(int i=0;i<temp.Length;i++)
+		EnemyBirthPos[] birthPositions= GetComponentsInChildren<EnemyBirthPos>();
+		for(int i=0;i<birthPositions.Length;i++)
 		{
 			while(true)
 			{
 				int liveNum=0;
-				SGPerson[] tempP = temp[i].GetComponentsInChildren<SGPerson>();
-				for(int j=0;j<tempP.Length;j++)
+				SGPerson[] persons = birthPositions[i].GetComponentsInChildren<SGPerson>();
+				for(int j=0;j<persons.Length;j++)
 				{
-					if(!tempP[j].Death)
+					if(!persons[j].Death)
 					{
 						liveNum++;
 					}
@@ -62,15 +62,15 @@ public class SceneEventBirthEnemy : SceneEventBase {
 		while(true)
 		{
 			bool find=false;
-			EnemyBirthPos[] temp= GetComponentsInChildren<EnemyBirthPos>();
-			for(int i=0;i<temp.Length;i++)
+			EnemyBirthPos[] birthPositions= GetComponentsInChildren<EnemyBirthPos>();
+			for(int i=0;i<birthPositions.Length;i++)
 			{
-				SGPerson[] tempP = temp[i].GetComponentsInChildren<SGPerson>();
-				for(int j=0;j<tempP.Length;j++)
+				SGPerson[] persons = birthPositions[i].GetComponentsInChildren<SGPerson>();
+				for(int j=0;j<persons.Length;j++)
 				{
 					for(int k=0;k<excelid.Length;k++)
 					{
-						if(tempP[j].PERSONDATA.excelid==excelid[k] && !tempP[j].Death)
+						if(persons[j].PERSONDATA.excelid==excelid[k] && !persons[j].Death)
 						{
 							find=true;
 							break;
@@ -108,12 +108,12 @@ public class SceneEventBirthEnemy : SceneEventBase {
 			for(int i=0;i<SceneObjectManager.Instance.friendList.Count;i++)
 			{
 				GameObject go = SceneObjectManager.Instance.friendList[i];
-				SGPerson[] tempP = go.GetComponentsInChildren<SGPerson>();
-				for(int j=0;j<tempP.Length;j++)
+				SGPerson[] persons = go.GetComponentsInChildren<SGPerson>();
+				for(int j=0;j<persons.Length;j++)
 				{
 					for(int k=0;k<excelid.Length;k++)
 					{
-						if(tempP[j].PERSONDATA.excelid==excelid[k] && !tempP[j].Death)
+						if(persons[j].PERSONDATA.excelid==excelid[k] && !persons[j].Death)
 						{
 							find=true;
 							break;

@@ -14,16 +14,16 @@ public class SceneEventReturnCapital : SceneEventBase {
 	
 	public override IEnumerator KillAllEnemy()
 	{
-		EnemyBirthPos[] temp= GetComponentsInChildren<EnemyBirthPos>();
-		for(int i=0;i<temp.Length;i++)
+		EnemyBirthPos[] birthPositions= GetComponentsInChildren<EnemyBirthPos>();
+		for(int i=0;i<birthPositions.Length;i++)
 		{
 			while(true)
 			{
 				int liveNum=0;
-				SGPerson[] tempP = temp[i].GetComponentsInChildren<SGPerson>();
-				for(int j=0;j<tempP.Length;j++)
+				SGPerson[] persons = birthPositions[i].GetComponentsInChildren<SGPerson>();
+				for(int j=0;j<persons.Length;j++)
 				{
-					if(!tempP[j].Death)
+					if(!persons[j].Death)
 					{
 						liveNum++;
 					}
