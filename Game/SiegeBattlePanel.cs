@@ -194,7 +194,7 @@ public class SiegeBattlePanel : PanelCommon
             StartCoroutine(SiegeBossTalk());
         }
 
-        int temp = 0;
+        int slot = 0;
 		BaseItem card = null;
         //攻击PK
 		playerAnimatorEventL = playerL.GetComponent<PlayerAnimatorEvent>();
@@ -295,7 +295,7 @@ public class SiegeBattlePanel : PanelCommon
 	            }
 	        }
 
-            temp = 0;
+            slot = 0;
             playerAnimatorEventR.OnAttackAnger0 = null;
             playerAnimatorEventR.OnAttackAnger1 = null;
             playerAnimatorEventR.OnAttackAnger2 = null;
@@ -304,26 +304,26 @@ public class SiegeBattlePanel : PanelCommon
             {
                 if (i != null)
                 {
-					while (temp < 4)
+					while (slot < 4)
 					{
 						if (i != null)
 						{
-							card = playerPK.EquipItems[6 + temp];
+							card = playerPK.EquipItems[6 + slot];
 	                    	if (card != null && i.Init(playerPK.playerSaveInfo, card.itemSaveInfo, false, true))
 	                    	{
-	                        	if (temp == 0)
+	                        	if (slot == 0)
 	                        	{
 	                            	playerAnimatorEventR.OnAttackAnger0 += i.OnAttackAnger;
 	                        	}
-	                        	else if (temp == 1)
+	                        	else if (slot == 1)
 	                        	{
 	                            	playerAnimatorEventR.OnAttackAnger1 += i.OnAttackAnger;
 	                        	}
-	                        	else if (temp == 2)
+	                        	else if (slot == 2)
 	                        	{
 	                            	playerAnimatorEventR.OnAttackAnger2 += i.OnAttackAnger;
 	                        	}
-	                        	else if (temp == 3)
+	                        	else if (slot == 3)
 	                        	{
 	                            	playerAnimatorEventR.OnAttackAnger3 += i.OnAttackAnger;
 	                        	}
@@ -331,14 +331,14 @@ public class SiegeBattlePanel : PanelCommon
 	                        	i.gameObject.SetActive(true);
 	                        	break;
 	                    	}
-	                    	temp++;
+	                    	slot++;
 						}
 					}
-                    if (temp >= 4)
+                    if (slot >= 4)
                     {
                         i.gameObject.SetActive(false);
                     }
-                    temp++;
+                    slot++;
                 }
             }
 
@@ -366,7 +366,7 @@ public class SiegeBattlePanel : PanelCommon
             }
         }
 
-        temp = 0;
+        slot = 0;
         playerAnimatorEventL.OnAttackAnger0 = null;
         playerAnimatorEventL.OnAttackAnger1 = null;
         playerAnimatorEventL.OnAttackAnger2 = null;
@@ -375,26 +375,26 @@ public class SiegeBattlePanel : PanelCommon
         {
             if (i != null)
             {
-				while (temp < 4)
+				while (slot < 4)
 				{
 					if (i != null)
 					{
-						card = Player.Instance.EquipItems[6 + temp];
+						card = Player.Instance.EquipItems[6 + slot];
                     	if (card != null && i.Init(Player.Instance.PLAYERSAVEINFO, card.itemSaveInfo,true, false))
                     	{
-                        	if (temp == 0)
+                        	if (slot == 0)
                         	{
                             	playerAnimatorEventL.OnAttackAnger0 += i.OnAttackAnger;
                         	}
-                        	else if (temp == 1)
+                        	else if (slot == 1)
                         	{
                             	playerAnimatorEventL.OnAttackAnger1 += i.OnAttackAnger;
                         	}
-                        	else if (temp == 2)
+                        	else if (slot == 2)
                         	{
                             	playerAnimatorEventL.OnAttackAnger2 += i.OnAttackAnger;
                         	}
-                        	else if (temp == 3)
+                        	else if (slot == 3)
                         	{
                             	playerAnimatorEventL.OnAttackAnger3 += i.OnAttackAnger;
                         	}
@@ -402,14 +402,14 @@ public class SiegeBattlePanel : PanelCommon
                         	i.gameObject.SetActive(true);
                         	break;
                     	}
-                    	temp++;
+                    	slot++;
 					}
 				}
-                if (temp >= 4)
+                if (slot >= 4)
                 {
                     i.gameObject.SetActive(false);
                 }
-                temp++;
+                slot++;
             }
         }
 
@@ -499,21 +499,21 @@ public class SiegeBattlePanel : PanelCommon
 
     void ChangeWeaponDrag(GameObject go, Vector2 delta)
     {
-		float temp2 = Time.realtimeSinceStartup;
-		if (temp2 - tempTickCount < 0.5)
+		float now = Time.realtimeSinceStartup;
+		if (now - tempTickCount < 0.5)
 		{
 			return;
 		}
-		tempTickCount = temp2;
-        Vector2 temp = new Vector2(1, 1);
-		float temp1 = Vector2.Angle(temp, delta);
-		float temp3 = Vector3.Cross(new Vector3(1, 1, 1), new Vector3(delta.x, delta.y, 1)).y;
+		tempTickCount = now;
+        Vector2 diagonal = new Vector2(1, 1);
+		float angle = Vector2.Angle(diagonal, delta);
+		float crossY = Vector3.Cross(new Vector3(1, 1, 1), new Vector3(delta.x, delta.y, 1)).y;
 
-		Debug.LogWarning (temp1);
-		Debug.LogWarning("111-" + temp3);
+		Debug.LogWarning (angle);
+		Debug.LogWarning("111-" + crossY);
 
 		//顺时针
-		if (temp3 < -0.1)
+		if (crossY < -0.1)
 		{
 			switch (Player.Instance.PLAYERLOCALINFO.WeaponType)
 			{
@@ -555,7 +555,7 @@ public class SiegeBattlePanel : PanelCommon
 			}
 		}
 		//逆时针
-		else if (temp3 > 0.1)
+		else if (crossY > 0.1)
 		{
 			switch (Player.Instance.PLAYERLOCALINFO.WeaponType)
 			{
@@ -638,12 +638,12 @@ public class SiegeBattlePanel : PanelCommon
 
     public bool ConsumeAwakePoint(int num)
     {
-		float temp = Time.time;
-		if (temp - consumeTime < 0.2)
+		float now = Time.time;
+		if (now - consumeTime < 0.2)
 		{
 			return false;
 		}
-		consumeTime = temp;
+		consumeTime = now;
         if (Instance.awakePoint < num)
         {
             EmptyAwakePoint();
