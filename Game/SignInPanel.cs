@@ -306,9 +306,9 @@ public class SignInPanel : PanelCommon
             return;
         }
 
-        DateTime marktime1 = new DateTime(1970, 1, 1);
-        DateTime dt1 = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + marktime1.Ticks);
-        DateTime dt2 = ServersTimeManage.Instance.GetCurServersTime();
+        DateTime epoch = new DateTime(1970, 1, 1);
+        DateTime lastSignIn = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + epoch.Ticks);
+        DateTime now = ServersTimeManage.Instance.GetCurServersTime();
         for (int i = 0; i < signinawards.Length; i++)
         {
             bool showVipIcon = false;
@@ -331,7 +331,7 @@ public class SignInPanel : PanelCommon
             }
             else if (i == signinDays)
             {
-                if (dt1.Year < dt2.Year || (dt1.Year == dt2.Year && dt1.Month < dt2.Month) || (dt1.Year == dt2.Year && dt1.Month == dt2.Month && dt1.Day < dt2.Day))
+                if (lastSignIn.Year < now.Year || (lastSignIn.Year == now.Year && lastSignIn.Month < now.Month) || (lastSignIn.Year == now.Year && lastSignIn.Month == now.Month && lastSignIn.Day < now.Day))
                 {
                     itemprefabs[i].SetItem(signinawards[i].award, signinawards[i].num, SIGNINAWARDTYPE.CanGet, showVipIcon, viplevel, i);
                 }
@@ -378,11 +378,11 @@ public class SignInPanel : PanelCommon
 
     public bool IsHaveNotGetVipAward()
     {
-        DateTime marktime1 = new DateTime(1970, 1, 1);
-        DateTime dt1 = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + marktime1.Ticks);
-        DateTime dt2 = ServersTimeManage.Instance.GetCurServersTime();
+        DateTime epoch = new DateTime(1970, 1, 1);
+        DateTime lastSignIn = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + epoch.Ticks);
+        DateTime now = ServersTimeManage.Instance.GetCurServersTime();
 
-        if (dt1.Year < dt2.Year || (dt1.Year == dt2.Year && dt1.Month < dt2.Month) || (dt1.Year == dt2.Year && dt1.Month == dt2.Month && dt1.Day < dt2.Day))
+        if (lastSignIn.Year < now.Year || (lastSignIn.Year == now.Year && lastSignIn.Month < now.Month) || (lastSignIn.Year == now.Year && lastSignIn.Month == now.Month && lastSignIn.Day < now.Day))
         {
             return true;
         }
