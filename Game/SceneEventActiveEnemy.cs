@@ -12,10 +12,10 @@ public class SceneEventActiveEnemy : SceneEventBase {
 	{
 		for(int i=0;i<list.Length;i++)
 		{
-			EnemyAIBase[] tempArr=list[i].GetComponentsInChildren<EnemyAIBase>();
-			for(int j=0;j<tempArr.Length;j++)
+			EnemyAIBase[] enemyAIs=list[i].GetComponentsInChildren<EnemyAIBase>();
+			for(int j=0;j<enemyAIs.Length;j++)
 			{
-				tempArr[j].ActiveAI();
+				enemyAIs[j].ActiveAI();
 			}
 		}
 		yield return null;
