@@ -135,7 +135,7 @@ public class SignInItemPrefab : MonoBehaviour
                         scrap.enabled = true;
                     }
 
-                    if (50 <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= 57)
+                    if ((int)ITEMTYPE.DEAL_BEGIN <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= (int)ITEMTYPE.DEAL_STUFF)
                     {
                         box.SetActive(true);
                     }
@@ -162,7 +162,7 @@ public class SignInItemPrefab : MonoBehaviour
                         break;
                 }
 
-                if (myItemType != ITEMTYPE.CARD && 50 <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= 59)
+                if (myItemType != ITEMTYPE.CARD && (int)ITEMTYPE.DEAL_BEGIN <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     salebg.enabled = true;
                     staticFun.UpdateItemSaleBg(salebg, ((ItemData)tempData).star);
@@ -307,7 +307,7 @@ public class SignInPanel : PanelCommon
         }
 
         DateTime epoch = new DateTime(1970, 1, 1);
-        DateTime lastSignIn = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + epoch.Ticks);
+        DateTime lastSignIn = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + epoch.Ticks);
         DateTime now = ServersTimeManage.Instance.GetCurServersTime();
         for (int i = 0; i < signinawards.Length; i++)
         {
@@ -379,7 +379,7 @@ public class SignInPanel : PanelCommon
     public bool IsHaveNotGetVipAward()
     {
         DateTime epoch = new DateTime(1970, 1, 1);
-        DateTime lastSignIn = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + epoch.Ticks);
+        DateTime lastSignIn = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + epoch.Ticks);
         DateTime now = ServersTimeManage.Instance.GetCurServersTime();
 
         if (lastSignIn.Year < now.Year || (lastSignIn.Year == now.Year && lastSignIn.Month < now.Month) || (lastSignIn.Year == now.Year && lastSignIn.Month == now.Month && lastSignIn.Day < now.Day))
