@@ -56,10 +56,10 @@ public class QuickArenaCell : MonoBehaviour
             {
                 if (award[i].type == "money")
                 {
-                    int moneyt = int.Parse(award[i].value);
+                    int newMoney = int.Parse(award[i].value);
                     int oldmoney = Player.Instance.MONEY;
-                    Player.Instance.SetMoney(moneyt);
-                    AddOneItem(CommonItemID.money, moneyt - oldmoney);
+                    Player.Instance.SetMoney(newMoney);
+                    AddOneItem(CommonItemID.money, newMoney - oldmoney);
                 }
                 else if (award[i].type == "jjcpoint")
                 {
@@ -70,16 +70,16 @@ public class QuickArenaCell : MonoBehaviour
                 }
                 else if (award[i].type == "gold")
                 {
-                    int goldt = int.Parse(award[i].value);
+                    int newGold = int.Parse(award[i].value);
                     int oldgold = Player.Instance.GOLD;
-                    Player.Instance.SetGold(goldt);
-                    AddOneItem(CommonItemID.gold, goldt - oldgold);
+                    Player.Instance.SetGold(newGold);
+                    AddOneItem(CommonItemID.gold, newGold - oldgold);
                 }
                 else if (award[i].type == "item")
                 {
-                    Messages.TempItemInfos temp = new Messages.TempItemInfos();
-                    temp = JsonFx.Json.JsonReader.Deserialize<Messages.TempItemInfos>(award[i].value);
-                    foreach (ItemSaveInfo item in temp.items)
+                    Messages.TempItemInfos itemInfos = new Messages.TempItemInfos();
+                    itemInfos = JsonFx.Json.JsonReader.Deserialize<Messages.TempItemInfos>(award[i].value);
+                    foreach (ItemSaveInfo item in itemInfos.items)
                     {
                         int numOld = Player.Instance.GetItemNumByExcelID(item.id);
                         Player.Instance.AddItem(item);
