@@ -194,14 +194,14 @@ public class SiegePKController : MonoBehaviour
 
 	public void InitFightInfo()
 	{
-		CitySiegeParam temp = DataTableManager.Instance.GetCitySiegeParamByID(SiegeManager.instance.FightCityID);
-		if (temp == null)
+		CitySiegeParam cityParam = DataTableManager.Instance.GetCitySiegeParamByID(SiegeManager.instance.FightCityID);
+		if (cityParam == null)
 		{
 			Debug.LogError("攻打找不到城池信息！");
 			LogicManage.Instance.ChangeLogic(LOGICMODE.Capital);
 			return;
 		}
-		fightBossID = temp.fightBossID;
+		fightBossID = cityParam.fightBossID;
 		StartCoroutine("BirthBossLogic");
 	}
     //生成攻城Boss
@@ -214,13 +214,13 @@ public class SiegePKController : MonoBehaviour
         if (enemyObject == null)
         {
             LoadResState loadState;
-            Object temp = AssetBundleLoadManage.instance.GetLoadedAssetbundle(enemyName, LoadResType.Type_DynamicObj, out loadState);
+            Object enemyPrefab = AssetBundleLoadManage.instance.GetLoadedAssetbundle(enemyName, LoadResType.Type_DynamicObj, out loadState);
             if (loadState == LoadResState.State_Loading)
             {
                 yield return StartCoroutine(AssetBundleLoadManage.instance.FinishLoadRes(enemyName, LoadResType.Type_DynamicObj));
-                temp = AssetBundleLoadManage.instance.GetLoadedAssetbundle(enemyName, LoadResType.Type_DynamicObj, out loadState);
+                enemyPrefab = AssetBundleLoadManage.instance.GetLoadedAssetbundle(enemyName, LoadResType.Type_DynamicObj, out loadState);
             }
-            enemyObject = (GameObject)Instantiate(temp, playerTwoPos.position, playerTwoPos.rotation);
+            enemyObject = (GameObject)Instantiate(enemyPrefab, playerTwoPos.position, playerTwoPos.rotation);
         }
         else
         {
@@ -416,44 +416,44 @@ public class SiegePKController : MonoBehaviour
 			Player.Instance.JjcPoint = reply.jjcPoint;
 
 			//解析掉落物
-			TempOpenEmailGetItem temp = new TempOpenEmailGetItem();
-			temp = JsonReader.Deserialize<TempOpenEmailGetItem>(reply.getitems);
+			TempOpenEmailGetItem drops = new TempOpenEmailGetItem();
+			drops = JsonReader.Deserialize<TempOpenEmailGetItem>(reply.getitems);
 
 			//更新页面内容
 			SiegeBattlePanel.Instance.rebackBt.SetActive(false);
 			if (reply.holidaitems != null)
 			{
-				SiegeResultPanel.instance.UpdateInfo(true, reply.plundermoney, reply.plunderjjcpoint, temp, true, reply.holidaitems);
+				SiegeResultPanel.instance.UpdateInfo(true, reply.plundermoney, reply.plunderjjcpoint, drops, true, reply.holidaitems);
 			}
 			else
 			{
-				SiegeResultPanel.instance.UpdateInfo(true, reply.plundermoney, reply.plunderjjcpoint, temp, true, string.Empty);
+				SiegeResultPanel.instance.UpdateInfo(true, reply.plundermoney, reply.plunderjjcpoint, drops, true, string.Empty);
 			}
 			StartCoroutine(ShowResultPanel());
 
 			string ShowGetItem = string.Empty;
-			for (int i = 0; i < temp.getitems.Length; i++)
+			for (int i = 0; i < drops.getitems.Length; i++)
 			{
-				if (temp.getitems[i] != null)
+				if (drops.getitems[i] != null)
 				{
-					if (temp.getitems[i].type == "money")
+					if (drops.getitems[i].type == "money")
 					{
-						int tempmoney = int.Parse(temp.getitems[i].value);
+						int newMoney = int.Parse(drops.getitems[i].value);
 						int oldMoney = Player.Instance.MONEY;
-						Player.Instance.SetMoney(tempmoney);
-						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.MONEYID, tempmoney - oldMoney);
+						Player.Instance.SetMoney(newMoney);
+						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.MONEYID, newMoney - oldMoney);
 					}
-					else if (temp.getitems[i].type == "jjcpoint")
+					else if (drops.getitems[i].type == "jjcpoint")
 					{
-						int templvzpoint = int.Parse(temp.getitems[i].value);
-						int oldLvzpoint = Player.Instance.JjcPoint;
-						Player.Instance.JjcPoint = templvzpoint;
-						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.JJCID, templvzpoint - oldLvzpoint);
+						int newPoint = int.Parse(drops.getitems[i].value);
+						int oldPoint = Player.Instance.JjcPoint;
+						Player.Instance.JjcPoint = newPoint;
+						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.JJCID, newPoint - oldPoint);
 					}
-					else if (temp.getitems[i].type == "item")
+					else if (drops.getitems[i].type == "item")
 					{
 						TempItemInfos ti = new TempItemInfos();
-						ti = JsonReader.Deserialize<TempItemInfos>(temp.getitems[i].value);
+						ti = JsonReader.Deserialize<TempItemInfos>(drops.getitems[i].value);
 						for (int j = 0; j < ti.items.Length; j++)
 						{
 							ItemSaveInfo iinfo = ti.items[j];
@@ -464,23 +464,23 @@ public class SiegePKController : MonoBehaviour
 							ShowGetItem += (newnum - oldnum).ToString() + DataTableManager.Instance.GetItemDataByID(iinfo.id).name;
 						}
 					}
-					else if (temp.getitems[i].type == "citysiegepoint")
+					else if (drops.getitems[i].type == "citysiegepoint")
 					{
-						int jjczhanxun = int.Parse(temp.getitems[i].value);
-						int oldjjczhanxun = Player.Instance.CITYSIEGGEMONEY;
-						Player.Instance.CITYSIEGGEMONEY = jjczhanxun;
-						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.JJCZXID, jjczhanxun - oldjjczhanxun);
+						int newSiegePoint = int.Parse(drops.getitems[i].value);
+						int oldSiegePoint = Player.Instance.CITYSIEGGEMONEY;
+						Player.Instance.CITYSIEGGEMONEY = newSiegePoint;
+						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.JJCZXID, newSiegePoint - oldSiegePoint);
 					}
-					else if (temp.getitems[i].type == "gold")
+					else if (drops.getitems[i].type == "gold")
 					{
-						int tempGold = int.Parse(temp.getitems[i].value);
+						int newGold = int.Parse(drops.getitems[i].value);
 						int oldGold = Player.Instance.GOLD;
-						Player.Instance.SetGold(tempGold);
-						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.GOLDID, tempGold - oldGold);
+						Player.Instance.SetGold(newGold);
+						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.GOLDID, newGold - oldGold);
 					}
-					else if (temp.getitems[i].type == "silvernote")
+					else if (drops.getitems[i].type == "silvernote")
 					{
-						int newSilver = int.Parse(temp.getitems[i].value);
+						int newSilver = int.Parse(drops.getitems[i].value);
 						int oldSilver = Player.Instance.SILVER;
 						Player.Instance.SetSilver(newSilver);
 						GetAwardPanel.Instance.SetItemToPanel((int)StaticAssetsName.SILVERID, newSilver - oldSilver);
