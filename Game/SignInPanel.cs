@@ -306,8 +306,8 @@ public class SignInPanel : PanelCommon
             return;
         }
 
-        DateTime epoch = new DateTime(1970, 1, 1);
-        DateTime lastSignIn = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + epoch.Ticks);
+        DateTime startTime = new DateTime(1970, 1, 1);
+        DateTime lastSignInTime = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + startTime.Ticks);
         DateTime now = ServersTimeManage.Instance.GetCurServersTime();
         for (int i = 0; i < signinawards.Length; i++)
         {
@@ -331,7 +331,7 @@ public class SignInPanel : PanelCommon
             }
             else if (i == signinDays)
             {
-                if (lastSignIn.Year < now.Year || (lastSignIn.Year == now.Year && lastSignIn.Month < now.Month) || (lastSignIn.Year == now.Year && lastSignIn.Month == now.Month && lastSignIn.Day < now.Day))
+                if (lastSignInTime.Year < now.Year || (lastSignInTime.Year == now.Year && lastSignInTime.Month < now.Month) || (lastSignInTime.Year == now.Year && lastSignInTime.Month == now.Month && lastSignInTime.Day < now.Day))
                 {
                     itemprefabs[i].SetItem(signinawards[i].award, signinawards[i].num, SIGNINAWARDTYPE.CanGet, showVipIcon, viplevel, i);
                 }
@@ -378,11 +378,11 @@ public class SignInPanel : PanelCommon
 
     public bool IsHaveNotGetVipAward()
     {
-        DateTime epoch = new DateTime(1970, 1, 1);
-        DateTime lastSignIn = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + epoch.Ticks);
+        DateTime startTime = new DateTime(1970, 1, 1);
+        DateTime lastSignInTime = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + startTime.Ticks);
         DateTime now = ServersTimeManage.Instance.GetCurServersTime();
 
-        if (lastSignIn.Year < now.Year || (lastSignIn.Year == now.Year && lastSignIn.Month < now.Month) || (lastSignIn.Year == now.Year && lastSignIn.Month == now.Month && lastSignIn.Day < now.Day))
+        if (lastSignInTime.Year < now.Year || (lastSignInTime.Year == now.Year && lastSignInTime.Month < now.Month) || (lastSignInTime.Year == now.Year && lastSignInTime.Month == now.Month && lastSignInTime.Day < now.Day))
         {
             return true;
         }
