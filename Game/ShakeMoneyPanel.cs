@@ -201,7 +201,7 @@ public class ShakeMoneyPanel : PanelCommon
 
                 if (tf)
                 {
-                    GameObject targetGo = tf.gameObject as GameObject;
+                    GameObject targetGo = tf.gameObject;
                     if (targetGo)
                     {
                         ArtEffectManage.Instance.DestroyEffectObj(targetGo);
@@ -274,8 +274,7 @@ public class ShakeMoneyPanel : PanelCommon
         }
         else
         {
-            int retGold = GetConsumeAddGold(times) + GetConsumeAddGold(times + 1, nums - 1);
-            return retGold;
+            return GetConsumeAddGold(times) + GetConsumeAddGold(times + 1, nums - 1);
         }
     }
 

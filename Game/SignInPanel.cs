@@ -135,7 +135,7 @@ public class SignInItemPrefab : MonoBehaviour
                         scrap.enabled = true;
                     }
 
-                    if (50 <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= 57)
+                    if ((int)ITEMTYPE.DEAL_BEGIN <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= (int)ITEMTYPE.DEAL_STUFF)
                     {
                         box.SetActive(true);
                     }
@@ -162,7 +162,7 @@ public class SignInItemPrefab : MonoBehaviour
                         break;
                 }
 
-                if (myItemType != ITEMTYPE.CARD && 50 <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= 59)
+                if (myItemType != ITEMTYPE.CARD && (int)ITEMTYPE.DEAL_BEGIN <= (int)((ItemData)tempData).itemType && (int)((ItemData)tempData).itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     salebg.enabled = true;
                     staticFun.UpdateItemSaleBg(salebg, ((ItemData)tempData).star);
@@ -306,9 +306,9 @@ public class SignInPanel : PanelCommon
             return;
         }
 
-        DateTime marktime1 = new DateTime(1970, 1, 1);
-        DateTime dt1 = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + marktime1.Ticks);
-        DateTime dt2 = ServersTimeManage.Instance.GetCurServersTime();
+        DateTime startTime = new DateTime(1970, 1, 1);
+        DateTime lastSignInTime = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + startTime.Ticks);
+        DateTime now = ServersTimeManage.Instance.GetCurServersTime();
         for (int i = 0; i < signinawards.Length; i++)
         {
             bool showVipIcon = false;
@@ -331,7 +331,7 @@ public class SignInPanel : PanelCommon
             }
             else if (i == signinDays)
             {
-                if (dt1.Year < dt2.Year || (dt1.Year == dt2.Year && dt1.Month < dt2.Month) || (dt1.Year == dt2.Year && dt1.Month == dt2.Month && dt1.Day < dt2.Day))
+                if (lastSignInTime.Year < now.Year || (lastSignInTime.Year == now.Year && lastSignInTime.Month < now.Month) || (lastSignInTime.Year == now.Year && lastSignInTime.Month == now.Month && lastSignInTime.Day < now.Day))
                 {
                     itemprefabs[i].SetItem(signinawards[i].award, signinawards[i].num, SIGNINAWARDTYPE.CanGet, showVipIcon, viplevel, i);
                 }
@@ -378,11 +378,11 @@ public class SignInPanel : PanelCommon
 
     public bool IsHaveNotGetVipAward()
     {
-        DateTime marktime1 = new DateTime(1970, 1, 1);
-        DateTime dt1 = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * 10000000 + marktime1.Ticks);
-        DateTime dt2 = ServersTimeManage.Instance.GetCurServersTime();
+        DateTime startTime = new DateTime(1970, 1, 1);
+        DateTime lastSignInTime = new DateTime(Player.Instance.PLAYERSAVEINFO.lastsignintime * TimeSpan.TicksPerSecond + startTime.Ticks);
+        DateTime now = ServersTimeManage.Instance.GetCurServersTime();
 
-        if (dt1.Year < dt2.Year || (dt1.Year == dt2.Year && dt1.Month < dt2.Month) || (dt1.Year == dt2.Year && dt1.Month == dt2.Month && dt1.Day < dt2.Day))
+        if (lastSignInTime.Year < now.Year || (lastSignInTime.Year == now.Year && lastSignInTime.Month < now.Month) || (lastSignInTime.Year == now.Year && lastSignInTime.Month == now.Month && lastSignInTime.Day < now.Day))
         {
             return true;
         }
