@@ -560,7 +560,7 @@ public class TipsPanel : PanelCommon
 		else
 		{
 			float descrbeHeigh ;
-			descrbeHeigh = ((float)Des.localSize.y/54f);
+			descrbeHeigh = (Des.localSize.y/54f);
 			if(Des.localSize.y%54f!=0)
 			{
 				descrbeHeigh++;
@@ -738,7 +738,7 @@ public class TipsPanel : PanelCommon
 
         cardBoxName.text = DataTableManager.Instance.GetTxtDataByID(item.name);
 
-        cardBoxName.color = FontColorManager.instance.GetItemNameColorByStar((int)newCard.star);
+        cardBoxName.color = FontColorManager.instance.GetItemNameColorByStar(newCard.star);
 
         StartCoroutine(IconManage.instance.SetIcon(iconData.atlas, cardBoxIcon, iconData.name));
         cardBoxIconBK.spriteName = itemNames[newCard.star <= 0 ? 0 : newCard.star - 1];
@@ -880,7 +880,7 @@ public class TipsPanel : PanelCommon
 
 
         stuffBoxName.text = DataTableManager.Instance.GetTxtDataByID(item.name);
-        stuffBoxName.color = FontColorManager.instance.GetItemNameColorByStar((int)item.star);
+        stuffBoxName.color = FontColorManager.instance.GetItemNameColorByStar(item.star);
         stuffBoxDescribe.text = DataTableManager.Instance.GetTxtDataByID(item.description);
         stuffInfo.text = DataTableManager.Instance.GetTxtDataByID(newItem.description);
 

@@ -205,9 +205,9 @@ public class VieWeaponShopPanel : PanelCommon
 					}
 					else
 					{
-						int iNum = Player.Instance.GetItemNumByExcelID((int)tArray[i].castID);
+						int iNum = Player.Instance.GetItemNumByExcelID(tArray[i].castID);
 						int temp = tArray[i].castNum;
-						Player.Instance.MinusItemNum((int)tArray[i].castID, iNum-temp);
+						Player.Instance.MinusItemNum(tArray[i].castID, iNum-temp);
 					}
 				}
 			}
@@ -271,8 +271,8 @@ public class VieWeaponShopPanel : PanelCommon
                     }
                     else
                     {
-                        int iNum = Player.Instance.GetItemNumByExcelID((int)tArray[i].castID);
-                        Player.Instance.CreateAddItem((int)tArray[i].castID, (tArray[i].castNum - iNum));
+                        int iNum = Player.Instance.GetItemNumByExcelID(tArray[i].castID);
+                        Player.Instance.CreateAddItem(tArray[i].castID, (tArray[i].castNum - iNum));
                         GetAwardPanel.Instance.SetItemToPanel(tArray[i].castID, (tArray[i].castNum - iNum));
 
                     }

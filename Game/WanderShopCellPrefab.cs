@@ -344,7 +344,7 @@ public class WanderShopCellPrefab : MonoBehaviour
         }
         if (wStar >= 5 && (wStar - 2) < Effect.Length)
         {
-            Effect[(int)wStar - 2].SetActive(true);
+            Effect[wStar - 2].SetActive(true);
         }
     }
 }

@@ -73,7 +73,7 @@ public class CardContainer : MonoBehaviour {
         cardLV.gameObject.SetActive(false);
 
         if (card.cardAdvLevel > 0) {
-          cardName.text = staticFun.GetCardLevelName(card.cardAdvLevel) + DataTableManager.Instance.GetTxtDataByID((int)card.name) + "+" + card.cardAdvLevel;
+          cardName.text = staticFun.GetCardLevelName(card.cardAdvLevel) + DataTableManager.Instance.GetTxtDataByID(card.name) + "+" + card.cardAdvLevel;
           if (card.STAR >= 5 && card.STAR - 5 < nameColors.Length) {
             cardName.color = nameColors[card.STAR - 5];
           }
@@ -181,7 +181,7 @@ public class CardContainer : MonoBehaviour {
         cardLV.gameObject.SetActive(false);
 
         if (card.cardAdvLevel > 0) {
-          cardName.text = staticFun.GetCardLevelName(card.cardAdvLevel) + DataTableManager.Instance.GetTxtDataByID((int)card.name) + "+" + card.cardAdvLevel;
+          cardName.text = staticFun.GetCardLevelName(card.cardAdvLevel) + DataTableManager.Instance.GetTxtDataByID(card.name) + "+" + card.cardAdvLevel;
           if (card.STAR >= 5 && card.STAR - 5 < nameColors.Length) {
             cardName.color = nameColors[card.STAR - 5];
           }
