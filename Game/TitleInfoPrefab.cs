@@ -141,7 +141,6 @@ public class TitleInfoPrefab : MonoBehaviour
     {
         DateTime d1 = new DateTime(1970, 1, 1, 0, 0, 0);//获取1970年1月1日
         DateTime d2 = new DateTime(time.Ticks - d1.Ticks);//将当前时间间隔1970年1月1日得到时间间隔。
-        long delaytime = d2.Ticks / 10000;//ticks以100纳秒为单位，在此÷10000转化为毫秒
-        return delaytime;
+        return d2.Ticks / 10000;//ticks以100纳秒为单位，在此÷10000转化为毫秒
     }
 }

@@ -42,8 +42,7 @@ public class TitlePanel : PanelCommon
         List<TitleAttrData> titleAttrList = DataTableManager.Instance.titleAttrDataDataList;
         for (int i = 0; i < titleAttrList.Count; i++ )
         {
-            TitleAttrDataEx dEx = new TitleAttrDataEx(titleAttrList[i], JudgeState(i+1));
-            infoList.Add(dEx);
+            infoList.Add(new TitleAttrDataEx(titleAttrList[i], JudgeState(i+1)));
         }
         infoList.Sort();
         for (int i = 0; i < infoList.Count; i++)

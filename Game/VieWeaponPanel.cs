@@ -662,8 +662,7 @@ public class VieWeaponPanel : PanelCommon
 			
 			PlayerSaveInfo beattackPlayerInfo = VieWeaponManage.instance.beattackPlayer;
 			
-			PlayerSaveInfo reData = JsonReader.Deserialize<PlayerSaveInfo>(reply.beattackroleinfo);
-			beattackPlayerInfo = reData;
+			beattackPlayerInfo = JsonReader.Deserialize<PlayerSaveInfo>(reply.beattackroleinfo);
 			
 			VieWeaponManage.instance.beattackPlayer = beattackPlayerInfo;
 			

@@ -147,8 +147,7 @@ public class VipWelfarePrefab : MonoBehaviour
         GameObject acti = Instantiate(showItem) as GameObject;
         if (acti != null)
         {
-            ShowItemInfo gg = acti.GetComponent<ShowItemInfo>();
-            gg.Init(id, num);
+            acti.GetComponent<ShowItemInfo>().Init(id, num);
 
             uiGrid.AddChild(acti.transform);
             acti.transform.localScale = Vector3.one;

@@ -53,7 +53,7 @@ public class CardContainer : MonoBehaviour {
 		}
     else {
 			List<BaseItem> cardbags = Player.Instance.GetBag(ENUM_BAGTYPE.BAGTYPE_CARD);
-		  List<BaseItem> cardstorage = cardbags.FindAll(x => {bool ishaveCard = true; return x.itemSaveInfo.haveCard == ishaveCard;});
+		  List<BaseItem> cardstorage = cardbags.FindAll(x => {return x.itemSaveInfo.haveCard == true;});
 
 			suoIcon.gameObject.SetActive(false);
 			suoLV.gameObject.SetActive(false);
@@ -161,7 +161,7 @@ public class CardContainer : MonoBehaviour {
     }
     else {
       List<BaseItem> cardbags = player.GetBag(ENUM_BAGTYPE.BAGTYPE_CARD);
-      List<BaseItem> cardstorage = cardbags.FindAll(x => { bool ishaveCard = true; return x.itemSaveInfo.haveCard == ishaveCard; });
+      List<BaseItem> cardstorage = cardbags.FindAll(x => { return x.itemSaveInfo.haveCard == true; });
 
       suoIcon.gameObject.SetActive(false);
       suoLV.gameObject.SetActive(false);
