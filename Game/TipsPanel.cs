@@ -245,11 +245,11 @@ public class TipsPanel : PanelCommon
             {
                 temp.num = itemNum;
             }
-            if (0 <= (int)temp.itemType && (int)temp.itemType <= 5)
+            if ((int)ITEMTYPE.WEAPON <= (int)temp.itemType && (int)temp.itemType <= (int)ITEMTYPE.TALISMAN)
             {
                 ShowWindowAsEquip(temp, x, y);
             }
-            else if (50 <= (int)temp.itemType && (int)temp.itemType <= 55)
+            else if ((int)ITEMTYPE.DEAL_WEAPON <= (int)temp.itemType && (int)temp.itemType <= (int)ITEMTYPE.DEAL_TALISMAN)
             {
                 ShowWindowAsEquipBox(temp, x, y,isSell,price,uprice);
             }
@@ -541,7 +541,7 @@ public class TipsPanel : PanelCommon
 
         if (salebg != null)
         {
-            if (item != null && (int)item.itemType >= 50 && (int)item.itemType <= 59)
+            if (item != null && (int)item.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)item.itemType <= (int)ITEMTYPE.DEAL_END)
             {
                 salebg.enabled = true;
                 staticFun.UpdateItemSaleBg(salebg, item.star);
@@ -641,7 +641,7 @@ public class TipsPanel : PanelCommon
 
             if (equipSalebg != null)
             {
-                if (item != null && (int)item.itemType >= 50 && (int)item.itemType <= 59)
+                if (item != null && (int)item.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)item.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     equipSalebg.enabled = true;
                     staticFun.UpdateItemSaleBg(equipSalebg, item.star);
@@ -725,7 +725,7 @@ public class TipsPanel : PanelCommon
 
         if (cardBoxSalebg != null)
         {
-            if (item != null && (int)item.itemType >= 50 && (int)item.itemType <= 59)
+            if (item != null && (int)item.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)item.itemType <= (int)ITEMTYPE.DEAL_END)
             {
                 cardBoxSalebg.enabled = true;
                 staticFun.UpdateItemSaleBg(cardBoxSalebg, item.star);
@@ -835,7 +835,7 @@ public class TipsPanel : PanelCommon
 
             if (stuffBoxSaleBg != null)
             {
-                if (item != null && (int)item.itemType >= 50 && (int)item.itemType <= 59)
+                if (item != null && (int)item.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)item.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     stuffBoxSaleBg.enabled = true;
                     staticFun.UpdateItemSaleBg(stuffBoxSaleBg, item.star);

@@ -406,7 +406,7 @@ public class VieWeaponPanel : PanelCommon
 			{
 				int itemExcelID = 0;
 				
-				if (ememyAwardInfo[i].castID == 11)
+				if (ememyAwardInfo[i].castID == ItemCostType.WarContribution)
 				{
 					itemExcelID = (int)CommonItemID.viePoint;
 				}
@@ -585,10 +585,10 @@ public class VieWeaponPanel : PanelCommon
 			List<CastInfo> temp = new List<CastInfo>();
 			temp = reply.updateItemInfo;
 			for(int i = 0; i < temp.Count; i++){
-				if(temp[i].castID == 1){
+				if(temp[i].castID == ItemCostType.Money){
 					GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.money, temp[i].castNum - Player.Instance.MONEY);
 					Player.Instance.SetMoney(temp[i].castNum);
-				}else if(temp[i].castID == 11){
+				}else if(temp[i].castID == ItemCostType.WarContribution){
 					int viePoint = Player.Instance.PLAYERSAVEINFO.warcontribution;
 					GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.viePoint, temp[i].castNum - viePoint);
 					Player.Instance.PLAYERSAVEINFO.warcontribution = temp[i].castNum;
