@@ -662,37 +662,37 @@ public class TestPanel : PanelCommon
         {
             if (Player.Instance.PPTL.bossIDList == null && reply.bossComeonList != null)
             {
-                string Ificant = "第";
+                string noticeText = "第";
                 for (int i = 0; i < reply.bossComeonList.Count; i++)
                 {
                     BossComeonData bossComeonData = DataTableManager.Instance.GetBossComeonDataByID(reply.bossComeonList[i]);
-                    Ificant += bossComeonData.campaignid + ",";
+                    noticeText += bossComeonData.campaignid + ",";
                 }
-                Ificant += "关有boss来了";
+                noticeText += "关有boss来了";
                 if (NoticePanel.Instance)
-                    NoticePanel.Instance.ShowNotice(Ificant);
+                    NoticePanel.Instance.ShowNotice(noticeText);
             }
             else
             {
-                string Ificant = string.Empty;
+                string noticeText = string.Empty;
                 List<int> bossLevel = new List<int>();
                 for (int i = 0; i < reply.bossComeonList.Count; i++)
                 {
                     if (!Player.Instance.PPTL.bossIDList.Contains(reply.bossComeonList[i]))
                     {
                         BossComeonData bossComeonData = DataTableManager.Instance.GetBossComeonDataByID(reply.bossComeonList[i]);
-                        Ificant += bossComeonData.campaignid + ",";
+                        noticeText += bossComeonData.campaignid + ",";
                     }
                 }
-                if (Ificant == string.Empty)
+                if (noticeText == string.Empty)
                 {
-                    Ificant = "boss没刷出来！";
+                    noticeText = "boss没刷出来！";
                 }else
                 {
-                    Ificant = "第" + Ificant + "关有boss来了";
+                    noticeText = "第" + noticeText + "关有boss来了";
                 }
                 if (NoticePanel.Instance)
-                    NoticePanel.Instance.ShowNotice(Ificant);
+                    NoticePanel.Instance.ShowNotice(noticeText);
                 
             }
         }
