@@ -144,13 +144,13 @@ public class VipWelfarePrefab : MonoBehaviour
 
     void AddPrefabToGrid(int id, int num)
     {
-        GameObject acti = Instantiate(showItem) as GameObject;
-        if (acti != null)
+        GameObject itemObject = Instantiate(showItem) as GameObject;
+        if (itemObject != null)
         {
-            acti.GetComponent<ShowItemInfo>().Init(id, num);
+            itemObject.GetComponent<ShowItemInfo>().Init(id, num);
 
-            uiGrid.AddChild(acti.transform);
-            acti.transform.localScale = Vector3.one;
+            uiGrid.AddChild(itemObject.transform);
+            itemObject.transform.localScale = Vector3.one;
         }
     }
 
