@@ -60,11 +60,11 @@ public class TitleInfoPrefab : MonoBehaviour
             if (list[i].id == myId)
             {
                 timeLabel.gameObject.SetActive(true);
-                long startDate = list[i].enddate;
+                long endDate = list[i].enddate;
 			    DateTime dt = ServersTimeManage.Instance.GetCurServersTime();
 			    long s = GetDelayMillisecond(dt) / 1000;
 
-			    long diff = startDate - s;
+			    long diff = endDate - s;
 			    if (diff < 0)
 			    {
 				    timeLabel.text = string.Format(DataTableManager.Instance.GetTxtDataByID(81495),1);
@@ -129,10 +129,10 @@ public class TitleInfoPrefab : MonoBehaviour
     {
        TitleAttrData data = DataTableManager.Instance.GetTitleAttrDataID(myId);
        PANELTYPE toType = (PANELTYPE)data.getWayID;
-       int tileid = data.getWayID;
+       int getWayID = data.getWayID;
        if(ShowPanel.Inst)
         {
-            ShowPanel.Inst  .ShowGetCardWayPanel(tileid);  
+            ShowPanel.Inst  .ShowGetCardWayPanel(getWayID);  
         }
 
     }
