@@ -452,8 +452,8 @@ public class VieWeaponPanel : PanelCommon
 		serverLabel.text = ServerID2Name(enemyInfo.serverid);
 		//更新战力显示
 		if(enemyInfo.battlePoint >= 1000000){
-			long tempV = enemyInfo.battlePoint/10000;
-			battlePoint.text = tempV.ToString()+DataTableManager.Instance.GetTxtDataByID(80224);
+			long battlePointInTenThousands = enemyInfo.battlePoint/10000;
+			battlePoint.text = battlePointInTenThousands.ToString()+DataTableManager.Instance.GetTxtDataByID(80224);
 		}else{
 			battlePoint.text = enemyInfo.battlePoint.ToString();
 		}
@@ -540,9 +540,9 @@ public class VieWeaponPanel : PanelCommon
 		for (int i = 0; i < 4; i++)
 		{
 			int temID = itemID[i];
-			int type = minNum[i];
+			int minCount = minNum[i];
 			int maxCount = maxNum[i];
-			if(temID > 0 && type > -1 && maxCount > 0){
+			if(temID > 0 && minCount > -1 && maxCount > 0){
 				if (slot >= awardList.Count)	//列表初始化
 				{
 					GameObject go = Instantiate(showItem) as GameObject;
@@ -554,17 +554,17 @@ public class VieWeaponPanel : PanelCommon
 				ShowItemInfo info = awardList[slot].GetComponent<ShowItemInfo>();
 				if(temID == 11){
 					info.Init((int)CommonItemID.viePoint, -1);
-					if(type != maxCount){
-						info.num.text = type+"~"+maxCount;
+					if(minCount != maxCount){
+						info.num.text = minCount+"~"+maxCount;
 					}else{
-						info.num.text = type.ToString();
+						info.num.text = minCount.ToString();
 					}
 				}else{
 					info.Init(temID, -1);
-					if(type != maxCount){
-						info.num.text = type+"~"+maxCount;
+					if(minCount != maxCount){
+						info.num.text = minCount+"~"+maxCount;
 					}else{
-						info.num.text = type.ToString();
+						info.num.text = minCount.ToString();
 					}
 				}
 				awardList[slot].SetActive(true);
