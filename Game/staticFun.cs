@@ -386,7 +386,7 @@ public class staticFun : MonoBehaviour
 		}
 	}
 
-	public static void UpdateSilverIconInfo(int gold, UILabel name, bool isShowx, UILabel num, UISprite iconBK, UISprite icon, UISprite iconBg)
+	public static void UpdateSilverIconInfo(int silver, UILabel name, bool isShowx, UILabel num, UISprite iconBK, UISprite icon, UISprite iconBg)
 	{
 		ItemData itemData = DataTableManager.Instance.GetItemDataByID(CommonItemID.silvernote);
 		if (itemData == null)
@@ -415,9 +415,9 @@ public class staticFun : MonoBehaviour
 		{
 			if(isShowx)
 			{
-				if(gold > 0)
+				if(silver > 0)
 				{
-					num.text = "x" + gold.ToString();
+					num.text = "x" + silver.ToString();
 					num.color = new Color(0f, 1f, 0f);
 				}
 				else
@@ -427,8 +427,8 @@ public class staticFun : MonoBehaviour
 			}
 			else
 			{
-				if(gold > 0)
-					num.text = gold.ToString();
+				if(silver > 0)
+					num.text = silver.ToString();
 				else
 					num.text = string.Empty;
 			}
