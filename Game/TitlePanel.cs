@@ -84,28 +84,28 @@ public class TitlePanel : PanelCommon
         return reslut;
     }
 
-    public int HaveGetState(int type)
+    public int HaveGetState(int titleID)
     {
-        int found = Player.Instance.PLAYERSAVEINFO.titlelist.Find((int step) =>
+        int found = Player.Instance.PLAYERSAVEINFO.titlelist.Find((int id) =>
         {
-            return step == type;
+            return id == titleID;
         });
 
-        if (found == type)
+        if (found == titleID)
         {
             return found;
         }
         return -1;
     }
 
-    public int HaveUseState(int type)
+    public int HaveUseState(int titleID)
     {
-        int found = Player.Instance.PLAYERSAVEINFO.titleEquipList.Find((int step) =>
+        int found = Player.Instance.PLAYERSAVEINFO.titleEquipList.Find((int id) =>
         {
-            return step == type;
+            return id == titleID;
         });
 
-        if (found == type)
+        if (found == titleID)
         {
             return found;
         }
