@@ -462,26 +462,26 @@ public class VieWeaponPanel : PanelCommon
 		enemyPic.gameObject.GetComponent<PlayerIconSetting>().SetNeedShowIcon (enemyInfo.fashionid, pf);	//设置头像
 	}
 	
-	private string ServerID2Name(int serverInfo)
+	private string ServerID2Name(int serverID)
 	{
 		ServerInfo myInfo = new ServerInfo();
-		string tempSN = string.Empty;
+		string serverName = string.Empty;
 		List<Messages.ServerInfo> _serverInfos = Login_SelectServer.Instance.serverInfos;
-		if(serverInfo != 0){
-			myInfo = _serverInfos.Find((ServerInfo si)=>serverInfo == si.serverID);
+		if(serverID != 0){
+			myInfo = _serverInfos.Find((ServerInfo si)=>serverID == si.serverID);
 			
 			if (myInfo != null)
 	        {
-				tempSN = myInfo.serverName;
+				serverName = myInfo.serverName;
 	        }
 	        else
 	        {
 	            Debug.LogError("找不到对应的服务器名称！");
 	        }
 		}else{
-			tempSN = " ";
+			serverName = " ";
 		}
-        return tempSN;
+        return serverName;
 	}
 
 	public void HidePlayerInfoPanel()
