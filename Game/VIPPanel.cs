@@ -624,23 +624,23 @@ public class VIPPanel : PanelCommon
 
 		if(reply.result == "ok")
 		{
-			TempOpenEmailGetItem cardget;
-			cardget = JsonReader.Deserialize<TempOpenEmailGetItem>(reply.getitems);
-			for (int i = 0;i < cardget.getitems.Length;i++)
+			TempOpenEmailGetItem getItems;
+			getItems = JsonReader.Deserialize<TempOpenEmailGetItem>(reply.getitems);
+			for (int i = 0;i < getItems.getitems.Length;i++)
 			{
-				if (cardget.getitems[i] != null)
+				if (getItems.getitems[i] != null)
 				{
-					if (cardget.getitems[i].type == "money")
+					if (getItems.getitems[i].type == "money")
 					{
-						int mNum = int.Parse(cardget.getitems[i].value);
+						int mNum = int.Parse(getItems.getitems[i].value);
 						int mOldNum = Player.Instance.MONEY;
 						Player.Instance.SetMoney(mNum);
 						GetAwardPanel.Instance.SetItemToPanel(-1,mNum - mOldNum,false,false,false,false,false);
 					}
-					else if (cardget.getitems[i].type == "item")
+					else if (getItems.getitems[i].type == "item")
 					{
 						TempItemInfos tempItems = new TempItemInfos();
-						tempItems = JsonReader.Deserialize<TempItemInfos>(cardget.getitems[i].value);
+						tempItems = JsonReader.Deserialize<TempItemInfos>(getItems.getitems[i].value);
 						ItemSaveInfo[] items = tempItems.items;
 						foreach (var iItem in items)
 						{
