@@ -678,9 +678,9 @@ public class TopPanel : PanelCommon
 
     public void GoBuyTLMakesurePanel()
     {
-        long dayTime = Player.Instance.GetdailyLimitTimes("energyTime");
+        long buyTimes = Player.Instance.GetdailyLimitTimes("energyTime");
         VIPAward viplvl = DataTableManager.Instance.GetVipDataByLevel(Player.Instance.VipLevel);
-        long leftTime = viplvl.energyTime - dayTime;
+        long leftTime = viplvl.energyTime - buyTimes;
         if (0 >= leftTime)
         {
             int getVipLevel = -1;
@@ -710,7 +710,7 @@ public class TopPanel : PanelCommon
             }
             return;
         }
-        int cost = Player.Instance.GetVipBuyTiemsCost(VIPCOSTTYPE.energy, dayTime);
+        int cost = Player.Instance.GetVipBuyTiemsCost(VIPCOSTTYPE.energy, buyTimes);
 
         ShowPanel.Inst.ShowExchangeMakeSurePanel(1, 0, cost, 20, leftTime);
     }
