@@ -723,24 +723,24 @@ public class VieWeaponPanel : PanelCommon
 			
 			if(buyTimes >= maxRefreshNum){		//次数不足提示充值
 				//遍历vip字段提醒玩家充值
-				int tempLevel = -1;
-				int tempTime = 0;
-				int tempcost = 0;
+				int nextVipLevel = -1;
+				int nextTimes = 0;
+				int needMoreMoney = 0;
 				for(int i = Player.Instance.VipLevel+1; i <= 15; i++){
 					VIPAward newVipAward = DataTableManager.Instance.GetVipDataByLevel(i);
 					if(newVipAward.buyrefreshMultiserverVieCount > vipAward.buyrefreshMultiserverVieCount){
-						tempLevel = i;
-						tempTime = newVipAward.buyrefreshMultiserverVieCount;
-						tempcost = newVipAward.needExp - Player.Instance.VipExp;
+						nextVipLevel = i;
+						nextTimes = newVipAward.buyrefreshMultiserverVieCount;
+						needMoreMoney = newVipAward.needExp - Player.Instance.VipExp;
 						break;
 					}
 				}
-				if(tempLevel != -1)
+				if(nextVipLevel != -1)
 				{
 					if(ShowPanel.Inst)
 					{
 						//您的VIP等级不足！提升到VIP<color=#008000ff>{0}</color>（还差<color=#008000ff>{1}</color>）即可每日额外购买<color=#008000ff>{2}</color>次沙场夺兵次数！
-						ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(81394), tempLevel, tempcost, tempTime));
+						ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(81394), nextVipLevel, needMoreMoney, nextTimes));
 					}
 				}
 				else
