@@ -90,9 +90,9 @@ public class VieWeaponShopPanel : PanelCommon
 		}
 		refreshTime.text = nextRefreshTime + DataTableManager.Instance.GetTxtDataByID (80479);
 
-		long leftRTimes = Player.Instance.GetdailyLimitTimes ("refreshWarContributionShop");
+		long usedRefreshTimes = Player.Instance.GetdailyLimitTimes ("refreshWarContributionShop");
 		VIPAward vipItem = DataTableManager.Instance.GetVipDataByLevel (Player.Instance.VipLevel);
-		long leftTimes = vipItem.warcontributionshop - leftRTimes;
+		long leftTimes = vipItem.warcontributionshop - usedRefreshTimes;
 		leftRefreshTimes.text = leftTimes + DataTableManager.Instance.GetTxtDataByID (80202);
 
 		itemNum.text = Player.Instance.GetItemNumByExcelID (30004).ToString();
@@ -142,9 +142,9 @@ public class VieWeaponShopPanel : PanelCommon
 	//服务器刷新商品 /////////////////////////////////////////////////////////////////////////////
 	public void SendRefreshMsg ()
 	{
-		long leftRTimes = Player.Instance.GetdailyLimitTimes ("refreshWarContributionShop");
+		long usedRefreshTimes = Player.Instance.GetdailyLimitTimes ("refreshWarContributionShop");
 		VIPAward vipItem = DataTableManager.Instance.GetVipDataByLevel (Player.Instance.VipLevel);
-		if (leftRTimes >= vipItem.warcontributionshop) {
+		if (usedRefreshTimes >= vipItem.warcontributionshop) {
 			//需要充值
 			int needVipLevel = -1;
 			int leftTimes = 0;

@@ -77,9 +77,9 @@ public class WanderShopPanel : PanelCommon
         if (RefreshTimeHour == 24)
             RefreshTimeHour = 0;
         refreshTime.text = RefreshTimeHour.ToString() + DataTableManager.Instance.GetTxtDataByID(80479);
-        long leftRefreshTimesValue = Player.Instance.GetdailyLimitTimes("refreshWanderShop");
+        long usedRefreshTimes = Player.Instance.GetdailyLimitTimes("refreshWanderShop");
         VIPAward vipAward = DataTableManager.Instance.GetVipDataByLevel(Player.Instance.VipLevel);
-        long leftRefreshValue = vipAward.wandershop - leftRefreshTimesValue;
+        long leftRefreshValue = vipAward.wandershop - usedRefreshTimes;
         leftRefreshTimes.text = leftRefreshValue.ToString() + DataTableManager.Instance.GetTxtDataByID(80202);
         itemNum.text = Player.Instance.GetItemNumByExcelID(30004).ToString();
         if (0 >= Player.Instance.GetItemNumByExcelID(30004))
@@ -135,9 +135,9 @@ public class WanderShopPanel : PanelCommon
 
     public void SendRefreshMsg()
     {
-        long leftRefreshTimesValue = Player.Instance.GetdailyLimitTimes("refreshWanderShop");
+        long usedRefreshTimes = Player.Instance.GetdailyLimitTimes("refreshWanderShop");
         VIPAward vipAward = DataTableManager.Instance.GetVipDataByLevel(Player.Instance.VipLevel);
-        if (leftRefreshTimesValue >= vipAward.wandershop)
+        if (usedRefreshTimes >= vipAward.wandershop)
         {
             int nextVipLevel = -1;
             int nextTimes = 0;
