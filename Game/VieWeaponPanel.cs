@@ -408,7 +408,7 @@ public class VieWeaponPanel : PanelCommon
 				
 				if (ememyAwardInfo[i].castID == ItemCostType.WarContribution)
 				{
-					itemExcelID = (int)CommonItemID.viePoint;
+					itemExcelID = CommonItemID.viePoint;
 				}
 				else
 				{
@@ -553,7 +553,7 @@ public class VieWeaponPanel : PanelCommon
 				
 				ShowItemInfo info = awardList[slot].GetComponent<ShowItemInfo>();
 				if(temID == 11){
-					info.Init((int)CommonItemID.viePoint, -1);
+					info.Init(CommonItemID.viePoint, -1);
 					if(minCount != maxCount){
 						info.num.text = minCount+"~"+maxCount;
 					}else{
@@ -586,11 +586,11 @@ public class VieWeaponPanel : PanelCommon
 			temp = reply.updateItemInfo;
 			for(int i = 0; i < temp.Count; i++){
 				if(temp[i].castID == ItemCostType.Money){
-					GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.money, temp[i].castNum - Player.Instance.MONEY);
+					GetAwardPanel.Instance.SetItemToPanel(CommonItemID.money, temp[i].castNum - Player.Instance.MONEY);
 					Player.Instance.SetMoney(temp[i].castNum);
 				}else if(temp[i].castID == ItemCostType.WarContribution){
 					int viePoint = Player.Instance.PLAYERSAVEINFO.warcontribution;
-					GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.viePoint, temp[i].castNum - viePoint);
+					GetAwardPanel.Instance.SetItemToPanel(CommonItemID.viePoint, temp[i].castNum - viePoint);
 					Player.Instance.PLAYERSAVEINFO.warcontribution = temp[i].castNum;
 				}else{
 					int itemNum = Player.Instance.GetItemNumByExcelID(temp[i].castID);
