@@ -245,11 +245,11 @@ public class TipsPanel : PanelCommon
             {
                 temp.num = itemNum;
             }
-            if (0 <= (int)temp.itemType && (int)temp.itemType <= 5)
+            if ((int)ITEMTYPE.WEAPON <= (int)temp.itemType && (int)temp.itemType <= (int)ITEMTYPE.TALISMAN)
             {
                 ShowWindowAsEquip(temp, x, y);
             }
-            else if (50 <= (int)temp.itemType && (int)temp.itemType <= 55)
+            else if ((int)ITEMTYPE.DEAL_WEAPON <= (int)temp.itemType && (int)temp.itemType <= (int)ITEMTYPE.DEAL_TALISMAN)
             {
                 ShowWindowAsEquipBox(temp, x, y,isSell,price,uprice);
             }
@@ -541,7 +541,7 @@ public class TipsPanel : PanelCommon
 
         if (salebg != null)
         {
-            if (item != null && (int)item.itemType >= 50 && (int)item.itemType <= 59)
+            if (item != null && (int)item.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)item.itemType <= (int)ITEMTYPE.DEAL_END)
             {
                 salebg.enabled = true;
                 staticFun.UpdateItemSaleBg(salebg, item.star);
@@ -560,7 +560,7 @@ public class TipsPanel : PanelCommon
 		else
 		{
 			float descrbeHeigh ;
-			descrbeHeigh = ((float)Des.localSize.y/54f);
+			descrbeHeigh = (Des.localSize.y/54f);
 			if(Des.localSize.y%54f!=0)
 			{
 				descrbeHeigh++;
@@ -641,7 +641,7 @@ public class TipsPanel : PanelCommon
 
             if (equipSalebg != null)
             {
-                if (item != null && (int)item.itemType >= 50 && (int)item.itemType <= 59)
+                if (item != null && (int)item.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)item.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     equipSalebg.enabled = true;
                     staticFun.UpdateItemSaleBg(equipSalebg, item.star);
@@ -725,7 +725,7 @@ public class TipsPanel : PanelCommon
 
         if (cardBoxSalebg != null)
         {
-            if (item != null && (int)item.itemType >= 50 && (int)item.itemType <= 59)
+            if (item != null && (int)item.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)item.itemType <= (int)ITEMTYPE.DEAL_END)
             {
                 cardBoxSalebg.enabled = true;
                 staticFun.UpdateItemSaleBg(cardBoxSalebg, item.star);
@@ -738,7 +738,7 @@ public class TipsPanel : PanelCommon
 
         cardBoxName.text = DataTableManager.Instance.GetTxtDataByID(item.name);
 
-        cardBoxName.color = FontColorManager.instance.GetItemNameColorByStar((int)newCard.star);
+        cardBoxName.color = FontColorManager.instance.GetItemNameColorByStar(newCard.star);
 
         StartCoroutine(IconManage.instance.SetIcon(iconData.atlas, cardBoxIcon, iconData.name));
         cardBoxIconBK.spriteName = itemNames[newCard.star <= 0 ? 0 : newCard.star - 1];
@@ -835,7 +835,7 @@ public class TipsPanel : PanelCommon
 
             if (stuffBoxSaleBg != null)
             {
-                if (item != null && (int)item.itemType >= 50 && (int)item.itemType <= 59)
+                if (item != null && (int)item.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)item.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     stuffBoxSaleBg.enabled = true;
                     staticFun.UpdateItemSaleBg(stuffBoxSaleBg, item.star);
@@ -880,7 +880,7 @@ public class TipsPanel : PanelCommon
 
 
         stuffBoxName.text = DataTableManager.Instance.GetTxtDataByID(item.name);
-        stuffBoxName.color = FontColorManager.instance.GetItemNameColorByStar((int)item.star);
+        stuffBoxName.color = FontColorManager.instance.GetItemNameColorByStar(item.star);
         stuffBoxDescribe.text = DataTableManager.Instance.GetTxtDataByID(item.description);
         stuffInfo.text = DataTableManager.Instance.GetTxtDataByID(newItem.description);
 

@@ -60,11 +60,11 @@ public class TitleInfoPrefab : MonoBehaviour
             if (list[i].id == myId)
             {
                 timeLabel.gameObject.SetActive(true);
-                long startDate = list[i].enddate;
+                long endDate = list[i].enddate;
 			    DateTime dt = ServersTimeManage.Instance.GetCurServersTime();
 			    long s = GetDelayMillisecond(dt) / 1000;
 
-			    long diff = startDate - s;
+			    long diff = endDate - s;
 			    if (diff < 0)
 			    {
 				    timeLabel.text = string.Format(DataTableManager.Instance.GetTxtDataByID(81495),1);
@@ -129,10 +129,10 @@ public class TitleInfoPrefab : MonoBehaviour
     {
        TitleAttrData data = DataTableManager.Instance.GetTitleAttrDataID(myId);
        PANELTYPE toType = (PANELTYPE)data.getWayID;
-       int tileid = data.getWayID;
+       int getWayID = data.getWayID;
        if(ShowPanel.Inst)
         {
-            ShowPanel.Inst  .ShowGetCardWayPanel(tileid);  
+            ShowPanel.Inst  .ShowGetCardWayPanel(getWayID);  
         }
 
     }
@@ -141,7 +141,6 @@ public class TitleInfoPrefab : MonoBehaviour
     {
         DateTime d1 = new DateTime(1970, 1, 1, 0, 0, 0);//获取1970年1月1日
         DateTime d2 = new DateTime(time.Ticks - d1.Ticks);//将当前时间间隔1970年1月1日得到时间间隔。
-        long delaytime = d2.Ticks / 10000;//ticks以100纳秒为单位，在此÷10000转化为毫秒
-        return delaytime;
+        return d2.Ticks / 10000;//ticks以100纳秒为单位，在此÷10000转化为毫秒
     }
 }

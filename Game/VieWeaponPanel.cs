@@ -406,9 +406,9 @@ public class VieWeaponPanel : PanelCommon
 			{
 				int itemExcelID = 0;
 				
-				if (ememyAwardInfo[i].castID == 11)
+				if (ememyAwardInfo[i].castID == ItemCostType.WarContribution)
 				{
-					itemExcelID = (int)CommonItemID.viePoint;
+					itemExcelID = CommonItemID.viePoint;
 				}
 				else
 				{
@@ -452,8 +452,8 @@ public class VieWeaponPanel : PanelCommon
 		serverLabel.text = ServerID2Name(enemyInfo.serverid);
 		//更新战力显示
 		if(enemyInfo.battlePoint >= 1000000){
-			long tempV = enemyInfo.battlePoint/10000;
-			battlePoint.text = tempV.ToString()+DataTableManager.Instance.GetTxtDataByID(80224);
+			long battlePointInTenThousands = enemyInfo.battlePoint/10000;
+			battlePoint.text = battlePointInTenThousands.ToString()+DataTableManager.Instance.GetTxtDataByID(80224);
 		}else{
 			battlePoint.text = enemyInfo.battlePoint.ToString();
 		}
@@ -462,26 +462,26 @@ public class VieWeaponPanel : PanelCommon
 		enemyPic.gameObject.GetComponent<PlayerIconSetting>().SetNeedShowIcon (enemyInfo.fashionid, pf);	//设置头像
 	}
 	
-	private string ServerID2Name(int serverInfo)
+	private string ServerID2Name(int serverID)
 	{
 		ServerInfo myInfo = new ServerInfo();
-		string tempSN = string.Empty;
+		string serverName = string.Empty;
 		List<Messages.ServerInfo> _serverInfos = Login_SelectServer.Instance.serverInfos;
-		if(serverInfo != 0){
-			myInfo = _serverInfos.Find((ServerInfo si)=>serverInfo == si.serverID);
+		if(serverID != 0){
+			myInfo = _serverInfos.Find((ServerInfo si)=>serverID == si.serverID);
 			
 			if (myInfo != null)
 	        {
-				tempSN = myInfo.serverName;
+				serverName = myInfo.serverName;
 	        }
 	        else
 	        {
 	            Debug.LogError("找不到对应的服务器名称！");
 	        }
 		}else{
-			tempSN = " ";
+			serverName = " ";
 		}
-        return tempSN;
+        return serverName;
 	}
 
 	public void HidePlayerInfoPanel()
@@ -540,9 +540,9 @@ public class VieWeaponPanel : PanelCommon
 		for (int i = 0; i < 4; i++)
 		{
 			int temID = itemID[i];
-			int type = minNum[i];
+			int minCount = minNum[i];
 			int maxCount = maxNum[i];
-			if(temID > 0 && type > -1 && maxCount > 0){
+			if(temID > 0 && minCount > -1 && maxCount > 0){
 				if (slot >= awardList.Count)	//列表初始化
 				{
 					GameObject go = Instantiate(showItem) as GameObject;
@@ -553,18 +553,18 @@ public class VieWeaponPanel : PanelCommon
 				
 				ShowItemInfo info = awardList[slot].GetComponent<ShowItemInfo>();
 				if(temID == 11){
-					info.Init((int)CommonItemID.viePoint, -1);
-					if(type != maxCount){
-						info.num.text = type+"~"+maxCount;
+					info.Init(CommonItemID.viePoint, -1);
+					if(minCount != maxCount){
+						info.num.text = minCount+"~"+maxCount;
 					}else{
-						info.num.text = type.ToString();
+						info.num.text = minCount.ToString();
 					}
 				}else{
 					info.Init(temID, -1);
-					if(type != maxCount){
-						info.num.text = type+"~"+maxCount;
+					if(minCount != maxCount){
+						info.num.text = minCount+"~"+maxCount;
 					}else{
-						info.num.text = type.ToString();
+						info.num.text = minCount.ToString();
 					}
 				}
 				awardList[slot].SetActive(true);
@@ -585,12 +585,12 @@ public class VieWeaponPanel : PanelCommon
 			List<CastInfo> temp = new List<CastInfo>();
 			temp = reply.updateItemInfo;
 			for(int i = 0; i < temp.Count; i++){
-				if(temp[i].castID == 1){
-					GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.money, temp[i].castNum - Player.Instance.MONEY);
+				if(temp[i].castID == ItemCostType.Money){
+					GetAwardPanel.Instance.SetItemToPanel(CommonItemID.money, temp[i].castNum - Player.Instance.MONEY);
 					Player.Instance.SetMoney(temp[i].castNum);
-				}else if(temp[i].castID == 11){
+				}else if(temp[i].castID == ItemCostType.WarContribution){
 					int viePoint = Player.Instance.PLAYERSAVEINFO.warcontribution;
-					GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.viePoint, temp[i].castNum - viePoint);
+					GetAwardPanel.Instance.SetItemToPanel(CommonItemID.viePoint, temp[i].castNum - viePoint);
 					Player.Instance.PLAYERSAVEINFO.warcontribution = temp[i].castNum;
 				}else{
 					int itemNum = Player.Instance.GetItemNumByExcelID(temp[i].castID);
@@ -662,8 +662,7 @@ public class VieWeaponPanel : PanelCommon
 			
 			PlayerSaveInfo beattackPlayerInfo = VieWeaponManage.instance.beattackPlayer;
 			
-			PlayerSaveInfo reData = JsonReader.Deserialize<PlayerSaveInfo>(reply.beattackroleinfo);
-			beattackPlayerInfo = reData;
+			beattackPlayerInfo = JsonReader.Deserialize<PlayerSaveInfo>(reply.beattackroleinfo);
 			
 			VieWeaponManage.instance.beattackPlayer = beattackPlayerInfo;
 			
@@ -724,24 +723,24 @@ public class VieWeaponPanel : PanelCommon
 			
 			if(buyTimes >= maxRefreshNum){		//次数不足提示充值
 				//遍历vip字段提醒玩家充值
-				int tempLevel = -1;
-				int tempTime = 0;
-				int tempcost = 0;
+				int nextVipLevel = -1;
+				int nextTimes = 0;
+				int needMoreMoney = 0;
 				for(int i = Player.Instance.VipLevel+1; i <= 15; i++){
 					VIPAward newVipAward = DataTableManager.Instance.GetVipDataByLevel(i);
 					if(newVipAward.buyrefreshMultiserverVieCount > vipAward.buyrefreshMultiserverVieCount){
-						tempLevel = i;
-						tempTime = newVipAward.buyrefreshMultiserverVieCount;
-						tempcost = newVipAward.needExp - Player.Instance.VipExp;
+						nextVipLevel = i;
+						nextTimes = newVipAward.buyrefreshMultiserverVieCount;
+						needMoreMoney = newVipAward.needExp - Player.Instance.VipExp;
 						break;
 					}
 				}
-				if(tempLevel != -1)
+				if(nextVipLevel != -1)
 				{
 					if(ShowPanel.Inst)
 					{
 						//您的VIP等级不足！提升到VIP<color=#008000ff>{0}</color>（还差<color=#008000ff>{1}</color>）即可每日额外购买<color=#008000ff>{2}</color>次沙场夺兵次数！
-						ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(81394), tempLevel, tempcost, tempTime));
+						ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(81394), nextVipLevel, needMoreMoney, nextTimes));
 					}
 				}
 				else

@@ -53,7 +53,7 @@ public class CardContainer : MonoBehaviour {
 		}
     else {
 			List<BaseItem> cardbags = Player.Instance.GetBag(ENUM_BAGTYPE.BAGTYPE_CARD);
-		  List<BaseItem> cardstorage = cardbags.FindAll(x => {bool ishaveCard = true; return x.itemSaveInfo.haveCard == ishaveCard;});
+		  List<BaseItem> cardstorage = cardbags.FindAll(x => {return x.itemSaveInfo.haveCard == true;});
 
 			suoIcon.gameObject.SetActive(false);
 			suoLV.gameObject.SetActive(false);
@@ -73,7 +73,7 @@ public class CardContainer : MonoBehaviour {
         cardLV.gameObject.SetActive(false);
 
         if (card.cardAdvLevel > 0) {
-          cardName.text = staticFun.GetCardLevelName(card.cardAdvLevel) + DataTableManager.Instance.GetTxtDataByID((int)card.name) + "+" + card.cardAdvLevel;
+          cardName.text = staticFun.GetCardLevelName(card.cardAdvLevel) + DataTableManager.Instance.GetTxtDataByID(card.name) + "+" + card.cardAdvLevel;
           if (card.STAR >= 5 && card.STAR - 5 < nameColors.Length) {
             cardName.color = nameColors[card.STAR - 5];
           }
@@ -161,7 +161,7 @@ public class CardContainer : MonoBehaviour {
     }
     else {
       List<BaseItem> cardbags = player.GetBag(ENUM_BAGTYPE.BAGTYPE_CARD);
-      List<BaseItem> cardstorage = cardbags.FindAll(x => { bool ishaveCard = true; return x.itemSaveInfo.haveCard == ishaveCard; });
+      List<BaseItem> cardstorage = cardbags.FindAll(x => { return x.itemSaveInfo.haveCard == true; });
 
       suoIcon.gameObject.SetActive(false);
       suoLV.gameObject.SetActive(false);
@@ -181,7 +181,7 @@ public class CardContainer : MonoBehaviour {
         cardLV.gameObject.SetActive(false);
 
         if (card.cardAdvLevel > 0) {
-          cardName.text = staticFun.GetCardLevelName(card.cardAdvLevel) + DataTableManager.Instance.GetTxtDataByID((int)card.name) + "+" + card.cardAdvLevel;
+          cardName.text = staticFun.GetCardLevelName(card.cardAdvLevel) + DataTableManager.Instance.GetTxtDataByID(card.name) + "+" + card.cardAdvLevel;
           if (card.STAR >= 5 && card.STAR - 5 < nameColors.Length) {
             cardName.color = nameColors[card.STAR - 5];
           }
