@@ -146,9 +146,9 @@ public class ArenaExchangePrefab : MonoBehaviour
                     bool has = false;
                     for (int i = 0; i < summonHeroList.Count; i++)
                     {
-                        for (int j = 0; j < (summonHeroList[i] as Card).patrner.Length; j++)
+                        for (int j = 0; j < summonHeroList[i].patrner.Length; j++)
                         {
-                            if (myItem.id == DataTableManager.Instance.FindCardScrapID((summonHeroList[i] as Card).patrner[j].cardid))
+                            if (myItem.id == DataTableManager.Instance.FindCardScrapID(summonHeroList[i].patrner[j].cardid))
                             {
                                 wandershopTips[2].SetActive(true);
                                 has = true;

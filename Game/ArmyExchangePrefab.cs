@@ -132,7 +132,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 			Debug.LogError("折扣数有误! discount:"+tempData.discount+" tempUnit"+unit);
 		}
 		//小数位，判断是否需要小数点
-		int tempDecimal = (int)(tempData.discount*10)%10;
+		int tempDecimal = (tempData.discount*10)%10;
 		if (tempDecimal > 0) {
 			discountDot.SetActive(true);
 			discountDecimal.gameObject.SetActive(true);

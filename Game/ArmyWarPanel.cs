@@ -829,8 +829,8 @@ public class ArmyWarPanel : PanelCommon
                         Award award = new Award();
                         Player.Instance.AddItem(tempItemInfos.items[i]);
                         award.id = tempItemInfos.items[i].id;
-                        award.num = (int)tempItemInfos.items[i].curNum;
-                        GetAwardPanel.Instance.SetItemToPanel(award.id, (int)(award.num - old));
+                        award.num = tempItemInfos.items[i].curNum;
+                        GetAwardPanel.Instance.SetItemToPanel(award.id, award.num - old);
                     }
                 }
             }
@@ -841,14 +841,14 @@ public class ArmyWarPanel : PanelCommon
                 int getMoney = tempmoney;
                 int old = Player.Instance.MONEY;
                 Player.Instance.SetMoney(getMoney);
-                GetAwardPanel.Instance.SetItemToPanel(-1, (int)(getMoney - old));
+                GetAwardPanel.Instance.SetItemToPanel(-1, getMoney - old);
             }
             if (tempgold > 0)
             {
                 int tempInt = tempgold;
                 int old = Player.Instance.GOLD;
                 Player.Instance.SetGold(tempInt);
-                GetAwardPanel.Instance.SetItemToPanel(-2, (int)(tempInt - old));
+                GetAwardPanel.Instance.SetItemToPanel(-2, tempInt - old);
             }
             GetAwardPanel.Instance.ShowAwardPanel();
             Player.Instance.AddDailyLimitContent("finishEnemyAward", requestLevel * 10 + haveGetType);

@@ -3,6 +3,6 @@ public class AutoBallControl
 {
     public class eBallType
     {
-        public const ENUM_SCENE_DROP Max = (ENUM_SCENE_DROP)(ENUM_SCENE_DROP.test6 + 1);
+        public const ENUM_SCENE_DROP Max = ENUM_SCENE_DROP.test6 + 1;
     }
 }

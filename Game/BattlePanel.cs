@@ -420,9 +420,9 @@ public class BattlePanel : PanelCommon
 
         if (star0 != null && temp != null)
         {
-            if (((int)temp.Length * 12) > infoBK.width)
+            if ((temp.Length * 12) > infoBK.width)
             {
-                infoBK.width = (int)temp.Length * 12;
+                infoBK.width = temp.Length * 12;
             }
             star0.text = temp;
         }
@@ -430,9 +430,9 @@ public class BattlePanel : PanelCommon
         temp = DataTableManager.Instance.GetTxtDataByID(SD.star1);
         if (star1 != null && temp != null)
         {
-            if (((int)temp.Length * 12) > infoBK.width)
+            if ((temp.Length * 12) > infoBK.width)
             {
-                infoBK.width = (int)temp.Length * 12;
+                infoBK.width = temp.Length * 12;
             }
             star1.text = temp;
         }
@@ -440,9 +440,9 @@ public class BattlePanel : PanelCommon
         temp = DataTableManager.Instance.GetTxtDataByID(SD.star2);
         if (star2 != null && temp != null)
         {
-            if (((int)temp.Length * 12) > infoBK.width)
+            if ((temp.Length * 12) > infoBK.width)
             {
-                infoBK.width = (int)temp.Length * 12;
+                infoBK.width = temp.Length * 12;
             }
             star2.text = temp;
         }

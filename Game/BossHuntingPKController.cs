@@ -117,7 +117,7 @@ public class BossHuntingPKController : MonoBehaviour
 	IEnumerator SetBossBirth()
 	{
 		string enemyName = DataTableManager.Instance.GetPersonDataByExcelID(enemyExcelid).prefabName;
-		GameObject enemyObject = ObjectPool.instance.InstantiateObjectByKey(enemyExcelid.ToString(), 10) as GameObject;
+		GameObject enemyObject = ObjectPool.instance.InstantiateObjectByKey(enemyExcelid.ToString(), 10);
 		if(enemyObject == null)
 		{
 			LoadResState state;

@@ -484,7 +484,7 @@ public class BossHuntingPanel : PanelCommon {
 
 	public void BuyHuntingTimesReply(BuyHuntingNumReply reply){
 		if(reply.result == "ok"){
-			Player.Instance.SetGold((int)reply.gold);
+			Player.Instance.SetGold(reply.gold);
 			Player.Instance.UpdateLimitInfo("dailyBuyBossHunting",timesbuy + 1,0);
 			canHuntingNum =  Player.Instance.PPTL.BHPHutingNum + Player.Instance.GetdailyLimitTimes("dailyBuyBossHunting") - Player.Instance.GetdailyLimitTimes("dailyBossHunting");
 			huntingTimes.text = canHuntingNum.ToString();

@@ -124,7 +124,7 @@ public class BuyGoldSingleAwardPanel : PanelCommon
         }
         else if ((dtNow > dtStart) && (dtNow < dtEnd))
         {
-            timeLabel.text = string.Format(DataTableManager.Instance.GetTxtDataByID(81032), (int)msgDay, (int)msgHour, (int)msgMinute, (int)msgSecond);
+            timeLabel.text = string.Format(DataTableManager.Instance.GetTxtDataByID(81032), msgDay, msgHour, msgMinute, msgSecond);
             explainLabel.gameObject.SetActive(true);
         }
     }
