@@ -151,8 +151,7 @@ public class ArenaExchangePanel : PanelCommon
                 int lastnum = Player.Instance.GetItemNumByExcelID(iteminfo.id);
                 Player.Instance.AddItem(iteminfo);
                 int curnum = Player.Instance.GetItemNumByExcelID(iteminfo.id);
-                int tempItemExId = iteminfo.id;
-                Player.Instance.PPTL.SetItemToList(tempItemExId, curnum - lastnum);
+                Player.Instance.PPTL.SetItemToList(iteminfo.id, curnum - lastnum);
             }
             ShowPanel.Inst.ShowExchangeItemEffectPanel(Player.Instance.PPTL.ShowEndEIEP);
             // exchangetime is the total number of times this entry has been exchanged today. A

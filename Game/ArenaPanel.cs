@@ -623,8 +623,7 @@ public class ArenaPanel : PanelCommon {
         if(reply.result == "ok")
         {
             Player.Instance.JjcBuyCount = reply.buyCount;
-            int gold = reply.gold;
-            Player.Instance.SetGold(gold);
+            Player.Instance.SetGold(reply.gold);
             RefreshLeftCount();
         }
         else

@@ -244,8 +244,7 @@ public class AssetBundleLoadManage : MonoBehaviour
                     }
                     else
                     {
-                        UnityEngine.Object obj = loadedAssetMap[myKey].GetAssetBundleRequest.asset;
-                        return obj;
+                        return loadedAssetMap[myKey].GetAssetBundleRequest.asset;
                     }
                 }
                 else
@@ -257,9 +256,7 @@ public class AssetBundleLoadManage : MonoBehaviour
                     }
                     else
                     {
-                        UnityEngine.Object obj = loadedAssetMap[myKey].GetAssetBundle.mainAsset;
-
-                        return obj;
+                        return loadedAssetMap[myKey].GetAssetBundle.mainAsset;
                     }
                 }
             }

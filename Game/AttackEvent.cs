@@ -13,8 +13,7 @@ public class AttackEvent : MonoBehaviour
         { enemyAI = this.gameObject.GetComponent<EnemyAIBase>(); }
         else
         {
-            GameObject gameObject = this.transform.parent.gameObject;
-            enemyAI = gameObject.GetComponent<EnemyAIBase>();
+            enemyAI = this.transform.parent.gameObject.GetComponent<EnemyAIBase>();
         }
     }
 

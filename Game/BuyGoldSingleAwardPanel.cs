@@ -246,8 +246,7 @@ public class BuyGoldSingleAwardPanel : PanelCommon
                             int itemOldNum = Player.Instance.GetItemNumByExcelID(information.id);
                             Player.Instance.AddItem(information);
                             int itemNowNum = Player.Instance.GetItemNumByExcelID(information.id);
-                            int itemID = information.id;
-                            GetAwardPanel.Instance.SetItemToPanel(itemID, itemNowNum - itemOldNum, false, false, false, false, false);
+                            GetAwardPanel.Instance.SetItemToPanel(information.id, itemNowNum - itemOldNum, false, false, false, false, false);
                         }
                     }
                     else if (getItemOpenEmail.getitems[i].type == "gold")
