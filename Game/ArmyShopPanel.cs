@@ -401,14 +401,14 @@ public class ArmyShopPanel : PanelCommon
 				Player.Instance.AddItem(info.items[0]);
 			}
 			
-			int num1 = Player.Instance.GetDailyLimitContent2("buyArmyPointItem", reply.dataId);
-			Player.Instance.UpdateDailyLimitContent2("buyArmyPointItem", reply.dataId, num1 +reply.buyNum);
+			int boughtNum = Player.Instance.GetDailyLimitContent2("buyArmyPointItem", reply.dataId);
+			Player.Instance.UpdateDailyLimitContent2("buyArmyPointItem", reply.dataId, boughtNum +reply.buyNum);
 			ArmyPointShopData shopData = DataTableManager.Instance.GetArmyPointShopDataTableByID(reply.dataId);
 			for(int i = 0; i < infoPrefabList.Count; ++i)
 			{
 				if(infoPrefabList[i].myId == reply.dataId)
 				{
-					infoPrefabList[i].UpdatePointShop(shopData, num1 + reply.buyNum);
+					infoPrefabList[i].UpdatePointShop(shopData, boughtNum + reply.buyNum);
 					break;
 				}
 			}
@@ -437,17 +437,17 @@ public class ArmyShopPanel : PanelCommon
 			info = JsonFx.Json.JsonReader.Deserialize<TempItemInfos>(reply.items);
 			if(info != null)
 			{
-				int num1 = info.items[0].id;
+				int itemId = info.items[0].id;
 				int num = Player.Instance.GetItemNumByExcelID(info.items[0].id);
-				if(num1/10000 == 2)
+				if(itemId/10000 == 2)
 				{
 					bool isFull = false;
-					Card card = Player.Instance.FindCardFromBagByID(num1) as Card;
+					Card card = Player.Instance.FindCardFromBagByID(itemId) as Card;
 					if(card != null && !card.haveCard)
 						isFull = false;
 					else
 						isFull = true;
-					GetAwardPanel.Instance.SetItemToPanel(num1, info.items[0].curNum, true, isFull, false, false, false);
+					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, true, isFull, false, false, false);
 				}else
 				{
 					GetAwardPanel.Instance.SetItemToPanel(info.items[0].id, info.items[0].curNum - num, false, false, false, false, false);
@@ -498,26 +498,26 @@ public class ArmyShopPanel : PanelCommon
 			info = JsonFx.Json.JsonReader.Deserialize<TempItemInfos>(reply.items);
 			if(info != null)
 			{
-				int num1 = info.items[0].id;
+				int itemId = info.items[0].id;
 				int num = Player.Instance.GetItemNumByExcelID(info.items[0].id);
-				if(num1/10000 == 2)
+				if(itemId/10000 == 2)
 				{
 					bool isFull = false;
-					Card card = Player.Instance.FindCardFromBagByID(num1) as Card;
+					Card card = Player.Instance.FindCardFromBagByID(itemId) as Card;
 					if(card != null && !card.haveCard)
 						isFull = false;
 					else
 						isFull = true;
-					GetAwardPanel.Instance.SetItemToPanel(num1, info.items[0].curNum, true, isFull, false, false, false);
-				}else if(num1/10000 == 4)
+					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, true, isFull, false, false, false);
+				}else if(itemId/10000 == 4)
 				{
 					bool isFull = false;
-					Item item = Player.Instance.FindFashionEquipFromBagByID(num1) as Item;
+					Item item = Player.Instance.FindFashionEquipFromBagByID(itemId) as Item;
 					if(item != null)
 						isFull = true;
 					else
 						isFull = false;
-					GetAwardPanel.Instance.SetItemToPanel(num1, info.items[0].curNum, false, false, true, isFull, false);
+					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, false, false, true, isFull, false);
 				}else
 				{
 					GetAwardPanel.Instance.SetItemToPanel(info.items[0].id, info.items[0].curNum - num, false, false, false, false, false);

@@ -660,8 +660,8 @@ public class BoonActivePanel : PanelCommon {
 
 			break;
 		case BOONACTIVETYPE.DailyBehaviorPanel:
-			bool untrueType = DataTableManager.Instance.GetSwitchState(SYSSWITCHER.DAILYBEHAVIOR);
-			if(untrueType)
+			bool dailyBehaviorOpen = DataTableManager.Instance.GetSwitchState(SYSSWITCHER.DAILYBEHAVIOR);
+			if(dailyBehaviorOpen)
 			{
 				bnCellInfo = new BoonActiveCellInfo();
 				bnCellInfo.type = type;

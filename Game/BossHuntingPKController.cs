@@ -273,12 +273,12 @@ public class BossHuntingPKController : MonoBehaviour
             {
 				for (int i = 0; i < tempI.items.Length; i++)
 				{
-					int num1 = Player.Instance.GetItemNumByExcelID(tempI.items[i].id);
+					int oldNum = Player.Instance.GetItemNumByExcelID(tempI.items[i].id);
 					Player.Instance.AddItem(tempI.items[i]);
-					int num2 = tempI.items[i].curNum;
+					int newNum = tempI.items[i].curNum;
 					BossHuntingManage.instance.luckyItems = new TempItems.TempItem();
 					BossHuntingManage.instance.luckyItems.id = tempI.items[i].id;
-					BossHuntingManage.instance.luckyItems.num = num2 - num1;
+					BossHuntingManage.instance.luckyItems.num = newNum - oldNum;
 				}
 			}
 			else

@@ -296,20 +296,20 @@ public class BossHuntingPanel : PanelCommon {
 			if(canHuntingNum < 15){
 				System.DateTime curTime = ServersTimeManage.Instance.GetCurServersTime();
 				System.TimeSpan ts = (curTime - useTime);
-				int xis = timesadd*60 - (int)ts.TotalSeconds;
-				while(xis <= 0){
+				int leftSeconds = timesadd*60 - (int)ts.TotalSeconds;
+				while(leftSeconds <= 0){
 					if(canHuntingNum < 15){
 						Player.Instance.PPTL.BHPHutingNum ++;
 						canHuntingNum ++;
 					}
-					xis += timesadd*60;
+					leftSeconds += timesadd*60;
 					if(useTime.Minute + timesadd >= 60){
 						useTime = new System.DateTime(curTime.Year,curTime.Month, curTime.Day, useTime.Hour, 0, 0) + new System.TimeSpan(1,0,0);
 					}else{
 						useTime = new System.DateTime(curTime.Year,curTime.Month, curTime.Day, useTime.Hour, useTime.Minute, 0) + new System.TimeSpan(0,timesadd,0);
 					}
 				}
-				ts = System.TimeSpan.FromSeconds(xis);
+				ts = System.TimeSpan.FromSeconds(leftSeconds);
 				if(ts.Hours < 10){
 					sbHours.Length = 0;
 					sbHours.AppendFormat("0{0}",ts.Hours);
