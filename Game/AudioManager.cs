@@ -51,10 +51,10 @@ public class AudioManager : MonoBehaviour
 
 	public void AddPlayedClip(int id, float time)
 	{
-		PlayedClip temp = new PlayedClip(id, time);
-		if (temp != null)
+		PlayedClip playedClip = new PlayedClip(id, time);
+		if (playedClip != null)
 		{
-			playedClipList.Add(temp);
+			playedClipList.Add(playedClip);
 		}
 	}
 	

@@ -251,12 +251,12 @@ public class AutoFight : MonoBehaviour
 	private float GetDistance(GameObject go)
 	{
 		var cc = go.GetComponent<CharacterController>();
-		var temp = (playerController.getTransform.position - playerController.getTransform.forward.normalized * playerController.attackOffsetDis - go.transform.position).magnitude;
+		var distance = (playerController.getTransform.position - playerController.getTransform.forward.normalized * playerController.attackOffsetDis - go.transform.position).magnitude;
 		if (cc)
 		{
-			return temp - cc.radius;
+			return distance - cc.radius;
 		}
-		return temp;
+		return distance;
 	}
 
 	private void MoveToTarget()

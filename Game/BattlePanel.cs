@@ -128,8 +128,8 @@ public class BattlePanel : PanelCommon
 		{
 			if (Player.Instance.skillPrefabName[i] != null)
 			{
-				GameObject tmp = Resources.Load(Player.Instance.skillPrefabName[i]) as GameObject;
-				GameObject obj = Instantiate(tmp) as GameObject;
+				GameObject skillPrefab = Resources.Load(Player.Instance.skillPrefabName[i]) as GameObject;
+				GameObject obj = Instantiate(skillPrefab) as GameObject;
 				BulletBase skillbullet = obj.GetComponentInChildren<BulletBase>();
 				skillbullet.OnStart();
 			}
@@ -416,35 +416,35 @@ public class BattlePanel : PanelCommon
 
         infoBK.width = 0;
 
-        string temp = DataTableManager.Instance.GetTxtDataByID(SD.star0);
+        string starText = DataTableManager.Instance.GetTxtDataByID(SD.star0);
 
-        if (star0 != null && temp != null)
+        if (star0 != null && starText != null)
         {
-            if ((temp.Length * 12) > infoBK.width)
+            if ((starText.Length * 12) > infoBK.width)
             {
-                infoBK.width = temp.Length * 12;
+                infoBK.width = starText.Length * 12;
             }
-            star0.text = temp;
+            star0.text = starText;
         }
 
-        temp = DataTableManager.Instance.GetTxtDataByID(SD.star1);
-        if (star1 != null && temp != null)
+        starText = DataTableManager.Instance.GetTxtDataByID(SD.star1);
+        if (star1 != null && starText != null)
         {
-            if ((temp.Length * 12) > infoBK.width)
+            if ((starText.Length * 12) > infoBK.width)
             {
-                infoBK.width = temp.Length * 12;
+                infoBK.width = starText.Length * 12;
             }
-            star1.text = temp;
+            star1.text = starText;
         }
 
-        temp = DataTableManager.Instance.GetTxtDataByID(SD.star2);
-        if (star2 != null && temp != null)
+        starText = DataTableManager.Instance.GetTxtDataByID(SD.star2);
+        if (star2 != null && starText != null)
         {
-            if ((temp.Length * 12) > infoBK.width)
+            if ((starText.Length * 12) > infoBK.width)
             {
-                infoBK.width = temp.Length * 12;
+                infoBK.width = starText.Length * 12;
             }
-            star2.text = temp;
+            star2.text = starText;
         }
 
         infoBK.width = infoBK.width + 150;
@@ -938,37 +938,37 @@ public class BattlePanel : PanelCommon
 						// 207 192 185
         Color grey = new Color((207.0f / 255.0f), (192.0f / 255.0f), (185.0f / 255.0f), 1.0f);
 
-        string strs = "Battle_XingXing";
-        string strg = "Battle_XingXingBeiJing";
+        string litStarSprite = "Battle_XingXing";
+        string greyStarSprite = "Battle_XingXingBeiJing";
 
         if (SceneInfoManage.Instance.GetStarState(0))
         {
-            starP0.spriteName = strs;
+            starP0.spriteName = litStarSprite;
             star0.color = orange;
         }
         else
         {
-            starP0.spriteName = strg;
+            starP0.spriteName = greyStarSprite;
             star0.color = grey;
         }
         if (SceneInfoManage.Instance.GetStarState(1))
         {
-            starP1.spriteName = strs;
+            starP1.spriteName = litStarSprite;
             star1.color = orange;
         }
         else
         {
-            starP1.spriteName = strg;
+            starP1.spriteName = greyStarSprite;
             star1.color = grey;
         }
         if (SceneInfoManage.Instance.GetStarState(2))
         {
-            starP2.spriteName = strs;
+            starP2.spriteName = litStarSprite;
             star2.color = orange;
         }
         else
         {
-            starP2.spriteName = strg;
+            starP2.spriteName = greyStarSprite;
             star2.color = grey;
         }
     }

@@ -312,11 +312,11 @@ public class BeginningAwardPanel : PanelCommon
         selectDaysInfo = Player.Instance.GetBeginningDaysInfo(selectDay);
         if(selectDaysInfo == null)
         {
-            int a = selectDay;
+            int day = selectDay;
             while(selectDaysInfo == null)
             {
-                a--;
-                selectDaysInfo = Player.Instance.GetBeginningDaysInfo(a);
+                day--;
+                selectDaysInfo = Player.Instance.GetBeginningDaysInfo(day);
             }
         }
 
