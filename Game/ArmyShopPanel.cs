@@ -441,13 +441,13 @@ public class ArmyShopPanel : PanelCommon
 				int num = Player.Instance.GetItemNumByExcelID(info.items[0].id);
 				if(itemId/10000 == 2)
 				{
-					bool isFull = false;
+					bool haveCard = false;
 					Card card = Player.Instance.FindCardFromBagByID(itemId) as Card;
 					if(card != null && !card.haveCard)
-						isFull = false;
+						haveCard = false;
 					else
-						isFull = true;
-					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, true, isFull, false, false, false);
+						haveCard = true;
+					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, true, haveCard, false, false, false);
 				}else
 				{
 					GetAwardPanel.Instance.SetItemToPanel(info.items[0].id, info.items[0].curNum - num, false, false, false, false, false);
@@ -502,22 +502,22 @@ public class ArmyShopPanel : PanelCommon
 				int num = Player.Instance.GetItemNumByExcelID(info.items[0].id);
 				if(itemId/10000 == 2)
 				{
-					bool isFull = false;
+					bool haveCard = false;
 					Card card = Player.Instance.FindCardFromBagByID(itemId) as Card;
 					if(card != null && !card.haveCard)
-						isFull = false;
+						haveCard = false;
 					else
-						isFull = true;
-					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, true, isFull, false, false, false);
+						haveCard = true;
+					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, true, haveCard, false, false, false);
 				}else if(itemId/10000 == 4)
 				{
-					bool isFull = false;
+					bool haveFashion = false;
 					Item item = Player.Instance.FindFashionEquipFromBagByID(itemId) as Item;
 					if(item != null)
-						isFull = true;
+						haveFashion = true;
 					else
-						isFull = false;
-					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, false, false, true, isFull, false);
+						haveFashion = false;
+					GetAwardPanel.Instance.SetItemToPanel(itemId, info.items[0].curNum, false, false, true, haveFashion, false);
 				}else
 				{
 					GetAwardPanel.Instance.SetItemToPanel(info.items[0].id, info.items[0].curNum - num, false, false, false, false, false);
