@@ -1730,9 +1730,9 @@ public class BountyRankingPanel : PanelCommon
                     awardS1.spriteName = "Main_Icon_Guanyin";
                     awardL1.text = data.pointRankNum0.ToString();
                     awardL2.text = data.pointRankNum1.ToString();
-                    ItemData aId = DataTableManager.Instance.GetItemDataByID(data.pointRankID1);
-                    IconData aIcon = DataTableManager.Instance.GetIconDataByID(aId.icon);
-                    StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(aIcon.atlas, awardS2, aIcon.name));
+                    ItemData itemData = DataTableManager.Instance.GetItemDataByID(data.pointRankID1);
+                    IconData iconData = DataTableManager.Instance.GetIconDataByID(itemData.icon);
+                    StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(iconData.atlas, awardS2, iconData.name));
                 }
     
             }
@@ -1789,9 +1789,9 @@ public class BountyRankingPanel : PanelCommon
                     awardS1.spriteName = "Main_Icon_Guanyin";
                     awardL1.text = data.levelRankNum0.ToString();
                     awardL2.text = data.levelRankNum1.ToString();
-                    ItemData aId = DataTableManager.Instance.GetItemDataByID(data.levelRankID1);
-                    IconData aIcon = DataTableManager.Instance.GetIconDataByID(aId.icon);
-                    StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(aIcon.atlas, awardS2, aIcon.name));
+                    ItemData itemData = DataTableManager.Instance.GetItemDataByID(data.levelRankID1);
+                    IconData iconData = DataTableManager.Instance.GetIconDataByID(itemData.icon);
+                    StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(iconData.atlas, awardS2, iconData.name));
                 }
 
             }
