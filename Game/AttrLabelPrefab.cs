@@ -61,30 +61,30 @@ public class AttrLabelPrefab : MonoBehaviour {
         }
 	}
 
-    public void InitItem(int iData) //激活3星装备
+    public void InitItem(int star) //激活3星装备
     {
-        if (iData < 3)
+        if (star < 3)
         {
-            iData = 3;
+            star = 3;
         }
 
-        if (iData > GameConfigManager.gameConfig.minEquipStar)
+        if (star > GameConfigManager.gameConfig.minEquipStar)
         {
-            iData = GameConfigManager.gameConfig.minEquipStar;
+            star = GameConfigManager.gameConfig.minEquipStar;
         }
 
-        EquipAppendData ead = DataTableManager.Instance.GetEquipAppendDataByID(iData);
+        EquipAppendData ead = DataTableManager.Instance.GetEquipAppendDataByID(star);
         ultype.text = "[FF6400]" + DataTableManager.Instance.GetTxtDataByID(80623) + "：";
         level.text = "            [FF6400]" + DataTableManager.Instance.GetTxtDataByID(80894);
         ulProperty.text = "          [FF6400]" + GetStringByStar(ead.id);
         TsReset();
     }
 
-    public void InitItem1(int iData) //锻造激活
+    public void InitItem1(int intensifyLevel) //锻造激活
     {
-        if (iData >= 10 && iData < GameConfigManager.gameConfig.minIntensifyLv)
+        if (intensifyLevel >= 10 && intensifyLevel < GameConfigManager.gameConfig.minIntensifyLv)
         {
-            int appendLevel = iData / 10 * 10;
+            int appendLevel = intensifyLevel / 10 * 10;
             IntensifyAppendData iad = DataTableManager.Instance.GetIntensifyAppendDataByID(appendLevel);
             if (iad != null)
             {
@@ -94,13 +94,13 @@ public class AttrLabelPrefab : MonoBehaviour {
                 level.text = "            [FF6400]" + DataTableManager.Instance.GetTxtDataByID(80894);
             }
         }
-        else if (iData < 10)
+        else if (intensifyLevel < 10)
         {
             ulProperty.text = " ";
             ultype.text = string.Empty;
             level.text = string.Empty;
         }
-        else if (iData >= GameConfigManager.gameConfig.minIntensifyLv)
+        else if (intensifyLevel >= GameConfigManager.gameConfig.minIntensifyLv)
         {
             IntensifyAppendData iad = DataTableManager.Instance.GetIntensifyAppendDataByID(GameConfigManager.gameConfig.minIntensifyLv);
             if (iad != null)
@@ -113,16 +113,16 @@ public class AttrLabelPrefab : MonoBehaviour {
         }
         TsReset();
     }
-    public void InitItem2(int iData)  //精炼激活
+    public void InitItem2(int refineLevel)  //精炼激活
     {
 
-        if (iData >= 2 && iData < GameConfigManager.gameConfig.minRefineLv)
+        if (refineLevel >= 2 && refineLevel < GameConfigManager.gameConfig.minRefineLv)
         {
             RefineAppendData rad = null;
             for (int i = 2; i <= GameConfigManager.gameConfig.minRefineLv; i++)
             {
                 RefineAppendData rad1 = DataTableManager.Instance.GetRefineAppendDataByID(i);
-                if (iData >= i && rad1 != null)
+                if (refineLevel >= i && rad1 != null)
                 {
                     rad = rad1;
 
@@ -135,13 +135,13 @@ public class AttrLabelPrefab : MonoBehaviour {
                 level.text = "            [FF6400]" + DataTableManager.Instance.GetTxtDataByID(80894);
             }
         }
-        else if (iData < 2)
+        else if (refineLevel < 2)
         {
             ulProperty.text = " ";
             ultype.text = string.Empty;
             level.text = string.Empty;
         }
-        else if (iData >= GameConfigManager.gameConfig.minRefineLv)
+        else if (refineLevel >= GameConfigManager.gameConfig.minRefineLv)
         {
             ulProperty.text = "          [FF6400]【235】";
             ultype.text = "[FF6400]" + DataTableManager.Instance.GetTxtDataByID(80626) + "：";
