@@ -284,16 +284,16 @@ public class ArmyAwardPanel : PanelCommon
 	}
 
 	//wrapCOntent更新prefab信息
-	public void UpdatePrefabInfo(GameObject go, int i1, int i2)
+	public void UpdatePrefabInfo(GameObject go, int index, int realIndex)
 	{
 		
-		if (i1 < infoList.Count && i2>=0)
+		if (index < infoList.Count && realIndex>=0)
 		{
 			ArmyAwardPrefab perfab = go.GetComponent<ArmyAwardPrefab>();
 			//检查是否显示
 			
 			if(go.activeSelf)
-				perfab.UpdateArmyWarDataInfo(infoList[infoList.Count-i2-1]);
+				perfab.UpdateArmyWarDataInfo(infoList[infoList.Count-realIndex-1]);
 		}
 	}
 
