@@ -359,13 +359,13 @@ public class ArmyMemberManagePanel : PanelCommon
 			
 			armyName.text = reply.name;
 			
-			ArmyExp m_ArmyExp = DataTableManager.Instance.GetArmyExpByID(reply.level);
+			ArmyExp curArmyExp = DataTableManager.Instance.GetArmyExpByID(reply.level);
 			ArmyExp nextArmyExp = DataTableManager.Instance.GetArmyExpByID(reply.level+1);
 			
 		
-			if (m_ArmyExp != null)
+			if (curArmyExp != null)
 			{
-				this.curExp.text = (reply.exp - m_ArmyExp.needexp).ToString();
+				this.curExp.text = (reply.exp - curArmyExp.needexp).ToString();
 			}else 
 			{
 				this.curExp.text = nextArmyExp.needexp.ToString();
@@ -373,18 +373,18 @@ public class ArmyMemberManagePanel : PanelCommon
 	
 			int nextExp;
 			
-			if ( m_ArmyExp != null && nextArmyExp != null)
+			if ( curArmyExp != null && nextArmyExp != null)
 			{
-				nextExp = nextArmyExp.needexp - m_ArmyExp.needexp;
-				armyExpSlider.value = (float)(reply.exp - m_ArmyExp.needexp)/(float)nextExp;
+				nextExp = nextArmyExp.needexp - curArmyExp.needexp;
+				armyExpSlider.value = (float)(reply.exp - curArmyExp.needexp)/(float)nextExp;
 				
 				maxExp.text = nextExp.ToString();
 			}
 			
 			if (nextArmyExp == null)
 			{
-				ArmyExp mP_ArmyExp = DataTableManager.Instance.GetArmyExpByID(reply.level-1);
-				nextExp = m_ArmyExp.needexp - mP_ArmyExp.needexp;
+				ArmyExp lastArmyExp = DataTableManager.Instance.GetArmyExpByID(reply.level-1);
+				nextExp = curArmyExp.needexp - lastArmyExp.needexp;
 				armyExpSlider.value = 1;
 				
 				maxExp.text = "-";
