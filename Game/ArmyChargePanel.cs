@@ -41,7 +41,7 @@ public class ArmyChargePanel : PanelCommon
 		y=y*768/Screen.height;
 		transform.localPosition=new Vector3(300,y+50,0);
 		
-		if(Player.Instance.PPTL.classType==1)
+		if(Player.Instance.PPTL.classType==(int)ArmyMemberType.ARMYMEMBERTYPE_MASTER)
 		{
 			giveMaster.SetActive(true);
 			giveMaster.gameObject.transform.localPosition=new Vector3(-26,24,0);
@@ -61,7 +61,7 @@ public class ArmyChargePanel : PanelCommon
 				cancelClass.SetActive(false);
 			}
 		}
-		else if(Player.Instance.PPTL.classType==2)
+		else if(Player.Instance.PPTL.classType==(int)ArmyMemberType.ARMYMEMBERTYPE_VICE_MASTER)
 		{
 			if(Player.Instance.PPTL.operateMemberType != (int)ArmyMemberType.ARMYMEMBERTYPE_MASTER)
 			{
