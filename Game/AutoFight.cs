@@ -68,7 +68,7 @@ public class AutoFight : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		if (playerController == null || playerController.BattleSceneResult != 0)
+		if (playerController == null || playerController.BattleSceneResult != SceneResult.None)
 		{
 			StopAutoFight();
 			if (BattlePanel.Instance != null && BattlePanel.Instance.autoFightPanel != null) {
