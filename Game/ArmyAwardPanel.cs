@@ -148,22 +148,22 @@ public class ArmyAwardPanel : PanelCommon
 
 		if (reply.result =="ok")
 		{
-			TempItemInfos temp = new TempItemInfos();
-			temp = JsonReader.Deserialize<TempItemInfos> (reply.items);
+			TempItemInfos itemInfos = new TempItemInfos();
+			itemInfos = JsonReader.Deserialize<TempItemInfos> (reply.items);
 
-			if (temp!=null&&temp.items.Length>0)
+			if (itemInfos!=null&&itemInfos.items.Length>0)
 			{
-				for(int i = 0;i<temp.items.Length ; i++)
+				for(int i = 0;i<itemInfos.items.Length ; i++)
 				{
 
 					// Count held before AddItem; with 3 held and a reply curNum of 5, the popup
 					// shows a gain of 2.
-					int itemNum = Player.Instance.GetItemNumByExcelID (temp.items[i].id);
+					int itemNum = Player.Instance.GetItemNumByExcelID (itemInfos.items[i].id);
 					Award award = new Award();
-					Player.Instance.AddItem (temp.items [i]);
+					Player.Instance.AddItem (itemInfos.items [i]);
 					
-					award.id = temp.items[i].id;
-					award.num = temp.items[i].curNum;
+					award.id = itemInfos.items[i].id;
+					award.num = itemInfos.items[i].curNum;
 					
 					GetAwardPanel.Instance.SetItemToPanel (award.id,award.num-itemNum);
 				}
@@ -301,14 +301,14 @@ public class ArmyAwardPanel : PanelCommon
 	{
 		infoList.Clear ();
 
-		List<ArmyWarData> temp = new List<ArmyWarData>();
-		temp = DataTableManager.Instance.armyWarData;
+		List<ArmyWarData> warDataList = new List<ArmyWarData>();
+		warDataList = DataTableManager.Instance.armyWarData;
 
-		for(int i = 0 ;i < temp.Count ; i++)
+		for(int i = 0 ;i < warDataList.Count ; i++)
 		{
 			// Award states are looked up by 1-based position, so the table's first row asks for
 			// state 1.
-			ArmyWarDataEx itemEx = new ArmyWarDataEx(temp[i],Player.Instance.JudgeAwardState(i+1));
+			ArmyWarDataEx itemEx = new ArmyWarDataEx(warDataList[i],Player.Instance.JudgeAwardState(i+1));
 			infoList.Add (itemEx);
 		}
 

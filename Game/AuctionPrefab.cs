@@ -83,8 +83,8 @@ public class AuctionPrefab : MonoBehaviour
             //显示货币数量
 
             float uPrice = (float)myInfo.sellmoney / myInfo.num;
-            int fn = (int)(uPrice * 10) % 10;
-            itemPrice.text = "[FE8433]" + (fn > 0 ? uPrice.ToString("f1") : ((int)uPrice).ToString())
+            int tenths = (int)(uPrice * 10) % 10;
+            itemPrice.text = "[FE8433]" + (tenths > 0 ? uPrice.ToString("f1") : ((int)uPrice).ToString())
                 + "[FFFFFF]/[00FF00]" + myInfo.sellmoney.ToString();
 
 

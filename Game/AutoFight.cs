@@ -304,16 +304,16 @@ public class AutoFight : MonoBehaviour
 				}
 				else if (SceneObjectManager.Instance.guardCar != null) //护送目标不是空就靠近护送目标，是空就去走找路点
 				{
-					var temp = SceneObjectManager.Instance.guardCar.transform.position;
-					temp.y = playerController.getTransform.position.y;
-					if ((temp - playerController.getTransform.position).magnitude <= waitDistance)
+					var guardCarPos = SceneObjectManager.Instance.guardCar.transform.position;
+					guardCarPos.y = playerController.getTransform.position.y;
+					if ((guardCarPos - playerController.getTransform.position).magnitude <= waitDistance)
 					{
 						isNowStop = true;//离护送对象很近了，就等着
 						playerController.StopMove(true);//站住
 					}
-					else if (!isNowStop || (temp - playerController.getTransform.position).magnitude > (playerController.AttackDistance + waitDistance))
+					else if (!isNowStop || (guardCarPos - playerController.getTransform.position).magnitude > (playerController.AttackDistance + waitDistance))
 					{
-						moveDir = (temp - playerController.getTransform.position).normalized;
+						moveDir = (guardCarPos - playerController.getTransform.position).normalized;
 						playerController.ChangeDir(moveDir);
 						isNowStop = false;
 					}
