@@ -98,7 +98,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 
             if (saleBg != null)
             {
-                if (itemData != null && (int)itemData.itemType >= 50 && (int)itemData.itemType <= 59)
+                if (itemData != null && (int)itemData.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)itemData.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     saleBg.enabled = true;
                     staticFun.UpdateItemSaleBg(saleBg, itemData.star);
@@ -188,7 +188,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 
             if (saleBg != null)
             {
-                if (itemData != null && (int)itemData.itemType >= 50 && (int)itemData.itemType <= 59)
+                if (itemData != null && (int)itemData.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)itemData.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     saleBg.enabled = true;
                     staticFun.UpdateItemSaleBg(saleBg, itemData.star);
@@ -268,7 +268,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 
             if (saleBg != null)
             {
-                if (itemData != null && (int)itemData.itemType >= 50 && (int)itemData.itemType <= 59)
+                if (itemData != null && (int)itemData.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)itemData.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     saleBg.enabled = true;
                     staticFun.UpdateItemSaleBg(saleBg, itemData.star);

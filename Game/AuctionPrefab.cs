@@ -89,7 +89,7 @@ public class AuctionPrefab : MonoBehaviour
 
 
             DateTime epoch = new DateTime(1970, 1, 1);
-            sellTime = new DateTime(myInfo.selltime * 10000000 + epoch.Ticks);
+            sellTime = new DateTime(myInfo.selltime * TimeSpan.TicksPerSecond + epoch.Ticks);
 
 
             if (myInfo.sellplayermongoid.Equals(Player.Instance.MongodbID))

@@ -815,7 +815,7 @@ public class BountyTaskPanel : PanelCommon
         }
         else
         {
-            DateTime olderTime = new DateTime(Player.Instance.bountyUsdTicks * 10000000 + this.startTime.Ticks);
+            DateTime olderTime = new DateTime(Player.Instance.bountyUsdTicks * TimeSpan.TicksPerSecond + this.startTime.Ticks);
             TimeSpan TS1 = ServersTimeManage.Instance.GetCurServersTime() - olderTime;
             int seconds = -((int)TS1.TotalSeconds - GameConfigManager.gameConfig.bountyTokenCountResumeTime * 60);
             TS1 = TimeSpan.FromSeconds(seconds);
