@@ -98,7 +98,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 
             if (saleBg != null)
             {
-                if (itemData != null && (int)itemData.itemType >= 50 && (int)itemData.itemType <= 59)
+                if (itemData != null && (int)itemData.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)itemData.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     saleBg.enabled = true;
                     staticFun.UpdateItemSaleBg(saleBg, itemData.star);
@@ -132,7 +132,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 			Debug.LogError("折扣数有误! discount:"+tempData.discount+" tempUnit"+unit);
 		}
 		//小数位，判断是否需要小数点
-		int tempDecimal = (int)(tempData.discount*10)%10;
+		int tempDecimal = (tempData.discount*10)%10;
 		if (tempDecimal > 0) {
 			discountDot.SetActive(true);
 			discountDecimal.gameObject.SetActive(true);
@@ -188,7 +188,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 
             if (saleBg != null)
             {
-                if (itemData != null && (int)itemData.itemType >= 50 && (int)itemData.itemType <= 59)
+                if (itemData != null && (int)itemData.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)itemData.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     saleBg.enabled = true;
                     staticFun.UpdateItemSaleBg(saleBg, itemData.star);
@@ -268,7 +268,7 @@ public class ArmyExchangePrefab : MonoBehaviour
 
             if (saleBg != null)
             {
-                if (itemData != null && (int)itemData.itemType >= 50 && (int)itemData.itemType <= 59)
+                if (itemData != null && (int)itemData.itemType >= (int)ITEMTYPE.DEAL_BEGIN && (int)itemData.itemType <= (int)ITEMTYPE.DEAL_END)
                 {
                     saleBg.enabled = true;
                     staticFun.UpdateItemSaleBg(saleBg, itemData.star);

@@ -83,13 +83,13 @@ public class AuctionPrefab : MonoBehaviour
             //显示货币数量
 
             float uPrice = (float)myInfo.sellmoney / myInfo.num;
-            int fn = (int)(uPrice * 10) % 10;
-            itemPrice.text = "[FE8433]" + (fn > 0 ? uPrice.ToString("f1") : ((int)uPrice).ToString())
+            int tenths = (int)(uPrice * 10) % 10;
+            itemPrice.text = "[FE8433]" + (tenths > 0 ? uPrice.ToString("f1") : ((int)uPrice).ToString())
                 + "[FFFFFF]/[00FF00]" + myInfo.sellmoney.ToString();
 
 
             DateTime epoch = new DateTime(1970, 1, 1);
-            sellTime = new DateTime(myInfo.selltime * 10000000 + epoch.Ticks);
+            sellTime = new DateTime(myInfo.selltime * TimeSpan.TicksPerSecond + epoch.Ticks);
 
 
             if (myInfo.sellplayermongoid.Equals(Player.Instance.MongodbID))

@@ -124,7 +124,7 @@ public class BuyGoldSingleAwardPanel : PanelCommon
         }
         else if ((dtNow > dtStart) && (dtNow < dtEnd))
         {
-            timeLabel.text = string.Format(DataTableManager.Instance.GetTxtDataByID(81032), (int)msgDay, (int)msgHour, (int)msgMinute, (int)msgSecond);
+            timeLabel.text = string.Format(DataTableManager.Instance.GetTxtDataByID(81032), msgDay, msgHour, msgMinute, msgSecond);
             explainLabel.gameObject.SetActive(true);
         }
     }
@@ -246,8 +246,7 @@ public class BuyGoldSingleAwardPanel : PanelCommon
                             int itemOldNum = Player.Instance.GetItemNumByExcelID(information.id);
                             Player.Instance.AddItem(information);
                             int itemNowNum = Player.Instance.GetItemNumByExcelID(information.id);
-                            int itemID = information.id;
-                            GetAwardPanel.Instance.SetItemToPanel(itemID, itemNowNum - itemOldNum, false, false, false, false, false);
+                            GetAwardPanel.Instance.SetItemToPanel(information.id, itemNowNum - itemOldNum, false, false, false, false, false);
                         }
                     }
                     else if (getItemOpenEmail.getitems[i].type == "gold")
