@@ -84,9 +84,9 @@ public class FriendCommendPrefab : MonoBehaviour
 
             //更新下一步
             Player.Instance.NewPlayerGuide = Player.Instance.LastPlayerGuide;
-            Messages.NewPlayerGuideMsg testMsg = new Messages.NewPlayerGuideMsg();
-            testMsg.guideID = (int)Player.Instance.NewPlayerGuide;
-            NetworkManager.Instance.newPlayerGuid.SendMessage(testMsg);
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
         }
      
 

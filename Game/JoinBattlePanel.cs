@@ -178,9 +178,9 @@ public class JoinBattlePanel : PanelCommon
 
             Player.Instance.NewPlayerGuide = GuideStep.Step_CardSkill;
 
-            Messages.NewPlayerGuideMsg sm = new Messages.NewPlayerGuideMsg();
-            sm.guideID = (int)Player.Instance.NewPlayerGuide;
-            NetworkManager.Instance.newPlayerGuid.SendMessage(sm);
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
 
         }
         else if ((Player.Instance.NewPlayerGuide == GuideStep.Step_JoinBattle2) && null != GuidePanel.Instance)
@@ -190,9 +190,9 @@ public class JoinBattlePanel : PanelCommon
 
             Player.Instance.NewPlayerGuide = GuideStep.Step_JoinBattle2End;
             
-            Messages.NewPlayerGuideMsg sm = new Messages.NewPlayerGuideMsg();
-            sm.guideID = (int)Player.Instance.NewPlayerGuide;
-            NetworkManager.Instance.newPlayerGuid.SendMessage(sm);
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
             
         }
         else if ((Player.Instance.NewPlayerGuide == GuideStep.Step_JoinBattle3) && null != GuidePanel.Instance)
@@ -202,9 +202,9 @@ public class JoinBattlePanel : PanelCommon
 
             Player.Instance.NewPlayerGuide = GuideStep.Step_ChangeWeapon;
 
-            Messages.NewPlayerGuideMsg sm = new Messages.NewPlayerGuideMsg();
-            sm.guideID = (int)Player.Instance.NewPlayerGuide;
-            NetworkManager.Instance.newPlayerGuid.SendMessage(sm);
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
             
         }
         SceneInfoData sceneInfoData = DataTableManager.Instance.GetSceneInfoData(mySceneData.id);
@@ -299,9 +299,9 @@ public class JoinBattlePanel : PanelCommon
             GuidePanel.Instance.ResetGuideGO(false);
             Player.Instance.NewPlayerGuide = GuideStep.Step_TreasureBox;
 
-            Messages.NewPlayerGuideMsg sm = new Messages.NewPlayerGuideMsg();
-            sm.guideID = (int)Player.Instance.NewPlayerGuide;
-            NetworkManager.Instance.newPlayerGuid.SendMessage(sm);
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
         }
         if (Player.Instance.SceneAwardInfo.Find(i => i == this.mySceneData.id) > 0)
         {
@@ -886,9 +886,9 @@ public class JoinBattlePanel : PanelCommon
             GuidePanel.Instance.clickBk.SetActive(true);
             Player.Instance.NewPlayerGuide = GuideStep.Step_EquipWeapon;
 
-            Messages.NewPlayerGuideMsg sm = new Messages.NewPlayerGuideMsg();
-            sm.guideID = (int)Player.Instance.NewPlayerGuide;
-            NetworkManager.Instance.newPlayerGuid.SendMessage(sm);
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
         }
 
         if (!isCampaignScene)

@@ -826,9 +826,9 @@ public class LogicManage : MonoBehaviour
                 GuidePanel.Instance.Hide();
             }
 
-            Messages.NewPlayerGuideMsg nrmsg = new Messages.NewPlayerGuideMsg();
-            nrmsg.guideID = (int)Player.Instance.NewPlayerGuide;
-            NetworkManager.Instance.newPlayerGuid.SendMessage(nrmsg);
+            Messages.NewPlayerGuideMsg guideMsg = new Messages.NewPlayerGuideMsg();
+            guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+            NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
         }
 
         if(msg.result == "ok")
