@@ -73,12 +73,12 @@ public class FakeLoadingPanel : PanelCommon
             return;
         }
 
-        Texture2D t;
-        Texture2D tt;
+        Texture2D backTex;
+        Texture2D upDownTex;
 
         int index = Random.Range(0, 8);
-        ImageDataLoadManage.Instance.LoadLoadingImage(index, out t, out tt);
-        loading.mainTexture = t;
+        ImageDataLoadManage.Instance.LoadLoadingImage(index, out backTex, out upDownTex);
+        loading.mainTexture = backTex;
 
         loading.gameObject.SetActive(true);
         base.Show();

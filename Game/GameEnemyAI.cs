@@ -924,8 +924,8 @@ public class AnimatorEvent : MonoBehaviour{
 	EnemyAIBase enemyAI;
 
 	void Awake(){
-		GameObject gameObject = transform.parent.gameObject;
-		enemyAI = gameObject.GetComponent<EnemyAIBase>();
+		GameObject parentGO = transform.parent.gameObject;
+		enemyAI = parentGO.GetComponent<EnemyAIBase>();
 	}
 
 	void BirthMove(int id){

@@ -31,11 +31,11 @@ public class GodAttrLabelPrefab : MonoBehaviour {
 		//装备的当前神力信息
 		ItemData it = DataTableManager.Instance.GetItemDataByID(itemID);
 		//当前神力的属性表
-		GodAttrData ft = DataTableManager.Instance.GetGodAttrDataByID(it.godAttr);
+		GodAttrData godAttrData = DataTableManager.Instance.GetGodAttrDataByID(it.godAttr);
 		//索引对应的属性与数值
-		int iValue = Item.CalcGodAttrPrefabByIndex(ft, index);
+		int iValue = Item.CalcGodAttrPrefabByIndex(godAttrData, index);
 		//对应的属性
-		EffectTootipsData et = DataTableManager.Instance.GetEffectTootipsDataByID(ft.attr);
+		EffectTootipsData et = DataTableManager.Instance.GetEffectTootipsDataByID(godAttrData.attr);
 		if (Player.Instance.PPTL.gpItem.itemSaveInfo.advLevel >= Item.GetAdvLeveByGodLevel(index))
 		{
 			ulProperty.text = "[EFE57B]" + String.Format(DataTableManager.Instance.GetTxtDataByID(81299),godName[index],DataTableManager.Instance.GetTxtDataByID(et.prefixid),iValue,Item.GetAdvLeveByGodLevel(index));

@@ -26,9 +26,9 @@ public class GodAttrPanel : PanelCommon {
 			
 			for (int i = 0;i < 10;++i)
 			{
-				GameObject gg = NGUITools.AddChild(ug.gameObject,godAttrPrefab);
-				labelList.Add(gg.GetComponent<GodAttrLabelPrefab>());
-				godAttrList.Add(gg);
+				GameObject labelGO = NGUITools.AddChild(ug.gameObject,godAttrPrefab);
+				labelList.Add(labelGO.GetComponent<GodAttrLabelPrefab>());
+				godAttrList.Add(labelGO);
 			}
 		}
 		else
@@ -79,7 +79,7 @@ public class GodAttrPanel : PanelCommon {
 		int panelBKwidth = 55;
 
 		y -= (panelBKHeight - panelBK.height) / 2;
-		float maddx, maddy;
+		float posX, posY;
 		int maxWidth = 0;
 		int maxHeight = 768;
 		maxWidth = Screen.width * 768 / Screen.height;
@@ -87,28 +87,28 @@ public class GodAttrPanel : PanelCommon {
 		//修正x位置
 		if (x - panelBKwidth - panelBK.width < maxWidth / -2)
 		{
-			maddx = x + panelBKwidth + panelBK.width / 2;
+			posX = x + panelBKwidth + panelBK.width / 2;
 		}
 		else
 		{
-			maddx = x - panelBKwidth - panelBK.width / 2;
+			posX = x - panelBKwidth - panelBK.width / 2;
 		}
 
 		//修正y坐标位置 分三种情况
 		if (y + panelBK.height / 2 > maxHeight / 2) //超出y轴正方向界限
 		{
-			maddy = y - (y + panelBK.height / 2 - maxHeight / 2);
+			posY = y - (y + panelBK.height / 2 - maxHeight / 2);
 		}
 		else if (y - panelBK.height / 2 < maxHeight / -2) //超出y轴负方向界限
 		{
-			maddy = (panelBK.height - maxHeight) / 2 + 40;
+			posY = (panelBK.height - maxHeight) / 2 + 40;
 		}
 		else
 		{
-			maddy = y;
+			posY = y;
 		}
 
-		Vector3 vv = new Vector3(maddx,maddy, 0);
+		Vector3 vv = new Vector3(posX,posY, 0);
 		gameObject.transform.localPosition = vv;
 	}
 }

@@ -40,12 +40,12 @@ public class HuntingRankingAwardPrefab : MonoBehaviour
         killAward1Num.text = "x" + data.levelRankNum0.ToString();
         killAward2Num.text = "x" + data.levelRankNum1.ToString();
 
-        ItemData temp = DataTableManager.Instance.GetItemDataByID(data.pointRankID1);
-        IconData tempdata1 = DataTableManager.Instance.GetIconDataByID(temp.icon);
-        ItemData temp1 = DataTableManager.Instance.GetItemDataByID(data.levelRankID1);
-        IconData tempdata2 = DataTableManager.Instance.GetIconDataByID(temp1.icon);
-        StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(tempdata1.atlas, renownAward1Sprite, tempdata1.name));
-        StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(tempdata2.atlas, killAward2Sprite, tempdata2.name));
+        ItemData renownItem = DataTableManager.Instance.GetItemDataByID(data.pointRankID1);
+        IconData renownIcon = DataTableManager.Instance.GetIconDataByID(renownItem.icon);
+        ItemData killItem = DataTableManager.Instance.GetItemDataByID(data.levelRankID1);
+        IconData killIcon = DataTableManager.Instance.GetIconDataByID(killItem.icon);
+        StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(renownIcon.atlas, renownAward1Sprite, renownIcon.name));
+        StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(killIcon.atlas, killAward2Sprite, killIcon.name));
     }
 
 }

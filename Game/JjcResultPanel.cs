@@ -219,8 +219,8 @@ public class JjcResultPanel : PanelCommon {
                         }
                         otherIcon.GetComponent<PlayerIconSetting>().SetNeedShowIcon(otherIconID, (ENUM_PROFESSION)CrossRankManage.instance.beattackPlayer.sex);
                         myName.text = Player.Instance.PLAYERSAVEINFO.name;
-                        int i2 = CrossRankManage.instance.attackedPlayer.index;
-                        myRank.text = rankingTypeName[CrossRankManage.instance.attackedPlayer.rankingtype] + i2.ToString();
+                        int rankIndex = CrossRankManage.instance.attackedPlayer.index;
+                        myRank.text = rankingTypeName[CrossRankManage.instance.attackedPlayer.rankingtype] + rankIndex.ToString();
 
                         otherInfo.ResetToBeginning();
                         myInfo.ResetToBeginning();
@@ -304,8 +304,8 @@ public class JjcResultPanel : PanelCommon {
                         }
                         otherIcon.GetComponent<PlayerIconSetting>().SetNeedShowIcon(otherIconID, (ENUM_PROFESSION)ArenaManage.instance.beattackPlayer.sex);
                         myName.text = Player.Instance.PLAYERSAVEINFO.name;
-                        int i2 = ArenaManage.instance.attackedPlayer.index;
-                        myRank.text = i2.ToString();
+                        int rankIndex = ArenaManage.instance.attackedPlayer.index;
+                        myRank.text = rankIndex.ToString();
 
                         otherInfo.ResetToBeginning();
                         myInfo.ResetToBeginning();

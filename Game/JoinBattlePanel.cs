@@ -949,9 +949,9 @@ public class JoinBattlePanel : PanelCommon
                     }
                     else if (temp.getitems[j].type == "item")
                     {
-                        Messages.TempItemInfos Equipment = new Messages.TempItemInfos();
-                        Equipment = JsonFx.Json.JsonReader.Deserialize<Messages.TempItemInfos>(temp.getitems[j].value);
-                        foreach (ItemSaveInfo iteminfo in Equipment.items)
+                        Messages.TempItemInfos itemInfos = new Messages.TempItemInfos();
+                        itemInfos = JsonFx.Json.JsonReader.Deserialize<Messages.TempItemInfos>(temp.getitems[j].value);
+                        foreach (ItemSaveInfo iteminfo in itemInfos.items)
                         {
                             int lastItemNum = Player.Instance.GetItemNumByExcelID(iteminfo.id);
                             Player.Instance.AddItem(iteminfo);
