@@ -807,9 +807,9 @@ public class GodWeaponPanel : PanelCommon
             advMoneyNum.gameObject.SetActive(true);
 
             //计算膨胀所花费的货币数目
-            float M = (puthighNum * HighExp + putmidNum * MiddleExp + putlowNum * lowExp) * intensifyFactory;
-            advMoneyNum.text = M.ToString();
-            if (Player.Instance.MONEY < M)
+            float cost = (puthighNum * HighExp + putmidNum * MiddleExp + putlowNum * lowExp) * intensifyFactory;
+            advMoneyNum.text = cost.ToString();
+            if (Player.Instance.MONEY < cost)
                 advMoneyNum.color = new Color(1.0f, 0.0f, 0.0f);
             else
                 advMoneyNum.color = new Color(0.0f, 1.0f, 0.0f);
@@ -952,25 +952,25 @@ public class GodWeaponPanel : PanelCommon
 
 
         //道具1
-        tempData1 = DataTableManager.Instance.GetItemDataByID(starData2.castItemID1);
-        if (tempData1 != null)
+        starItemData1 = DataTableManager.Instance.GetItemDataByID(starData2.castItemID1);
+        if (starItemData1 != null)
         {
 
             staticFun.UpdateItemIconInfo(starItemName1,
                                       starItemIconBk1,
                                       starItemIcon1,
-                                      starItemIconBg1, tempData1);
+                                      starItemIconBg1, starItemData1);
             //名字
-            starItemName1.text = DataTableManager.Instance.GetTxtDataByID(tempData1.name);
+            starItemName1.text = DataTableManager.Instance.GetTxtDataByID(starItemData1.name);
             //额外消耗道具数目
 
-            if (Player.Instance.GetItemNumByExcelID(tempData1.id) >= starData2.castItemNum1)
+            if (Player.Instance.GetItemNumByExcelID(starItemData1.id) >= starData2.castItemNum1)
             {
-                starItemNum1.text = "[00ff00]" + Player.Instance.GetItemNumByExcelID(tempData1.id).ToString() + "/" + starData2.castItemNum1;
+                starItemNum1.text = "[00ff00]" + Player.Instance.GetItemNumByExcelID(starItemData1.id).ToString() + "/" + starData2.castItemNum1;
             }
             else
             {
-                starItemNum1.text = "[ff0000]" + Player.Instance.GetItemNumByExcelID(tempData1.id).ToString() + "[-][00ff00]/" + starData2.castItemNum1;
+                starItemNum1.text = "[ff0000]" + Player.Instance.GetItemNumByExcelID(starItemData1.id).ToString() + "[-][00ff00]/" + starData2.castItemNum1;
             }
 
         }
@@ -982,24 +982,24 @@ public class GodWeaponPanel : PanelCommon
         //道具2
         godweaponData wdata = DataTableManager.Instance.GetgodweaponDataByID(info.id);
         
-        tempData2 = DataTableManager.Instance.GetItemDataByID(wdata.activeStuffID);
-        if (tempData2 != null)
+        starItemData2 = DataTableManager.Instance.GetItemDataByID(wdata.activeStuffID);
+        if (starItemData2 != null)
         {
             staticFun.UpdateItemIconInfo(starItemName2,
                                        starItemIconBk2,
                                        starItemIcon2,
-                                       starItemIconBg2, tempData2);
+                                       starItemIconBg2, starItemData2);
             //名字
-            starItemName2.text = DataTableManager.Instance.GetTxtDataByID(tempData2.name);
+            starItemName2.text = DataTableManager.Instance.GetTxtDataByID(starItemData2.name);
             //额外消耗道具数目
 
-            if (Player.Instance.GetItemNumByExcelID(tempData2.id) >= starData2.castItemNum2)
+            if (Player.Instance.GetItemNumByExcelID(starItemData2.id) >= starData2.castItemNum2)
             {
-                starItemNum2.text = "[00ff00]" + Player.Instance.GetItemNumByExcelID(tempData2.id).ToString() + "/" + starData2.castItemNum2;
+                starItemNum2.text = "[00ff00]" + Player.Instance.GetItemNumByExcelID(starItemData2.id).ToString() + "/" + starData2.castItemNum2;
             }
             else
             {
-                starItemNum2.text = "[ff0000]" + Player.Instance.GetItemNumByExcelID(tempData2.id).ToString() + "[-][00ff00]/" + starData2.castItemNum2;
+                starItemNum2.text = "[ff0000]" + Player.Instance.GetItemNumByExcelID(starItemData2.id).ToString() + "[-][00ff00]/" + starData2.castItemNum2;
             }
         }
 
@@ -1057,9 +1057,9 @@ public class GodWeaponPanel : PanelCommon
     //道具判断-提示点击
     public void ShowItemTips1()
     {
-        if (tempData1 != null)
+        if (starItemData1 != null)
         {
-            TipsPanel.Instance.ShowItemTipsAtCurPos(tempData1.id, false, 0, 0, 0);
+            TipsPanel.Instance.ShowItemTipsAtCurPos(starItemData1.id, false, 0, 0, 0);
         }
         else
         {
@@ -1068,9 +1068,9 @@ public class GodWeaponPanel : PanelCommon
     }
     public void ShowItemTips2()
     {
-        if (tempData2 != null)
+        if (starItemData2 != null)
         {
-            TipsPanel.Instance.ShowItemTipsAtCurPos(tempData2.id, false, 0, 0, 0);
+            TipsPanel.Instance.ShowItemTipsAtCurPos(starItemData2.id, false, 0, 0, 0);
         }
         else
         {
@@ -1626,8 +1626,8 @@ public class GodWeaponPanel : PanelCommon
     }
 
     //消耗道具
-    BaseItemDate tempData1;
-    BaseItemDate tempData2;
+    BaseItemDate starItemData1;
+    BaseItemDate starItemData2;
     //返回道具
     List<ShowObjectInfo> obList = new List<ShowObjectInfo>();
     List<GameObject> prefabList = new List<GameObject>();
