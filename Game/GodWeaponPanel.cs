@@ -1165,7 +1165,7 @@ public class GodWeaponPanel : PanelCommon
                 ShowItemInfo itemInfo = prefabList[i].GetComponent<ShowItemInfo>();
                 if (null != itemInfo)
                 {
-                    itemInfo.Init(obList[i].id, (int)obList[i].num);
+                    itemInfo.Init(obList[i].id, obList[i].num);
                 }
             }
             else
@@ -1186,7 +1186,7 @@ public class GodWeaponPanel : PanelCommon
             var itemInfo = tmpGameObj.GetComponent<ShowItemInfo>();
 
             itemInfo.showName = false;
-            itemInfo.Init(info.id, (int)info.num);
+            itemInfo.Init(info.id, info.num);
 
             prefabList.Add(tmpGameObj);
             infoGrid.AddChild(tmpGameObj.transform);
@@ -1690,7 +1690,7 @@ public class GodWeaponPanel : PanelCommon
                 ShowItemInfo itemInfo = prefabList[i].GetComponent<ShowItemInfo>();
                 if (null != itemInfo)
                 {
-                    itemInfo.Init(obList[i].id, (int)obList[i].num);
+                    itemInfo.Init(obList[i].id, obList[i].num);
                 }
             }
             else

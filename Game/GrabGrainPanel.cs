@@ -256,7 +256,7 @@ public class GrabGrainPanel : PanelCommon
 		}
 		int num = Player.Instance.PPTL.myGrainInfo.foodnum + Player.Instance.PPTL.myGrainInfo.constfoodnum;
 		myGrainNum.text = num + text;
-		float num2 = (float)GameConfigManager.gameConfig.transportationgetfoodnum / 1f;
+		float num2 = GameConfigManager.gameConfig.transportationgetfoodnum / 1f;
 		willLossNum.text = ((int)((float)Player.Instance.PPTL.myGrainInfo.foodnum * num2)).ToString();
 	}
 

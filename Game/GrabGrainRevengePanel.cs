@@ -248,7 +248,7 @@ public class GrabGrainRevengePanel : PanelCommon
             //根据时间顺序排列
             for (int i = 0; i < tempList.Count; i++)
             {
-                DateTime time = new DateTime((long)tempList[i].noticeTime * 10000000 + startTime.Ticks);
+                DateTime time = new DateTime(tempList[i].noticeTime * 10000000 + startTime.Ticks);
                 switch (tempList[i].noticeType)
                 {
                     case 1:
@@ -270,7 +270,7 @@ public class GrabGrainRevengePanel : PanelCommon
                 string spanText = string.Empty;
                 if (span.Days >= 7)
                 {
-                    int week = (int)(span.Days / 7);
+                    int week = span.Days / 7;
                     spanText += " " + string.Format(DataTableManager.Instance.GetTxtDataByID(81325), week) + "\n";
                 }
                 else if (span.Days >= 1 && span.Days < 7)
@@ -391,7 +391,7 @@ public class GrabGrainRevengePanel : PanelCommon
     /// </summary>
     public void AddRevengeTiems()
     {
-        VIPAward award = DataTableManager.Instance.GetVipDataByLevel((int)Player.Instance.VipLevel);
+        VIPAward award = DataTableManager.Instance.GetVipDataByLevel(Player.Instance.VipLevel);
         if (Player.Instance.GetdailyLimitTimes("buytransportationfoodrevenge") >= award.buytransportationfoodrevenge)
         {
             int vipLevel = -1;

@@ -181,7 +181,7 @@ public class InfoPanel : PanelCommon
         else
             userName.text = Player.Instance.userName;
 
-        long fightNum = (long)Player.Instance.BATTLESCROE;
+        long fightNum = Player.Instance.BATTLESCROE;
         int len = fightNum.ToString().Length;
         int[] arr = new int[len];
         for (int i = len - 1; i >= 0; i--)

@@ -43,7 +43,7 @@ public class InitOccupyInfo : MonoBehaviour {
 		{
 			return;
 		}
-		int sceneMoney = (int)((float)Player.Instance.GetSceneDropMoney()*cityparam.moneyCoefficient);
+		int sceneMoney = (int)(Player.Instance.GetSceneDropMoney()*cityparam.moneyCoefficient);
 		VIPAward award = DataTableManager.Instance.GetVipDataByLevel(Player.Instance.VipLevel);
 		int vipEarn = 0;
 		if (cityparam != null)

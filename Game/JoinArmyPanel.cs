@@ -219,7 +219,7 @@ public class JoinArmyPanel : PanelCommon
     //新增军队信息节点
     private void AddNewArmyPrefab()
     {
-        GameObject go = (GameObject)GameObject.Instantiate(armyPrefab) as GameObject;
+        GameObject go = (GameObject)GameObject.Instantiate(armyPrefab);
         if (go != null)
         {
             ArmyPrefab newPrefab = go.GetComponent<ArmyPrefab>();

@@ -800,7 +800,7 @@ public class JoinBattlePanel : PanelCommon
         {
             if (reply.battlePpint > 0)
             {
-                Player.Instance.BATTLESCROE = (int)reply.battlePpint;
+                Player.Instance.BATTLESCROE = reply.battlePpint;
             }
             Hide();
             Player.Instance.SetEnergy(reply.newEnergy);

@@ -70,7 +70,7 @@ public class LuckyDrawResultPanel : PanelCommon
         GameObject tempGO = NGUITools.AddChild(oneResult, itemPrefab);
         if (tempGO != null)
         {
-            itemPrefabs[0] = tempGO.GetComponent<LuckyDrawItemPrefab>() as LuckyDrawItemPrefab;
+            itemPrefabs[0] = tempGO.GetComponent<LuckyDrawItemPrefab>();
             tempGO.transform.localScale = Vector3.zero;
             tempGO.transform.localPosition = Vector3.zero;
             
@@ -85,7 +85,7 @@ public class LuckyDrawResultPanel : PanelCommon
                 // 10 result
                 tenResultGrid.AddChild(tempGO1.transform);
                 tempGO1.transform.localScale = Vector3.zero;
-                itemPrefabs[i] = tempGO1.GetComponent<LuckyDrawItemPrefab>() as LuckyDrawItemPrefab;
+                itemPrefabs[i] = tempGO1.GetComponent<LuckyDrawItemPrefab>();
                 itemPrefabs[i].SetTweenTime(perTime, 0, i,0);
             }
         }
