@@ -39,8 +39,7 @@ public class FileToMD5
         string ext = Path.GetExtension(path);
         string dir = Path.GetDirectoryName(path);
         string md5 = GetMd5_16(path);
-        string newName = dir + "/" + md5 + ext;
-        return newName;
+        return dir + "/" + md5 + ext;
     }
     /// <summary>
     /// 计算目录下各文件对应的md5文件名

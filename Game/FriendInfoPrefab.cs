@@ -200,8 +200,7 @@ public class FriendInfoPrefab : MonoBehaviour
                     txt16 = getMultiserverJJCIndexTypeName(friendNoticeInfo.contentInt[1]) + friendNoticeInfo.contentInt[0];
                 }
                 string fmt16 = DataTableManager.Instance.GetTxtDataByID(2000);
-                string str16 = textColor + string.Format(fmt16, nameColor, friendNoticeInfo.userName, awardColor, txt16);
-                infoText.text = str16;
+                infoText.text = textColor + string.Format(fmt16, nameColor, friendNoticeInfo.userName, awardColor, txt16);
                 break;
             case 16:
                 title.text = DataTableManager.Instance.GetTxtDataByID(81565);
@@ -211,20 +210,17 @@ public class FriendInfoPrefab : MonoBehaviour
                     txt17 = getMultiserverJJCIndexTypeName(friendNoticeInfo.contentInt[1]) + friendNoticeInfo.contentInt[0];
                 }
                 string fmt17 = DataTableManager.Instance.GetTxtDataByID(2002);
-                string str17 = textColor + string.Format(fmt17, nameColor, friendNoticeInfo.userName, awardColor, txt17);
-                infoText.text = str17;
+                infoText.text = textColor + string.Format(fmt17, nameColor, friendNoticeInfo.userName, awardColor, txt17);
                 break;
             case 17:
                 title.text = DataTableManager.Instance.GetTxtDataByID(81565);
                 string fmt18 = DataTableManager.Instance.GetTxtDataByID(2001);
-                string str18 = textColor + string.Format(fmt18, nameColor, friendNoticeInfo.userName);
-                infoText.text = str18;
+                infoText.text = textColor + string.Format(fmt18, nameColor, friendNoticeInfo.userName);
                 break;
             case 18:
                 title.text = DataTableManager.Instance.GetTxtDataByID(81565);
                 string fmt19 = DataTableManager.Instance.GetTxtDataByID(2003);
-                string str19 = textColor + string.Format(fmt19, nameColor, friendNoticeInfo.userName);
-                infoText.text = str19;
+                infoText.text = textColor + string.Format(fmt19, nameColor, friendNoticeInfo.userName);
                 break;
         }
 

@@ -29,8 +29,7 @@ public class GetCardWayInfoPrefab : MonoBehaviour
 		switch(type) 
 		{
 			case GETWAYTYPE.Battle:
-			SceneData stageDetialData = DataTableManager.Instance.GetSceneDataByID(scenceid);
-			mySceneData = stageDetialData;
+			mySceneData = DataTableManager.Instance.GetSceneDataByID(scenceid);
 
 			IconData _Icon = DataTableManager.Instance.GetIconDataByID(35097);
 			StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(_Icon.atlas, typeIcon, _Icon.name));

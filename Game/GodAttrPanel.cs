@@ -108,7 +108,6 @@ public class GodAttrPanel : PanelCommon {
 			posY = y;
 		}
 
-		Vector3 vv = new Vector3(posX,posY, 0);
-		gameObject.transform.localPosition = vv;
+		gameObject.transform.localPosition = new Vector3(posX,posY, 0);
 	}
 }

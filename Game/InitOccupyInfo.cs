@@ -56,8 +56,7 @@ public class InitOccupyInfo : MonoBehaviour {
 		earn.text = sceneMoney.ToString() + "/" + earnTime.ToString() + DataTableManager.Instance.GetTxtDataByID(80222);
 		earnVIP.text = vipEarn.ToString() + "/" + earnTime.ToString() + DataTableManager.Instance.GetTxtDataByID(80222);
 
-		string d = DataTableManager.Instance.GetTxtDataByID(descs[index]);
-		desc.text = d;
+		desc.text = DataTableManager.Instance.GetTxtDataByID(descs[index]);
 
 		int time0 = GameConfigManager.gameConfig.citySiegeAllTimes0;
 		int time1 = GameConfigManager.gameConfig.citySiegeAllTimes1;

@@ -1286,8 +1286,7 @@ public class LuckyturntablePanel : PanelCommon {
 				result = result + GetItemString(curColStr, logInfo.info1[i].itemID, logInfo.info1[i].itemNum);
 			}
 			
-			string info = string.Format(DataTableManager.Instance.GetTxtDataByID(81361), logInfo.info0, result) + "\n";
-			return info;
+			return string.Format(DataTableManager.Instance.GetTxtDataByID(81361), logInfo.info0, result) + "\n";
 		} else if (logInfo.type == 2) {
 			string result = string.Empty;
 			for (int i = 0; i < logInfo.info1.Count; i++) {
@@ -1306,8 +1305,7 @@ public class LuckyturntablePanel : PanelCommon {
 				result = result + GetItemString(curColStr, logInfo.info1[i].itemID, logInfo.info1[i].itemNum);
 			}
 			
-			string info = string.Format(DataTableManager.Instance.GetTxtDataByID(81362), logInfo.info0, result) + "\n";
-			return info;
+			return string.Format(DataTableManager.Instance.GetTxtDataByID(81362), logInfo.info0, result) + "\n";
 		} else if (logInfo.type == 3) {
 			string result = string.Empty;
 			for (int i = 0; i < logInfo.info1.Count; i++) {
@@ -1326,8 +1324,7 @@ public class LuckyturntablePanel : PanelCommon {
 				result = result + GetItemString(curColStr, logInfo.info1[i].itemID, logInfo.info1[i].itemNum);
 			}
 			
-			string info = string.Format(DataTableManager.Instance.GetTxtDataByID(81363), result) + "\n";
-			return info;
+			return string.Format(DataTableManager.Instance.GetTxtDataByID(81363), result) + "\n";
 		} else if (logInfo.type == 4) {
 			string result = string.Empty;
 			for (int i = 0; i < logInfo.info1.Count; i++) {
@@ -1346,8 +1343,7 @@ public class LuckyturntablePanel : PanelCommon {
 				result = result + GetItemString(curColStr, logInfo.info1[i].itemID, logInfo.info1[i].itemNum);
 			}
 			
-			string info = string.Format(DataTableManager.Instance.GetTxtDataByID(81364), result) + "\n";
-			return info;
+			return string.Format(DataTableManager.Instance.GetTxtDataByID(81364), result) + "\n";
 		}
 		
 		return string.Empty;
@@ -1356,8 +1352,7 @@ public class LuckyturntablePanel : PanelCommon {
 	//group Item
 	public string GetItemString(string colorS, int itemID, int itemNum) {
 		if (itemID == 2) {
-			string result = colorS + itemNum.ToString() + DataTableManager.Instance.GetTxtDataByID(81365) + "[-]";
-			return result;
+			return colorS + itemNum.ToString() + DataTableManager.Instance.GetTxtDataByID(81365) + "[-]";
 		} else {
 			ItemData curItem = DataTableManager.Instance.GetItemDataByID(itemID);
 			if (curItem != null) {
