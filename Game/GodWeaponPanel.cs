@@ -238,10 +238,10 @@ public class GodWeaponPanel : PanelCommon
             myGWInfo = reply.godWeaponinfo;
 
             //把神兵存在武器库中
-            List<int> id = new List<int>();
+            List<int> bagIDs = new List<int>();
             for (int i = 0; i <Player.Instance.PLAYERSAVEINFO.godweaponBag.Count; i++)
             {
-                id.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
+                bagIDs.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
                 if (Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id == myGWInfo.id)
                 {
                     Player.Instance.PLAYERSAVEINFO.godweaponBag[i] = myGWInfo;
@@ -249,8 +249,8 @@ public class GodWeaponPanel : PanelCommon
                 }
             }
 
-            int index = id.Find(x => x == myGWInfo.id);
-            if ( index != myGWInfo.id)//如果武器库中没有此ID则添加
+            int foundID = bagIDs.Find(x => x == myGWInfo.id);
+            if ( foundID != myGWInfo.id)//如果武器库中没有此ID则添加
                 Player.Instance.PLAYERSAVEINFO.godweaponBag.Add(myGWInfo);
 
 
@@ -390,10 +390,10 @@ public class GodWeaponPanel : PanelCommon
                 Player.Instance.BATTLESCROE = reply.battlePoint;
            
             //把神兵存在武器库中
-            List<int> id = new List<int>();
+            List<int> bagIDs = new List<int>();
             for (int i = 0; i < Player.Instance.PLAYERSAVEINFO.godweaponBag.Count; i++)
             {
-                id.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
+                bagIDs.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
                 if (Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id == myGWInfo.id)
                 {
                     Player.Instance.PLAYERSAVEINFO.godweaponBag[i] = myGWInfo;
@@ -401,8 +401,8 @@ public class GodWeaponPanel : PanelCommon
                 }
             }
 
-            int index = id.Find(x => x == myGWInfo.id);
-            if (index != myGWInfo.id)//如果武器库中没有此ID则添加
+            int foundID = bagIDs.Find(x => x == myGWInfo.id);
+            if (foundID != myGWInfo.id)//如果武器库中没有此ID则添加
                 Player.Instance.PLAYERSAVEINFO.godweaponBag.Add(myGWInfo);
 
             List<CastInfo> totalcase = new List<CastInfo>();
@@ -1235,10 +1235,10 @@ public class GodWeaponPanel : PanelCommon
             //更新玩家武器属性信息
             myGWInfo = reply.godWeaponinfo;
             //把神兵存在武器库中
-            List<int> id = new List<int>();
+            List<int> bagIDs = new List<int>();
             for (int i = 0; i < Player.Instance.PLAYERSAVEINFO.godweaponBag.Count; i++)
             {
-                id.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
+                bagIDs.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
                 if (Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id == myGWInfo.id)
                 {
                     Player.Instance.PLAYERSAVEINFO.godweaponBag[i] = myGWInfo;
@@ -1246,8 +1246,8 @@ public class GodWeaponPanel : PanelCommon
                 }
             }
 
-            int index = id.Find(x => x == myGWInfo.id);
-            if (index != myGWInfo.id)//如果武器库中没有此ID则添加
+            int foundID = bagIDs.Find(x => x == myGWInfo.id);
+            if (foundID != myGWInfo.id)//如果武器库中没有此ID则添加
                 Player.Instance.PLAYERSAVEINFO.godweaponBag.Add(myGWInfo);
    
             myCard.ResetGodWeaponAttr(myGWInfo);
@@ -1371,10 +1371,10 @@ public class GodWeaponPanel : PanelCommon
                 Player.Instance.BATTLESCROE = reply.battlePoint;
 
             //把神兵存在武器库中
-            List<int> id = new List<int>();
+            List<int> bagIDs = new List<int>();
             for (int i = 0; i < Player.Instance.PLAYERSAVEINFO.godweaponBag.Count; i++)
             {
-                id.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
+                bagIDs.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
                 if (Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id == myGWInfo.id)
                 {
                     Player.Instance.PLAYERSAVEINFO.godweaponBag[i] = myGWInfo;
@@ -1382,8 +1382,8 @@ public class GodWeaponPanel : PanelCommon
                 }
             }
 
-            int index = id.Find(x => x == myGWInfo.id);
-            if (index != myGWInfo.id)//如果武器库中没有此ID则添加
+            int foundID = bagIDs.Find(x => x == myGWInfo.id);
+            if (foundID != myGWInfo.id)//如果武器库中没有此ID则添加
                 Player.Instance.PLAYERSAVEINFO.godweaponBag.Add(myGWInfo);
 
 
@@ -1509,10 +1509,10 @@ public class GodWeaponPanel : PanelCommon
                 Player.Instance.BATTLESCROE = reply.battlePoint;
            
             //把神兵存在武器库中
-            List<int> id = new List<int>();
+            List<int> bagIDs = new List<int>();
             for (int i = 0; i < Player.Instance.PLAYERSAVEINFO.godweaponBag.Count; i++)
             {
-                id.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
+                bagIDs.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
                 if (Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id == myGWInfo.id)
                 {
                     Player.Instance.PLAYERSAVEINFO.godweaponBag[i] = myGWInfo;
@@ -1520,8 +1520,8 @@ public class GodWeaponPanel : PanelCommon
                 }
             }
 
-            int index = id.Find(x => x == myGWInfo.id);
-            if (index != myGWInfo.id)//如果武器库中没有此ID则添加
+            int foundID = bagIDs.Find(x => x == myGWInfo.id);
+            if (foundID != myGWInfo.id)//如果武器库中没有此ID则添加
                 Player.Instance.PLAYERSAVEINFO.godweaponBag.Add(myGWInfo);
 
 
@@ -1730,10 +1730,10 @@ public class GodWeaponPanel : PanelCommon
             //更新玩家武器属性信息
             myGWInfo = reply.godWeaponinfo;
             //把神兵存在武器库中
-            List<int> id = new List<int>();
+            List<int> bagIDs = new List<int>();
             for (int i = 0; i < Player.Instance.PLAYERSAVEINFO.godweaponBag.Count; i++)
             {
-                id.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
+                bagIDs.Add(Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id);
                 if (Player.Instance.PLAYERSAVEINFO.godweaponBag[i].id == myGWInfo.id)
                 {
                     Player.Instance.PLAYERSAVEINFO.godweaponBag[i] = myGWInfo;
@@ -1741,8 +1741,8 @@ public class GodWeaponPanel : PanelCommon
                 }
             }
 
-            int index = id.Find(x => x == myGWInfo.id);
-            if (index != myGWInfo.id)//如果武器库中没有此ID则添加
+            int foundID = bagIDs.Find(x => x == myGWInfo.id);
+            if (foundID != myGWInfo.id)//如果武器库中没有此ID则添加
                 Player.Instance.PLAYERSAVEINFO.godweaponBag.Add(myGWInfo);
 
             myCard.ResetGodWeaponAttr(myGWInfo);
