@@ -239,14 +239,14 @@ public class GrabGrainPanel : PanelCommon
 
 	public void UpdateMyGrainInfo()
 	{
-		string text;
+		string rankText;
 		if (Player.Instance.PPTL.myGrabGrainIndex <= 200 && Player.Instance.PPTL.myGrabGrainIndex != 0)
 		{
-			text = "(" + DataTableManager.Instance.GetTxtDataByID(80413) + Player.Instance.PPTL.myGrabGrainIndex + DataTableManager.Instance.GetTxtDataByID(80089) + ")";
+			rankText = "(" + DataTableManager.Instance.GetTxtDataByID(80413) + Player.Instance.PPTL.myGrabGrainIndex + DataTableManager.Instance.GetTxtDataByID(80089) + ")";
 		}
 		else
 		{
-			text = DataTableManager.Instance.GetTxtDataByID(80488);
+			rankText = DataTableManager.Instance.GetTxtDataByID(80488);
 		}
 		if (Player.Instance.PPTL.myGrainInfo == null)
 		{
@@ -254,10 +254,10 @@ public class GrabGrainPanel : PanelCommon
 			willLossNum.text = "0";
 			return;
 		}
-		int num = Player.Instance.PPTL.myGrainInfo.foodnum + Player.Instance.PPTL.myGrainInfo.constfoodnum;
-		myGrainNum.text = num + text;
-		float num2 = GameConfigManager.gameConfig.transportationgetfoodnum / 1f;
-		willLossNum.text = ((int)((float)Player.Instance.PPTL.myGrainInfo.foodnum * num2)).ToString();
+		int totalGrain = Player.Instance.PPTL.myGrainInfo.foodnum + Player.Instance.PPTL.myGrainInfo.constfoodnum;
+		myGrainNum.text = totalGrain + rankText;
+		float plunderRate = GameConfigManager.gameConfig.transportationgetfoodnum / 1f;
+		willLossNum.text = ((int)((float)Player.Instance.PPTL.myGrainInfo.foodnum * plunderRate)).ToString();
 	}
 
 	private void Update()
@@ -290,34 +290,34 @@ public class GrabGrainPanel : PanelCommon
 			if (curServersTime < endTime && curServersTime > startTime)
 			{
 				TimeSpan timeSpan = endTime - curServersTime;
-				string text;
+				string hourText;
 				if (timeSpan.Hours < 10)
 				{
-					text = "0" + timeSpan.Hours;
+					hourText = "0" + timeSpan.Hours;
 				}
 				else
 				{
-					text = timeSpan.Hours.ToString();
+					hourText = timeSpan.Hours.ToString();
 				}
-				string text2;
+				string minuteText;
 				if (timeSpan.Minutes < 10)
 				{
-					text2 = "0" + timeSpan.Minutes;
+					minuteText = "0" + timeSpan.Minutes;
 				}
 				else
 				{
-					text2 = timeSpan.Minutes.ToString();
+					minuteText = timeSpan.Minutes.ToString();
 				}
-				string text3;
+				string secondText;
 				if (timeSpan.Seconds < 10)
 				{
-					text3 = "0" + timeSpan.Seconds;
+					secondText = "0" + timeSpan.Seconds;
 				}
 				else
 				{
-					text3 = timeSpan.Seconds.ToString();
+					secondText = timeSpan.Seconds.ToString();
 				}
-				leftTime.text = text + ":" + text2 + ":" + text3;
+				leftTime.text = hourText + ":" + minuteText + ":" + secondText;
 				if (lastMinute != timeSpan.Minutes)
 				{
 					lastMinute = timeSpan.Minutes;
@@ -326,39 +326,39 @@ public class GrabGrainPanel : PanelCommon
 						Player.Instance.SendRequestMyTFInfoMsg();
 					}
 				}
-				TimeSpan timeSpan2 = new TimeSpan(0, 60, 0);
-				TimeSpan timeSpan3 = timeSpan2;
-				for (int i = 0; curServersTime > startTime + timeSpan3 && i < 100; i++)
+				TimeSpan oneHour = new TimeSpan(0, 60, 0);
+				TimeSpan nextHourOffset = oneHour;
+				for (int i = 0; curServersTime > startTime + nextHourOffset && i < 100; i++)
 				{
-					timeSpan3 += timeSpan2;
+					nextHourOffset += oneHour;
 				}
-				TimeSpan timeSpan4 = startTime + timeSpan3 - curServersTime;
-				if (timeSpan4.Hours < 10)
+				TimeSpan toNextHour = startTime + nextHourOffset - curServersTime;
+				if (toNextHour.Hours < 10)
 				{
-					text = "0" + timeSpan4.Hours;
-				}
-				else
-				{
-					text = timeSpan4.Hours.ToString();
-				}
-				if (timeSpan4.Minutes < 10)
-				{
-					text2 = "0" + timeSpan4.Minutes;
+					hourText = "0" + toNextHour.Hours;
 				}
 				else
 				{
-					text2 = timeSpan4.Minutes.ToString();
+					hourText = toNextHour.Hours.ToString();
 				}
-				if (timeSpan4.Seconds < 10)
+				if (toNextHour.Minutes < 10)
 				{
-					text3 = "0" + timeSpan4.Seconds;
+					minuteText = "0" + toNextHour.Minutes;
 				}
 				else
 				{
-					text3 = timeSpan4.Seconds.ToString();
+					minuteText = toNextHour.Minutes.ToString();
 				}
-				nextTimesTime.text = string.Format(DataTableManager.Instance.GetTxtDataByID(80324), text, text2, text3);
-				if (timeSpan4.Seconds == 0 || timeSpan4.Seconds >= 59)
+				if (toNextHour.Seconds < 10)
+				{
+					secondText = "0" + toNextHour.Seconds;
+				}
+				else
+				{
+					secondText = toNextHour.Seconds.ToString();
+				}
+				nextTimesTime.text = string.Format(DataTableManager.Instance.GetTxtDataByID(80324), hourText, minuteText, secondText);
+				if (toNextHour.Seconds == 0 || toNextHour.Seconds >= 59)
 				{
 					long grabLeftTimes = Player.Instance.PPTL.GetGrabLeftTimes();
 					leftTimes.text = grabLeftTimes.ToString();
@@ -367,32 +367,32 @@ public class GrabGrainPanel : PanelCommon
 				{
 					if (curServersTime < nextRefreshTime)
 					{
-						TimeSpan timeSpan5 = nextRefreshTime - curServersTime;
-						if (timeSpan5.Hours < 10)
+						TimeSpan toRefresh = nextRefreshTime - curServersTime;
+						if (toRefresh.Hours < 10)
 						{
-							text = "0" + timeSpan5.Hours;
+							hourText = "0" + toRefresh.Hours;
 						}
 						else
 						{
-							text = timeSpan5.Hours.ToString();
+							hourText = toRefresh.Hours.ToString();
 						}
-						if (timeSpan5.Minutes < 10)
+						if (toRefresh.Minutes < 10)
 						{
-							text2 = "0" + timeSpan5.Minutes;
+							minuteText = "0" + toRefresh.Minutes;
 						}
 						else
 						{
-							text2 = timeSpan5.Minutes.ToString();
+							minuteText = toRefresh.Minutes.ToString();
 						}
-						if (timeSpan5.Seconds < 10)
+						if (toRefresh.Seconds < 10)
 						{
-							text3 = "0" + timeSpan5.Seconds;
+							secondText = "0" + toRefresh.Seconds;
 						}
 						else
 						{
-							text3 = timeSpan5.Seconds.ToString();
+							secondText = toRefresh.Seconds.ToString();
 						}
-						nextRefreshTimeLb.text = text + ":" + text2 + ":" + text3;
+						nextRefreshTimeLb.text = hourText + ":" + minuteText + ":" + secondText;
 					}
 					else
 					{
@@ -417,8 +417,8 @@ public class GrabGrainPanel : PanelCommon
 	{
 		if (Player.Instance != null)
 		{
-			long num = 2 + Player.Instance.GetdailyLimitTimes("buytransportationfoodrevenge") - Player.Instance.GetdailyLimitTimes("transportationfoodrevenge");
-			if ((num > 0 && Player.Instance.PPTL.revengeEnemyNum > 0) || Player.Instance.PPTL.grabNewRecord)
+			long revengeTimesLeft = 2 + Player.Instance.GetdailyLimitTimes("buytransportationfoodrevenge") - Player.Instance.GetdailyLimitTimes("transportationfoodrevenge");
+			if ((revengeTimesLeft > 0 && Player.Instance.PPTL.revengeEnemyNum > 0) || Player.Instance.PPTL.grabNewRecord)
 			{
 				RevengeFlag.SetActive(true);
 			}
@@ -723,20 +723,20 @@ public class GrabGrainPanel : PanelCommon
 		VIPAward vipDataByLevel = DataTableManager.Instance.GetVipDataByLevel(Player.Instance.VipLevel);
 		if (Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder") >= vipDataByLevel.buytransportationfoodplunder)
 		{
-			int num = -1;
+			int nextVipLevel = -1;
 			for (int i = Player.Instance.VipLevel + 1; i <= 15; i++)
 			{
 				if (DataTableManager.Instance.GetVipDataByLevel(i).buytransportationfoodplunder > vipDataByLevel.buytransportationfoodplunder)
 				{
-					num = i;
+					nextVipLevel = i;
 					break;
 				}
 			}
-			if (num != -1)
+			if (nextVipLevel != -1)
 			{
 				if ((bool)ShowPanel.Inst)
 				{
-					ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(80885), num, DataTableManager.Instance.GetVipDataByLevel(num).needExp - Player.Instance.VipExp, DataTableManager.Instance.GetVipDataByLevel(num).buytransportationfoodplunder));
+					ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(80885), nextVipLevel, DataTableManager.Instance.GetVipDataByLevel(nextVipLevel).needExp - Player.Instance.VipExp, DataTableManager.Instance.GetVipDataByLevel(nextVipLevel).buytransportationfoodplunder));
 				}
 			}
 			else
@@ -754,8 +754,8 @@ public class GrabGrainPanel : PanelCommon
 				}
 				return;
 			}
-			long num2 = vipDataByLevel.buytransportationfoodplunder - Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder");
-			ShowPanel.Inst.ShowExchangeMakeSurePanel(5, -1, GetBuyTimesCost(Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder")), 1, num2, string.Empty, -1, -1, 1);
+			long canBuyTimes = vipDataByLevel.buytransportationfoodplunder - Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder");
+			ShowPanel.Inst.ShowExchangeMakeSurePanel(5, -1, GetBuyTimesCost(Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder")), 1, canBuyTimes, string.Empty, -1, -1, 1);
 		}
 	}
 

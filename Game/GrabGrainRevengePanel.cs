@@ -395,23 +395,23 @@ public class GrabGrainRevengePanel : PanelCommon
         if (Player.Instance.GetdailyLimitTimes("buytransportationfoodrevenge") >= award.buytransportationfoodrevenge)
         {
             int vipLevel = -1;
-            int num = 0;
-            int cost = 0;
+            int needExp = 0;
+            int buyTimes = 0;
             for (int i = Player.Instance.VipLevel + 1; i <= 15; i++)
             {
                 VIPAward nextAward = DataTableManager.Instance.GetVipDataByLevel(i);
                 if (nextAward.buytransportationfoodrevenge > award.buytransportationfoodrevenge)
                 {
                     vipLevel = i;
-                    cost = nextAward.buytransportationfoodrevenge;
-                    num = nextAward.needExp - Player.Instance.VipExp;
+                    buyTimes = nextAward.buytransportationfoodrevenge;
+                    needExp = nextAward.needExp - Player.Instance.VipExp;
                     break;
                 }
             }
             if (vipLevel != -1)
             {
                 if (ShowPanel.Inst)
-                    ShowPanel.Inst.ShowGoPayPanel( string.Format(DataTableManager.Instance.GetTxtDataByID(80885), vipLevel, num, cost));
+                    ShowPanel.Inst.ShowGoPayPanel( string.Format(DataTableManager.Instance.GetTxtDataByID(80885), vipLevel, needExp, buyTimes));
             }
             else
             {
