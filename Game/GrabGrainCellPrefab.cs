@@ -103,7 +103,7 @@ public class GrabGrainCellPrefab : MonoBehaviour {
 				int nextLevel = -1;
 				int maxTime = 0;
 				int costMoney = 0;
-				for (int i = Player.Instance.VipLevel + 1; i <= 15; i++) {
+				for (int i = Player.Instance.VipLevel + 1; i <= (int)VIPLEVEL.LeaderVIP; i++) {
 					VIPAward labelVip = DataTableManager.Instance.GetVipDataByLevel(i);
 					if (labelVip.buytransportationfoodplunder > myVip.buytransportationfoodplunder) {
 						nextLevel = i;

@@ -724,7 +724,7 @@ public class GrabGrainPanel : PanelCommon
 		if (Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder") >= vipDataByLevel.buytransportationfoodplunder)
 		{
 			int nextVipLevel = -1;
-			for (int i = Player.Instance.VipLevel + 1; i <= 15; i++)
+			for (int i = Player.Instance.VipLevel + 1; i <= (int)VIPLEVEL.LeaderVIP; i++)
 			{
 				if (DataTableManager.Instance.GetVipDataByLevel(i).buytransportationfoodplunder > vipDataByLevel.buytransportationfoodplunder)
 				{

@@ -397,7 +397,7 @@ public class GrabGrainRevengePanel : PanelCommon
             int vipLevel = -1;
             int needExp = 0;
             int buyTimes = 0;
-            for (int i = Player.Instance.VipLevel + 1; i <= 15; i++)
+            for (int i = Player.Instance.VipLevel + 1; i <= (int)VIPLEVEL.LeaderVIP; i++)
             {
                 VIPAward nextAward = DataTableManager.Instance.GetVipDataByLevel(i);
                 if (nextAward.buytransportationfoodrevenge > award.buytransportationfoodrevenge)
