@@ -487,10 +487,10 @@ public class GrabGrainPanel : PanelCommon
 
 	private void AddOneCellToList()
 	{
-		GameObject gameObject = NGUITools.AddChild(infoView.gameObject, cellPrefab);
-		if (gameObject != null)
+		GameObject cell = NGUITools.AddChild(infoView.gameObject, cellPrefab);
+		if (cell != null)
 		{
-			cellList.Add(gameObject);
+			cellList.Add(cell);
 		}
 	}
 

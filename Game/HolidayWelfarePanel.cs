@@ -357,7 +357,7 @@ public class HolidayWelfarePanel : PanelCommon
         {
             TempItemInfos tempItem = new TempItemInfos();
             tempItem = JsonFx.Json.JsonReader.Deserialize<TempItemInfos>(reply.items);
-            int num = 0;
+            int oldNum = 0;
             if (tempItem != null && tempItem.items.Length > 0)
             {
                 for (int i = 0; i < tempItem.items.Length; i++)
@@ -366,18 +366,18 @@ public class HolidayWelfarePanel : PanelCommon
                     Award award = new Award();
                     if (tempItem.items[i].id <= 10 && tempItem.items[i].id > 0)
                     {
-                        num = Player.Instance.GetMoneyNum(tempItem.items[i].id);
+                        oldNum = Player.Instance.GetMoneyNum(tempItem.items[i].id);
                         Player.Instance.AddMoneyNum(tempItem.items[i].id, tempItem.items[i].curNum);
                     }
                     else
                     {
-                        num = Player.Instance.GetItemNumByExcelID(tempItem.items[i].id);
+                        oldNum = Player.Instance.GetItemNumByExcelID(tempItem.items[i].id);
                         Player.Instance.AddItem(tempItem.items[i]);
                     }
 
                     award.id = trueItemId;//translate the online item to the true item id 
                     award.num = tempItem.items[i].curNum;
-                    GetAwardPanel.Instance.SetItemToPanel(award.id, award.num - num, false, false, false, false,false);
+                    GetAwardPanel.Instance.SetItemToPanel(award.id, award.num - oldNum, false, false, false, false,false);
                 }
             }
 
@@ -516,7 +516,7 @@ public class HolidayWelfarePanel : PanelCommon
         if (reply.result == "ok")
         {
             TempItemInfos tempItem = new TempItemInfos();
-            int num = 0;
+            int oldNum = 0;
             tempItem = JsonFx.Json.JsonReader.Deserialize<TempItemInfos>(reply.items);
             if (tempItem != null && tempItem.items.Length > 0)
             {
@@ -527,7 +527,7 @@ public class HolidayWelfarePanel : PanelCommon
                     award.id = trueItemId;
                     if (tempItem.items[i].id <= 10 && tempItem.items[i].id > 0)
                     {
-                        num = Player.Instance.GetMoneyNum(tempItem.items[i].id);
+                        oldNum = Player.Instance.GetMoneyNum(tempItem.items[i].id);
                         Player.Instance.AddMoneyNum(tempItem.items[i].id, tempItem.items[i].curNum);
                     }
                     else
@@ -548,7 +548,7 @@ public class HolidayWelfarePanel : PanelCommon
                                 }
                             }
                         }
-                        num = Player.Instance.GetItemNumByExcelID(award.id);
+                        oldNum = Player.Instance.GetItemNumByExcelID(award.id);
                         Player.Instance.AddItem(tempItem.items[i]);
                     }
 
@@ -556,7 +556,7 @@ public class HolidayWelfarePanel : PanelCommon
                     award.num = tempItem.items[i].curNum;
                     if((award.id / 10000) != 2)
                     {
-                        GetAwardPanel.Instance.SetItemToPanel(award.id, award.num - num, false, false, false, false,false);
+                        GetAwardPanel.Instance.SetItemToPanel(award.id, award.num - oldNum, false, false, false, false,false);
                     }
 
                     if (reply.consumeItemType == 0)
