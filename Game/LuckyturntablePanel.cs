@@ -97,7 +97,7 @@ public class LuckyturntablePanel : PanelCommon {
 	public ShowItemInfo effectinfo;
 	private bool effcetstate = true;
 	
-	private string logInfoList = string.Empty;
+	private string logInfoText = string.Empty;
 	
 	private List<TurnTableLog> logList = new List<TurnTableLog>();
 	
@@ -848,13 +848,13 @@ public class LuckyturntablePanel : PanelCommon {
 			recordTP.ResetToBeginning();
 			recordTP.PlayForward();
 			
-			logInfoList = string.Empty;
+			logInfoText = string.Empty;
 			logList = Player.Instance.PPTL.turnTableLogList;
 			for (int i = (logList.Count - 1); i >= 0; i-- ) {
-				logInfoList += GetInfoString(logList[i]);
+				logInfoText += GetInfoString(logList[i]);
 			}
 			
-			recordText.text = logInfoList;
+			recordText.text = logInfoText;
 			if (effectinfo)
 				effectinfo.ChangeEffect(4, "EF_UI_JiangCi_YuanBao_01", false);
 		}
