@@ -201,8 +201,8 @@ public class GetCardWayInfoPrefab : MonoBehaviour
 			infoLabel.text = DataTableManager.Instance.GetTxtDataByID(82163);
 			ulCount.gameObject.SetActive(false);
 
-			var fillLve=DataTableManager.Instance.GetSwitchState(SYSSWITCHER.GRABGRAINPANEL);
-			if(!fillLve||Player.Instance.PPTL.GetluckyttTimesState()==0||Player.Instance.PPTL.GetluckyttTimesState()==1)
+			var grabGrainSwitchOn=DataTableManager.Instance.GetSwitchState(SYSSWITCHER.GRABGRAINPANEL);
+			if(!grabGrainSwitchOn||Player.Instance.PPTL.GetluckyttTimesState()==0||Player.Instance.PPTL.GetluckyttTimesState()==1)
 			{
 				haveInfo.SetActive(false);
 				nothaveInfo.SetActive(true);

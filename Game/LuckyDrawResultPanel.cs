@@ -202,21 +202,21 @@ public class LuckyDrawResultPanel : PanelCommon
                 goldIcon.SetActive(false);
                 diamondIcon.SetActive(true);
                 drawPoint.SetActive(true);
-                int[] inte = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
-                int[] inte1 = new int[]{-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1};
+                int[] unpicked = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
+                int[] shuffledOrder = new int[]{-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1};
                 for (int j = 0; j < 12; j++)
                 {
                     int randIndex = Random.Range(0, 12 - j);
                     
-                    inte1[j] = inte[randIndex];
+                    shuffledOrder[j] = unpicked[randIndex];
                     for (int k = randIndex; k < 12 - j; k++)
                     {
                         if (k == 11 - j)
                         {
-                            inte[k] = -1;
+                            unpicked[k] = -1;
                             continue;
                         }
-                        inte[k] = inte[k + 1];
+                        unpicked[k] = unpicked[k + 1];
                     }
                 }
                 for (int i = 0; i < resultItems.Length; i++)
@@ -227,7 +227,7 @@ public class LuckyDrawResultPanel : PanelCommon
                         break;
                     }
 
-                    itemPrefabs[i + 1].SetItem(resultItems[inte1[i]].id, resultItems[inte1[i]].num);
+                    itemPrefabs[i + 1].SetItem(resultItems[shuffledOrder[i]].id, resultItems[shuffledOrder[i]].num);
                 }
                 HideAllPrefab(luckyDrawType);
 
