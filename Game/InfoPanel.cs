@@ -174,8 +174,7 @@ public class InfoPanel : PanelCommon
             MainMenuPanel.Instance.HideMainEffect();
         }
         UserInfoBN.SetActive(false);
-        int vipinvest = Player.Instance.VipLevel;
-        Player.Instance.VipIcon(vipinvest, vipLevel);
+        Player.Instance.VipIcon(Player.Instance.VipLevel, vipLevel);
         if(Player.Instance.isGuest)
             userName.text = "遊客賬號";
         else
