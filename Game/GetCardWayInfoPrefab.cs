@@ -29,8 +29,7 @@ public class GetCardWayInfoPrefab : MonoBehaviour
 		switch(type) 
 		{
 			case GETWAYTYPE.Battle:
-			SceneData stageDetialData = DataTableManager.Instance.GetSceneDataByID(scenceid);
-			mySceneData = stageDetialData;
+			mySceneData = DataTableManager.Instance.GetSceneDataByID(scenceid);
 
 			IconData _Icon = DataTableManager.Instance.GetIconDataByID(35097);
 			StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(_Icon.atlas, typeIcon, _Icon.name));
@@ -202,8 +201,8 @@ public class GetCardWayInfoPrefab : MonoBehaviour
 			infoLabel.text = DataTableManager.Instance.GetTxtDataByID(82163);
 			ulCount.gameObject.SetActive(false);
 
-			var fillLve=DataTableManager.Instance.GetSwitchState(SYSSWITCHER.GRABGRAINPANEL);
-			if(!fillLve||Player.Instance.PPTL.GetluckyttTimesState()==0||Player.Instance.PPTL.GetluckyttTimesState()==1)
+			var grabGrainSwitchOn=DataTableManager.Instance.GetSwitchState(SYSSWITCHER.GRABGRAINPANEL);
+			if(!grabGrainSwitchOn||Player.Instance.PPTL.GetluckyttTimesState()==0||Player.Instance.PPTL.GetluckyttTimesState()==1)
 			{
 				haveInfo.SetActive(false);
 				nothaveInfo.SetActive(true);

@@ -174,14 +174,13 @@ public class InfoPanel : PanelCommon
             MainMenuPanel.Instance.HideMainEffect();
         }
         UserInfoBN.SetActive(false);
-        int vipinvest = Player.Instance.VipLevel;
-        Player.Instance.VipIcon(vipinvest, vipLevel);
+        Player.Instance.VipIcon(Player.Instance.VipLevel, vipLevel);
         if(Player.Instance.isGuest)
             userName.text = "遊客賬號";
         else
             userName.text = Player.Instance.userName;
 
-        long fightNum = (long)Player.Instance.BATTLESCROE;
+        long fightNum = Player.Instance.BATTLESCROE;
         int len = fightNum.ToString().Length;
         int[] arr = new int[len];
         for (int i = len - 1; i >= 0; i--)

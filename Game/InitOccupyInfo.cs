@@ -43,7 +43,7 @@ public class InitOccupyInfo : MonoBehaviour {
 		{
 			return;
 		}
-		int sceneMoney = (int)((float)Player.Instance.GetSceneDropMoney()*cityparam.moneyCoefficient);
+		int sceneMoney = (int)(Player.Instance.GetSceneDropMoney()*cityparam.moneyCoefficient);
 		VIPAward award = DataTableManager.Instance.GetVipDataByLevel(Player.Instance.VipLevel);
 		int vipEarn = 0;
 		if (cityparam != null)
@@ -56,8 +56,7 @@ public class InitOccupyInfo : MonoBehaviour {
 		earn.text = sceneMoney.ToString() + "/" + earnTime.ToString() + DataTableManager.Instance.GetTxtDataByID(80222);
 		earnVIP.text = vipEarn.ToString() + "/" + earnTime.ToString() + DataTableManager.Instance.GetTxtDataByID(80222);
 
-		string d = DataTableManager.Instance.GetTxtDataByID(descs[index]);
-		desc.text = d;
+		desc.text = DataTableManager.Instance.GetTxtDataByID(descs[index]);
 
 		int time0 = GameConfigManager.gameConfig.citySiegeAllTimes0;
 		int time1 = GameConfigManager.gameConfig.citySiegeAllTimes1;
