@@ -620,7 +620,7 @@ public class GrabGrainPanel : PanelCommon
 			GrabGrainManage.instance.beGrabPlayer.mongodbID = GrabGrainManage.instance.beGrabdbID;
 			GrabGrainManage.instance.strong = Player.Instance.LEVEL >= reply.otherplayer.level;
 			Hide();
-			if ((bool)GrabGrainRevengePanel.Instance && GrabGrainRevengePanel.Instance.IsShow())
+			if (GrabGrainRevengePanel.Instance && GrabGrainRevengePanel.Instance.IsShow())
 			{
 				GrabGrainRevengePanel.Instance.Hide();
 			}
@@ -691,7 +691,7 @@ public class GrabGrainPanel : PanelCommon
 
 	public void ShowActiveGetAwardPanel()
 	{
-		if ((bool)ShowPanel.Inst)
+		if (ShowPanel.Inst)
 		{
 			ShowPanel.Inst.ShowActiveGetAwardPanel(ENUM_ACTIVEAWARD_TYPE.grabGrainAward);
 		}
@@ -699,7 +699,7 @@ public class GrabGrainPanel : PanelCommon
 
 	public void ShowRevengePanel()
 	{
-		if ((bool)ShowPanel.Inst)
+		if (ShowPanel.Inst)
 		{
 			ShowPanel.Inst.ShowGrabGrainRevengePanel();
 		}
@@ -734,7 +734,7 @@ public class GrabGrainPanel : PanelCommon
 			}
 			if (nextVipLevel != -1)
 			{
-				if ((bool)ShowPanel.Inst)
+				if (ShowPanel.Inst)
 				{
 					ShowPanel.Inst.ShowGoPayPanel(string.Format(DataTableManager.Instance.GetTxtDataByID(80885), nextVipLevel, DataTableManager.Instance.GetVipDataByLevel(nextVipLevel).needExp - Player.Instance.VipExp, DataTableManager.Instance.GetVipDataByLevel(nextVipLevel).buytransportationfoodplunder));
 				}
@@ -748,7 +748,7 @@ public class GrabGrainPanel : PanelCommon
 		{
 			if (GetBuyTimesCost(Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder")) > Player.Instance.GOLD)
 			{
-				if ((bool)ShowPanel.Inst)
+				if (ShowPanel.Inst)
 				{
 					ShowPanel.Inst.ShowGoToPayPanel();
 				}
@@ -782,7 +782,7 @@ public class GrabGrainPanel : PanelCommon
 				Player.Instance.PPTL.revengeEnemyNum = reply.enemylist.Count;
 				Player.Instance.PPTL.enemyList = reply.enemylist;
 			}
-			if ((bool)GrabGrainRevengePanel.Instance)
+			if (GrabGrainRevengePanel.Instance)
 			{
 				GrabGrainRevengePanel.Instance.UpdatePanelInfo();
 			}

@@ -414,19 +414,19 @@ public class SurpriseOfMazePanel : PanelCommon
 		}
 		else if (reply.result == "errorEnoughGold")
 		{
-			if ((bool)NoticePanel.Instance)
+			if (NoticePanel.Instance)
 			{
 				NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(940));
 			}
 		}
 		else if (reply.result == "isend")
 		{
-			if ((bool)NoticePanel.Instance)
+			if (NoticePanel.Instance)
 			{
 				NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81480));
 			}
 		}
-		else if (reply.result == "notopen" && (bool)NoticePanel.Instance)
+		else if (reply.result == "notopen" && NoticePanel.Instance)
 		{
 			NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81031));
 		}
@@ -463,19 +463,19 @@ public class SurpriseOfMazePanel : PanelCommon
 		}
 		else if (reply.result == "errorEnoughGold")
 		{
-			if ((bool)NoticePanel.Instance)
+			if (NoticePanel.Instance)
 			{
 				NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(940));
 			}
 		}
 		else if (reply.result == "isend")
 		{
-			if ((bool)NoticePanel.Instance)
+			if (NoticePanel.Instance)
 			{
 				NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81480));
 			}
 		}
-		else if (reply.result == "notopen" && (bool)NoticePanel.Instance)
+		else if (reply.result == "notopen" && NoticePanel.Instance)
 		{
 			NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81031));
 		}
@@ -483,14 +483,14 @@ public class SurpriseOfMazePanel : PanelCommon
 
 	private IEnumerator RollOneResult(int cubeNum, int point, int round, string items)
 	{
-		if ((bool)TopPanel.Instance)
+		if (TopPanel.Instance)
 		{
 			TopPanel.Instance.CantUse();
 		}
 		HideCube();
 		cubeAnimations[2].SetActive(value: true);
 		SGUIPlaySound sound = cubeAnimations[2].gameObject.GetComponent<SGUIPlaySound>();
-		if (sound != null && (bool)LocalInfoManage.Instance && LocalInfoManage.Instance.localInfo != null && LocalInfoManage.Instance.localInfo.SoundEffect)
+		if (sound != null && LocalInfoManage.Instance && LocalInfoManage.Instance.localInfo != null && LocalInfoManage.Instance.localInfo.SoundEffect)
 		{
 			sound.Play();
 		}
@@ -571,7 +571,7 @@ public class SurpriseOfMazePanel : PanelCommon
 		{
 			Debug.Log("Miss SurpriseOfMazeData id:" + myPosition);
 		}
-		if ((bool)TopPanel.Instance)
+		if (TopPanel.Instance)
 		{
 			TopPanel.Instance.DoUse();
 		}
@@ -583,7 +583,7 @@ public class SurpriseOfMazePanel : PanelCommon
 	private IEnumerator RollTenResult(List<byte> cubeNums, int position, int point, int round, string items, List<ItemInfo> info)
 	{
 		tenResult = true;
-		if ((bool)TopPanel.Instance)
+		if (TopPanel.Instance)
 		{
 			TopPanel.Instance.CantUse();
 		}
@@ -592,7 +592,7 @@ public class SurpriseOfMazePanel : PanelCommon
 		{
 			cubeAnimations[j].SetActive(value: true);
 			SGUIPlaySound sound = cubeAnimations[j].gameObject.GetComponent<SGUIPlaySound>();
-			if (sound != null && (bool)LocalInfoManage.Instance && LocalInfoManage.Instance.localInfo != null && LocalInfoManage.Instance.localInfo.SoundEffect)
+			if (sound != null && LocalInfoManage.Instance && LocalInfoManage.Instance.localInfo != null && LocalInfoManage.Instance.localInfo.SoundEffect)
 			{
 				sound.Play();
 			}
@@ -646,7 +646,7 @@ public class SurpriseOfMazePanel : PanelCommon
 			yield return new WaitForSeconds(playTime);
 		}
 		tenResult = false;
-		if ((bool)TopPanel.Instance)
+		if (TopPanel.Instance)
 		{
 			TopPanel.Instance.DoUse();
 		}
@@ -702,7 +702,7 @@ public class SurpriseOfMazePanel : PanelCommon
 
 	public void ShowRank()
 	{
-		if (Player.Instance.GetSurpriseOfMazeState() != 0 && (bool)ShowPanel.Inst)
+		if (Player.Instance.GetSurpriseOfMazeState() != 0 && ShowPanel.Inst)
 		{
 			ShowPanel.Inst.ShowRankAndAwardPanel(RANKANDAWARDTYPE.SOMRank);
 		}
@@ -712,12 +712,12 @@ public class SurpriseOfMazePanel : PanelCommon
 	{
 		if (Player.Instance.GetSurpriseOfMazeState() != 0)
 		{
-			if ((bool)ShowPanel.Inst)
+			if (ShowPanel.Inst)
 			{
 				ShowPanel.Inst.ShowRankAndAwardPanel(RANKANDAWARDTYPE.SOMPointAward);
 			}
 		}
-		else if (instance.IsShow() && (bool)NoticePanel.Instance)
+		else if (instance.IsShow() && NoticePanel.Instance)
 		{
 			NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(80131));
 		}
@@ -818,12 +818,12 @@ public class SurpriseOfMazePanel : PanelCommon
 		}
 		else if (reply.result == "isend")
 		{
-			if ((bool)NoticePanel.Instance)
+			if (NoticePanel.Instance)
 			{
 				NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81480));
 			}
 		}
-		else if (reply.result == "notopen" && (bool)NoticePanel.Instance)
+		else if (reply.result == "notopen" && NoticePanel.Instance)
 		{
 			NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81031));
 		}
