@@ -886,7 +886,7 @@ public class CampaignPanel : PanelCommon
 
                 ShowItemInfo sii = awardList[i].GetComponent<ShowItemInfo>();
 
-                if (itemid == 30070)
+                if (itemid == CommonItemID.money)
                 {
                     sii.Init(itemid, itemNum1);
                 }

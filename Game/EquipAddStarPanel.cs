@@ -376,7 +376,7 @@ public class EquipAddStarPanel : PanelCommon
         int haveNum;
         EpuipRefineGetStuffIDAndNum(ShowItem, out excelID, out num);
         haveNum = GetHaveStuffNum(excelID);
-        if (excelID == 30070)
+        if (excelID == CommonItemID.money)
         {
             if (Player.Instance.MONEY < num)
             {
@@ -524,7 +524,7 @@ public class EquipAddStarPanel : PanelCommon
         int haveNum;
         EpuipRefineGetStuffIDAndNum(ShowItem, out excelID, out num);
         haveNum = GetHaveStuffNum(excelID);
-        if (excelID == 30070)
+        if (excelID == CommonItemID.money)
         {
             if (Player.Instance.MONEY < num)
             {

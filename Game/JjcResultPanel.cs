@@ -463,7 +463,7 @@ public class JjcResultPanel : PanelCommon {
                 if (realitemCount > 0)
                 {
                     item.itemType = 1;
-                    item.id = 30070;
+                    item.id = CommonItemID.money;
                     item.num = realitemCount;
                     AddPrefabToAwardGrid(item);
                 }
@@ -478,7 +478,7 @@ public class JjcResultPanel : PanelCommon {
                 if (realitemCount > 0)
                 {
                     item.itemType = 2;
-                    item.id = 30040;
+                    item.id = CommonItemID.gold;
                     item.num = realitemCount;
                     AddPrefabToAwardGrid(item);
                 }

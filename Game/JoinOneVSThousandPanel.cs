@@ -97,7 +97,7 @@ public class JoinOneVSThousandPanel : PanelCommon
 
                 int weekday = (int)ServersTimeManage.Instance.GetCurServersTime().DayOfWeek;
                 if (DataTableManager.Instance.GetSwitchState(SYSSWITCHER.DAILYBEHAVIOR)
-                    && weekday == 0 && itemID[i] == 30090)
+                    && weekday == 0 && itemID[i] == CommonItemID.lkkitousenPoint)
                 {
                     itemShow.showDoubleAward = true;
                 }

@@ -80,10 +80,10 @@ public class LuckyDrawItemPrefab : MonoBehaviour
 	                scrap.enabled = true;
 				}			
 			} else {
-				if (baseItem.id == 30070) {
+				if (baseItem.id == CommonItemID.money) {
 					staticFun.UpdateMoneyIconInfo(num,nameLabel,true,Num,bkS, itemIconS,bg);
                   nameLabel.text=DataTableManager.Instance.GetTxtDataByID(((ItemData)baseItem).name);
-			} else if (baseItem.id == 30040) {
+			} else if (baseItem.id == CommonItemID.gold) {
 				staticFun.UpdateGoldIconInfo(num,nameLabel,true,Num,bkS, itemIconS,bg);
                 nameLabel.text=DataTableManager.Instance.GetTxtDataByID(((ItemData)baseItem).name);
 			}
@@ -206,10 +206,10 @@ public class LuckyDrawItemPrefab : MonoBehaviour
 		int star = 0;
 		if (myItemType == ITEMTYPE.CARD) {
 			star = ((CardData)myItem).star;
-		} else if (myItem.id == 30070) {
+		} else if (myItem.id == CommonItemID.money) {
 			star = 4;
 		}
-		else if (myItem.id == 30040) {
+		else if (myItem.id == CommonItemID.gold) {
 			star = 6;
 		}
 		else {

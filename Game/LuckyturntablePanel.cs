@@ -390,9 +390,9 @@ public class LuckyturntablePanel : PanelCommon {
 			info.showTurnTableAward = false;
 			
 			if (itemid == 1) {
-				itemid = 30070;
+				itemid = CommonItemID.money;
 			} else if (itemid == 2) {
-				itemid = 30040;
+				itemid = CommonItemID.gold;
 				info.showEffect = true;
 				itemnum = Player.Instance.PPTL.jackpot * Player.Instance.PPTL.turnTableAwardInfoList[i].luckyItemNum / 10000;
 				info.showTurnTableAward = true;
@@ -402,13 +402,13 @@ public class LuckyturntablePanel : PanelCommon {
 			
 			info.Init(itemid, itemnum);
 			
-			if (itemid == 30040) {
+			if (itemid == CommonItemID.gold) {
 				info.ChangeEffect(4, "EF_UI_JiangCi_YuanBao_01", effcetstate);
 				effcetstate = true;
 				effectinfo = info;
 			}
 			
-			if ((itemid == 2) || (itemid == 30040)) {
+			if ((itemid == 2) || (itemid == CommonItemID.gold)) {
 				info.num.text = "50%";
 			}
 		}
@@ -445,9 +445,9 @@ public class LuckyturntablePanel : PanelCommon {
 			info.showTurnTableAward = false;
 			
 			if (itemid == 1) {
-				itemid = 30070;
+				itemid = CommonItemID.money;
 			} else if (itemid == 2) {
-				itemid = 30040;
+				itemid = CommonItemID.gold;
 				info.showEffect = true;
 				itemnum = Player.Instance.PPTL.luxuryJackpot * Player.Instance.PPTL.turnTableAwardInfoList[i].luxuryItemNum / 10000;
 				
@@ -458,13 +458,13 @@ public class LuckyturntablePanel : PanelCommon {
 			
 			info.Init(itemid, itemnum);
 			
-			if (itemid == 30040) {
+			if (itemid == CommonItemID.gold) {
 				info.ChangeEffect(4, "EF_UI_JiangCi_YuanBao_01", effcetstate);
 				effcetstate = true;
 				effectinfo = info;
 			}
 			
-			if ((itemid == 2) || (itemid == 30040)) {
+			if ((itemid == 2) || (itemid == CommonItemID.gold)) {
 				info.num.text = "50%";
 			}
 		}
@@ -970,9 +970,9 @@ public class LuckyturntablePanel : PanelCommon {
 					int itemnum = reply.showItem[i].num;
 					
 					if (itemid == 1) {
-						itemid = 30070;
+						itemid = CommonItemID.money;
 					} else if (itemid == 2) {
-						itemid = 30040;
+						itemid = CommonItemID.gold;
 					}
 					
 					GetAwardPanel.Instance.SetItemToPanel(itemid, itemnum);
@@ -981,17 +981,17 @@ public class LuckyturntablePanel : PanelCommon {
 				if (reply.type == 1 || reply.type == 2) {
 					int itemid = reply.showItem[0].id;
 					if (itemid == 1) {
-						itemid = 30070;
+						itemid = CommonItemID.money;
 					} else if (itemid == 2) {
-						itemid = 30040;
+						itemid = CommonItemID.gold;
 					}
 					curIndex = GetItemIndexInTable(itemid, reply.showItem[0].num, 0);
 				} else {
 					int itemid = reply.showItem[0].id;
 					if (itemid == 1) {
-						itemid = 30070;
+						itemid = CommonItemID.money;
 					} else if (itemid == 2) {
-						itemid = 30040;
+						itemid = CommonItemID.gold;
 					}
 					curIndex = GetItemIndexInTable(itemid, reply.showItem[0].num, 1);
 				}
@@ -1001,9 +1001,9 @@ public class LuckyturntablePanel : PanelCommon {
 			} else {
 					for (int i = 0; i < itemPrefabs.Count; i++) {
 						if (reply.showItem[i].id == 1) {
-							itemPrefabs[i].SetItem(30070, reply.showItem[i].num);
+							itemPrefabs[i].SetItem(CommonItemID.money, reply.showItem[i].num);
 						} else if (reply.showItem[i].id == 2) {
-							itemPrefabs[i].SetItem(30040, reply.showItem[i].num);
+							itemPrefabs[i].SetItem(CommonItemID.gold, reply.showItem[i].num);
 						} else {
 							itemPrefabs[i].SetItem(reply.showItem[i].id, reply.showItem[i].num);
 						}
@@ -1054,17 +1054,17 @@ public class LuckyturntablePanel : PanelCommon {
 	public void PreserveAwardGoldNum() {
 		if (tableState == 0) {
 		for(int i = 0; i < Player.Instance.PPTL.turnTableAwardInfoList.Count; i++) {
-			if (Player.Instance.PPTL.turnTableAwardInfoList[i].luckyItemID == 2 || Player.Instance.PPTL.turnTableAwardInfoList[i].luckyItemID == 30040) {
+			if (Player.Instance.PPTL.turnTableAwardInfoList[i].luckyItemID == 2 || Player.Instance.PPTL.turnTableAwardInfoList[i].luckyItemID == CommonItemID.gold) {
 					int itemnum = Player.Instance.PPTL.jackpot * Player.Instance.PPTL.turnTableAwardInfoList[i].luckyItemNum / 10000;
-					luckyttAwardCellList[i].GetComponent<ShowItemInfo>().Init(30040, itemnum);
+					luckyttAwardCellList[i].GetComponent<ShowItemInfo>().Init(CommonItemID.gold, itemnum);
 					luckyttAwardCellList[i].GetComponent<ShowItemInfo>().num.text = "50%";
 				}
 			}
 		} else {
 			for(int i = 0; i < Player.Instance.PPTL.turnTableAwardInfoList.Count; i++) {
-				if (Player.Instance.PPTL.turnTableAwardInfoList[i].luxuryItemID == 2 || Player.Instance.PPTL.turnTableAwardInfoList[i].luxuryItemID == 30040) {
+				if (Player.Instance.PPTL.turnTableAwardInfoList[i].luxuryItemID == 2 || Player.Instance.PPTL.turnTableAwardInfoList[i].luxuryItemID == CommonItemID.gold) {
 					int itemnum = Player.Instance.PPTL.luxuryJackpot * Player.Instance.PPTL.turnTableAwardInfoList[i].luxuryItemNum / 10000;
-					luxuryttAwardCellList[i].GetComponent<ShowItemInfo>().Init(30040, itemnum);
+					luxuryttAwardCellList[i].GetComponent<ShowItemInfo>().Init(CommonItemID.gold, itemnum);
 					luxuryttAwardCellList[i].GetComponent<ShowItemInfo>().num.text = "50%";
 				}
 			}
@@ -1125,9 +1125,9 @@ public class LuckyturntablePanel : PanelCommon {
 			}
 			
 			if (itemid == 1) {
-				itemid = 30070;
+				itemid = CommonItemID.money;
 			} else if (itemid == 2) {
-				itemid = 30040;
+				itemid = CommonItemID.gold;
 				itemnum = num;
 			}
 			

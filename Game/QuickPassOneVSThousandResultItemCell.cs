@@ -15,7 +15,7 @@ public class QuickPassOneVSThousandResultItemCell : MonoBehaviour
         title.text = DataTableManager.Instance.GetTxtDataByID(80727);
         if (money > 0)
         {
-            BaseItem baseitem = Player.Instance.CreateItem(30070);
+            BaseItem baseitem = Player.Instance.CreateItem(CommonItemID.money);
             if (baseitem != null)
             {
                 baseitem.itemSaveInfo.curNum = money;
@@ -24,7 +24,7 @@ public class QuickPassOneVSThousandResultItemCell : MonoBehaviour
         }
         if (point > 0)
         {
-            BaseItem baseitem = Player.Instance.CreateItem(30090);
+            BaseItem baseitem = Player.Instance.CreateItem(CommonItemID.lkkitousenPoint);
             if (baseitem != null)
             {
                 baseitem.itemSaveInfo.curNum = point;
@@ -42,7 +42,7 @@ public class QuickPassOneVSThousandResultItemCell : MonoBehaviour
             go.transform.localPosition = new Vector3(-403 + i * 90, -20, 0);
 
             int weekDay = (int)ServersTimeManage.Instance.GetCurServersTime().DayOfWeek;
-            if (DataTableManager.Instance.GetSwitchState(SYSSWITCHER.DAILYBEHAVIOR) && weekDay == 0 && items[i].ID == 30090)
+            if (DataTableManager.Instance.GetSwitchState(SYSSWITCHER.DAILYBEHAVIOR) && weekDay == 0 && items[i].ID == CommonItemID.lkkitousenPoint)
             {
                 go.GetComponent<ShowItemInfo>().showDoubleAward = true;
             }

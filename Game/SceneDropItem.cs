@@ -103,7 +103,7 @@ public class SceneDropItem : MonoBehaviour
             if (NH != null)
             {
                 ItemData tempItemData = DataTableManager.Instance.GetItemDataByID(dropItemID);
-                if (dropItemID == 30070)
+                if (dropItemID == CommonItemID.money)
                 {
                     tempItemData.star = 1;
                 }
@@ -130,7 +130,7 @@ public class SceneDropItem : MonoBehaviour
     {
         if (id == 1)  //金币
         {
-            id = 30070;
+            id = CommonItemID.money;
         }
         if (id == 2) //绑钻
         {
@@ -140,7 +140,7 @@ public class SceneDropItem : MonoBehaviour
         switch (id)
         {
             
-            case 30070: jinbi.SetActive(true);  
+            case CommonItemID.money: jinbi.SetActive(true);  
                 break;
             case 30020: miqian.SetActive(true); 
                 break;
@@ -218,7 +218,7 @@ public class SceneDropItem : MonoBehaviour
 
             if (tempItemData!=null&&dailyData!=null)
                 {
-                if (dropItemID == 30070)
+                if (dropItemID == CommonItemID.money)
                 {
                     StringBuilder colorSb1 =
                             new StringBuilder(Convert.ToString((int) (tempItemColor.r*255), 16));

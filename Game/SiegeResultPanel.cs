@@ -308,7 +308,7 @@ public class SiegeResultPanel : PanelCommon
             if (moneyItemChange > 0)
             {
                 item.itemType = 1;
-                item.id = 30070; //方孔钱物品id
+                item.id = CommonItemID.money; //方孔钱物品id
                 item.num = moneyItemChange;
                 AddPrefabToAwardGrid(item);
             }
@@ -322,7 +322,7 @@ public class SiegeResultPanel : PanelCommon
             if (moneyItemChange > 0)
             {
                 item.itemType = 2;
-                item.id = 30040; //金条物品id
+                item.id = CommonItemID.gold; //金条物品id
                 item.num = moneyItemChange;
                 AddPrefabToAwardGrid(item);
             }
