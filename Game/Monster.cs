@@ -32,7 +32,7 @@ public class Monster : SGPerson
 
         set
         {
-            (PERSONDATA as PersonData).name1 = value;
+            PERSONDATA.name1 = value;
         }
     }
 
@@ -44,7 +44,7 @@ public class Monster : SGPerson
         }
         set
         {
-            (PERSONDATA as PersonData).level = value;
+            PERSONDATA.level = value;
         }
     }
 
@@ -56,7 +56,7 @@ public class Monster : SGPerson
         }
         set
         {
-            personData = (PersonData)(value.Clone());
+            personData = value.Clone();
 
             skillInfos.Clear();
             InitSkillInfo();

@@ -216,7 +216,7 @@ public class NewEquipAttr : MonoBehaviour {
                     {
                         baseAttrVLable[i].text = string.Format("{0}%", ((float)valueAttr / 100).ToString("f0"));
 
-                        baseAttrALable[i].text = string.Format(DataTableManager.Instance.GetTxtDataByID(80220), ((float)(item.baseAttr[i].valueAdd) / 100).ToString("f0"));
+                        baseAttrALable[i].text = string.Format(DataTableManager.Instance.GetTxtDataByID(80220), (item.baseAttr[i].valueAdd / 100).ToString("f0"));
                     }
                     else
                     {
@@ -503,7 +503,7 @@ public class NewEquipAttr : MonoBehaviour {
                 {
                     baseAttrVLable[0].text = string.Format("{0}%", ((float)valueAttr / 100).ToString("f0"));
 
-                    baseAttrALable[0].text = string.Format(DataTableManager.Instance.GetTxtDataByID(80220), ((float)(item.baseAttrAdd0) / 100).ToString("f0"));
+                    baseAttrALable[0].text = string.Format(DataTableManager.Instance.GetTxtDataByID(80220), (item.baseAttrAdd0 / 100).ToString("f0"));
                 }
                 else
                 {
@@ -535,7 +535,7 @@ public class NewEquipAttr : MonoBehaviour {
                 {
                     baseAttrVLable[1].text = string.Format("{0}%", ((float)valueAttr / 100).ToString("f0"));
 
-                    baseAttrALable[1].text = string.Format(DataTableManager.Instance.GetTxtDataByID(80220), ((float)(item.baseAttrAdd1) / 100).ToString("f0"));
+                    baseAttrALable[1].text = string.Format(DataTableManager.Instance.GetTxtDataByID(80220), (item.baseAttrAdd1 / 100).ToString("f0"));
                 }
                 else
                 {
@@ -567,7 +567,7 @@ public class NewEquipAttr : MonoBehaviour {
                 {
                     baseAttrVLable[2].text = string.Format("{0}%", ((float)valueAttr / 100).ToString("f0"));
 
-                    baseAttrALable[2].text = string.Format(DataTableManager.Instance.GetTxtDataByID(80220), ((float)(item.baseAttrAdd2) / 100).ToString("f0"));
+                    baseAttrALable[2].text = string.Format(DataTableManager.Instance.GetTxtDataByID(80220), (item.baseAttrAdd2 / 100).ToString("f0"));
                 }
                 else
                 {
@@ -741,7 +741,7 @@ public class NewEquipAttr : MonoBehaviour {
                 {
                     starAttrLable[i].gameObject.SetActive(true);
                     starAttrVLable[i].gameObject.SetActive(true);
-                    EffectTootipsData effectData = DataTableManager.Instance.GetEffectTootipsDataByID((int)temAttr[i]);
+                    EffectTootipsData effectData = DataTableManager.Instance.GetEffectTootipsDataByID(temAttr[i]);
                     starAttrLable[i].text = string.Format("{0}:", DataTableManager.Instance.GetTxtDataByID(effectData.prefixid));
                     
                     float valueAttr = 0;

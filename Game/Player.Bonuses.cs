@@ -203,7 +203,7 @@ public partial class Player : SGPerson
             if (i == (int)EQUIPMENTPOS.FASHIONEQUIP)
             {//时装
                 Item itemInfo = EquipItems[i] as Item;
-                for (int j = 0; j < (int)4; j++)
+                for (int j = 0; j < 4; j++)
                 {
                     // Per-level growth. For example, value 100, valueAdd 5 and BASELEVEL 3 add 100
                     // + 3 * 5 = 115.

@@ -1277,13 +1277,13 @@ public partial class Player : SGPerson
         {
             for (int i = 0; i < chapterAwardListByID.Count; i++)
             {
-                if (this.ChapterAwardInfo[chapterID] < (int)chapterAwardListByID[i].star && chapterStar >= (int)chapterAwardListByID[i].star)
+                if (this.ChapterAwardInfo[chapterID] < chapterAwardListByID[i].star && chapterStar >= chapterAwardListByID[i].star)
                 {
                     return true;
                 }
             }
         }
-        else if (chapterAwardListByID != null && chapterAwardListByID.Count > 0 && chapterStar >= (int)chapterAwardListByID[0].star)
+        else if (chapterAwardListByID != null && chapterAwardListByID.Count > 0 && chapterStar >= chapterAwardListByID[0].star)
         {
             // With no stored entry for the chapter, reaching the first threshold is enough.
             return true;

@@ -228,7 +228,7 @@ public partial class Player : SGPerson
 			{
 				Item tempItem = new Item();
 				tempItem.Init(item);
-				EquipItems[item.panelPos] = (BaseItem)tempItem;
+				EquipItems[item.panelPos] = tempItem;
 
 			}
 			else if (item.panelPos < 10)
@@ -247,13 +247,13 @@ public partial class Player : SGPerson
 					}
 				}
 				tempItem.Init(item);
-				EquipItems[item.panelPos] = (BaseItem)tempItem;
+				EquipItems[item.panelPos] = tempItem;
 			}
 			else
 			{
 				Item tempItem = new Item();
 				tempItem.Init(item);
-				EquipItems[item.panelPos] = (BaseItem)tempItem;
+				EquipItems[item.panelPos] = tempItem;
 
 			}
 			// battleScore is set inside the loop, so it is copied from the save only when at least
@@ -275,7 +275,7 @@ public partial class Player : SGPerson
 			// A bag card is kept only if its Init returns true; failed entries are dropped.
 			if (tempItem.Init(item))
 			{
-				CardBagItems.Add((BaseItem)tempItem);
+				CardBagItems.Add(tempItem);
 
 			}
 		}
@@ -283,7 +283,7 @@ public partial class Player : SGPerson
 		{
 			Item tempItem = new Item();
 			tempItem.Init(item);
-			Items.Add((BaseItem)tempItem);
+			Items.Add(tempItem);
 
 		}
 		// This has to follow the bag load, because it adds temporary cards only for IDs that
