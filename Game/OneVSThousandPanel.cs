@@ -240,9 +240,9 @@ public class OneVSThousandPanel : PanelCommon {
 						NetworkManager.Instance.lastPlayerGuid.SendMessage(lastMsg);
 					}	
 					Player.Instance.NewPlayerGuide = GuideStep.Step_LKKFreeRefresh;
-					NewPlayerGuideMsg mmMsg = new NewPlayerGuideMsg();
-					mmMsg.guideID = (int)Player.Instance.NewPlayerGuide;
-					NetworkManager.Instance.newPlayerGuid.SendMessage(mmMsg);
+					NewPlayerGuideMsg guideMsg = new NewPlayerGuideMsg();
+					guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+					NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
 					
 					GuidePanel.Instance.ResetGuideGO(false);
 					GuidePanel.Instance.SetGuideGO(refreshBN, new Vector3(0, 30), DataTableManager.Instance.GetTxtDataByID(1569), new Vector3(-120, 100), 145);
@@ -403,9 +403,9 @@ public class OneVSThousandPanel : PanelCommon {
             NetworkManager.Instance.addGuidInfo.SendMessage(infoMsg);
 
 			Player.Instance.NewPlayerGuide = Player.Instance.LastPlayerGuide;
-			NewPlayerGuideMsg mmMsg = new NewPlayerGuideMsg();
-			mmMsg.guideID = (int)Player.Instance.NewPlayerGuide;
-			NetworkManager.Instance.newPlayerGuid.SendMessage(mmMsg);
+			NewPlayerGuideMsg guideMsg = new NewPlayerGuideMsg();
+			guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+			NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
 
         }
 
