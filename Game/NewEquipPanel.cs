@@ -260,8 +260,7 @@ public class NewEquipPanel : PanelCommon
 	/// <returns></returns>
 	Item RefreshEquipInfoBySlot(int slot)
 	{
-		Item item = itemStorage.Replace(slot, Player.Instance.EquipItems[slot]) as Item;
-		return item;
+		return itemStorage.Replace(slot, Player.Instance.EquipItems[slot]) as Item;
 	}
 
 	void OnEquipRefresh(ItemSlot slot)

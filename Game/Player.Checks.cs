@@ -303,8 +303,7 @@ public partial class Player : SGPerson
     /// </summary>
     public BaseItem FindItemFromBagByID(int id)
     {
-        BaseItem baseItem = this.Items.Find((BaseItem i) => i.ID == id);
-        return baseItem;
+        return this.Items.Find((BaseItem i) => i.ID == id);
     }
 
     /// <summary>
@@ -756,8 +755,7 @@ public partial class Player : SGPerson
     {
         VIPAward vipDataByLevel = DataTableManager.Instance.GetVipDataByLevel(this.VipLevel);
         long num = (long)vipDataByLevel.dailyMaxHelpFriend + this.GetdailyLimitTimes("dailyBuyHelpFriendTimes");
-        long result = num - this.GetdailyLimitTimes("dailyHelpFriendTimes");
-        return result;
+        return num - this.GetdailyLimitTimes("dailyHelpFriendTimes");
     }
 
     public bool CanBounty()
@@ -955,8 +953,7 @@ public partial class Player : SGPerson
     {
         if (Player.Instance != null)
         {
-            long num = GameConfigManager.gameConfig.multiserver_kof_join_num + this.GetdailyLimitTimes("multiserverKofBuyNum") - this.GetdailyLimitTimes("multiserverKofNum");
-            return num;
+            return GameConfigManager.gameConfig.multiserver_kof_join_num + this.GetdailyLimitTimes("multiserverKofBuyNum") - this.GetdailyLimitTimes("multiserverKofNum");
         }
         return 0L;
     }

@@ -927,8 +927,7 @@ public partial class Player : SGPerson
         int n = level;
         float lvUpExp = playerlevel.exp;
 
-        float exp = lvUpExp * (e1 * Mathf.Pow(e2, n - 1) + e3 * Mathf.Pow(e4, n - 1));
-        return exp;
+        return lvUpExp * (e1 * Mathf.Pow(e2, n - 1) + e3 * Mathf.Pow(e4, n - 1));
     }
     #endregion
 

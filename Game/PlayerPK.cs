@@ -688,8 +688,7 @@ public class PlayerPK : SGPerson
     /// </summary>
     private BaseItem FindItemFromBagByID(int id)
     {
-        BaseItem result = this.Items.Find((BaseItem i) => i.ID == id);
-        return result;
+        return this.Items.Find((BaseItem i) => i.ID == id);
     }
 
     /// <summary>

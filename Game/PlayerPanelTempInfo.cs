@@ -869,8 +869,7 @@ public class PlayerPanelTempInfo
 
     public long GetGrabLeftTimes()
     {
-        long times = 3 + Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder") + GetGrabTimeAddTiems() - Player.Instance.GetdailyLimitTimes("transportationfoodplunder");
-        return times;
+        return 3 + Player.Instance.GetdailyLimitTimes("buytransportationfoodplunder") + GetGrabTimeAddTiems() - Player.Instance.GetdailyLimitTimes("transportationfoodplunder");
     }
 
     private int GetGrabTimeAddTiems()
