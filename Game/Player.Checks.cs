@@ -59,8 +59,8 @@ public partial class Player : SGPerson
     /// </summary>
     public int GetStoneNumByCardID(int id)
     {
-        int num = DataTableManager.Instance.FindCardScrapID(id);
-        return this.GetItemNumByExcelID(num);
+        int scrapID = DataTableManager.Instance.FindCardScrapID(id);
+        return this.GetItemNumByExcelID(scrapID);
     }
 
     /// <summary>
@@ -126,20 +126,20 @@ public partial class Player : SGPerson
         {
             return 0;
         }
-        int num = postInfo.starIndex;
+        int starMask = postInfo.starIndex;
         int result = 0;
-        int num2 = num & 1;
-        if (num2 > 0)
+        int starBit = starMask & 1;
+        if (starBit > 0)
         {
             result++;
         }
-        num2 = (num & 2);
-        if (num2 > 0)
+        starBit = (starMask & 2);
+        if (starBit > 0)
         {
             result++;
         }
-        num2 = (num & 4);
-        if (num2 > 0)
+        starBit = (starMask & 4);
+        if (starBit > 0)
         {
             result++;
         }
@@ -157,9 +157,9 @@ public partial class Player : SGPerson
         {
             return false;
         }
-        int num = postInfo.starIndex;
-        int num2 = 1 << index;
-        return (num & num2) > 0;
+        int starMask = postInfo.starIndex;
+        int starBit = 1 << index;
+        return (starMask & starBit) > 0;
     }
 
     /// <summary>
@@ -184,23 +184,23 @@ public partial class Player : SGPerson
             // Star counts are compared, not raw masks. A stored 3 (two stars) against a new 4 (one
             // star) keeps 3, while a new 7 replaces it. Equal counts keep the old mask.
             int progerssStar = this.GetProgerssStar(sceneID);
-            int num = 0;
-            int num2 = star & 1;
-            if (num2 > 0)
+            int newStarCount = 0;
+            int starBit = star & 1;
+            if (starBit > 0)
             {
-                num++;
+                newStarCount++;
             }
-            num2 = (star & 2);
-            if (num2 > 0)
+            starBit = (star & 2);
+            if (starBit > 0)
             {
-                num++;
+                newStarCount++;
             }
-            num2 = (star & 4);
-            if (num2 > 0)
+            starBit = (star & 4);
+            if (starBit > 0)
             {
-                num++;
+                newStarCount++;
             }
-            if (progerssStar < num)
+            if (progerssStar < newStarCount)
             {
                 postInfo.starIndex = star;
             }
@@ -322,7 +322,7 @@ public partial class Player : SGPerson
             }
             // Set when the removed item came from slot 10, so the fashion panel callback and the
             // passive skill update run only for that slot.
-            bool flag = false;
+            bool fashionTakenOff = false;
             if (reply.tackOffEquipMongodbID != "-1")
             {
                 // Searches slots 0 through 5 for the item being replaced, and moves the first
@@ -345,7 +345,7 @@ public partial class Player : SGPerson
                     Item item2 = this.EquipItems[10] as Item;
                     if (item2.itemSaveInfo.mongodbID == reply.tackOffEquipMongodbID)
                     {
-                        flag = true;
+                        fashionTakenOff = true;
                         this.TackOffItem(item2);
                         this.AddItem(item2, true);
                     }
@@ -361,7 +361,7 @@ public partial class Player : SGPerson
                 BagPanel.Instance.Refresh();
             }
             this.PutOnItem(itemByMongodbID, reply.putOnEquippanelPos);
-            if (FashionEquipPanel.Instance && FashionEquipPanel.Instance.IsShow() && flag)
+            if (FashionEquipPanel.Instance && FashionEquipPanel.Instance.IsShow() && fashionTakenOff)
             {
                 FashionEquipPanel.Instance.EquipFashionCallBack();
             }
@@ -370,7 +370,7 @@ public partial class Player : SGPerson
                 CardPanel.Instance.OnServerReply(true, itemByMongodbID as Card);
             }
             this.RefreshBattleScore();
-            if (flag)
+            if (fashionTakenOff)
             {
                 this.UpdatePassivitySkill();
             }
@@ -422,8 +422,8 @@ public partial class Player : SGPerson
             BaseItem itemByMongodbID = this.GetItemByMongodbID(reply.tackOffEquipMongodbID);
             // TackOffItem returns the slot the item left, or -1. On -1 the handler stops before
             // the item is added to the bag or any panel is refreshed.
-            int num = this.TackOffItem(itemByMongodbID);
-            if (num == -1)
+            int freedSlot = this.TackOffItem(itemByMongodbID);
+            if (freedSlot == -1)
             {
                 return;
             }
@@ -431,7 +431,7 @@ public partial class Player : SGPerson
             if (NewEquipPanel.instance.gameObject.activeSelf)
             {
                 // The freed slot index tells the equip panel which slot to redraw.
-                NewEquipPanel.instance.RefreshInfo(num);
+                NewEquipPanel.instance.RefreshInfo(freedSlot);
                 ItemContainer.Instance.Refresh();
             }
             if (CardPanel.Instance && CardPanel.Instance.gameObject.activeSelf && itemByMongodbID.TYPE == ITEMTYPE.CARD)
@@ -460,12 +460,12 @@ public partial class Player : SGPerson
     {
         if (reply.result == "ok")
         {
-            int mONEY = this.MONEY;
+            int oldMoney = this.MONEY;
             // The gain is the server's new total minus the local balance, so it must be read
             // before SetMoney runs. For example, 1000 locally and 1250 in the reply shows 250.
-            int num = reply.money - mONEY;
+            int moneyGain = reply.money - oldMoney;
             StringBuilder stringBuilder = new StringBuilder();
-            stringBuilder.AppendFormat(DataTableManager.Instance.GetTxtDataByID(80106), num);
+            stringBuilder.AppendFormat(DataTableManager.Instance.GetTxtDataByID(80106), moneyGain);
             NoticePanel.Instance.ShowNotice(stringBuilder.ToString(), 0);
             this.DeleteItem(reply.sellItemMongodbID);
             this.SetMoney(reply.money);
@@ -600,10 +600,10 @@ public partial class Player : SGPerson
         }
         // The daily allowance is the VIP campaign count plus purchased runs; it is later compared
         // with the passCampaign counter.
-        long num = 0L;
-        bool flag = false;
+        long allowance = 0L;
+        bool hasSceneWithRuns = false;
         VIPAward vipDataByLevel = DataTableManager.Instance.GetVipDataByLevel(this.VipLevel);
-        num = (long)vipDataByLevel.dailycampaigncount + this.GetdailyLimitTimes("dailyBuyCampaign");
+        allowance = (long)vipDataByLevel.dailycampaigncount + this.GetdailyLimitTimes("dailyBuyCampaign");
         if (DataTableManager.Instance != null)
         {
             int i = 0;
@@ -619,7 +619,7 @@ public partial class Player : SGPerson
                     // unplayed but unlocked scene also counts as having runs left.
                     if (this.GetPassNum(campaignSceneData.id) > 0)
                     {
-                        flag = true;
+                        hasSceneWithRuns = true;
                         break;
                     }
                 }
@@ -628,7 +628,7 @@ public partial class Player : SGPerson
         }
         // Both conditions are needed: an available scene with runs left, and fewer campaign passes
         // today than the allowance.
-        if (flag && num > this.GetdailyLimitTimes("passCampaign"))
+        if (hasSceneWithRuns && allowance > this.GetdailyLimitTimes("passCampaign"))
         {
             return true;
         }
@@ -664,9 +664,9 @@ public partial class Player : SGPerson
         }
         if (this.LEVEL >= GameConfigManager.gameConfig.openLkkBossLevel)
         {
-            long num = GameConfigManager.gameConfig.dailyLkkBossNum + this.GetdailyLimitTimes("buyLkkBossNum");
-            long num2 = num - this.GetdailyLimitTimes("lkkBossNum");
-            if (num2 > 0L)
+            long allowance = GameConfigManager.gameConfig.dailyLkkBossNum + this.GetdailyLimitTimes("buyLkkBossNum");
+            long leftTimes = allowance - this.GetdailyLimitTimes("lkkBossNum");
+            if (leftTimes > 0L)
             {
                 return true;
             }
@@ -684,9 +684,9 @@ public partial class Player : SGPerson
         {
             return false;
         }
-        long num = GameConfigManager.gameConfig.dailyLkkBossNum + this.GetdailyLimitTimes("buyLkkBossNum");
-        long num2 = num - this.GetdailyLimitTimes("lkkBossNum");
-        if (num2 > 0L)
+        long allowance = GameConfigManager.gameConfig.dailyLkkBossNum + this.GetdailyLimitTimes("buyLkkBossNum");
+        long leftTimes = allowance - this.GetdailyLimitTimes("lkkBossNum");
+        if (leftTimes > 0L)
         {
             return true;
         }
@@ -803,21 +803,21 @@ public partial class Player : SGPerson
                 DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
                 DateTime d = new DateTime(curServersTime.Year, curServersTime.Month, curServersTime.Day, GameConfigManager.gameConfig.bosshunting_begintime, 0, 0);
                 TimeSpan timeSpan = curServersTime - d;
-                int num = GameConfigManager.gameConfig.bosshunting_addtime;
+                int addMinutes = GameConfigManager.gameConfig.bosshunting_addtime;
                 this.PPTL.BHPHutingNum = (long)GameConfigManager.gameConfig.bosshunting_huntnum;
                 // Adds one attempt for each full bosshunting_addtime minutes since the start hour.
-                // For example, with 30 minutes and 65 minutes elapsed, num2 starts at 1800 − 3900
+                // For example, with 30 minutes and 65 minutes elapsed, secondsToNextAdd starts at 1800 − 3900
                 // = −2100, then rises to −300 and 1500, adding 2.
-                int num2 = num * 60 - (int)timeSpan.TotalSeconds;
-                while (num2 <= 0)
+                int secondsToNextAdd = addMinutes * 60 - (int)timeSpan.TotalSeconds;
+                while (secondsToNextAdd <= 0)
                 {
                     this.PPTL.BHPHutingNum += 1L;
-                    num2 += num * 60;
+                    secondsToNextAdd += addMinutes * 60;
                 }
                 // Attempts left are the earned count plus purchased hunts minus hunts used, and at
                 // least one must remain.
-                long num3 = this.PPTL.BHPHutingNum + this.GetdailyLimitTimes("dailyBuyBossHunting") - this.GetdailyLimitTimes("dailyBossHunting");
-                if (num3 <= 0L)
+                long leftTimes = this.PPTL.BHPHutingNum + this.GetdailyLimitTimes("dailyBuyBossHunting") - this.GetdailyLimitTimes("dailyBossHunting");
+                if (leftTimes <= 0L)
                 {
                     return false;
                 }
@@ -825,8 +825,8 @@ public partial class Player : SGPerson
             }
             else
             {
-                long num3 = this.PPTL.BHPHutingNum + this.GetdailyLimitTimes("dailyBuyBossHunting") - this.GetdailyLimitTimes("dailyBossHunting");
-                if (num3 <= 0L)
+                long leftTimes = this.PPTL.BHPHutingNum + this.GetdailyLimitTimes("dailyBuyBossHunting") - this.GetdailyLimitTimes("dailyBossHunting");
+                if (leftTimes <= 0L)
                 {
                     return false;
                 }
@@ -1148,17 +1148,17 @@ public partial class Player : SGPerson
     public bool IsActiveDay()
     {
         DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-        int num = (int)curServersTime.DayOfWeek;
-        int num2 = GameConfigManager.gameConfig.transportationfood_day & 1 << num;
-        return num2 > 0;
+        int weekday = (int)curServersTime.DayOfWeek;
+        int dayBit = GameConfigManager.gameConfig.transportationfood_day & 1 << weekday;
+        return dayBit > 0;
     }
 
     public bool IsDebateDay()
     {
         DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-        int num = (int)curServersTime.DayOfWeek;
-        int num2 = GameConfigManager.gameConfig.bosshunting_day & 1 << num;
-        return num2 > 0;
+        int weekday = (int)curServersTime.DayOfWeek;
+        int dayBit = GameConfigManager.gameConfig.bosshunting_day & 1 << weekday;
+        return dayBit > 0;
     }
 
     /// <summary>
@@ -1167,9 +1167,9 @@ public partial class Player : SGPerson
     public bool IsBossHitDay()
     {
         DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-        int num = (int)curServersTime.DayOfWeek;
-        int num2 = GameConfigManager.gameConfig.bosshunting_day & 1 << num;
-        return num2 > 0;
+        int weekday = (int)curServersTime.DayOfWeek;
+        int dayBit = GameConfigManager.gameConfig.bosshunting_day & 1 << weekday;
+        return dayBit > 0;
     }
 
     /// <summary>
@@ -1210,14 +1210,14 @@ public partial class Player : SGPerson
             return false;
         }
         DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-        int num = (int)curServersTime.DayOfWeek;
-        if (num == 0)
+        int weekday = (int)curServersTime.DayOfWeek;
+        if (weekday == 0)
         {
-            num = 7;
+            weekday = 7;
         }
         int multiserver_kof_begin_day = GameConfigManager.gameConfig.multiserver_kof_begin_day;
         int multiserver_kof_end_day = GameConfigManager.gameConfig.multiserver_kof_end_day;
-        if (multiserver_kof_begin_day < multiserver_kof_end_day && num >= multiserver_kof_begin_day && num < multiserver_kof_end_day)
+        if (multiserver_kof_begin_day < multiserver_kof_end_day && weekday >= multiserver_kof_begin_day && weekday < multiserver_kof_end_day)
         {
             return true;
         }
@@ -1225,7 +1225,7 @@ public partial class Player : SGPerson
         // end 2 covers Saturday, Sunday and Monday. Equal begin and end never match.
         if (multiserver_kof_begin_day > multiserver_kof_end_day)
         {
-            if (num >= multiserver_kof_begin_day || num < multiserver_kof_end_day)
+            if (weekday >= multiserver_kof_begin_day || weekday < multiserver_kof_end_day)
             {
                 return true;
             }
@@ -1367,12 +1367,12 @@ public partial class Player : SGPerson
                         int itemNumByExcelID = this.GetItemNumByExcelID(current.id);
                         this.AddItem(current);
                         int itemNumByExcelID2 = this.GetItemNumByExcelID(current.id);
-                        int num2 = itemNumByExcelID2 - itemNumByExcelID;
-                        if (num2 <= 0)
+                        int gained = itemNumByExcelID2 - itemNumByExcelID;
+                        if (gained <= 0)
                         {
-                            num2 = 1;
+                            gained = 1;
                         }
-                        GetAwardPanel.Instance.SetItemToPanel(itemDataByID.id, num2, false, false, false, false, false);
+                        GetAwardPanel.Instance.SetItemToPanel(itemDataByID.id, gained, false, false, false, false, false);
                     }
                 }
                 else
@@ -1403,12 +1403,12 @@ public partial class Player : SGPerson
             // If the spent item still has stock after the deduction, the consume panel is reopened
             // with the updated number.
             BaseItem itemByMongodbID = this.GetItemByMongodbID(reply.itemmongoid);
-            int num3 = 0;
+            int leftNum = 0;
             if (itemByMongodbID != null)
             {
-                num3 = itemByMongodbID.itemSaveInfo.curNum;
+                leftNum = itemByMongodbID.itemSaveInfo.curNum;
             }
-            if (num3 > 0 && ConsumePanel.Instance)
+            if (leftNum > 0 && ConsumePanel.Instance)
             {
                 ConsumePanel.Instance.Show();
                 ConsumePanel.Instance.UpdateCurNumText();
