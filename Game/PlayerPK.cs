@@ -440,25 +440,25 @@ public class PlayerPK : SGPerson
     /// </summary>
     public void RefreshEquipAppendAttr()
     {
-        int num = 8;
-        int num2 = 200;
-        int num3 = 40;
+        int minStar = 8;
+        int minBaseLevel = 200;
+        int minAdvLevel = 40;
         for (int i = 0; i < 6; i++)
         {
             Item item = this.EquipItems[i] as Item;
             if (item != null)
             {
-                if (item.STAR < num)
+                if (item.STAR < minStar)
                 {
-                    num = item.STAR;
+                    minStar = item.STAR;
                 }
-                if (item.BASELEVEL < num2)
+                if (item.BASELEVEL < minBaseLevel)
                 {
-                    num2 = item.BASELEVEL;
+                    minBaseLevel = item.BASELEVEL;
                 }
-                if (item.ADVLEVEL < num3)
+                if (item.ADVLEVEL < minAdvLevel)
                 {
-                    num3 = item.ADVLEVEL;
+                    minAdvLevel = item.ADVLEVEL;
                 }
             }
             else
@@ -471,22 +471,22 @@ public class PlayerPK : SGPerson
                 return;
             }
         }
-        this.equipAppendLv = num;
+        this.equipAppendLv = minStar;
         // Integer division rounds the base level down to a multiple of 10. Example: base levels
         // 57, 63 and so on give a minimum of 57, which becomes 50.
-        this.intensifyAppendeLv = num2 / 10 * 10;
-        this.refineAppendeLv = num3;
+        this.intensifyAppendeLv = minBaseLevel / 10 * 10;
+        this.refineAppendeLv = minAdvLevel;
         EquipAppendData equipAppendDataByID = DataTableManager.Instance.GetEquipAppendDataByID(this.equipAppendLv);
         if (equipAppendDataByID != null)
         {
-            int[] array = new int[]
+            int[] appendEffectIDs = new int[]
             {
                 equipAppendDataByID.effectid0,
                 equipAppendDataByID.effectid1,
                 equipAppendDataByID.effectid2,
                 equipAppendDataByID.effectid3
             };
-            int[] array2 = new int[]
+            int[] appendEffectValues = new int[]
             {
                 equipAppendDataByID.effectvalue0,
                 equipAppendDataByID.effectvalue1,
@@ -496,23 +496,23 @@ public class PlayerPK : SGPerson
             // An effect ID of -1 marks an unused column, so that column is skipped.
             for (int j = 0; j < 4; j++)
             {
-                if (array[j] != -1)
+                if (appendEffectIDs[j] != -1)
                 {
-                    this.PersonAddEffect((ENUM_EFFECTTYPE)array[j], array2[j], true);
+                    this.PersonAddEffect((ENUM_EFFECTTYPE)appendEffectIDs[j], appendEffectValues[j], true);
                 }
             }
         }
         IntensifyAppendData intensifyAppendDataByID = DataTableManager.Instance.GetIntensifyAppendDataByID(this.intensifyAppendeLv);
         if (intensifyAppendDataByID != null)
         {
-            int[] array3 = new int[]
+            int[] intensifyEffectIDs = new int[]
             {
                 intensifyAppendDataByID.effectid0,
                 intensifyAppendDataByID.effectid1,
                 intensifyAppendDataByID.effectid2,
                 intensifyAppendDataByID.effectid3
             };
-            int[] array4 = new int[]
+            int[] intensifyEffectValues = new int[]
             {
                 intensifyAppendDataByID.effectvalue0,
                 intensifyAppendDataByID.effectvalue1,
@@ -521,9 +521,9 @@ public class PlayerPK : SGPerson
             };
             for (int k = 0; k < 4; k++)
             {
-                if (array3[k] != -1)
+                if (intensifyEffectIDs[k] != -1)
                 {
-                    this.PersonAddEffect((ENUM_EFFECTTYPE)array3[k], array4[k], true);
+                    this.PersonAddEffect((ENUM_EFFECTTYPE)intensifyEffectIDs[k], intensifyEffectValues[k], true);
                 }
             }
         }
@@ -545,14 +545,14 @@ public class PlayerPK : SGPerson
         }
         if (refineAppendData != null)
         {
-            int[] array5 = new int[]
+            int[] refineEffectIDs = new int[]
             {
                 refineAppendData.effectid0,
                 refineAppendData.effectid1,
                 refineAppendData.effectid2,
                 refineAppendData.effectid3
             };
-            int[] array6 = new int[]
+            int[] refineEffectValues = new int[]
             {
                 refineAppendData.effectvalue0,
                 refineAppendData.effectvalue1,
@@ -561,9 +561,9 @@ public class PlayerPK : SGPerson
             };
             for (int m = 0; m < 4; m++)
             {
-                if (array5[m] != -1)
+                if (refineEffectIDs[m] != -1)
                 {
-                    this.PersonAddEffect((ENUM_EFFECTTYPE)array5[m], array6[m], true);
+                    this.PersonAddEffect((ENUM_EFFECTTYPE)refineEffectIDs[m], refineEffectValues[m], true);
                 }
             }
         }
@@ -749,7 +749,7 @@ public class PlayerPK : SGPerson
             {
                 TitleAttrData titleAttrDataID = DataTableManager.Instance.GetTitleAttrDataID(list[i]);
                 // The title row is dereferenced without a null check.
-                int[] array = new int[]
+                int[] attrIDs = new int[]
                 {
                     titleAttrDataID.attrID1,
                     titleAttrDataID.attrID2,
@@ -760,22 +760,22 @@ public class PlayerPK : SGPerson
                     titleAttrDataID.attrID7,
                     titleAttrDataID.attrID8
                 };
-                for (int j = 0; j < array.Length; j++)
+                for (int j = 0; j < attrIDs.Length; j++)
                 {
-                    if (array[j] != -1)
+                    if (attrIDs[j] != -1)
                     {
-                        AdvAttrData advAttrDataTable = DataTableManager.Instance.GetAdvAttrDataTable(array[j]);
+                        AdvAttrData advAttrDataTable = DataTableManager.Instance.GetAdvAttrDataTable(attrIDs[j]);
                         if (advAttrDataTable != null && !SubEffect.IsCardEffect((ENUM_EFFECTTYPE)advAttrDataTable.effect))
                         {
                             this.PersonAddEffect((ENUM_EFFECTTYPE)advAttrDataTable.effect, advAttrDataTable.value, true);
                         }
                         else if (advAttrDataTable == null)
                         {
-                            Debug.LogError("advAttrData为空！id:" + array[j]);
+                            Debug.LogError("advAttrData为空！id:" + attrIDs[j]);
                         }
                         else
                         {
-                            Debug.Log("称号添加advAttrData为卡牌专属属性！id:" + array[j]);
+                            Debug.Log("称号添加advAttrData为卡牌专属属性！id:" + attrIDs[j]);
                         }
                     }
                 }
