@@ -25,28 +25,28 @@ public class CommandPanel : PanelCommon
 	{
 		try
 		{
-			string input1 = commandInput.value;
-			string[] array = input1.Split(' ');
-			string text = array[0].ToLower();
-			Debug.Log(text);
-			switch (text)
+			string input = commandInput.value;
+			string[] words = input.Split(' ');
+			string command = words[0].ToLower();
+			Debug.Log(command);
+			switch (command)
 			{
 			case "opentalk":
-				if (array.Length <= 1)
+				if (words.Length <= 1)
 				{
 					textList.Add("opentalk id");
 					break;
 				}
-				int num = int.Parse(array[1]);
-				SceneTalkManager.instance.AddChat(num, null, true);
+				int talkID = int.Parse(words[1]);
+				SceneTalkManager.instance.AddChat(talkID, null, true);
 				break;
 			case "itemlist":
-				if (array.Length <= 1)
+				if (words.Length <= 1)
 				{
 					textList.Add("itemlist itemtype");
 					break;
 				}
-				int itemType = int.Parse(array[1]);
+				int itemType = int.Parse(words[1]);
 				List<BaseItem> bag3 = Player.Instance.GetBag(ENUM_BAGTYPE.BAGTYPE_ITEM);
 				List<BaseItem> bag4 = Player.Instance.GetBag(ENUM_BAGTYPE.BAGTYPE_EQUIP);
 				bag3.AddRange(bag4);
@@ -54,49 +54,49 @@ public class CommandPanel : PanelCommon
 				{
 					foreach (BaseItem tmpBaseItem in tmpBaseItems)
 					{
-						string value3 = "ID: ";
-						value3 = value3 + tmpBaseItem.ID;
-						value3 += " mongodbID: ";
-						value3 += tmpBaseItem.itemSaveInfo.mongodbID;
-						value3 += " name: ";
-						value3 += DataTableManager.Instance.GetTxtDataByID(((Item)tmpBaseItem).NAME);
-						value3 += " advLevel: ";
-						value3 += tmpBaseItem.itemSaveInfo.advLevel;
-						value3 += " baseLevel: ";
-						value3 += tmpBaseItem.itemSaveInfo.baseLevel;
-						value3 += " currnum: ";
-						value3 += tmpBaseItem.itemSaveInfo.curNum;
-						textList.Add(value3);
+						string itemLine = "ID: ";
+						itemLine = itemLine + tmpBaseItem.ID;
+						itemLine += " mongodbID: ";
+						itemLine += tmpBaseItem.itemSaveInfo.mongodbID;
+						itemLine += " name: ";
+						itemLine += DataTableManager.Instance.GetTxtDataByID(((Item)tmpBaseItem).NAME);
+						itemLine += " advLevel: ";
+						itemLine += tmpBaseItem.itemSaveInfo.advLevel;
+						itemLine += " baseLevel: ";
+						itemLine += tmpBaseItem.itemSaveInfo.baseLevel;
+						itemLine += " currnum: ";
+						itemLine += tmpBaseItem.itemSaveInfo.curNum;
+						textList.Add(itemLine);
 						commandInput.value = string.Empty;
 					}
 					break;
 				}
 			case "cardlist":
-				if (array.Length <= 1)
+				if (words.Length <= 1)
 				{
 					textList.Add("cardlist cardStar -1 equip -2 all 1 2 3 4 5 StarLevel");
 					break;
 				}
-				int num2 = int.Parse(array[1]);
+				int cardStar = int.Parse(words[1]);
 				List<BaseItem> bag = Player.Instance.GetBag(ENUM_BAGTYPE.BAGTYPE_CARD);
 				List<BaseItem> bag2 = Player.Instance.GetBag(ENUM_BAGTYPE.BAGTYPE_EQUIP);
 				bag.AddRange(bag2);
-				if (num2 == -1)
+				if (cardStar == -1)
 				{
 					tmpBaseItems = bag2.FindAll((BaseItem x) => x.TYPE == ITEMTYPE.CARD);
 				}
-				else if (num2 == -2)
+				else if (cardStar == -2)
 				{
 					tmpBaseItems = bag.FindAll((BaseItem x) => x.TYPE == ITEMTYPE.CARD);
 				}
 				else
 				{
 					tmpBaseItems = new List<BaseItem>();
-					foreach (BaseItem item3 in bag)
+					foreach (BaseItem bagItem in bag)
 					{
-						if (item3 is Card && ((Card)item3).STAR == num2)
+						if (bagItem is Card && ((Card)bagItem).STAR == cardStar)
 						{
-							tmpBaseItems.Add(item3);
+							tmpBaseItems.Add(bagItem);
 						}
 					}
 				}
@@ -126,36 +126,36 @@ public class CommandPanel : PanelCommon
 					break;
 				}
 			case "sendmsg":
-				if (array.Length <= 1)
+				if (words.Length <= 1)
 				{
 					textList.Add("sendmsg error");
 					break;
 				}
-				string text3 = array[1];
+				string msgClassName = words[1];
 				Assembly callingAssembly = Assembly.GetExecutingAssembly();
-				object obj = callingAssembly.CreateInstance("Messages." + text3);
+				object obj = callingAssembly.CreateInstance("Messages." + msgClassName);
 				if (obj == null)
 				{
 					textList.Add("sendmsg msgclassname error");
 					break;
 				}
-				int num3 = 2;
+				int argIndex = 2;
 				Type type = obj.GetType();
 				FieldInfo[] fields = type.GetFields();
-				string text4 = null;
-				bool flag = false;
+				string fieldNames = null;
+				bool missingArgs = false;
 				FieldInfo[] array2 = fields;
 				foreach (FieldInfo fieldInfo in array2)
 				{
-					if (array.Length <= num3)
+					if (words.Length <= argIndex)
 					{
-						text4 += fieldInfo.Name;
-						text4 += " ";
-						flag = true;
+						fieldNames += fieldInfo.Name;
+						fieldNames += " ";
+						missingArgs = true;
 					}
-					else if (array[num3].Contains("#"))
+					else if (words[argIndex].Contains("#"))
 					{
-						if (AnalysisCommand(array[num3], out var result))
+						if (AnalysisCommand(words[argIndex], out var result))
 						{
 							fieldInfo.SetValue(obj, result);
 						}
@@ -166,18 +166,18 @@ public class CommandPanel : PanelCommon
 					}
 					else if (fieldInfo.FieldType.Name == "String")
 					{
-						fieldInfo.SetValue(obj, array[num3]);
+						fieldInfo.SetValue(obj, words[argIndex]);
 					}
 					else if (fieldInfo.FieldType.Name == "Int32")
 					{
-						int value2 = int.Parse(array[num3]);
-						fieldInfo.SetValue(obj, value2);
+						int intValue = int.Parse(words[argIndex]);
+						fieldInfo.SetValue(obj, intValue);
 					}
-					num3++;
+					argIndex++;
 				}
-				if (flag)
+				if (missingArgs)
 				{
-					textList.Add("sendmsg " + text3 + " " + text4);
+					textList.Add("sendmsg " + msgClassName + " " + fieldNames);
 				}
 				else
 				{
@@ -187,39 +187,39 @@ public class CommandPanel : PanelCommon
 				}
 				break;
 			case "selectitem":
-				if (array.Length <= 1)
+				if (words.Length <= 1)
 				{
 					textList.Add("selectitem id");
 					break;
 				}
-				int num4 = int.Parse(array[1]);
-				if (tmpBaseItems.Count <= num4)
+				int itemIndex = int.Parse(words[1]);
+				if (tmpBaseItems.Count <= itemIndex)
 				{
 					textList.Add("selectitem id error");
 					break;
 				}
-				ItemSaveInfo itemSaveInfo = tmpBaseItems[num4].itemSaveInfo;
+				ItemSaveInfo itemSaveInfo = tmpBaseItems[itemIndex].itemSaveInfo;
 				Type type2 = itemSaveInfo.GetType();
 				FieldInfo[] fields2 = type2.GetFields();
 				tmpSaveInfo.Clear();
-				string text5 = string.Empty;
+				string fieldList = string.Empty;
 				FieldInfo[] array3 = fields2;
 				foreach (FieldInfo fieldInfo2 in array3)
 				{
 					tmpSaveInfo.Add(fieldInfo2.Name, fieldInfo2.GetValue(itemSaveInfo).ToString());
-					string arg = text5;
-					text5 = arg + fieldInfo2.Name + " " + fieldInfo2.GetValue(itemSaveInfo).ToString() + " ";
+					string arg = fieldList;
+					fieldList = arg + fieldInfo2.Name + " " + fieldInfo2.GetValue(itemSaveInfo).ToString() + " ";
 				}
-				textList.Add(text5);
+				textList.Add(fieldList);
 				break;
 			case "compose":
 			{
-				if (array.Length <= 1)
+				if (words.Length <= 1)
 				{
 					textList.Add("compose error");
 					break;
 				}
-				if (array[1] != "2")
+				if (words[1] != "2")
 				{
 					break;
 				}
@@ -243,15 +243,15 @@ public class CommandPanel : PanelCommon
 	private bool AnalysisCommand(string unitCommand, out string result)
 	{
 		result = string.Empty;
-		string[] array = unitCommand.Split('$');
-		string key = array[0].ToLower();
+		string[] parts = unitCommand.Split('$');
+		string key = parts[0].ToLower();
 		if (key == "#getvalue")
 		{
-			if (array.Length > 1)
+			if (parts.Length > 1)
 			{
-				if (tmpSaveInfo.ContainsKey(array[1]))
+				if (tmpSaveInfo.ContainsKey(parts[1]))
 				{
-					result = tmpSaveInfo[array[1]];
+					result = tmpSaveInfo[parts[1]];
 					return true;
 				}
 				return false;
@@ -891,14 +891,14 @@ public class CostGoldAccumulateAwardCellPrefab : MonoBehaviour
 			int costgoldaccumulateawardfinishflag = Player.Instance.PLAYERSAVEINFO.costgoldaccumulateawardfinishflag;
 			scheduleLabel.text = DataTableManager.Instance.GetTxtDataByID(80266) + ":" + costgoldaccumulateawardfinishflag + "/" + myAwardInfo.costnum;
 		}
-		int[] array = new int[4]
+		int[] awardItemIDs = new int[4]
 			{
 				myAwardInfo.item0,
 				myAwardInfo.item1,
 				myAwardInfo.item2,
 				myAwardInfo.item3
 			};
-		int[] array2 = new int[4]
+		int[] awardNums = new int[4]
 			{
 				myAwardInfo.num0,
 				myAwardInfo.num1,
@@ -907,30 +907,30 @@ public class CostGoldAccumulateAwardCellPrefab : MonoBehaviour
 			};
 		for (int i = 0; i < awardList.Count; i++)
 		{
-			if (i < array.Length && array[i] > -1)
+			if (i < awardItemIDs.Length && awardItemIDs[i] > -1)
 			{
-				switch (array[i])
+				switch (awardItemIDs[i])
 				{
 				case 1:
-					awardList[i].Init(CommonItemID.money, array2[i]);
+					awardList[i].Init(CommonItemID.money, awardNums[i]);
 					break;
 				case 2:
-					awardList[i].Init(CommonItemID.gold, array2[i]);
+					awardList[i].Init(CommonItemID.gold, awardNums[i]);
 					break;
 				case 3:
-					awardList[i].Init(CommonItemID.jjcMoney, array2[i]);
+					awardList[i].Init(CommonItemID.jjcMoney, awardNums[i]);
 					break;
 				case 4:
-					awardList[i].Init(CommonItemID.bountyMoney, array2[i]);
+					awardList[i].Init(CommonItemID.bountyMoney, awardNums[i]);
 					break;
 				case 5:
-					awardList[i].Init(CommonItemID.lkkitousenPoint, array2[i]);
+					awardList[i].Init(CommonItemID.lkkitousenPoint, awardNums[i]);
 					break;
 				case 6:
-					awardList[i].Init(CommonItemID.luckydrawPoint, array2[i]);
+					awardList[i].Init(CommonItemID.luckydrawPoint, awardNums[i]);
 					break;
 				default:
-					awardList[i].Init(array[i], array2[i]);
+					awardList[i].Init(awardItemIDs[i], awardNums[i]);
 					break;
 				}
 				awardList[i].gameObject.SetActive(true);
