@@ -801,8 +801,8 @@ public partial class Player : SGPerson
             if (this.PPTL.BHPHutingNum < 0L)
             {
                 DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-                DateTime d = new DateTime(curServersTime.Year, curServersTime.Month, curServersTime.Day, GameConfigManager.gameConfig.bosshunting_begintime, 0, 0);
-                TimeSpan timeSpan = curServersTime - d;
+                DateTime huntBeginTime = new DateTime(curServersTime.Year, curServersTime.Month, curServersTime.Day, GameConfigManager.gameConfig.bosshunting_begintime, 0, 0);
+                TimeSpan timeSpan = curServersTime - huntBeginTime;
                 int addMinutes = GameConfigManager.gameConfig.bosshunting_addtime;
                 this.PPTL.BHPHutingNum = (long)GameConfigManager.gameConfig.bosshunting_huntnum;
                 // Adds one attempt for each full bosshunting_addtime minutes since the start hour.

@@ -457,9 +457,9 @@ public partial class Player : SGPerson
 
 	public void SendGetGiftBoxMsg()
 	{
-		GetGiftBoxMsg ggdi = new GetGiftBoxMsg();
-		ggdi.channelname = "9377";
-		NetworkManager.Instance.getGiftBox.SendMessage(ggdi);
+		GetGiftBoxMsg giftBoxMsg = new GetGiftBoxMsg();
+		giftBoxMsg.channelname = "9377";
+		NetworkManager.Instance.getGiftBox.SendMessage(giftBoxMsg);
 	}
 
 	public void OnGetGiftBoxMsgReply(GetGiftBoxMsgReply reply)

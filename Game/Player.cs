@@ -378,22 +378,22 @@ public partial class Player : SGPerson
 		dataTable = new PersonData();
 		dataTable.nation = (int)CardNationEnum.ENUM_SOLO;
 
-		PlayerLevel d = DataTableManager.Instance.GetPlayerLevel(level);
-		PlayerAdvLevel f = DataTableManager.Instance.GetPlayerAdvLevel(advLevel);
+		PlayerLevel playerLevel = DataTableManager.Instance.GetPlayerLevel(level);
+		PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(advLevel);
 		dataTable.type = (int)AvtarHeadTypeEnum.ENUM_PLAYER;
 		dataTable.level = level;
 
 		// HP, attack and defence add the level row, the advance row, and a truncated share of an
-		// advance attribute. For example, f.ldr = 10 adds 30 HP, and f.war = 7 adds (int)3.5 = 3
+		// advance attribute. For example, playerAdvLevel.ldr = 10 adds 30 HP, and playerAdvLevel.war = 7 adds (int)3.5 = 3
 		// attack. HP is also set to the new maximum here.
-		dataTable.hpmax = HP = d.hp + f.hp + (int)(f.ldr * 3f);
-		dataTable.atk = d.atk + f.atk + (int)(f.war * 0.5f);
-		dataTable.pdef = d.pdef + f.pdef + (int)(f.war * 0.2f);
-		dataTable.mdef = d.mdef + f.mdef + (int)(f.lnt * 0.2f);
-		dataTable.ratehit = d.ratehit;
-		dataTable.ratedog = d.ratedog;
-		dataTable.luckrate_a = d.luckrate;
-		dataTable.luckvalue = d.luckvalue;
+		dataTable.hpmax = HP = playerLevel.hp + playerAdvLevel.hp + (int)(playerAdvLevel.ldr * 3f);
+		dataTable.atk = playerLevel.atk + playerAdvLevel.atk + (int)(playerAdvLevel.war * 0.5f);
+		dataTable.pdef = playerLevel.pdef + playerAdvLevel.pdef + (int)(playerAdvLevel.war * 0.2f);
+		dataTable.mdef = playerLevel.mdef + playerAdvLevel.mdef + (int)(playerAdvLevel.lnt * 0.2f);
+		dataTable.ratehit = playerLevel.ratehit;
+		dataTable.ratedog = playerLevel.ratedog;
+		dataTable.luckrate_a = playerLevel.luckrate;
+		dataTable.luckvalue = playerLevel.luckvalue;
 
 		// PERSONDATA takes dataTable.Clone() rather than dataTable itself.
 		PERSONDATA = dataTable.Clone();
