@@ -144,8 +144,7 @@ public class CommandPanel : PanelCommon
 				FieldInfo[] fields = type.GetFields();
 				string fieldNames = null;
 				bool missingArgs = false;
-				FieldInfo[] array2 = fields;
-				foreach (FieldInfo fieldInfo in array2)
+				foreach (FieldInfo fieldInfo in fields)
 				{
 					if (words.Length <= argIndex)
 					{
@@ -203,12 +202,10 @@ public class CommandPanel : PanelCommon
 				FieldInfo[] fields2 = type2.GetFields();
 				tmpSaveInfo.Clear();
 				string fieldList = string.Empty;
-				FieldInfo[] array3 = fields2;
-				foreach (FieldInfo fieldInfo2 in array3)
+				foreach (FieldInfo fieldInfo2 in fields2)
 				{
 					tmpSaveInfo.Add(fieldInfo2.Name, fieldInfo2.GetValue(itemSaveInfo).ToString());
-					string arg = fieldList;
-					fieldList = arg + fieldInfo2.Name + " " + fieldInfo2.GetValue(itemSaveInfo).ToString() + " ";
+					fieldList = fieldList + fieldInfo2.Name + " " + fieldInfo2.GetValue(itemSaveInfo).ToString() + " ";
 				}
 				textList.Add(fieldList);
 				break;

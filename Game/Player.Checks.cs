@@ -509,8 +509,7 @@ public partial class Player : SGPerson
     /// </summary>
     public bool CanPlayerAdvLevel()
     {
-        int advLevel = this.AdvLevel;
-        PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(advLevel + 1);
+        PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(this.AdvLevel + 1);
         if (playerAdvLevel == null)
         {
             return false;
@@ -539,8 +538,7 @@ public partial class Player : SGPerson
     /// </summary>
     public bool PlayerAdvLevel()
     {
-        int advLevel = this.AdvLevel;
-        PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(advLevel + 1);
+        PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(this.AdvLevel + 1);
         if (playerAdvLevel == null)
         {
             return false;

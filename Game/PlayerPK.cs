@@ -642,8 +642,7 @@ public class PlayerPK : SGPerson
                         this.PersonAddEffect((ENUM_EFFECTTYPE)advAttrDataTable3.effect, advAttrDataTable3.value, true);
                     }
                 }
-                int id2 = item3.ID;
-                this.FashionActiveList.Add(id2);
+                this.FashionActiveList.Add(item3.ID);
             }
         }
     }
