@@ -244,9 +244,7 @@ public partial class Player : SGPerson
 
         // With c9 = 1.01 and LEVEL = 10 the level factor is about 1.105, so an addition of 1000
         // scores about 1104.
-        long c = (int)(Mathf.Pow(c9, LEVEL) * addition);
-
-        return c;
+        return (int)(Mathf.Pow(c9, LEVEL) * addition);
     }
     #endregion
     #region 扩战
