@@ -577,12 +577,12 @@ public class PlayerPK : SGPerson
     /// </summary>
     public void RefreshFashionEquipInbornAttr()
     {
-        List<BaseItem> list = new List<BaseItem>();
+        List<BaseItem> bagCostumes = new List<BaseItem>();
         for (int i = 0; i < this.Items.Count; i++)
         {
             if (this.Items[i].TYPE == ITEMTYPE.FASHIONEQUIP)
             {
-                list.Add(this.Items[i]);
+                bagCostumes.Add(this.Items[i]);
             }
         }
         for (int j = 0; j < this.FashionActiveList.Count; j++)
@@ -596,7 +596,7 @@ public class PlayerPK : SGPerson
             }
             else
             {
-                item = (list.Find((BaseItem info) => info.ID == this.FashionActiveList[j]) as Item);
+                item = (bagCostumes.Find((BaseItem info) => info.ID == this.FashionActiveList[j]) as Item);
             }
             if (item != null)
             {
@@ -617,32 +617,32 @@ public class PlayerPK : SGPerson
         // IsFashionEquipInbornAttrCanUse.
         if (this.EquipItems[10] != null && this.IsFashionEquipInbornAttrCanUse(this.EquipItems[10].ID))
         {
-            Item item2 = this.EquipItems[10] as Item;
+            Item wornCostume = this.EquipItems[10] as Item;
             for (int l = 0; l < 2; l++)
             {
-                AdvAttrData advAttrDataTable2 = DataTableManager.Instance.GetAdvAttrDataTable(item2.Fgift[l]);
+                AdvAttrData advAttrDataTable2 = DataTableManager.Instance.GetAdvAttrDataTable(wornCostume.Fgift[l]);
                 if (advAttrDataTable2 != null && !SubEffect.IsCardEffect((ENUM_EFFECTTYPE)advAttrDataTable2.effect))
                 {
                     this.PersonAddEffect((ENUM_EFFECTTYPE)advAttrDataTable2.effect, advAttrDataTable2.value, true);
                 }
             }
-            int id = item2.ID;
+            int id = wornCostume.ID;
             this.FashionActiveList.Add(id);
         }
-        for (int m = 0; m < list.Count; m++)
+        for (int m = 0; m < bagCostumes.Count; m++)
         {
-            if (this.IsFashionEquipInbornAttrCanUse(list[m].ID))
+            if (this.IsFashionEquipInbornAttrCanUse(bagCostumes[m].ID))
             {
-                Item item3 = list[m] as Item;
+                Item bagCostume = bagCostumes[m] as Item;
                 for (int n = 0; n < 2; n++)
                 {
-                    AdvAttrData advAttrDataTable3 = DataTableManager.Instance.GetAdvAttrDataTable(item3.Fgift[n]);
+                    AdvAttrData advAttrDataTable3 = DataTableManager.Instance.GetAdvAttrDataTable(bagCostume.Fgift[n]);
                     if (advAttrDataTable3 != null && !SubEffect.IsCardEffect((ENUM_EFFECTTYPE)advAttrDataTable3.effect))
                     {
                         this.PersonAddEffect((ENUM_EFFECTTYPE)advAttrDataTable3.effect, advAttrDataTable3.value, true);
                     }
                 }
-                this.FashionActiveList.Add(item3.ID);
+                this.FashionActiveList.Add(bagCostume.ID);
             }
         }
     }
