@@ -626,8 +626,7 @@ public class PlayerPK : SGPerson
                     this.PersonAddEffect((ENUM_EFFECTTYPE)advAttrDataTable2.effect, advAttrDataTable2.value, true);
                 }
             }
-            int id = wornCostume.ID;
-            this.FashionActiveList.Add(id);
+            this.FashionActiveList.Add(wornCostume.ID);
         }
         for (int m = 0; m < bagCostumes.Count; m++)
         {
