@@ -713,8 +713,7 @@ public partial class Player : SGPerson
                 }
 
             }
-            int id = itemInfo.ID;
-            FashionActiveList.Add(id);
+            FashionActiveList.Add(itemInfo.ID);
         }
 
         for (int i = 0; i < bag.Count; i++)
@@ -740,8 +739,7 @@ public partial class Player : SGPerson
 
                 }
 
-                int id = itemInfo.ID;
-                FashionActiveList.Add(id);
+                FashionActiveList.Add(itemInfo.ID);
             }
         }
     }
