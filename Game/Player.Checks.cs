@@ -342,12 +342,12 @@ public partial class Player : SGPerson
                 }
                 if (this.EquipItems[10] != null)
                 {
-                    Item item2 = this.EquipItems[10] as Item;
-                    if (item2.itemSaveInfo.mongodbID == reply.tackOffEquipMongodbID)
+                    Item fashionItem = this.EquipItems[10] as Item;
+                    if (fashionItem.itemSaveInfo.mongodbID == reply.tackOffEquipMongodbID)
                     {
                         fashionTakenOff = true;
-                        this.TackOffItem(item2);
-                        this.AddItem(item2, true);
+                        this.TackOffItem(fashionItem);
+                        this.AddItem(fashionItem, true);
                     }
                 }
             }

@@ -116,9 +116,9 @@ public class PlayerPK : SGPerson
         }
         for (int j = 0; j < this.playerSaveInfo.items.Count; j++)
         {
-            Item item2 = new Item();
-            item2.Init(this.playerSaveInfo.items[j]);
-            this.Items.Add(item2);
+            Item bagItem = new Item();
+            bagItem.Init(this.playerSaveInfo.items[j]);
+            this.Items.Add(bagItem);
         }
         this.UpdatePassivitySkill();
         this.RefreshAttr();
@@ -164,9 +164,9 @@ public class PlayerPK : SGPerson
         }
         for (int j = 0; j < this.playerSaveInfo.items.Count; j++)
         {
-            Item item2 = new Item();
-            item2.Init(this.playerSaveInfo.items[j]);
-            this.Items.Add(item2);
+            Item bagItem = new Item();
+            bagItem.Init(this.playerSaveInfo.items[j]);
+            this.Items.Add(bagItem);
         }
         this.UpdatePassivitySkill();
         this.RefreshAttr();
@@ -372,35 +372,35 @@ public class PlayerPK : SGPerson
                     }
                     default:
                     {
-                        Item item2 = (Item)this.EquipItems[i];
+                        Item equipItem = (Item)this.EquipItems[i];
                         for (int m = 0; m < 4; m++)
                         {
                             // Regular equipment adds four base attributes scaled by BASELEVEL and
                             // three advancement attributes scaled by ADVLEVEL.
-                            this.PersonAddEffect(item2.baseAttr[m].type, item2.baseAttr[m].value + item2.BASELEVEL * item2.baseAttr[m].valueAdd, true);
+                            this.PersonAddEffect(equipItem.baseAttr[m].type, equipItem.baseAttr[m].value + equipItem.BASELEVEL * equipItem.baseAttr[m].valueAdd, true);
                         }
                         for (int n = 0; n < 3; n++)
                         {
-                            this.PersonAddEffect(item2.advAttr[n].type, item2.advAttr[n].value + item2.ADVLEVEL * item2.advAttr[n].valueAdd, true);
+                            this.PersonAddEffect(equipItem.advAttr[n].type, equipItem.advAttr[n].value + equipItem.ADVLEVEL * equipItem.advAttr[n].valueAdd, true);
                         }
                         // Star bonuses apply only from 6 stars up, and only once the opponent's
                         // level reaches the configured equipAddStar_open_level.
-                        if (item2.STAR >= 6 && this.LEVEL >= GameConfigManager.gameConfig.equipAddStar_open_level)
+                        if (equipItem.STAR >= 6 && this.LEVEL >= GameConfigManager.gameConfig.equipAddStar_open_level)
                         {
                             for (int num = 0; num < 2; num++)
                             {
-                                this.PersonAddEffect(item2.starAttr[num].type, item2.allStarAattr[num], true);
+                                this.PersonAddEffect(equipItem.starAttr[num].type, equipItem.allStarAattr[num], true);
                             }
                             // The star-level attribute value is derived from the item's auenchexp
                             // through GetEquipAddStar and then GetNowStarAttr.
-                            this.PersonAddEffect(item2.starLvAttr.type, item2.GetNowStarAttr(item2.GetEquipAddStar(item2.itemSaveInfo.auenchexp)), true);
+                            this.PersonAddEffect(equipItem.starLvAttr.type, equipItem.GetNowStarAttr(equipItem.GetEquipAddStar(equipItem.itemSaveInfo.auenchexp)), true);
                         }
                         GodAttrData godAttr = new GodAttrData();
                         // The god attribute row is looked up through the item table entry for this
                         // item ID. The item table entry is dereferenced without a null check.
-                        ItemData itemDataByID = DataTableManager.Instance.GetItemDataByID(item2.itemSaveInfo.id);
+                        ItemData itemDataByID = DataTableManager.Instance.GetItemDataByID(equipItem.itemSaveInfo.id);
                         godAttr = DataTableManager.Instance.GetGodAttrDataByID(itemDataByID.godAttr);
-                        this.PersonAddEffect(item2.godAttr.type, item2.CalcGodAttr(godAttr, item2.itemSaveInfo.advLevel), true);
+                        this.PersonAddEffect(equipItem.godAttr.type, equipItem.CalcGodAttr(godAttr, equipItem.itemSaveInfo.advLevel), true);
                         // When the equipment panel is open, its entry for slot i is refreshed as
                         // each regular item is processed.
                         if (NewEquipPanel.instance != null && NewEquipPanel.instance.gameObject.activeSelf)
@@ -695,19 +695,19 @@ public class PlayerPK : SGPerson
     /// </summary>
     public void RefreshDestinyAttr()
     {
-        List<DestinyTypeInfo> list = new List<DestinyTypeInfo>();
-        list = this.playerSaveInfo.destinyList;
-        if (list != null && list.Count > 0)
+        List<DestinyTypeInfo> destinyTypes = new List<DestinyTypeInfo>();
+        destinyTypes = this.playerSaveInfo.destinyList;
+        if (destinyTypes != null && destinyTypes.Count > 0)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < destinyTypes.Count; i++)
             {
-                List<DestinyInfo> list2 = new List<DestinyInfo>();
-                list2 = list[i].destinyInfoList;
-                if (list2.Count > 0)
+                List<DestinyInfo> destinyInfos = new List<DestinyInfo>();
+                destinyInfos = destinyTypes[i].destinyInfoList;
+                if (destinyInfos.Count > 0)
                 {
-                    for (int j = 0; j < list2.Count; j++)
+                    for (int j = 0; j < destinyInfos.Count; j++)
                     {
-                        DestinyLevelData destinyLevelDataByDidAndLv = DataTableManager.Instance.GetDestinyLevelDataByDidAndLv(list2[j].destinyId, list2[j].destinyLevel);
+                        DestinyLevelData destinyLevelDataByDidAndLv = DataTableManager.Instance.GetDestinyLevelDataByDidAndLv(destinyInfos[j].destinyId, destinyInfos[j].destinyLevel);
                         // The level row is dereferenced without a null check. The attribute is
                         // skipped, with a log line, when its row is missing or its effect is
                         // card-only.
