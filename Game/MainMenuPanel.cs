@@ -842,7 +842,7 @@ public class MainMenuPanel : PanelCommon
 	public void InitHeadBNState()
 	{
 		int distance = 90;
-		int BND3 = 145;//0个按钮位置
+		int buttonX = 145;//0个按钮位置
 		
 		int cliamDay = Player.Instance.GetBeginningAwardDay();
 		if(cliamDay < 1 || cliamDay > Player.Instance.beginningAwardMax)
@@ -852,15 +852,15 @@ public class MainMenuPanel : PanelCommon
 		else
 		{
 			beginBN.SetActive(true);
-			BND3 = BND3+distance;
-			beginBN.transform.localPosition =  new Vector3(BND3, 0, 0);
+			buttonX = buttonX+distance;
+			beginBN.transform.localPosition =  new Vector3(buttonX, 0, 0);
 		}
 		
 		if(Player.Instance.PPTL.BPRDays > 0)
 		{
 			pointRaceBN.SetActive(true);
-			BND3 = BND3 + distance - 5;
-			pointRaceBN.transform.localPosition = new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance - 5;
+			pointRaceBN.transform.localPosition = new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -870,8 +870,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.GetSurpriseOfMazeState() != 0)
 		{
 			surpriseOfMazeBN.SetActive(true);
-			BND3 = BND3 + distance - 5;
-			surpriseOfMazeBN.transform.localPosition = new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance - 5;
+			surpriseOfMazeBN.transform.localPosition = new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -883,8 +883,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.PPTL.GetluckyttTimesState() != 0)
 		{
 			turnTableBN.SetActive(true);
-			BND3 = BND3 + distance - 2;
-			turnTableBN.transform.localPosition =  new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance - 2;
+			turnTableBN.transform.localPosition =  new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -894,8 +894,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.BegingThirtyTime())
 		{
 			beginThirtyBN.SetActive(true);
-			BND3 = BND3 + distance + 1;
-			beginThirtyBN.transform.localPosition =  new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance + 1;
+			beginThirtyBN.transform.localPosition =  new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -904,8 +904,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.PPTL.GetMSPActiveState() == 1)
 		{
 			GroupBuyBN.SetActive(true);
-			BND3 = BND3 + distance - 1;
-			GroupBuyBN.transform.localPosition =  new Vector3(BND3, -3, 0);
+			buttonX = buttonX + distance - 1;
+			GroupBuyBN.transform.localPosition =  new Vector3(buttonX, -3, 0);
 		}
 		else
 		{
@@ -916,8 +916,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.PPTL.GetRedPacketState() == 1)
 		{
 			redPacketBN.SetActive(true);
-			BND3 = BND3 + distance - 10;
-			redPacketBN.transform.localPosition =  new Vector3(BND3, -2, 0);
+			buttonX = buttonX + distance - 10;
+			redPacketBN.transform.localPosition =  new Vector3(buttonX, -2, 0);
 		}
 		else
 		{
@@ -927,8 +927,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.GetHolidayState() == 1)
 		{
 			holidayBN.SetActive(true);
-			BND3 = BND3 + distance - 10;
-			holidayBN.transform.localPosition = new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance - 10;
+			holidayBN.transform.localPosition = new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -936,8 +936,8 @@ public class MainMenuPanel : PanelCommon
 		}
 
 		payBN.SetActive(true);
-		BND3 = BND3 + distance;
-		payBN.transform.localPosition =  new Vector3(BND3, -4, 0);
+		buttonX = buttonX + distance;
+		payBN.transform.localPosition =  new Vector3(buttonX, -4, 0);
 	}
 
 	public void ShowMain ()

@@ -332,9 +332,9 @@ public partial class Player : SGPerson
 	/// </summary>
 	public bool IsCanGetArmyBrokenAward()
 	{
-		List<ArmyWarData> testList = new List<ArmyWarData>();
-		testList = DataTableManager.Instance.armyWarData;
-		for(int i = 0; i < testList.Count; i++)
+		List<ArmyWarData> armyWarRows = new List<ArmyWarData>();
+		armyWarRows = DataTableManager.Instance.armyWarData;
+		for(int i = 0; i < armyWarRows.Count; i++)
 		{
 			if(JudgeAwardState(i+1) == 0)
 			{
