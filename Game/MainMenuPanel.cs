@@ -36,9 +36,9 @@ public class MainMenuPanel : PanelCommon
 	private GameObject item;
 	private ItemPanel itemPanel;
 	private ItemOperatePanel itemOperatePanel;
-	private TweenPosition tp;
-	private TweenPosition tp2;
-	private UISprite us;
+	private TweenPosition menuListTween;
+	private TweenPosition menuList2Tween;
+	private UISprite menuSprite;
 	private bool menuOpen = true;
 
 	public GameObject newPlayerFlag;
@@ -106,13 +106,13 @@ public class MainMenuPanel : PanelCommon
 	void Awake()
 	{
 		instance = this;
-		tp = menuList.gameObject.GetComponent<TweenPosition>();
-		tp2 = menuList2.gameObject.GetComponent<TweenPosition>();
-		if(!tp)
+		menuListTween = menuList.gameObject.GetComponent<TweenPosition>();
+		menuList2Tween = menuList2.gameObject.GetComponent<TweenPosition>();
+		if(!menuListTween)
 		{
 			Debug.LogWarning("Can't find MenuList TweenPosition");
 		}
-		if(!tp2)
+		if(!menuList2Tween)
 		{
 			Debug.LogWarning("Can't find MenuList2 TweenPosition");
 		}
@@ -123,8 +123,8 @@ public class MainMenuPanel : PanelCommon
 		}
 		else
 		{
-			us = t.gameObject.GetComponent<UISprite>();
-			if(!us)
+			menuSprite = t.gameObject.GetComponent<UISprite>();
+			if(!menuSprite)
 			{
 				Debug.LogWarning("Can't find Menu Sprite");
 			}
@@ -1454,32 +1454,32 @@ public class MainMenuPanel : PanelCommon
 	{
 		if(menuOpen)
 		{
-			if(tp && tp2)
+			if(menuListTween && menuList2Tween)
 			{
-				tp.from = 0 * Vector3.left;
-				tp.to = 1000 * Vector3.right;
-				tp.ResetToBeginning();
-				tp.PlayForward();
-				tp2.from = 0 * Vector3.up;
-				tp2.to = -433 * Vector3.up;
-				tp2.ResetToBeginning();
-				tp2.PlayForward();
-				us.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_+";
+				menuListTween.from = 0 * Vector3.left;
+				menuListTween.to = 1000 * Vector3.right;
+				menuListTween.ResetToBeginning();
+				menuListTween.PlayForward();
+				menuList2Tween.from = 0 * Vector3.up;
+				menuList2Tween.to = -433 * Vector3.up;
+				menuList2Tween.ResetToBeginning();
+				menuList2Tween.PlayForward();
+				menuSprite.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_+";
 			}
 		}
 		else
 		{
-			if(tp && tp2)
+			if(menuListTween && menuList2Tween)
 			{
-				tp.from = 1000 * Vector3.right;
-				tp.to = 0 * Vector3.left;
-				tp.ResetToBeginning();
-				tp.PlayForward();
-				tp2.from = -433 * Vector3.up;
-				tp2.to = 0 * Vector3.up;
-				tp2.ResetToBeginning();
-				tp2.PlayForward();
-				us.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_-";
+				menuListTween.from = 1000 * Vector3.right;
+				menuListTween.to = 0 * Vector3.left;
+				menuListTween.ResetToBeginning();
+				menuListTween.PlayForward();
+				menuList2Tween.from = -433 * Vector3.up;
+				menuList2Tween.to = 0 * Vector3.up;
+				menuList2Tween.ResetToBeginning();
+				menuList2Tween.PlayForward();
+				menuSprite.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_-";
 			}
 		}
 		menuOpen = !menuOpen;
@@ -2387,7 +2387,7 @@ public class MainMenuPanel : PanelCommon
 	{
 		menuList.transform.localPosition = Vector3.zero;
 		menuList2.transform.localPosition = Vector3.zero;
-		us.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_-";
+		menuSprite.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_-";
 		menuOpen = true;
 	}
 
