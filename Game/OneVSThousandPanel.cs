@@ -319,11 +319,11 @@ public class OneVSThousandPanel : PanelCommon {
             myTrans.localPosition = new Vector3(-408 + 272 * num, positionY[(nowCityNum - 1) % 4], 0);
 
             //	obj data
-            OneVSThousandPrefab ovsml = go.GetComponent<OneVSThousandPrefab>();
-            if (ovsml != null) {
-                cityEffect.Add(ovsml.cityeffect);
-                l2CityEffect.Add(ovsml.l2CityEffect);
-                cellList.Add(ovsml);
+            OneVSThousandPrefab cityCell = go.GetComponent<OneVSThousandPrefab>();
+            if (cityCell != null) {
+                cityEffect.Add(cityCell.cityeffect);
+                l2CityEffect.Add(cityCell.l2CityEffect);
+                cellList.Add(cityCell);
                 if (num == 0) {
                     cellList[num].SetSceneID(nowCityNum, true);
                 } else {
