@@ -494,7 +494,7 @@ public partial class Player : SGPerson
         CardAdvLevel dynamicCardAdvLevel = nextCardAdvLevel - curCardAdvLevel;
         List<Card_adv_factor> factor = GameConfigManager.gameConfig.card_adv_factor;
         // For example, a stone difference of 20 with factor 1.5 requires (int)30 = 30 stones.
-        double v = factor.Find(x => { return x.star == cardItem.STAR; }).factor;
+        double starFactor = factor.Find(x => { return x.star == cardItem.STAR; }).factor;
         // Requires the card's level to reach the next row's levelLimit and its advance level to
         // stay below the card's own advLevelMax.
         if ((cardItem.cardLevel >= nextCardAdvLevel.levelLimit)
@@ -507,9 +507,9 @@ public partial class Player : SGPerson
                 return true;
             }
             if (
-                (MONEY >= (int)(dynamicCardAdvLevel.money * v)) &&
-                (cardItem.StoneNum() >= (int)(dynamicCardAdvLevel.stoneNum * v)) &&
-                (GetItemNumByExcelID(30003) >= (int)(dynamicCardAdvLevel.stuffNum * v))
+                (MONEY >= (int)(dynamicCardAdvLevel.money * starFactor)) &&
+                (cardItem.StoneNum() >= (int)(dynamicCardAdvLevel.stoneNum * starFactor)) &&
+                (GetItemNumByExcelID(30003) >= (int)(dynamicCardAdvLevel.stuffNum * starFactor))
                )
             {
                 return true;
@@ -555,7 +555,7 @@ public partial class Player : SGPerson
         }
 
         List<Card_awake_factor> factor = GameConfigManager.gameConfig.card_awake_factor;
-        double v = factor.Find(x => { return x.star == cardItem.STAR; }).factor;
+        double starFactor = factor.Find(x => { return x.star == cardItem.STAR; }).factor;
 
 
         CardAwakeData curCardAwakeData = new CardAwakeData();
@@ -582,9 +582,9 @@ public partial class Player : SGPerson
                 return true;
             }
             if (
-                (MONEY >= (int)(dynamicCardAwakeData.money * v)) &&
-                (cardItem.StoneNum() >= (int)(dynamicCardAwakeData.stoneNum * v)) &&
-                (GetItemNumByExcelID(30007) >= (int)(dynamicCardAwakeData.stuffNum * v))
+                (MONEY >= (int)(dynamicCardAwakeData.money * starFactor)) &&
+                (cardItem.StoneNum() >= (int)(dynamicCardAwakeData.stoneNum * starFactor)) &&
+                (GetItemNumByExcelID(30007) >= (int)(dynamicCardAwakeData.stuffNum * starFactor))
                )
             {
                 return true;
