@@ -895,8 +895,7 @@ public class PKController : MonoBehaviour {
             {
                 CrossRankManage.instance.isNeedShowExAward = true;
                 CrossRankManage.instance.exAwardId = CommonItemID.gold;
-                int diff = reply.histroygoldnum;
-                CrossRankManage.instance.exAwardNum = diff;
+                CrossRankManage.instance.exAwardNum = reply.histroygoldnum;
             }
 
             //竞技场战斗力变化（客户端显示用）
