@@ -1138,13 +1138,13 @@ public partial class Player : SGPerson
                 if (item.ID == tempItem.ID)
                 {
 
-                    int num = item.MAXNUM - item.CURNUM;
+                    int stackRoom = item.MAXNUM - item.CURNUM;
                     // Stacks are topped up in order. In the example, the first stack takes 9 and
                     // becomes 99, then the second takes the last 1 and becomes 96.
-                    if (num < stackableSpace)
+                    if (stackRoom < stackableSpace)
                     {
                         item.CURNUM = item.MAXNUM;
-                        stackableSpace -= num;
+                        stackableSpace -= stackRoom;
                     }
                     else
                     {
