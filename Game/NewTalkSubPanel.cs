@@ -67,8 +67,8 @@ public class NewTalkSubPanel : MonoBehaviour {
 			name = tempData1.talkicon0;
 		}
 
-		string n = name + "_Prefab";
-		StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(n,texture,null,()=>{
+		string iconName = name + "_Prefab";
+		StaticInstance.Instance.StartCoroutine(IconManage.instance.SetIcon(iconName,texture,null,()=>{
 			texture.transform.localPosition =  new Vector3(info.iconPosXOffsize +  startPosx, texture.transform.localPosition.y,texture.transform.localPosition.z);}
 		));
 

@@ -24,10 +24,10 @@ public partial class Player : SGPerson
     /// </summary>
     public List<BaseItem> GetItemByExcelID(int id)
     {
-        List<BaseItem> l = new List<BaseItem>(this.EquipItems);
-        l.AddRange(CardBagItems);
-        l.AddRange(Items);
-        List<BaseItem> list = l.FindAll(delegate(BaseItem item)
+        List<BaseItem> allItems = new List<BaseItem>(this.EquipItems);
+        allItems.AddRange(CardBagItems);
+        allItems.AddRange(Items);
+        List<BaseItem> list = allItems.FindAll(delegate(BaseItem item)
         {
             if (item == null)
             {

@@ -139,20 +139,20 @@ public class PlayerInfo : MonoBehaviour
     {
         if (Player.Instance)
         {
-            int k = Player.Instance.VipLevel;
-            if (k < 10)
+            int vipLevel = Player.Instance.VipLevel;
+            if (vipLevel < 10)
             {
                 vipNumS.transform.localPosition = unitsPos;
                 vipNumG.enabled = false;
-                vipNumS.spriteName = vipName[k];
+                vipNumS.spriteName = vipName[vipLevel];
                 vipNumS.MakePixelPerfect();
             }
             else
             {
                 vipNumS.transform.localPosition = tensPos;
                 vipNumG.enabled = true; 
-                int tens = k / 10;
-                int units = k % 10;
+                int tens = vipLevel / 10;
+                int units = vipLevel % 10;
                 vipNumS.spriteName = vipName[tens];
                 vipNumS.MakePixelPerfect();
                 vipNumG.spriteName = vipName[units];

@@ -59,10 +59,10 @@ public class PlayerShowAdvLevelUpPanel : PanelCommon
 
        IconData idata = DataTableManager.Instance.GetIconDataByID(advAttrData.icon);
        StartCoroutine(IconManage.instance.SetIcon(idata.atlas, skillIcon, idata.name, false, false, false));
-        string str = DataTableManager.Instance.GetTxtDataByID(advAttrData.name);
-        string str1 = DataTableManager.Instance.GetTxtDataByID(advAttrData.describe);
-		skillLabel1.text = "【"+ str +"】";
-        skillLabel2.text = str1;
+        string attrName = DataTableManager.Instance.GetTxtDataByID(advAttrData.name);
+        string attrDescribe = DataTableManager.Instance.GetTxtDataByID(advAttrData.describe);
+		skillLabel1.text = "【"+ attrName +"】";
+        skillLabel2.text = attrDescribe;
             
 			
 
