@@ -27,7 +27,7 @@ public partial class Player : SGPerson
         List<BaseItem> allItems = new List<BaseItem>(this.EquipItems);
         allItems.AddRange(CardBagItems);
         allItems.AddRange(Items);
-        List<BaseItem> list = allItems.FindAll(delegate(BaseItem item)
+        return allItems.FindAll(delegate(BaseItem item)
         {
             if (item == null)
             {
@@ -35,7 +35,6 @@ public partial class Player : SGPerson
             }
             return item.itemSaveInfo.id == id;
         });
-        return list;
     }
 
     /// <summary>
