@@ -76,8 +76,8 @@ public partial class Player : SGPerson
                 {
                     // Cards are matched by table ID, not by mongodbID, so this path adds a new bag
                     // entry only when no card with that ID is present.
-                    BaseItem bi = this.FindCardFromBagByID(item.ID);
-                    Card loadCard = bi as Card;
+                    BaseItem bagCard = this.FindCardFromBagByID(item.ID);
+                    Card loadCard = bagCard as Card;
                     if (loadCard != null)
                     {   //切换卡牌到卡包
                         // A copy of a card already owned (haveCard) is not added as a second card.
@@ -93,9 +93,9 @@ public partial class Player : SGPerson
                         {   //未穿戴
                             // An entry for this ID that is not owned is kept as the same object
                             // and takes a clone of the incoming card's save info.
-                            PLAYERSAVEINFO.cardBagItems.RemoveAll(equip => equip.mongodbID == bi.itemSaveInfo.mongodbID);
-                            UpdateItemSaveInfo(bi, item.itemSaveInfo);
-                            PLAYERSAVEINFO.cardBagItems.Add(bi.itemSaveInfo);
+                            PLAYERSAVEINFO.cardBagItems.RemoveAll(equip => equip.mongodbID == bagCard.itemSaveInfo.mongodbID);
+                            UpdateItemSaveInfo(bagCard, item.itemSaveInfo);
+                            PLAYERSAVEINFO.cardBagItems.Add(bagCard.itemSaveInfo);
                         }
                     }
                     else
