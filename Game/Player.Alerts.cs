@@ -388,8 +388,8 @@ public partial class Player : SGPerson
 		DailyLimitAtom dailyLimit = GetDailyLimitData("finishEnemyAward");
 		if(dailyLimit != null)
 		{
-			int time = dailyLimit.content.Find(delegate(int num){return num == type;});
-			if(time == type)
+			int foundType = dailyLimit.content.Find(delegate(int num){return num == type;});
+			if(foundType == type)
 			{
 				return true;
 			}

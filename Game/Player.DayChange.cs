@@ -217,10 +217,10 @@ public partial class Player : SGPerson {
         if (data != null) {
             // The entry's content list holds the scene type numbers for today. The type counts as
             // present when Find locates an element equal to it.
-            int typeIndex = data.content.Find(num => {
+            int foundType = data.content.Find(num => {
                 return num == type;
             });
-            if (typeIndex == type) {
+            if (foundType == type) {
                 return true;
             }
         }
