@@ -102,17 +102,17 @@ public class OneChallengeController : MonoBehaviour
                 LkkBossNum = LogicManage.Instance.LkkBossNum;
                 int ItemID = FakeItem.GetTrueItemID(reply.firstType);
                 Player.Instance.AddMoneyNum(reply.firstType, reply.firstNum);
-                Messages.TempItemInfos tempInfo3 = new Messages.TempItemInfos();
-                tempInfo3 = JsonReader.Deserialize<Messages.TempItemInfos>(reply.firstItem);
-                if (tempInfo3 != null)
+                Messages.TempItemInfos firstAwardInfos = new Messages.TempItemInfos();
+                firstAwardInfos = JsonReader.Deserialize<Messages.TempItemInfos>(reply.firstItem);
+                if (firstAwardInfos != null)
                 {
                     
-                    for (int j = 0; j < tempInfo3.items.Length; j++)
+                    for (int j = 0; j < firstAwardInfos.items.Length; j++)
                     {
-                        if (tempInfo3.items[j] != null)
+                        if (firstAwardInfos.items[j] != null)
                         {
-                            int preNum3 = Player.Instance.GetItemNumByExcelID(tempInfo3.items[j].id);
-                            Player.Instance.AddItem(tempInfo3.items[j]);
+                            int preNum3 = Player.Instance.GetItemNumByExcelID(firstAwardInfos.items[j].id);
+                            Player.Instance.AddItem(firstAwardInfos.items[j]);
                         }
                     }
                 }
