@@ -170,12 +170,12 @@ public partial class Player : SGPerson
         PostInfo postInfo = this.PLAYERSAVEINFO.sceneInfos.Find((PostInfo p) => p.id == sceneID);
         if (postInfo == null)
         {
-            PostInfo postInfo2 = new PostInfo();
-            postInfo2.passNum = passNum;
-            postInfo2.starIndex = 0;
-            postInfo2.id = sceneID;
-            postInfo2.starIndex = star;
-            this.PLAYERSAVEINFO.sceneInfos.Add(postInfo2);
+            PostInfo newPostInfo = new PostInfo();
+            newPostInfo.passNum = passNum;
+            newPostInfo.starIndex = 0;
+            newPostInfo.id = sceneID;
+            newPostInfo.starIndex = star;
+            this.PLAYERSAVEINFO.sceneInfos.Add(newPostInfo);
         }
         else
         {
@@ -1361,10 +1361,10 @@ public partial class Player : SGPerson
                         // The count shown is the bag total after AddItem minus the total before,
                         // so merged stacks show the real gain. A result of 0 or less is shown as
                         // 1.
-                        int itemNumByExcelID = this.GetItemNumByExcelID(current.id);
+                        int numBefore = this.GetItemNumByExcelID(current.id);
                         this.AddItem(current);
-                        int itemNumByExcelID2 = this.GetItemNumByExcelID(current.id);
-                        int gained = itemNumByExcelID2 - itemNumByExcelID;
+                        int numAfter = this.GetItemNumByExcelID(current.id);
+                        int gained = numAfter - numBefore;
                         if (gained <= 0)
                         {
                             gained = 1;
