@@ -36,9 +36,9 @@ public class MainMenuPanel : PanelCommon
 	private GameObject item;
 	private ItemPanel itemPanel;
 	private ItemOperatePanel itemOperatePanel;
-	private TweenPosition tp;
-	private TweenPosition tp2;
-	private UISprite us;
+	private TweenPosition menuListTween;
+	private TweenPosition menuList2Tween;
+	private UISprite menuSprite;
 	private bool menuOpen = true;
 
 	public GameObject newPlayerFlag;
@@ -106,13 +106,13 @@ public class MainMenuPanel : PanelCommon
 	void Awake()
 	{
 		instance = this;
-		tp = menuList.gameObject.GetComponent<TweenPosition>();
-		tp2 = menuList2.gameObject.GetComponent<TweenPosition>();
-		if(!tp)
+		menuListTween = menuList.gameObject.GetComponent<TweenPosition>();
+		menuList2Tween = menuList2.gameObject.GetComponent<TweenPosition>();
+		if(!menuListTween)
 		{
 			Debug.LogWarning("Can't find MenuList TweenPosition");
 		}
-		if(!tp2)
+		if(!menuList2Tween)
 		{
 			Debug.LogWarning("Can't find MenuList2 TweenPosition");
 		}
@@ -123,8 +123,8 @@ public class MainMenuPanel : PanelCommon
 		}
 		else
 		{
-			us = t.gameObject.GetComponent<UISprite>();
-			if(!us)
+			menuSprite = t.gameObject.GetComponent<UISprite>();
+			if(!menuSprite)
 			{
 				Debug.LogWarning("Can't find Menu Sprite");
 			}
@@ -842,7 +842,7 @@ public class MainMenuPanel : PanelCommon
 	public void InitHeadBNState()
 	{
 		int distance = 90;
-		int BND3 = 145;//0个按钮位置
+		int buttonX = 145;//0个按钮位置
 		
 		int cliamDay = Player.Instance.GetBeginningAwardDay();
 		if(cliamDay < 1 || cliamDay > Player.Instance.beginningAwardMax)
@@ -852,15 +852,15 @@ public class MainMenuPanel : PanelCommon
 		else
 		{
 			beginBN.SetActive(true);
-			BND3 = BND3+distance;
-			beginBN.transform.localPosition =  new Vector3(BND3, 0, 0);
+			buttonX = buttonX+distance;
+			beginBN.transform.localPosition =  new Vector3(buttonX, 0, 0);
 		}
 		
 		if(Player.Instance.PPTL.BPRDays > 0)
 		{
 			pointRaceBN.SetActive(true);
-			BND3 = BND3 + distance - 5;
-			pointRaceBN.transform.localPosition = new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance - 5;
+			pointRaceBN.transform.localPosition = new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -870,8 +870,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.GetSurpriseOfMazeState() != 0)
 		{
 			surpriseOfMazeBN.SetActive(true);
-			BND3 = BND3 + distance - 5;
-			surpriseOfMazeBN.transform.localPosition = new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance - 5;
+			surpriseOfMazeBN.transform.localPosition = new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -883,8 +883,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.PPTL.GetluckyttTimesState() != 0)
 		{
 			turnTableBN.SetActive(true);
-			BND3 = BND3 + distance - 2;
-			turnTableBN.transform.localPosition =  new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance - 2;
+			turnTableBN.transform.localPosition =  new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -894,8 +894,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.BegingThirtyTime())
 		{
 			beginThirtyBN.SetActive(true);
-			BND3 = BND3 + distance + 1;
-			beginThirtyBN.transform.localPosition =  new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance + 1;
+			beginThirtyBN.transform.localPosition =  new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -904,8 +904,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.PPTL.GetMSPActiveState() == 1)
 		{
 			GroupBuyBN.SetActive(true);
-			BND3 = BND3 + distance - 1;
-			GroupBuyBN.transform.localPosition =  new Vector3(BND3, -3, 0);
+			buttonX = buttonX + distance - 1;
+			GroupBuyBN.transform.localPosition =  new Vector3(buttonX, -3, 0);
 		}
 		else
 		{
@@ -916,8 +916,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.PPTL.GetRedPacketState() == 1)
 		{
 			redPacketBN.SetActive(true);
-			BND3 = BND3 + distance - 10;
-			redPacketBN.transform.localPosition =  new Vector3(BND3, -2, 0);
+			buttonX = buttonX + distance - 10;
+			redPacketBN.transform.localPosition =  new Vector3(buttonX, -2, 0);
 		}
 		else
 		{
@@ -927,8 +927,8 @@ public class MainMenuPanel : PanelCommon
 		if(Player.Instance.GetHolidayState() == 1)
 		{
 			holidayBN.SetActive(true);
-			BND3 = BND3 + distance - 10;
-			holidayBN.transform.localPosition = new Vector3(BND3, 0, 0);
+			buttonX = buttonX + distance - 10;
+			holidayBN.transform.localPosition = new Vector3(buttonX, 0, 0);
 		}
 		else
 		{
@@ -936,8 +936,8 @@ public class MainMenuPanel : PanelCommon
 		}
 
 		payBN.SetActive(true);
-		BND3 = BND3 + distance;
-		payBN.transform.localPosition =  new Vector3(BND3, -4, 0);
+		buttonX = buttonX + distance;
+		payBN.transform.localPosition =  new Vector3(buttonX, -4, 0);
 	}
 
 	public void ShowMain ()
@@ -1454,32 +1454,32 @@ public class MainMenuPanel : PanelCommon
 	{
 		if(menuOpen)
 		{
-			if(tp && tp2)
+			if(menuListTween && menuList2Tween)
 			{
-				tp.from = 0 * Vector3.left;
-				tp.to = 1000 * Vector3.right;
-				tp.ResetToBeginning();
-				tp.PlayForward();
-				tp2.from = 0 * Vector3.up;
-				tp2.to = -433 * Vector3.up;
-				tp2.ResetToBeginning();
-				tp2.PlayForward();
-				us.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_+";
+				menuListTween.from = 0 * Vector3.left;
+				menuListTween.to = 1000 * Vector3.right;
+				menuListTween.ResetToBeginning();
+				menuListTween.PlayForward();
+				menuList2Tween.from = 0 * Vector3.up;
+				menuList2Tween.to = -433 * Vector3.up;
+				menuList2Tween.ResetToBeginning();
+				menuList2Tween.PlayForward();
+				menuSprite.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_+";
 			}
 		}
 		else
 		{
-			if(tp && tp2)
+			if(menuListTween && menuList2Tween)
 			{
-				tp.from = 1000 * Vector3.right;
-				tp.to = 0 * Vector3.left;
-				tp.ResetToBeginning();
-				tp.PlayForward();
-				tp2.from = -433 * Vector3.up;
-				tp2.to = 0 * Vector3.up;
-				tp2.ResetToBeginning();
-				tp2.PlayForward();
-				us.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_-";
+				menuListTween.from = 1000 * Vector3.right;
+				menuListTween.to = 0 * Vector3.left;
+				menuListTween.ResetToBeginning();
+				menuListTween.PlayForward();
+				menuList2Tween.from = -433 * Vector3.up;
+				menuList2Tween.to = 0 * Vector3.up;
+				menuList2Tween.ResetToBeginning();
+				menuList2Tween.PlayForward();
+				menuSprite.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_-";
 			}
 		}
 		menuOpen = !menuOpen;
@@ -2387,7 +2387,7 @@ public class MainMenuPanel : PanelCommon
 	{
 		menuList.transform.localPosition = Vector3.zero;
 		menuList2.transform.localPosition = Vector3.zero;
-		us.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_-";
+		menuSprite.gameObject.GetComponent<UIButton>().normalSprite = "Main_anniu_-";
 		menuOpen = true;
 	}
 

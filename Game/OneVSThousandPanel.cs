@@ -240,9 +240,9 @@ public class OneVSThousandPanel : PanelCommon {
 						NetworkManager.Instance.lastPlayerGuid.SendMessage(lastMsg);
 					}	
 					Player.Instance.NewPlayerGuide = GuideStep.Step_LKKFreeRefresh;
-					NewPlayerGuideMsg mmMsg = new NewPlayerGuideMsg();
-					mmMsg.guideID = (int)Player.Instance.NewPlayerGuide;
-					NetworkManager.Instance.newPlayerGuid.SendMessage(mmMsg);
+					NewPlayerGuideMsg guideMsg = new NewPlayerGuideMsg();
+					guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+					NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
 					
 					GuidePanel.Instance.ResetGuideGO(false);
 					GuidePanel.Instance.SetGuideGO(refreshBN, new Vector3(0, 30), DataTableManager.Instance.GetTxtDataByID(1569), new Vector3(-120, 100), 145);
@@ -319,11 +319,11 @@ public class OneVSThousandPanel : PanelCommon {
             myTrans.localPosition = new Vector3(-408 + 272 * num, positionY[(nowCityNum - 1) % 4], 0);
 
             //	obj data
-            OneVSThousandPrefab ovsml = go.GetComponent<OneVSThousandPrefab>();
-            if (ovsml != null) {
-                cityEffect.Add(ovsml.cityeffect);
-                l2CityEffect.Add(ovsml.l2CityEffect);
-                cellList.Add(ovsml);
+            OneVSThousandPrefab cityCell = go.GetComponent<OneVSThousandPrefab>();
+            if (cityCell != null) {
+                cityEffect.Add(cityCell.cityeffect);
+                l2CityEffect.Add(cityCell.l2CityEffect);
+                cellList.Add(cityCell);
                 if (num == 0) {
                     cellList[num].SetSceneID(nowCityNum, true);
                 } else {
@@ -403,9 +403,9 @@ public class OneVSThousandPanel : PanelCommon {
             NetworkManager.Instance.addGuidInfo.SendMessage(infoMsg);
 
 			Player.Instance.NewPlayerGuide = Player.Instance.LastPlayerGuide;
-			NewPlayerGuideMsg mmMsg = new NewPlayerGuideMsg();
-			mmMsg.guideID = (int)Player.Instance.NewPlayerGuide;
-			NetworkManager.Instance.newPlayerGuid.SendMessage(mmMsg);
+			NewPlayerGuideMsg guideMsg = new NewPlayerGuideMsg();
+			guideMsg.guideID = (int)Player.Instance.NewPlayerGuide;
+			NetworkManager.Instance.newPlayerGuid.SendMessage(guideMsg);
 
         }
 

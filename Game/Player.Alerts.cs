@@ -332,9 +332,9 @@ public partial class Player : SGPerson
 	/// </summary>
 	public bool IsCanGetArmyBrokenAward()
 	{
-		List<ArmyWarData> testList = new List<ArmyWarData>();
-		testList = DataTableManager.Instance.armyWarData;
-		for(int i = 0; i < testList.Count; i++)
+		List<ArmyWarData> armyWarRows = new List<ArmyWarData>();
+		armyWarRows = DataTableManager.Instance.armyWarData;
+		for(int i = 0; i < armyWarRows.Count; i++)
 		{
 			if(JudgeAwardState(i+1) == 0)
 			{
@@ -388,8 +388,8 @@ public partial class Player : SGPerson
 		DailyLimitAtom dailyLimit = GetDailyLimitData("finishEnemyAward");
 		if(dailyLimit != null)
 		{
-			int time = dailyLimit.content.Find(delegate(int num){return num == type;});
-			if(time == type)
+			int foundType = dailyLimit.content.Find(delegate(int num){return num == type;});
+			if(foundType == type)
 			{
 				return true;
 			}

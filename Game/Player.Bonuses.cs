@@ -203,7 +203,7 @@ public partial class Player : SGPerson
             if (i == (int)EQUIPMENTPOS.FASHIONEQUIP)
             {//时装
                 Item itemInfo = EquipItems[i] as Item;
-                for (int j = 0; j < (int)4; j++)
+                for (int j = 0; j < 4; j++)
                 {
                     // Per-level growth. For example, value 100, valueAdd 5 and BASELEVEL 3 add 100
                     // + 3 * 5 = 115.
@@ -713,8 +713,7 @@ public partial class Player : SGPerson
                 }
 
             }
-            int id = itemInfo.ID;
-            FashionActiveList.Add(id);
+            FashionActiveList.Add(itemInfo.ID);
         }
 
         for (int i = 0; i < bag.Count; i++)
@@ -740,8 +739,7 @@ public partial class Player : SGPerson
 
                 }
 
-                int id = itemInfo.ID;
-                FashionActiveList.Add(id);
+                FashionActiveList.Add(itemInfo.ID);
             }
         }
     }
@@ -1140,13 +1138,13 @@ public partial class Player : SGPerson
                 if (item.ID == tempItem.ID)
                 {
 
-                    int num = item.MAXNUM - item.CURNUM;
+                    int stackRoom = item.MAXNUM - item.CURNUM;
                     // Stacks are topped up in order. In the example, the first stack takes 9 and
                     // becomes 99, then the second takes the last 1 and becomes 96.
-                    if (num < stackableSpace)
+                    if (stackRoom < stackableSpace)
                     {
                         item.CURNUM = item.MAXNUM;
-                        stackableSpace -= num;
+                        stackableSpace -= stackRoom;
                     }
                     else
                     {

@@ -24,10 +24,10 @@ public partial class Player : SGPerson
     /// </summary>
     public List<BaseItem> GetItemByExcelID(int id)
     {
-        List<BaseItem> l = new List<BaseItem>(this.EquipItems);
-        l.AddRange(CardBagItems);
-        l.AddRange(Items);
-        List<BaseItem> list = l.FindAll(delegate(BaseItem item)
+        List<BaseItem> allItems = new List<BaseItem>(this.EquipItems);
+        allItems.AddRange(CardBagItems);
+        allItems.AddRange(Items);
+        return allItems.FindAll(delegate(BaseItem item)
         {
             if (item == null)
             {
@@ -35,7 +35,6 @@ public partial class Player : SGPerson
             }
             return item.itemSaveInfo.id == id;
         });
-        return list;
     }
 
     /// <summary>
@@ -59,8 +58,8 @@ public partial class Player : SGPerson
     /// </summary>
     public int GetStoneNumByCardID(int id)
     {
-        int num = DataTableManager.Instance.FindCardScrapID(id);
-        return this.GetItemNumByExcelID(num);
+        int scrapID = DataTableManager.Instance.FindCardScrapID(id);
+        return this.GetItemNumByExcelID(scrapID);
     }
 
     /// <summary>
@@ -126,20 +125,20 @@ public partial class Player : SGPerson
         {
             return 0;
         }
-        int num = postInfo.starIndex;
+        int starMask = postInfo.starIndex;
         int result = 0;
-        int num2 = num & 1;
-        if (num2 > 0)
+        int starBit = starMask & 1;
+        if (starBit > 0)
         {
             result++;
         }
-        num2 = (num & 2);
-        if (num2 > 0)
+        starBit = (starMask & 2);
+        if (starBit > 0)
         {
             result++;
         }
-        num2 = (num & 4);
-        if (num2 > 0)
+        starBit = (starMask & 4);
+        if (starBit > 0)
         {
             result++;
         }
@@ -157,9 +156,9 @@ public partial class Player : SGPerson
         {
             return false;
         }
-        int num = postInfo.starIndex;
-        int num2 = 1 << index;
-        return (num & num2) > 0;
+        int starMask = postInfo.starIndex;
+        int starBit = 1 << index;
+        return (starMask & starBit) > 0;
     }
 
     /// <summary>
@@ -171,12 +170,12 @@ public partial class Player : SGPerson
         PostInfo postInfo = this.PLAYERSAVEINFO.sceneInfos.Find((PostInfo p) => p.id == sceneID);
         if (postInfo == null)
         {
-            PostInfo postInfo2 = new PostInfo();
-            postInfo2.passNum = passNum;
-            postInfo2.starIndex = 0;
-            postInfo2.id = sceneID;
-            postInfo2.starIndex = star;
-            this.PLAYERSAVEINFO.sceneInfos.Add(postInfo2);
+            PostInfo newPostInfo = new PostInfo();
+            newPostInfo.passNum = passNum;
+            newPostInfo.starIndex = 0;
+            newPostInfo.id = sceneID;
+            newPostInfo.starIndex = star;
+            this.PLAYERSAVEINFO.sceneInfos.Add(newPostInfo);
         }
         else
         {
@@ -184,23 +183,23 @@ public partial class Player : SGPerson
             // Star counts are compared, not raw masks. A stored 3 (two stars) against a new 4 (one
             // star) keeps 3, while a new 7 replaces it. Equal counts keep the old mask.
             int progerssStar = this.GetProgerssStar(sceneID);
-            int num = 0;
-            int num2 = star & 1;
-            if (num2 > 0)
+            int newStarCount = 0;
+            int starBit = star & 1;
+            if (starBit > 0)
             {
-                num++;
+                newStarCount++;
             }
-            num2 = (star & 2);
-            if (num2 > 0)
+            starBit = (star & 2);
+            if (starBit > 0)
             {
-                num++;
+                newStarCount++;
             }
-            num2 = (star & 4);
-            if (num2 > 0)
+            starBit = (star & 4);
+            if (starBit > 0)
             {
-                num++;
+                newStarCount++;
             }
-            if (progerssStar < num)
+            if (progerssStar < newStarCount)
             {
                 postInfo.starIndex = star;
             }
@@ -303,8 +302,7 @@ public partial class Player : SGPerson
     /// </summary>
     public BaseItem FindItemFromBagByID(int id)
     {
-        BaseItem baseItem = this.Items.Find((BaseItem i) => i.ID == id);
-        return baseItem;
+        return this.Items.Find((BaseItem i) => i.ID == id);
     }
 
     /// <summary>
@@ -323,7 +321,7 @@ public partial class Player : SGPerson
             }
             // Set when the removed item came from slot 10, so the fashion panel callback and the
             // passive skill update run only for that slot.
-            bool flag = false;
+            bool fashionTakenOff = false;
             if (reply.tackOffEquipMongodbID != "-1")
             {
                 // Searches slots 0 through 5 for the item being replaced, and moves the first
@@ -343,12 +341,12 @@ public partial class Player : SGPerson
                 }
                 if (this.EquipItems[10] != null)
                 {
-                    Item item2 = this.EquipItems[10] as Item;
-                    if (item2.itemSaveInfo.mongodbID == reply.tackOffEquipMongodbID)
+                    Item fashionItem = this.EquipItems[10] as Item;
+                    if (fashionItem.itemSaveInfo.mongodbID == reply.tackOffEquipMongodbID)
                     {
-                        flag = true;
-                        this.TackOffItem(item2);
-                        this.AddItem(item2, true);
+                        fashionTakenOff = true;
+                        this.TackOffItem(fashionItem);
+                        this.AddItem(fashionItem, true);
                     }
                 }
             }
@@ -362,7 +360,7 @@ public partial class Player : SGPerson
                 BagPanel.Instance.Refresh();
             }
             this.PutOnItem(itemByMongodbID, reply.putOnEquippanelPos);
-            if (FashionEquipPanel.Instance && FashionEquipPanel.Instance.IsShow() && flag)
+            if (FashionEquipPanel.Instance && FashionEquipPanel.Instance.IsShow() && fashionTakenOff)
             {
                 FashionEquipPanel.Instance.EquipFashionCallBack();
             }
@@ -371,7 +369,7 @@ public partial class Player : SGPerson
                 CardPanel.Instance.OnServerReply(true, itemByMongodbID as Card);
             }
             this.RefreshBattleScore();
-            if (flag)
+            if (fashionTakenOff)
             {
                 this.UpdatePassivitySkill();
             }
@@ -423,8 +421,8 @@ public partial class Player : SGPerson
             BaseItem itemByMongodbID = this.GetItemByMongodbID(reply.tackOffEquipMongodbID);
             // TackOffItem returns the slot the item left, or -1. On -1 the handler stops before
             // the item is added to the bag or any panel is refreshed.
-            int num = this.TackOffItem(itemByMongodbID);
-            if (num == -1)
+            int freedSlot = this.TackOffItem(itemByMongodbID);
+            if (freedSlot == -1)
             {
                 return;
             }
@@ -432,7 +430,7 @@ public partial class Player : SGPerson
             if (NewEquipPanel.instance.gameObject.activeSelf)
             {
                 // The freed slot index tells the equip panel which slot to redraw.
-                NewEquipPanel.instance.RefreshInfo(num);
+                NewEquipPanel.instance.RefreshInfo(freedSlot);
                 ItemContainer.Instance.Refresh();
             }
             if (CardPanel.Instance && CardPanel.Instance.gameObject.activeSelf && itemByMongodbID.TYPE == ITEMTYPE.CARD)
@@ -461,12 +459,12 @@ public partial class Player : SGPerson
     {
         if (reply.result == "ok")
         {
-            int mONEY = this.MONEY;
+            int oldMoney = this.MONEY;
             // The gain is the server's new total minus the local balance, so it must be read
             // before SetMoney runs. For example, 1000 locally and 1250 in the reply shows 250.
-            int num = reply.money - mONEY;
+            int moneyGain = reply.money - oldMoney;
             StringBuilder stringBuilder = new StringBuilder();
-            stringBuilder.AppendFormat(DataTableManager.Instance.GetTxtDataByID(80106), num);
+            stringBuilder.AppendFormat(DataTableManager.Instance.GetTxtDataByID(80106), moneyGain);
             NoticePanel.Instance.ShowNotice(stringBuilder.ToString(), 0);
             this.DeleteItem(reply.sellItemMongodbID);
             this.SetMoney(reply.money);
@@ -510,8 +508,7 @@ public partial class Player : SGPerson
     /// </summary>
     public bool CanPlayerAdvLevel()
     {
-        int advLevel = this.AdvLevel;
-        PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(advLevel + 1);
+        PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(this.AdvLevel + 1);
         if (playerAdvLevel == null)
         {
             return false;
@@ -540,8 +537,7 @@ public partial class Player : SGPerson
     /// </summary>
     public bool PlayerAdvLevel()
     {
-        int advLevel = this.AdvLevel;
-        PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(advLevel + 1);
+        PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(this.AdvLevel + 1);
         if (playerAdvLevel == null)
         {
             return false;
@@ -601,10 +597,10 @@ public partial class Player : SGPerson
         }
         // The daily allowance is the VIP campaign count plus purchased runs; it is later compared
         // with the passCampaign counter.
-        long num = 0L;
-        bool flag = false;
+        long allowance = 0L;
+        bool hasSceneWithRuns = false;
         VIPAward vipDataByLevel = DataTableManager.Instance.GetVipDataByLevel(this.VipLevel);
-        num = (long)vipDataByLevel.dailycampaigncount + this.GetdailyLimitTimes("dailyBuyCampaign");
+        allowance = (long)vipDataByLevel.dailycampaigncount + this.GetdailyLimitTimes("dailyBuyCampaign");
         if (DataTableManager.Instance != null)
         {
             int i = 0;
@@ -620,7 +616,7 @@ public partial class Player : SGPerson
                     // unplayed but unlocked scene also counts as having runs left.
                     if (this.GetPassNum(campaignSceneData.id) > 0)
                     {
-                        flag = true;
+                        hasSceneWithRuns = true;
                         break;
                     }
                 }
@@ -629,7 +625,7 @@ public partial class Player : SGPerson
         }
         // Both conditions are needed: an available scene with runs left, and fewer campaign passes
         // today than the allowance.
-        if (flag && num > this.GetdailyLimitTimes("passCampaign"))
+        if (hasSceneWithRuns && allowance > this.GetdailyLimitTimes("passCampaign"))
         {
             return true;
         }
@@ -665,9 +661,9 @@ public partial class Player : SGPerson
         }
         if (this.LEVEL >= GameConfigManager.gameConfig.openLkkBossLevel)
         {
-            long num = GameConfigManager.gameConfig.dailyLkkBossNum + this.GetdailyLimitTimes("buyLkkBossNum");
-            long num2 = num - this.GetdailyLimitTimes("lkkBossNum");
-            if (num2 > 0L)
+            long allowance = GameConfigManager.gameConfig.dailyLkkBossNum + this.GetdailyLimitTimes("buyLkkBossNum");
+            long leftTimes = allowance - this.GetdailyLimitTimes("lkkBossNum");
+            if (leftTimes > 0L)
             {
                 return true;
             }
@@ -685,9 +681,9 @@ public partial class Player : SGPerson
         {
             return false;
         }
-        long num = GameConfigManager.gameConfig.dailyLkkBossNum + this.GetdailyLimitTimes("buyLkkBossNum");
-        long num2 = num - this.GetdailyLimitTimes("lkkBossNum");
-        if (num2 > 0L)
+        long allowance = GameConfigManager.gameConfig.dailyLkkBossNum + this.GetdailyLimitTimes("buyLkkBossNum");
+        long leftTimes = allowance - this.GetdailyLimitTimes("lkkBossNum");
+        if (leftTimes > 0L)
         {
             return true;
         }
@@ -756,8 +752,7 @@ public partial class Player : SGPerson
     {
         VIPAward vipDataByLevel = DataTableManager.Instance.GetVipDataByLevel(this.VipLevel);
         long num = (long)vipDataByLevel.dailyMaxHelpFriend + this.GetdailyLimitTimes("dailyBuyHelpFriendTimes");
-        long result = num - this.GetdailyLimitTimes("dailyHelpFriendTimes");
-        return result;
+        return num - this.GetdailyLimitTimes("dailyHelpFriendTimes");
     }
 
     public bool CanBounty()
@@ -803,23 +798,23 @@ public partial class Player : SGPerson
             if (this.PPTL.BHPHutingNum < 0L)
             {
                 DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-                DateTime d = new DateTime(curServersTime.Year, curServersTime.Month, curServersTime.Day, GameConfigManager.gameConfig.bosshunting_begintime, 0, 0);
-                TimeSpan timeSpan = curServersTime - d;
-                int num = GameConfigManager.gameConfig.bosshunting_addtime;
+                DateTime huntBeginTime = new DateTime(curServersTime.Year, curServersTime.Month, curServersTime.Day, GameConfigManager.gameConfig.bosshunting_begintime, 0, 0);
+                TimeSpan timeSpan = curServersTime - huntBeginTime;
+                int addMinutes = GameConfigManager.gameConfig.bosshunting_addtime;
                 this.PPTL.BHPHutingNum = (long)GameConfigManager.gameConfig.bosshunting_huntnum;
                 // Adds one attempt for each full bosshunting_addtime minutes since the start hour.
-                // For example, with 30 minutes and 65 minutes elapsed, num2 starts at 1800 − 3900
+                // For example, with 30 minutes and 65 minutes elapsed, secondsToNextAdd starts at 1800 − 3900
                 // = −2100, then rises to −300 and 1500, adding 2.
-                int num2 = num * 60 - (int)timeSpan.TotalSeconds;
-                while (num2 <= 0)
+                int secondsToNextAdd = addMinutes * 60 - (int)timeSpan.TotalSeconds;
+                while (secondsToNextAdd <= 0)
                 {
                     this.PPTL.BHPHutingNum += 1L;
-                    num2 += num * 60;
+                    secondsToNextAdd += addMinutes * 60;
                 }
                 // Attempts left are the earned count plus purchased hunts minus hunts used, and at
                 // least one must remain.
-                long num3 = this.PPTL.BHPHutingNum + this.GetdailyLimitTimes("dailyBuyBossHunting") - this.GetdailyLimitTimes("dailyBossHunting");
-                if (num3 <= 0L)
+                long leftTimes = this.PPTL.BHPHutingNum + this.GetdailyLimitTimes("dailyBuyBossHunting") - this.GetdailyLimitTimes("dailyBossHunting");
+                if (leftTimes <= 0L)
                 {
                     return false;
                 }
@@ -827,8 +822,8 @@ public partial class Player : SGPerson
             }
             else
             {
-                long num3 = this.PPTL.BHPHutingNum + this.GetdailyLimitTimes("dailyBuyBossHunting") - this.GetdailyLimitTimes("dailyBossHunting");
-                if (num3 <= 0L)
+                long leftTimes = this.PPTL.BHPHutingNum + this.GetdailyLimitTimes("dailyBuyBossHunting") - this.GetdailyLimitTimes("dailyBossHunting");
+                if (leftTimes <= 0L)
                 {
                     return false;
                 }
@@ -955,8 +950,7 @@ public partial class Player : SGPerson
     {
         if (Player.Instance != null)
         {
-            long num = GameConfigManager.gameConfig.multiserver_kof_join_num + this.GetdailyLimitTimes("multiserverKofBuyNum") - this.GetdailyLimitTimes("multiserverKofNum");
-            return num;
+            return GameConfigManager.gameConfig.multiserver_kof_join_num + this.GetdailyLimitTimes("multiserverKofBuyNum") - this.GetdailyLimitTimes("multiserverKofNum");
         }
         return 0L;
     }
@@ -1151,17 +1145,17 @@ public partial class Player : SGPerson
     public bool IsActiveDay()
     {
         DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-        int num = (int)curServersTime.DayOfWeek;
-        int num2 = GameConfigManager.gameConfig.transportationfood_day & 1 << num;
-        return num2 > 0;
+        int weekday = (int)curServersTime.DayOfWeek;
+        int dayBit = GameConfigManager.gameConfig.transportationfood_day & 1 << weekday;
+        return dayBit > 0;
     }
 
     public bool IsDebateDay()
     {
         DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-        int num = (int)curServersTime.DayOfWeek;
-        int num2 = GameConfigManager.gameConfig.bosshunting_day & 1 << num;
-        return num2 > 0;
+        int weekday = (int)curServersTime.DayOfWeek;
+        int dayBit = GameConfigManager.gameConfig.bosshunting_day & 1 << weekday;
+        return dayBit > 0;
     }
 
     /// <summary>
@@ -1170,9 +1164,9 @@ public partial class Player : SGPerson
     public bool IsBossHitDay()
     {
         DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-        int num = (int)curServersTime.DayOfWeek;
-        int num2 = GameConfigManager.gameConfig.bosshunting_day & 1 << num;
-        return num2 > 0;
+        int weekday = (int)curServersTime.DayOfWeek;
+        int dayBit = GameConfigManager.gameConfig.bosshunting_day & 1 << weekday;
+        return dayBit > 0;
     }
 
     /// <summary>
@@ -1213,14 +1207,14 @@ public partial class Player : SGPerson
             return false;
         }
         DateTime curServersTime = ServersTimeManage.Instance.GetCurServersTime();
-        int num = (int)curServersTime.DayOfWeek;
-        if (num == 0)
+        int weekday = (int)curServersTime.DayOfWeek;
+        if (weekday == 0)
         {
-            num = 7;
+            weekday = 7;
         }
         int multiserver_kof_begin_day = GameConfigManager.gameConfig.multiserver_kof_begin_day;
         int multiserver_kof_end_day = GameConfigManager.gameConfig.multiserver_kof_end_day;
-        if (multiserver_kof_begin_day < multiserver_kof_end_day && num >= multiserver_kof_begin_day && num < multiserver_kof_end_day)
+        if (multiserver_kof_begin_day < multiserver_kof_end_day && weekday >= multiserver_kof_begin_day && weekday < multiserver_kof_end_day)
         {
             return true;
         }
@@ -1228,7 +1222,7 @@ public partial class Player : SGPerson
         // end 2 covers Saturday, Sunday and Monday. Equal begin and end never match.
         if (multiserver_kof_begin_day > multiserver_kof_end_day)
         {
-            if (num >= multiserver_kof_begin_day || num < multiserver_kof_end_day)
+            if (weekday >= multiserver_kof_begin_day || weekday < multiserver_kof_end_day)
             {
                 return true;
             }
@@ -1277,13 +1271,13 @@ public partial class Player : SGPerson
         {
             for (int i = 0; i < chapterAwardListByID.Count; i++)
             {
-                if (this.ChapterAwardInfo[chapterID] < (int)chapterAwardListByID[i].star && chapterStar >= (int)chapterAwardListByID[i].star)
+                if (this.ChapterAwardInfo[chapterID] < chapterAwardListByID[i].star && chapterStar >= chapterAwardListByID[i].star)
                 {
                     return true;
                 }
             }
         }
-        else if (chapterAwardListByID != null && chapterAwardListByID.Count > 0 && chapterStar >= (int)chapterAwardListByID[0].star)
+        else if (chapterAwardListByID != null && chapterAwardListByID.Count > 0 && chapterStar >= chapterAwardListByID[0].star)
         {
             // With no stored entry for the chapter, reaching the first threshold is enough.
             return true;
@@ -1367,15 +1361,15 @@ public partial class Player : SGPerson
                         // The count shown is the bag total after AddItem minus the total before,
                         // so merged stacks show the real gain. A result of 0 or less is shown as
                         // 1.
-                        int itemNumByExcelID = this.GetItemNumByExcelID(current.id);
+                        int numBefore = this.GetItemNumByExcelID(current.id);
                         this.AddItem(current);
-                        int itemNumByExcelID2 = this.GetItemNumByExcelID(current.id);
-                        int num2 = itemNumByExcelID2 - itemNumByExcelID;
-                        if (num2 <= 0)
+                        int numAfter = this.GetItemNumByExcelID(current.id);
+                        int gained = numAfter - numBefore;
+                        if (gained <= 0)
                         {
-                            num2 = 1;
+                            gained = 1;
                         }
-                        GetAwardPanel.Instance.SetItemToPanel(itemDataByID.id, num2, false, false, false, false, false);
+                        GetAwardPanel.Instance.SetItemToPanel(itemDataByID.id, gained, false, false, false, false, false);
                     }
                 }
                 else
@@ -1406,12 +1400,12 @@ public partial class Player : SGPerson
             // If the spent item still has stock after the deduction, the consume panel is reopened
             // with the updated number.
             BaseItem itemByMongodbID = this.GetItemByMongodbID(reply.itemmongoid);
-            int num3 = 0;
+            int leftNum = 0;
             if (itemByMongodbID != null)
             {
-                num3 = itemByMongodbID.itemSaveInfo.curNum;
+                leftNum = itemByMongodbID.itemSaveInfo.curNum;
             }
-            if (num3 > 0 && ConsumePanel.Instance)
+            if (leftNum > 0 && ConsumePanel.Instance)
             {
                 ConsumePanel.Instance.Show();
                 ConsumePanel.Instance.UpdateCurNumText();

@@ -228,7 +228,7 @@ public partial class Player : SGPerson
 			{
 				Item tempItem = new Item();
 				tempItem.Init(item);
-				EquipItems[item.panelPos] = (BaseItem)tempItem;
+				EquipItems[item.panelPos] = tempItem;
 
 			}
 			else if (item.panelPos < 10)
@@ -247,13 +247,13 @@ public partial class Player : SGPerson
 					}
 				}
 				tempItem.Init(item);
-				EquipItems[item.panelPos] = (BaseItem)tempItem;
+				EquipItems[item.panelPos] = tempItem;
 			}
 			else
 			{
 				Item tempItem = new Item();
 				tempItem.Init(item);
-				EquipItems[item.panelPos] = (BaseItem)tempItem;
+				EquipItems[item.panelPos] = tempItem;
 
 			}
 			// battleScore is set inside the loop, so it is copied from the save only when at least
@@ -275,7 +275,7 @@ public partial class Player : SGPerson
 			// A bag card is kept only if its Init returns true; failed entries are dropped.
 			if (tempItem.Init(item))
 			{
-				CardBagItems.Add((BaseItem)tempItem);
+				CardBagItems.Add(tempItem);
 
 			}
 		}
@@ -283,7 +283,7 @@ public partial class Player : SGPerson
 		{
 			Item tempItem = new Item();
 			tempItem.Init(item);
-			Items.Add((BaseItem)tempItem);
+			Items.Add(tempItem);
 
 		}
 		// This has to follow the bag load, because it adds temporary cards only for IDs that
@@ -378,22 +378,22 @@ public partial class Player : SGPerson
 		dataTable = new PersonData();
 		dataTable.nation = (int)CardNationEnum.ENUM_SOLO;
 
-		PlayerLevel d = DataTableManager.Instance.GetPlayerLevel(level);
-		PlayerAdvLevel f = DataTableManager.Instance.GetPlayerAdvLevel(advLevel);
+		PlayerLevel playerLevel = DataTableManager.Instance.GetPlayerLevel(level);
+		PlayerAdvLevel playerAdvLevel = DataTableManager.Instance.GetPlayerAdvLevel(advLevel);
 		dataTable.type = (int)AvtarHeadTypeEnum.ENUM_PLAYER;
 		dataTable.level = level;
 
 		// HP, attack and defence add the level row, the advance row, and a truncated share of an
-		// advance attribute. For example, f.ldr = 10 adds 30 HP, and f.war = 7 adds (int)3.5 = 3
+		// advance attribute. For example, playerAdvLevel.ldr = 10 adds 30 HP, and playerAdvLevel.war = 7 adds (int)3.5 = 3
 		// attack. HP is also set to the new maximum here.
-		dataTable.hpmax = HP = d.hp + f.hp + (int)(f.ldr * 3f);
-		dataTable.atk = d.atk + f.atk + (int)(f.war * 0.5f);
-		dataTable.pdef = d.pdef + f.pdef + (int)(f.war * 0.2f);
-		dataTable.mdef = d.mdef + f.mdef + (int)(f.lnt * 0.2f);
-		dataTable.ratehit = d.ratehit;
-		dataTable.ratedog = d.ratedog;
-		dataTable.luckrate_a = d.luckrate;
-		dataTable.luckvalue = d.luckvalue;
+		dataTable.hpmax = HP = playerLevel.hp + playerAdvLevel.hp + (int)(playerAdvLevel.ldr * 3f);
+		dataTable.atk = playerLevel.atk + playerAdvLevel.atk + (int)(playerAdvLevel.war * 0.5f);
+		dataTable.pdef = playerLevel.pdef + playerAdvLevel.pdef + (int)(playerAdvLevel.war * 0.2f);
+		dataTable.mdef = playerLevel.mdef + playerAdvLevel.mdef + (int)(playerAdvLevel.lnt * 0.2f);
+		dataTable.ratehit = playerLevel.ratehit;
+		dataTable.ratedog = playerLevel.ratedog;
+		dataTable.luckrate_a = playerLevel.luckrate;
+		dataTable.luckvalue = playerLevel.luckvalue;
 
 		// PERSONDATA takes dataTable.Clone() rather than dataTable itself.
 		PERSONDATA = dataTable.Clone();

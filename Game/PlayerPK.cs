@@ -116,9 +116,9 @@ public class PlayerPK : SGPerson
         }
         for (int j = 0; j < this.playerSaveInfo.items.Count; j++)
         {
-            Item item2 = new Item();
-            item2.Init(this.playerSaveInfo.items[j]);
-            this.Items.Add(item2);
+            Item bagItem = new Item();
+            bagItem.Init(this.playerSaveInfo.items[j]);
+            this.Items.Add(bagItem);
         }
         this.UpdatePassivitySkill();
         this.RefreshAttr();
@@ -164,9 +164,9 @@ public class PlayerPK : SGPerson
         }
         for (int j = 0; j < this.playerSaveInfo.items.Count; j++)
         {
-            Item item2 = new Item();
-            item2.Init(this.playerSaveInfo.items[j]);
-            this.Items.Add(item2);
+            Item bagItem = new Item();
+            bagItem.Init(this.playerSaveInfo.items[j]);
+            this.Items.Add(bagItem);
         }
         this.UpdatePassivitySkill();
         this.RefreshAttr();
@@ -372,35 +372,35 @@ public class PlayerPK : SGPerson
                     }
                     default:
                     {
-                        Item item2 = (Item)this.EquipItems[i];
+                        Item equipItem = (Item)this.EquipItems[i];
                         for (int m = 0; m < 4; m++)
                         {
                             // Regular equipment adds four base attributes scaled by BASELEVEL and
                             // three advancement attributes scaled by ADVLEVEL.
-                            this.PersonAddEffect(item2.baseAttr[m].type, item2.baseAttr[m].value + item2.BASELEVEL * item2.baseAttr[m].valueAdd, true);
+                            this.PersonAddEffect(equipItem.baseAttr[m].type, equipItem.baseAttr[m].value + equipItem.BASELEVEL * equipItem.baseAttr[m].valueAdd, true);
                         }
                         for (int n = 0; n < 3; n++)
                         {
-                            this.PersonAddEffect(item2.advAttr[n].type, item2.advAttr[n].value + item2.ADVLEVEL * item2.advAttr[n].valueAdd, true);
+                            this.PersonAddEffect(equipItem.advAttr[n].type, equipItem.advAttr[n].value + equipItem.ADVLEVEL * equipItem.advAttr[n].valueAdd, true);
                         }
                         // Star bonuses apply only from 6 stars up, and only once the opponent's
                         // level reaches the configured equipAddStar_open_level.
-                        if (item2.STAR >= 6 && this.LEVEL >= GameConfigManager.gameConfig.equipAddStar_open_level)
+                        if (equipItem.STAR >= 6 && this.LEVEL >= GameConfigManager.gameConfig.equipAddStar_open_level)
                         {
                             for (int num = 0; num < 2; num++)
                             {
-                                this.PersonAddEffect(item2.starAttr[num].type, item2.allStarAattr[num], true);
+                                this.PersonAddEffect(equipItem.starAttr[num].type, equipItem.allStarAattr[num], true);
                             }
                             // The star-level attribute value is derived from the item's auenchexp
                             // through GetEquipAddStar and then GetNowStarAttr.
-                            this.PersonAddEffect(item2.starLvAttr.type, item2.GetNowStarAttr(item2.GetEquipAddStar(item2.itemSaveInfo.auenchexp)), true);
+                            this.PersonAddEffect(equipItem.starLvAttr.type, equipItem.GetNowStarAttr(equipItem.GetEquipAddStar(equipItem.itemSaveInfo.auenchexp)), true);
                         }
                         GodAttrData godAttr = new GodAttrData();
                         // The god attribute row is looked up through the item table entry for this
                         // item ID. The item table entry is dereferenced without a null check.
-                        ItemData itemDataByID = DataTableManager.Instance.GetItemDataByID(item2.itemSaveInfo.id);
+                        ItemData itemDataByID = DataTableManager.Instance.GetItemDataByID(equipItem.itemSaveInfo.id);
                         godAttr = DataTableManager.Instance.GetGodAttrDataByID(itemDataByID.godAttr);
-                        this.PersonAddEffect(item2.godAttr.type, item2.CalcGodAttr(godAttr, item2.itemSaveInfo.advLevel), true);
+                        this.PersonAddEffect(equipItem.godAttr.type, equipItem.CalcGodAttr(godAttr, equipItem.itemSaveInfo.advLevel), true);
                         // When the equipment panel is open, its entry for slot i is refreshed as
                         // each regular item is processed.
                         if (NewEquipPanel.instance != null && NewEquipPanel.instance.gameObject.activeSelf)
@@ -440,25 +440,25 @@ public class PlayerPK : SGPerson
     /// </summary>
     public void RefreshEquipAppendAttr()
     {
-        int num = 8;
-        int num2 = 200;
-        int num3 = 40;
+        int minStar = 8;
+        int minBaseLevel = 200;
+        int minAdvLevel = 40;
         for (int i = 0; i < 6; i++)
         {
             Item item = this.EquipItems[i] as Item;
             if (item != null)
             {
-                if (item.STAR < num)
+                if (item.STAR < minStar)
                 {
-                    num = item.STAR;
+                    minStar = item.STAR;
                 }
-                if (item.BASELEVEL < num2)
+                if (item.BASELEVEL < minBaseLevel)
                 {
-                    num2 = item.BASELEVEL;
+                    minBaseLevel = item.BASELEVEL;
                 }
-                if (item.ADVLEVEL < num3)
+                if (item.ADVLEVEL < minAdvLevel)
                 {
-                    num3 = item.ADVLEVEL;
+                    minAdvLevel = item.ADVLEVEL;
                 }
             }
             else
@@ -471,22 +471,22 @@ public class PlayerPK : SGPerson
                 return;
             }
         }
-        this.equipAppendLv = num;
+        this.equipAppendLv = minStar;
         // Integer division rounds the base level down to a multiple of 10. Example: base levels
         // 57, 63 and so on give a minimum of 57, which becomes 50.
-        this.intensifyAppendeLv = num2 / 10 * 10;
-        this.refineAppendeLv = num3;
+        this.intensifyAppendeLv = minBaseLevel / 10 * 10;
+        this.refineAppendeLv = minAdvLevel;
         EquipAppendData equipAppendDataByID = DataTableManager.Instance.GetEquipAppendDataByID(this.equipAppendLv);
         if (equipAppendDataByID != null)
         {
-            int[] array = new int[]
+            int[] appendEffectIDs = new int[]
             {
                 equipAppendDataByID.effectid0,
                 equipAppendDataByID.effectid1,
                 equipAppendDataByID.effectid2,
                 equipAppendDataByID.effectid3
             };
-            int[] array2 = new int[]
+            int[] appendEffectValues = new int[]
             {
                 equipAppendDataByID.effectvalue0,
                 equipAppendDataByID.effectvalue1,
@@ -496,23 +496,23 @@ public class PlayerPK : SGPerson
             // An effect ID of -1 marks an unused column, so that column is skipped.
             for (int j = 0; j < 4; j++)
             {
-                if (array[j] != -1)
+                if (appendEffectIDs[j] != -1)
                 {
-                    this.PersonAddEffect((ENUM_EFFECTTYPE)array[j], array2[j], true);
+                    this.PersonAddEffect((ENUM_EFFECTTYPE)appendEffectIDs[j], appendEffectValues[j], true);
                 }
             }
         }
         IntensifyAppendData intensifyAppendDataByID = DataTableManager.Instance.GetIntensifyAppendDataByID(this.intensifyAppendeLv);
         if (intensifyAppendDataByID != null)
         {
-            int[] array3 = new int[]
+            int[] intensifyEffectIDs = new int[]
             {
                 intensifyAppendDataByID.effectid0,
                 intensifyAppendDataByID.effectid1,
                 intensifyAppendDataByID.effectid2,
                 intensifyAppendDataByID.effectid3
             };
-            int[] array4 = new int[]
+            int[] intensifyEffectValues = new int[]
             {
                 intensifyAppendDataByID.effectvalue0,
                 intensifyAppendDataByID.effectvalue1,
@@ -521,9 +521,9 @@ public class PlayerPK : SGPerson
             };
             for (int k = 0; k < 4; k++)
             {
-                if (array3[k] != -1)
+                if (intensifyEffectIDs[k] != -1)
                 {
-                    this.PersonAddEffect((ENUM_EFFECTTYPE)array3[k], array4[k], true);
+                    this.PersonAddEffect((ENUM_EFFECTTYPE)intensifyEffectIDs[k], intensifyEffectValues[k], true);
                 }
             }
         }
@@ -545,14 +545,14 @@ public class PlayerPK : SGPerson
         }
         if (refineAppendData != null)
         {
-            int[] array5 = new int[]
+            int[] refineEffectIDs = new int[]
             {
                 refineAppendData.effectid0,
                 refineAppendData.effectid1,
                 refineAppendData.effectid2,
                 refineAppendData.effectid3
             };
-            int[] array6 = new int[]
+            int[] refineEffectValues = new int[]
             {
                 refineAppendData.effectvalue0,
                 refineAppendData.effectvalue1,
@@ -561,9 +561,9 @@ public class PlayerPK : SGPerson
             };
             for (int m = 0; m < 4; m++)
             {
-                if (array5[m] != -1)
+                if (refineEffectIDs[m] != -1)
                 {
-                    this.PersonAddEffect((ENUM_EFFECTTYPE)array5[m], array6[m], true);
+                    this.PersonAddEffect((ENUM_EFFECTTYPE)refineEffectIDs[m], refineEffectValues[m], true);
                 }
             }
         }
@@ -577,12 +577,12 @@ public class PlayerPK : SGPerson
     /// </summary>
     public void RefreshFashionEquipInbornAttr()
     {
-        List<BaseItem> list = new List<BaseItem>();
+        List<BaseItem> bagCostumes = new List<BaseItem>();
         for (int i = 0; i < this.Items.Count; i++)
         {
             if (this.Items[i].TYPE == ITEMTYPE.FASHIONEQUIP)
             {
-                list.Add(this.Items[i]);
+                bagCostumes.Add(this.Items[i]);
             }
         }
         for (int j = 0; j < this.FashionActiveList.Count; j++)
@@ -596,7 +596,7 @@ public class PlayerPK : SGPerson
             }
             else
             {
-                item = (list.Find((BaseItem info) => info.ID == this.FashionActiveList[j]) as Item);
+                item = (bagCostumes.Find((BaseItem info) => info.ID == this.FashionActiveList[j]) as Item);
             }
             if (item != null)
             {
@@ -617,33 +617,31 @@ public class PlayerPK : SGPerson
         // IsFashionEquipInbornAttrCanUse.
         if (this.EquipItems[10] != null && this.IsFashionEquipInbornAttrCanUse(this.EquipItems[10].ID))
         {
-            Item item2 = this.EquipItems[10] as Item;
+            Item wornCostume = this.EquipItems[10] as Item;
             for (int l = 0; l < 2; l++)
             {
-                AdvAttrData advAttrDataTable2 = DataTableManager.Instance.GetAdvAttrDataTable(item2.Fgift[l]);
+                AdvAttrData advAttrDataTable2 = DataTableManager.Instance.GetAdvAttrDataTable(wornCostume.Fgift[l]);
                 if (advAttrDataTable2 != null && !SubEffect.IsCardEffect((ENUM_EFFECTTYPE)advAttrDataTable2.effect))
                 {
                     this.PersonAddEffect((ENUM_EFFECTTYPE)advAttrDataTable2.effect, advAttrDataTable2.value, true);
                 }
             }
-            int id = item2.ID;
-            this.FashionActiveList.Add(id);
+            this.FashionActiveList.Add(wornCostume.ID);
         }
-        for (int m = 0; m < list.Count; m++)
+        for (int m = 0; m < bagCostumes.Count; m++)
         {
-            if (this.IsFashionEquipInbornAttrCanUse(list[m].ID))
+            if (this.IsFashionEquipInbornAttrCanUse(bagCostumes[m].ID))
             {
-                Item item3 = list[m] as Item;
+                Item bagCostume = bagCostumes[m] as Item;
                 for (int n = 0; n < 2; n++)
                 {
-                    AdvAttrData advAttrDataTable3 = DataTableManager.Instance.GetAdvAttrDataTable(item3.Fgift[n]);
+                    AdvAttrData advAttrDataTable3 = DataTableManager.Instance.GetAdvAttrDataTable(bagCostume.Fgift[n]);
                     if (advAttrDataTable3 != null && !SubEffect.IsCardEffect((ENUM_EFFECTTYPE)advAttrDataTable3.effect))
                     {
                         this.PersonAddEffect((ENUM_EFFECTTYPE)advAttrDataTable3.effect, advAttrDataTable3.value, true);
                     }
                 }
-                int id2 = item3.ID;
-                this.FashionActiveList.Add(id2);
+                this.FashionActiveList.Add(bagCostume.ID);
             }
         }
     }
@@ -688,8 +686,7 @@ public class PlayerPK : SGPerson
     /// </summary>
     private BaseItem FindItemFromBagByID(int id)
     {
-        BaseItem result = this.Items.Find((BaseItem i) => i.ID == id);
-        return result;
+        return this.Items.Find((BaseItem i) => i.ID == id);
     }
 
     /// <summary>
@@ -698,19 +695,19 @@ public class PlayerPK : SGPerson
     /// </summary>
     public void RefreshDestinyAttr()
     {
-        List<DestinyTypeInfo> list = new List<DestinyTypeInfo>();
-        list = this.playerSaveInfo.destinyList;
-        if (list != null && list.Count > 0)
+        List<DestinyTypeInfo> destinyTypes = new List<DestinyTypeInfo>();
+        destinyTypes = this.playerSaveInfo.destinyList;
+        if (destinyTypes != null && destinyTypes.Count > 0)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < destinyTypes.Count; i++)
             {
-                List<DestinyInfo> list2 = new List<DestinyInfo>();
-                list2 = list[i].destinyInfoList;
-                if (list2.Count > 0)
+                List<DestinyInfo> destinyInfos = new List<DestinyInfo>();
+                destinyInfos = destinyTypes[i].destinyInfoList;
+                if (destinyInfos.Count > 0)
                 {
-                    for (int j = 0; j < list2.Count; j++)
+                    for (int j = 0; j < destinyInfos.Count; j++)
                     {
-                        DestinyLevelData destinyLevelDataByDidAndLv = DataTableManager.Instance.GetDestinyLevelDataByDidAndLv(list2[j].destinyId, list2[j].destinyLevel);
+                        DestinyLevelData destinyLevelDataByDidAndLv = DataTableManager.Instance.GetDestinyLevelDataByDidAndLv(destinyInfos[j].destinyId, destinyInfos[j].destinyLevel);
                         // The level row is dereferenced without a null check. The attribute is
                         // skipped, with a log line, when its row is missing or its effect is
                         // card-only.
@@ -750,7 +747,7 @@ public class PlayerPK : SGPerson
             {
                 TitleAttrData titleAttrDataID = DataTableManager.Instance.GetTitleAttrDataID(list[i]);
                 // The title row is dereferenced without a null check.
-                int[] array = new int[]
+                int[] attrIDs = new int[]
                 {
                     titleAttrDataID.attrID1,
                     titleAttrDataID.attrID2,
@@ -761,22 +758,22 @@ public class PlayerPK : SGPerson
                     titleAttrDataID.attrID7,
                     titleAttrDataID.attrID8
                 };
-                for (int j = 0; j < array.Length; j++)
+                for (int j = 0; j < attrIDs.Length; j++)
                 {
-                    if (array[j] != -1)
+                    if (attrIDs[j] != -1)
                     {
-                        AdvAttrData advAttrDataTable = DataTableManager.Instance.GetAdvAttrDataTable(array[j]);
+                        AdvAttrData advAttrDataTable = DataTableManager.Instance.GetAdvAttrDataTable(attrIDs[j]);
                         if (advAttrDataTable != null && !SubEffect.IsCardEffect((ENUM_EFFECTTYPE)advAttrDataTable.effect))
                         {
                             this.PersonAddEffect((ENUM_EFFECTTYPE)advAttrDataTable.effect, advAttrDataTable.value, true);
                         }
                         else if (advAttrDataTable == null)
                         {
-                            Debug.LogError("advAttrData为空！id:" + array[j]);
+                            Debug.LogError("advAttrData为空！id:" + attrIDs[j]);
                         }
                         else
                         {
-                            Debug.Log("称号添加advAttrData为卡牌专属属性！id:" + array[j]);
+                            Debug.Log("称号添加advAttrData为卡牌专属属性！id:" + attrIDs[j]);
                         }
                     }
                 }
