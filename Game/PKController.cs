@@ -688,7 +688,7 @@ public class PKController : MonoBehaviour {
             if (battlePointChange > 0)
             {
                 //竞技场变化量
-                item = Player.Instance.CreateItem(30060);
+                item = Player.Instance.CreateItem(CommonItemID.jjcPoint);
                 item.itemSaveInfo.curNum = battlePointChange;
                 if (item != null)
                 {
@@ -699,7 +699,7 @@ public class PKController : MonoBehaviour {
             if (addMoney > 0)
             {
                 //竞技场变化的金币
-                item = Player.Instance.CreateItem(30070);
+                item = Player.Instance.CreateItem(CommonItemID.money);
                 item.itemSaveInfo.curNum = addMoney;
                 if (item != null)
                 {
@@ -721,7 +721,7 @@ public class PKController : MonoBehaviour {
                     itemNumLateReward = totalMoney - beforeMoney;
                     if (itemNumLateReward > 0)
                     {
-                        itemIDLateReward = 30070;
+                        itemIDLateReward = CommonItemID.money;
                     }
                 }
                 else if (reply.award.type == "gold")
@@ -733,7 +733,7 @@ public class PKController : MonoBehaviour {
                     itemNumLateReward = totalGold - beforeGold;
                     if (itemNumLateReward > 0)
                     {
-                        itemIDLateReward = 30040;
+                        itemIDLateReward = CommonItemID.gold;
                     }
                 }
                 else if (reply.award.type == "item")
@@ -922,7 +922,7 @@ public class PKController : MonoBehaviour {
             if (battlePointChange > 0)
             {
                 //天梯变化量
-                item = Player.Instance.CreateItem(30060);
+                item = Player.Instance.CreateItem(CommonItemID.jjcPoint);
                 item.itemSaveInfo.curNum = battlePointChange;
                 if (item != null)
                 {
@@ -933,7 +933,7 @@ public class PKController : MonoBehaviour {
             if (addMoney > 0)
             {
                 //天梯变化的金币
-                item = Player.Instance.CreateItem(30070);
+                item = Player.Instance.CreateItem(CommonItemID.money);
                 item.itemSaveInfo.curNum = addMoney;
                 if (item != null)
                 {
@@ -955,7 +955,7 @@ public class PKController : MonoBehaviour {
                     itemNumLateReward = totalMoney - beforeMoney;
                     if (itemNumLateReward > 0)
                     {
-                        itemIDLateReward = 30070;
+                        itemIDLateReward = CommonItemID.money;
                     }
                 }
                 else if (reply.award.type == "gold")
@@ -967,7 +967,7 @@ public class PKController : MonoBehaviour {
                     itemNumLateReward = totalGold - beforeGold;
                     if (itemNumLateReward > 0)
                     {
-                        itemIDLateReward = 30040;
+                        itemIDLateReward = CommonItemID.gold;
                     }
                 }
                 else if (reply.award.type == "item")
