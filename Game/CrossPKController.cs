@@ -601,7 +601,7 @@ public class CrossPKController : MonoBehaviour
             myItems.Clear();
             if (pointChange > 0)
             {
-                BaseItem item = Player.Instance.CreateItem((int)CommonItemID.kofPoint);
+                BaseItem item = Player.Instance.CreateItem(CommonItemID.kofPoint);
                 if (item != null)
                 {
                     item.itemSaveInfo.curNum = pointChange;

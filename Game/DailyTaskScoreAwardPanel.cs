@@ -93,7 +93,7 @@ public class DailyTaskScoreAwardPanel : PanelCommon
 
 
             }
-            if (itemID[i] == (int)CommonItemID.money)
+            if (itemID[i] == CommonItemID.money)
             {
 
                 ShowItemInfo itemInfo = showItem[i].GetComponent<ShowItemInfo>();
@@ -105,7 +105,7 @@ public class DailyTaskScoreAwardPanel : PanelCommon
                 }
                 itemInfo.Init(CommonItemID.money, num);
             }
-            else if (itemID[i] == (int)CommonItemID.gold)
+            else if (itemID[i] == CommonItemID.gold)
             {
 
                 ShowItemInfo itemInfo = showItem[i].GetComponent<ShowItemInfo>();
@@ -117,7 +117,7 @@ public class DailyTaskScoreAwardPanel : PanelCommon
                 }
                 itemInfo.Init(CommonItemID.gold, num);
             }
-            else if (itemID[i] == (int)CommonItemID.jjcMoney)
+            else if (itemID[i] == CommonItemID.jjcMoney)
             {
 
                 ShowItemInfo itemInfo = showItem[i].GetComponent<ShowItemInfo>();
@@ -129,7 +129,7 @@ public class DailyTaskScoreAwardPanel : PanelCommon
                 }
                 itemInfo.Init(CommonItemID.jjcMoney, num);
             }
-            else if (itemID[i] == (int)CommonItemID.bountyMoney)
+            else if (itemID[i] == CommonItemID.bountyMoney)
             {
 
                 ShowItemInfo itemInfo = showItem[i].GetComponent<ShowItemInfo>();
@@ -141,7 +141,7 @@ public class DailyTaskScoreAwardPanel : PanelCommon
                 }
                 itemInfo.Init(CommonItemID.bountyMoney, num);
             }
-            else if (itemID[i] == (int)CommonItemID.contributionMoney)
+            else if (itemID[i] == CommonItemID.contributionMoney)
             {
 
                 ShowItemInfo itemInfo = showItem[i].GetComponent<ShowItemInfo>();
@@ -153,7 +153,7 @@ public class DailyTaskScoreAwardPanel : PanelCommon
                 }
                 itemInfo.Init(CommonItemID.contributionMoney, num);
             }
-            else if (itemID[i] == (int)CommonItemID.destinyStuff)
+            else if (itemID[i] == CommonItemID.destinyStuff)
             {
 
                 ShowItemInfo itemInfo = showItem[i].GetComponent<ShowItemInfo>();

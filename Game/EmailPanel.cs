@@ -191,7 +191,7 @@ public class EmailPanel : PanelCommon {
             int value =  int.Parse(reward.getitems[i].value);
             int lastMoney = Player.Instance.JjcPoint;
             Player.Instance.JjcPoint = value;
-            GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.jjcPoint, value - lastMoney, false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel(CommonItemID.jjcPoint, value - lastMoney, false, false, false, false, false);
           }
           else if (reward.getitems[i].type == "item")
           {
@@ -211,56 +211,56 @@ public class EmailPanel : PanelCommon {
             int value =  int.Parse(reward.getitems[i].value);
             int lastMoney = Player.Instance.CITYSIEGGEMONEY;
             Player.Instance.CITYSIEGGEMONEY = value;
-            GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.CitySiegePoint, value - lastMoney, false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel(CommonItemID.CitySiegePoint, value - lastMoney, false, false, false, false, false);
           }
           else if (reward.getitems[i].type == "gold")
           {
             int value =  int.Parse(reward.getitems[i].value);
             int lastMoney = Player.Instance.GOLD;
             Player.Instance.SetGold(value);
-            GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.Gold, value - lastMoney, false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel(CommonItemID.Gold, value - lastMoney, false, false, false, false, false);
           }
           else if (reward.getitems[i].type == "silvernote")
           {
             int value = int.Parse(reward.getitems[i].value);
             int lastMoney = Player.Instance.SILVER;
             Player.Instance.SetSilver(value);
-            GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.Silver, value - lastMoney, false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel(CommonItemID.Silver, value - lastMoney, false, false, false, false, false);
           }
           else if (reward.getitems[i].type == "bountyMoney")
           {
             int value = int.Parse(reward.getitems[i].value);
             int lastMoney = Player.Instance.BountyMoney;
             Player.Instance.SetBountyMoney(value);
-            GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.BountyMoney, value - lastMoney, false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel(CommonItemID.BountyMoney, value - lastMoney, false, false, false, false, false);
           }
           else if (reward.getitems[i].type == "lkkpoint")
           {
             int value = int.Parse(reward.getitems[i].value);
             int lastMoney = Player.Instance.LkkitousenPoint;
             Player.Instance.LkkitousenPoint = value;
-            GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.Lkkitousen, value - lastMoney, false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel(CommonItemID.Lkkitousen, value - lastMoney, false, false, false, false, false);
           }
           else if (reward.getitems[i].type == "luckydrawpoint")
           {
             int value = int.Parse(reward.getitems[i].value);
             int lastMoney = Player.Instance.LuckyDrawPoint;
             Player.Instance.LuckyDrawPoint = value;
-            GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.LuckyDrawPoint, value - lastMoney, false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel(CommonItemID.LuckyDrawPoint, value - lastMoney, false, false, false, false, false);
           }
           else if (reward.getitems[i].type == "armypoint")
           {
             int value = int.Parse(reward.getitems[i].value);
             int lastMoney = Player.Instance.ArmyPoint;
             Player.Instance.ArmyPoint = value;
-            GetAwardPanel.Instance.SetItemToPanel((int)CommonItemID.ArmyPoint, value - lastMoney, false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel(CommonItemID.ArmyPoint, value - lastMoney, false, false, false, false, false);
           }
           else if(reward.getitems[i].type == "kofPoint")
           {
             int value = int.Parse( reward.getitems[i].value );
             int lastMoney = Player.Instance.KofPoint;
             Player.Instance.KofPoint = value;
-            GetAwardPanel.Instance.SetItemToPanel( (int)CommonItemID.kofPoint,value - lastMoney , false, false, false, false, false);
+            GetAwardPanel.Instance.SetItemToPanel( CommonItemID.kofPoint,value - lastMoney , false, false, false, false, false);
           }
           else if (reward.getitems[i].type == "title")
           {

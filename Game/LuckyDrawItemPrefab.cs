@@ -47,7 +47,7 @@ public class LuckyDrawItemPrefab : MonoBehaviour
 			myItem = baseItem;
 			if (myItemType == ITEMTYPE.CARD) {
 				if (!LuckyDrawPanel.Instance || LuckyDrawPanel.Instance.IsNewCard (myItem.id)) {
-					staticFun.UpdateItemIconInfo (nameLabel, bkS, itemIconS,bg,(BaseItemDate)(CardData)baseItem);
+					staticFun.UpdateItemIconInfo (nameLabel, bkS, itemIconS,bg,(CardData)baseItem);
 					if (null != salebg) {
 						salebg.enabled = false;
 					}
@@ -64,7 +64,7 @@ public class LuckyDrawItemPrefab : MonoBehaviour
 					ItemData cardScrapData = DataTableManager.Instance.GetItemDataByID (cardScrapID);
 					int alertNum = ((CardData)baseItem).stoneConvert;
 					
-					staticFun.UpdateItemIconInfo (nameLabel, bkS, itemIconS,bg,(BaseItemDate)cardScrapData);
+					staticFun.UpdateItemIconInfo (nameLabel, bkS, itemIconS,bg,cardScrapData);
 					if (null != salebg) {
 						salebg.enabled = false;
 					}
@@ -89,7 +89,7 @@ public class LuckyDrawItemPrefab : MonoBehaviour
 			}
 			else
 			{
-					staticFun.UpdateItemIconInfo(nameLabel,bkS,itemIconS,bg,(BaseItemDate) ((ItemData)baseItem));
+					staticFun.UpdateItemIconInfo(nameLabel,bkS,itemIconS,bg,(ItemData)baseItem);
 				}
 					
 				if (((ItemData)baseItem).itemType == ITEMTYPE.EQUIPSCRAP || ((ItemData)baseItem).itemType == ITEMTYPE.CARDSCRAP) {

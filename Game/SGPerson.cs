@@ -536,7 +536,7 @@ public abstract class SGPerson : SGObject
     /// </summary>
     ENUM_EFFECTTYPE GetTypeByNation(int nation, int index)
     {
-        int n = ((int)nation + 1) * 100 + index;
+        int n = (nation + 1) * 100 + index;
         return (ENUM_EFFECTTYPE)n;
     }
     //小势力生命和进攻的加成（减法）  

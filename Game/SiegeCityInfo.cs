@@ -392,7 +392,7 @@ public class SiegeCityInfo : MonoBehaviour {
 			else	
 				cityRobberyBattleNum.text = DataTableManager.Instance.GetTxtDataByID(80242) + info.rolebattlepoint;
 			
-			cityNameSprite.spriteName = SpriteName[(int)(info.city.citytype)];
+			cityNameSprite.spriteName = SpriteName[info.city.citytype];
       cityPic.data.id = cityTextureID[info.city.citytype];
 			cityState = CityState.plunder;
 			
