@@ -1313,8 +1313,8 @@ public static class Scenes
 
     static void Enemy(GameObject go)
     {
-        EnemyAIBase ai = go.name.StartsWith("JuQing") ? (go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<JuQingMelleBossAI>() : go.AddComponent<JuQingMeleeAI>())
-            : go.name.EndsWith("Boss") ? (EnemyAIBase)go.AddComponent<MelleBossAI>() : go.AddComponent<MeleeAI>();
+        EnemyAIBase ai = go.name.StartsWith("JuQing") ? (go.name.EndsWith("Boss") ? go.AddComponent<JuQingMelleBossAI>() : go.AddComponent<JuQingMeleeAI>())
+            : go.name.EndsWith("Boss") ? go.AddComponent<MelleBossAI>() : go.AddComponent<MeleeAI>();
         ai.searchDistance = 15f;
         ai.stopDistance = ai.startMoveDistance = 1.5f;
         ai.navAgentSpeed = 3f;
