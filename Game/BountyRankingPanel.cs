@@ -3062,7 +3062,7 @@ public class BountyRankingPanel : PanelCommon
                 CrossPkPanel.instance.SetPointRank(reply.pointRank);
             }
             System.DateTime time = new System.DateTime(1970, 1, 1);
-            crossPKRankTime = new System.DateTime((reply.rankTime + GameConfigManager.gameConfig.multiserver_kof_rank_time * 60) * 10000000L + time.Ticks);
+            crossPKRankTime = new System.DateTime((reply.rankTime + GameConfigManager.gameConfig.multiserver_kof_rank_time * 60) * System.TimeSpan.TicksPerSecond + time.Ticks);
         }
         if (IsShow())
         {

@@ -239,7 +239,7 @@ public class ChatPanel : PanelCommon
             return;
         }
 
-        long disTime = (System.DateTime.Now.Ticks - Player.Instance.PLAYERLOCALINFO.lastChatTime) / 10000000;
+        long disTime = (System.DateTime.Now.Ticks - Player.Instance.PLAYERLOCALINFO.lastChatTime) / System.TimeSpan.TicksPerSecond;
 
         if (disTime < 3)
         {

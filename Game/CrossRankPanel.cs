@@ -776,7 +776,7 @@ public class CrossRankPanel : PanelCommon {
 		}
 		else
 		{
-			DateTime dt1= new DateTime(Player.Instance.PLAYERSAVEINFO.last_multiserver_jjc_recoverTime * 10000000L + startTime.Ticks);
+			DateTime dt1= new DateTime(Player.Instance.PLAYERSAVEINFO.last_multiserver_jjc_recoverTime * TimeSpan.TicksPerSecond + startTime.Ticks);
 			TimeSpan offset = ServersTimeManage.Instance.GetCurServersTime() - dt1;
 			int _overTime = -((int)offset.TotalSeconds - GameConfigManager.gameConfig.multiServerJJC_recover_hour * 3600);
 			offset = TimeSpan.FromSeconds(Math.Max(0, _overTime));

@@ -44,7 +44,7 @@ public class EmailCellPrefab : MonoBehaviour {
 		}
 
         DateTime startTime = new DateTime(1970,1,1);
-		DateTime createTime = new DateTime(myInfo.createtime * 10000000 + startTime.Ticks );
+		DateTime createTime = new DateTime(myInfo.createtime * TimeSpan.TicksPerSecond + startTime.Ticks );
 		
 		TimeSpan tempTs = (ServersTimeManage.Instance.GetCurServersTime() - createTime);
 		

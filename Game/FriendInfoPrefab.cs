@@ -225,7 +225,7 @@ public class FriendInfoPrefab : MonoBehaviour
         }
 
         System.DateTime dt = new System.DateTime(1970, 1, 1);
-        System.DateTime nt = new System.DateTime(friendNoticeInfo.noticeTime * 10000000L + dt.Ticks);
+        System.DateTime nt = new System.DateTime(friendNoticeInfo.noticeTime * System.TimeSpan.TicksPerSecond + dt.Ticks);
         System.TimeSpan ts = ServersTimeManage.Instance.GetCurServersTime() - nt;
         if (ts.Days > 30)
         {

@@ -248,7 +248,7 @@ public class GrabGrainRevengePanel : PanelCommon
             //根据时间顺序排列
             for (int i = 0; i < tempList.Count; i++)
             {
-                DateTime time = new DateTime(tempList[i].noticeTime * 10000000 + startTime.Ticks);
+                DateTime time = new DateTime(tempList[i].noticeTime * TimeSpan.TicksPerSecond + startTime.Ticks);
                 switch (tempList[i].noticeType)
                 {
                     case 1:

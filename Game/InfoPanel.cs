@@ -330,7 +330,7 @@ public class InfoPanel : PanelCommon
         }
         else
         {
-            DateTime preTime1 = new DateTime(Player.Instance.energyUsedTicks * 10000000 + startTime.Ticks);
+            DateTime preTime1 = new DateTime(Player.Instance.energyUsedTicks * TimeSpan.TicksPerSecond + startTime.Ticks);
             TimeSpan sp1 = ServersTimeManage.Instance.GetCurServersTime() - preTime1;
 
             int second = -((int)sp1.TotalSeconds - 60 * GameConfigManager.gameConfig.add_energy_time);
@@ -393,7 +393,7 @@ public class InfoPanel : PanelCommon
         }
         else
         {
-            DateTime preTime1 = new DateTime(Player.Instance.bountyUsdTicks * 10000000 + startTime.Ticks);
+            DateTime preTime1 = new DateTime(Player.Instance.bountyUsdTicks * TimeSpan.TicksPerSecond + startTime.Ticks);
             TimeSpan sp1 = ServersTimeManage.Instance.GetCurServersTime() - preTime1;
 
             int second = -((int)sp1.TotalSeconds - 60 * GameConfigManager.gameConfig.bountyTokenCountResumeTime);
@@ -455,7 +455,7 @@ public class InfoPanel : PanelCommon
         }
         else
         {
-            DateTime preTime1 = new DateTime(Player.Instance.siegeUsdTicks * 10000000 + startTime.Ticks);
+            DateTime preTime1 = new DateTime(Player.Instance.siegeUsdTicks * TimeSpan.TicksPerSecond + startTime.Ticks);
             TimeSpan sp1 = ServersTimeManage.Instance.GetCurServersTime() - preTime1;
 
             int second = -((int)sp1.TotalSeconds - 60 * GameConfigManager.gameConfig.citysiegetokenrecovertime);

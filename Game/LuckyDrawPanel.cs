@@ -117,8 +117,8 @@ public class LuckyDrawPanel : PanelCommon
 		diamondPointLabel.text = diamondPoint.ToString ();
 		tenCostLabel.text = tenCost.ToString ();
 		tenPointLabel.text = tenPoint.ToString ();
-		goldDrawTime = new DateTime (Player.Instance.GoldLuckyDraw.lastFreeTime * 10000000 + startDateTime.Ticks);
-		diamondDrawTime = new DateTime (Player.Instance.JewelLuckyDraw.lastFreeTime * 10000000 + startDateTime.Ticks);
+		goldDrawTime = new DateTime (Player.Instance.GoldLuckyDraw.lastFreeTime * TimeSpan.TicksPerSecond + startDateTime.Ticks);
+		diamondDrawTime = new DateTime (Player.Instance.JewelLuckyDraw.lastFreeTime * TimeSpan.TicksPerSecond + startDateTime.Ticks);
 		UpdateInfo ();
 	}
 
@@ -165,8 +165,8 @@ public class LuckyDrawPanel : PanelCommon
 	private void UpdateInfo ()
 	{
 		if (null != Player.Instance) {
-			goldDrawTime = new DateTime (Player.Instance.GoldLuckyDraw.lastFreeTime * 10000000 + startDateTime.Ticks);
-			diamondDrawTime = new DateTime (Player.Instance.JewelLuckyDraw.lastFreeTime * 10000000 + startDateTime.Ticks);
+			goldDrawTime = new DateTime (Player.Instance.GoldLuckyDraw.lastFreeTime * TimeSpan.TicksPerSecond + startDateTime.Ticks);
+			diamondDrawTime = new DateTime (Player.Instance.JewelLuckyDraw.lastFreeTime * TimeSpan.TicksPerSecond + startDateTime.Ticks);
 			exchangeLabel.text = Player.Instance.LuckyDrawPoint.ToString ();
 			itemNum.text = Player.Instance.GetItemNumByExcelID(goldDrawItemID).ToString();
 			

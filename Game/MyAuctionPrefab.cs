@@ -79,7 +79,7 @@ public class MyAuctionPrefab : MonoBehaviour {
             itemPrice.text = myInfo.sellmoney.ToString();
 
             DateTime begin = new DateTime(1970, 1, 1);
-            sellTime = new DateTime(myInfo.selltime * 10000000L + begin.Ticks, DateTimeKind.Utc).ToLocalTime();
+            sellTime = new DateTime(myInfo.selltime * TimeSpan.TicksPerSecond + begin.Ticks, DateTimeKind.Utc).ToLocalTime();
 
             myDrag.scrollView = scrollView;
         }

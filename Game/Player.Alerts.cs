@@ -861,7 +861,7 @@ public partial class Player : SGPerson
 		DateTime UnixEpoch = new DateTime(1970, 1, 1);
 		// surprisemazeend is read as Unix seconds. Multiplying by 10,000,000 converts it to ticks,
 		// which are then offset from the Unix epoch.
-		DateTime closeMazeTime = new DateTime(surprisemazeend * 10000000 + UnixEpoch.Ticks);
+		DateTime closeMazeTime = new DateTime(surprisemazeend * TimeSpan.TicksPerSecond + UnixEpoch.Ticks);
 		int curDate = curTime.Year * 10000 + curTime.Month * 100 + curTime.Day;
 		int closeMazeDate = closeMazeTime.Year * 10000 + closeMazeTime.Month * 100 + closeMazeTime.Day;
 		DateTime dayAfter = new DateTime(closeMazeTime.Year, closeMazeTime.Month, closeMazeTime.Day) + new TimeSpan(1, 0, 0, 0);		//迷宫关闭后一天

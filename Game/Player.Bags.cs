@@ -640,7 +640,7 @@ public partial class Player : SGPerson
     {
         if (Energy < GetEnergyMax())
         {
-            DateTime oldTime = new DateTime(energyUsedTicks * 10000000 + tempStartTime.Ticks);
+            DateTime oldTime = new DateTime(energyUsedTicks * TimeSpan.TicksPerSecond + tempStartTime.Ticks);
             TimeSpan span = ServersTimeManage.Instance.GetCurServersTime() - oldTime;
             // Example: add_energy_time 6 gives 360-second intervals. 1000 seconds elapsed yields 2
             // points, and with Energy 48 of a max of 50 the cap branch sets it to 50.
@@ -667,7 +667,7 @@ public partial class Player : SGPerson
         {
             // Siege tokens follow the same pattern with citysiegetokenrecovertime and
             // citysiegetokenmaxnum.
-            DateTime oldTime = new DateTime(siegeUsdTicks * 10000000 + tempStartTime.Ticks);
+            DateTime oldTime = new DateTime(siegeUsdTicks * TimeSpan.TicksPerSecond + tempStartTime.Ticks);
             TimeSpan span = ServersTimeManage.Instance.GetCurServersTime() - oldTime;
             int theoryReplyCount = (int)span.TotalSeconds / (GameConfigManager.gameConfig.citysiegetokenrecovertime * 60);//恢复次数
             if (theoryReplyCount >= 1)
@@ -688,7 +688,7 @@ public partial class Player : SGPerson
         {
             // Plunder counts follow the same pattern with citysiegeplunderrecovertime and
             // citysiegeplundermaxnum.
-            DateTime oldTime = new DateTime(siegePlunderTicks * 10000000 + tempStartTime.Ticks);
+            DateTime oldTime = new DateTime(siegePlunderTicks * TimeSpan.TicksPerSecond + tempStartTime.Ticks);
             TimeSpan span = ServersTimeManage.Instance.GetCurServersTime() - oldTime;
             int theoryReplyCount = (int)span.TotalSeconds / (GameConfigManager.gameConfig.citysiegeplunderrecovertime * 60);//恢复次数
             if (theoryReplyCount >= 1)
@@ -710,7 +710,7 @@ public partial class Player : SGPerson
         // the max.
         if (BountyCount < GameConfigManager.gameConfig.bountyTokenCountMax)
         {
-            DateTime oldTime = new DateTime(bountyUsdTicks * 10000000 + tempStartTime.Ticks);
+            DateTime oldTime = new DateTime(bountyUsdTicks * TimeSpan.TicksPerSecond + tempStartTime.Ticks);
             TimeSpan span = ServersTimeManage.Instance.GetCurServersTime() - oldTime;
             int theoryReplyCount = (int)span.TotalSeconds / (GameConfigManager.gameConfig.bountyTokenCountResumeTime * 60);//恢复次数
             if (theoryReplyCount >= 1)

@@ -139,7 +139,7 @@ public class SiegeCityInfo : MonoBehaviour {
 	
   public void UpdateOccupyTime(CitySiegeInfo siegeInfo)
 	{
-    endTime = System.DateTime.Now.Subtract(new TimeSpan(siegeInfo.tooccupybegintime * 10000000L));
+    endTime = System.DateTime.Now.Subtract(new TimeSpan(siegeInfo.tooccupybegintime * TimeSpan.TicksPerSecond));
 		if(siegeInfo.victorytimeType == 0)
 		{
 			int hour = GameConfigManager.gameConfig.citySiegeAllTimes0/60;
