@@ -664,10 +664,10 @@ public class CardPanel : PanelCommon
             GuidePanel.Instance.ResetGuideGO();
             for (int i = 0; i < allCards.Count; ++i)
             {
-                isFindCard = true;
                 //等级大于30
                 if (allCards[i].cardLevel >= GameConfigManager.gameConfig.openCardAwakeLevel && Player.Instance.IsHaveAwakeCard())
                 {
+                    isFindCard = true;
                     GuidePanel.Instance.Show();
                     GuidePanel.Instance.SetCardPrefabGuide(cardItems[i], new Vector3(80, 0), DataTableManager.Instance.GetTxtDataByID(1563), new Vector3(380, 0), 120, new Vector3(0, 0, 270));
 

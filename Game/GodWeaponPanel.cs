@@ -1089,7 +1089,7 @@ public class GodWeaponPanel : PanelCommon
 
     public void RecastGodWeapon()
     {//重铸神兵
-        if (myCard.GetGodIntensifyLevelByExp(myGWInfo.quality, myGWInfo.intensifyExp) < 1)
+        if (myCard.GetGodIntensifyLevelByExp(myGWInfo.quality, myGWInfo.intensifyExp) <= 1)
         {
             NoticePanel.Instance.ShowNotice(DataTableManager.Instance.GetTxtDataByID(81308), 0);
             return;

@@ -559,15 +559,14 @@ public class HolidayWelfarePanel : PanelCommon
                         GetAwardPanel.Instance.SetItemToPanel(award.id, award.num - oldNum, false, false, false, false,false);
                     }
 
-                    if (reply.consumeItemType == 0)
-                    {
-                        Player.Instance.MinusItemNum(FakeItem.GetTrueItemID(reply.consumeItemID), reply.consumeItemNum);
-                    }
-                    else
-                    {
-                        Player.Instance.AddMoneyNum(reply.consumeItemID, reply.consumeItemNum);
-                    }
-
+                }
+                if (reply.consumeItemType == 0)
+                {
+                    Player.Instance.MinusItemNum(FakeItem.GetTrueItemID(reply.consumeItemID), reply.consumeItemNum);
+                }
+                else
+                {
+                    Player.Instance.AddMoneyNum(reply.consumeItemID, reply.consumeItemNum);
                 }
 
             }

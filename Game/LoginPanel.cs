@@ -274,7 +274,7 @@ public class LoginPanel : LoginBase
             msg.info["username"] = PlayerPrefs.GetString("LastUserName");
             Player.Instance.userName = PlayerPrefs.GetString("LastUserName");
 
-			string password = LoginBase.GetEncryptionstr(PlayerPrefs.GetString("LastPassWord"));
+			string password = PlayerPrefs.GetString("LastPassWord");
          string token = LoginBase.GetEncryptionstr(LoginBase.Instance.RandomToken.ToString());
 
           msg.info["password"] = password + token;

@@ -23,7 +23,7 @@ public class Login_ChangePassword : PanelCommon
     void OnEnable()
     {
         usernameInput.value = PlayerPrefs.GetString("LastUserName");
-        passwordInput.value = PlayerPrefs.GetString("LastPassWord");
+        passwordInput.value = string.Empty;
     }
 
     public void ClickChangePass()
@@ -55,12 +55,12 @@ public class Login_ChangePassword : PanelCommon
                 NoticePanel.Instance.ShowNotice("用户名不存在:", (int)NoticePanel.NOTICETYPE.NOTICE_NORAML);
                 return;
             }
-            if (PlayerPrefs.GetString("LastPassWord") != passwordInput.value)
+            if (PlayerPrefs.GetString("LastPassWord") != LoginBase.GetEncryptionstr(passwordInput.value))
             {
                 NoticePanel.Instance.ShowNotice("密码错误:", (int)NoticePanel.NOTICETYPE.NOTICE_NORAML);
                 return;
             }
-            PlayerPrefs.SetString("LastPassWord", newPasswordInput.value);
+            PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr(newPasswordInput.value));
             Hide();
         }
     }
@@ -82,7 +82,7 @@ public class Login_ChangePassword : PanelCommon
         newPassword2Input.value = string.Empty;
        
         PlayerPrefs.SetString("LastUserName", usernameInput.value);
-        PlayerPrefs.SetString("LastPassWord", newPassword);
+        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr(newPassword));
         PlayerPrefs.Save();
 
         Hide();

@@ -20,7 +20,7 @@ public class Login_ModiUserPanel : PanelCommon
     void OnEnable()
     {
         usernameInput.value = PlayerPrefs.GetString("LastUserName");
-        passwordInput.value = PlayerPrefs.GetString("LastPassWord");
+        passwordInput.value = string.Empty;
     }
 
     public void ClickLogin()
@@ -54,7 +54,7 @@ public class Login_ModiUserPanel : PanelCommon
 			msg.info["password"] = password + token;
 
             PlayerPrefs.SetString("LastUserName", usernameInput.value);
-            PlayerPrefs.SetString("LastPassWord", passwordInput.value);
+            PlayerPrefs.SetString("LastPassWord", password);
             PlayerPrefs.Save();
 
             NetworkManager.Instance.loginNetWork.SendMessage(msg);
@@ -67,7 +67,7 @@ public class Login_ModiUserPanel : PanelCommon
                 NoticePanel.Instance.ShowNotice("用户名不存在:", (int)NoticePanel.NOTICETYPE.NOTICE_NORAML);
                 return;
             }
-            if (PlayerPrefs.GetString("LastPassWord") != passwordInput.value)
+            if (PlayerPrefs.GetString("LastPassWord") != LoginBase.GetEncryptionstr(passwordInput.value))
             {
                 NoticePanel.Instance.ShowNotice("密码错误:", (int)NoticePanel.NOTICETYPE.NOTICE_NORAML);
                 return;

@@ -60,7 +60,7 @@ public class Login_RegUserPanel : PanelCommon
             return;
         }
         PlayerPrefs.SetString("LastUserName", usernameInput.value);
-        PlayerPrefs.SetString("LastPassWord", passwordInput.value);
+        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr(passwordInput.value));
         PlayerPrefs.Save();
 
         passwordInput.value = string.Empty;

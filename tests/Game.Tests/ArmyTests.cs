@@ -15,7 +15,7 @@ public class ArmyTests
     static void LoginAs(Client client, string user)
     {
         PlayerPrefs.SetString("LastUserName", user);
-        PlayerPrefs.SetString("LastPassWord", "secret1");
+        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr("secret1"));
         client.LoginToCity();
     }
 

@@ -20,7 +20,7 @@ public class AuctionTests
     static void LoginAs(Client client, string user)
     {
         PlayerPrefs.SetString("LastUserName", user);
-        PlayerPrefs.SetString("LastPassWord", "secret1");
+        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr("secret1"));
         client.LoginToCity();
         client.Do("click MainWindow.ShowAuction");
         Assert.True(client.Until(() => AuctionPanel.instance != null && AuctionPanel.instance.IsShow(), 5), client.ToString());

@@ -129,6 +129,17 @@ public class CardTests
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "武将已觉醒到最高", 5), client.ToString());
             Assert.Equal(5, Player.Instance.GetItemNumByExcelID(100102));
             Assert.Equal(0, (int)(SavedCard(client, "card2")["cardSkillLevel"] ?? 0));
+
+            // at the awakening guide's step with no card of the awakening level, the card window passes the step on
+            SetRole(client, r =>
+            {
+                r["newPlayerGuide"] = (int)GuideStep.Step_CardAwake;
+                r["guideinfo"] = new JArray(Enum.GetValues(typeof(GuideStep)).Cast<int>().Distinct().Where(s => s != (int)GuideStep.Step_CardAwake));
+                r["cardBagItems"] = new JArray(Card(20001, "card1", 1));
+            });
+            OpenCards(client, "card1");
+            Assert.True(client.Until(() => client.Role()["guideinfo"].Any(s => (int)s == (int)GuideStep.Step_CardAwake), 5), client.ToString());
+            Assert.NotEqual((int)GuideStep.Step_CardAwake, (int)client.Role()["newPlayerGuide"]);
         }
     }
 
@@ -345,6 +356,11 @@ public class CardTests
             // the second wants intensify level 2
             client.Do("click GodWeaponPanel.UpStar");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "神兵强化等级不足", 5), client.ToString());
+
+            // recast wants intensify level 2: at level 1 the weapon is only resolved
+            client.Do("click GodWeaponPanel.RecastGodWeapon");
+            Assert.True(client.Until(() => NoticePanel.Instance.label.text == DataTableManager.Instance.GetTxtDataByID(81308), 5), client.ToString());
+            Assert.False(GodWeaponPanel.Instance.recastPanel.activeSelf);
 
             // resolved at intensify level 1: it sleeps again; the stones, pieces and money it took come back, with the
             // five scraps it resolves into

@@ -14,6 +14,8 @@ public class NetworkTests
             client.Boot();
             client.Register("tester1", "secret1");
             Assert.True(client.Until(() => PlayerPrefs.GetString("LastUserName") == "tester1"), client.ToString());
+            // the device keeps the password's digest (what the login sends), not the password
+            Assert.Equal(LoginBase.GetEncryptionstr("secret1"), PlayerPrefs.GetString("LastPassWord"));
             client.Register("tester1", "secret1");
             Assert.True(client.Until(() => NoticePanel.Instance.label.text == "此用户名已存在，请重新输入用户名！"), client.ToString());
 
@@ -49,6 +51,7 @@ public class NetworkTests
             Assert.True(client.Until(() => !LoginMessageDispatcher.instance.Connected), client.ToString());
 
             client.Do("click LoginPanel.ClickUser");
+            client.Do("type modiUserPanel/passwordInput secret2");
             client.Do("click modiUserPanel.ClickLogin");
             Assert.True(client.Until(() => WaitMsgPanel.instance.onError), client.ToString());
             Assert.Equal("無法連接登錄伺服器，請喝杯茶休息片刻再試！", WaitMsgPanel.instance.label.text);

@@ -11,7 +11,7 @@ public class SocialTests
     static void LoginAs(Client client, string user)
     {
         PlayerPrefs.SetString("LastUserName", user);
-        PlayerPrefs.SetString("LastPassWord", "secret1");
+        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr("secret1"));
         client.LoginToCity();
     }
 
