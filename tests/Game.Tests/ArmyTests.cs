@@ -12,13 +12,6 @@ using Xunit;
 // the notice, leaving; the offering and the shop.
 public class ArmyTests
 {
-    static void LoginAs(Client client, string user)
-    {
-        PlayerPrefs.SetString("LastUserName", user);
-        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr("secret1"));
-        client.LoginToCity();
-    }
-
     static JObject Army(Client client)
     {
         return (JObject)client.Saved("armies.json").Children<JProperty>().Single().Value;
@@ -108,11 +101,11 @@ public class ArmyTests
             SetGold(client, "甲帅", 300);
             // the impeachment's price (Events.json armyKickLead: 100)
             SetGold(client, "乙兵", 150);
-            LoginAs(client, "armya");
+            client.LoginAs("armya");
             SocialTests.CreateArmy(client, "飞虎营");
 
             // B asks to join from the army list: a pending request, not a member yet
-            LoginAs(client, "armyb");
+            client.LoginAs("armyb");
             client.Do("click MainWindow.ShowTeam");
             ArmyPrefab row = null;
             Assert.True(client.Until(() => (row = Row<ArmyPrefab>(r => r.armyName.text == "飞虎营")) != null, 5), client.ToString());
@@ -123,7 +116,7 @@ public class ArmyTests
             Assert.Equal(new[] { Player.Instance.MongodbID }, Army(client)["requests"].Select(r => (string)r));
 
             // A sees the request and takes B in
-            LoginAs(client, "armya");
+            client.LoginAs("armya");
             OpenMembers(client);
             client.Do("click ArmyMemberManagePanel.ShowRequestInfo");
             ArmyRequestPrefab request = null;
@@ -166,7 +159,7 @@ public class ArmyTests
             Assert.Equal("明日辰时校场集合", (string)Army(client)["notice"]);
 
             // B takes the lead only once A has not entered the game for Events.json armyKickLead awayDays (7)
-            LoginAs(client, "armyb");
+            client.LoginAs("armyb");
             OpenMembers(client);
             Row<ArmyMemberInfo>(r => r.memberName.text == "甲帅").Kick();
             Assert.True(client.Until(() => Shown(ArmyMakeSurePanel.instance), 5), client.ToString());
@@ -199,7 +192,7 @@ public class ArmyTests
             ArmyLine(client, "明日再战");
             Assert.Null(Heard(chatA));
             // sent away, A waits army_cd_time before asking again
-            LoginAs(client, "armya");
+            client.LoginAs("armya");
             client.Do("click MainWindow.ShowTeam");
             Assert.True(client.Until(() => (row = Row<ArmyPrefab>(r => r.armyName.text == "飞虎营")) != null, 5), client.ToString());
             row.Request();
@@ -236,7 +229,7 @@ public class ArmyTests
             // A leaves the game: its link closes
             UnityEngine.Object.DestroyImmediate(MessageDispatcher.instance.gameObject);
 
-            LoginAs(client, "autob");
+            client.LoginAs("autob");
             client.Do("click MainWindow.ShowTeam");
             ArmyPrefab row = null;
             Assert.True(client.Until(() => (row = Row<ArmyPrefab>(r => r.armyName.text == "飞虎营")) != null, 5), client.ToString());
@@ -264,7 +257,7 @@ public class ArmyTests
             client.Boot();
             client.EnterCity("offera", "祭酒");
             SetGold(client, "祭酒", 500);
-            LoginAs(client, "offera");
+            client.LoginAs("offera");
             SocialTests.CreateArmy(client, "青龙营");
             // the hall marks the day's offering not made yet (GetRedInfo)
             Assert.True(client.Until(() => ArmyMainPanel.Instance.armyHeavenFlag.activeSelf, 5), client.ToString());

@@ -19,9 +19,7 @@ public class AuctionTests
 
     static void LoginAs(Client client, string user)
     {
-        PlayerPrefs.SetString("LastUserName", user);
-        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr("secret1"));
-        client.LoginToCity();
+        client.LoginAs(user);
         client.Do("click MainWindow.ShowAuction");
         Assert.True(client.Until(() => AuctionPanel.instance != null && AuctionPanel.instance.IsShow(), 5), client.ToString());
     }

@@ -175,10 +175,13 @@ public sealed class Client : IDisposable
         LoginToCity();
     }
 
+    /// <summary>The password CreateRole registers its accounts with.</summary>
+    public const string Password = "secret1";
+
     /// <summary>Registers, logs in and creates the character: its first stage, the guide, begins.</summary>
     public void CreateRole(string user, string name)
     {
-        RegisterAndEnter(user, "secret1");
+        RegisterAndEnter(user, Password);
         Assert.True(Until(() => Login_CreatePlayer.Instance != null && Login_CreatePlayer.Instance.IsShow()), ToString());
         Do("type Login_CreatePlayer/nameInput " + name);
         Do("click Login_CreatePlayer.OnClickCreate");
@@ -194,6 +197,15 @@ public sealed class Client : IDisposable
         Do("click serverGrid/1");
         Do("click LoginPanel.ClickLogin");
         Assert.True(Until(() => Application.loadedLevelName == "Capital" && MainMenuPanel.Instance != null && MainMenuPanel.Instance.IsShow()), ToString());
+    }
+
+    /// <summary>A new start whose login enters the city as another account CreateRole made, kept on the device as the
+    /// account panel keeps it.</summary>
+    public void LoginAs(string user)
+    {
+        PlayerPrefs.SetString("LastUserName", user);
+        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr(Password));
+        LoginToCity();
     }
 
     /// <summary>What the role has reached (instead of playing for it): the run's one role or the one of that name, changed

@@ -8,13 +8,6 @@ using Xunit;
 // Friends and army: two accounts on one client, one after the other (the login screen remembers the last account).
 public class SocialTests
 {
-    static void LoginAs(Client client, string user)
-    {
-        PlayerPrefs.SetString("LastUserName", user);
-        PlayerPrefs.SetString("LastPassWord", LoginBase.GetEncryptionstr("secret1"));
-        client.LoginToCity();
-    }
-
     static void OpenFriendPanel(Client client)
     {
         client.Do("click MainWindow.ShowFriendPanel");
@@ -42,7 +35,7 @@ public class SocialTests
             client.Do("click FriendRequestPanel.SendRequest");
             Assert.True(client.Until(() => !FriendRequestPanel.instance.IsShow(), 5), client.ToString());
 
-            LoginAs(client, "friendb");
+            client.LoginAs("friendb");
             OpenFriendPanel(client);
             client.Do("click FriendPanel.ShowFriendInfoPanel");
             FriendInfoPrefab request = null;
@@ -50,7 +43,7 @@ public class SocialTests
             request.AgreeRequest();
             Assert.True(client.Until(() => Listed("甲将"), 5), client.ToString());
 
-            LoginAs(client, "frienda");
+            client.LoginAs("frienda");
             OpenFriendPanel(client);
             Assert.True(client.Until(() => Listed("乙将"), 5), client.ToString());
             // the server keeps it: B's role holds A as a friend, the request answered
@@ -98,7 +91,7 @@ public class SocialTests
             JObject saved = client.Role();
             saved["gold"] = 200;
             Client.WriteWhole(file, saved.ToString());
-            LoginAs(client, "armyman");
+            client.LoginAs("armyman");
             CreateArmy(client, "虎豹营");
             Assert.Equal("虎豹营", (string)client.Role("军士甲")["armyinfo"]["armname"]);
             Assert.Equal(0, (int)client.Role("军士甲")["gold"]);
@@ -214,7 +207,7 @@ public class SocialTests
             client.Do("type FriendRequestPanel/nameInput " + bName);
             client.Do("click FriendRequestPanel.SendRequest");
             Assert.True(client.Until(() => !FriendRequestPanel.instance.IsShow(), 5), client.ToString());
-            LoginAs(client, b);
+            client.LoginAs(b);
             Assert.True(client.Until(() => Player.Instance.FriendRequestList.Count == 1, 5), client.ToString());
             Messages.RespondFriendRequestMsg yes = new Messages.RespondFriendRequestMsg { roleID = Player.Instance.FriendRequestList[0].mongoID, respond = 1 };
             NetworkManager.Instance.respondFriend.SendMessage(yes);
@@ -228,7 +221,7 @@ public class SocialTests
         using (Client client = new Client())
         {
             MakeFriends(client, "spara", "切磋甲", "sparb", "切磋乙");
-            LoginAs(client, "spara");
+            client.LoginAs("spara");
             OpenFriendPanel(client);
             FriendCellPrefab cell = null;
             Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<FriendCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.nameLabel.text == "切磋乙")) != null, 5), client.ToString());
@@ -250,13 +243,13 @@ public class SocialTests
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 
             // the friend is told at its next start (a spar it lost), until it has read its notices
-            LoginAs(client, "sparb");
+            client.LoginAs("sparb");
             Assert.True(client.Until(() => Player.Instance.HaveFriendNotice && Player.Instance.FriendNoticeList.Count == 1, 5), client.ToString());
             OpenFriendPanel(client);
             client.Do("click FriendPanel.ShowFriendInfoPanel");
             Assert.True(client.Until(() => FriendInfoPanel.instance.infoListGrid.GetComponentsInChildren<FriendInfoPrefab>().Any(p => p.IsUsed() && p.infoText.text.Contains("切磋甲") && p.infoText.text.EndsWith("你输了")), 5), client.ToString());
             Assert.True(client.Until(() => client.Role("切磋乙")["friendNotices"] == null, 5), client.ToString());
-            LoginAs(client, "sparb");
+            client.LoginAs("sparb");
             Assert.False(Player.Instance.HaveFriendNotice);
             Assert.Empty(Player.Instance.FriendNoticeList);
             Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
@@ -285,7 +278,7 @@ public class SocialTests
             Assert.True(Noticed(client, 81228), client.ToString());
             string giver = Player.Instance.MongodbID;
 
-            LoginAs(client, "talkb");
+            client.LoginAs("talkb");
             Assert.True(client.Until(() => FriendManager.instance != null && FriendManager.instance.HaveNewFriendTalk(), 5), client.ToString());
             Assert.Null(client.Role("私聊乙")["friendTalks"]);
             Assert.Equal(new[] { giver }, client.Role("私聊乙")["friendGifts"].Select(g => (string)g));
@@ -316,7 +309,7 @@ public class SocialTests
             saved["friendPKDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
             saved["friendPKNum"] = 5;
             Client.WriteWhole(client.RoleFile(saved), saved.ToString());
-            LoginAs(client, "buyb");
+            client.LoginAs("buyb");
             OpenFriendPanel(client);
             FriendCellPrefab cell = null;
             Assert.True(client.Until(() => (cell = UnityEngine.Object.FindObjectsOfType<FriendCellPrefab>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.nameLabel.text == "买甲")) != null, 5), client.ToString());
